@@ -1,0 +1,14 @@
+namespace MiveMex
+{
+    /// <summary>
+    /// The kind of element a container holds.
+    /// </summary>
+    public enum WelvirioContainerType
+    {
+        WELVIRIO_OBJECT = 1,
+        NATIVE_OBJECT = 10,
+        STRING = 2,
+        INT_VALUE = 3,
+        WELVIRIO_NON_DRAWABLE_OBJECT = 6
+    }
+}

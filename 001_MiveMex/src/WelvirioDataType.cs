@@ -1,0 +1,13 @@
+namespace MiveMex
+{
+    /// <summary>
+    /// Data type codes.
+    /// </summary>
+    public enum WelvirioDataType
+    {
+        S = 1,
+        D = 2,
+        G = 3,
+        O = 4
+    }
+}

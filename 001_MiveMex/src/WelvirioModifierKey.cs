@@ -1,0 +1,11 @@
+namespace MiveMex
+{
+    /// <summary>
+    /// Modifier keys reported with input.
+    /// </summary>
+    public enum WelvirioModifierKey
+    {
+        SHIFT_KEY = 1,
+        CONTROL_KEY = 2
+    }
+}

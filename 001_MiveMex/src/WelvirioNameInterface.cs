@@ -1,0 +1,10 @@
+namespace MiveMex
+{
+    /// <summary>
+    /// Supplies the name used when searching.
+    /// </summary>
+    public interface WelvirioNameInterface
+    {
+        string GetSearchName();
+    }
+}

@@ -1,0 +1,5683 @@
+using System;
+using System.Drawing;
+using System.Diagnostics;
+
+using System.Threading;
+using System.Runtime.CompilerServices;
+
+namespace MiveMex 
+{
+[DebuggerDisplay("Name={a000a} WelvirioType={(WelvirioObjectType)a000}")]
+public abstract class WelvirioObject
+{
+public const int MAJOR_VERSION = 3;
+public const int MINOR_VERSION = 4;
+public const double COORD_MAPPING_ADJ = 0.5;
+public const double EQUATOR_RADIUS = 6.378136e+06;
+public const double POLAR_RADIUS = 6.356752e+06;
+public const double GIS_OUTSIDE_VALUE = -2000d;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal byte a000;
+   
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]   
+internal string a000a;
+  
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]  
+internal WelvirioObject a030b;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal WelvirioObject a027;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal int a028;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal WelvirioObject a029;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal WelvirioObject a030;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a000b;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a001;
+ 
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a002;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a003;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a004;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a004a;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a005;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a006;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a007;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a008;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a008a;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a008b;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a008c;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a009;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a010;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a012;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a013;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a014;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a015;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a017;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a018;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a019;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a020;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a021;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a022;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a022a;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a022b;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal bool a022c;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal byte a016;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal byte a023;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal byte a024;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal byte a025;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal byte a026;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal byte a026a;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal static WelvirioObject def_color = null;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal static System.Drawing.Font def_font = null;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal static long start_time = 0L;
+
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal static System.Random global_random = new System.Random();
+
+//------------------------------------------------
+//  Container helpers
+//------------------------------------------------
+
+private static int GetContainerSize( WelvirioObject container )
+{
+    // A container is either a WelvirioList (a000 == 10) or, for any other a000, a WelvirioDynArray; the cast
+    // fails for anything else.
+    return container.a000 == 10 ? ((WelvirioList)container).size : ((WelvirioDynArray)container).size;
+}
+
+/// <summary>
+/// Rewinds the container so that GetContainerNext returns its first element next.
+/// </summary>
+private static void SetContainerStart( WelvirioObject container )
+{
+    // A list restarts at its start node; an array restarts at -1 because GetContainerNext
+    // increments the index before reading.
+    if( container.a000 == 10 )
+        ((WelvirioList)container).current_index = ((WelvirioList)container).start;
+    else
+        ((WelvirioDynArray)container).current_index = -1;
+}
+
+/// <summary>
+/// Returns the element at the cursor and moves it one step forward. Callers must not call this more
+/// times than GetContainerSize returns, because the array branch does no bounds check.
+/// </summary>
+private static WelvirioObject GetContainerNext( WelvirioObject container )
+{
+    if( container.a000 == 10 )
+        return (WelvirioObject)((WelvirioList)container).lsGetElemSetNext();
+
+    WelvirioDynArray dyn_array = (WelvirioDynArray)container;
+    // The pre-increment pairs with the -1 set in SetContainerStart, so the first call reads index
+    // 0.
+    return (WelvirioObject)dyn_array.array[ ++dyn_array.current_index ];
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal void obCreate()
+{
+    // Objects with a025 >= 3 are treated as WelvirioDrawable, and each gets its own a030c data point
+    // starting at 1.0.
+    if( a025 >= 3 )
+	{
+		((WelvirioDrawable)this).a030c = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
+		((WelvirioDDataValue)((WelvirioDataPoint)((WelvirioDrawable)this).a030c).data_obj ).value = 1.0;	
+	}
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result of CloneCheck()
+{
+    switch ( a023 )
+	{
+	// a023 == 4 marks a bound object. When rebinding, it is shared by name through the rebind
+	// array instead of being cloned.
+	case 4 :
+		if( ((WelvirioRebindMessage)msg).a133 )
+		{
+		    // Binding is by name, so an unnamed bound object cannot be matched and falls through
+		    // to the normal copy check.
+		    if( a000a == null )
+				WelvirioGlobal.ErrorHandler( "Unnamed bound object!", 2, null );
+		    else
+		    {
+		        WelvirioObject ptr2 = obFindBindObj( msg );
+		        if( ptr2 != null )
+				    return ptr2; // skip this cloning, continue with next object!!!
+		    }
+		}
+		break;
+
+	// These a023 values never keep the original, whatever the clone type.
+	case 3 :
+	case 5 :
+	case 6 :
+		break;
+
+	default :
+	{
+		// The clone type in a135 together with this object's a023 level decides whether the
+		// original is shared instead of copied. For example, with a135 == 1 any a023 >= 1 is
+		// shared.
+		bool keep_original = false;
+
+		switch ( ((WelvirioCloneMessage)msg).a135 )
+		{
+			case 0 : if( a023 >= 2 ) keep_original = true;
+				break;
+			case 1 : if( a023 >= 1 ) keep_original = true;
+				break;
+			// For clone type 3, only objects with a000 == 2 are shared.
+			case 3 : if( a000 == 2 ) keep_original = true;
+				break;
+			case 2 :
+			case 4 :
+			case 5 :
+				break;
+			default :
+				WelvirioGlobal.ErrorHandler( "Invalid default case.", 0, null );
+				break;
+		}
+		if( keep_original ) 
+			return this;
+		break;
+	}
+	}
+
+	// a017/a027 form the per-pass "already cloned" mark. They let shared sub-objects be copied
+	// once and reused, so the copy keeps the same sharing as the original. obCloneFinish sets them
+	// and obClearFlag resets them.
+	if( a017 ) 
+		return a027;
+	else       
+		return null;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal void obCloneFinish( WelvirioMessage msg, WelvirioObject orig_obj )
+{
+    a000a   = orig_obj.a000a;
+    a000b   = orig_obj.a000b;
+    a001    = orig_obj.a001;
+
+    a023    = orig_obj.a023;
+    a026a   = orig_obj.a026a;
+	a022c	= orig_obj.a022c;
+
+    // Clone type 4 leaves the attached a030b out of the copy.
+    if( ((WelvirioCloneMessage)msg).a135 != 4 )
+		a030b = orig_obj.a030b == null ? null : ((WelvirioObject)orig_obj.a030b).obClone( msg );
+
+	// Drawable-only state and sub-objects. Each reference goes through obClone so that shared
+	// parts stay shared in the copy.
+	if( a025 >= 3 )
+	{
+		a024  = orig_obj.a024;
+        a026  = orig_obj.a026;
+		a015  = orig_obj.a015;
+		a016  = orig_obj.a016;
+		a022  = orig_obj.a022;
+
+		((WelvirioDrawable)this).a030c 	   = ((WelvirioDrawable)orig_obj).a030c	   == null ? null : ((WelvirioDrawable)orig_obj).a030c.obClone( msg );
+		((WelvirioDrawable)this).a030d	   = ((WelvirioDrawable)orig_obj).a030d	   == null ? null : ((WelvirioDrawable)orig_obj).a030d.obClone( msg );
+		((WelvirioDrawable)this).a030g 	   = ((WelvirioDrawable)orig_obj).a030g	   == null ? null : ((WelvirioDrawable)orig_obj).a030g.obClone( msg );
+		((WelvirioDrawable)this).a030l      = ((WelvirioDrawable)orig_obj).a030l;
+		((WelvirioDrawable)this).a030h 	   = ((WelvirioDrawable)orig_obj).a030h  == null ? null : ((WelvirioDrawable)orig_obj).a030h.obClone( msg );
+		((WelvirioDrawable)this).a030i 	   = ((WelvirioDrawable)orig_obj).a030i  == null ? null : ((WelvirioDrawable)orig_obj).a030i.obClone( msg );
+	}
+
+	// This must come after the copy is built: obCloneCheck returns a027 for any later reference to
+	// the original while a017 is set.
+	orig_obj.a017                = true;
+	orig_obj.a027           = this;
+}
+ 	
+//================================================
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obCloneTop( int clone_type, WelvirioObject rebind_ref )
+{
+	WelvirioObject new_obj;
+ 	WelvirioMessage cl_msg = WelvirioUtil.NewMessage( 2 );
+
+	//reset the clone message
+        ((WelvirioCloneMessage)cl_msg).a135 = clone_type;
+
+        //perform rebinding
+        if( rebind_ref != null )
+        {
+            ((WelvirioRebindMessage)cl_msg).a133 = true;
+            ((WelvirioRebindMessage)cl_msg).a128 = ((WelvirioReference)rebind_ref).a128;
+
+            // With rebinding, the message carries the rebind array in both directions, so names
+            // bound during this clone are kept for later clones through the same reference.
+            new_obj = this.obClone( cl_msg );
+
+            ((WelvirioReference)rebind_ref).a128 = ((WelvirioRebindMessage)cl_msg).a128;
+        }
+        else
+            new_obj = this.obClone( cl_msg );
+
+        //fix the complex path references
+        if( ((WelvirioCloneMessage)cl_msg).a129 != null )
+            WelvirioXform.xfFixComplexPath( cl_msg );
+
+        //clean-up
+        WelvirioUtil.FreeCacheObject( cl_msg, 14 );
+        cl_msg = null;
+
+        //send the message
+        WelvirioMessage staticonly_msg = WelvirioUtil.NewMessage( 32 );
+
+        // Message 32 walks the source tree and resets a017/a027. Without it, the next clone would
+        // return stale copies from this pass.
+        obSendMessage( staticonly_msg );
+
+        WelvirioUtil.FreeCacheObject( staticonly_msg, 14 );
+        staticonly_msg = null;
+
+	return new_obj;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obClone( WelvirioMessage msg ) //Returns a pointer to the new object
+{
+    WelvirioObject new_obj = obCloneCheck( msg );
+    if( new_obj != null )
+    	return new_obj;
+
+    new_obj = ((WelvirioInterface)this).Clone( msg ); //Clone, specific for every object
+
+    new_obj.obCloneFinish( msg, this );
+
+    return new_obj;
+}
+//------------------------------------------------
+
+private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found object
+{
+    WelvirioObject new_obj;
+
+    // Only data values can be rebound by name.
+    if( this.a000 != 2 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid bind object type. ", 0, null );
+        return null;
+    }
+
+    WelvirioObject rebind_array;
+    WelvirioObject ptr2;
+
+    //1. Find the object in the rebinding array (create if doesn't exist yet)
+
+    if( ((WelvirioRebindMessage)msg).a128 == null )
+    { // create the rebinding array
+        // The rebind array is created lazily on the first bound object and handed back through the
+        // message, so the caller keeps it across clones and loads.
+        rebind_array = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+        rebind_array.a000b = true;
+
+        ((WelvirioRebindMessage)msg).a128 = rebind_array;
+        ptr2 = null;
+    }
+    else
+    {
+        rebind_array = ((WelvirioRebindMessage)msg).a128;
+	// Lookup by name: mode 2 matches on the a000a name.
+	ptr2 = (WelvirioObject)((WelvirioContainer)rebind_array).Find( this.a000a, 0, 0, null, 2, 0 );
+    }
+
+    //2. Rebind or clone the found object or clone the original object 
+
+    WelvirioObject ob_clone = null;
+    bool found = true;
+
+    WelvirioMessage cl_msg = WelvirioUtil.NewMessage( 2 );
+    ((WelvirioCloneMessage)cl_msg).a135 = 2;
+
+    if( ptr2 == null )
+    { // no object found - create a new one with this name
+        // This clone uses type 2, so nested parts follow the type-2 sharing rule in obCloneCheck.
+        ob_clone = this.obClone( cl_msg );
+        ptr2 = WelvirioDataPoint.dpCreate( ((WelvirioDataValue)this).type, 0, ob_clone );
+        ptr2.a000a = this.a000a;
+        ptr2.a000b = true;
+        // 5 marks the wrapper as not attached to any drawing. Only 5 or 6 are expected on later
+        // lookups.
+        ptr2.a023 = 5; // not attached object
+
+        ((WelvirioContainer)rebind_array).Add( ptr2, 0, 0, null, null );
+
+        new_obj = ((WelvirioDataPoint)ptr2).data_obj;
+        // The shared copy itself has a023 reset to 0, so cloning it later does not treat it as
+        // bound again.
+        new_obj.a023 = 0;
+    }
+    else if( ptr2.a000 != 3 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid rebind object type.", 2, null );
+        new_obj = null;
+        found = false;
+    }
+    else
+    { //found: rebind or clone
+        switch ( ptr2.a023 )
+        {
+            case 5 : break;
+            case 6 : break;
+            default : WelvirioGlobal.ErrorHandler( "Warning: Invalid rebind flag.", 2, null ); break;
+        }
+
+        // Same name but a different data type is refused, because sharing one value between a
+        // numeric and a string user would mix types.
+        if( ((WelvirioDataPoint)ptr2).type != ((WelvirioDataValue)this).type )
+        {
+            WelvirioGlobal.ErrorHandler( "Rebind object data type mismatch, correct or reset rebind array.", 2, null );
+            new_obj = null;
+            found = false;
+        }
+        else
+            new_obj = ((WelvirioDataPoint)ptr2).data_obj; // found in the hierarchy, rebind
+    }
+
+    //rebind the attr_obj only
+    if( found && ( this.a030b != null || ((WelvirioDataValue)this).alarm_obj != null ) )
+    {
+        if( ptr2.a023 != 6 )
+        {
+            // An already set-up shared value is not changed here, because its hierarchy would then
+            // be out of date.
+            if( new_obj.a002 )
+            {
+                WelvirioGlobal.ErrorHandler( "Unxepected rebind_dv state!", 0, null );
+            }
+            else
+            {
+                // Copies the caller's clone type when the incoming message is itself a clone
+                // message (a032 == 2).
+                if( msg.a032 == 2 ) ((WelvirioCloneMessage)cl_msg).a135 = ((WelvirioCloneMessage)msg).a135;
+
+                if( this.a030b != null && !this.a030b.a017 )
+                    new_obj.a030b = this.a030b.obClone( cl_msg );
+
+                // new alarm_obj
+                WelvirioObject alarm_obj = ((WelvirioDataValue)this).alarm_obj;
+                if( alarm_obj != null && !alarm_obj.a017 )
+                    ((WelvirioDataValue)new_obj).alarm_obj = alarm_obj.obClone( cl_msg );
+            }
+        }
+    }
+
+    // clean up
+    WelvirioUtil.FreeCacheObject( cl_msg, 14 );
+    cl_msg = null;
+
+    return new_obj;
+}
+
+
+//***********************************************************************
+//*								Read object from the disk		        *
+//***********************************************************************
+[System.Diagnostics.DebuggerHidden]
+internal static WelvirioObject obLoad( WelvirioMessage msg )
+{
+    int ob_id = 0;
+    WelvirioObject new_obj = null;
+
+    // The leading byte selects the class. It is the same a000 byte that obSave writes before each
+    // object.
+    ob_id = ((WelvirioSLMessage)msg).a035.ReadByte();
+
+  switch ( ob_id )
+  {
+        case 1 :
+			new_obj = new WelvirioReference( msg );
+            break;
+
+		case 2 :
+            new_obj = WelvirioDataValue.dvLoad( msg );
+	    break;
+
+		case 3 :
+			new_obj = WelvirioDataPoint.dpLoad( msg );
+			break;
+
+		case 4 :
+			new_obj = WelvirioMatrix.LoadMatrix( msg );
+			break;
+
+		case 5 :
+			new_obj = new WelvirioFunction( msg );
+			break;
+
+		case 6 :
+			new_obj = new WelvirioXform( msg );
+			break;
+
+		case 7 :
+			new_obj = new WelvirioVector( msg );
+			break;
+
+		case 8 :
+			new_obj = new WelvirioPolygon( msg );
+			break;
+
+		case 9 :
+			new_obj = new WelvirioDynArray( msg );
+			break;
+
+		case 10 :
+			new_obj = new WelvirioList( msg );
+			break;
+
+		case 11 :
+	        new_obj = new WelvirioScreen( msg );
+			break;
+
+		case 12 :
+			new_obj = new WelvirioConnection( msg );
+			break;
+
+		case 13 :
+			new_obj = new WelvirioViewport( msg );
+			break;
+
+		case 14 :
+			new_obj = new WelvirioMarker( msg );
+			break;
+
+		case 29 :
+            new_obj = new WelvirioImage( msg );
+			break;
+
+		case 15 :
+			new_obj = new WelvirioText( msg );
+			break;
+
+		case 16 :
+			new_obj = new WelvirioFontTable( msg );
+			break;
+
+		case 17 :
+			new_obj = new WelvirioResourceReference( msg );
+			break;
+
+		case 18 :
+			new_obj = new WelvirioArc( msg );
+			break;
+
+		case 19 :
+			new_obj = new WelvirioParallelogram( msg );
+			break;
+
+		case 20 :
+			new_obj = new WelvirioSquareSeries( msg );
+			break;
+
+		case 21 :
+			new_obj = new WelvirioSeries( msg );
+			break;
+
+		case 22 :
+			new_obj = new WelvirioColorTable( msg );
+			break;
+
+		case 23 :
+			new_obj = new WelvirioHistory( msg );
+			break;
+
+		case 24 :
+			new_obj = new WelvirioPolyline( msg );
+			break;
+
+		case 25 :
+			new_obj = new WelvirioPolySurface( msg );
+			break;
+
+		case 26 :
+			new_obj = new WelvirioFrame( msg );
+			break;
+
+		case 27 :
+			new_obj = new WelvirioFont( msg );
+			break;
+
+		case 30 :
+			new_obj = new WelvirioEdge( msg );
+			break;
+
+		case 31 :
+			new_obj = new WelvirioSpline( msg );
+			break;
+
+		case 32 :
+			new_obj = new WelvirioRenderingAttr( msg );
+			break;
+
+		case 33 :
+			new_obj = new WelvirioBoxAttr( msg );
+			break;
+
+		case 34 :
+			new_obj = new WelvirioLight( msg );
+			break;
+
+		case 35 :
+			new_obj = new WelvirioGIS( msg );
+			break;
+
+		case 36 :
+			new_obj = new WelvirioTag( msg );
+			break;
+
+		case 37 :
+			new_obj = new WelvirioRounded( msg );
+			break;
+
+		case 38 :
+			new_obj = new WelvirioChart( msg );
+			break;
+
+		case 39 :
+			new_obj = new WelvirioPlot( msg );
+			break;
+
+		case 40 :
+			new_obj = new WelvirioLineAttr( msg );
+			break;
+
+		case 41 :
+			new_obj = new WelvirioAxis( msg );
+			break;
+
+		case 42 :
+			new_obj = new WelvirioLevelLine( msg );
+			break;
+
+		case 43 :
+			new_obj = new WelvirioLegend( msg );
+			break;
+
+		case 44 :
+			new_obj = new WelvirioChartArea( msg );
+			break;
+
+		// An unknown type byte means the stream is not in a format this reader knows. Returning
+		// null lets the caller stop on the stream error.
+		default :		
+			WelvirioGlobal.ErrorHandler( "Invalid object or corrupted drawing. Save as ASCII to use with Java.", 2, null );
+                        return null;
+  }
+
+    // The common fields are read after the constructor, so a023 and the name are not yet known
+    // inside the constructor.
+    new_obj.obReadWrite( msg );
+
+	//deal with bound objects
+	WelvirioObject ptr2 = null;
+
+	// A bound object being loaded with rebinding is replaced by the shared object of the same
+	// name, as in cloning.
+	if( new_obj.a023 == 4 && ((WelvirioRebindMessage)msg).a133 ) 
+	{
+	    if( new_obj.a000a == null )
+	    	WelvirioGlobal.ErrorHandler( "Unnamed bound object!", 2, null );
+	    else 
+	    	if( (ptr2 = new_obj.obFindBindObj( msg )) != null )
+		    return ptr2;
+	}
+
+    return new_obj;
+}
+
+//-----------------------------------------------------------------------
+//						HIERARCHICAL INITIALIZATION
+//-----------------------------------------------------------------------
+private int obHISetup( WelvirioMessage msg )
+{
+        WelvirioObject parent, xform, concat;
+        WelvirioObject ptr2;
+        bool group_attr = false;
+
+        parent = ((WelvirioSetupMessage)msg).a039;
+        // Tags cached at the parent become out of date when a child is attached. The grid polygon
+        // is excluded from this.
+        if( parent != null && parent.a022a && this != WelvirioGlobal.grid_polygon )
+            parent.obFlushParentTags( false );
+
+	// With one parent, a029 holds that parent. With a second parent it becomes a list of parents,
+	// and a018 records that a029 is now a list.
+	if( a029 == null )
+		a029 = parent;
+	else
+	{
+	    // First time a second parent arrives: move the single parent into a new array.
+	    if( !a018 )
+	    {
+		a018 = true;
+
+		ptr2 = a029; // ptr2 = old list
+
+		a029 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+		((WelvirioContainer)a029).Add( ptr2, 0, 0, null, null );
+	    }
+
+	    ((WelvirioContainer)a029).Add( parent, 0, 0, null, null );
+	}
+
+	// An object shared by several parents is initialised only once; later parents are only
+	// recorded above.
+	if( a002 )  //Already been initialized
+	{
+		return 0;
+	}
+
+	concat    = ((WelvirioHISetupMessage)msg).a040;
+
+	// Marks the object as set up and clears the drawing-setup flags, so the next drawing setup
+	// computes everything fresh.
+	a002   = true;
+	a003   = true;
+	a004   = false;
+	a004a  = false;
+	a005   = false;
+	a007   = false;
+	a006   = false;
+
+	((WelvirioSetupMessage)msg).a039 = this;
+
+	// Objects with a025 >= 2 take the current viewport from the message.
+	if( a025 >= 2 ) ((WelvirioViewported)this).viewport = ((WelvirioHISetupMessage)msg).a041;
+
+	if( a025 >= 3 )
+	{
+		((WelvirioDrawable)this).a048 = null;
+
+		group_attr = ((WelvirioHISetupMessage)msg).a110;
+
+		// a026a is a coordinate flag. A nonzero value starts or stops grouping: 7, or inherit
+		// while already grouped, keeps it on, and other values turn it off below this object.
+		if( a026a != 0 )
+		{
+			if( a026a == 7 || ( ((WelvirioHISetupMessage)msg).a110 && a026a == 0 )  )
+				((WelvirioHISetupMessage)msg).a110 = true;
+			else
+				((WelvirioHISetupMessage)msg).a110 = false; // own attribute
+		}
+		// mark whether a common or grouping attribute
+		a008a = ((WelvirioHISetupMessage)msg).a110;
+
+		// A viewport (a000 == 13) starts a new coordinate space, so grouping does not pass into
+		// its children.
+		if( a000 == 13 ) ((WelvirioHISetupMessage)msg).a110 = false;
+	}
+
+   //------------------Start of Xform Propagation-------------------
+
+	xform = this.a030b;
+
+	// With its own transformation, the object combines it with the concatenation inherited from
+	// above and hands the result down as the next one.
+	if( xform != null )
+	{
+		if( a025 > 0 )
+		{
+		    // The second test adds nothing, since a025 >= 3 implies a025 >= 2.
+		    if( a025 >= 2 || a025 >= 3 )
+		    {
+			switch ( xform.a000 )
+			{
+			// A vector transformation (type 7) is combined per role into a concatenated vector.
+			case 7 :  ((WelvirioXformed)this).a040 = WelvirioVector.vcCreateConcat( xform, concat, a026a, parent ); break;
+
+			// A single transformation (type 6) replaces only the entry for its own role in a copy
+			// of the inherited vector.
+			case 6 :  		
+                                                {
+                                                        WelvirioObject ptr6;
+                                                        WelvirioInteger val_ob;
+
+                                                        ((WelvirioXformed)this).a040 = WelvirioVector.vcCreateConcat( null, concat, 0, null );
+
+                                                        ptr6 = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, a026a, parent );
+
+                                                        val_ob = WelvirioUtil.NewIntegerValue( (int)((WelvirioXform)xform).role );
+                                                        ((WelvirioContainer)((WelvirioXformed)this).a040).Delete( 4, 0, val_ob, true, ptr6, null );
+                                                        // The cached integer key is handed back after use.
+                                                        if( val_ob != null )
+                                                        {
+                                                                WelvirioUtil.FreeCacheObject( val_ob, 5 );
+                                                                val_ob = null;
+                                                        }
+                                                }
+                                                break;
+
+			default  : WelvirioGlobal.ErrorHandler( "Invalid object's xform", 0, null ); break;
+			}
+		    }
+		    else 
+		    	((WelvirioXformed)this).a040 = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, a026a, parent );
+
+		    ((WelvirioHISetupMessage)msg).a040 = null;
+
+	            ((WelvirioXformed)this).a040.obSendMessage( msg );
+
+		    ((WelvirioHISetupMessage)msg).a040 = ((WelvirioXformed)this).a040; //next xform
+		}
+		else if( xform.a000 == 6 )
+		{
+			((WelvirioHISetupMessage)msg).a040 = null;
+
+                    xform.obSendMessage( msg );
+
+			((WelvirioHISetupMessage)msg).a040 = concat; //next xform
+		}
+		else
+			WelvirioGlobal.ErrorHandler( "Can't accept vector as an xform for a dv.", 0, null );
+	}
+	else //no attr_obj
+	{
+		// Without its own transformation, the object reuses the inherited concatenation. It builds
+		// a new one only when a026a asks for a different coordinate system.
+		if( a025 > 0 )
+		{
+		    bool  need_concat = false;
+
+		    if( a025 >= 2 )
+		    {
+
+				// a026a == 0 shares the parent's concatenation object instead of copying it.
+				if( a026a == 0 )
+					((WelvirioXformed)this).a040 = concat;
+				else
+				{
+					((WelvirioXformed)this).a040 = WelvirioVector.vcCreateConcat( null, concat, a026a, parent );
+					need_concat = true;
+				}
+		    }
+		    else
+		    {
+			if( concat != null )
+			{
+				switch ( a000 )
+			        {
+					case 3 :
+						if( a026a == 0 )
+							((WelvirioXformed)this).a040 = (WelvirioObject)((WelvirioVector)concat).array[(int)((WelvirioDataPoint)this).role];
+						else        { ((WelvirioXformed)this).a040 = CreateScreenConcat( null, concat, ((WelvirioDataPoint)this).role, a026a, parent ); need_concat = true; }
+						break;
+
+					case 6 :
+						if( a026a == 0 )
+							((WelvirioXformed)this).a040 = concat;
+						else        { ((WelvirioXformed)this).a040 = CreateScreenConcat( null, concat, ((WelvirioXform)concat).role, a026a, parent ); need_concat = true; }
+						break;
+
+					default :
+						WelvirioGlobal.ErrorHandler( "Invalid default case.", 0, null );
+						break;
+				}
+			}
+			else
+				((WelvirioXformed)this).a040 = null;
+		    }
+
+		    // A newly built concatenation has to be set up itself before children use it as
+		    // theirs.
+		    if( need_concat )
+		    {
+				((WelvirioHISetupMessage)msg).a040 = null;
+
+				((WelvirioXformed)this).a040.obSendMessage( msg );
+		    }
+
+		    ((WelvirioHISetupMessage)msg).a040 = ((WelvirioXformed)this).a040; // next xform
+		}
+	}
+//-------------------------End of Xform Propagation--------------------------
+	if( a025 >= 3 )
+	{
+		((WelvirioDrawable)this).a030c.obSendMessage( msg );
+		// The bounding box is allocated once and kept across resets. Its contents are filled
+		// during drawing setup.
+		if( ((WelvirioDrawable)this).a030e == null ) ((WelvirioDrawable)this).a030e = new WelvirioCube();
+	}
+
+	((WelvirioInterface)this).SendMessage(msg);
+
+	// Sub-objects are set up after the object's own transformation so that they inherit it.
+	if( a025 >= 3 )
+	{
+		if( ((WelvirioDrawable)this).a030i != null )
+			obTraverseArray( msg, ((WelvirioDrawable)this).a030i );
+
+		if( a000 != 13 )
+		{
+			// When a030l is set, a030g is skipped during setup.
+			if( ((WelvirioDrawable)this).a030g != null && !((WelvirioDrawable)this).a030l ) obTraverseArray( msg, ((WelvirioDrawable)this).a030g );
+			if( ((WelvirioDrawable)this).a030h != null ) obTraverseArray( msg, ((WelvirioDrawable)this).a030h );
+		}
+		if( ((WelvirioDrawable)this).a030d != null ) obTraverseArray( msg, ((WelvirioDrawable)this).a030d );	
+
+		((WelvirioHISetupMessage)msg).a110 = group_attr;
+
+		// When the message requests it, these container-like types (1, 9, 10, 20, 21, 35) are
+		// marked with a008b. obChange then sets a008c on a change to a030c.
+		if( ((WelvirioHISetupMessage)msg).a008b ) 
+		{ 
+		    switch ( a000 )
+		    {
+		    case 1  :
+		    case 9  :
+		    case 10 :
+		    case 20 :
+		    case 21 :
+		    case 35 : a008b = true; break;
+		    }
+		}
+	}
+
+	((WelvirioSetupMessage)msg).a039 = parent;
+
+	((WelvirioHISetupMessage)msg).a040 = concat;
+
+	return 0;
+}
+
+//---------------------------End of obHISetup()---------------------------
+[System.Diagnostics.DebuggerHidden]
+internal static WelvirioObject CreateScreenConcat( WelvirioObject xform, WelvirioObject orig_concat, int role, byte coord_flag, WelvirioObject parent )
+{
+    WelvirioObject ret_xform;
+    WelvirioObject ptr1, ptr3;
+
+    if( role != 1 ) coord_flag = 0;
+
+    switch ( coord_flag )
+    {
+    case 1 :
+    case 2 :
+	ptr3 = new WelvirioXform( (WelvirioRole)role, WelvirioXformType.MATRIX_XF, (WelvirioObject)null, (WelvirioObject)null );
+	((WelvirioMatrix)((WelvirioXform)ptr3).obj1).mtSetScreenXform( coord_flag );
+
+	// With no own transformation, the screen matrix is used by itself. Otherwise the own
+	// transformation is applied first.
+	if( xform == null ) ret_xform = ptr3;
+	else ret_xform = new WelvirioXform( (WelvirioRole)role, WelvirioXformType.CONCATENATE_XF, xform, ptr3 );
+
+	break;
+
+    case 7 :
+	// GIS coordinates need a GIS parent (a000 == 35) to take the projection from.
+	if( parent.a000 == 35 )
+	    ptr1 = parent;
+	else
+	{
+	    WelvirioGlobal.ErrorHandler( "Non-gis parent object for GIS coords.", 2, null );
+	    ptr1 = null;
+	}
+
+	ptr3 = new WelvirioXform( (WelvirioRole)role, WelvirioXformType.UTM_INVERSED_XF, ptr1, (WelvirioObject)null );
+	// Without a GIS parent, the parent is stored in path_array instead.
+	if( ptr1 == null ) ((WelvirioXform)ptr3).path_array = parent;
+
+	if( xform == null )
+	    ret_xform = ptr3;
+	else     ret_xform = new WelvirioXform( (WelvirioRole)role, WelvirioXformType.CONCATENATE_GIS_XF, xform, ptr3 );
+
+	break;
+
+    default :
+	if( coord_flag != 0 )
+	    WelvirioGlobal.ErrorHandler( "Invalid CoordFlag value. ", 0, null );
+
+	// A concatenated vector supplies the entry for this role. A single transformation is used as
+	// is.
+	if( orig_concat != null && orig_concat.a000 == 7 )
+	    ptr3 = (WelvirioObject)((WelvirioVector)orig_concat).array[role];
+	else ptr3 = orig_concat;
+
+	// Null parts are skipped instead of concatenated, so a child without a transformation shares
+	// the parent's object.
+	if( xform == null )  ret_xform = ptr3;
+	else if( ptr3 == null ) ret_xform = xform;
+	else ret_xform = new WelvirioXform( (WelvirioRole)role, WelvirioXformType.CONCATENATE_XF, xform, ptr3 );
+
+	break;
+    }
+
+    return ret_xform;
+}
+
+//-----------------------------------------------------------------------
+//						DRAWING INITIALIZATION
+//-----------------------------------------------------------------------
+private int obDISetup( WelvirioMessage msg )
+{
+    WelvirioObject parent = ((WelvirioSetupMessage)msg).a039;
+
+    // A missing hierarchy setup is done here first, so drawing setup can assume a002 is set.
+    if( !a003 )
+        WelvirioHUtil.obReSetup( this, parent, true );
+
+    int type = a000;
+    bool saved_full_setup = ((WelvirioDISetupMessage)msg).a044;
+    bool saved_a045 = false;
+    bool was_visible = false;
+    bool first_setup;
+
+    // A full setup clears the up-to-date flags so everything is recomputed. Some types keep part
+    // of their state.
+    if( saved_full_setup )
+    {
+        switch( type )
+        {
+        case 2:
+            break;
+
+        case 15:
+            // After a resize, a text's font-size constraint is marked for recomputing, but only if
+            // it is not already pending (a008).
+            if( ((WelvirioScreen)((WelvirioViewport)((WelvirioViewported)this).viewport).screen).was_resized )
+            {
+                WelvirioObject size_dv = ((WelvirioDataPoint)((WelvirioText)this).font_size_cn_obj).data_obj;
+                if( !size_dv.a008 )
+                {
+                    size_dv.a007 = false;
+                    size_dv.a008 = true;
+                }
+            }
+            a004 = false;
+            a005 = false;
+            break;
+
+        // Only embedded viewports are fully reset. A top-level viewport keeps its state.
+        case 13:
+            if( ((WelvirioViewport)this).is_embedded )
+            {
+                a004 = false;
+                a005 = false;
+                a006 = false;
+            }
+            break;
+
+        default:
+            a004 = false;
+            a005 = false;
+            a006 = false;
+            break;
+        }
+    }
+
+    if( !a005 || !a004 )
+    {
+        ((WelvirioSetupMessage)msg).a039 = this;
+
+        // a004 false means this is the first drawing setup since hierarchy setup or reset.
+        if( !a004 )
+        {
+            a004 = true;
+            a005 = false;
+            a008c = false;
+            a004a = true;
+            first_setup = true;
+            a010 = true;
+            a013 = false;
+
+            if( a025 >= 3 )
+            {
+                // Each first setup marks the box for a rebuild (a009) and a full redraw (a014). A
+                // screen (type 11) does not rebuild its box.
+                if( type != 11 )
+                    a009 = true;
+                a014 = true;
+
+                if( type == 13 )
+                {
+                    ((WelvirioViewport)this).something_to_update = true;
+                    // A viewport drops its accumulated redraw region and flags the screen as
+                    // resized, so the next update repaints it whole.
+                    WelvirioXDraw.DestroyRegion( this );
+                    ((WelvirioScreen)((WelvirioViewport)this).screen).was_resized = true;
+                }
+            }
+        }
+        else
+            first_setup = false;
+
+        // a010 marks a changed transformation. On a later setup it forces a full setup of the
+        // subtree, since every child's geometry depends on it.
+        if( a010 )
+        {
+            a010 = false;
+            if( !first_setup )
+                ((WelvirioDISetupMessage)msg).a044 = true;
+        }
+
+        WelvirioObject xform = a030b;
+        if( a025 > 0 )
+        {
+            // The concatenation is set up before the object because the object's geometry is
+            // computed through it.
+            if( ( xform != null || a026a != 0 ) && !((WelvirioXformed)this).a040.a005 )
+                WelvirioMessage.msDISetup( ((WelvirioXformed)this).a040 );
+        }
+        else if( xform != null && !xform.a005 )
+            WelvirioMessage.msDISetup( xform );
+
+        bool first_draw = !a005;
+        a005 = true;
+
+        if( a025 >= 3 )
+        {
+            double old_factor;
+
+            // a012 tells the first child to copy its box into this box instead of merging, which
+            // resets the box before it is rebuilt.
+            if( a009 )
+                a012 = true;
+
+            if( !first_setup )
+            {
+                was_visible = a021;
+                old_factor = ((WelvirioDrawable)this).a030k;
+            }
+            else
+                old_factor = 0d;
+
+            ((WelvirioDrawable)this).a030c.obSendMessage( msg );
+
+            // The visibility value does two jobs: 0 hides, and a negative value also scales. For
+            // example, -0.5 under a parent factor of 2 gives a030k = 1.0.
+            double visibility = ((WelvirioDDataPoint)((WelvirioDrawable)this).a030c).xf_value;
+            bool visible = visibility != 0d;
+            a021 = visible;
+
+            if( visibility < 0d )
+            {
+                if( parent != null )
+                    ((WelvirioDrawable)this).a030k = ((WelvirioDrawable)parent).a030k * Math.Abs( visibility );
+                else
+                    ((WelvirioDrawable)this).a030k = Math.Abs( visibility );
+            }
+            else if( parent != null )
+                ((WelvirioDrawable)this).a030k = ((WelvirioDrawable)parent).a030k;
+            else
+                ((WelvirioDrawable)this).a030k = 1d;
+
+            // An object that becomes visible (other than a viewport) has its area queued for
+            // redraw.
+            if( !first_setup )
+            {
+                if( !was_visible && visible && type != 13 )
+                    a013 = true;
+
+                bool old_scaled = old_factor != 1d;
+                bool new_scaled = ((WelvirioDrawable)this).a030k != 1d;
+                // A change in the inherited scale moves every child, so the subtree is set up
+                // fully. For example, old 1.0 → new 0.5, or 0.5 → 0.25.
+                if( old_scaled != new_scaled || ( new_scaled && old_factor != ((WelvirioDrawable)this).a030k ) )
+                {
+                    ((WelvirioDISetupMessage)msg).a044 = true;
+                    if( type == 13 )
+                        ((WelvirioViewport)this).vpMarkWholeVP( false );
+                }
+            }
+
+            // When a024 == 1, a045 is set for this object's subtree and restored to its earlier
+            // value afterwards.
+            saved_a045 = ((WelvirioDISetupMessage)msg).a045;
+            if( !saved_a045 && a024 == 1 )
+                ((WelvirioDISetupMessage)msg).a045 = true;
+        }
+
+        ((WelvirioInterface)this).SendMessage( msg );
+
+        if( a025 >= 3 )
+        {
+            WelvirioDrawable drawable = (WelvirioDrawable)this;
+
+            ((WelvirioDISetupMessage)msg).a045 = saved_a045;
+
+            if( drawable.a030i != null )
+                obTraverseArray( msg, drawable.a030i );
+            if( drawable.a030g != null && !drawable.a030l && a000 != 13 )
+                obTraverseArray( msg, drawable.a030g );
+            if( drawable.a030h != null )
+                obTraverseArray( msg, drawable.a030h );
+            if( drawable.a030d != null )
+                obTraverseArray( msg, drawable.a030d );
+
+            // Shadows and arrowheads extend past the geometry, so after the children are merged
+            // the box is grown by their extent. For example, a shadow offset of (3, -5) grows it
+            // by 5 on each side.
+            if( a009 && first_draw )
+            {
+                if( drawable.a030i != null )
+                {
+                    WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)drawable.a030i).shadow_offset_obj).xf_value;
+                    int extent = (int)Math.Max( Math.Abs( shadow_offset.x ), Math.Abs( shadow_offset.y ) );
+                    if( extent != 0 )
+                    {
+                        drawable.a030e.p1.x -= extent;
+                        drawable.a030e.p2.x += extent;
+                        drawable.a030e.p1.y -= extent;
+                        drawable.a030e.p2.y += extent;
+                    }
+
+                    // Arrowheads also grow the box in z. Text, markers and viewports (a000 15, 14,
+                    // 13) never get arrow growth.
+                    if( (int)((WelvirioDDataPoint)((WelvirioRenderingAttr)drawable.a030i).arrow_type_obj).xf_value != 0 &&
+                        a000 != 15 && a000 != 14 && a000 != 13 )
+                    {
+                        extent = WelvirioUtil.obGetArrowMaxDimension( this, drawable.a030i );
+                        drawable.a030e.p1.x -= extent;
+                        drawable.a030e.p2.x += extent;
+                        drawable.a030e.p1.y -= extent;
+                        drawable.a030e.p2.y += extent;
+                        drawable.a030e.p1.z -= extent;
+                        drawable.a030e.p2.z += extent;
+                    }
+                }
+
+                // A text box frame is added separately in x and y.
+                if( type == 15 && ((WelvirioText)this).box_attr != null )
+                {
+                    WelvirioJPoint box_offset = (WelvirioJPoint)WelvirioUtil.GetCacheObject( 0 );
+                    ((WelvirioText)this).txGetBoxOffset( box_offset );
+                    if( box_offset.x != 0 )
+                    {
+                        drawable.a030e.p1.x -= box_offset.x;
+                        drawable.a030e.p2.x += box_offset.x;
+                    }
+                    if( box_offset.y != 0 )
+                    {
+                        drawable.a030e.p1.y -= box_offset.y;
+                        drawable.a030e.p2.y += box_offset.y;
+                    }
+                    WelvirioUtil.FreeCacheObject( box_offset, 0 );
+                }
+            }
+        }
+
+        ((WelvirioSetupMessage)msg).a039 = parent;
+        ((WelvirioDISetupMessage)msg).a044 = saved_full_setup;
+
+        // a004a is set during the first setup and cleared at its end.
+        if( first_setup )
+            a004a = false;
+    }
+
+    // Add the bounding box to the parent's box
+    if( parent != null && parent.a025 >= 3 && parent.a009 )
+    {
+        if( a025 >= 3 && ( type != 13 || !((WelvirioScreen)((WelvirioViewport)this).screen).no_geometry_hint ) )
+        {
+            // When the message sets a132, the box is not merged and any pending redraw is dropped.
+            if( !((WelvirioDISetupMessage)msg).a132 )
+            {
+                // A viewport parent keeps its own box. Children draw inside it and do not grow it.
+                if( parent.a000 != 13 )
+                {
+                    WelvirioCube parent_box = ((WelvirioDrawable)parent).a030e;
+                    WelvirioCube box = ((WelvirioDrawable)this).a030e;
+
+                    // The first child replaces the stale parent box. Later children only widen it.
+                    if( parent.a012 )
+                    {
+                        parent_box.CopyFrom( box );
+                        parent.a012 = false;
+                    }
+                    else
+                    {
+                        if( box.p1.x < parent_box.p1.x ) parent_box.p1.x = box.p1.x;
+                        if( box.p1.y < parent_box.p1.y ) parent_box.p1.y = box.p1.y;
+                        if( box.p1.z < parent_box.p1.z ) parent_box.p1.z = box.p1.z;
+                        if( box.p2.x > parent_box.p2.x ) parent_box.p2.x = box.p2.x;
+                        if( box.p2.y > parent_box.p2.y ) parent_box.p2.y = box.p2.y;
+                        if( box.p2.z > parent_box.p2.z ) parent_box.p2.z = box.p2.z;
+                    }
+                }
+            }
+            else
+                a013 = false;
+        }
+        else if( ((WelvirioDISetupMessage)msg).a043 != 0 && type == 3 &&
+                 ((WelvirioDataPoint)this).type == 3 && ((WelvirioDataPoint)this).role == 1 )
+        {
+            WelvirioCube parent_box = ((WelvirioDrawable)parent).a030e;
+            WelvirioPoint point = ((WelvirioGDataPoint)this).xf_value;
+
+            if( ((WelvirioDISetupMessage)msg).a043 > 1 )
+            {
+                int half_size = ((WelvirioDISetupMessage)msg).a043 / 2;
+                WelvirioCube point_box = (WelvirioCube)WelvirioUtil.GetCacheObject( 2 );
+                point_box.p1.x = point.x - half_size;
+                point_box.p1.y = point.y - half_size;
+                point_box.p1.z = point.z - half_size;
+                point_box.p2.x = point.x + half_size;
+                point_box.p2.y = point.y + half_size;
+                point_box.p2.z = point.z + half_size;
+
+                if( parent.a012 )
+                {
+                    parent_box.CopyFrom( point_box );
+                    parent.a012 = false;
+                }
+                else
+                {
+                    if( point_box.p1.x < parent_box.p1.x ) parent_box.p1.x = point_box.p1.x;
+                    if( point_box.p1.y < parent_box.p1.y ) parent_box.p1.y = point_box.p1.y;
+                    if( point_box.p1.z < parent_box.p1.z ) parent_box.p1.z = point_box.p1.z;
+                    if( point_box.p2.x > parent_box.p2.x ) parent_box.p2.x = point_box.p2.x;
+                    if( point_box.p2.y > parent_box.p2.y ) parent_box.p2.y = point_box.p2.y;
+                    if( point_box.p2.z > parent_box.p2.z ) parent_box.p2.z = point_box.p2.z;
+                }
+                WelvirioUtil.FreeCacheObject( point_box, 2 );
+            }
+            else if( parent.a012 )
+            {
+                parent_box.p1.x = point.x;
+                parent_box.p1.y = point.y;
+                parent_box.p1.z = point.z;
+                parent_box.p2.x = point.x;
+                parent_box.p2.y = point.y;
+                parent_box.p2.z = point.z;
+                parent.a012 = false;
+            }
+            else
+            {
+                if( point.x < parent_box.p1.x ) parent_box.p1.x = point.x;
+                if( point.y < parent_box.p1.y ) parent_box.p1.y = point.y;
+                if( point.z < parent_box.p1.z ) parent_box.p1.z = point.z;
+                if( point.x > parent_box.p2.x ) parent_box.p2.x = point.x;
+                if( point.y > parent_box.p2.y ) parent_box.p2.y = point.y;
+                if( point.z > parent_box.p2.z ) parent_box.p2.z = point.z;
+            }
+        }
+    }
+
+    // a013 means this object's area needs a redraw. It is applied only when the object is visible
+    // and its box is final.
+    if( a013 )
+    {
+        if( a025 >= 3 )
+        {
+            if( a021 )
+                WelvirioXDraw.vpAddBoxToRegion( ((WelvirioViewported)this).viewport, ((WelvirioDrawable)this).a030e );
+            else
+                a013 = false;
+        }
+        else
+        {
+            // A point with a013 set under a polygon that is not already queued adds only the
+            // region around that point.
+            a013 = false;
+            if( parent != null && parent.a000 == 8 && !parent.a013 )
+                WelvirioXDraw.vpAddPyPointBoxToRegion( ((WelvirioViewported)parent).viewport, parent, this );
+        }
+    }
+
+    // When a024 == 3, a013, a014 and a009 are all cleared after the redraw region is handled. A
+    // screen keeps a009.
+    if( a025 >= 3 && a024 == 3 )
+    {
+        a013 = false;
+        a014 = false;
+        if( type != 13 )
+            a009 = false;
+    }
+    return 0;
+}
+
+//-----------------------------------------------------------------------
+//						RESOURCES AND TAGS
+//-----------------------------------------------------------------------
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obCreateResourceList( bool list_named_res, bool list_def_attr, bool list_all, bool add_tail )
+{
+    WelvirioObject res_list, attr_list;
+
+    if( list_named_res || list_all )
+    {
+        WelvirioMessage find_msg = WelvirioUtil.NewMessage( 33 );
+        ((WelvirioFindResMessage)find_msg).a070 = true;
+        ((WelvirioFindResMessage)find_msg).a071 = list_named_res;
+        ((WelvirioFindResMessage)find_msg).a072 = list_all;
+        obSendMessage( find_msg );
+        res_list = ((WelvirioFindResMessage)find_msg).a068;
+        WelvirioUtil.FreeCacheObject( find_msg, 14 );
+    }
+    else
+        res_list = null;
+
+    if( list_def_attr )
+        attr_list = WelvirioAttribute.obGetBrowseAttrList( this, add_tail );
+    else
+        attr_list = null;
+
+    WelvirioObject result = WelvirioUtil.cpCreateConcat( res_list, attr_list );
+    if( result == res_list )
+    {
+        if( attr_list != null )
+            ((WelvirioBasicContainer)attr_list).Flush( 0 );
+    }
+    else if( result == attr_list && res_list != null )
+        ((WelvirioBasicContainer)res_list).Flush( 0 );
+
+    return result;
+}
+
+/// <summary>
+/// Resource search step. Returns 1 to stop a container from going deeper and 0 to skip this object.
+/// a066 holds the nearest named holder the search is inside.
+/// </summary>
+private int obFindResource( WelvirioMessage msg )
+{
+    WelvirioFindResMessage find_msg = (WelvirioFindResMessage)msg;
+
+    // A match has already been found, so no further objects are visited.
+    if( find_msg.a067 != null )
+        return 1;
+
+    WelvirioObject saved_holder = find_msg.a066;
+    bool done = false;
+
+    // The search starts at a named holder (a000b). Searching from an object that is not a holder
+    // returns 0 at once.
+    if( find_msg.a066 == null )
+    {
+        if( !a000b )
+            return 0;
+        find_msg.a066 = this;
+    }
+    else
+    {
+        if( find_msg.a065 != null )
+        {
+            // Names are compared ordinally (case-sensitive). Objects with a001 set are never
+            // matched or listed.
+            if( a000a != null && !a001 && string.Equals( a000a, find_msg.a065, StringComparison.Ordinal ) )
+            {
+                // A found resource is cached on its holder so that later searches find it without
+                // walking the tree.
+                if( find_msg.a070 && find_msg.a066 != null )
+                    GOobAddResource( find_msg.a066, this );
+                find_msg.a067 = this;
+                done = true;
+            }
+        }
+        else if( find_msg.a071 && a000a != null && !a001 )
+        {
+            if( find_msg.a070 && find_msg.a066 != null )
+            {
+                // When listing, a resource is added to the holder cache only if it is not already
+                // there, so repeated listing does not duplicate it.
+                if( find_msg.a066.a030 == null || ((WelvirioContainer)find_msg.a066.a030).Find( this, 0, 0, null, 0, 0 ) == null )
+                    GOobAddResource( find_msg.a066, this );
+            }
+            if( find_msg.a068 == null )
+                find_msg.a068 = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
+            ((WelvirioContainer)find_msg.a068).Add( this, 0, 0, null, null );
+        }
+
+        // Another named holder ends the search: its resources are reached only through its own
+        // name.
+        if( !done && a000b )
+            done = true;
+    }
+
+    if( !done && find_msg.a065 != null && a030 != null )
+    {
+        // Cache hit. The entry is moved to the front so that often-used names are found sooner.
+        WelvirioObject found = (WelvirioObject)((WelvirioContainer)a030).Find( find_msg.a065, 0, 0, null, 2, 0 );
+        if( found != null )
+        {
+            ((WelvirioList)a030).lsMakeCurrFirst();
+            find_msg.a067 = found;
+            done = true;
+        }
+    }
+
+    if( !done )
+    {
+        if( a025 >= 3 )
+        {
+            WelvirioDrawable drawable = (WelvirioDrawable)this;
+
+            if( drawable.a030h != null )
+            {
+                if( find_msg.a065 != null )
+                {
+                    // While searching a030h, a069 is set to this object and then restored
+                    // afterwards.
+                    WelvirioObject saved_a069 = find_msg.a069;
+                    find_msg.a069 = this;
+                    obTraverseArray( msg, drawable.a030h );
+                    find_msg.a069 = saved_a069;
+                }
+                else
+                    obTraverseArray( msg, drawable.a030h );
+            }
+            if( drawable.a030g != null )
+                drawable.a030g.obSendMessage( msg );
+            if( drawable.a030d != null )
+                obTraverseArray( msg, drawable.a030d );
+            if( drawable.a030i != null )
+                obTraverseArray( msg, drawable.a030i );
+            drawable.a030c.obSendMessage( msg );
+        }
+        if( a030b != null )
+            a030b.obSendMessage( msg );
+        ((WelvirioInterface)this).SendMessage( msg );
+    }
+
+    // The holder is restored because the same message continues into sibling subtrees.
+    find_msg.a066 = saved_holder;
+    return 1;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obGetTagArray()
+{
+    if( a025 < 3 || !a002 )
+        return null;
+
+    if( ((WelvirioDrawable)this).a030j == null )
+        ((WelvirioDrawable)this).a030j = obCreateTagList( null, false, false, false, 1, true );
+    if( ((WelvirioDrawable)this).a030j == null )
+        ((WelvirioDrawable)this).a030j = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
+    return ((WelvirioDrawable)this).a030j;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obCreateTagList( string search_string, bool by_source, bool unique_flag, bool single_tag, int tag_type_mask, bool mark_parents )
+{
+    WelvirioMessage find_msg;
+    WelvirioObject tag_list;
+
+    switch( tag_type_mask )
+    {
+    case 2:
+    case 4:
+        // Tag sources belong only to data tags, so other kinds always search by name.
+        if( by_source )
+        {
+            WelvirioGlobal.ErrorHandler( "Ignoring search by source for non-data tags.", 0, null );
+            by_source = false;
+        }
+        break;
+    case 1:
+        break;
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid tag type search.", 0, null );
+        break;
+    }
+
+    if( mark_parents )
+    {
+        find_msg = WelvirioUtil.NewMessage( 34 );
+        ((WelvirioFindTagsMessage)find_msg).a119 = true;
+        obSendMessage( find_msg );
+        WelvirioUtil.FreeCacheObject( find_msg, 14 );
+    }
+
+    find_msg = WelvirioUtil.NewMessage( 34 );
+    ((WelvirioFindResMessage)find_msg).a065 = search_string;
+    ((WelvirioFindTagsMessage)find_msg).a124 = by_source;
+    ((WelvirioFindTagsMessage)find_msg).a123 = unique_flag;
+    ((WelvirioFindTagsMessage)find_msg).a122 = single_tag;
+    ((WelvirioFindTagsMessage)find_msg).a125 = tag_type_mask;
+    ((WelvirioFindTagsMessage)find_msg).a120 = mark_parents;
+    obSendMessage( find_msg );
+
+    // An empty list comes back as null. In single mode the result is one object, not a list, so it
+    // is not checked for size.
+    if( !single_tag && ((WelvirioFindResMessage)find_msg).a068 != null &&
+        GetContainerSize( ((WelvirioFindResMessage)find_msg).a068 ) == 0 )
+    {
+        WelvirioUtil.FreeCacheObject( find_msg, 14 );
+        return null;
+    }
+
+    tag_list = ((WelvirioFindResMessage)find_msg).a068;
+    WelvirioUtil.FreeCacheObject( find_msg, 14 );
+    return tag_list;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obCreateAlarmList( string search_string, bool single_mode )
+{
+    WelvirioMessage find_msg = WelvirioUtil.NewMessage( 35 );
+    ((WelvirioFindResMessage)find_msg).a065 = search_string;
+    ((WelvirioFindTagsMessage)find_msg).a122 = single_mode;
+    obSendMessage( find_msg );
+
+    if( !single_mode && ((WelvirioFindResMessage)find_msg).a068 != null &&
+        GetContainerSize( ((WelvirioFindResMessage)find_msg).a068 ) == 0 )
+    {
+        WelvirioUtil.FreeCacheObject( find_msg, 14 );
+        return null;
+    }
+
+    WelvirioObject alarm_list = ((WelvirioFindResMessage)find_msg).a068;
+    WelvirioUtil.FreeCacheObject( find_msg, 14 );
+    return alarm_list;
+}
+
+private int obFindTag( WelvirioMessage msg )
+{
+    WelvirioFindTagsMessage tags_msg = (WelvirioFindTagsMessage)msg;
+    bool has_tags = false;
+
+    if( tags_msg.a119 )
+    {
+        a022b = false;
+        a022a = false;
+    }
+    else
+    {
+        // In single-tag mode the first match ends the search.
+        if( tags_msg.a122 && ((WelvirioFindResMessage)msg).a068 != null )
+            return 1;
+
+        if( tags_msg.a120 )
+        {
+            // Subtrees already visited in this pass are not walked again. This matters for objects
+            // shared by several parents.
+            if( a022a )
+                return 0;
+            a022a = true;
+            // The sibling's result is saved so this subtree's result can be measured alone and
+            // combined again on the way out.
+            has_tags = tags_msg.a121;
+            tags_msg.a121 = false;
+        }
+    }
+
+    if( a025 >= 3 )
+    {
+        WelvirioDrawable drawable = (WelvirioDrawable)this;
+        if( drawable.a030g != null )
+            drawable.a030g.obSendMessage( msg );
+        if( drawable.a030d != null )
+            obTraverseArray( msg, drawable.a030d );
+        if( drawable.a030i != null )
+            obTraverseArray( msg, drawable.a030i );
+        drawable.a030c.obSendMessage( msg );
+    }
+    if( a030b != null )
+        a030b.obSendMessage( msg );
+    ((WelvirioInterface)this).SendMessage( msg );
+
+    if( tags_msg.a120 )
+    {
+        if( tags_msg.a121 )
+        {
+            // Only set-up objects keep the a022b "has tags below" mark.
+            has_tags = true;
+            if( a002 )
+                a022b = true;
+        }
+        tags_msg.a121 = has_tags;
+    }
+    return 0;
+}
+
+private int obFindAlarm( WelvirioMessage msg )
+{
+    if( ((WelvirioFindTagsMessage)msg).a122 && ((WelvirioFindResMessage)msg).a068 != null )
+        return 1;
+
+    if( a025 >= 3 )
+    {
+        WelvirioDrawable drawable = (WelvirioDrawable)this;
+        if( drawable.a030g != null )
+            drawable.a030g.obSendMessage( msg );
+        if( drawable.a030d != null )
+            obTraverseArray( msg, drawable.a030d );
+        if( drawable.a030i != null )
+            obTraverseArray( msg, drawable.a030i );
+        drawable.a030c.obSendMessage( msg );
+    }
+    if( a030b != null )
+        a030b.obSendMessage( msg );
+    ((WelvirioInterface)this).SendMessage( msg );
+    return 0;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal static int obTraverseArray( WelvirioMessage msg, WelvirioObject array )
+{
+    if( array.a000 == 9 || array.a000 == 10 )
+        return WelvirioMessage.Traverse( array, msg );
+
+    return array.obSendMessage( msg );
+}
+
+//-----------------------------------------------------------------------
+//						RESET
+//-----------------------------------------------------------------------
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obSoftResetLong( bool keep_flag )
+{
+    WelvirioMessage reset_msg = WelvirioUtil.NewMessage( 7 );
+    ((WelvirioResetMessage)reset_msg).a047 = true;
+    ((WelvirioResetMessage)reset_msg).a111 = keep_flag;
+    obSendMessage( reset_msg );
+    WelvirioObject result = ((WelvirioResetMessage)reset_msg).a112;
+    WelvirioUtil.FreeCacheObject( reset_msg, 14 );
+    return result;
+}
+
+private int obReset( WelvirioMessage msg )
+{
+    WelvirioObject parent = ((WelvirioSetupMessage)msg).a039;
+    bool do_reset = true;
+
+    // Cached resource lookups must be cleared before the hierarchy they point into is torn down.
+    obDeleteResources( false );
+
+    if( ((WelvirioResetMessage)msg).a047 )
+    {
+        if( parent != null )
+        {
+            if( a018 )
+            {
+                WelvirioObject parent_list = a029;
+                // This parent is removed from the list of parents.
+                if( ((WelvirioContainer)parent_list).Find( parent, 0, 0, null, 0, 0 ) != null )
+                    ((WelvirioContainer)parent_list).Delete( 3, 0, null, false, null, parent_list );
+
+                // Other parents still use the object, so it stays set up. Only cached tags are
+                // dropped, because the tag sets above it change.
+                if( GetContainerSize( parent_list ) != 0 )
+                {
+                    do_reset = false;
+                    obDeleteTags();
+                }
+            }
+        }
+        else if( !a018 )
+            ((WelvirioSetupMessage)msg).a039 = a029;
+    }
+
+    if( do_reset )
+    {
+        ((WelvirioSetupMessage)msg).a039 = this;
+
+        WelvirioObject xform = a030b;
+        if( a025 > 0 )
+        {
+            if( xform != null || a026a != 0 )
+                ((WelvirioXformed)this).a040.obSendMessage( msg );
+        }
+        else if( xform != null )
+            xform.obSendMessage( msg );
+
+        if( a025 > 0 )
+        {
+            // A marker with abs_xform keeps its a040, since that concatenation was not built by
+            // hierarchy setup.
+            if( a000 != 14 || ((WelvirioMarker)this).abs_xform == null )
+                ((WelvirioXformed)this).a040 = null;
+
+            if( a025 >= 3 && ((WelvirioDrawable)this).a048 != null )
+            {
+                // Removes the object from the draw list it was added to.
+                WelvirioMessage draw_list_msg = WelvirioUtil.NewMessage( 17 );
+                obSendMessage( draw_list_msg );
+                WelvirioUtil.FreeCacheObject( draw_list_msg, 14 );
+                ((WelvirioDrawable)this).a048 = null;
+            }
+        }
+
+        if( a025 >= 3 )
+        {
+            WelvirioDrawable drawable = (WelvirioDrawable)this;
+            drawable.a030c.obSendMessage( msg );
+            if( drawable.a030d != null )
+                obTraverseArray( msg, drawable.a030d );
+            if( drawable.a030h != null )
+                obTraverseArray( msg, drawable.a030h );
+            if( drawable.a030i != null )
+                obTraverseArray( msg, drawable.a030i );
+            if( drawable.a030g != null && !drawable.a030l )
+                obTraverseArray( msg, drawable.a030g );
+            drawable.a030j = null;
+            a008b = false;
+        }
+
+        ((WelvirioInterface)this).SendMessage( msg );
+
+        ((WelvirioSetupMessage)msg).a039 = parent;
+
+        // All setup flags and parent links are cleared, so a later SetupHierarchy starts from
+        // scratch.
+        a002 = false;
+        a003 = false;
+        a004 = false;
+        a005 = false;
+        a006 = false;
+        a007 = false;
+        a022a = false;
+        a022b = false;
+        a029 = null;
+        a018 = false;
+    }
+    return 0;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal static void GOobAddResource( WelvirioObject res_array_object, WelvirioObject object_cs )
+{
+    if( !res_array_object.a002 || !object_cs.a002 )
+        return;
+
+    if( res_array_object.a030 == null )
+        res_array_object.a030 = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
+    ((WelvirioContainer)res_array_object.a030).Add( object_cs, 2, 0, null, null );
+    // a019 marks an object whose reference sits in some holder's cache, so obDeleteResources knows
+    // to flush the parents.
+    object_cs.a019 = true;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal int obDeleteResources( bool force )
+{
+    if( a030 != null )
+    {
+        ((WelvirioBasicContainer)a030).Flush( 0 );
+        a030 = null;
+    }
+    if( force || a019 )
+    {
+        obFlushParentResources();
+        a019 = false;
+    }
+    return 0;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal void obAddTag( WelvirioMessage msg )
+{
+    WelvirioFindResMessage find_msg = (WelvirioFindResMessage)msg;
+    WelvirioFindTagsMessage tags_msg = (WelvirioFindTagsMessage)msg;
+
+    // Single mode keeps the first match and ignores the rest.
+    if( tags_msg.a122 )
+    {
+        if( find_msg.a068 == null )
+        {
+            find_msg.a068 = this;
+            find_msg.a067 = find_msg.a068;
+        }
+        return;
+    }
+
+    if( find_msg.a068 == null )
+        find_msg.a068 = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
+    else if( ((WelvirioContainer)find_msg.a068).Find( this, 0, 0, null, 0, 0 ) != null )
+        return;
+
+    WelvirioObject tag_obj;
+    if( a000 == 2 )
+        tag_obj = ((WelvirioDataValue)this).tag_obj;
+    else
+        tag_obj = ((WelvirioDataPoint)this).tag_obj;
+
+    string tag_string;
+    if( tags_msg.a124 )
+        tag_string = ((WelvirioTag)tag_obj).tag_source;
+    else
+        tag_string = ((WelvirioTag)tag_obj).tag_name;
+
+    if( WelvirioDynArray.cpFindTag( find_msg.a068, tag_string, tags_msg.a124, 0, tags_msg.a125 ) != null )
+    {
+        if( !tags_msg.a123 )
+            ((WelvirioContainer)find_msg.a068).Add( this, 3, 1, null, null );
+    }
+    else
+        ((WelvirioContainer)find_msg.a068).Add( this, 2, 0, null, null );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal void obAddAlarm( WelvirioMessage msg )
+{
+    WelvirioFindResMessage find_msg = (WelvirioFindResMessage)msg;
+
+    if( ((WelvirioFindTagsMessage)msg).a122 )
+    {
+        if( find_msg.a068 == null )
+        {
+            find_msg.a068 = this;
+            find_msg.a067 = find_msg.a068;
+        }
+        return;
+    }
+
+    if( find_msg.a068 == null )
+        find_msg.a068 = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
+    else if( ((WelvirioContainer)find_msg.a068).Find( this, 0, 0, null, 0, 0 ) != null )
+        return;
+
+    WelvirioObject alarm_obj = ((WelvirioDataValue)this).alarm_obj;
+    // The alarm label is the string value under the alarm transformation's first parameter.
+    string alarm_label = ((WelvirioSDataValue)((WelvirioDataPoint)((WelvirioXform)alarm_obj).obj1).data_obj).value;
+
+    if( WelvirioDynArray.cpFindAlarm( find_msg.a068, alarm_label, 0 ) != null )
+        ((WelvirioContainer)find_msg.a068).Add( this, 3, 1, null, null );
+    else
+        ((WelvirioContainer)find_msg.a068).Add( this, 2, 0, null, null );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal void obDeleteTags()
+{
+    if( a000 == 2 && ((WelvirioDataValue)this).tag_obj != null && a022b )
+        obFlushParentTags( true );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal void obFlushParentResources()
+{
+    WelvirioObject parent_list = a029;
+    if( parent_list == null )
+        return;
+
+    if( !a018 )
+    {
+        if( parent_list.a000b )
+        {
+            if( parent_list.a030 != null )
+            {
+                ((WelvirioBasicContainer)parent_list.a030).Flush( 0 );
+                parent_list.a030 = null;
+            }
+        }
+        else
+            parent_list.obFlushParentResources();
+    }
+    else
+    {
+        int size = GetContainerSize( parent_list );
+        SetContainerStart( parent_list );
+        for( int i = 0; i < size; ++i )
+        {
+            WelvirioObject parent = GetContainerNext( parent_list );
+            if( parent == null )
+                continue;
+
+            if( parent.a000b )
+            {
+                if( parent.a030 != null )
+                {
+                    ((WelvirioBasicContainer)parent.a030).Flush( 0 );
+                    parent.a030 = null;
+                }
+            }
+            else
+                parent.obFlushParentResources();
+        }
+    }
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal void obFlushParentTags( bool dv_mode )
+{
+    bool has_tags;
+
+    if( dv_mode )
+        has_tags = a022b;
+    else
+        has_tags = a022a;
+
+    if( a022a )
+    {
+        if( a025 >= 3 )
+            ((WelvirioDrawable)this).a030j = null;
+        a022a = false;
+    }
+    a022b = false;
+
+    if( !has_tags )
+        return;
+
+    WelvirioObject parent_list = a029;
+    if( parent_list == null )
+        return;
+
+    if( !a018 )
+    {
+        parent_list.obFlushParentTags( dv_mode );
+        return;
+    }
+
+    int size = GetContainerSize( parent_list );
+    SetContainerStart( parent_list );
+    for( int i = 0; i < size; ++i )
+    {
+        WelvirioObject parent = GetContainerNext( parent_list );
+        parent.obFlushParentTags( dv_mode );
+    }
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal int obAddToDrawList( WelvirioMessage msg )
+{
+    ((WelvirioContainer)((WelvirioDrawListMessage)msg).a048).Add( this, 0, 0, null, null );
+    ((WelvirioDrawable)this).a048 = ((WelvirioDrawListMessage)msg).a048;
+    return 0;
+}
+
+internal int obDeleteFromDrawList( WelvirioMessage msg )
+{
+    WelvirioObject draw_list = ((WelvirioDrawable)this).a048;
+    if( !WelvirioUtil.cpDeleteObject( draw_list, this ) )
+        WelvirioGlobal.ErrorHandler( "Can't delete from the draw_list", 0, null );
+    ((WelvirioDrawable)this).a048 = null;
+    return 0;
+}
+
+//-----------------------------------------------------------------------
+//						DRAWING
+//-----------------------------------------------------------------------
+private int obDraw( WelvirioMessage msg )
+{
+    WelvirioDrawMessage draw_msg = (WelvirioDrawMessage)msg;
+    byte saved_a054;
+    bool saved_a054a;
+
+    if( a000 == 11 || a000 == 13 )
+    {
+        saved_a054 = draw_msg.a054;
+        saved_a054a = draw_msg.a054a;
+    }
+    else
+    {
+        if( a000 == 15 )
+            ((WelvirioDataPoint)((WelvirioText)this).font_size_cn_obj).data_obj.a008 = false;
+
+        // A hidden object draws nothing. If a030c changed (a008c), it still tells the viewports
+        // below it to update once.
+        if( !a021 )
+        {
+            if( a008c )
+            {
+                WelvirioMessage update_msg = WelvirioUtil.NewMessage( 40 );
+                ((WelvirioUpdateViewportsMessage)update_msg).a084 = 0;
+                ((WelvirioUpdateViewportsMessage)update_msg).a085 = 4;
+                obSendMessage( update_msg );
+                WelvirioUtil.FreeCacheObject( update_msg, 14 );
+                a008c = false;
+            }
+            return 0;
+        }
+
+        saved_a054 = draw_msg.a054;
+        WelvirioObject vp = ((WelvirioViewported)this).viewport;
+
+        // Top-level region mode (a054 == 0): a012 objects that need a full redraw always draw,
+        // objects outside the region are skipped, and objects fully inside it turn off region
+        // checks (a054 = 2) for their children.
+        if( draw_msg.a053 && saved_a054 == 0 )
+        {
+            if( a014 || a013 )
+                draw_msg.a054 = 1;
+            else if( !((WelvirioViewport)vp).region_created )
+                draw_msg.a054 = 2;
+            else
+            {
+                switch( WelvirioXDraw.obIntersectWithRegion( this, vp ) )
+                {
+                case 2:
+                    draw_msg.a054 = 2;
+                    break;
+                case 0:
+                    return 0;
+                }
+            }
+        }
+
+        WelvirioCube box = ((WelvirioDrawable)this).a030e;
+        // When a008a is set, objects whose box has p2.z below -1500 are skipped.
+        if( a008a && box.p2.z < -1500d )
+        {
+            draw_msg.a054 = saved_a054;
+            return 0;
+        }
+
+        saved_a054a = draw_msg.a054a;
+        if( !saved_a054a )
+        {
+            WelvirioScreen screen = (WelvirioScreen)((WelvirioViewport)vp).screen;
+            // Once a box lies fully on screen (with 1 pixel of slack), children skip the bounds
+            // test. A box fully off screen is skipped.
+            if( box.p1.x >= -1d && box.p2.x <= screen.width + 1 && box.p1.y >= -1d && box.p2.y <= screen.height + 1 )
+                draw_msg.a054a = true;
+            else if( !( box.p2.x >= -1d && box.p1.x <= screen.width + 1 && box.p2.y >= -1d && box.p1.y <= screen.height + 1 ) )
+            {
+                draw_msg.a054 = saved_a054;
+                return 0;
+            }
+        }
+    }
+
+    int drawn = GXobDraw( msg );
+    draw_msg.a054 = saved_a054;
+    draw_msg.a054a = saved_a054a;
+
+    // Flags are cleared only when something was drawn, so culled objects stay queued.
+    if( drawn == 0 )
+        return 0;
+
+    a014 = false;
+    a013 = false;
+    if( a000 != 13 )
+        a009 = false;
+    return 0;
+}
+
+private int GXobDraw( WelvirioMessage msg )
+{
+    WelvirioBaseDrawMessage draw_msg = (WelvirioBaseDrawMessage)msg;
+
+    switch( a000 )
+    {
+    case 11:
+        ((WelvirioInterface)this).SendMessage( msg );
+        return 1;
+
+    case 13:
+        // The inherited transparency is cleared for the viewport's contents and restored
+        // afterwards.
+        if( draw_msg.a049 == 0d )
+            ((WelvirioInterface)this).SendMessage( msg );
+        else
+        {
+            double saved_transparency = draw_msg.a049;
+            draw_msg.a049 = 0d;
+            ((WelvirioInterface)this).SendMessage( msg );
+            draw_msg.a049 = saved_transparency;
+        }
+        return 1;
+
+    default:
+        WelvirioObject screen = null;
+        object alpha_obj = null;
+        double old_alpha = 0d;
+        WelvirioDouble old_alpha_return;
+
+        double alpha = ((WelvirioDDataPoint)((WelvirioDrawable)this).a030c).xf_value;
+        if( alpha != 1d )
+        {
+            // A negative alpha means "fully opaque" here, because the negative value was already
+            // used as a scale by drawing setup.
+            if( alpha < 0d )
+                alpha = 1d;
+            else
+            {
+                old_alpha_return = (WelvirioDouble)WelvirioUtil.GetCacheObject( 4 );
+                screen = ((WelvirioViewport)((WelvirioViewported)this).viewport).screen;
+                alpha_obj = PushAlpha( screen, msg, alpha, old_alpha_return );
+                old_alpha = old_alpha_return.dvalue;
+                WelvirioUtil.FreeCacheObject( old_alpha_return, 4 );
+            }
+        }
+
+        if( ((WelvirioDrawable)this).a030i != null )
+        {
+            WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)((WelvirioDrawable)this).a030i).shadow_offset_obj).xf_value;
+            // Offsets under one pixel draw no shadow, because they are truncated to zero.
+            if( (int)shadow_offset.x != 0 || (int)shadow_offset.y != 0 )
+            {
+                draw_msg.a052 = true;
+
+                // The shadow offset's z holds the shadow's own alpha. 0 and 1 leave the current
+                // alpha unchanged.
+                double shadow_alpha = shadow_offset.z;
+                if( shadow_alpha > 0d && shadow_alpha != 1d )
+                {
+                    old_alpha_return = (WelvirioDouble)WelvirioUtil.GetCacheObject( 4 );
+                    screen = ((WelvirioViewport)((WelvirioViewported)this).viewport).screen;
+                    object shadow_alpha_obj = PushAlpha( screen, msg, shadow_alpha, old_alpha_return );
+                    double old_shadow_alpha = old_alpha_return.dvalue;
+                    WelvirioUtil.FreeCacheObject( old_alpha_return, 4 );
+
+                    ((WelvirioInterface)this).SendMessage( msg );
+                    PopAlpha( screen, msg, old_shadow_alpha, shadow_alpha_obj );
+                }
+                else
+                    ((WelvirioInterface)this).SendMessage( msg );
+
+                draw_msg.a052 = false;
+            }
+        }
+
+        ((WelvirioInterface)this).SendMessage( msg );
+
+        // The alpha is restored to its value from before this object, so siblings are not
+        // affected.
+        if( alpha != 1d )
+            PopAlpha( screen, msg, old_alpha, alpha_obj );
+        return 1;
+    }
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal static object PushAlpha( WelvirioObject scr, WelvirioMessage msg, double alpha, WelvirioDouble old_alpha_return )
+{
+    double old_alpha = 1d - ((WelvirioBaseDrawMessage)msg).a049;
+    old_alpha_return.dvalue = old_alpha;
+
+    double new_alpha = old_alpha * alpha;
+    if( new_alpha <= 0d )
+        new_alpha = 0d;
+    else if( new_alpha > 1d )
+        new_alpha = 1d;
+
+    if( new_alpha == old_alpha )
+        return null;
+
+    ((WelvirioBaseDrawMessage)msg).a049 = 1d - new_alpha;
+    return WelvirioJava2D.SetTransparency( scr, new_alpha, null );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal static void PopAlpha( WelvirioObject scr, WelvirioMessage msg, double old_alpha, object old_alpha_obj )
+{
+    ((WelvirioBaseDrawMessage)msg).a049 = 1d - old_alpha;
+    WelvirioJava2D.SetTransparency( scr, old_alpha, null );
+}
+
+private int obStaticDraw( WelvirioMessage msg )
+{
+    WelvirioBaseDrawMessage draw_msg = (WelvirioBaseDrawMessage)msg;
+    WelvirioStaticDrawMessage static_msg = (WelvirioStaticDrawMessage)msg;
+
+    if( !a021 )
+        return 0;
+
+    if( !static_msg.a059 )
+    {
+        if( a000 == 13 )
+            return 0;
+
+        if( a000 != 11 )
+        {
+            WelvirioCube box = ((WelvirioDrawable)this).a030e;
+            // When a050 == 1, the culling uses the rectangle in a114..a117. Otherwise it uses the
+            // screen, each with 1 pixel of slack.
+            if( draw_msg.a050 == 1 )
+            {
+                if( !( box.p2.x >= static_msg.a114 - 1 && box.p1.x <= static_msg.a114 + static_msg.a116 + 1 &&
+                       box.p2.y >= static_msg.a115 - 1 && box.p1.y <= static_msg.a115 + static_msg.a117 + 1 ) )
+                    return 0;
+            }
+            else
+            {
+                WelvirioScreen screen = (WelvirioScreen)((WelvirioViewport)((WelvirioViewported)this).viewport).screen;
+                if( !( box.p2.x >= -1d && box.p1.x <= screen.width + 1 && box.p2.y >= -1d && box.p1.y <= screen.height + 1 ) )
+                    return 0;
+            }
+
+            if( a008a && box.p2.z < -1500d )
+                return 0;
+        }
+
+        if( draw_msg.a050 == 1 )
+        {
+            if( WelvirioGlobal.display_setup && a000 == 15 )
+                ((WelvirioDataPoint)((WelvirioText)this).font_size_cn_obj).data_obj.a008 = false;
+            GXobDraw( msg );
+        }
+        else
+        {
+            if( ((WelvirioDrawable)this).a030i != null )
+            {
+                WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)((WelvirioDrawable)this).a030i).shadow_offset_obj).xf_value;
+                if( (int)shadow_offset.x != 0 || (int)shadow_offset.y != 0 )
+                {
+                    draw_msg.a052 = true;
+                    ((WelvirioInterface)this).SendMessage( msg );
+                    draw_msg.a052 = false;
+                }
+            }
+            ((WelvirioInterface)this).SendMessage( msg );
+        }
+        return 0;
+    }
+
+    // Only container-like types pass the message to their children in this pass.
+    switch( a000 )
+    {
+    case 1:
+    case 9:
+    case 10:
+    case 13:
+    case 20:
+    case 21:
+    case 35:
+        ((WelvirioInterface)this).SendMessage( msg );
+        break;
+    }
+
+    // After drawing a viewport for output, its resize mark is cleared so the next update does not
+    // repaint it again.
+    if( draw_msg.a050 == 1 && WelvirioGlobal.display_setup && a000 == 13 )
+        ((WelvirioScreen)((WelvirioViewport)this).screen).was_resized = false;
+    return 0;
+}
+
+private int obExecute( WelvirioMessage msg )
+{
+    return ((WelvirioInterface)this).SendMessage( msg );
+}
+
+//-----------------------------------------------------------------------
+//						CHANGE PROPAGATION
+//-----------------------------------------------------------------------
+[System.Diagnostics.DebuggerHidden]
+internal void obChangeUntilGen( WelvirioObject stop_path_obj, WelvirioObject stop_at_obj )
+{
+    WelvirioMessage change_msg = WelvirioUtil.NewMessage( 19 );
+    ((WelvirioChangeMessage)change_msg).a062 = stop_path_obj;
+    ((WelvirioChangeMessage)change_msg).a062a = stop_at_obj;
+    obSendMessage( change_msg );
+    WelvirioUtil.FreeCacheObject( change_msg, 14 );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal void obChangeLocalVP( WelvirioObject parent )
+{
+    if( !a002 )
+        return;
+
+    if( parent == null || !parent.a002 )
+    {
+        WelvirioMessage.msChange( this );
+        return;
+    }
+    obChangeUntilGen( parent, WelvirioHUtil.obGetParent( parent ) );
+}
+
+private int obChange( WelvirioMessage msg )
+{
+    WelvirioChangeMessage change_msg = (WelvirioChangeMessage)msg;
+    WelvirioBaseChangeMessage base_msg = (WelvirioBaseChangeMessage)msg;
+    WelvirioObject viewport = null;
+
+    // The climb stops at stop_at_obj when it arrives from the stop path, or when no stop path was
+    // given.
+    if( this == change_msg.a062a )
+    {
+        if( change_msg.a062 == null || base_msg.a060 == change_msg.a062 )
+            return 0;
+    }
+
+    // Getting back to the object where the change started means a cycle of constraints. It is
+    // reported and cut here.
+    if( this == base_msg.a061 )
+    {
+        WelvirioGlobal.ErrorHandler( "Constraints loop is detected", 2, null );
+        return 0;
+    }
+
+    if( !a002 )
+        return 0;
+
+    int type = a000;
+
+    if( a025 >= 3 )
+    {
+        viewport = a000 == 13 ? this : ((WelvirioViewported)this).viewport;
+        // Changes during a viewport reset are dropped, because the reset rebuilds everything
+        // anyway.
+        if( viewport != null && ((WelvirioViewport)viewport).resetting )
+            return 0;
+    }
+
+    bool saved_a009 = change_msg.a009;
+    WelvirioObject changed = base_msg.a060;
+    int changed_type = changed != null ? changed.a000 : 0;
+
+    if( a025 > 0 )
+    {
+        // A change in this object's own concatenation marks its transformation as changed.
+        if( !a010 )
+            a010 = changed != null && a030b != null && changed == ((WelvirioXformed)this).a040;
+
+        bool pass_to_object = true;
+        // Changes to the object's own transformation, visibility or some attribute types are
+        // handled here and not passed to the type-specific handler.
+        if( changed == null || changed == a030b )
+            pass_to_object = false;
+        else if( a025 >= 3 )
+        {
+            if( changed == ((WelvirioDrawable)this).a030c )
+            {
+                pass_to_object = false;
+                if( a008b )
+                    a008c = true;
+            }
+            else
+            {
+                switch( changed_type )
+                {
+                case 17:
+                case 23:
+                case 33:
+                    pass_to_object = false;
+                    break;
+                case 32:
+                    if( type == 13 )
+                        ((WelvirioViewport)this).vpMarkWholeVP( false );
+                    pass_to_object = false;
+                    break;
+                case 40:
+                    if( type != 41 && type != 43 && type != 44 )
+                        pass_to_object = false;
+                    break;
+                }
+            }
+        }
+
+        // A nonzero return from the type handler absorbs the change: nothing goes further up.
+        if( pass_to_object && ((WelvirioInterface)this).SendMessage( msg ) != 0 )
+            return 0;
+
+        // Drawables that were never drawn have no area to invalidate.
+        if( !a004 && a025 >= 3 )
+            return 0;
+
+        if( a025 < 3 )
+            change_msg.a009 = false;
+        else
+        {
+            // a009 (rebuild the box) passes down through the message to everything above the
+            // change, and is restored on exit.
+            if( !change_msg.a009 && ( a009 || a010 ) )
+                change_msg.a009 = true;
+            a009 = change_msg.a009;
+        }
+
+        // For a chart area (type 44), a change from a child only leads to a redraw when
+        // drawing_change is set.
+        if( a025 >= 3 && ( type != 44 || changed == null || ((WelvirioChartArea)this).drawing_change ) )
+        {
+            // a014 already queues a full redraw on the next draw, so the box is not added to the
+            // region here. Only a013 is updated.
+            if( a014 )
+                a013 = a009 && type != 13;
+            else if( a021 )
+            {
+                bool redraw;
+
+                switch( type )
+                {
+                case 13:
+                    redraw = a010 || changed == ((WelvirioViewport)this).fill_color_obj;
+                    break;
+
+                case 1:
+                case 9:
+                case 10:
+                case 20:
+                case 21:
+                case 24:
+                case 25:
+                case 38:
+                    // Containers redraw only for changes to themselves. Changes that come from a
+                    // viewport inside them do not, because the viewport handles its own area.
+                    if( type == 1 && ((WelvirioReference)this).type == 3 )
+                        redraw = true;
+                    else if( changed_type == 13 )
+                        redraw = false;
+                    else
+                        redraw = changed == null || a010 || changed == ((WelvirioDrawable)this).a030c;
+                    break;
+
+                case 35:
+                    // The selected GIS object always redraws.
+                    if( this == WelvirioGlobal.selected_object )
+                        redraw = true;
+                    else
+                        redraw = a010 || changed != ((WelvirioGIS)this).holder_obj;
+                    break;
+
+                default:
+                    redraw = true;
+                    break;
+                }
+
+                if( redraw )
+                {
+                    bool region_added = false;
+
+                    // A changed viewport redraws completely, so its region is dropped and it is
+                    // marked for a full update.
+                    if( type == 13 )
+                    {
+                        WelvirioXDraw.DestroyRegion( this );
+                        ((WelvirioViewport)viewport).something_to_update = true;
+                        a013 = false;
+                        a014 = true;
+                        region_added = true;
+                    }
+                    else if( type == 8 )
+                    {
+                        // Moving a single point of a polygon with 5 or more points, and no
+                        // lighting, queues only the area around that point instead of the whole
+                        // box. The polygon must not be selected or already queued.
+                        if( a005 && ((WelvirioDynArray)((WelvirioPolygon)this).pt_array).size >= 5 &&
+                            changed_type == 3 && ((WelvirioDataPoint)changed).role == 1 && !a013 && !a010 &&
+                            ( ((WelvirioViewport)viewport).light_obj == null ? 0 : ((WelvirioLight)((WelvirioViewport)viewport).light_obj).light_type ) == 0 &&
+                            this != WelvirioGlobal.selected_object )
+                        {
+                            changed.a013 = true;
+                            WelvirioXDraw.vpAddPyPointBoxToRegion( viewport, this, changed );
+                            region_added = true;
+                        }
+                    }
+
+                    if( !region_added )
+                    {
+                        // The old box is queued now; the new box is queued by drawing setup when
+                        // a013 is set.
+                        WelvirioXDraw.vpAddBoxToRegion( viewport, ((WelvirioDrawable)this).a030e );
+                        a013 = a009;
+                        a014 = true;
+                    }
+                }
+            }
+        }
+        // Cleared so that the next drawing setup recomputes this object.
+        a005 = false;
+    }
+    else
+    {
+        if( changed != null && changed != a030b && ((WelvirioInterface)this).SendMessage( msg ) != 0 )
+            return 0;
+
+        if( type == 2 )
+        {
+            a005 = false;
+            a010 = changed != null && changed == a030b;
+        }
+        else
+            a005 = false;
+    }
+
+    // A changed viewport's input callback viewport is collected once, so that its callbacks can
+    // run after the change.
+    if( change_msg.a118 != null && a000 == 13 )
+    {
+        WelvirioObject callback_vp = ((WelvirioViewport)this).input_callback_vp;
+        if( callback_vp != null && ((WelvirioContainer)change_msg.a118).Find( callback_vp, 0, 0, null, 0, 0 ) == null )
+            ((WelvirioContainer)change_msg.a118).Add( callback_vp, 0, 0, null, null );
+    }
+
+    // The change goes on to every parent with this object as the changed one. The origin is set
+    // only at the first level and is restored for siblings.
+    if( a029 != null )
+    {
+        base_msg.a060 = this;
+        WelvirioObject saved_origin = base_msg.a061;
+        if( changed == null )
+            base_msg.a061 = this;
+
+        if( a018 )
+            WelvirioMessage.Traverse( a029, msg );
+        else if( type != 13 )
+            a029.obSendMessage( msg );
+        else
+        {
+            // For a viewport, the plain change goes to its parent only when the box must be
+            // rebuilt. A child-change message is always sent, so parent viewports know to update
+            // this one.
+            if( a009 )
+                a029.obSendMessage( msg );
+
+            WelvirioMessage child_msg = WelvirioUtil.NewMessage( 20 );
+            ((WelvirioBaseChangeMessage)child_msg).a060 = this;
+            ((WelvirioChildChangeMessage)child_msg).a064 = this;
+            ((WelvirioBaseChangeMessage)child_msg).a061 = base_msg.a061;
+            a029.obSendMessage( child_msg );
+            WelvirioUtil.FreeCacheObject( child_msg, 14 );
+        }
+
+        base_msg.a060 = changed;
+        base_msg.a061 = saved_origin;
+    }
+
+    change_msg.a009 = saved_a009;
+    return 0;
+}
+
+private int obChildChange( WelvirioMessage msg )
+{
+    if( !a002 || !a004 )
+        return 0;
+
+    WelvirioObject child_vp = ((WelvirioChildChangeMessage)msg).a064;
+
+    if( a000 == 13 )
+    {
+        WelvirioViewport vp = (WelvirioViewport)this;
+
+        // Only changes that carry an origin are passed to the viewport's handler.
+        if( ((WelvirioBaseChangeMessage)msg).a061 != null && vp.handler != null )
+            ((WelvirioFunction)vp.handler).fnChangeCall( msg );
+
+        if( vp.child_update_array == null )
+            vp.child_update_array = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+        else if( ((WelvirioContainer)vp.child_update_array).Find( child_vp, 0, 0, null, 0, 0 ) != null )
+            return 0;
+
+        vp.some_child_vp_update = true;
+        ((WelvirioContainer)vp.child_update_array).Add( child_vp, 0, 0, null, null );
+        ((WelvirioChildChangeMessage)msg).a064 = this;
+    }
+
+    if( a029 != null )
+    {
+        WelvirioObject saved_changed = ((WelvirioBaseChangeMessage)msg).a060;
+        ((WelvirioBaseChangeMessage)msg).a060 = this;
+        if( a018 )
+            WelvirioMessage.Traverse( a029, msg );
+        else
+            a029.obSendMessage( msg );
+        ((WelvirioBaseChangeMessage)msg).a060 = saved_changed;
+    }
+
+    ((WelvirioChildChangeMessage)msg).a064 = child_vp;
+    return 0;
+}
+
+//-----------------------------------------------------------------------
+//						SELECTION
+//-----------------------------------------------------------------------
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obCPCreate( int attr_depth, bool flag )
+{
+    WelvirioMessage cp_msg = WelvirioUtil.NewMessage( 24 );
+    ((WelvirioCreateCPSelectionMessage)cp_msg).a077a = attr_depth;
+    ((WelvirioCreateCPSelectionMessage)cp_msg).a136 = flag;
+    obSendMessage( cp_msg );
+    WelvirioObject selection = ((WelvirioCreateCPSelectionMessage)cp_msg).a075;
+    WelvirioUtil.FreeCacheObject( cp_msg, 14 );
+    return selection;
+}
+
+private int obCreateCPSelection( WelvirioMessage msg )
+{
+    WelvirioCreateCPSelectionMessage cp_msg = (WelvirioCreateCPSelectionMessage)msg;
+    WelvirioObject data_obj = null;
+    WelvirioObject xf_parent, attr_obj;
+    WelvirioPoint tmp_point = null;
+    int saved_mode;
+    int draw_type = 0;
+
+    if( a026 != 0 )
+    {
+        if( WelvirioGlobal.run_mode == 0 || a026 == 2 )
+            return 0;
+    }
+
+    switch( a000 )
+    {
+    case 3:
+        data_obj = ((WelvirioDataPoint)this).data_obj;
+        if( ((WelvirioDataValue)data_obj).type == 3 )
+        {
+            WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).a073;
+            WelvirioPoint point = ((WelvirioGDataPoint)this).xf_value;
+
+            // When the point has no concatenation of its own, its value is in the parent's space.
+            // It is mapped with the parent concatenation before the test against the rectangle.
+            if( rect != null && ((WelvirioXformed)this).a040 == null )
+            {
+                if( cp_msg.a074 != null )
+                    xf_parent = cp_msg.a074;
+                else
+                    xf_parent = obGetConcatXfParent();
+
+                WelvirioObject xform = ((WelvirioXformed)xf_parent).a040;
+                // For a concatenated vector, entry 1 is used.
+                if( xform.a000 == 7 )
+                    xform = (WelvirioObject)((WelvirioVector)xform).array[1];
+
+                tmp_point = (WelvirioPoint)WelvirioUtil.GetCacheObject( 3 );
+                ((WelvirioMatrix)((WelvirioXform)xform).matrix).mtTransformGPoint( point, tmp_point );
+                point = tmp_point;
+            }
+
+            if( rect == null || ( point.x >= rect.p1.x && point.x <= rect.p2.x && point.y >= rect.p1.y && point.y <= rect.p2.y ) )
+            {
+                if( cp_msg.a075 == null )
+                    cp_msg.a075 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_OBJECT, 0, 0 );
+
+                if( !cp_msg.a076 )
+                    ((WelvirioContainer)cp_msg.a075).Add( this, cp_msg.a077 < 2 ? 1 : 2, 0, null, null );
+                else
+                {
+                    WelvirioObject marker = new WelvirioMarker( ((WelvirioDataPoint)this).data_obj );
+
+                    // A set-up point gets a marker that follows it through its parent
+                    // concatenation. A point that is not set up shares its transformation instead.
+                    if( a002 )
+                    {
+                        if( ((WelvirioXformed)this).a040 == null )
+                        {
+                            if( cp_msg.a074 != null )
+                                xf_parent = cp_msg.a074;
+                            else
+                                xf_parent = obGetConcatXfParent();
+                        }
+                        else
+                            xf_parent = this;
+
+                        ((WelvirioMarker)marker).abs_xform = xf_parent;
+                        ((WelvirioMarker)marker).cp = this;
+                    }
+                    else
+                        marker.a030b = a030b;
+
+                    WelvirioUtil.SetBlackColor( ((WelvirioMarker)marker).edge_color_obj, null );
+                    WelvirioUtil.SetWhiteColor( ((WelvirioMarker)marker).fill_color_obj, null );
+
+                    switch( cp_msg.a077 )
+                    {
+                    case 0:
+                        draw_type = 7;
+                        break;
+                    case 1:
+                        draw_type = 2;
+                        break;
+                    case 2:
+                        draw_type = 56;
+                        break;
+                    case 3:
+                        draw_type = 224;
+                        ((WelvirioDDataValue)((WelvirioDataPoint)((WelvirioMarker)marker).size_obj).data_obj).value = 11d;
+                        break;
+                    default:
+                        WelvirioGlobal.ErrorHandler( "Invalid default case.", 0, null );
+                        break;
+                    }
+
+                    WelvirioDDataValue draw_type_dv = (WelvirioDDataValue)((WelvirioDataPoint)((WelvirioMarker)marker).draw_type_obj).data_obj;
+                    draw_type_dv.value = draw_type;
+
+                    // The first marker in modes 0/1 gets the extra draw-type bit 32.
+                    if( cp_msg.a077 < 2 && GetContainerSize( cp_msg.a075 ) == 0 )
+                        draw_type_dv.value = (int)draw_type_dv.value | 32;
+
+                    ((WelvirioContainer)cp_msg.a075).Add( marker, cp_msg.a077 < 2 ? 1 : 2, 0, null, null );
+                }
+            }
+
+            if( tmp_point != null )
+            {
+                WelvirioUtil.FreeCacheObject( tmp_point, 3 );
+                tmp_point = null;
+            }
+        }
+        break;
+
+    case 9:
+    case 10:
+        // Inside drawable containers, points are always collected in mode 1 and the mode is
+        // restored afterwards.
+        if( a025 >= 3 )
+        {
+            saved_mode = cp_msg.a077;
+            cp_msg.a077 = 1;
+            ((WelvirioInterface)this).SendMessage( msg );
+            cp_msg.a077 = saved_mode;
+        }
+        else
+            ((WelvirioInterface)this).SendMessage( msg );
+        break;
+
+    default:
+        ((WelvirioInterface)this).SendMessage( msg );
+        break;
+    }
+
+    if( cp_msg.a077a > 0 )
+    {
+        if( a000 == 3 )
+        {
+            attr_obj = data_obj.a030b;
+            // For data points, the data object's attribute is followed at depth 3 and up, or at
+            // depth 2 when a077b is clear. Its points are collected in mode 3 under the point's
+            // parent concatenation.
+            if( attr_obj != null && ( cp_msg.a077a >= 3 || ( cp_msg.a077a == 2 && !cp_msg.a077b ) ) )
+            {
+                saved_mode = cp_msg.a077;
+                WelvirioObject saved_parent = cp_msg.a074;
+                cp_msg.a077 = 3;
+                if( cp_msg.a074 == null )
+                    cp_msg.a074 = obGetConcatXfParent();
+                attr_obj.obSendMessage( msg );
+                cp_msg.a077 = saved_mode;
+                cp_msg.a074 = saved_parent;
+            }
+        }
+        else
+        {
+            attr_obj = a030b;
+            if( attr_obj != null && cp_msg.a077a >= 1 )
+            {
+                saved_mode = cp_msg.a077;
+                if( saved_mode < 2 )
+                    cp_msg.a077 = 2;
+                attr_obj.obSendMessage( msg );
+                cp_msg.a077 = saved_mode;
+            }
+        }
+    }
+    return 0;
+}
+
+private WelvirioObject obGetConcatXfParent()
+{
+    WelvirioObject obj = this;
+    while( obj != null && ( obj.a025 <= 0 || ((WelvirioXformed)obj).a040 == null ) )
+        obj = WelvirioHUtil.obGetParent( obj );
+
+    if( obj != null )
+        obj = WelvirioHUtil.obGetParent( obj );
+    return obj;
+}
+
+private int obIsSelected( WelvirioMessage msg )
+{
+    if( a025 < 3 || a026 != 0 )
+        return 0;
+
+    WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).a073;
+    WelvirioCube box = ((WelvirioDrawable)this).a030e;
+
+    if( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).a078 ) ||
+        ( rect.p1.x <= box.p2.x && rect.p2.x >= box.p1.x && rect.p1.y <= box.p2.y && rect.p2.y >= box.p1.y ) )
+        return ((WelvirioInterface)this).SendMessage( msg );
+
+    return 0;
+}
+
+private int obCreateAllSelection( WelvirioMessage msg )
+{
+    if( a025 < 3 || a026 != 0 )
+        return 0;
+
+    WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).a073;
+    WelvirioCube box = ((WelvirioDrawable)this).a030e;
+
+    if( !( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).a078 ) ||
+           ( rect.p1.x <= box.p2.x && rect.p2.x >= box.p1.x && rect.p1.y <= box.p2.y && rect.p2.y >= box.p1.y ) ) )
+        return 0;
+
+    if( ((WelvirioInterface)this).SendMessage( msg ) == 0 )
+        return 0;
+
+    bool add_to_list = false;
+
+    switch( a000 )
+    {
+    // Polygons and arcs that are part of an arc, parallelogram, edge, spline or rounded shape are
+    // reported through that shape instead.
+    case 8:
+    case 18:
+        WelvirioObject parent = WelvirioHUtil.obGetParent( this );
+        if( parent != null )
+        {
+            switch( parent.a000 )
+            {
+            case 18:
+            case 19:
+            case 30:
+            case 31:
+            case 37:
+                return 1;
+            }
+        }
+        add_to_list = true;
+        break;
+
+    case 13:
+    case 14:
+    case 15:
+    case 19:
+    case 26:
+    case 29:
+    case 30:
+    case 31:
+    case 35:
+    case 37:
+    case 38:
+    case 41:
+    case 43:
+    case 44:
+        add_to_list = true;
+        break;
+    }
+
+    if( add_to_list )
+    {
+        if( ((WelvirioIsSelectedMessage)msg).a079 == null )
+            ((WelvirioIsSelectedMessage)msg).a079 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+        ((WelvirioContainer)((WelvirioIsSelectedMessage)msg).a079).Add( this, 0, 0, null, null );
+    }
+    return 1;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject obCreateParentSelection( WelvirioObject top_parent )
+{
+    if( !a002 || ( top_parent != null && !top_parent.a002 ) || a026 != 0 )
+        return null;
+
+    WelvirioMessage parent_msg = WelvirioUtil.NewMessage( 27 );
+    obSendMessage( parent_msg );
+    WelvirioObject parent_array = ((WelvirioCreateParentHIMessage)parent_msg).a080;
+    WelvirioUtil.FreeCacheObject( parent_msg, 14 );
+
+    if( parent_array == null )
+        return null;
+
+    if( top_parent != null )
+    {
+        // Find leaves current_index on top_parent. Everything after it is deleted.
+        if( ((WelvirioContainer)parent_array).Find( top_parent, 0, 0, null, 0, 0 ) == null )
+            return null;
+
+        ((WelvirioDynArray)parent_array).current_index++;
+        while( ((WelvirioDynArray)parent_array).current_index != ((WelvirioDynArray)parent_array).size )
+            ((WelvirioContainer)parent_array).Delete( 3, 0, null, false, null, null );
+    }
+    return parent_array;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal int obCreateParentHI( WelvirioMessage msg )
+{
+    if( a018 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid object for creating ParentHI()", 0, null );
+        return 0;
+    }
+
+    WelvirioCreateParentHIMessage parent_msg = (WelvirioCreateParentHIMessage)msg;
+    WelvirioObject parent = a029;
+
+    if( parent == null )
+        return parent_msg.a080 == null ? 0 : 1;
+
+    if( parent_msg.a080 == null )
+    {
+        parent_msg.a080 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+        ((WelvirioContainer)parent_msg.a080).Add( this, 0, 0, null, null );
+    }
+    ((WelvirioContainer)parent_msg.a080).Add( parent, 0, 0, null, null );
+    parent.obSendMessage( msg );
+
+    return parent_msg.a080 == null ? 0 : 1;
+}
+
+//-----------------------------------------------------------------------
+//						SAVE AND LOAD
+//-----------------------------------------------------------------------
+[System.Diagnostics.DebuggerHidden]
+internal bool obSave( object media, int media_type, System.Text.Encoding charset )
+{
+    WelvirioMessage msg;
+    WelvirioObject object_array;
+    WelvirioStream stream;
+    int save_format, count;
+    int magic = 1691;
+    int version = 99;
+
+    stream = WelvirioStream.stOpenStream( null, 36, media, media_type, WelvirioUtil.GetCompressFormat() );
+    if( stream == null )
+        return false;
+
+    // The header is always written as UTF-8. The requested charset applies only after it.
+    stream.charset = System.Text.Encoding.UTF8;
+
+    msg = WelvirioUtil.NewMessage( 30 );
+    // The counting pass sets a028 on each object to the number of extra references, which the
+    // numbering pass counts down.
+    obSendMessage( msg );
+    count = ((WelvirioCreateObjectArrayMessage)msg).a082;
+    stream.a037 = count;
+    WelvirioUtil.FreeCacheObject( msg, 14 );
+
+    object_array = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, count, 0 );
+    msg = WelvirioUtil.NewMessage( 31 );
+    ((WelvirioCreateObjectArrayMessage)msg).a083 = object_array;
+    obSendMessage( msg );
+    WelvirioUtil.FreeCacheObject( msg, 14 );
+
+    if( stream.a032 == 36 ) stream.WriteInt( magic ); else magic = stream.ReadInt();
+    if( stream.a032 == 36 ) stream.WriteInt( version ); else version = stream.ReadInt();
+
+    save_format = WelvirioUtil.GetSaveFormat();
+    string format_string = WelvirioUtil.SaveFormatToString( save_format );
+    if( stream.a032 == 36 ) stream.WriteString( format_string, null ); else format_string = stream.ReadString( null );
+
+    if( stream.a032 == 36 ) stream.WriteInt( count ); else count = stream.ReadInt();
+
+    int reserved = 0;
+    // Zero is written as a reserved field. Readers skip it for versions above 85.
+    if( stream.a032 == 36 ) stream.WriteInt( reserved ); else reserved = stream.ReadInt();
+
+    stream.save_format = save_format;
+    if( save_format == 1 )
+        stream.stOpenDataStream();
+
+    if( charset == null )
+        charset = WelvirioUtil.GetDefaultCharset();
+    stream.charset = charset;
+
+    WelvirioMessage save_msg = WelvirioUtil.NewMessage( 36 );
+    ((WelvirioSLMessage)save_msg).a033 = save_format;
+    ((WelvirioSLMessage)save_msg).a035 = stream;
+    ((WelvirioSLMessage)save_msg).a037 = count;
+
+    WelvirioMessage traverse_msg = WelvirioUtil.NewMessage( 21 );
+    ((WelvirioTraverseMessage)traverse_msg).a098 = save_msg;
+    ((WelvirioTraverseMessage)traverse_msg).a099 = true;
+    ((WelvirioTraverseMessage)traverse_msg).a100 = true;
+    object_array.obSendMessage( traverse_msg );
+
+    WelvirioUtil.FreeCacheObject( save_msg, 14 );
+    WelvirioUtil.FreeCacheObject( traverse_msg, 14 );
+
+    // On a write error, the marks left by the save are cleared so that a later save or clone
+    // starts clean.
+    bool result = !stream.error;
+    if( !result )
+    {
+        WelvirioMessage clear_msg = WelvirioUtil.NewMessage( 32 );
+        obSendMessage( clear_msg );
+        WelvirioUtil.FreeCacheObject( clear_msg, 14 );
+        WelvirioGlobal.ErrorHandler( "Error writing to file <" + media + ">, drawing is not saved.", 2, null );
+    }
+
+    if( !stream.stCloseStream() )
+    {
+        if( media_type == 0 )
+            WelvirioGlobal.ErrorHandler( "Error closing file <" + (string)media + ">, drawing is not saved.", 2, null );
+        else
+            WelvirioGlobal.ErrorHandler( "Error closing stream, drawing is not saved.", 2, null );
+        result = false;
+    }
+    return result;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal static WelvirioObject obLoad( object media, int media_type, WelvirioObject rebind_ref, System.Text.Encoding charset )
+{
+    WelvirioMessage load_msg = null;
+    WelvirioObject new_obj = null;
+    WelvirioObject object_vector;
+    WelvirioStream stream;
+    int count = 0;
+    int save_format;
+    int magic = 0;
+    int version = 0;
+    string format_string = null;
+
+    // Cleared here and set by obReadWrite when any loaded object has a022.
+    WelvirioGlobal.load_font = false;
+
+    stream = WelvirioStream.stOpenStream( null, 37, media, media_type, false );
+    if( stream == null )
+        return null;
+
+    stream.charset = System.Text.Encoding.UTF8;
+
+    if( stream.a032 == 36 ) stream.WriteInt( magic ); else magic = stream.ReadInt();
+
+    // A wrong magic number leaves magic 0, so the error message says "not a WELVIRIO file" instead of
+    // "read error".
+    if( stream.error || magic != 1691 )
+        magic = 0;
+    else
+    {
+        if( stream.a032 == 36 ) stream.WriteInt( version ); else version = stream.ReadInt();
+
+        if( !stream.error )
+        {
+            if( stream.a032 == 36 ) stream.WriteString( format_string, null ); else format_string = stream.ReadString( null );
+
+            if( !stream.error )
+            {
+                save_format = WelvirioUtil.StringToSaveFormat( format_string, version );
+                if( save_format == 0 )
+                    WelvirioGlobal.ErrorHandler( "Loaded medium is corrupted: invalid save format.", 2, null );
+                else if( WelvirioUtil.CheckSavedVersion( save_format, version ) )
+                {
+                    if( stream.a032 == 36 ) stream.WriteInt( count ); else count = stream.ReadInt();
+
+                    if( !stream.error )
+                    {
+                        if( count <= 0 )
+                            WelvirioGlobal.ErrorHandler( "Loaded medium is corrupted: invalid count.", 2, null );
+                        else
+                        {
+                            int reserved = 0;
+                            // The reserved int exists only in versions above 85.
+                            if( version > 85 )
+                            {
+                                if( stream.a032 == 36 ) stream.WriteInt( reserved ); else reserved = stream.ReadInt();
+                            }
+
+                            if( charset == null )
+                                charset = WelvirioUtil.GetDefaultCharset();
+                            stream.charset = charset;
+
+                            object_vector = new WelvirioVector( WelvirioContainerType.WELVIRIO_OBJECT, count + 1 );
+                            stream.a036 = object_vector;
+
+                            load_msg = WelvirioUtil.NewMessage( 37 );
+                            ((WelvirioSLMessage)load_msg).a033 = save_format;
+                            ((WelvirioSLMessage)load_msg).a035 = stream;
+                            ((WelvirioSLMessage)load_msg).a036 = object_vector;
+                            ((WelvirioSLMessage)load_msg).a034 = version;
+
+                            if( rebind_ref != null )
+                            {
+                                ((WelvirioRebindMessage)load_msg).a133 = true;
+                                ((WelvirioRebindMessage)load_msg).a128 = ((WelvirioReference)rebind_ref).a128;
+                            }
+
+                            stream.save_format = save_format;
+                            if( save_format == 1 )
+                                stream.stOpenDataStream();
+
+                            switch( save_format )
+                            {
+                            case 1:
+                            case 2:
+                                for( int i = 1; i <= count; ++i )
+                                {
+                                    // The last object read is returned as the drawing; earlier
+                                    // ones are reached through it.
+                                    new_obj = obLoad( load_msg );
+                                    if( stream.error )
+                                        break;
+                                    ((WelvirioVector)object_vector).array[i] = new_obj;
+                                }
+                                break;
+                            default:
+                                WelvirioGlobal.ErrorHandler( "Invalid default case.", 0, null );
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    bool result = !stream.error;
+    if( !stream.stCloseStream() )
+        result = false;
+
+    if( !result )
+    {
+        if( magic != 0 )
+            WelvirioGlobal.ErrorHandler( "Error reading medium, drawing is not loaded.", 2, null );
+        else
+            WelvirioGlobal.ErrorHandler( "Not a valid WELVIRIO file, drawing is not loaded.", 2, null );
+        new_obj = null;
+    }
+
+    // References collected while loading are resolved against the loaded drawing. An empty path
+    // means "$Palette". Under a "$Widget" root, the "$Widget/" prefix (8 characters) is removed,
+    // since the root is that widget.
+    if( load_msg != null && ((WelvirioSLMessage)load_msg).a134 != null && new_obj != null )
+    {
+        bool is_widget = new_obj.a000a != null && new_obj.a000a.Equals( "$Widget", StringComparison.Ordinal );
+        WelvirioObject ref_list = ((WelvirioSLMessage)load_msg).a134;
+        int size = GetContainerSize( ref_list );
+        SetContainerStart( ref_list );
+        for( int i = 0; i < size; ++i )
+        {
+            WelvirioObject reference = GetContainerNext( ref_list );
+            string path = ((WelvirioSDataValue)((WelvirioDataPoint)((WelvirioReference)reference).file_obj).data_obj).value;
+
+            if( path == null || path.Length == 0 )
+                path = "$Palette";
+            else if( is_widget && path.StartsWith( "$Widget/", StringComparison.Ordinal ) )
+                path = path.Substring( 8 );
+
+            WelvirioObject ref_obj = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen( new_obj, path, 4, true, false, false );
+            if( ref_obj != null )
+                ((WelvirioReference)reference).ref_obj = ref_obj;
+        }
+    }
+
+    // The rebind array, which may have been created during the load, is stored back on the
+    // reference for later loads.
+    if( rebind_ref != null && load_msg != null )
+        ((WelvirioReference)rebind_ref).a128 = ((WelvirioRebindMessage)load_msg).a128;
+
+    WelvirioUtil.FreeCacheObject( load_msg, 14 );
+
+    if( new_obj != null && !WelvirioGlobal.display_setup && WelvirioGlobal.load_font && !WelvirioGlobal.load_colors )
+        Display( "Efnp!wfstjpo!pg!b!HMH!esbxjoh!xbt!mpbefe/", null, true );
+
+    return new_obj;
+}
+
+//-----------------------------------------------------------------------
+//						TRAVERSAL
+//-----------------------------------------------------------------------
+[System.Diagnostics.DebuggerHidden]
+internal void obTraverseObjects( int type, WelvirioTraverseFunction func, object data, bool create_hi_stack, bool no_mark )
+{
+    WelvirioMessage traverse_msg = WelvirioUtil.NewMessage( type );
+    ((WelvirioTraverseAllMessage)traverse_msg).a081 = func;
+    ((WelvirioTraverseAllMessage)traverse_msg).a081a = data;
+    ((WelvirioTraverseAllMessage)traverse_msg).a109 = no_mark;
+
+    if( create_hi_stack )
+        ((WelvirioTraverseAllMessage)traverse_msg).a109a = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+
+    obSendMessage( traverse_msg );
+
+    if( create_hi_stack )
+        ((WelvirioTraverseAllMessage)traverse_msg).a109a = null;
+
+    if( !no_mark )
+    {
+        // Type 29 clears its marks with message 32; other types run a second walk with a clearing
+        // function.
+        if( type == 29 )
+        {
+            WelvirioMessage clear_msg = WelvirioUtil.NewMessage( 32 );
+            obSendMessage( clear_msg );
+            WelvirioUtil.FreeCacheObject( clear_msg, 14 );
+        }
+        else
+        {
+            ((WelvirioTraverseAllMessage)traverse_msg).a081 = new WelvirioClearFunc();
+            ((WelvirioTraverseAllMessage)traverse_msg).a081a = null;
+            ((WelvirioTraverseAllMessage)traverse_msg).a109 = true;
+            obSendMessage( traverse_msg );
+        }
+    }
+
+    WelvirioUtil.FreeCacheObject( traverse_msg, 14 );
+}
+
+private void SendToChildren( WelvirioMessage msg )
+{
+    if( a030b != null )
+        a030b.obSendMessage( msg );
+
+    if( a025 >= 3 )
+    {
+        WelvirioDrawable drawable = (WelvirioDrawable)this;
+        drawable.a030c.obSendMessage( msg );
+        if( drawable.a030d != null )
+            drawable.a030d.obSendMessage( msg );
+        if( drawable.a030g != null )
+            drawable.a030g.obSendMessage( msg );
+        if( drawable.a030h != null )
+            drawable.a030h.obSendMessage( msg );
+        if( drawable.a030i != null )
+            drawable.a030i.obSendMessage( msg );
+    }
+}
+
+private int obTraverseObject( WelvirioMessage msg )
+{
+    WelvirioTraverseAllMessage traverse_msg = (WelvirioTraverseAllMessage)msg;
+
+    if( !traverse_msg.a109 )
+    {
+        if( a017 )
+            return 0;
+        a017 = true;
+    }
+
+    if( traverse_msg.a109a != null )
+        ((WelvirioContainer)traverse_msg.a109a).Add( this, 0, 0, null, null );
+
+    // Children are visited only when the function returns true.
+    if( traverse_msg.a081.Action( this, traverse_msg.a081a, msg ) )
+    {
+        SendToChildren( msg );
+        ((WelvirioInterface)this).SendMessage( msg );
+    }
+
+    // The object is removed from the path stack once its subtree is done.
+    if( traverse_msg.a109a != null )
+        ((WelvirioContainer)traverse_msg.a109a).Delete( 0, 0, null, false, null, null );
+    return 0;
+}
+
+private int obCreateCount( WelvirioMessage msg )
+{
+    if( !a017 )
+    {
+        a017 = true;
+        a028 = 0;
+        ((WelvirioCreateObjectArrayMessage)msg).a082++;
+
+        SendToChildren( msg );
+        ((WelvirioInterface)this).SendMessage( msg );
+    }
+    else
+        a028++;
+    return 0;
+}
+
+private int obClearFlag( WelvirioMessage msg )
+{
+    a017 = false;
+
+    SendToChildren( msg );
+
+    a027 = null;
+    return ((WelvirioInterface)this).SendMessage( msg );
+}
+
+private int obCreateObjectArray( WelvirioMessage msg )
+{
+    if( a028 == 0 )
+    {
+        a028 = ((WelvirioCreateObjectArrayMessage)msg).a082;
+        ((WelvirioCreateObjectArrayMessage)msg).a082++;
+        ((WelvirioContainer)((WelvirioCreateObjectArrayMessage)msg).a083).Add( this, 0, 0, null, null );
+
+        SendToChildren( msg );
+        ((WelvirioInterface)this).SendMessage( msg );
+    }
+    else
+        a028--;
+    return 0;
+}
+
+private int obSave( WelvirioMessage msg )
+{
+    WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+
+    a017 = false;
+
+    if( stream.a032 == 36 ) stream.WriteByte( a000 ); else a000 = stream.ReadByte();
+
+    ((WelvirioInterface)this).SendMessage( msg );
+    obReadWrite( msg );
+
+    return stream.error ? 1 : 0;
+}
+
+private int obReadWrite( WelvirioMessage msg )
+{
+    WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+    int version = ((WelvirioSLMessage)msg).a034;
+    bool has_name;
+    int shift = 0;
+    int flags = 0;
+
+    // With load_colors, every saved drawable gets a022.
+    if( WelvirioGlobal.load_colors && msg.a032 == 36 && a025 >= 3 )
+        a022 = true;
+
+    switch( msg.a032 )
+    {
+    case 36:
+        // The name and the attached transformation are written as a pair. Either one being present
+        // writes both.
+        has_name = a000a != null || a030b != null;
+
+        // Bit layout: name, a000b, a001 (1 bit each), a023 (3), a026a (3), a022c (1); for
+        // drawables also a024 (3), a026 (2), a015 (1), a016 (2), a022 (1). That is 20 bits in all.
+        flags |= ( has_name ? 1 : 0 ) << shift;
+        shift++;
+        flags |= ( a000b ? 1 : 0 ) << shift;
+        shift++;
+        flags |= ( a001 ? 1 : 0 ) << shift;
+        shift++;
+        flags |= ( a023 & 7 ) << shift;
+        shift += 3;
+        flags |= ( a026a & 7 ) << shift;
+        shift += 3;
+        flags |= ( a022c ? 1 : 0 ) << shift;
+        shift++;
+
+        if( a025 >= 3 )
+        {
+            flags |= ( a024 & 7 ) << shift;
+            shift += 3;
+            flags |= ( a026 & 3 ) << shift;
+            shift += 2;
+            flags |= ( a015 ? 1 : 0 ) << shift;
+            shift++;
+            flags |= ( a016 & 3 ) << shift;
+            shift += 2;
+            flags |= ( a022 ? 1 : 0 ) << shift;
+            shift++;
+        }
+
+        if( stream.a032 == 36 ) stream.WriteInt( flags ); else flags = stream.ReadInt();
+
+        if( has_name )
+        {
+            if( stream.a032 == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
+            if( stream.a032 == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
+        }
+        break;
+
+    case 37:
+        if( version >= 22 )
+        {
+            if( stream.a032 == 36 ) stream.WriteInt( flags ); else flags = stream.ReadInt();
+
+            shift = 0;
+            has_name = ( flags >> shift & 1 ) == 1;
+            shift++;
+            a000b = ( flags >> shift & 1 ) == 1;
+            shift++;
+            a001 = ( flags >> shift & 1 ) == 1;
+            shift++;
+
+            // Before version 53, a023 was 2 bits.
+            if( version < 53 )
+            {
+                a023 = (byte)( flags >> shift & 3 );
+                shift += 2;
+            }
+            else
+            {
+                a023 = (byte)( flags >> shift & 7 );
+                shift += 3;
+            }
+
+            // Fields that did not exist in older versions are given defaults and take no bits.
+            if( version < 66 )
+                a026a = 0;
+            else
+            {
+                a026a = (byte)( flags >> shift & 7 );
+                shift += 3;
+            }
+
+            if( version < 76 )
+                a022c = false;
+            else
+            {
+                a022c = ( flags >> shift & 1 ) == 1;
+                shift++;
+            }
+
+            if( a025 >= 3 )
+            {
+                a024 = (byte)( flags >> shift & 7 );
+                shift += 3;
+                a026 = (byte)( flags >> shift & 3 );
+                shift += 2;
+                a015 = ( flags >> shift & 1 ) == 1;
+                shift++;
+
+                // Before version 75, a016 was 1 bit.
+                if( version < 75 )
+                {
+                    a016 = (byte)( flags >> shift & 1 );
+                    shift++;
+                }
+                else
+                {
+                    a016 = (byte)( flags >> shift & 3 );
+                    shift += 2;
+                }
+
+                a022 = ( flags >> shift & 1 ) == 1;
+                shift++;
+
+                if( a022 )
+                    WelvirioGlobal.load_font = true;
+            }
+
+            if( has_name )
+            {
+                if( stream.a032 == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
+                if( stream.a032 == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
+            }
+            else
+            {
+                a000a = null;
+                a030b = null;
+            }
+        }
+        else
+        {
+            if( stream.a032 == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
+            if( stream.a032 == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
+            if( stream.a032 == 36 ) stream.WriteByte( a000b ? (byte)1 : (byte)0 ); else a000b = stream.ReadByte() != 0;
+            if( stream.a032 == 36 ) stream.WriteByte( a001 ? (byte)1 : (byte)0 ); else a001 = stream.ReadByte() != 0;
+            if( stream.a032 == 36 ) stream.WriteByte( a023 ); else a023 = stream.ReadByte();
+
+            if( a023 != 0 )
+                a023 = 2;
+
+            if( a025 >= 3 )
+            {
+                if( stream.a032 == 36 ) stream.WriteByte( a024 ); else a024 = stream.ReadByte();
+                if( stream.a032 == 36 ) stream.WriteByte( a026 ); else a026 = stream.ReadByte();
+                if( stream.a032 == 36 ) stream.WriteByte( a015 ? (byte)1 : (byte)0 ); else a015 = stream.ReadByte() != 0;
+
+                // This format has one boolean where a016 now is. It becomes 0 or 1.
+                bool old_flag = false;
+                if( stream.a032 == 36 ) stream.WriteByte( old_flag ? (byte)1 : (byte)0 ); else old_flag = stream.ReadByte() != 0;
+                a016 = (byte)( old_flag ? 1 : 0 );
+
+                if( stream.a032 == 36 ) stream.WriteByte( a022 ? (byte)1 : (byte)0 ); else a022 = stream.ReadByte() != 0;
+
+                if( a022 )
+                    WelvirioGlobal.load_font = true;
+            }
+        }
+        break;
+
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid default case.", 0, null );
+        break;
+    }
+
+    if( a025 >= 3 )
+    {
+        WelvirioDrawable drawable = (WelvirioDrawable)this;
+
+        if( stream.a032 == 36 ) stream.WriteObject( drawable.a030c ); else drawable.a030c = stream.ReadObject();
+        if( stream.a032 == 36 ) stream.WriteObject( drawable.a030d ); else drawable.a030d = stream.ReadObject();
+
+        // Sub-objects that did not exist in older versions are set to null instead of read.
+        if( msg.a032 == 37 && version < 25 )
+            drawable.a030g = null;
+        else if( stream.a032 == 36 )
+            stream.WriteObject( drawable.a030g );
+        else
+            drawable.a030g = stream.ReadObject();
+
+        if( msg.a032 == 37 && version < 32 )
+            drawable.a030l = false;
+        else if( stream.a032 == 36 )
+            stream.WriteByte( drawable.a030l ? (byte)1 : (byte)0 );
+        else
+            drawable.a030l = stream.ReadByte() != 0;
+
+        // Before version 41, custom arrays held bare data values. Each is wrapped in a data point,
+        // as newer code expects.
+        if( drawable.a030g != null && ( drawable.a030g.a000 == 9 || drawable.a030g.a000 == 10 ) &&
+            msg.a032 == 37 && version < 41 )
+        {
+            WelvirioObject custom_array = drawable.a030g;
+            int size = ((WelvirioDynArray)custom_array).size;
+            for( int i = 0; i < size; ++i )
+            {
+                WelvirioObject element = (WelvirioObject)((WelvirioDynArray)custom_array).array[i];
+                if( element != null && element.a000 == 2 )
+                    ((WelvirioDynArray)custom_array).array[i] = WelvirioDataPoint.dpCreate( ((WelvirioDataValue)element).type, 0, element );
+            }
+        }
+
+        if( msg.a032 == 37 && version < 31 )
+            drawable.a030h = null;
+        else if( stream.a032 == 36 )
+            stream.WriteObject( drawable.a030h );
+        else
+            drawable.a030h = stream.ReadObject();
+
+        if( msg.a032 == 37 && version < 37 )
+            drawable.a030i = null;
+        else if( stream.a032 == 36 )
+            stream.WriteObject( drawable.a030i );
+        else
+            drawable.a030i = stream.ReadObject();
+
+        // An a026 of 2 on an unnamed object or one named "Points" becomes 1 when loaded. Viewports
+        // are excluded.
+        if( a026 == 2 && a000 != 13 )
+        {
+            if( a000a == null || a000a == "Points" )
+            {
+                if( msg.a032 == 37 )
+                    a026 = 1;
+            }
+        }
+    }
+    return 0;
+}
+
+private int obGeneric( WelvirioMessage msg )
+{
+    return ((WelvirioInterface)this).SendMessage( msg );
+}
+
+private int obUpdateViewports( WelvirioMessage msg )
+{
+    WelvirioUpdateViewportsMessage update_msg = (WelvirioUpdateViewportsMessage)msg;
+
+    switch( update_msg.a084 )
+    {
+    case 0:
+    case 3:
+    case 4:
+        return ((WelvirioInterface)this).SendMessage( msg );
+
+    case 1:
+        update_msg.a086++;
+        ((WelvirioInterface)this).SendMessage( msg );
+        update_msg.a086--;
+
+        if( update_msg.a086 == 0 )
+        {
+            WelvirioObject vp_list = update_msg.a087;
+            if( vp_list != null && GetContainerSize( vp_list ) > 1 )
+                WelvirioXScreen.RestackVP( vp_list, false );
+        }
+        break;
+
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid default case.", 0, null );
+        break;
+    }
+    return 0;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal static string GetTableName( string string_cs )
+{
+    if( string_cs == null )
+        return string_cs;
+
+    char[] chars = string_cs.ToCharArray();
+    for( int i = 0; i < string_cs.Length; ++i )
+    {
+        if( chars[i] == ' ' )
+            chars[i] = '\n';
+        else
+            chars[i] = (char)( chars[i] - 1 );
+    }
+    return new string( chars );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal static void Display( string string1, string string2, bool dialog )
+{
+    string1 = GetTableName( string1 );
+    string2 = GetTableName( string2 );
+    string title = GetTableName( "HMH!Uppmlju" );
+    string button_label = GetTableName( "PL" );
+
+    if( !dialog )
+    {
+        System.Media.SystemSounds.Beep.Play();
+        Console.WriteLine( string1 + string2 );
+        return;
+    }
+
+    System.Windows.Forms.Form form = new System.Windows.Forms.Form();
+    form.TopMost = true;
+    form.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+    form.Text = title;
+
+    System.Windows.Forms.Label label1 = new System.Windows.Forms.Label();
+    label1.Text = string1;
+    label1.Size = label1.PreferredSize;
+    label1.Top = 5;
+    form.Controls.Add( label1 );
+
+    // The layout is centred on the wider label, with 5 pixels of margin between the parts.
+    Size client_size = new Size( label1.Width + 10, label1.Bottom + 5 );
+
+    if( string2 != null )
+    {
+        System.Windows.Forms.Label label2 = new System.Windows.Forms.Label();
+        label2.Text = string2;
+        label2.Size = label2.PreferredSize;
+
+        int extra_width = label2.Width - label1.Width;
+        if( extra_width > 0 )
+            client_size.Width += extra_width;
+
+        label2.Top = client_size.Height;
+        label2.Left = ( client_size.Width - label2.Width ) / 2;
+        client_size.Height = label2.Bottom + 5;
+        form.Controls.Add( label2 );
+    }
+
+    label1.Left = ( client_size.Width - label1.Width ) / 2;
+
+    System.Windows.Forms.Button button = new System.Windows.Forms.Button();
+    button.Size = button.PreferredSize;
+    button.Text = button_label;
+    button.Top = client_size.Height + 5;
+    button.Left = ( client_size.Width - button.Width ) / 2;
+    client_size.Height = button.Bottom + 5;
+    form.Controls.Add( button );
+
+    form.ClientSize = client_size;
+    form.Show();
+    form.Refresh();
+
+    WelvirioObjectCallback callback = new WelvirioObjectCallback();
+    object timer = WelvirioUtilTimer.CreateTimer( 10000, false, callback );
+    callback.frame = form;
+    callback.timer = timer;
+    WelvirioUtilTimer.StartTimer( timer, 0, false );
+
+    button.Click += new EventHandler( callback.actionPerformedCS );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal int obSendMessage( WelvirioMessage msg )
+{
+    switch( msg.a032 )
+    {
+    case 36: return obSave( msg );
+    case 5:  return obHISetup( msg );
+    case 6:  return obDISetup( msg );
+    case 7:  return obReset( msg );
+    case 16:
+    case 17:
+    case 21: return obGeneric( msg );
+    case 18: return obExecute( msg );
+    case 19: return obChange( msg );
+    case 20: return obChildChange( msg );
+    case 22: return obIsSelected( msg );
+    case 23: return obCreateAllSelection( msg );
+    case 24:
+    case 25:
+    case 26: return obCreateCPSelection( msg );
+    case 27: return obCreateParentHI( msg );
+    case 29:
+    case 41: return obTraverseObject( msg );
+    case 30: return obCreateCount( msg );
+    case 31: return obCreateObjectArray( msg );
+    case 32: return obClearFlag( msg );
+    case 33: return obFindResource( msg );
+    case 34: return obFindTag( msg );
+    case 35: return obFindAlarm( msg );
+    case 38: return obDraw( msg );
+    case 39: return obStaticDraw( msg );
+    case 40: return obUpdateViewports( msg );
+    case 8:
+    case 9:
+    case 10:
+    case 11:
+    case 12:
+    case 14:
+        WelvirioGlobal.ErrorHandler( "Invalid message", 0, null );
+        return 0;
+    default:
+        return 0;
+    }
+}
+
+//-----------------------------------------------------------------------
+//						PUBLIC API
+//-----------------------------------------------------------------------
+public static void StartTime()
+{
+    start_time = WelvirioCS.CurrentTimeMillis();
+}
+
+public static void PrintTime( string message )
+{
+    long curr_time = WelvirioCS.CurrentTimeMillis();
+    Console.WriteLine( message + " " + ( ( curr_time - start_time ) / 1000d ) );
+}
+
+public static WelvirioErrorHandler SetErrorHandler( WelvirioErrorHandler new_handler )
+{
+    return WelvirioGlobal.SetErrorHandler( new_handler );
+}
+
+public static WelvirioAlarmHandler SetAlarmHandler( WelvirioAlarmHandler alarm_handler )
+{
+    return WelvirioGlobal.SetAlarmHandler( alarm_handler );
+}
+
+public static WelvirioCustomGISCallback SetCustomGISCallback( WelvirioCustomGISCallback callback )
+{
+    WelvirioCustomGISCallback old_callback = WelvirioGIS.GetMapCallback;
+    WelvirioGIS.GetMapCallback = callback;
+    return old_callback;
+}
+
+/// <summary>
+/// First call: hierarchy setup and then drawing setup. Later calls redo only the full drawing
+/// setup.
+/// </summary>
+public void SetupHierarchy()
+{
+    if( !a002 )
+    {
+        WelvirioMessage.msHISetup( this );
+        WelvirioMessage.msDISetup( this );
+    }
+    else
+        WelvirioMessage.msDISetupFull( this );
+    // Cleared so that the next update recomputes the top object.
+    a005 = false;
+}
+
+public void ResetHierarchy()
+{
+    if( a002 )
+        obSoftResetLong( false );
+}
+
+public void InitialDraw()
+{
+    SetupHierarchy();
+    UpdateWelvirio();
+}
+
+public static WelvirioObject LoadObject( string filename, WelvirioMediumType medium_type )
+{
+    return LoadObject( filename, medium_type, (System.Text.Encoding)null );
+}
+
+public static WelvirioObject LoadObject( string filename, WelvirioMediumType medium_type, System.Text.Encoding encoding )
+{
+    return obLoad( (object)filename, (int)medium_type, null, encoding );
+}
+
+public static WelvirioObject LoadObject( object medium, WelvirioMediumType medium_type )
+{
+    return LoadObject( medium, medium_type, (System.Text.Encoding)null );
+}
+
+public static WelvirioObject LoadObject( object medium, WelvirioMediumType medium_type, System.Text.Encoding encoding )
+{
+    return obLoad( medium, (int)medium_type, null, encoding );
+}
+
+public static WelvirioObject LoadWidget( string filename, WelvirioMediumType medium_type )
+{
+    return ExtractWidget( LoadObject( filename, medium_type ) );
+}
+
+public static WelvirioObject LoadWidget( string filename, WelvirioMediumType medium_type, System.Text.Encoding encoding )
+{
+    return ExtractWidget( LoadObject( filename, medium_type, encoding ) );
+}
+
+public static WelvirioObject LoadWidget( WelvirioObject welvirio_object )
+{
+    return ExtractWidget( welvirio_object );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal static WelvirioObject ExtractWidget( WelvirioObject object_cs )
+{
+    if( object_cs == null )
+    {
+        WelvirioGlobal.ErrorHandler( "Null drawing.", 2, null );
+        return null;
+    }
+
+    WelvirioObject widget;
+    if( object_cs.a000 == 13 && object_cs.a000a != null && object_cs.a000a.Equals( "$Widget", StringComparison.Ordinal ) )
+        widget = object_cs;
+    else
+    {
+        object_cs.a000b = true;
+        widget = WelvirioResUtil.obGetTypedResource( object_cs, "$Widget", 13, 0, true, true );
+    }
+
+    if( widget != null )
+        widget.a000b = true;
+    else
+        WelvirioGlobal.ErrorHandler( "Can't find <$Widget> viewport.", 2, null );
+    return widget;
+}
+
+public bool UpdateWelvirio()
+{
+    if( a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object in Update.", 2, null );
+        return false;
+    }
+
+    if( !a002 )
+        return false;
+
+    ((WelvirioViewport)this).vpUpdateDraw();
+    return true;
+}
+
+public bool UpdateImmediately()
+{
+    if( a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object in UpdateImmediately.", 2, null );
+        return false;
+    }
+
+    WelvirioObject screen = ((WelvirioViewport)this).screen;
+    ((WelvirioScreen)screen).force_redraw = true;
+
+    if( !a002 )
+        return false;
+
+    ((WelvirioViewport)this).vpUpdateDraw();
+    ((WelvirioScreen)screen).force_redraw = false;
+    return true;
+}
+
+public bool Reset()
+{
+    if( a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object in Reset.", 2, null );
+        return false;
+    }
+
+    // The widget binding is saved across the reset, which clears it, and then restored before
+    // drawing again.
+    object widget = ((WelvirioViewport)this).Welvirio_widget;
+    obSoftResetLong( false );
+    ((WelvirioViewport)this).Welvirio_widget = widget;
+    ((WelvirioViewport)this).vpInitialDraw();
+    return true;
+}
+
+public bool Print( string file, double x, double y, double width, double height, bool portrait, bool stretch )
+{
+    if( a000 == 13 )
+        return ((WelvirioViewport)this).vpPrint( 2, file, x, y, width, height, portrait, stretch );
+
+    WelvirioGlobal.ErrorHandler( "Invalid viewport object in Print.", 2, null );
+    return false;
+}
+
+public bool NativePrint( Graphics graphics )
+{
+    if( a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object in NativePrint.", 2, null );
+        return false;
+    }
+    return WelvirioXScreen.vpDrawToGraphics( this, graphics, true, null, false );
+}
+
+public bool DrawToGraphics( Graphics graphics )
+{
+    return DrawToGraphics( graphics, (Rectangle)null, false );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal bool DrawToGraphics( Graphics graphics, System.Drawing.Rectangle image_size, bool custom_size )
+{
+    Rectangle rect = (Rectangle)WelvirioUtil.GetCacheObject( 1 );
+    rect.CopyFrom( image_size );
+    bool result = DrawToGraphics( graphics, rect, custom_size );
+    WelvirioUtil.FreeCacheObject( rect, 1 );
+    return result;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal bool DrawToGraphics( Graphics graphics, Rectangle image_size, bool custom_size )
+{
+    if( a025 >= 2 )
+    {
+        WelvirioXScreen.vpDrawToGraphics( this, graphics, true, image_size, custom_size );
+        return true;
+    }
+
+    WelvirioGlobal.ErrorHandler( "Non-drawable object in DrawToGraphics.", 2, null );
+    return false;
+}
+
+public Bitmap CreateImage( string res_name )
+{
+    return CreateImageInternal( res_name, false, null, 0 );
+}
+
+public Bitmap CreateImageCustom( string res_name, System.Drawing.Rectangle image_area, int gap )
+{
+    Rectangle rect = (Rectangle)WelvirioUtil.GetCacheObject( 1 );
+    rect.CopyFrom( image_area );
+    Bitmap image = CreateImageInternal( res_name, true, rect, gap );
+    WelvirioUtil.FreeCacheObject( rect, 1 );
+    return image;
+}
+
+private Bitmap CreateImageInternal( string res_name, bool custom_size, Rectangle image_size, int gap )
+{
+    WelvirioObject vp;
+    if( res_name != null )
+        vp = WelvirioResUtil.obGetTypedResource( this, res_name, 13, 0, true, false );
+    else
+        vp = this;
+
+    if( vp == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+    if( vp.a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object.", 2, null );
+        return null;
+    }
+    if( !vp.a004 )
+    {
+        WelvirioGlobal.ErrorHandler( "Unset object.", 2, null );
+        return null;
+    }
+    if( !vp.a005 )
+        WelvirioMessage.msDISetup( vp );
+
+    int x, y, width, height, border_width;
+    WelvirioScreen screen = (WelvirioScreen)((WelvirioViewport)vp).screen;
+
+    if( custom_size )
+    {
+        border_width = 0;
+        if( image_size == null )
+        {
+            WelvirioCube box = ((WelvirioDrawable)((WelvirioViewport)vp).drawn_obj).a030e;
+            x = (int)box.p1.x;
+            y = (int)box.p1.y;
+            // The box is inclusive, so width is p2 - p1 + 1. For example, x from 10 to 19 with gap
+            // 2 gives x = 8 and width 14.
+            width = (int)box.p2.x - x + 1;
+            height = (int)box.p2.y - y + 1;
+            x -= gap;
+            y -= gap;
+            width += 2 * gap;
+            height += 2 * gap;
+        }
+        else
+        {
+            x = image_size.x;
+            y = image_size.y;
+            width = image_size.width;
+            height = image_size.height;
+        }
+    }
+    else
+    {
+        if( screen.parent_widget == null && ( screen.parent_screen == null || screen.top_shell_type != 0 ) )
+            border_width = WelvirioXDraw.vpGetBorderWidth( vp );
+        else
+            border_width = 0;
+
+        width = screen.width + 2 * border_width;
+        height = screen.height + 2 * border_width;
+        x = -border_width;
+        y = -border_width;
+    }
+
+    Rectangle bounds = (Rectangle)WelvirioUtil.GetCacheObject( 1 );
+    bounds.SetBounds( x, y, width, height );
+
+    Bitmap image = WelvirioCS.CreateBitmap( width, height );
+    if( image == null )
+        WelvirioGlobal.ErrorHandler( "Can't generate image.", 2, null );
+    else
+    {
+        Graphics graphics = Graphics.FromImage( image );
+        vp.DrawToGraphics( graphics, bounds, custom_size );
+        graphics.Dispose();
+    }
+
+    // The cached rectangle is returned only when it is not the caller's own.
+    if( bounds != null && bounds != image_size )
+        WelvirioUtil.FreeCacheObject( bounds, 1 );
+    return image;
+}
+
+public static string CreateIndexedName( string template_name, int resource_index )
+{
+    return WelvirioUtil.CreateIndexedName( template_name, resource_index );
+}
+
+public static string ConcatResNames( string resource_name1, string resource_name2 )
+{
+    return WelvirioUtil.ConcatSeparatedNames( resource_name1, resource_name2, "/" );
+}
+
+public bool SetDResource( string resource_name, double value )
+{
+    WelvirioDouble d_value = WelvirioUtil.NewDoubleValue( value );
+    bool result = WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 2, d_value, false, false );
+    WelvirioUtil.FreeCacheObject( d_value, 4 );
+    return result;
+}
+
+public bool SetDResource( string resource_name, double value, bool if_changed )
+{
+    WelvirioDouble d_value = WelvirioUtil.NewDoubleValue( value );
+    bool result = WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 2, d_value, if_changed, false );
+    WelvirioUtil.FreeCacheObject( d_value, 4 );
+    return result;
+}
+
+public bool SetDResource( string resource_name, WelvirioDouble value )
+{
+    return WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 2, value, false, false );
+}
+
+public bool SetDResource( string resource_name, WelvirioDouble value, bool if_changed )
+{
+    return WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 2, value, if_changed, false );
+}
+
+public WelvirioDouble GetDResource( string resource_name )
+{
+    return GetDResourceObj( resource_name );
+}
+
+public WelvirioDouble GetDResourceObj( string resource_name )
+{
+    return (WelvirioDouble)WelvirioResUtil.obGetTypedResourceGen( this, resource_name, 2, true, false, false );
+}
+
+public bool SetGResource( string resource_name, double g_value1, double g_value2, double g_value3 )
+{
+    WelvirioPoint point = WelvirioUtil.NewPointValue( g_value1, g_value2, g_value3 );
+    bool result = WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 3, point, false, false );
+    WelvirioUtil.FreeCacheObject( point, 3 );
+    return result;
+}
+
+public bool SetGResource( string resource_name, double g_value1, double g_value2, double g_value3, bool if_changed )
+{
+    WelvirioPoint point = WelvirioUtil.NewPointValue( g_value1, g_value2, g_value3 );
+    bool result = WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 3, point, if_changed, false );
+    WelvirioUtil.FreeCacheObject( point, 3 );
+    return result;
+}
+
+public bool SetGResource( string resource_name, WelvirioPoint g_value )
+{
+    return WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 3, g_value, false, false );
+}
+
+public bool SetGResource( string resource_name, WelvirioPoint g_value, bool if_changed )
+{
+    return WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 3, g_value, if_changed, false );
+}
+
+public WelvirioPoint GetGResource( string resource_name )
+{
+    return (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen( this, resource_name, 3, true, false, false );
+}
+
+public bool SetSResource( string resource_name, string s_value )
+{
+    return WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 1, s_value, false, false );
+}
+
+public bool SetSResource( string resource_name, string s_value, bool if_changed )
+{
+    return WelvirioResUtil.obSetTypedResourceGen( this, resource_name, 1, s_value, if_changed, false );
+}
+
+public string GetSResource( string resource_name )
+{
+    return (string)WelvirioResUtil.obGetTypedResourceGen( this, resource_name, 1, true, false, false );
+}
+
+public bool SetSResourceFromD( string resource_name, string format, double d_value )
+{
+    return SetSResource( resource_name, WelvirioUtil.printf( format, d_value ) );
+}
+
+public bool SetSResourceFromD( string resource_name, string format, double d_value, bool if_changed )
+{
+    return SetSResource( resource_name, WelvirioUtil.printf( format, d_value ), if_changed );
+}
+
+public bool SetSResourceFromD( string resource_name, string format, WelvirioDouble d_value )
+{
+    return SetSResourceFromD( resource_name, format, d_value.dvalue );
+}
+
+public bool SetSResourceFromD( string resource_name, string format, WelvirioDouble d_value, bool if_changed )
+{
+    return SetSResourceFromD( resource_name, format, d_value.dvalue, if_changed );
+}
+
+public bool SetResourceFromObject( string resource_name, WelvirioObject o_value )
+{
+    return WelvirioResUtil.obSetResourceFromObjectGen( this, resource_name, o_value, false, false );
+}
+
+public bool SetResourceFromObject( string resource_name, WelvirioObject o_value, bool if_changed )
+{
+    return WelvirioResUtil.obSetResourceFromObjectGen( this, resource_name, o_value, if_changed, false );
+}
+
+public bool HasResourceObject( string resource_name )
+{
+    WelvirioObject resource = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen( this, resource_name, 4, false, false, false );
+    return resource != null;
+}
+
+public bool SetDTag( string tag_name, double value, bool if_changed )
+{
+    return WelvirioResUtil.obSetDTag( this, tag_name, value, if_changed );
+}
+
+public bool SetDTag( string tag_name, WelvirioDouble d_value, bool if_changed )
+{
+    return SetDTag( tag_name, d_value.dvalue, if_changed );
+}
+
+public WelvirioDouble GetDTag( string tag_name )
+{
+    return GetDTagObj( tag_name );
+}
+
+public WelvirioDouble GetDTagObj( string tag_name )
+{
+    return WelvirioResUtil.obGetDTag( this, tag_name );
+}
+
+public bool SetGTag( string tag_name, double g_value1, double g_value2, double g_value3, bool if_changed )
+{
+    WelvirioPoint point = WelvirioUtil.NewPointValue( g_value1, g_value2, g_value3 );
+    bool result = WelvirioResUtil.obSetGTag( this, tag_name, point, if_changed );
+    WelvirioUtil.FreeCacheObject( point, 3 );
+    return result;
+}
+
+public bool SetGTag( string tag_name, WelvirioPoint g_value, bool if_changed )
+{
+    return WelvirioResUtil.obSetGTag( this, tag_name, g_value, if_changed );
+}
+
+public WelvirioPoint GetGTag( string tag_name )
+{
+    return WelvirioResUtil.obGetGTag( this, tag_name );
+}
+
+public bool SetSTag( string tag_name, string s_value, bool if_changed )
+{
+    return WelvirioResUtil.obSetSTag( this, tag_name, s_value, if_changed );
+}
+
+public string GetSTag( string tag_name )
+{
+    return WelvirioResUtil.obGetSTag( this, tag_name );
+}
+
+public bool SetSTagFromD( string tag_name, string format, double d_value, bool if_changed )
+{
+    return SetSTag( tag_name, WelvirioUtil.printf( format, d_value ), if_changed );
+}
+
+public bool SetSTagFromD( string tag_name, string format, WelvirioDouble d_value, bool if_changed )
+{
+    return SetSTagFromD( tag_name, format, d_value.dvalue, if_changed );
+}
+
+public bool HasTagSource( string tag_source )
+{
+    return WelvirioResUtil.obGetTagObject( this, tag_source, true, false, true, 1 ) != null;
+}
+
+[Obsolete]
+public bool HasTagObject( string tag_name )
+{
+    return HasTagSource( tag_name );
+}
+
+public bool HasTagName( string tag_name )
+{
+    return WelvirioResUtil.obGetTagObject( this, tag_name, false, false, true, 1 ) != null;
+}
+
+public WelvirioObject CreateTagList( bool unique_tag_sources )
+{
+    return WelvirioResUtil.obQueryTags( this, true, unique_tag_sources, 1, false, true );
+}
+
+public WelvirioObject CreateAlarmList()
+{
+    return WelvirioResUtil.obGetAlarmObject( this, null, false );
+}
+
+private static void AppExitEH( object sender, EventArgs e )
+{
+    System.Windows.Forms.Application.ThreadException -= new ThreadExceptionEventHandler( ThreadExceptionEH );
+}
+
+private static void ThreadExceptionEH( object sender, ThreadExceptionEventArgs arg )
+{
+    // If reporting throws, the original exception is rethrown so it is not lost.
+    try
+    {
+        WelvirioGlobal.ErrorHandler( "Unhandled Forms exception", 2, arg.Exception );
+    }
+    catch
+    {
+        throw arg.Exception;
+    }
+
+    if( WelvirioGlobal.exit_on_error )
+        Environment.Exit( 1 );
+}
+
+private static void UnhandledExceptionEH( object sender, UnhandledExceptionEventArgs arg )
+{
+    try
+    {
+        WelvirioGlobal.ErrorHandler( "Unhandled exception", 2, (Exception)arg.ExceptionObject );
+    }
+    catch
+    {
+        throw (Exception)arg.ExceptionObject;
+    }
+    Environment.Exit( 1 );
+}
+
+public static void CatchGlobalErrors( bool catch_all, bool exit )
+{
+    System.Windows.Forms.Application.SetUnhandledExceptionMode( System.Windows.Forms.UnhandledExceptionMode.Automatic );
+    Init();
+    WelvirioGlobal.exit_on_error = exit;
+    System.Windows.Forms.Application.ApplicationExit += new EventHandler( AppExitEH );
+    System.Windows.Forms.Application.ThreadException += new ThreadExceptionEventHandler( ThreadExceptionEH );
+    if( catch_all )
+        AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler( UnhandledExceptionEH );
+}
+
+public static void Error( WelvirioErrorType error_type, string message, Exception e )
+{
+    switch( error_type )
+    {
+    case WelvirioErrorType.INTERNAL_ERROR:
+    case WelvirioErrorType.USER_ERROR:
+    case WelvirioErrorType.WARNING:
+    case WelvirioErrorType.INFO:
+    case WelvirioErrorType.MESSAGE:
+        WelvirioGlobal.ErrorHandler( message, (int)error_type, e );
+        return;
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid error type for WelvirioObject.Error().", 2, null );
+        return;
+    }
+}
+
+public static void Init()
+{
+    if( WelvirioGlobal.select_cb == null )
+        WelvirioGlobal.select_cb = new WelvirioMainSelectCallback();
+    if( WelvirioGlobal.input_cb == null )
+        WelvirioGlobal.input_cb = new WelvirioMainInputCallback();
+    if( WelvirioGlobal.trace_cb == null )
+        WelvirioGlobal.trace_cb = new WelvirioMainTraceCallback();
+    if( WelvirioGlobal.hierarchy_cb == null )
+        WelvirioGlobal.hierarchy_cb = new WelvirioMainHierarchyCallback();
+    if( WelvirioGlobal.custom_draw_cb == null )
+        WelvirioGlobal.custom_draw_cb = new WelvirioMainCustomDrawCallback();
+    WelvirioGlobal.Init();
+}
+
+public static void Terminate()
+{
+    WelvirioGlobal.Terminate();
+}
+
+public static bool Sync()
+{
+    return true;
+}
+
+public void AddListener( WelvirioCallbackType type, object callback )
+{
+    WelvirioViewport vp = (WelvirioViewport)this;
+
+    switch( type )
+    {
+    case WelvirioCallbackType.SELECT_CB:
+        vp.select_callback_vp = this;
+        vp.select_callback = (WelvirioSelectListener)callback;
+        return;
+    case WelvirioCallbackType.INPUT_CB:
+        vp.input_callback_vp = this;
+        vp.input_callback = (WelvirioInputListener)callback;
+        return;
+    case WelvirioCallbackType.TRACE_CB:
+        vp.trace_callback_vp = this;
+        vp.trace_callback = (WelvirioTraceListener)callback;
+        return;
+    case WelvirioCallbackType.TRACE2_CB:
+        vp.trace2_callback_vp = this;
+        vp.trace2_callback = (WelvirioTraceListener)callback;
+        return;
+    case WelvirioCallbackType.HIERARCHY_CB:
+        vp.h_callback_vp = this;
+        vp.h_callback = (WelvirioHierarchyListener)callback;
+        return;
+    case WelvirioCallbackType.CUSTOM_DRAW_CB:
+        vp.custom_draw_callback = (WelvirioCustomDrawListener)callback;
+        return;
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid callback type.", 2, null );
+        return;
+    }
+}
+
+public static bool Sleep( long millisec )
+{
+    Thread.Sleep( (int)millisec );
+    return true;
+}
+
+public static void Bell()
+{
+    System.Media.SystemSounds.Beep.Play();
+}
+
+public static double Rand( double low, double high )
+{
+    return low + global_random.NextDouble() * ( high - low );
+}
+
+public static string Printf( string format, double value )
+{
+    return WelvirioUtil.printf( format, value );
+}
+
+public static string Printf( string format, int value )
+{
+    return WelvirioUtil.printf( format, value );
+}
+
+public static string Printf( string format, string value )
+{
+    return WelvirioUtil.printf( format, (object)value );
+}
+
+public static void SetBrowserObject( WelvirioObject browser, WelvirioObject welvirio_object )
+{
+    WelvirioGlobal.drawing_area_vp = welvirio_object;
+    if( WelvirioGlobal.main_drawing_area_vp == null )
+        WelvirioGlobal.main_drawing_area_vp = welvirio_object;
+
+    if( browser != null && browser.a002 )
+        WelvirioBrowserHandler.UpdateBrowserMenu( browser, browser );
+}
+
+public static bool SetEditMode( WelvirioObject viewport, string res_name, bool edit_mode )
+{
+    if( edit_mode )
+    {
+        WelvirioObject vp;
+        if( res_name != null )
+            vp = WelvirioResUtil.obGetTypedResource( viewport, res_name, 13, 0, true, false );
+        else
+            vp = viewport;
+
+        if( vp == null )
+        {
+            WelvirioGlobal.ErrorHandler( "null object", 2, null );
+            return false;
+        }
+        if( vp.a000 != 13 )
+        {
+            WelvirioGlobal.ErrorHandler( "Invalid drawing area viewport in SetEditMode.", 2, null );
+            return false;
+        }
+        WelvirioGlobal.main_drawing_area_vp = vp;
+    }
+    else
+        WelvirioGlobal.main_drawing_area_vp = null;
+
+    WelvirioGlobal.api_edit_mode = edit_mode;
+    return true;
+}
+
+public bool ResetSizeConstraint()
+{
+    if( a000 != 15 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid text object in ResetSizeConstraint.", 2, null );
+        return false;
+    }
+
+    WelvirioObject size_dv = ((WelvirioDataPoint)((WelvirioText)this).font_size_cn_obj).data_obj;
+    size_dv.a007 = false;
+    size_dv.a008 = true;
+    WelvirioMessage.msChange( size_dv );
+    return true;
+}
+
+public void ChangeObject( string res_name )
+{
+    WelvirioObject obj;
+    if( res_name != null )
+        obj = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen( this, res_name, 4, true, false, false );
+    else
+        obj = this;
+
+    if( obj == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return;
+    }
+    WelvirioMessage.msChange( obj );
+}
+
+public void InvalidateViewport( string res_name, int type, bool pass )
+{
+    WelvirioObject vp;
+    if( res_name != null )
+        vp = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen( this, res_name, 4, true, false, false );
+    else
+        vp = this;
+
+    if( vp == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return;
+    }
+    if( !pass && vp.a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object.", 2, null );
+        return;
+    }
+
+    if( pass )
+    {
+        WelvirioMessage update_msg = WelvirioUtil.NewMessage( 40 );
+        ((WelvirioUpdateViewportsMessage)update_msg).a084 = 0;
+        ((WelvirioUpdateViewportsMessage)update_msg).a085 = type;
+        vp.obSendMessage( update_msg );
+        WelvirioUtil.FreeCacheObject( update_msg, 14 );
+        return;
+    }
+
+    switch( type )
+    {
+    case 0:
+        ((WelvirioViewport)vp).vpMarkWholeVP( false );
+        break;
+    case 1:
+        ((WelvirioViewport)vp).vpMarkWholeVP( true );
+        ((WelvirioScreen)((WelvirioViewport)vp).screen).was_resized = true;
+        break;
+    case 2:
+        vp.a003 = false;
+        break;
+    case 3:
+        WelvirioXScreen.scResizeScreen( ((WelvirioViewport)vp).screen, vp );
+        break;
+    case 4:
+        WelvirioGlobal.ErrorHandler( "This option may be used only with pass=TRUE.", 2, null );
+        break;
+    }
+    WelvirioMessage.msChange( vp );
+}
+
+public bool SetZoom( string res_name, char type, double value )
+{
+    WelvirioObject vp;
+    if( res_name != null )
+        vp = WelvirioResUtil.obGetTypedResource( this, res_name, 13, 0, true, false );
+    else
+        vp = this;
+
+    if( vp == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return false;
+    }
+    if( vp.a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object in SetZoom.", 2, null );
+        return false;
+    }
+    return WelvirioXScreen.vpSetZoom( vp, type, value, null );
+}
+
+public bool SetGISZoom( string res_name, WelvirioObject gis_object, string gis_name )
+{
+    return SetZoomMode( res_name, gis_object, gis_name, WelvirioZoomMode.GIS_ZOOM_MODE );
+}
+
+public bool SetZoomMode( string res_name, WelvirioObject zoom_object, string zoom_object_name, WelvirioZoomMode zoom_mode )
+{
+    int zoom_type;
+    WelvirioObject vp;
+
+    switch( zoom_mode )
+    {
+    case WelvirioZoomMode.ORIGINAL_ZOOM_MODE:
+        zoom_type = 0;
+        break;
+    case WelvirioZoomMode.GIS_ZOOM_MODE:
+        zoom_type = 35;
+        break;
+    case WelvirioZoomMode.CHART_ZOOM_MODE:
+        zoom_type = 38;
+        break;
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid zoom mode.", 2, null );
+        return false;
+    }
+
+    if( res_name != null )
+        vp = WelvirioResUtil.obGetTypedResource( this, res_name, 13, 0, true, false );
+    else
+        vp = this;
+
+    if( vp == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return false;
+    }
+
+    if( vp.a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object in SetZoomMode.", 2, null );
+        return false;
+    }
+
+    if( zoom_type == 0 )
+        zoom_object = null;
+    else
+    {
+        if( zoom_mode != WelvirioZoomMode.ORIGINAL_ZOOM_MODE && zoom_object_name != null )
+        {
+            if( zoom_object == null )
+                zoom_object = this;
+            zoom_object = WelvirioResUtil.obGetTypedResource( zoom_object, zoom_object_name, zoom_type, 0, true, false );
+        }
+
+        if( zoom_object != null && zoom_object.a000 != zoom_type )
+        {
+            WelvirioGlobal.ErrorHandler( "Invalid zoom object in SetZoomMode.", 2, null );
+            return false;
+        }
+    }
+
+    ((WelvirioViewport)vp).zoom_obj = zoom_object;
+    return true;
+}
+
+public WelvirioDouble GISGetElevation( string res_name, string layer_name, double lon, double lat )
+{
+    WelvirioObject gis;
+    if( res_name != null )
+        gis = WelvirioResUtil.obGetTypedResource( this, res_name, 35, 0, true, false );
+    else
+        gis = this;
+
+    if( gis == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+    if( gis.a000 != 35 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid gis object in GISGetElevation.", 2, null );
+        return null;
+    }
+    return ((WelvirioGIS)gis).giGetElevation( layer_name, lon, lat );
+}
+
+public WelvirioObject GISCreateSelection( string res_name, string layers, double x, double y, GlmLabelSelectionMode select_labels )
+{
+    WelvirioObject gis;
+    if( res_name != null )
+        gis = WelvirioResUtil.obGetTypedResource( this, res_name, 35, 0, true, false );
+    else
+        gis = this;
+
+    if( gis == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+    if( gis.a000 != 35 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid gis object in GISCreateSelection.", 2, null );
+        return null;
+    }
+    return ((WelvirioGIS)gis).giCreateSelection( layers, x, y, (int)select_labels );
+}
+
+public bool GISConvert( string res_name, WelvirioCoordType coord_type, bool coord_to_lat_lon, WelvirioPoint in_point, WelvirioPoint out_point )
+{
+    WelvirioObject gis;
+    if( res_name != null )
+        gis = WelvirioResUtil.obGetTypedResource( this, res_name, 35, 0, true, false );
+    else
+        gis = this;
+
+    if( gis == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return false;
+    }
+    if( gis.a000 != 35 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid GIS object.", 2, null );
+        return false;
+    }
+
+    switch( coord_type )
+    {
+    case WelvirioCoordType.SCREEN_COORD:
+    case WelvirioCoordType.OBJECT_COORD:
+        return ((WelvirioGIS)gis).giConvert( (int)coord_type, coord_to_lat_lon, in_point, out_point );
+    }
+
+    WelvirioGlobal.ErrorHandler( "Invalid coord type: must be SCREEN_COORD or OBJECT_COORD.", 2, null );
+    return false;
+}
+
+public static void GlmConvert( WelvirioProjectionType projection, bool stretch, WelvirioCoordType coord_type, bool coord_to_lat_lon, WelvirioPoint center, WelvirioPoint extent, double min_x, double max_x, double min_y, double max_y, WelvirioPoint in_point, WelvirioPoint out_point )
+{
+    GlmConvert( projection, stretch, coord_type, coord_to_lat_lon, center, extent, 0d, min_x, max_x, min_y, max_y, in_point, out_point );
+}
+
+public static void GlmConvert( WelvirioProjectionType projection, bool stretch, WelvirioCoordType coord_type, bool coord_to_lat_lon, WelvirioPoint center, WelvirioPoint extent, double angle, double min_x, double max_x, double min_y, double max_y, WelvirioPoint in_point, WelvirioPoint out_point )
+{
+    WelvirioPoint extent_copy = null;
+
+    // Without stretching, the map extent is adjusted to the screen aspect on a copy, so the
+    // caller's extent is not changed. For example, min_x 0 and max_x 99 give a width of 100.
+    if( coord_type == WelvirioCoordType.SCREEN_COORD && !stretch )
+    {
+        extent_copy = WelvirioUtil.NewPointCopy( extent );
+        extent = extent_copy;
+
+        double width = Math.Abs( max_x - min_x + 1d );
+        double height = Math.Abs( max_y - min_y + 1d );
+        WelvirioGIS.giAdjustMapExtent( width, height, extent );
+    }
+
+    WelvirioGIS.XgiConvert( (int)projection, (int)coord_type, coord_to_lat_lon, center, extent, angle, min_x, max_x, min_y, max_y, in_point, out_point );
+
+    if( extent_copy != null )
+        WelvirioUtil.FreeCacheObject( extent_copy, 3 );
+}
+
+public int ExportStrings( string filename, WelvirioMediumType medium_type, char separator1, char separator2, System.Text.Encoding encoding )
+{
+    return WelvirioUtil.obExportStrings( this, 0, filename, (int)medium_type, separator1, separator2, encoding );
+}
+
+public int ImportStrings( string filename, WelvirioMediumType medium_type, bool verbose, System.Text.Encoding encoding )
+{
+    return WelvirioUtil.obImportStrings( this, 0, filename, (int)medium_type, verbose, encoding );
+}
+
+public int ExportTags( string filename, WelvirioMediumType medium_type, char separator1, char separator2, System.Text.Encoding encoding )
+{
+    return WelvirioUtil.obExportStrings( this, 1, filename, (int)medium_type, separator1, separator2, encoding );
+}
+
+public int ImportTags( string filename, WelvirioMediumType medium_type, bool verbose, System.Text.Encoding encoding )
+{
+    return WelvirioUtil.obImportStrings( this, 1, filename, (int)medium_type, verbose, encoding );
+}
+
+public object SendMessage( string res_name, string message, object param1, object param2, object param3, object param4 )
+{
+    return WelvirioIHUtil.SendActionMessage( this, res_name, message, param1, param2, param3, param4 );
+}
+
+public static WelvirioObject CreateSelectionNames( WelvirioObject top_vp, WelvirioCube rectangle, WelvirioObject selected_vp )
+{
+    if( top_vp == null || selected_vp == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+
+    WelvirioObject selection = WelvirioUtil.obCreateSelection( top_vp, rectangle, selected_vp );
+    return WelvirioHUtil.CreateSelectionNames( top_vp, selection );
+}
+
+public static WelvirioObject CreateSelectionNames( System.Windows.Forms.MouseEventArgs mouse_event, int delta, WelvirioObject top_vp, WelvirioObject selected_vp )
+{
+    if( top_vp == null || selected_vp == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+    return WelvirioHUtil.XCreateSelectionNames( mouse_event, delta, top_vp, selected_vp, null );
+}
+
+public static WelvirioObject CreateSelectionMessage( WelvirioObject top_vp, WelvirioCube rectangle, WelvirioObject selected_vp, WelvirioSelectionEventType selection_type, int button )
+{
+    if( top_vp == null || selected_vp == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+
+    WelvirioObject message_obj;
+    WelvirioObject selection = WelvirioUtil.obCreateSelection( top_vp, rectangle, selected_vp );
+    if( selection != null )
+    {
+        WelvirioObjectRef message_ref = (WelvirioObjectRef)WelvirioUtil.GetCacheObject( 7 );
+        WelvirioXTooltip.obProcessSelection( selection, (int)selection_type, top_vp, button, message_ref );
+        message_obj = (WelvirioObject)message_ref.ptr;
+        if( message_obj != null )
+        {
+            WelvirioObject selected_obj = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen( message_obj, "Object", 4, false, false, false );
+            if( selected_obj != null )
+                WelvirioIHUtil.SetFullOrigin( message_obj, selected_obj, top_vp );
+        }
+    }
+    else
+        message_obj = null;
+
+    return message_obj;
+}
+
+public WelvirioObject GetNamedPlot( string res_name, string plot_name )
+{
+    WelvirioObject chart;
+    if( res_name != null )
+        chart = WelvirioResUtil.obGetTypedResource( this, res_name, 38, 0, true, false );
+    else
+        chart = this;
+
+    if( chart == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+
+    if( chart.a000 != 38 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid chart object.", 2, null );
+        return null;
+    }
+    // Plots are looked up by name.
+    return (WelvirioObject)((WelvirioContainer)((WelvirioChartArea)((WelvirioChart)chart).chart_area).plot_array).Find( plot_name, 0, 0, null, 2, 0 );
+}
+
+public WelvirioObject WelvirioAddPlot( string res_name, WelvirioObject plot )
+{
+    WelvirioObject chart;
+    if( res_name != null )
+        chart = WelvirioResUtil.obGetTypedResource( this, res_name, 38, 0, true, false );
+    else
+        chart = this;
+
+    if( chart == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+
+    if( chart.a000 != 38 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid chart object.", 2, null );
+        return plot;
+    }
+
+    WelvirioObject chart_area = ((WelvirioChart)chart).chart_area;
+    WelvirioObject num_plots = ((WelvirioDataPoint)((WelvirioChartArea)chart_area).num_plots).data_obj;
+    // The plot count is controlled through NumPlots. When a transformation drives NumPlots, it is
+    // left unchanged.
+    if( num_plots.a030b != null )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't add: NumPlots is controlled by an attached transformation.", 2, null );
+        return plot;
+    }
+
+    WelvirioObject plot_array = ((WelvirioChartArea)chart_area).plot_array;
+    if( plot == null )
+    {
+        plot = new WelvirioPlot();
+        // A new plot is named after the current count. For example, with 2 plots it is named
+        // "Plot#2".
+        plot.a000a = "Plot#" + (int)((WelvirioDDataValue)num_plots).value;
+    }
+    else
+    {
+        if( plot.a000 != 39 )
+        {
+            WelvirioGlobal.ErrorHandler( "Can't add: invalid plot object.", 2, null );
+            return plot;
+        }
+        // A plot that is already set up or already in this chart belongs to a graph and is not
+        // added again.
+        if( plot.a002 || ((WelvirioContainer)plot_array).Find( plot, 0, 0, null, 0, 0 ) != null )
+        {
+            WelvirioGlobal.ErrorHandler( "Can't add: plot already used in a graph.", 2, null );
+            return plot;
+        }
+    }
+
+    ((WelvirioContainer)plot_array).Add( plot, 0, 0, null, null );
+
+    // A plot added to a set-up chart is set up in place and the legend is rebuilt. An unset chart
+    // sets it up later.
+    if( chart.a002 )
+    {
+        WelvirioHUtil.obPartialHISetup( plot, chart_area );
+        if( ((WelvirioChart)chart).legend != null )
+            WelvirioLegend.lgRedoLegend( ((WelvirioChart)chart).legend );
+    }
+
+    ((WelvirioDDataValue)num_plots).value++;
+    WelvirioMessage.msChange( num_plots );
+    return plot;
+}
+
+public bool WelvirioDeletePlot( string res_name, WelvirioObject plot )
+{
+    WelvirioObject chart;
+    if( res_name != null )
+        chart = WelvirioResUtil.obGetTypedResource( this, res_name, 38, 0, true, false );
+    else
+        chart = this;
+
+    if( chart == null || plot == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return false;
+    }
+
+    if( chart.a000 != 38 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid chart object.", 2, null );
+        return false;
+    }
+
+    WelvirioObject chart_area = ((WelvirioChart)chart).chart_area;
+    WelvirioObject num_plots = ((WelvirioDataPoint)((WelvirioChartArea)chart_area).num_plots).data_obj;
+
+    if( num_plots.a030b != null )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't delete: NumPlots is controlled by an attached transformation.", 2, null );
+        return false;
+    }
+    if( ((WelvirioDDataValue)num_plots).value == 0d )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't delete: no plots.", 2, null );
+        return false;
+    }
+
+    WelvirioObject plot_array = ((WelvirioChartArea)chart_area).plot_array;
+    if( ((WelvirioContainer)plot_array).Find( plot, 0, 0, null, 0, 0 ) == null )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't delete: plot doesn't belong to the graph.", 2, null );
+        return false;
+    }
+
+    // The plot is reset before removal so that it leaves no stale links into the chart.
+    if( plot.a002 )
+        WelvirioHUtil.obPartialResetLong( plot, false );
+    if( chart.a002 && ((WelvirioChart)chart).legend != null )
+        WelvirioLegend.lgRedoLegend( ((WelvirioChart)chart).legend );
+
+    WelvirioUtil.cpDeleteObject( plot_array, plot );
+    ((WelvirioDDataValue)num_plots).value--;
+    WelvirioMessage.msChange( num_plots );
+    // The remaining plots are renamed to match their new positions.
+    WelvirioUtil.obRenameElements( plot_array );
+    return true;
+}
+
+public bool ClearDataBuffer( string res_name )
+{
+    WelvirioObject obj;
+    if( res_name != null )
+        obj = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen( this, res_name, 4, true, false, false );
+    else
+        obj = this;
+
+    if( obj == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return false;
+    }
+    if( !obj.a002 )
+    {
+        WelvirioGlobal.ErrorHandler( "Unset chart or plot: can't clear buffer.", 2, null );
+        return false;
+    }
+
+    WelvirioObject chart_area;
+    bool cleared = false;
+
+    switch( obj.a000 )
+    {
+    case 39:
+        cleared = ((WelvirioPlot)obj).dgFreeSampleList( false );
+        chart_area = ((WelvirioPlot)obj).chart_area;
+        break;
+
+    case 38:
+    case 44:
+        if( obj.a000 == 38 )
+            chart_area = ((WelvirioChart)obj).chart_area;
+        else
+            chart_area = obj;
+
+        WelvirioObject plot_array = ((WelvirioChartArea)chart_area).plot_array;
+        if( plot_array == null )
+            return false;
+
+        int size = GetContainerSize( plot_array );
+        SetContainerStart( plot_array );
+        for( int i = 0; i < size; ++i )
+        {
+            WelvirioObject plot = GetContainerNext( plot_array );
+            cleared |= ((WelvirioPlot)plot).dgFreeSampleList( false );
+        }
+        break;
+
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid chart or plot.", 2, null );
+        return false;
+    }
+
+    if( cleared )
+    {
+        ((WelvirioChartArea)chart_area).drawing_change = true;
+        ((WelvirioChartArea)chart_area).selected_sample = null;
+        ((WelvirioChartArea)chart_area).draw_selected = false;
+        WelvirioMessage.msChange( chart_area );
+    }
+    return cleared;
+}
+
+public WelvirioMinMax GetDataExtent( string res_name, bool time )
+{
+    WelvirioObject obj;
+    WelvirioMinMax min_max = null;
+    double min = 0d;
+    double max = 0d;
+
+    if( res_name != null )
+        obj = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen( this, res_name, 4, true, false, false );
+    else
+        obj = this;
+
+    if( obj == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+
+    switch( obj.a000 )
+    {
+    case 38:
+        WelvirioObject plot_array = ((WelvirioChartArea)((WelvirioChart)obj).chart_area).plot_array;
+        if( plot_array != null )
+        {
+            int size = GetContainerSize( plot_array );
+            if( size != 0 )
+            {
+                // The first plot with data sets min and max. Later plots only widen them. Plots
+                // without data are skipped, and null is returned when none has data.
+                bool first = true;
+                SetContainerStart( plot_array );
+                for( int i = 0; i < size; ++i )
+                {
+                    WelvirioObject plot = GetContainerNext( plot_array );
+                    if( ((WelvirioPlot)plot).dgGetMinMax( WelvirioGlobal.pan_info, time ) )
+                    {
+                        if( first )
+                        {
+                            min = WelvirioGlobal.pan_info.samples_min;
+                            max = WelvirioGlobal.pan_info.samples_max;
+                            first = false;
+                        }
+                        else
+                        {
+                            min = WelvirioGlobal.pan_info.samples_min < min ? WelvirioGlobal.pan_info.samples_min : min;
+                            max = WelvirioGlobal.pan_info.samples_max > max ? WelvirioGlobal.pan_info.samples_max : max;
+                        }
+                    }
+                }
+                if( !first )
+                    min_max = new WelvirioMinMax( min, max );
+            }
+        }
+        break;
+
+    case 39:
+        if( ((WelvirioPlot)obj).dgGetMinMax( WelvirioGlobal.pan_info, time ) )
+            min_max = new WelvirioMinMax( WelvirioGlobal.pan_info.samples_min, WelvirioGlobal.pan_info.samples_max );
+        break;
+
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid object for data extent query.", 2, null );
+        break;
+    }
+    return min_max;
+}
+
+public bool WelvirioSetLabelFormatter( string res_name, WelvirioLabelFormatter formatter )
+{
+    WelvirioObject axis;
+    if( res_name != null )
+        axis = WelvirioResUtil.obGetTypedResource( this, res_name, 38, 0, true, false );
+    else
+        axis = this;
+
+    if( axis == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return false;
+    }
+    if( axis.a000 != 41 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid axis object.", 2, null );
+        return false;
+    }
+
+    ((WelvirioAxis)axis).label_func = formatter;
+    return true;
+}
+
+public void SetFocus( string res_name )
+{
+    WelvirioObject obj;
+    if( res_name != null )
+        obj = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen( this, res_name, 4, true, false, false );
+    else
+        obj = this;
+
+    // Focus goes to the object's viewport, or to the object itself when it is a viewport.
+    if( obj == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return;
+    }
+    if( !obj.a002 )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't set focus: object has not been set up.", 2, null );
+        return;
+    }
+
+    WelvirioObject vp = null;
+    if( obj.a025 >= 2 )
+        vp = obj.a000 == 13 ? obj : ((WelvirioViewported)obj).viewport;
+
+    if( vp == null )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't set focus: object does not have a viewport.", 2, null );
+        return;
+    }
+    WelvirioTextHandler.XSetFocus( vp, true );
+}
+
+public static WelvirioTooltipFormatter WelvirioSetTooltipFormatter( WelvirioTooltipFormatter formatter )
+{
+    WelvirioTooltipFormatter old_formatter = WelvirioXTooltip.TooltipFunc;
+    WelvirioXTooltip.TooltipFunc = formatter;
+    return old_formatter;
+}
+
+public Bitmap GetDBPixmap( string res_name )
+{
+    WelvirioObject vp;
+    if( res_name != null )
+        vp = WelvirioResUtil.obGetTypedResource( this, res_name, 13, 0, true, false );
+    else
+        vp = this;
+
+    if( vp == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+    if( vp.a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object in GetDBPixmap.", 2, null );
+        return null;
+    }
+    return (Bitmap)WelvirioResUtil.obGetTypedResourceGen( vp, "Screen/Drawable", 4, true, false, false );
+}
+
+public static bool IsDemo()
+{
+    return false;
+}
+
+public static bool IsDemoInt()
+{
+    return true;
+}
+
+public static bool IsDemoExt()
+{
+    return true;
+}
+
+public static void ThrowExceptionOnError( bool user_error, bool internal_error )
+{
+    WelvirioGlobal.throw_exception_on_error = user_error;
+    WelvirioGlobal.throw_exception_on_system_error = internal_error;
+}
+
+public static bool SynchronizeImageLoading( bool synchronize )
+{
+    bool old_value = WelvirioGlobal.sync_image_loading;
+    WelvirioGlobal.sync_image_loading = synchronize;
+    return old_value;
+}
+
+public void SetImageSize( int width, int height )
+{
+    if( a000 != 13 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid viewport object in SetImageSize.", 2, null );
+        return;
+    }
+
+    WelvirioObject vp = this;
+    WelvirioObject screen = ((WelvirioViewport)vp).screen;
+    WelvirioObject point1_dv = ((WelvirioDataPoint)((WelvirioViewport)vp).boundary_point1).data_obj;
+    WelvirioObject point2_dv = ((WelvirioDataPoint)((WelvirioViewport)vp).boundary_point2).data_obj;
+
+    if( vp.a030b != null )
+        WelvirioGlobal.ErrorHandler( "Unexpected viewport xform in SetImageSize().", 2, null );
+    if( point1_dv.a030b != null || point2_dv.a030b != null )
+        WelvirioGlobal.ErrorHandler( "Unexpected viewport points' xform in SetImageSize().", 2, null );
+
+    WelvirioPoint point1 = ((WelvirioGDataValue)point1_dv).value;
+    WelvirioPoint point2 = ((WelvirioGDataValue)point2_dv).value;
+
+    // The boundary points are set to zero and the size hints are written only when they differ,
+    // which avoids an extra change.
+    if( point1.x != 0d || point1.y != 0d || point2.x != 0d || point2.y != 0d ||
+        ((WelvirioScreen)screen).width_hint != width || ((WelvirioScreen)screen).height_hint != height )
+    {
+        vp.SetGResource( "Point1", 0d, 0d, 0d );
+        vp.SetGResource( "Point2", 0d, 0d, 0d );
+        screen.SetDResource( "WidthHint", (double)width );
+        screen.SetDResource( "HeightHint", (double)height );
+        WelvirioMessage.msChange( screen );
+    }
+}
+
+public static bool SaveImage( Bitmap image, string image_file )
+{
+    System.IO.BufferedStream stream;
+
+    try
+    {
+        stream = new System.IO.BufferedStream( new System.IO.FileStream( image_file, System.IO.FileMode.Create ) );
+    }
+    catch( System.IO.FileNotFoundException )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't open image file <" + image_file + ">.", 0, null );
+        return false;
+    }
+
+    try
+    {
+        // The image is always written as JPEG, whatever the file name says.
+        image.Save( stream, System.Drawing.Imaging.ImageFormat.Jpeg );
+        stream.Close();
+    }
+    catch( System.IO.IOException )
+    {
+        WelvirioGlobal.ErrorHandler( "Error writing image file <" + image_file + ">.", 0, null );
+        return false;
+    }
+    catch( Exception )
+    {
+        WelvirioGlobal.ErrorHandler( "Error writing image file <" + image_file + ">.", 0, null );
+        return false;
+    }
+    return true;
+}
+
+public static string GetStackTraceAsString()
+{
+    return Environment.StackTrace;
+}
+
+public static string GetStackTraceAsString( Exception e )
+{
+    return e.StackTrace;
+}
+
+public bool GetModifierState( WelvirioModifierKey modifier )
+{
+    switch( modifier )
+    {
+    case WelvirioModifierKey.CONTROL_MOD:
+        return WelvirioGlobal.ControlMod;
+    case WelvirioModifierKey.SHIFT_MOD:
+        return WelvirioGlobal.ShiftMod;
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid modifier type", 2, null );
+        return false;
+    }
+}
+
+public static void SetFillPixelOffset( float value )
+{
+    WelvirioGlobal.SetFillPixelOffset( value );
+}
+
+private WelvirioObject GetContainer()
+{
+    switch( a000 )
+    {
+    case 9:
+    case 10:
+        return this;
+    case 13:
+        return ((WelvirioViewport)this).drawn_obj;
+    case 35:
+        return ((WelvirioGIS)this).holder_obj;
+    case 8:
+        return ((WelvirioPolygon)this).pt_array;
+    case 30:
+        return ((WelvirioEdge)this).pt_array;
+    case 31:
+        return ((WelvirioSpline)this).pt_array;
+    default:
+        WelvirioGlobal.ErrorHandler( "Invalid container.", 2, null );
+        return null;
+    }
+}
+
+public int GetSize()
+{
+    WelvirioObject container = GetContainer();
+    if( container == null )
+        return 0;
+    return GetContainerSize( container );
+}
+
+public object GetElement( int index )
+{
+    object element = null;
+    WelvirioObject container = GetContainer();
+
+    if( container != null )
+    {
+        if( container.a000 == 9 || container.a000 == 10 )
+            element = ((WelvirioContainer)container).FindBy( index, 0, null );
+        else
+            Display( "HfuFmfnfou)*;!Joufsnfejbuf!BQJ!gvodujpobmjuz!jt!opu!bwbjmbcmf!jo!uif!Tuboebse!BQJ/", null, true );
+    }
+    return element;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal int GetIndexInternal( object obj )
+{
+    WelvirioObject container = GetContainer();
+    if( container == null )
+        return -1;
+
+    if( container.a000 != 10 )
+    {
+        if( !container.ContainsObjectInternal( obj ) )
+            return -1;
+
+        switch( container.a000 )
+        {
+        case 9:
+            return ((WelvirioDynArray)container).current_index;
+        case 7:
+            return ((WelvirioVector)container).curr_index;
+        default:
+            return -1;
+        }
+    }
+
+    int size = ((WelvirioList)container).size;
+    ((WelvirioList)container).current_index = ((WelvirioList)container).start;
+    for( int i = 0; i < size; ++i )
+    {
+        object element = ((WelvirioList)container).lsGetElemSetNext();
+        if( element == obj )
+            return i;
+    }
+    return -1;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal bool ContainsObjectInternal( object obj )
+{
+    WelvirioObject container = GetContainer();
+    if( container == null )
+        return false;
+    return ((WelvirioContainer)container).Find( obj, 0, 0, null, 0, 0 ) != null;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioDouble PositionToValueInternal( string res_name, double x, double y, bool outside_x, bool outside_y )
+{
+    WelvirioObject obj;
+    if( res_name != null )
+        obj = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen( this, res_name, 4, true, false, false );
+    else
+        obj = this;
+
+    if( obj == null )
+    {
+        WelvirioGlobal.ErrorHandler( "null object", 2, null );
+        return null;
+    }
+
+    WelvirioDouble value = null;
+    WelvirioObject chart_area;
+
+    if( !obj.a004 )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't convert position: object have not been drawn yet.", 2, null );
+        return null;
+    }
+
+    switch( obj.a000 )
+    {
+    case 38:
+        chart_area = ((WelvirioChart)obj).chart_area;
+        // Positions outside the data area return null when the matching outside flag is set.
+        if( ( outside_x && ( x < ((WelvirioChartArea)chart_area).scr_xd_low || x > ((WelvirioChartArea)chart_area).scr_xd_high ) ) ||
+            ( outside_y && ( y < ((WelvirioChartArea)chart_area).scr_yd_low || y > ((WelvirioChartArea)chart_area).scr_yd_high ) ) )
+            break;
+        value = ((WelvirioChart)obj).x_axis.PositionToValueInternal( null, x, y, false, false );
+        break;
+
+    case 39:
+        chart_area = ((WelvirioPlot)obj).chart_area;
+        if( ( outside_x && ( x < ((WelvirioChartArea)chart_area).scr_xd_low || x > ((WelvirioChartArea)chart_area).scr_xd_high ) ) ||
+            ( outside_y && ( y < ((WelvirioChartArea)chart_area).scr_yd_low || y > ((WelvirioChartArea)chart_area).scr_yd_high ) ) )
+            break;
+        if( ((WelvirioPlot)obj).y_pix_per_unit == 0d )
+        {
+            WelvirioGlobal.ErrorHandler( "Invalid plot range.", 2, null );
+            break;
+        }
+        // A plot value counts up from the bottom of the data area. For example, y 50 pixels above
+        // scr_yd_low with 10 pixels per unit gives 5.
+        value = WelvirioUtil.NewDoubleValue( ( y - ((WelvirioChartArea)chart_area).scr_yd_low ) / ((WelvirioPlot)obj).y_pix_per_unit );
+        break;
+
+    case 41:
+        int direction = (int)((WelvirioDDataPoint)((WelvirioAxis)obj).direction).xf_value;
+        // Bit 8 of the direction marks a vertical axis, whose value comes from y.
+        bool vertical = ( direction & 8 ) != 0;
+        WelvirioCube box = ((WelvirioDrawable)obj).a030e;
+        double position;
+
+        if( vertical )
+        {
+            if( ( outside_x && ( x < box.p1.x || x > box.p2.x ) ) ||
+                ( outside_y && ( y < ((WelvirioAxis)obj).scr_start_d || y > ((WelvirioAxis)obj).scr_end_d ) ) )
+                break;
+            position = y;
+        }
+        else
+        {
+            if( ( outside_x && ( x < ((WelvirioAxis)obj).scr_start_d || x > ((WelvirioAxis)obj).scr_end_d ) ) ||
+                ( outside_y && ( y < box.p1.y || y > box.p2.y ) ) )
+                break;
+            position = x;
+        }
+
+        if( ((WelvirioAxis)obj).pix_per_unit == 0d )
+            WelvirioGlobal.ErrorHandler( "Invalid axis range.", 2, null );
+        else
+            value = ((WelvirioAxis)obj).axPositionToValue( position );
+        break;
+
+    default:
+        WelvirioGlobal.ErrorHandler( "Can't convert position: invalid object type.", 2, null );
+        break;
+    }
+    return value;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject CreateChartSelectionInternal( WelvirioObject plot, double x, double y, double dx, double dy, bool screen_coord, bool include_invalid, bool x_priority, bool external )
+{
+    WelvirioObject selection = null;
+
+    if( a000 != 38 )
+        WelvirioGlobal.ErrorHandler( "Invalid CHART object.", 2, null );
+    else if( plot != null && plot.a000 != 39 )
+        WelvirioGlobal.ErrorHandler( "Invalid PLOT object.", 2, null );
+    else
+    {
+        double sel_x = x;
+        double sel_y = y;
+        bool screen_mode = false;
+        bool converted = true;
+
+        if( screen_coord )
+        {
+            converted = false;
+
+            WelvirioChartArea chart_area = (WelvirioChartArea)((WelvirioChart)this).chart_area;
+            WelvirioAxis x_axis = (WelvirioAxis)((WelvirioChart)this).x_axis;
+
+            // A selection window that misses the data area, or a zero scale, gives no selection
+            // instead of a division by zero.
+            bool outside = ( dx >= 0d && ( x + dx < chart_area.scr_xd_low || x - dx > chart_area.scr_xd_high ) ) ||
+                           ( dy >= 0d && ( y + dy < chart_area.scr_yd_low || y - dy > chart_area.scr_yd_high ) ) ||
+                           x_axis.pix_per_unit == 0d || chart_area.scr_height_d == 0d;
+
+            if( !outside )
+            {
+                WelvirioDouble x_value = ((WelvirioChart)this).x_axis.PositionToValueInternal( null, x, y, false, false );
+                if( x_value != null )
+                {
+                    sel_x = x_value.dvalue;
+                    WelvirioUtil.FreeCacheObject( x_value, 4 );
+
+                    double y_range = chart_area.scr_yd_high - chart_area.scr_yd_low;
+                    // Y is normalised to 0..1 with 0 at the high screen edge. For example, y
+                    // midway gives 0.5.
+                    sel_y = 1d - ( y_range != 0d ? ( y - chart_area.scr_yd_low ) / (double)( chart_area.scr_yd_high - chart_area.scr_yd_low ) : 0d );
+
+                    // The pixel tolerances are turned into axis units and a fraction of the
+                    // height.
+                    if( dx >= 0d )
+                        dx /= x_axis.pix_per_unit;
+                    if( dy >= 0d )
+                        dy /= chart_area.scr_height_d;
+
+                    screen_mode = true;
+                    converted = true;
+                }
+            }
+        }
+
+        if( converted )
+            selection = ((WelvirioChart)this).chCreateSelection( plot, sel_x, sel_y, dx, dy, include_invalid, screen_mode, x_priority );
+    }
+
+    // External callers get a copy, so the chart's internal selection can be reused.
+    if( external )
+        selection = selection == null ? null : selection.obCloneTop( 2, null );
+    return selection;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal bool WorldToScreenInternal( bool inside_vp, WelvirioPoint in_point, WelvirioPoint out_point )
+{
+    WelvirioObject obj;
+    if( inside_vp && a000 == 13 )
+        obj = ((WelvirioViewport)this).drawn_obj;
+    else
+        obj = this;
+
+    if( a025 < 3 )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't perform coordinate conversion for non-drawable objects.", 2, null );
+        return false;
+    }
+    if( !a004 )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't perform coordinate conversion: object has not been drawn yet.", 2, null );
+        return false;
+    }
+
+    WelvirioObject matrix = WelvirioUtil.CreateObjectDrawingMatrix( null, obj, null, 4, true );
+    if( matrix == null )
+        return false;
+
+    // A plain matrix is applied directly. A GIS transformation uses its projection instead.
+    if( matrix.a000 == 4 )
+        matrix.TransformPointInternal( in_point, out_point );
+    else
+        ((WelvirioXform)matrix).xfTransformGISPoint( in_point, out_point );
+    return true;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal bool ScreenToWorldInternal( bool inside_vp, WelvirioPoint in_point, WelvirioPoint out_point )
+{
+    WelvirioObject obj;
+    if( inside_vp && a000 == 13 )
+        obj = ((WelvirioViewport)this).drawn_obj;
+    else
+        obj = this;
+
+    if( a025 < 3 )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't perform coordinate conversion for non-drawable objects.", 2, null );
+        return false;
+    }
+    if( !a004 )
+    {
+        WelvirioGlobal.ErrorHandler( "Can't perform coordinate conversion: object has not been drawn yet.", 2, null );
+        return false;
+    }
+
+    WelvirioObject matrix = WelvirioUtil.CreateObjectDrawingMatrix( null, obj, null, 4, true );
+    if( matrix == null )
+        return false;
+
+    if( matrix.a000 == 4 )
+    {
+        // The inverse matrix maps screen points back to world coordinates.
+        WelvirioObject inversed = matrix.CreateInversedMatrixInternal();
+        inversed.TransformPointInternal( in_point, out_point );
+    }
+    else
+        ((WelvirioXform)matrix).xfTransformGISPointInv( in_point, out_point );
+    return true;
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal void TransformPointInternal( WelvirioPoint in_point, WelvirioPoint out_point )
+{
+    if( a000 != 4 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid matrix object", 2, null );
+        return;
+    }
+    ((WelvirioMatrix)this).mtTransformGPoint( in_point, out_point );
+}
+
+[System.Diagnostics.DebuggerHidden]
+internal WelvirioObject CreateInversedMatrixInternal()
+{
+    if( a000 != 4 )
+    {
+        WelvirioGlobal.ErrorHandler( "Invalid matrix object", 2, null );
+        return null;
+    }
+    return ((WelvirioMatrix)this).mtCreateInversed();
+}
+
+}
+} //namespace

@@ -1,0 +1,20 @@
+namespace MiveMex
+{
+    /// <summary>
+    /// The property a transform drives; MAX_XR sits one past the last role.
+    /// </summary>
+    public enum WelvirioRole
+    {
+        UNDEFINED_XR = 0,
+        GEOM_XR = 1,
+        COLOR_XR = 2,
+        THICKNESS_XR = 3,
+        LINE_TYPE_XR = 4,
+        FONT_TYPE_XR = 5,
+        FONT_SIZE_XR = 6,
+        GDATA_XR = 7,
+        DDATA_XR = 8,
+        SDATA_XR = 9,
+        MAX_XR = 10
+    }
+}

@@ -1,0 +1,53 @@
+using System.Diagnostics;
+using MiveMex;
+
+namespace MiveMex
+{
+  /// <summary>
+  /// Str data value. The val_src for a WelvirioObjStr attribute is a str data 
+  /// value. Its value must be a string.
+  /// </summary> 
+  [ DebuggerDisplay("Name={a000a} Value={value} XfValue={xf_value}") ]
+  public class WelvirioSDataValue : WelvirioDataValue
+  {
+    [DebuggerBrowsableAttribute( DebuggerBrowsableState.Never )]
+    internal string value;
+    [DebuggerBrowsableAttribute( DebuggerBrowsableState.Never )]
+    internal string xf_value;
+    [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
+    internal bool utf8;
+
+    /// <summary>
+    /// Only the string is copied, not utf8 or xf_value. A null source gives an empty string.
+    /// </summary>
+    public WelvirioSDataValue( WelvirioObject obj )
+    {
+      a000 = WelvirioObject.DATA_VALUE;
+      a025 = ( int ) WelvirioObjectType.OB_BASE;
+      obCreate();
+      type = DV_S_TYPE;
+
+      if( obj != null )
+      {   value = ( (WelvirioSDataValue)obj ).value;  }
+      else
+      {   value = "";  }
+    }
+
+    public WelvirioSDataValue( string value )
+    {
+      a000 = WelvirioObject.DATA_VALUE;
+      a025 = ( int ) WelvirioObjectType.OB_BASE;
+      obCreate();
+      type = DV_S_TYPE;
+
+      // The constructors never store null, although init() later sets value to null.
+      if( value == null )
+	value = "";
+      this.value = value;
+    }
+
+    [DebuggerHidden]
+    internal void init()
+    {  value = null;  }
+  }
+}

@@ -1,0 +1,15 @@
+namespace MiveMex
+{
+    using System;
+
+    /// <summary>
+    /// Tag kinds as bits that can be combined.
+    /// </summary>
+    [Flags]
+    public enum WelvirioTagType
+    {
+        DATA_TAG = 1,
+        EXPORT_TAG = 2,
+        EXPORT_DYN_TAG = 4
+    }
+}

@@ -1,0 +1,11 @@
+namespace MiveMex
+{
+    /// <summary>
+    /// Whether a value is a number or a time.
+    /// </summary>
+    public enum WelvirioValueType
+    {
+        NUMERICAL_VALUE = 0,
+        TIME_VALUE = 1
+    }
+}

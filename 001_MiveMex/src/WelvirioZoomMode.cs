@@ -1,0 +1,12 @@
+namespace MiveMex
+{
+    /// <summary>
+    /// Zoom behaviour for drawings, maps or charts.
+    /// </summary>
+    public enum WelvirioZoomMode
+    {
+        DRAWING_ZOOM_MODE = 0,
+        GIS_ZOOM_MODE = 1,
+        CHART_ZOOM_MODE = 2
+    }
+}

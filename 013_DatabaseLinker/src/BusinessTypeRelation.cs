@@ -1,0 +1,412 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Elnerex.MindManager.Interop;
+using Elnerex.MindManager;
+using Elnerex;
+using System.Data;
+
+namespace DatabaseLinker
+{
+    class BusinessTypeRelation : BusinessType, IDisposable
+    {
+        private Connection _connection;
+        private SchemaType _schemaType;
+        private DataTable _results;
+
+        private const int __start = 1;
+        private const int __columns = 2;
+
+        public BusinessTypeRelation(Topic topic)
+        {
+            CreateBusinessType(topic.BusinessTopic.BusinessTypeUri, topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri));
+            CheckConnection(topic, false);
+        }
+        public BusinessTypeRelation(string uri, string connectionUri)
+        {
+            CreateBusinessType(uri, connectionUri);
+        }
+        private bool CheckPrimaryKeys(DataColumn[] currentPk, DataColumn[] parentPk)
+        {
+            if(currentPk.Length == parentPk.Length)
+            {
+                for(var column = 0; column < currentPk.Length; column++)
+                {
+                    if(currentPk[column].ToString() != parentPk[column].ToString() ||
+                        currentPk[column].DataType.ToString() != parentPk[column].DataType.ToString())
+                        return false;
+                }
+                return true;
+            }
+            return false;
+        }
+        private string GetVisibleColumns()
+        {
+            string visibleColumns = String.Empty;
+            if(_connection.ContainsHeaderColumns(_results.TableName))
+                visibleColumns = _connection.GetTopicTitle(_results.TableName);
+            else
+            {
+                int counter = 0;
+                foreach (DataColumn column in _results.Columns)
+                {
+                    if(counter < __columns && !Utility.IsPrimaryKey(column.ColumnName, _results) && column.DataType != typeof(sbyte) &&
+                       column.DataType != typeof(Byte[]) && column.DataType != typeof(Byte))
+                    {
+                        visibleColumns += "[" + column.ColumnName + "] ";
+                        counter++;
+                    }
+                    if(counter == __columns)
+                        break;
+                }
+                visibleColumns = visibleColumns.Remove(visibleColumns.Length - 1);
+            }
+            return visibleColumns;
+        }
+        private void SetRelation(Topic topic)
+        {
+            Connection connectionParent = Connection.GetConnection(topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri));
+            ControlStrips.RemoveAllControlStrips(topic);
+
+            if(connectionParent != null &&  connectionParent.ContainsRelationBothWays(topic.GetAttributes(Uri).GetAttributeValue(AttributeTable)))
+            {
+                SchemaType schemaType = SchemaType.GetSchemaType(connectionParent.type);
+
+                var connectionUriParent1 = topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
+                var server1 = topic.GetAttributes(Uri).GetAttributeValue(AttributeServer);
+                var database1 = topic.GetAttributes(Uri).GetAttributeValue(AttributeDatabase);
+                var table1 = topic.GetAttributes(Uri).GetAttributeValue(AttributeTable);
+                var results1 = Utility.GetTable(topic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+
+                if(topic.ParentTopic != null && topic.ParentTopic.ContainsAttributesNamespace(Uri))
+                {
+                    var connectionUriParent2 = topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
+                    var server2 = topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeServer);
+                    var database2 = topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeDatabase);
+                    var table2 = topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeTable);
+                    var results2 = Utility.GetTable(topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+
+                    if(connectionUriParent2 == connectionUriParent1 && server2 == server1 && database2 == database1 && table2 == table1)
+                    {
+                        if(CheckPrimaryKeys(results2.PrimaryKey, results1.PrimaryKey))
+                            topic.AddControlStripType(UriControlStripRelationStrong);
+                        else
+                            topic.AddControlStripType(UriControlStripRelationPotential);
+                    }
+                }
+            }
+        }
+        private Topic CreateNewTopic(Topic _topic, DataRow row, string uri, string table)
+        {
+            DataSet dataSet = new DataSet();
+
+            System.IO.StringWriter sw = new System.IO.StringWriter();
+
+            dataSet.Tables.Add(_results.Clone());
+            dataSet.Tables[0].Rows.Add(row.ItemArray);
+
+            dataSet.WriteXml(sw, XmlWriteMode.WriteSchema);
+
+            Topic topicChild = _topic.AddSubTopic(table);
+            CustomAttributes attributes = topicChild.GetAttributes(Uri);
+
+            attributes.SetAttributeValue(AttributeBusinessTypeUri, uri);
+            attributes.SetAttributeValue(AttributeConnectionUri, _connection.uri);
+            attributes.SetAttributeValue(AttributeServer, _connection.server);
+            attributes.SetAttributeValue(AttributeDatabase, _connection.database);
+            attributes.SetAttributeValue(AttributeTable, table);
+            attributes.SetAttributeValue(AttributeTitle, GetVisibleColumns());
+            attributes.SetAttributeValue(AttributeData, sw.ToString());
+            attributes.SetAttributeValue(AttributeParentGuid, _topic.Guid);
+            topicChild.BusinessTopic.BusinessTypeUri = uri;
+
+            return topicChild;
+        }
+        private bool CheckCount(Topic topic, int count)
+        {
+            if(topic.GetAttributes(Uri).GetAttributeValue(AttributeCount) == count.ToString())
+                return true;
+            return false;
+        }
+        private bool CheckData(Topic topic, DataTable table, int row)
+        {
+            DataTable results = Utility.GetTable(topic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+
+            for(int column = 0; column < results.Columns.Count; column++)
+            {
+                if(results.Rows[0][results.Columns[column].ColumnName].ToString() !=
+                    _results.DefaultView[row].Row[results.Columns[column].ColumnName].ToString())
+                    return false;
+            }
+            return true;
+        }
+        private Topic CheckPK(Topic topic, DataTable table, int row)
+        {
+            foreach (Topic subTopic in topic.AllSubTopics)
+            {
+                if(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
+                {
+                    DataTable results = Utility.GetTable(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                    var foundPk = true;
+
+                    for(int pk = 0; pk < table.PrimaryKey.Length; pk++)
+                    {
+                        if(results.Rows[0][table.PrimaryKey[pk].ColumnName].ToString() !=
+                            _results.DefaultView[row].Row[table.PrimaryKey[pk].ColumnName].ToString())
+                        {
+                            foundPk = false;
+                            break;
+                        }
+                    }
+                    if(foundPk)
+                        return subTopic;
+                }
+            }
+            return null;
+        }
+        private Topic Check(Topic topic, DataTable table, int row)
+        {
+            foreach (Topic subTopic in topic.AllSubTopics)
+            {
+                if(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
+                {
+                    DataTable results = Utility.GetTable(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                    var foundRow = true;
+
+                    for(int column = 0; column < results.Columns.Count; column++)
+                    {
+                        if(results.Rows[0][table.Columns[column].ColumnName].ToString() !=
+                            _results.DefaultView[row].Row[table.Columns[column].ColumnName].ToString())
+                        {
+                            foundRow = false;
+                            break;
+                        }
+                    }
+                    if(foundRow)
+                        return subTopic;
+                }
+            }
+            return null;
+        }
+        private int GetCount(DataTable results, int row)
+        {
+            var count = 0;
+
+            foreach (DataRow item in results.Rows)
+            {
+                var foundRow = true;
+
+                for(int column = 0; column < results.Columns.Count; column++)
+                {
+                    if(results.Rows[row][results.Columns[column].ColumnName].ToString() != 
+                        item[results.Columns[column].ColumnName].ToString())
+                    {
+                        foundRow = false;
+                        break;
+                    }
+                }
+                count = foundRow ? ++count : count;
+            }      
+            return count;
+        }
+        private void ApplyRowFilter(DataTable results, string searchTerm)
+        {
+            results.DefaultView.RowStateFilter = DataViewRowState.None;
+            results.AcceptChanges();
+            
+            DataTable copyTable = results.Copy();
+                
+            copyTable.Columns.Add("OriginalRowNumber", typeof(int));
+            for(int index = 0; index < copyTable.Rows.Count; index++)
+                copyTable.Rows[index]["OriginalRowNumber"] = index;
+
+            copyTable.AcceptChanges();
+
+            if(searchTerm != string.Empty)
+            {
+                foreach (string term in searchTerm.Split(' '))
+                {
+                    if(term != string.Empty)
+                    {
+                        foreach (DataColumn column in results.Columns)
+                        {
+                            if(!Utility.IsPrimaryKey(column.ColumnName, results) && column.DataType != typeof(sbyte) &&
+                               column.DataType != typeof(Byte[]) && column.DataType != typeof(Byte))
+                            {
+                                var rowCounter = 1;
+                                foreach (DataRow row in copyTable.Rows)
+                                {
+                                    if(row.RowState != DataRowState.Modified)
+                                    {
+                                        try
+                                        {
+                                            if(row[column.ColumnName].ToString().ToLower().Contains(term.ToLower()))
+                                                row.SetModified();
+                                        }
+                                        catch { }
+                                    }
+                                    rowCounter++;
+                                }
+                            }
+                        }
+                        copyTable = copyTable.GetChanges(DataRowState.Modified);
+
+                        if(copyTable == null)
+                            break;
+
+                        copyTable.AcceptChanges();
+                    }
+                }
+            }
+            
+            if(copyTable != null)
+            {      
+                for(var row = 0; row < copyTable.Rows.Count; row++)
+                    _results.Rows[Convert.ToInt32(copyTable.Rows[row]["OriginalRowNumber"])].SetModified();
+            }
+            results.DefaultView.RowStateFilter = DataViewRowState.ModifiedCurrent;
+        }
+        private DataColumn[] CreateDataColumns()
+        {
+            DataColumn[] columns = new DataColumn[__columns];
+            int counter = 0;
+            foreach (DataColumn column in _results.Columns)
+            {
+                if(!Utility.IsPrimaryKey(column.ColumnName, _results))
+                    columns[counter++] = column;
+                if(counter == __columns)
+                    break;
+            }
+            if(counter < __columns)
+                columns = new DataColumn[counter];
+
+            return columns;
+        }
+        protected override void _businessType_BusinessTopicAdded(Document pDocument, Topic pTopic)
+        {
+            // check relation links
+            SetRelation(pTopic);
+
+            if(pTopic.GetAttributes(Uri).HasAttribute(AttributeExists) == false)
+            {
+                pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeStart, __start);
+                pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeCount, Component.settings.CountShownRelationObjects);
+                pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeSearch, string.Empty);
+
+                int count = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeCount).ToString());
+                int start = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeStart).ToString());
+                string search = pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeSearch).ToString();
+
+                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
+                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeStart, start.ToString());
+                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeSearch, search);
+                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeExists, true.ToString());
+
+                pTopic.BusinessTopic.Refresh();
+            }
+        }
+        private void _dataContainerDefinition_SubmitEditor(Topic pTopic)
+        {
+            if(CheckConnection(pTopic, true) == false)
+                return;
+
+            int count = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeCount).ToString());
+            int start = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeStart).ToString());
+            string search = pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeSearch).ToString();
+
+            if(count != Convert.ToInt32(pTopic.GetAttributes(Uri).GetAttributeValue(AttributeCount)) ||
+               start != Convert.ToInt32(pTopic.GetAttributes(Uri).GetAttributeValue(AttributeStart)) ||
+               search != pTopic.GetAttributes(Uri).GetAttributeValue(AttributeSearch))
+            {
+                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
+                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeStart, start.ToString());
+                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeSearch, search);
+                pTopic.BusinessTopic.Refresh();
+            }
+        }
+        private void transaction_Execute(Document pDocument)
+        {
+            Topic topic = pDocument.Selection.PrimaryTopic;
+            var relationUri = topic.GetAttributes(Uri).GetAttributeValue(AttributeRelationUri);
+            var connectionUri = topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
+            Relation relation = _connection.GetRelation(relationUri.Replace(UriCommandRelation + "." + connectionUri.Replace(UriConnection + ".", String.Empty) + ".", String.Empty));
+
+            DataColumn[] columns = CreateDataColumns();
+
+            string uri = CreateBusinessTypeUri(_connection, _results, columns, false);
+
+            AddBusinessType(uri, _results, _connection, columns, true);
+
+            if(_results.PrimaryKey.Length == 0)
+            {
+                for(var row = 0;row < _results.DefaultView.Count; row++)
+                {
+                    Topic topicChild = Check(topic, _results, row);
+                    var count = GetCount(_results, row);
+
+                    if(topicChild != null)  
+                    {
+                        if(topicChild.GetAttributes(Uri).HasAttribute(AttributePosition) == false)
+                        {
+                            if(CheckCount(topicChild, count))
+                                topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationRead;
+                            else
+                            {
+                                topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationOutOfDate;
+                                topicChild.Text = count == 1 ? 
+                                    topicChild.Text.Replace("(" + topicChild.GetAttributes(Uri).GetAttributeValue(AttributeCount) + ")", String.Empty) :
+                                    topicChild.Text.Replace("(" + topicChild.GetAttributes(Uri).GetAttributeValue(AttributeCount) + ")", "(" + count.ToString() + ")");
+                                topicChild.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
+                            }
+                        }
+                    }
+                    else
+                    {
+                        topicChild = CreateNewTopic(topic, _results.DefaultView[row].Row, uri, relation.foreignTable);
+                        topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationNew;
+                        topicChild.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
+                        topicChild.Text = count == 1 ? topicChild.Text : topicChild.Text + " (" + count.ToString() + ")";
+                    }
+                    topicChild.GetAttributes(Uri).SetAttributeValue(AttributePosition, row.ToString());  
+                }
+            }
+            // parent table has Primary Keys
+            if(_results.PrimaryKey.Length != 0)
+            {
+                for(var row = 0;row < _results.DefaultView.Count; row++)
+                {
+                    Topic topicChild = CheckPK(topic, _results, row);
+
+                    if(topicChild != null)  
+                    {
+                        if(CheckData(topicChild, _results, row))
+                            topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationRead;
+                        else
+                            topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationOutOfDate;
+                    }
+                    else
+                    {
+                        topicChild = CreateNewTopic(topic, _results.DefaultView[row].Row, uri, relation.foreignTable);
+                        topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationNew;
+                    }
+                    topicChild.GetAttributes(Uri).SetAttributeValue(AttributePosition, row.ToString());
+                }
+            }
+            // topics without any position-attribute are orphans
+            foreach (Topic subTopic in topic.AllSubTopics)
+            {
+                if(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid &&
+                   subTopic.GetAttributes(Uri).HasAttribute(AttributePosition) == false)
+                    subTopic.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationOrphan;
+            }
+
+            //remove all temporary position attributes
+            foreach (Topic subTopic in topic.AllSubTopics)
+                subTopic.GetAttributes(Uri).DeleteAttribute(AttributePosition);
+        }
+        private void _customPropertiesDefinition_CanShowBasicOrAllProperties(out bool pCanShowBasicOrAllProperties)
+        {
+            pCanShowBasicOrAllProperties = false;
+        }   
+    }
+}

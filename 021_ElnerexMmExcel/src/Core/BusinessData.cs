@@ -1,0 +1,32 @@
+using System;
+
+namespace Elnerex.MmExcel.Core
+{
+	internal enum BusinessVariations
+	{
+		None,
+		Error
+	}
+
+	internal interface IExcelBusinessTopic
+	{
+		bool IsBusinessType { get; }
+		bool HasOtherBusinessType { get; }
+
+		String BusinessTooltip
+		{
+			get;
+			set;
+		}
+
+		bool RemoveBusinessType();
+		bool SetupImportBusinessType();
+
+		/// <summary>
+		/// Marks the imported topic as None or Error; GetImportBusinessVariation reads the value
+		/// back.
+		/// </summary>
+		bool SetupImportBusinessVariation(BusinessVariations variation);
+		BusinessVariations GetImportBusinessVariation();
+	}
+}

@@ -1,0 +1,7 @@
+using Elnerex.MmExcel.Core;
+using Elnerex.MmExcel.UI;
+
+namespace Elnerex.MmExcel.UI
+{
+	internal enum ExportWizardMode { Quick, Custom };
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Elnerex.MmExcel.Core;
+using Elnerex.MmExcel.Core.ImportLayout;
+using Elnerex.MmExcel.Properties;
+using Elnerex.UI.Controls;
+
+namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
+{
+    public partial class NoteControl : AttributeControl
+    {
+        #region Constructor
+
+        public NoteControl()
+        {
+            InitializeComponent();
+            InitResources();
+        }
+
+        #endregion
+
+
+        #region Internal Properties
+
+        /// <summary>
+        /// Must be set before UpdateData runs, since both branches dereference it.
+        /// </summary>
+        internal NoteColumn DataColumn { get; set; }
+
+        internal override ImportColumnType Type => ImportColumnType.Note;
+
+        internal string CurrentLevelTitle => (Parent as DataColumnControl)?.CurrentLevelTitle ?? string.Empty;
+
+        internal string CurrentLevelColumnTitle => m_columnComboBox.Text;
+
+        #endregion
+
+        #region Protected Methods
+
+        protected override void OnEnter(EventArgs e)
+        {
+            m_columnComboBox.Select();
+            base.OnEnter(e);
+        }
+
+        #endregion
+
+        #region Internal
+
+        /// <summary>
+        /// Update the data stored in the Note Column object, or the UI, depending on the value of <paramref name="save" />.
+        /// </summary>
+        /// <param name="save">
+        /// If <c>true,</c> save the data into the Note Column object. Otherwise initialize the UI with the data.
+        /// </param>
+        internal override void UpdateData(bool save)
+        {
+            // When the combo text matches no accessible column, GridIndex keeps its earlier value;
+            // ValidateData reports that case.
+            if (save)
+            {
+                ImportWizard.DataColumnInfo dataColumn = CurrentDataColumn;
+                if (dataColumn != null)
+                {
+                    DataColumn.GridIndex = dataColumn.GridIndex;
+                }
+            }
+            else
+            {
+                // m_updatingData is raised while the list and text are reset, and lowered when the
+                // guard is disposed.
+                using (new RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
+                {
+                    PopulateDataColumns();
+                    ImportWizard.DataColumnInfo info = AccessibleColumns.FirstOrDefault(dataColumn
+                        => dataColumn.GridIndex == DataColumn.GridIndex);
+                    // No column at the stored GridIndex clears the text, so the cue banner shows.
+                    m_columnComboBox.Text = info?.ToString() ?? string.Empty;
+                }
+            }
+        }
+
+        internal override void UpdateControls()
+        {
+            // Always false, so the settings button stays hidden and disabled.
+            bool flatControlsEnabled = false;
+            bool controlsEnabled = IsAttributeControlEnabled;
+            m_columnComboBox.Enabled = controlsEnabled;
+            m_settingsButton.Enabled = controlsEnabled && flatControlsEnabled;
+            m_settingsButton.Visible = flatControlsEnabled;
+        }
+
+        internal override bool ValidateData()
+        {
+            return ValidateLevelColumn();
+        }
+
+
+        #endregion
+
+        #region Private Methods
+
+        private ImportWizard.DataColumnInfo CurrentDataColumn => GetCurrentDataColumn(m_columnComboBox);
+
+        private int CurrentGridIndex => CurrentDataColumn?.GridIndex ?? 0;
+
+        private void InitResources()
+        {
+            var imageList = AssetsManager.GetLevelCommandsSmallImages();
+            LevelControl.FlatButton(m_settingsButton, imageList, 4);
+        }
+
+        private void PopulateDataColumns()
+        {
+            // Items already filled from an earlier postponed list are cleared so the new list does
+            // not add to them.
+            if (m_columnComboBox.PostponedItems?.Populated ?? false)
+            {
+                m_columnComboBox.Items.Clear();
+            }
+
+            m_columnComboBox.PostponedItems = new Elnerex.UI.Controls.ComboBox.Postpone
+            {
+                Items = AccessibleColumns
+            };
+
+            // The cue banner is set here, so it is refreshed each time the list is repopulated.
+            bool isVertical = (Settings.Layout.Orientation == GridOrientation.Vertical);
+            m_columnComboBox.CueBanner = isVertical ? Resources.NoteControl_VerticalSourceCue : Resources.NoteControl_HorizontalSourceCue;
+        }
+
+        private bool ValidateLevelColumn()
+        {
+            // Null when the text matches no accessible column or row. The error wording follows
+            // the grid orientation.
+            bool isValid = CurrentDataColumn != null;
+            if (!isValid)
+            {
+                string errorString = (Settings.Layout.Orientation == GridOrientation.Vertical)
+                    ? Resources.Error_InvalidColumnName
+                    : Resources.Error_InvalidRowName;
+                m_columnComboBox.Select();
+                m_columnComboBox.ShowBallonTooltip(string.Empty, errorString);
+            }
+
+            return isValid;
+        }
+
+        #endregion
+
+        #region Members
+
+        private bool m_updatingData;
+
+        #endregion
+
+        /// <summary>
+        /// Called when there was a color scheme change.
+        /// </summary>
+        internal override void UpdateColors()
+        {
+            m_settingsButton.FlatAppearance.BorderColor = BackColor;
+        }
+    }
+}

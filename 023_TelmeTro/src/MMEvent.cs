@@ -1,0 +1,48 @@
+using System;
+using System.Runtime.InteropServices;
+using Elnerex;
+using Elnerex.MindManager;
+using Elnerex.MindManager.Interop;
+
+namespace TelmeTro
+{
+    /// <summary>
+    /// Wraps one MindManager document event subscription and the handler attached to its Fire
+    /// event.
+    /// </summary>
+    public class MMEvent
+    {
+        public delegate void MMEventHandler(int eventFlag, MmEventTime time, object pSource, ref object pExtra);
+        private Elnerex.MindManager.Interop.Event _event = null;
+        private MmDocumentEventFlags _eventType;
+
+        private IEventEvents_FireEventHandler _fireEventHandler;
+
+        public MmDocumentEventFlags EventType { get { return this._eventType; } set { this._eventType = value; } }
+        public bool Enabled { get; set; }
+
+        /// <summary>
+        /// Detaches the Fire handler before releasing the COM object; errors are logged, not
+        /// thrown.
+        /// </summary>
+        public void CleanUp()
+        {
+            try
+            {
+                if (_event != null)
+                {
+                    var fi = new ComAwareEventInfo(typeof(IEventEvents_Event), "Fire");
+                    fi.RemoveEventHandler(_event, _fireEventHandler);
+                    ComUtilities.Release(_event);
+                    // Cleared so a second CleanUp call skips the detach and release.
+                    _event = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                string msg = "Unable to cleanup MM Event";
+                Logging.LogException(ex, msg);
+            }
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace TelmeTro.UI_Components
+{
+    partial class KeywordText
+    {
+        TextBox txtKeywords;
+
+        IContainer components = null;
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        void InitializeComponent()
+        {
+            this.txtKeywords = new System.Windows.Forms.TextBox();
+            this.SuspendLayout();
+            // 
+            // txtKeywords
+            // 
+            this.txtKeywords.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.txtKeywords.Location = new System.Drawing.Point(0, 0);
+            this.txtKeywords.Name = "txtKeywords";
+            this.txtKeywords.Size = new System.Drawing.Size(242, 20);
+            this.txtKeywords.TabIndex = 0;
+            this.txtKeywords.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
+            // 
+            // KeywordText
+            // 
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
+            this.Controls.Add(this.txtKeywords);
+            this.Name = "KeywordText";
+            this.Size = new System.Drawing.Size(242, 20);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}

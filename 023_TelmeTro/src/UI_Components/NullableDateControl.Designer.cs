@@ -1,0 +1,68 @@
+using System.Windows.Forms;
+using System.ComponentModel;
+
+namespace TelmeTro.UI_Components
+{
+    partial class NullableDateControl
+    {
+        private IContainer components;
+        private TextBox txtDateCover;
+        private DateTimePicker dtpDate;
+
+        protected override void Dispose(bool disposing)
+        {
+            if ((disposing) && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.txtDateCover = new System.Windows.Forms.TextBox();
+            this.dtpDate = new System.Windows.Forms.DateTimePicker();
+            this.SuspendLayout();
+            // 
+            // txtDateCover
+            // 
+            this.txtDateCover.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.txtDateCover.BackColor = System.Drawing.SystemColors.Window;
+            this.txtDateCover.Enabled = false;
+            this.txtDateCover.Location = new System.Drawing.Point(1, 0);
+            this.txtDateCover.Name = "txtDateCover";
+            this.txtDateCover.Size = new System.Drawing.Size(167, 20);
+            this.txtDateCover.TabIndex = 9;
+            this.txtDateCover.Click += new System.EventHandler(this.txtDateCover_Click);
+            // 
+            // dtpDate
+            // 
+            this.dtpDate.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.dtpDate.Format = System.Windows.Forms.DateTimePickerFormat.Short;
+            this.dtpDate.Location = new System.Drawing.Point(1, 0);
+            this.dtpDate.Name = "dtpDate";
+            this.dtpDate.Size = new System.Drawing.Size(199, 20);
+            this.dtpDate.TabIndex = 8;
+            this.dtpDate.ValueChanged += new System.EventHandler(this.dtpDate_ValueChanged);
+            this.dtpDate.DropDown += new System.EventHandler(this.dtpDate_DropDown);
+            // 
+            // NullableDateControl
+            // 
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
+            this.BackColor = System.Drawing.Color.Transparent;
+            this.Controls.Add(this.txtDateCover);
+            this.Controls.Add(this.dtpDate);
+            this.Name = "NullableDateControl";
+            this.Size = new System.Drawing.Size(203, 24);
+            this.SizeChanged += new System.EventHandler(this.NullableDateControl_SizeChanged);
+            this.Resize += new System.EventHandler(this.NullableDateControl_Resize);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+    }
+}

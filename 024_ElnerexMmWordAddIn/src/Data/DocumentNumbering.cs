@@ -1,0 +1,16 @@
+namespace Elnerex.MmWordAddIn.Data
+{
+    /// <summary>
+    /// Defines the numbering choices for a document.
+    /// </summary>
+    internal enum DocumentNumbering
+    {
+        /// <summary>
+        /// None is 0, so the default value means no numbering.
+        /// </summary>
+        None = 0,
+        MapNumbering = 1,
+        CustomNumbering = 2,
+        TemplateNumbering = 3
+    }
+}

@@ -1,0 +1,15 @@
+namespace Elnerex.MmWordAddIn.Data
+{
+    /// <summary>
+    /// Defines which items are included.
+    /// </summary>
+    internal enum IncludeType
+    {
+        /// <summary>
+        /// All is 0, so the default value includes everything.
+        /// </summary>
+        All = 0,
+        None = 1,
+        SelectedOnly = 2
+    }
+}

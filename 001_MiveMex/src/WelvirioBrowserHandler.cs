@@ -1,3 +1,4 @@
+using WelvirioTextHandler = MiveMex.WelvirioNTextHandler;
 using System;
 using System.Windows.Forms;
 

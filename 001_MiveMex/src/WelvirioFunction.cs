@@ -1,3 +1,4 @@
+using WelvirioNButtonHandler = MiveMex.WelvirioButtonHandler;
 using System;
 using System.Runtime.CompilerServices;
 

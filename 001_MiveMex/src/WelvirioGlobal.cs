@@ -1,3 +1,6 @@
+using WelvirioSliderHandler = MiveMex.WelvirioNSliderHandler;
+using WelvirioTextHandler = MiveMex.WelvirioNTextHandler;
+using WelvirioNButtonHandler = MiveMex.WelvirioButtonHandler;
 using System;
 
 /*

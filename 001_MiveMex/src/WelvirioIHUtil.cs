@@ -1,3 +1,4 @@
+using WelvirioTextHandler = MiveMex.WelvirioNTextHandler;
 namespace MiveMex
 {
     using System;

@@ -1,3 +1,4 @@
+using WelvirioSliderHandler = MiveMex.WelvirioNSliderHandler;
 using System;
 
 namespace MiveMex {

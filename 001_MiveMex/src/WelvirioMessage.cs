@@ -10,6 +10,67 @@ namespace MiveMex
     */
     public class WelvirioMessage
     {
+internal const int WRITE =36;
+internal const int READ_WRITE =36;
+internal const int OB_WRITE =36;
+internal const int WRITE_OBJECTS =36;
+internal const int SM_READ_WRITE_OBJECT =36;
+internal const int OB_READ =37;
+internal const int READ_OBJECTS =37;
+internal const int READ_GGO =37;
+internal const int READ_V3 =37;
+internal const int CHANGE =19;
+internal const int WELVIRIO_CHANGE =19;
+internal const int DI_SETUP =6;
+internal const int WELVIRIO_DI_SETUP =6;
+internal const int HI_SETUP =5;
+internal const int WELVIRIO_HI_SETUP =5;
+internal const int SM_HIERARCHY_SETUP =5;
+internal const int WELVIRIO_RESET =7;
+internal const int SM_RESET =7;
+internal const int OB_INIT =7;
+internal const int WELVIRIO_ADD_TO_DRAW_LIST =16;
+internal const int WELVIRIO_DELETE_FROM_DRAW_LIST =17;
+internal const int WELVIRIO_IS_SELECTED =22;
+internal const int WELVIRIO_SET_SELECTED =23;
+internal const int SELECTION =24;
+internal const int WELVIRIO_TRANSLATE =24;
+internal const int WELVIRIO_GET_ABS_XFORM =25;
+internal const int WELVIRIO_SET_ABS_XFORM =26;
+internal const int SM_FIND_RESOURCE =33;
+internal const int SM_FIND_TAGS =34;
+internal const int FIND_TAG =34;
+internal const int FIND_ALARM =35;
+internal const int WELVIRIO_XFORM_BBOX =38;
+internal const int WELVIRIO_DI_MASK =39;
+internal const int SM_TRANSFORM =6;
+internal const int XFORM =47;
+internal const int CREATE =16;
+internal const int CREATE_INSTANCE =17;
+internal const int DESTROY =32;
+internal const int FIND_UIHS =33;
+internal const int OBJECT_LOADED =21;
+internal const int ON_LIST =30;
+internal const int XF_IS_USED =31;
+internal const int GET_GGO =16;
+internal const int PUT_GGO =17;
+internal const int POST_GGO =21;
+internal const int FIND_PROTO =33;
+internal const int GET_BOUNDARY_BOX =34;
+internal const int HIT_TEST =35;
+internal const int SET_FENCE =29;
+internal const int SET_COLORMAP =30;
+internal const int SET_PALETTE =31;
+internal const int CLEANUP =32;
+internal const int QUERY =41;
+internal const int DEBUG =4;
+internal const int ORIGIN_NORMAL =0;
+internal int a032 { get => type; set => type = value; }
+internal int id { get => type; set => type = value; }
+internal int message_type { get => type; set => type = value; }
+internal int msType { get => type; set => type = value; }
+internal int msg_id { get => type; set => type = value; }
+internal int msg_type { get => type; set => type = value; }
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal int type;
 

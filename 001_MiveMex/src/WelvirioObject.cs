@@ -1,3 +1,4 @@
+using WelvirioTextHandler = MiveMex.WelvirioNTextHandler;
 using System;
 using System.Drawing;
 using System.Diagnostics;
@@ -10,6 +11,45 @@ namespace MiveMex
 [DebuggerDisplay("Name={a000a} WelvirioType={(WelvirioObjectType)a000}")]
 public abstract class WelvirioObject
 {
+internal byte obj_type { get => a000; set => a000 = value; }
+internal byte object_type { get => a000; set => a000 = value; }
+internal byte type { get => a000; set => a000 = value; }
+internal byte ob_type { get => a000; set => a000 = value; }
+internal byte obType { get => a000; set => a000 = value; }
+internal byte object_code { get => a000; set => a000 = value; }
+internal byte obID { get => a000; set => a000 = value; }
+internal string name { get => a000a; set => a000a = value; }
+internal string object_name { get => a000a; set => a000a = value; }
+internal string obName { get => a000a; set => a000a = value; }
+internal string ob_name { get => a000a; set => a000a = value; }
+internal string obj_name { get => a000a; set => a000a = value; }
+internal byte level { get => a025; set => a025 = value; }
+internal byte object_category { get => a025; set => a025 = value; }
+internal byte object_class { get => a025; set => a025 = value; }
+internal WelvirioObject parent { get => a029; set => a029 = value; }
+internal WelvirioObject xform { get => a030b; set => a030b = value; }
+internal bool has_resources { get => a000b; set => a000b = value; }
+internal bool obHasResources { get => a000b; set => a000b = value; }
+internal bool not_resource { get => a001; set => a001 = value; }
+internal byte global_flag { get => a023; set => a023 = value; }
+internal byte access_type { get => a023; set => a023 = value; }
+internal byte draw_type { get => a023; set => a023 = value; }
+internal byte dynamic_flag { get => a023; set => a023 = value; }
+internal byte coord_flag { get => a026a; set => a026a = value; }
+internal byte not_selectable { get => a026; set => a026 = value; }
+internal byte move_mode { get => a016; set => a016 = value; }
+internal bool hi_setup { get => a002; set => a002 = value; }
+internal bool setup_done { get => a002; set => a002 = value; }
+internal bool is_setup { get => a002; set => a002 = value; }
+internal bool is_set_up { get => a002; set => a002 = value; }
+internal bool hi_valid { get => a003; set => a003 = value; }
+internal bool di_setup { get => a004; set => a004 = value; }
+internal bool setup_valid { get => a005; set => a005 = value; }
+internal bool hmi_flag { get => a022c; set => a022c = value; }
+internal bool changed { get => a009; set => a009 = value; }
+internal bool obChanged { get => a009; set => a009 = value; }
+internal bool geom_changed { get => a009; set => a009 = value; }
+internal bool marked { get => a017; set => a017 = value; }
 public const int MAJOR_VERSION = 3;
 public const int MINOR_VERSION = 4;
 public const double COORD_MAPPING_ADJ = 0.5;

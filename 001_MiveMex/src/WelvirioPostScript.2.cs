@@ -1,3 +1,4 @@
+using XDraw = MiveMex.WelvirioXDraw;
 using System;
 using System.IO;
 using System.Drawing;

@@ -809,11 +809,11 @@ namespace MiveMex
 
           // Drawing is limited to the requested area. The clip rectangle is given after the
           // translation, so it is in translated coordinates.
-          drawable.IntersectClip(new Rectangle(x, y, width, height));
+          drawable.IntersectClip(new System.Drawing.Rectangle(x, y, width, height));
          }
         else 
          {
-          drawable.IntersectClip(new Rectangle(0, 0, width, height));
+          drawable.IntersectClip(new System.Drawing.Rectangle(0, 0, width, height));
          }
 
         break; /* X_STREAM */

@@ -1,3 +1,4 @@
+using WelvirioSliderHandler = MiveMex.WelvirioNSliderHandler;
 //  A handler for WelvirioSpinner object used to adjust a data value over a given range.
 //  Used in conjunction with WelvirioSlider.
 

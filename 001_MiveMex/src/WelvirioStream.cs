@@ -11,6 +11,22 @@ namespace MiveMex
 {
 class WelvirioStream
 {
+internal int a032 { get => open_mode; set => open_mode = value; }
+internal int type { get => open_mode; set => open_mode = value; }
+internal int mode { get => open_mode; set => open_mode = value; }
+internal int io_mode { get => open_mode; set => open_mode = value; }
+internal int msg_type { get => open_mode; set => open_mode = value; }
+internal int op { get => open_mode; set => open_mode = value; }
+internal int rw { get => open_mode; set => open_mode = value; }
+internal int io_type { get => open_mode; set => open_mode = value; }
+internal int obj_type { get => open_mode; set => open_mode = value; }
+internal int rw_mode { get => open_mode; set => open_mode = value; }
+internal int xflags { get => open_mode; set => open_mode = value; }
+internal int orig_mode_cnt { get => open_mode; set => open_mode = value; }
+internal WelvirioObject object_vector;
+internal WelvirioObject a036 { get => object_vector; set => object_vector = value; }
+internal int object_count;
+internal int a037 { get => object_count; set => object_count = value; }
 private const int WELVIRIO_PROTO = 2;
 private const int WELVIRIO_BINARY = 1;
 

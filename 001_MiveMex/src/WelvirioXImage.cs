@@ -628,7 +628,7 @@ internal static int imDraw( WelvirioObject object_cs, WelvirioMessage msg )
      ((WelvirioImage)object_cs).image_attr.SetColorMatrix( color_matrix );
     }
     screen.drawable.DrawImage( ((WelvirioImage)object_cs).pixmap,
-                  new Rectangle( draw_x, draw_y, ((WelvirioImage)object_cs).width, ((WelvirioImage)object_cs).height ),
+                  new System.Drawing.Rectangle( draw_x, draw_y, ((WelvirioImage)object_cs).width, ((WelvirioImage)object_cs).height ),
                   0, 0, ((WelvirioImage)object_cs).width, ((WelvirioImage)object_cs).height, GraphicsUnit.Pixel,
                   ((WelvirioImage)object_cs).image_attr );
    }

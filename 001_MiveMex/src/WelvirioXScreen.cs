@@ -1,3 +1,4 @@
+using WelvirioTextHandler = MiveMex.WelvirioNTextHandler;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -1370,7 +1371,7 @@ internal class WelvirioXScreen
 	org_from = WelvirioCS.GetRootOrigin(scr_from, true);
 	org_to = WelvirioCS.GetRootOrigin(scr_to, true);
 
-	// Rectangle is a struct passed by value, so these shifts change only the local copy.
+	// The toolkit Rectangle is a class, so the caller sees the shifted rectangle.
 	rect.x -= org_to.X - org_from.X;
 	rect.y -= org_to.Y - org_from.Y;
     }

@@ -37,6 +37,8 @@ namespace MiveMex
     /// </summary>
     internal class WelvirioUpdateViewportsMessage : WelvirioMessage
     {
+internal int call_code { get => a084; set => a084 = value; }
+internal int load_code { get => a085; set => a085 = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a084;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a085;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a086;
@@ -68,6 +70,7 @@ namespace MiveMex
     /// </summary>
     internal class WelvirioTraverseMessage : WelvirioMessage
     {
+internal WelvirioMessage client_msg { get => a098; set => a098 = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioMessage a098;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a099;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a100;
@@ -93,6 +96,7 @@ namespace MiveMex
     /// </summary>
     internal class WelvirioResOPMessage : WelvirioMessage
     {
+internal int a032 { get => type; set => type = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal string a102;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioTypedValue a103;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a107;

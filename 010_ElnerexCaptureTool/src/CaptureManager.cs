@@ -148,7 +148,7 @@ namespace Elnerex.CaptureTool
             try
             {
                 Interlocked.Increment(ref m_internalOperationsCounter);
-                res = await m_elnerexCloud.CaptureManager.GetCollaborateUsersAsync(CollaborateUserType.Accepted, cancelToken);
+                res = await m_elnerexCloud.CaptureManager.GetCollaborateUsersAsync(CollaborateUserType.Recipients, cancelToken);
             }
             catch (OperationCanceledException)
             {

@@ -678,7 +678,7 @@ namespace Elnerex.CaptureTool
                 // - assume 'InstalledUICulture' is the one we're looking for
                 // - finally we're going to set English (United States)
                 var regObj = mmUtils.ReadRegistrySettingsValue("ResourceLanguage") ??
-                             m_twoLetterLanguageNameToName.FirstOrDefault(kvp => kvp.Key.Equals(CultureInfo.InstalledUICulture.TwoLetterISOLanguageName, StringComparison.OrdinalIgnoreCase)).Value;
+                             (m_twoLetterLanguageNameToName.FirstOrDefault(kvp => kvp.Key.Equals(CultureInfo.InstalledUICulture.TwoLetterISOLanguageName, StringComparison.OrdinalIgnoreCase)).Value ?? string.Empty);
 
                 // The value can be a language name or a culture code. "German" matches a key and
                 // "de-DE" matches a value, and both give de-DE.

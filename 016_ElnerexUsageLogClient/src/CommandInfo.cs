@@ -71,12 +71,18 @@ namespace Elnerex.UsageLog.Client
 		#region accessors
 
 		/// <summary>
+		/// Sets or gets the Command ID
+		/// </summary>
+		public String ID
+		{
+			set { _id = value; }
+			get { return _id; }
+		}
+		/// <summary>
 		/// Sets or gets the Command Name
 		/// </summary>
 		public String Name
 		{
-			// The Id passed to the constructor has no public property here, so only these members
-			// can be changed after construction.
 			set { _name = value; }
 			get { return _name; }
 		}
@@ -195,7 +201,7 @@ namespace Elnerex.UsageLog.Client
 			// TaskPaneTabId empty, PreviousTaskPaneTabId is dropped even if it has a value.
 			if (!String.IsNullOrEmpty(TaskPaneTabId))
 			{
-				_taskPaneTab = new TaskPaneTab(TaskPaneTabId, PreviousTaskPaneTabId);
+				_taskPaneTab = new TaskPaneTab(PreviousTaskPaneTabId, TaskPaneTabId);
 			}
 			else
 			{

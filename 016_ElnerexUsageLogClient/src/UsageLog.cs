@@ -145,9 +145,9 @@ namespace Elnerex.UsageLog.Client
                                     bool keyBoardUsed,
                                     string language)
         {
-            // CommandContext takes the previous ribbon tab id before the current one, unlike this
-            // method's parameter order.
-            CommandContext commandContext = new CommandContext(contextUI, previousRibbonTabId, RibbonTabID, RibbonTabURI, 
+            // CommandContext takes the previous ribbon tab id first and the URI before the id,
+            // unlike this method's parameter order.
+            CommandContext commandContext = new CommandContext(contextUI, previousRibbonTabId, RibbonTabURI, RibbonTabID, 
                                                                TaskPaneId, PreviousTaskPaneId, contextMenu);
             CommandInfo commandInfo = new CommandInfo(commandID, commandName, sourceID, sourceDesc,
                                                       commandContext, keyBoardUsed, language);

@@ -137,12 +137,7 @@ namespace Elnerex.Wildcat.RestClient
 
       private void OnBeforeRequestSent()
       {
-         // HttpRequestHeaders.Add throws on a header it rejects, and SendRequestAsync then returns
-         // a faulted task.
-         if (CustomHeaders != null)
-         {
-            foreach (var h in CustomHeaders) { RequestMessage.Headers.Add(h.Key, h.Value); }
-         }
+         // The custom headers are added once, by the client's handler of this event.
          if (OnBeforeRestRequestSent != null) { OnBeforeRestRequestSent(this, this); }
       }
 

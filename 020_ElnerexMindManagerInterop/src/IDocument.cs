@@ -7,7 +7,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary> A map document open in the application. </summary>
     [Guid("4E860C54-F02D-4550-B416-C37D553EE5E6")]
     [ComImport()]
-    public interface IDocument : IBaseObject
+    public partial interface IDocument : IBaseObject
     {
         /// <summary>
         /// These "new" redeclarations of base members take their own vtable slots in this
@@ -59,9 +59,10 @@ namespace Elnerex.MindManager.Interop
         DocumentProperties Properties { [DispId(40)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 
         /// <summary> Returns the floating topics of the document. </summary>
-        [IndexerName("FloatingTopics")]
         [DispId(43)]
-        Topics this[[In] bool includeFiltered = false] { [DispId(43)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        Topics FloatingTopics { [DispId(43)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [SpecialName, DispId(43)] [return: MarshalAs(UnmanagedType.Interface)]
+        Topics get_FloatingTopics([In] bool includeFiltered = false);
 
         [DispId(44)]
         MapMarkerGroups MapMarkerGroups { [DispId(44)] [return: MarshalAs(UnmanagedType.Interface)] get; }
@@ -126,6 +127,24 @@ namespace Elnerex.MindManager.Interop
 
         [DispId(91001)]
         Calendar Calendar { [DispId(91001)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        // Merged from 018's and 023's copies.
+        [DispId(60002)]
+        ExternalDocument ExternalDocument { [DispId(60002)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(104)] [return: MarshalAs(UnmanagedType.Interface)]
+        Range Range([In] MmRange Range, [In, Optional, DefaultParameterValue(false)] bool includeFiltered);
+        [DispId(112003)]
+        string MjServiceID { [DispId(112003)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(190002)]
+        bool IsEditableFor([In] MmContributorPermissions contributorPermissions);
+        [DispId(191003)]
+        BackgroundObjects UnfilteredBackgroundObjects { [DispId(191003)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(220001)]
+        bool IsCoEditing { [DispId(220001)] get; }
+        [DispId(222001)]
+        string InstanceId { [DispId(222001)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(222002)]
+        bool IsRecovering { [DispId(222002)] get; }
 
         [DispId(160001)]
         bool IsFlowchart { [DispId(160001)] get; }

@@ -7,12 +7,11 @@ namespace Elnerex.MindManager.Interop
     /// <summary> Interface providing access to the application-level feedback manager. </summary>
     [Guid("C3B83DDD-9C0B-449E-A69F-2F785A584F45")]
     [ComImport()]
-    public interface IFeedbackManager
+    public partial interface IFeedbackManager
     {
         /// <summary> Returns the feedback setting for the specified action. </summary>
-        [IndexerName("Action")]
-        [DispId(191002)]
-        string this[[In] MmFeedbackActions Action] { [DispId(191002)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [SpecialName, DispId(191002)] [return: MarshalAs(UnmanagedType.BStr)]
+        string get_Action([In] MmFeedbackActions Action);
 
         /// <summary> Send a custom event message. </summary>
         [DispId(191003)]

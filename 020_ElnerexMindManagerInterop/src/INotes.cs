@@ -8,7 +8,7 @@ namespace Elnerex.MindManager.Interop
     /// compile error.
     /// </summary>
     [Guid("FBDBD4B4-A5D8-4648-BAD2-831B89DA951D"), TypeIdentifier, ComImport]
-    public interface INotes
+    public partial interface INotes
     {
         [DispId(21)]
         bool IsValid { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(21)] get; }
@@ -48,6 +48,16 @@ namespace Elnerex.MindManager.Interop
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall), DispId(100)]
         void Commit();
+
+        // Merged from 023's copy.
+        [DispId(32)]
+        string SelectedText { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(32)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: MarshalAs(UnmanagedType.BStr), In] [DispId(32)] set; }
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(101)]
+        void SetSelection([In] int startPosition, [In] int endPosition);
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(105)]
+        int Find([In, MarshalAs(UnmanagedType.BStr)] string pPattern, [In, Optional, DefaultParameterValue(0)] int MmFindFlags);
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(109)]
+        void InsertImageHyperlink([In, MarshalAs(UnmanagedType.BStr)] string pUrl, [In, MarshalAs(UnmanagedType.BStr)] string pPath, [In, Optional, MarshalAs(UnmanagedType.BStr), DefaultParameterValue("")] string pTarget);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(103)]
         void Delete();
         [MethodImpl(MethodImplOptions.InternalCall), DispId(104)]

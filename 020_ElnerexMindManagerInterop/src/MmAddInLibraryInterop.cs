@@ -7,7 +7,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The different available shapes for floating topics
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmFloatingTopicShape")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmFloatingTopicShape")]
     public enum MmFloatingTopicShape
     {
         /// <summary>
@@ -90,7 +90,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// Graphic Formats.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmGraphicType")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmGraphicType")]
     public enum MmGraphicType
     {
         /// <summary>
@@ -131,7 +131,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The types of icons that can be applied to a topic
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmIconType")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmIconType")]
     public enum MmIconType
     {
         /// <summary>
@@ -170,7 +170,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The standard marker group types
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmMapMarkerGroupType")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmMapMarkerGroupType")]
     public enum MmMapMarkerGroupType
     {
         /// <summary>
@@ -231,7 +231,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The measurement unit for the user interface
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmMeasurementUnit")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmMeasurementUnit")]
     public enum MmMeasurementUnit
     {
         /// <summary>
@@ -273,7 +273,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// Negative currency representation settings.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmNegativeCurrencyRepresentation")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmNegativeCurrencyRepresentation")]
     public enum MmNegativeCurrencyRepresentation
     {
         /// <summary>
@@ -356,7 +356,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// Notifications dialog options
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmNotificationsDialogOptions")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmNotificationsDialogOptions")]
     public enum MmNotificationsDialogOptions
     {
         /// <summary>
@@ -387,7 +387,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The available numbering level styles in an outline or multimap
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmNumberingLevelStyle")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmNumberingLevelStyle")]
     public enum MmNumberingLevelStyle
     {
         /// <summary>
@@ -433,7 +433,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// Positive currency representation settings.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmPositiveCurrencyRepresentation")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmPositiveCurrencyRepresentation")]
     public enum MmPositiveCurrencyRepresentation
     {
         /// <summary>
@@ -466,7 +466,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The available rate unit options for resources
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmRateUnit")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmRateUnit")]
     public enum MmRateUnit
     {
         /// <summary>
@@ -502,7 +502,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The different ribbon tabs available in MindManager
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmRibbonTab")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmRibbonTab")]
     public enum MmRibbonTab
     {
         /// <summary>
@@ -594,7 +594,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The different available shapes for topics
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmStandardTopicShape")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmStandardTopicShape")]
     public enum MmStandardTopicShape
     {
         /// <summary>
@@ -673,7 +673,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The stock icons that are available.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmStockIcon")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmStockIcon")]
     public enum MmStockIcon
     {
         /// <summary>
@@ -1049,7 +1049,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// Enum of evaluated user interface theme colors (e.g. returned by MmApplication.EvaluateSystemColor)
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmSystemColor")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmSystemColor")]
     public enum MmSystemColor
     {
         /// <summary>
@@ -1168,7 +1168,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// Enumeration providing options to the UI environment when calling MmTaskPane::PreTranslateInput
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmTaskPanePreTranslateInputType")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmTaskPanePreTranslateInputType")]
     public enum MmTaskPanePreTranslateInputType
     {
         /// <summary>
@@ -1195,7 +1195,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>
     /// The different task priority options available
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmTaskPriority")]
+    [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.MmTaskPriority")]
     public enum MmTaskPriority
     {
         /// <summary>

@@ -14,6 +14,7 @@ using Elnerex.CaptureTool.Properties;
 using Elnerex.UI;
 using Elnerex.UI.Controls;
 using TextBox = Elnerex.UI.Controls.TextBox;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace Elnerex.CaptureTool.Pages
 {

@@ -38,7 +38,7 @@ namespace Elnerex.CaptureTool.Pages
 
             if (!currentUri.Equals(this.m_loginUri.AbsoluteUri, StringComparison.OrdinalIgnoreCase) && currentUri.StartsWith(path, StringComparison.OrdinalIgnoreCase))
             {
-                var query = System.Web.HttpUtility.ParseQueryString(currentUri);
+                var query = System.Web.HttpUtility.ParseQueryString(new Uri(currentUri).Query);
                 this.RefreshToken = query.Get("refresh_token");
                 this.IdToken = query.Get("id_token");
 

@@ -203,10 +203,4 @@ namespace Elnerex.CaptureTool.Utils
 
       private const string cKey = "REPLACE_WITH_ENCRYPTION_KEY";
    }
-
-   enum ConfigLocation
-   {
-      ProgramFolder,
-      UserFolder
-   }
 }

@@ -33,7 +33,7 @@ namespace Elnerex.IO.Grid
                     case ReadFormat.Excel:
                         reader = new ExcelReader(path) { Logger = logger };
                         break;
-                    case ReadFormat.CSV:
+                    case ReadFormat.Csv:
                         reader = new CSVReader(path) { Logger = logger };
                         break;
                     // Formats without their own case are opened as Excel.
@@ -79,7 +79,7 @@ namespace Elnerex.IO.Grid
                 }
                 else if (IsCSVLoadFormat(ffi.LoadFormat))
                 {
-                    format = ReadFormat.CSV;
+                    format = ReadFormat.Csv;
                 }
             }
             catch (Exception)

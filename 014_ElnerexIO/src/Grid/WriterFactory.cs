@@ -31,7 +31,7 @@ namespace Elnerex.IO.Grid
                     case WriteFormat.Excel:
                         writer = new ExcelWriter(path) { Logger = logger };
                         break;
-                    case WriteFormat.CSV:
+                    case WriteFormat.Csv:
                         writer = new CSVWriter(path) { Logger = logger };
                         break;
                 }

@@ -21,7 +21,7 @@ namespace Elnerex.Wildcat.RestClient.Cohuman
 
 		internal override string Url
 		{
-			get { return "/oauth/cohuman/api"; }
+			get { return "oauth/cohuman/api"; }
 		}
 
 		internal override HttpMethod HttpMethod

@@ -1,7 +1,7 @@
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using Elnerex.Wildcat.RestClient.Extensions;
+using Elnerex.IO.Utilities;
 
 namespace Elnerex.Wildcat.RestClient.Cohuman
 {

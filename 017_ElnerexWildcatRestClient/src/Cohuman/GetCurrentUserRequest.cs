@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using Elnerex.Wildcat.RestClient.Extensions;
+using Elnerex.IO.Utilities;
 
 namespace Elnerex.Wildcat.RestClient.Cohuman
 {

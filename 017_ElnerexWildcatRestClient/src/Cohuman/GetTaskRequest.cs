@@ -1,4 +1,4 @@
-using Elnerex.Wildcat.RestClient.Extensions;
+using Elnerex.IO.Utilities;
 using Newtonsoft.Json.Linq;
 
 namespace Elnerex.Wildcat.RestClient.Cohuman

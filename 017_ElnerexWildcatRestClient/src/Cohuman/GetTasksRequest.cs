@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Elnerex.Wildcat.RestClient.Extensions;
+using Elnerex.IO.Utilities;
 using Newtonsoft.Json.Linq;
 
 namespace Elnerex.Wildcat.RestClient.Cohuman

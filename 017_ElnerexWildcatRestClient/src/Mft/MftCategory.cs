@@ -1,4 +1,4 @@
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 using Elnerex.Wildcat.RestClient.WildcatRest;
 using Newtonsoft.Json.Linq;
 

@@ -1,4 +1,4 @@
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 
 namespace Elnerex.Wildcat.RestClient.Mft
 {

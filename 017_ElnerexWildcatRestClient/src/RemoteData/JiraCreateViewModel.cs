@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Elnerex.Wildcat.RestClient.RemoteData;
+using Elnerex.UI;
 using Newtonsoft.Json.Linq;
 
 namespace Elnerex.Wildcat.RestClient.RemoteData

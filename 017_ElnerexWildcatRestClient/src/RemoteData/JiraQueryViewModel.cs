@@ -1,4 +1,5 @@
 using Elnerex.Wildcat.RestClient.RemoteData.Data;
+using Elnerex.UI;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

@@ -8,12 +8,12 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
     /// <summary>
     /// Represents a location a remote file is stored, and temporarily locally cached.
     /// </summary>
-    public interface RemoteFilePlace
+    public interface IRemoteFilePlace
     {
         /// <summary>
         /// Current user who is logged in.
         /// </summary>
-        RemoteFileUser CurrentUser { get; set; }
+        RemoteUser CurrentUser { get; set; }
 
         /// <summary>
         /// Fired when session changed or is beginning.
@@ -116,7 +116,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
         /// <summary>
         /// Gets the current user info asynchronous.
         /// </summary>
-        Task<RemoteFileUser> GetCurrentUserInfoAsync();
+        Task<RemoteUser> GetCurrentUserInfoAsync();
 
         /// <summary>
         /// Gets the file metadata asynchronous.

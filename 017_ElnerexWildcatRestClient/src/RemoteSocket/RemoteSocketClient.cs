@@ -36,7 +36,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteSocket
 
         public int EIO { get => m_socketIo.Options.EIO; set => m_socketIo.Options.EIO = value; }
 
-        public Dictionary<string, string> Query { get => m_socketIo.Options.Query; set => m_socketIo.Options.Query = value; }
+        public Dictionary<string, string> Query { get => m_socketIo.Options.Query as Dictionary<string, string>; set => m_socketIo.Options.Query = value; }
 
         public TimeSpan ConnectionTimeout { get => m_socketIo.Options.ConnectionTimeout; set => m_socketIo.Options.ConnectionTimeout = value; }
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Elnerex.Wildcat.RestClient.Extensions;
+using Elnerex.IO.Utilities;
 using Newtonsoft.Json.Linq;
 
 namespace Elnerex.Wildcat.RestClient.Wildcat

@@ -58,7 +58,7 @@ namespace Elnerex.Wildcat.RestClient.Wildcat
         {
             // Wildcat has issues parsing the body of the post request when there are quote or backslash characters.
             // Wildcat expects that those characters to be prefixed with a backslash to indicate they are literal characters.
-            return HttpContentUtilities.CreateJsonContent(new { userid = ConvertSpecialCharacters(_userId), password = ConvertSpecialCharacters(_password) }, displayContentInLog: false);
+            return HttpContentUtilities.CreateJsonContent(new { userid = ConvertSpecialCharacters(_userId), password = ConvertSpecialCharacters(_password) }, ignoreDefaults: false);
         }
 
         internal override object ConvertResults(JObject jObject)

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Net.Http;
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 using Newtonsoft.Json.Linq;
 
 namespace Elnerex.Wildcat.RestClient.Wildcat

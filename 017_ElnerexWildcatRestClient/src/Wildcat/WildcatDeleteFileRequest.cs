@@ -1,5 +1,5 @@
 using System.Net.Http;
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 
 namespace Elnerex.Wildcat.RestClient.Wildcat
 {

@@ -1,6 +1,6 @@
 using System.Net.Http;
 using System.Threading.Tasks;
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 
 namespace Elnerex.Wildcat.RestClient.Wildcat
 {

@@ -1,6 +1,5 @@
 using System.Net.Http;
-using Elnerex.Wildcat.RestClient.Extensions;
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 using Elnerex.Wildcat.RestClient.WildcatRest;
 using Newtonsoft.Json.Linq;
 
@@ -32,7 +31,7 @@ namespace Elnerex.Wildcat.RestClient.Wildcat
             get
             {
                 var builder = new UrlQueryBuilder(_basePath)
-                              .AppendQueryItem("parentId", _parentFolderId, FilterEmpty: true)
+                              .AppendQueryItem("parentId", _parentFolderId, convertNullOrEmptyValue: true)
                               .AppendQueryItem("type", RecordType);
 
                 // The flag is only added when true; false relies on the server default.

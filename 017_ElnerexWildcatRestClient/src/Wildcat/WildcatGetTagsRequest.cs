@@ -1,6 +1,5 @@
 using System.Net.Http;
-using Elnerex.Wildcat.RestClient.Extensions;
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 using Elnerex.Wildcat.RestClient.WildcatRest;
 using Newtonsoft.Json.Linq;
 
@@ -34,7 +33,7 @@ namespace Elnerex.Wildcat.RestClient.Wildcat
         {
             // Each element is cast to a string, because the server returns a plain array of
             // strings.
-            var tags = jArray.JObjectsToList(t => (string)t);
+            var tags = jArray.JTokensToList<string>();
             return tags;
         }
     }

@@ -1,7 +1,6 @@
 using System.Dynamic;
 using System.Net.Http;
-using Elnerex.Wildcat.RestClient.Extensions;
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 using Newtonsoft.Json.Linq;
 
 namespace Elnerex.Wildcat.RestClient.Wildcat

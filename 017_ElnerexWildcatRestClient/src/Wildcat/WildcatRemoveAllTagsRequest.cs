@@ -1,5 +1,5 @@
 using System.Net.Http;
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 using Elnerex.Wildcat.RestClient.WildcatRest;
 
 namespace Elnerex.Wildcat.RestClient.Wildcat

@@ -1,6 +1,5 @@
 using System.Net.Http;
-using Elnerex.Wildcat.RestClient.Extensions;
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 using Newtonsoft.Json.Linq;
 
 namespace Elnerex.Wildcat.RestClient.Wildcat

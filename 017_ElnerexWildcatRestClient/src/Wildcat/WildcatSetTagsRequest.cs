@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Net.Http;
-using Elnerex.Wildcat.RestClient.Extensions;
-using Elnerex.Wildcat.RestClient.Framework;
+using Elnerex.IO.Utilities;
 using Elnerex.Wildcat.RestClient.WildcatRest;
 using Newtonsoft.Json.Linq;
 

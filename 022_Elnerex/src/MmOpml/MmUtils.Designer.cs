@@ -9,8 +9,8 @@ namespace Elnerex.MmOpml
         {
             bool value = false;
             MmDocumentType docType = document.Type;
-            if ((docType == MmDocumentType.mmDocTypeSlides) ||
-                (docType == MmDocumentType.mmDocTypePresentationExchange))
+            if ((docType == MmDocumentType.mmDocumentTypeSlideDeck) ||
+                (docType == MmDocumentType.mmDocumentTypePresentationExchange))
             {
                 value = true;
             }
@@ -20,33 +20,33 @@ namespace Elnerex.MmOpml
         internal static MmFeedbackCategories GetDocumentExportCategory(Document document)
         {
             if (!MmUtils.IsSlideDeckDocument(document))
-                return MmFeedbackCategories.mmFeedbackCatExportTopicData;
+                return MmFeedbackCategories.MmFeedbackCategoryMapExports;
             else
-                return MmFeedbackCategories.mmCatExportSlideDeckData;
+                return MmFeedbackCategories.MmFeedbackCategoryDeckExports;
         }
 
         internal static MmFeedbackActions GetDocumentExportSelectedAction(Document document)
         {
             if (!MmUtils.IsSlideDeckDocument(document))
-                return MmFeedbackActions.mmFeedbackActExportSelectedFormat;
+                return MmFeedbackActions.MmFeedbackActionMapExportSelected;
             else
-                return MmFeedbackActions.mmFeedbackActExportSelectedFormat_SlideDeckAriaIncluded;
+                return MmFeedbackActions.MmFeedbackActionDeckExportSelected;
         }
 
         internal static MmFeedbackActions GetDocumentExportSucceededAction(Document document)
         {
             if (!MmUtils.IsSlideDeckDocument(document))
-                return MmFeedbackActions.mmFeedbackActExportSucceeded;
+                return MmFeedbackActions.MmFeedbackActionMapExportSucceeded;
             else
-                return MmFeedbackActions.mmFeedbackActExportSucceeded_SlideDeckAriaIncluded;
+                return MmFeedbackActions.MmFeedbackActionDeckExportSucceeded;
         }
 
         internal static MmFeedbackActions GetDocumentExportFailedAction(Document document)
         {
             if (!MmUtils.IsSlideDeckDocument(document))
-                return MmFeedbackActions.mmFeedbackActExportFailed;
+                return MmFeedbackActions.MmFeedbackActionMapExportFailed;
             else
-                return MmFeedbackActions.mmFeedbackActExportFailed_SlideDeckAriaIncluded;
+                return MmFeedbackActions.MmFeedbackActionDeckExportFailed;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using MindManager2;
 using Elnerex.MindManager.Interop;
 using Application = Elnerex.MindManager.Interop.Application;
 using Command = Elnerex.MindManager.Interop.Command;
@@ -31,7 +30,7 @@ namespace Elnerex.MmOpml
 
     private void OnClick()
     {
-      FileDialog dialog = _application.GetFileDialog(MmFileDialogType.MmFileDialogInsertFile);
+      FileDialog dialog = _application.GetFileDialog(MmFileDialogType.mmFileDialogInsertFile);
 
       // Keep any filters that include the supported OPML type.
       for (int filterIndex = 1; filterIndex <= dialog.Filters.Count; filterIndex++)
@@ -52,8 +51,8 @@ namespace Elnerex.MmOpml
         bool executed = false;
         try
         {
-          feedbackManager.SendCustomEvent(MmFeedbackCategories.MmFeedbackCategoryCommand,
-              feedbackManager.Action[MmFeedbackActions.MmFeedbackActionMenuStarted], feedBackLabelName, 0);
+          feedbackManager.SendCustomEvent(MmFeedbackCategories.MmFeedbackCategoryMapImports,
+              feedbackManager.get_Action(MmFeedbackActions.MmFeedbackActionMapImportSelected), feedBackLabelName, 0);
 
           using (ProgressIndicator progressIndicator = new ProgressIndicator(MmOpml.ImportProgressCaption))
           {
@@ -64,8 +63,8 @@ namespace Elnerex.MmOpml
             System.Windows.Forms.Application.DoEvents();
             dialog.Execute();
             executed = true;
-            feedbackManager.SendCustomEvent(MmFeedbackCategories.MmFeedbackCategoryCommand,
-              feedbackManager.Action[MmFeedbackActions.MmFeedbackActionMenuFinished], feedBackLabelName, 0);
+            feedbackManager.SendCustomEvent(MmFeedbackCategories.MmFeedbackCategoryMapImports,
+              feedbackManager.get_Action(MmFeedbackActions.MmFeedbackActionMapImportSucceeded), feedBackLabelName, 0);
             progressIndicator.Close();
           }
         }
@@ -75,8 +74,8 @@ namespace Elnerex.MmOpml
           // event.
           if (!executed)
           {
-            feedbackManager.SendCustomEvent(MmFeedbackCategories.MmFeedbackCategoryCommand,
-              feedbackManager.Action[MmFeedbackActions.MmFeedbackActionMenuError], feedBackLabelName, 0);
+            feedbackManager.SendCustomEvent(MmFeedbackCategories.MmFeedbackCategoryMapImports,
+              feedbackManager.get_Action(MmFeedbackActions.MmFeedbackActionMapImportFailed), feedBackLabelName, 0);
           }
           MessageBox.Show(MmOpml.ImportError + error.Message, _application.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }

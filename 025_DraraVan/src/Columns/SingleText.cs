@@ -9,7 +9,7 @@ namespace DraraVan.Columns
     public class SingleText : BaseColumn
     {
         public const string cDefaultType = "Text";
-        public int MaxCharacters { get; set; }
+        public int MaxCharacters { get; set; } = 255;
         public string DefaultValue { get; set; }
 
         public override bool IsText

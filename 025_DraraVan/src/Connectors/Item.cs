@@ -11,8 +11,6 @@ using System.Web.Services.Protocols;
 using DraraVan.Utilities;
 using DraraVan.WSSLists;
 using DraraVan.Columns;
-using DraraVan.Views;
-using DraraVan.Queries;
 using DraraVan.Data;
 
 namespace DraraVan.Connectors
@@ -22,7 +20,7 @@ namespace DraraVan.Connectors
     /// display fields from them, and sends creates and updates through the Lists web service.
     /// Results arrive on the completed events rather than in the return values.
     /// </summary>
-    public class Item : BaseConnector
+    public partial class Item : BaseConnector
     {
         public event BaseConnector.DraraVanSharePointCallback ReadSubItemsCompleted;
         public event BaseConnector.DraraVanSharePointCallback UpdateItemCompleted;

@@ -15,7 +15,7 @@ using DraraVan.WSSUserGroup;
 namespace DraraVan.Connectors
 {
 	//--------------------------------------------------
-	public class List : BaseConnector
+	public partial class List : BaseConnector
 	{
 		// properties
 		public string BaseType
@@ -846,7 +846,18 @@ namespace DraraVan.Connectors
 		//--------------------------------------------------
 		private void appendCAML(StringBuilder sb, Item item)
 		{
-
+			// one Method per item: a new item (no ID yet) is created, an existing one updated
+			int methodID = sb.ToString().Split(new string[] { "<Method " }, StringSplitOptions.None).Length;
+			bool isNew = string.IsNullOrEmpty(item.ID);
+			sb.AppendFormat("<Method ID=\"{0}\" Cmd=\"{1}\">", methodID, isNew ? "New" : "Update");
+			if (!isNew)
+				sb.AppendFormat("<Field Name=\"{0}\">{1}</Field>", cID, item.ID);
+			foreach (KeyValuePair<string, string> kvp in item.KeyValuePairs)
+			{
+				if (kvp.Key != cID && mSchema.ContainsKey(kvp.Key) && !mSchema[kvp.Key].ReadOnly)
+					sb.AppendFormat("<Field Name=\"{0}\">{1}</Field>", kvp.Key, ToSPText(kvp.Value));
+			}
+			endMethod(sb);
 		}
 		//--------------------------------------------------
 		private bool needsUpdate(Item spItem, Item item, List<FieldSwitch> fieldSwitches)
@@ -1125,7 +1136,7 @@ namespace DraraVan.Connectors
 
 			StringBuilder sb = new StringBuilder(10000);
 			int counter = 1;
-			beginPackage(viewID, sb, counter);
+			initializeCAML(viewID, sb);
 
 			Hashtable itemsLookup = new Hashtable();
 			foreach (Item item in mItems)
@@ -1141,8 +1152,13 @@ namespace DraraVan.Connectors
 				{
 					// ship it off
 					writeItems(sb);
+					sb.Clear();
+					counter = 1;
+					initializeCAML(viewID, sb);
 				}
 			}
+			if (counter > 1)
+				writeItems(sb);
 		}
 		//--------------------------------------------------
 		private void updateItems(View view, List<Item> items, List<FieldSwitch> fieldSwitches)
@@ -1151,7 +1167,7 @@ namespace DraraVan.Connectors
 
 			StringBuilder sb = new StringBuilder(10000);
 			int counter = 1;
-			beginPackage(viewID, sb, counter);
+			initializeCAML(viewID, sb);
 
 			Hashtable itemsLookup = new Hashtable();
 			foreach (Item item in mItems)
@@ -1177,9 +1193,14 @@ namespace DraraVan.Connectors
 					{
 						// ship it off
 						writeItems(sb);
+						sb.Clear();
+						counter = 1;
+						initializeCAML(viewID, sb);
 					}
 				}
 			}
+			if (counter > 1)
+				writeItems(sb);
 		}
 		//--------------------------------------------------
 		public bool Create(View view, List<Item> items, List<FieldSwitch> fieldSwitches)
@@ -2386,6 +2407,31 @@ namespace DraraVan.Connectors
 		//--------------------------------------------------
 		private void callback_UpdateListItemsCompleted(object sender, UpdateListItemsCompletedEventArgs e)
 		{
+			try
+			{
+				foreach (XmlNode n in getRows(e.Result))
+				{
+					Item item = new Item(mActivityReporter, this, n);
+					Item existing = FindItem(item.ID);
+					if (existing == null)
+					{
+						mCreatedIDs.Add(item.ID);
+						mItems.Add(item);
+					}
+					else
+					{
+						mUpdatedIDs.Add(item.ID);
+						if (mItems.IndexOf(existing) >= 0)
+							mItems[mItems.IndexOf(existing)] = item;
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				mSuccess = false;
+				Logger.LogException(ex);
+			}
+			list_WriteCompleted(this);
 		}
 		//--------------------------------------------------
 		private void callback_ReadView(object sender)

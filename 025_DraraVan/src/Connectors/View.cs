@@ -14,7 +14,7 @@ namespace DraraVan.Connectors
     /// Connector for one list view: its query, visible fields and row limit, read from the views
     /// web service.
     /// </summary>
-    public class View : BaseConnector
+    public partial class View : BaseConnector
     {
         #region Public properties
 

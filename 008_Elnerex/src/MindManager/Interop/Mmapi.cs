@@ -12,18 +12,18 @@ namespace Elnerex.MindManager.Interop
     /// </summary>
     [Guid("2B9C5AF5-3DA0-4600-BC9F-E697394A4FA6"), TypeIdentifier]
     [ComImport]
-    public interface ITopic : IDocumentObject
+    public partial interface ITopic : IDocumentObject
     {
         [DispId(0x15)]
         bool IsValid { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x15)] get; }
         [DispId(0x3ea)]
         string Guid { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x3ea)][return: MarshalAs(UnmanagedType.BStr)] get; }
         /// <summary>
-        /// Indexed property exposed under the name Attributes, keyed by a namespace URI string that
-        /// is marshaled as a BSTR.
+        /// Indexed property Attributes, called as get_Attributes(uri) (C# declares no named indexed
+        /// property), keyed by a namespace URI string that is marshaled as a BSTR.
         /// </summary>
-        [DispId(0x3ec), IndexerName("Attributes")]
-        CustomAttributes this[[In, MarshalAs(UnmanagedType.BStr)] string pNamespaceUri] { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x3ec)][return: MarshalAs(UnmanagedType.Interface)] get; }
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(0x3ec), SpecialName()][return: MarshalAs(UnmanagedType.Interface)]
+        CustomAttributes get_Attributes([In, MarshalAs(UnmanagedType.BStr)] string pNamespaceUri);
         /// <summary>
         /// Raw property getter that takes an argument and is declared as a method, so it is called
         /// as get_HasAttributesNamespace(uri) and not used as a property.
@@ -45,6 +45,18 @@ namespace Elnerex.MindManager.Interop
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x27), SpecialName()]
         [return: MarshalAs(UnmanagedType.Interface)]
         Elnerex.MindManager.Interop.Topics get_SubTopics([In] bool includeFiltered = false);
+        /// <summary>
+        /// Merged from 018's copy. SubTopics read without arguments (filtered topics left out);
+        /// with an argument it is get_SubTopics(includeFiltered).
+        /// </summary>
+        [DispId(0x23)]
+        bool IsCentralTopic { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x23)] get; }
+        [DispId(0x27)]
+        Elnerex.MindManager.Interop.Topics SubTopics { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x27)][return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(50)]
+        Elnerex.MindManager.Interop.Task Task { [MethodImpl(MethodImplOptions.InternalCall), DispId(50)] [return: MarshalAs(UnmanagedType.Interface)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(50)] [param: In, MarshalAs(UnmanagedType.Interface)] set; }
+        [DispId(0x11171)]
+        bool IsVisibleCentralTopic { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x11171)] get; }
         [DispId(0x29)]
         Elnerex.MindManager.Interop.Topic ParentTopic { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x29)][return: MarshalAs(UnmanagedType.Interface)] get; }
         [DispId(0x30)]

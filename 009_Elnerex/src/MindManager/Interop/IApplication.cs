@@ -8,14 +8,16 @@ namespace Elnerex.MindManager.Interop
     /// match the host's type library.
     /// </summary>
     [Guid("37C44481-6D32-48F8-9053-2DBB424CEA41"), ComImport, TypeIdentifier]
-    public interface IApplication
+    public partial interface IApplication
     {
         /// <summary>
-        /// Indexed property exposed to C# as Documents; includeHidden defaults to false so hidden
-        /// documents are left out unless asked for.
+        /// Indexed property Documents: read bare, or as get_Documents(includeHidden); includeHidden
+        /// defaults to false so hidden documents are left out unless asked for.
         /// </summary>
-        [DispId(0x24), IndexerName("Documents")]
-        Documents this[[In] bool includeHidden=false] { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x24)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x24)]
+        Documents Documents { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x24)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x24), SpecialName] [return: MarshalAs(UnmanagedType.Interface)]
+        Documents get_Documents([In] bool includeHidden=false);
 
         [DispId(0x25)]
         Elnerex.MindManager.Interop.Document ActiveDocument { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x25)] [return: MarshalAs(UnmanagedType.Interface)] get; }

@@ -8,7 +8,7 @@ namespace Elnerex.MindManager.Interop
     /// COM collection of controls, enumerable and indexed by position through DispId 0.
     /// </summary>
     [Guid("E9FB3F2D-1710-492B-987B-18DC000E8821"), ComImport, TypeIdentifier]
-    public interface IControls : IEnumerable
+    public partial interface IControls : IEnumerable
     {
         [DispId(0)]
         Elnerex.MindManager.Interop.Control this[[In] int index] { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0)] [return: MarshalAs(UnmanagedType.Interface)] get; }
@@ -18,6 +18,11 @@ namespace Elnerex.MindManager.Interop
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(100)] [return: MarshalAs(UnmanagedType.Interface)]
         Control AddButton([In, MarshalAs(UnmanagedType.Interface)] Command pCommand, [In] int index=0);
+        // Merged from 023's copy.
+        [DispId(-4), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        new IEnumerator GetEnumerator();
+        [DispId(72102), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)]
+        Control AddLabel([In, MarshalAs(UnmanagedType.BStr)] string Text, [In] int index=0);
         [DispId(0x65), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)]
         Control AddPopupMenu([In, MarshalAs(UnmanagedType.BStr)] string pName, [In] int index=0);
 

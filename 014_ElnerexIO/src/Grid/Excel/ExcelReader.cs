@@ -207,7 +207,7 @@ namespace Elnerex.IO.Grid.Excel
 
             public GridValueType GetCellValueType(int row, int column)
             {
-                GridValueType valueType = GridValueType.Unknown;
+                GridValueType valueType = GridValueType.Error;
                 try
                 {
                     // Indexing Cells for an address outside the used range may still return a
@@ -218,7 +218,7 @@ namespace Elnerex.IO.Grid.Excel
                     CellValueType cellValueType = cell.Type;
                     switch (cellValueType)
                     {
-                        case CellValueType.IsBool: valueType = GridValueType.Bool; break;
+                        case CellValueType.IsBool: valueType = GridValueType.Boolean; break;
                         case CellValueType.IsDateTime:
                             {
                                 DateTime dateTime = cell.DateTimeValue;
@@ -228,7 +228,7 @@ namespace Elnerex.IO.Grid.Excel
                             }
                             break;
                         case CellValueType.IsError:
-                        case CellValueType.IsUnknown: valueType = GridValueType.Unknown; break;
+                        case CellValueType.IsUnknown: valueType = GridValueType.Error; break;
                         case CellValueType.IsNull: valueType = GridValueType.Null; break;
                         case CellValueType.IsNumeric:
                             {
@@ -250,7 +250,7 @@ namespace Elnerex.IO.Grid.Excel
                                     case 49: valueType = GridValueType.String; break; // Text
                                     default:
                                         // Special handling for custom formats
-                                        valueType = (ExcelUtils.IsInteger(cell.DoubleValue) ? GridValueType.Integer : GridValueType.Real);
+                                        valueType = (ExcelUtils.IsInteger(cell.DoubleValue) ? GridValueType.Integer : GridValueType.Double);
                                         // Custom cell format that must be mapped back to a predefined format?
                                         if (cellStyle.Number == 0 && !string.IsNullOrEmpty(cellStyle.InvariantCustom))
                                         {
@@ -297,7 +297,7 @@ namespace Elnerex.IO.Grid.Excel
                             break;
                         case CellValueType.IsError:
                         case CellValueType.IsUnknown:
-                            cellValue = GridValueType.Unknown;
+                            cellValue = GridValueType.Error;
                             break;
                         case CellValueType.IsNumeric:
                             cellValue = (ExcelUtils.IsInteger(cell.DoubleValue) ? (object)cell.IntValue : (object)cell.DoubleValue);
@@ -344,7 +344,7 @@ namespace Elnerex.IO.Grid.Excel
                             {
                                 case HyperLinkType.Uri:
                                 case HyperLinkType.UriOrDocument: break;
-                                case HyperLinkType.FilePath:
+                                case HyperLinkType._File:
                                     {
                                         // Without a workbook path there is no folder to resolve
                                         // against, so a relative file link is left as it is.

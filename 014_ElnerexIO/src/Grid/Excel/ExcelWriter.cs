@@ -823,7 +823,7 @@ namespace Elnerex.IO.Grid.Excel
             {
                 default:
                     return;
-                case GridDateTimeFormat.DateOnly:
+                case GridDateTimeFormat.Date:
                     // Built-in number formats 14, 20 and 22 are date, time and date-and-time;
                     // other values leave the format unchanged.
                     style.Number = 14;
@@ -831,7 +831,7 @@ namespace Elnerex.IO.Grid.Excel
                 case GridDateTimeFormat.TimeOnly:
                     style.Number = 20;
                     return;
-                case GridDateTimeFormat.DateAndTime:
+                case GridDateTimeFormat.ShortDateTime24:
                     style.Number = 22;
                     return;
             }

@@ -328,7 +328,7 @@ namespace Elnerex.MmExcel.Core.Commands
 					// A range that can't be parsed, or that misses the sheet entirely, falls back
 					// to the whole sheet. Otherwise the range is normalized and clipped to the
 					// sheet.
-					if (ExcelUtils.RangeIndices(importRange, ref top, ref left, ref bottom, ref right))
+					if (ExcelUtils.RangeIndices(importRange, out left, out top, out right, out bottom))
 					{
 						absoluteWorkingRange = new GridCellRange(CalculateCellIndex(top, left, orientation), CalculateCellIndex(bottom, right, orientation));
 

@@ -4,6 +4,7 @@ namespace Elnerex.MindManager.Interop
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
+#if INTEROP_DUPLICATE_COPY // left out: ITopic is built from 008's Mmapi.cs (members merged there)
     /// <summary>
     /// Local COM type-equivalence declaration: the Guid must match the host's interface exactly, or
     /// casts from host objects fail at run time.
@@ -49,7 +50,9 @@ namespace Elnerex.MindManager.Interop
         [DispId(0x11171)]
         bool IsVisibleCentralTopic { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x11171)] get; }
     }
+#endif
 
+#if INTEROP_DUPLICATE_COPY // left out: MmDataContainerType is built from 008's Mmapi.cs
     /// <summary>
     /// Values must match the host's type library; they start at 1, so 0 is not a valid member.
     /// </summary>
@@ -61,6 +64,7 @@ namespace Elnerex.MindManager.Interop
         mmDataContainerTypeTable = 3,
         mmDataContainerTypeCustomProperties = 4
     }
+#endif
 
     [TypeIdentifier("1e1d4af9-6640-49c1-a33b-8ce8b47c9785", "Elnerex.MindManager.Interop.MmDurationUnit")]
     public enum MmDurationUnit
@@ -78,9 +82,12 @@ namespace Elnerex.MindManager.Interop
         mmFileDialogOpen = 1,
         mmFileDialogSaveAs = 2,
         mmFileDialogFilePicker = 3,
-        mmFileDialogFolderPicker = 4
+        mmFileDialogFolderPicker = 4,
+        /// <summary>Insert a file into the active map (the host's import dialog).</summary>
+        mmFileDialogInsertFile = 5
     }
 
+#if INTEROP_DUPLICATE_COPY // left out: MmTaskPriority is built from 020's MmAddInLibraryInterop.cs
     /// <summary>
     /// Values run from 0 for no priority through 9, so the numeric value equals the priority
     /// number.
@@ -99,4 +106,5 @@ namespace Elnerex.MindManager.Interop
         mmTaskPriority8,
         mmTaskPriority9
     }
+#endif
 }

@@ -8,6 +8,7 @@ namespace Elnerex.MindManager.Interop
     using System.Runtime.Versioning;
     using System.Windows.Forms;
 
+#if INTEROP_DUPLICATE_COPY // left out: IDocumentObject is built from 020's IDocumentObject.cs
     /// <summary>
     /// The Guid and TypeIdentifier let the runtime treat this local declaration as the same type as
     /// the host's interface, so the Guid must stay unchanged. No InterfaceType is given, so the
@@ -29,6 +30,7 @@ namespace Elnerex.MindManager.Interop
         [DispId(0x7d2)]
         Document Document { [return: MarshalAs(UnmanagedType.Interface)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d2)] get; }
     }
+#endif
 
     /// <summary>
     /// Maps the Fire event onto the IEventEvents sink. Adding a handler here registers a
@@ -36,7 +38,7 @@ namespace Elnerex.MindManager.Interop
     /// keeps calling into the add-in.
     /// </summary>
     [ComEventInterface(typeof(IEventEvents), typeof(IEventEvents)), TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.IEventEvents_Event")]
-    [ComImport]
+    // [ComImport] left off: an event interface carries no Guid of its own
     public interface IEventEvents_Event
     {
         event IEventEvents_FireEventHandler Fire;
@@ -58,13 +60,16 @@ namespace Elnerex.MindManager.Interop
         void Fire([In] int eventFlag, [In] MmEventTime time, [In, MarshalAs(UnmanagedType.IDispatch)] object pSource, [In, Out, MarshalAs(UnmanagedType.Struct)] ref object pExtra);
     }
 
+#if INTEROP_DUPLICATE_COPY // left out: built from 020's IEventEvents_FireEventHandler.cs
     /// <summary>
     /// The signature must match IEventEvents.Fire exactly, including the ref VARIANT, for the event
     /// adapter to bind the handler.
     /// </summary>
     [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.IEventEvents_FireEventHandler")]
     public delegate void IEventEvents_FireEventHandler([In] int eventFlag, [In] MmEventTime time, [In, MarshalAs(UnmanagedType.IDispatch)] object pSource, [In, Out, MarshalAs(UnmanagedType.Struct)] ref object pExtra);
+#endif
 
+#if INTEROP_DUPLICATE_COPY // left out: IFeedbackManager is built from 020's IFeedbackManager.cs
     [TypeIdentifier, Guid("C3B83DDD-9C0B-449E-A69F-2F785A584F45")]
     [ComImport]
     public interface IFeedbackManager
@@ -78,6 +83,7 @@ namespace Elnerex.MindManager.Interop
         [return: MarshalAs(UnmanagedType.Interface)]
         IDocumentFeedbackManager GetDocumentManager([In, MarshalAs(UnmanagedType.Interface)] Document pDocument);
     }
+#endif
 
     [Guid("B3A94D5F-3482-4EE6-B7FE-4B0392996CCD"), TypeIdentifier]
     [ComImport]
@@ -130,6 +136,7 @@ namespace Elnerex.MindManager.Interop
         string GroupId { [return: MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(170001)] get; }
     }
 
+#if INTEROP_DUPLICATE_COPY // left out: INotes is built from 020's INotes.cs (members merged there)
     [TypeIdentifier, Guid("FBDBD4B4-A5D8-4648-BAD2-831B89DA951D")]
     [ComImport]
     public interface INotes
@@ -174,6 +181,7 @@ namespace Elnerex.MindManager.Interop
         [DispId(0xea63)]
         bool ReadOnly { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0xea63)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0xea63)] [param: In] set; }
     }
+#endif
 
     /// <summary>
     /// Dispatch-only like IEventEvents, so Submit and InitializeData are reached by DispIds 1 and
@@ -199,7 +207,7 @@ namespace Elnerex.MindManager.Interop
     public delegate void IOptionPaneEvents_SubmitEventHandler([In, MarshalAs(UnmanagedType.Interface)] OptionPane pOptionPane);
 
     [ComEventInterface(typeof(IOptionPaneEvents), typeof(IOptionPaneEvents)), TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.IOptionPaneEvents_Event")]
-    [ComImport]
+    // [ComImport] left off: an event interface carries no Guid of its own
     public interface IOptionPaneEvents_Event
     {
         /// <summary>

@@ -46,7 +46,7 @@ namespace Elnerex.MindManager.Interop
     /// </summary>
     [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.ICommandEvents_Event")]
     [ComEventInterface(typeof(ICommandEvents), typeof(ICommandEvents))]
-    [ComImport]
+    // [ComImport] left off: an event interface carries no Guid of its own
     public interface ICommandEvents_Event
     {
         event ICommandEvents_ClickEventHandler Click;
@@ -65,7 +65,7 @@ namespace Elnerex.MindManager.Interop
     [ComImport]
     [InterfaceType(ComInterfaceType.InterfaceIsDual)]
     [Guid("4B6797A2-1507-4AC0-9002-5F852C4DFC41")]
-    public interface ICommand : ICallbackBase
+    public partial interface ICommand : ICallbackBase
     {
         [DispId(34)]
         string Caption { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(34)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)] [param: In, MarshalAs(UnmanagedType.BStr)] [DispId(34)] set; }
@@ -108,6 +108,7 @@ namespace Elnerex.MindManager.Interop
     [TypeIdentifier("1E1D4AF9-6640-49C1-A33B-8CE8B47C9785", "Elnerex.MindManager.Interop.IBusinessTypeEvents_BusinessTopicAddedEventHandler")]
     public delegate void IBusinessTypeEvents_BusinessTopicAddedEventHandler([In, MarshalAs(UnmanagedType.Interface)] Document pDocument, [In, MarshalAs(UnmanagedType.Interface)] Topic pTopic);
 
+#if INTEROP_DUPLICATE_COPY // left out: IDocument is built from 020's IDocument.cs (members merged there)
     /// <summary>
     /// Only the members used here are embedded; DispIds, not position, identify the rest of the
     /// interface.
@@ -203,7 +204,9 @@ namespace Elnerex.MindManager.Interop
         [DispId(222002)]
         bool IsRecovering { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)][DispId(222002)] get; }
     }
+#endif
 
+#if INTEROP_DUPLICATE_COPY // left out: IControls is built from 009's IControls.cs (members merged there)
     /// <summary>
     /// DefaultMember Item lets the collection be indexed by default.
     /// </summary>
@@ -235,4 +238,5 @@ namespace Elnerex.MindManager.Interop
         [return: MarshalAs(UnmanagedType.Interface)]
         Control AddLabel([In, MarshalAs(UnmanagedType.BStr)] string Text, [ In, Optional, DefaultParameterValue(0)] int index);
     }
+#endif
 }

@@ -1,0 +1,44 @@
+// Elnerex.AddInLibrary.Data enumerations: the host-independent names that the add-ins use and that MmUtils
+// converts to and from the host's enums (written from their callers).
+namespace Elnerex.AddInLibrary.Data
+{
+    public enum ApplicationArchitecture { Unknown, X86, Amd64 }
+
+    public enum MapType { Map, MapTemplate, MapPart, Style, MarkersSet, SmartRulesTemplate, SlideDeck, SlideDeckTemplate }
+
+    public enum Priority { None, Priority1, Priority2, Priority3, Priority4, Priority5, Priority6, Priority7, Priority8, Priority9 }
+
+    public enum PropertyFormat
+    {
+        Undefined = -1,
+        Text = 0, Color, Date, Time, DateAndTime, MaskedField, MultiLineText, Boolean, Integer, Currency, Percentage,
+        FileOrFolderLink, List, Real, Custom, Number
+    }
+
+    public enum TaskDependency { None, FinishToStart, StartToFinish, StartToStart, FinishToFinish }
+
+    public enum TaskDurationUnit { Hour, Day, Week, Month, Minute, Elapsed_hours }
+
+    public enum RelationshipConnectionType { NoArrow, Arrow, OpenArrow, StealthArrow, DiamondArrow, OvalArrow }
+
+    public enum RateUnit { Auto, Hour, Day, Week, Usage }
+
+    public enum MapObjectType { Unknown, Topic, Relationship, Boundary, MapObjectsSet, BackgroundObject }
+
+    public enum TopicType { CentralTopic, MainTopic, Subtopic, FloatingTopic, Callout }
+
+    /// <summary>Where an add-in's log goes (the file name part of its log).</summary>
+    public enum LogCategory { MmAddIn, Html }
+
+    public enum FileDialogType { Open, Save }
+
+    public enum FormattedTextType { Plain, RichText, Html }
+
+    public enum NoteContentType { PLAIN_TEXT, Rtf, Html }
+}
+
+namespace Elnerex.AddInLibrary.Data
+{
+    /// <summary>The host's roll-up functions of a custom property over its subtopics.</summary>
+    public enum AutoCalcFunction { None, Sum, Average, Min, Max, Count }
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using Elnerex.Data;
+
+namespace Elnerex.AddInLibrary.Data
+{
+    /// <summary>
+    /// A topic's data as a plain object: what ITopicReader reads from the host's topic and ITopicWriter writes to it.
+    /// </summary>
+    public class TopicData
+    {
+        public TopicData(string id)
+        {
+            Id = id;
+        }
+
+        public string Id { get; set; }
+        public string Text { get; set; }
+        public TopicType Type { get; set; }
+        public int Level { get; set; }
+        public TaskInfo Task { get; set; }
+        public List<NoteInfo> Notes { get; set; } = new List<NoteInfo>();
+        public List<Comment> Comments { get; set; } = new List<Comment>();
+        public List<Property> Properties { get; set; } = new List<Property>();
+        public List<Hyperlink> Hyperlinks { get; set; } = new List<Hyperlink>();
+        public List<Icon> Icons { get; set; } = new List<Icon>();
+        public List<Tag> Tags { get; set; } = new List<Tag>();
+        public List<RelationshipInfo> Relationships { get; set; } = new List<RelationshipInfo>();
+
+        /// <summary>A topic's formatting (colors, font, shape) as an export reads it.</summary>
+        public class FormatSettings
+        {
+            public System.Drawing.Color? FillColor { get; set; }
+            public System.Drawing.Color? LineColor { get; set; }
+            public System.Drawing.Color? TextColor { get; set; }
+            public FontSettings Font { get; set; }
+            public bool NoBorderShape { get; set; }
+        }
+
+        public class FontSettings
+        {
+            public string Name { get; set; }
+            public float? Size { get; set; }
+            public bool? Bold { get; set; }
+            public bool? Italic { get; set; }
+            public bool? Underline { get; set; }
+            public bool? Strikethrough { get; set; }
+            public List<FontRange> Ranges { get; set; }
+        }
+
+        /// <summary>A custom property of a topic.</summary>
+        public class Property
+        {
+            public string Name { get; set; }
+            public object Value { get; set; }
+            public PropertyFormat Format { get; set; } = PropertyFormat.Text;
+            public bool ReadOnly { get; set; }
+            public FormattingOptions FormattingOptions { get; set; }
+
+
+            public class CurrencyFormattingOptions : FormattingOptions
+            {
+                public string CurrencySymbol { get; set; } = CurrencyFormat.DefaultCurrencySymbol;
+                public int DecimalPlaces { get; set; } = CurrencyFormat.DefaultDecimalPlaces;
+                public PositiveCurrencyRepresentation PositiveRepresentation { get; set; } = CurrencyFormat.DefaultPositiveRepresentation;
+                public NegativeCurrencyRepresentation NegativeRepresentation { get; set; } = CurrencyFormat.DefaultNegativeRepresentation;
+            }
+
+            public class PercentageFormattingOptions : FormattingOptions
+            {
+                public int DecimalPlaces { get; set; }
+            }
+        }
+
+        /// <summary>A topic's task information.</summary>
+        public class TaskInfo
+        {
+            public DateTime? StartDate { get; set; }
+            public DateTime? DueDate { get; set; }
+            public Priority? Priority { get; set; }
+            public int? Progress { get; set; }
+            public bool? Milestone { get; set; }
+            public List<Resource> Resources { get; set; } = new List<Resource>();
+            public Dictionary<TaskDurationUnit, double> Duration { get; set; }
+            public List<Dependency> Dependencies { get; set; } = new List<Dependency>();
+
+            /// <summary>A task dependency (a relationship between two topics with a dependency type).</summary>
+            public class Dependency : RelationshipInfo
+            {
+                public Dependency(string id) : base(id) { }
+                public TaskDependency Type { get; set; }
+                public string Object1Text { get; set; }
+                public string Object2Text { get; set; }
+            }
+        }
+
+        public class Resource
+        {
+            public string Name { get; set; }
+        }
+
+        public class Icon
+        {
+            public string Name { get; set; }
+            public string GroupId { get; set; }
+            public string Signature { get; set; }
+        }
+
+        public class Tag
+        {
+            public string Name { get; set; }
+            public string GroupId { get; set; }
+        }
+
+        public class Hyperlink
+        {
+            public string Address { get; set; }
+            public string Label { get; set; }
+        }
+
+        public class NoteInfo
+        {
+            public FormattedTextType Type { get; set; }
+            public string Text { get; set; }
+        }
+
+        public class Comment
+        {
+            public string Author { get; set; }
+            public string Text { get; set; }
+            public DateTime Date { get; set; }
+        }
+    }
+
+    /// <summary>Formatting of a custom property value (currency, percentage, …).</summary>
+    public abstract class FormattingOptions { }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using FileDialog = Elnerex.AddInLibrary.Data.FileDialog;
+using Elnerex.AddInLibrary.Data;
+
+namespace Elnerex.AddInLibrary
+{
+    /// <summary>The host application as the add-ins see it.</summary>
+    public interface IApplication : IDisposable
+    {
+        IMapReader ActiveMap { get; }
+        IFeedbackManager FeedbackManager { get; }
+        IApplicationOptions ApplicationOptions { get; }
+        T CreateCommand<T>(string progId, string internalName) where T : InteractiveCommand;
+        InteractiveImportFilter CreateImportFilter(string description, string[] extensions);
+        InteractiveExportFilter CreateExportFilter(string description, string[] extensions);
+        FileDialog GetFileDialog(FileDialogType type);
+    }
+
+    public interface IApplicationWindows
+    {
+        IWin32Window MainWindow { get; }
+    }
+
+    public interface IApplicationOptions : IDisposable
+    {
+    }
+
+    public interface IMapObject : IDisposable
+    {
+        string Id { get; }
+        MapObjectType ObjectType { get; }
+    }
+
+    public interface IMapReader : IDisposable
+    {
+        MapType Type { get; }
+        bool Browsable { get; }
+        ITopicReader CentralTopic { get; }
+        IEnumerable<ITopicReader> SelectedTopics { get; }
+        bool HasSelectedTopics();
+        IMapObject FindMapObject(string id);
+        IGroupReader GetIconsGroup(string groupId);
+        IGroupReader GetTagsGroup(string groupId);
+    }
+
+    public interface IMapWriter : IMapReader
+    {
+        IAttributes Attributes(string namespaceUri);
+    }
+
+    public interface ITopicReader : IMapObject
+    {
+        string Text { get; }
+        TopicType Type { get; }
+    }
+
+    public interface ITopicWriter : ITopicReader
+    {
+        string BusinessTooltip { set; }
+        string BusinessTypeUri { set; }
+        string BusinessTypeVariationUri { set; }
+    }
+
+    public interface IGroupReader : IDisposable
+    {
+    }
+
+    public interface IAttributes : IDisposable
+    {
+    }
+
+    public interface INotes : IDisposable
+    {
+    }
+
+    public interface ITopicImage : IDisposable
+    {
+    }
+
+    public interface IRelationship : IMapObject
+    {
+    }
+}

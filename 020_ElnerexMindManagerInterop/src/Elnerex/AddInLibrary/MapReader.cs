@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Elnerex.AddInLibrary.Data;
+using Mm = Elnerex.MindManager.Interop;
+
+namespace Elnerex.AddInLibrary
+{
+    /// <summary>Reads and writes a host map (document) through the interop.</summary>
+    internal sealed class MapReader : IMapWriter
+    {
+        internal MapReader(ApplicationWrapper application, Mm.Document document)
+        {
+            Application = application;
+            Document = document;
+        }
+
+        internal ApplicationWrapper Application { get; }
+        internal Mm.Document Document { get; private set; }
+
+        public MapType Type => MmUtils.ToMapType(Document.Type);
+
+        public bool Browsable => Document != null && Document.IsValid;
+
+        public ITopicReader CentralTopic => new TopicReader(this, Document.CentralTopic);
+
+        public IEnumerable<ITopicReader> SelectedTopics =>
+            Document.Selection.OfType<Mm.Topic>().Select(t => (ITopicReader)new TopicReader(this, t)).ToList();
+
+        public bool HasSelectedTopics() => Document.Selection.OfType<Mm.Topic>().Any();
+
+        public IMapObject FindMapObject(string id)
+        {
+            Mm.Topic topic = FindTopic(Document.CentralTopic, id);
+            return topic != null ? new TopicReader(this, topic) : null;
+        }
+
+        private static Mm.Topic FindTopic(Mm.Topic root, string id)
+        {
+            if (root.Guid == id)
+                return root;
+            return root.AllSubTopics.OfType<Mm.Topic>().FirstOrDefault(t => t.Guid == id);
+        }
+
+        public IGroupReader GetIconsGroup(string groupId) => null;
+
+        public IGroupReader GetTagsGroup(string groupId) => null;
+
+        public IAttributes Attributes(string namespaceUri) => new Attributes(Document.GetAttributes(namespaceUri));
+
+        public void Dispose()
+        {
+            Document = null;
+        }
+    }
+
+    /// <summary>Reads and writes a host topic through the interop.</summary>
+    internal sealed class TopicReader : ITopicWriter
+    {
+        internal TopicReader(MapReader map, Mm.Topic topic)
+        {
+            Map = map;
+            Topic = topic;
+        }
+
+        internal MapReader Map { get; }
+        internal Mm.Topic Topic { get; private set; }
+
+        public string Id => Topic.Guid;
+        public MapObjectType ObjectType => MapObjectType.Topic;
+
+        public string Text
+        {
+            get => Topic.Text;
+            set => Topic.Text = value;
+        }
+
+        public TopicType Type
+        {
+            get
+            {
+                if (Topic.IsCentralTopic)
+                    return TopicType.CentralTopic;
+                Mm.Topic parent = Topic.ParentTopic;
+                return parent != null && parent.IsCentralTopic ? TopicType.MainTopic : TopicType.Subtopic;
+            }
+        }
+
+        public string BusinessTooltip { set { } }
+        public string BusinessTypeUri { set { } }
+        public string BusinessTypeVariationUri { set { } }
+
+        public void Dispose()
+        {
+            Topic = null;
+        }
+    }
+
+    /// <summary>An attribute namespace of a host topic or map.</summary>
+    internal sealed class Attributes : IAttributes
+    {
+        internal Attributes(Mm.CustomAttributes attributes)
+        {
+            Raw = attributes;
+        }
+
+        internal Mm.CustomAttributes Raw { get; private set; }
+
+        public void Dispose()
+        {
+            Raw = null;
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using DraraVan.Columns;
+using DraraVan.Data;
+
+namespace DraraVan.Connectors
+{
+    /// <summary>
+    /// The list's well-known columns and the freshness of its schema and views, as the add-in
+    /// asks for them.
+    /// </summary>
+    public partial class List
+    {
+        private bool _dirty;
+        private View _defaultViewWhenDirty;
+
+        /// <summary>The people column of task and issue lists.</summary>
+        public string AssignedToColumnName
+        {
+            get { return TaskData.cAssignedTo; }
+        }
+
+        /// <summary>Issues keep their text in Comment, calendars and pictures in Description, other lists in Body.</summary>
+        public string DescriptionColumnName
+        {
+            get
+            {
+                if (mListType == ListTypes.Issues)
+                    return "Comment";
+                if (mListType == ListTypes.Calendar || mListType == ListTypes.Images)
+                    return "Description";
+                return DraraVan.Data.BaseData.cDescription;
+            }
+        }
+
+        /// <summary>The Categories column, or an issue list's Category column; null when the list has neither.</summary>
+        public BaseColumn CategoriesColumn
+        {
+            get
+            {
+                if (mSchema.ContainsKey("Categories"))
+                    return mSchema["Categories"];
+                if (mListType == ListTypes.Issues && mSchema.ContainsKey("Category"))
+                    return mSchema["Category"];
+                return null;
+            }
+        }
+
+        /// <summary>A list made from the custom-list template, whose columns the user defines.</summary>
+        public bool IsCustomList
+        {
+            get { return mListType == ListTypes.Generic || mListType == ListTypes.Custom; }
+        }
+
+        /// <summary>The column of that name; with byDisplayName also the column showing that name.</summary>
+        public BaseColumn FindSchemaColumn(string name, bool byDisplayName)
+        {
+            if (name == null)
+                return null;
+            if (mSchema.ContainsKey(name))
+                return mSchema[name];
+            if (byDisplayName)
+                foreach (BaseColumn column in mSchema.Values)
+                    if (column.DisplayName == name)
+                        return column;
+            return null;
+        }
+
+        /// <summary>True until the schema has been read since the list was last marked dirty.</summary>
+        public bool IsSchemaDirty
+        {
+            get { return mSchema.Count == 0 || (_dirty && _lastGetDateTime <= _dirtySince); }
+        }
+
+        /// <summary>True until the views have been read since the list was last marked dirty.</summary>
+        public bool IsViewsDirty
+        {
+            get { return mViews.Count == 0 || (_dirty && mDefaultView == _defaultViewWhenDirty); }
+        }
+
+        private System.DateTime _dirtySince;
+
+        public void MakeSchemaAndViewsDirty()
+        {
+            _dirty = true;
+            _dirtySince = System.DateTime.Now;
+            _defaultViewWhenDirty = mDefaultView;
+        }
+
+        /// <summary>Reads one item again from the list's folder; the item arrives through GetItemCompleted.</summary>
+        public bool RefreshItem(string itemID, string viewID, bool inRootFolder)
+        {
+            return GetItem(inRootFolder ? "" : FolderRelativeUrl, itemID);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace DraraVan.Utilities
+{
+    /// <summary>
+    /// Receives the progress of a connector: the current message and each step taken.
+    /// </summary>
+    public interface IActivityReporter
+    {
+        string Message { get; set; }
+        void AddStep(string message);
+    }
+}

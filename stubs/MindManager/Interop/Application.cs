@@ -1,0 +1,28 @@
+// Stands in for the host's type library (Elnerex.MindManager.Interop): a host declaration that no part holds,
+// written from its callers with only the members they call. Add a member here when a part calls one.
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+
+namespace Elnerex.MindManager.Interop
+{
+    /// <summary>The host application (coclass interface over IApplication).</summary>
+    public interface Application : IApplication { }
+
+    public partial interface IApplication
+    {
+        string Name { get; }
+        string Version { get; }
+        int hWnd { get; }
+        int Left { get; }
+        int Top { get; }
+        int Width { get; }
+        int Height { get; }
+        /// <summary>Short language code, e.g. "en" for MindManagerLanguage "en-US".</summary>
+        string MindManagerLanguageShort { get; }
+        IFeedbackManager FeedbackManager { get; }
+        FileDialog GetFileDialog(MmFileDialogType dialogType);
+        /// <summary>Licence state: the stand-in answers expired.</summary>
+        bool GetProductExpired();
+    }
+}

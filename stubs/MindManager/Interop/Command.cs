@@ -1,0 +1,18 @@
+// Stands in for the host's type library (Elnerex.MindManager.Interop): a host declaration that no part holds,
+// written from its callers with only the members they call. Add a member here when a part calls one.
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+
+namespace Elnerex.MindManager.Interop
+{
+    /// <summary>A command the add-in registers (coclass interface over ICommand with its events).</summary>
+    public interface Command : ICommand, ICommandEvents_Event { }
+
+    public partial interface ICommand
+    {
+        /// <summary>Name sent with the command's feedback events.</summary>
+        string FeedbackName { get; set; }
+        void Delete();
+    }
+}

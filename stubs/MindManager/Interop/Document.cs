@@ -1,0 +1,17 @@
+// Stands in for the host's type library (Elnerex.MindManager.Interop): a host declaration that no part holds,
+// written from its callers with only the members they call. Add a member here when a part calls one.
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+
+namespace Elnerex.MindManager.Interop
+{
+    /// <summary>A map document (coclass interface over IDocument).</summary>
+    public interface Document : IDocument { }
+
+    public partial interface IDocument
+    {
+        /// <summary>The whole map as XML (root ap:Map).</summary>
+        string Xml { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stands in for the host's Application: the members no part calls yet. A part that starts calling one moves it
+// into HostApplication.cs and gives it the host's behaviour.
+using System;
+using Elnerex.MindManager.Interop;
+
+namespace Elnerex.MindManager.Host
+{
+    public partial class HostApplication
+    {
+        public Events Events { get { throw new NotSupportedException(); } }
+        public Utilities Utilities { get { throw new NotSupportedException(); } }
+        public Ribbon Ribbon { get { throw new NotSupportedException(); } }
+    }
+}

@@ -1,0 +1,68 @@
+// Stands in for the host's Application object: holds the open maps, the registered commands and the host's
+// own services (file dialog, feedback), in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Elnerex.MindManager.Interop;
+using Application = Elnerex.MindManager.Interop.Application;
+using FileDialog = Elnerex.MindManager.Interop.FileDialog;
+
+namespace Elnerex.MindManager.Host
+{
+    public partial class HostApplication : Application
+    {
+        private readonly Form _window;
+
+        /// <param name="window">The host's main window; its handle is the application's hWnd.</param>
+        /// <param name="systemDirectory">The host's installation folder, answered for GetPath.</param>
+        public HostApplication(Form window, string systemDirectory)
+        {
+            _window = window;
+            SystemDirectory = systemDirectory;
+            HostDocuments = new HostDocuments(this);
+            HostCommands = new HostCommands(this);
+            HostFeedback = new HostFeedbackManager();
+        }
+
+        public string SystemDirectory { get; }
+        public HostDocuments HostDocuments { get; }
+        public HostCommands HostCommands { get; }
+        public HostFeedbackManager HostFeedback { get; }
+        /// <summary>The path every host file dialog answers with (MapHost --answer-file); null cancels.</summary>
+        public string AnswerFile { get; set; }
+        public HostDocument HostActiveDocument { get; set; }
+
+        public string Name => "MindManager";
+        public string Version => "23.0";
+        public string MindManagerLanguage => "en-US";
+        public string MindManagerLanguageShort => "en";
+        public int hWnd => _window.Handle.ToInt32();
+        public int Left => _window.Left;
+        public int Top => _window.Top;
+        public int Width => _window.Width;
+        public int Height => _window.Height;
+
+        public Document ActiveDocument => HostActiveDocument;
+        public Documents Documents => HostDocuments;
+        public Documents get_Documents(bool includeHidden = false) => HostDocuments;
+        public Documents AllDocuments => HostDocuments;
+        public Commands Commands => HostCommands;
+        public IFeedbackManager FeedbackManager => HostFeedback;
+
+        public string GetPath(MmDirectory directory)
+        {
+            return SystemDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+        }
+
+        public FileDialog GetFileDialog(MmFileDialogType dialogType)
+        {
+            return new HostFileDialog(this, dialogType);
+        }
+
+        public bool GetProductExpired()
+        {
+            return HostLicence.ProductExpired;
+        }
+    }
+}

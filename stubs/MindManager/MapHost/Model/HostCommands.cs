@@ -1,0 +1,28 @@
+// Stands in for the host's Commands collection: the commands add-ins registered.
+using System.Collections;
+using System.Collections.Generic;
+using Elnerex.MindManager.Interop;
+
+namespace Elnerex.MindManager.Host
+{
+    public class HostCommands : Commands
+    {
+        private readonly HostApplication _application;
+        public List<HostCommand> Items { get; } = new List<HostCommand>();
+
+        public HostCommands(HostApplication application)
+        {
+            _application = application;
+        }
+
+        public int Count => Items.Count;
+        public IEnumerator GetEnumerator() => Items.GetEnumerator();
+
+        public Command Add(string pProgId, string pInternalName)
+        {
+            var command = new HostCommand(this, pProgId, pInternalName);
+            Items.Add(command);
+            return command;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stands in for the host's FileDialog: the members no part calls yet. A part that starts calling one moves it
+// into HostFileDialog.cs and gives it the host's behaviour.
+using System;
+using Elnerex.MindManager.Interop;
+
+namespace Elnerex.MindManager.Host
+{
+    public partial class HostFileDialog
+    {
+        public bool AllowMultiSelect { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+        public string ButtonName { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+        public FileDialogSelectedItems SelectedItems { get { throw new NotSupportedException(); } }
+        public bool PreviewPane { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+        public bool IsRemotePlace { get { throw new NotSupportedException(); } }
+        public string ItemUrl { get { throw new NotSupportedException(); } }
+        public FileDialogSelectedItems SelectedItemUrls { get { throw new NotSupportedException(); } }
+        public string RemotePlaceId { get { throw new NotSupportedException(); } }
+        public bool ItemExists { get { throw new NotSupportedException(); } }
+        public void Reset() { throw new NotSupportedException(); }
+        public void ClearFilters() { throw new NotSupportedException(); }
+    }
+}

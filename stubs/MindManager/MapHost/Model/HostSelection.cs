@@ -1,0 +1,14 @@
+// Stands in for the host's Selection: the selected objects of a map (MapHost --select adds to it).
+using System.Collections;
+using System.Collections.Generic;
+using Elnerex.MindManager.Interop;
+
+namespace Elnerex.MindManager.Host
+{
+    public class HostSelection : Selection
+    {
+        public List<DocumentObject> Items { get; } = new List<DocumentObject>();
+        public int Count => Items.Count;
+        public IEnumerator GetEnumerator() => Items.GetEnumerator();
+    }
+}

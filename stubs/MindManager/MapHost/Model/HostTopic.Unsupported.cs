@@ -1,0 +1,23 @@
+// Stands in for the host's Topic: the members no part calls yet. A part that starts calling one moves it
+// into HostTopic.cs and gives it the host's behaviour.
+using System;
+using Elnerex.MindManager.Interop;
+
+namespace Elnerex.MindManager.Host
+{
+    public partial class HostTopic
+    {
+        public Task Task { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+        public Hyperlink Hyperlink { get { throw new NotSupportedException(); } }
+        public bool HasHyperlink { get { throw new NotSupportedException(); } }
+        public Title Title { get { throw new NotSupportedException(); } }
+        public BusinessTopic BusinessTopic { get { throw new NotSupportedException(); } }
+        public DataContainer DataContainer { get { throw new NotSupportedException(); } }
+        public Hyperlinks Hyperlinks { get { throw new NotSupportedException(); } }
+        public CustomAttributes get_Attributes(string pNamespaceUri) { throw new NotSupportedException(); }
+        public bool get_HasAttributesNamespace(string pNamespaceUri) { throw new NotSupportedException(); }
+        public Hyperlink CreateHyperlink(string pAddress) { throw new NotSupportedException(); }
+        public void SetLevelOfDetail(int Level) { throw new NotSupportedException(); }
+        public CustomAttributes GetAttributes(string pNamespaceUri) { throw new NotSupportedException(); }
+    }
+}

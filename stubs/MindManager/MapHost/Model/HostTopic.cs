@@ -1,0 +1,81 @@
+// Stands in for the host's Topic: text, subtopics and the data the host keeps per topic, in memory.
+using System.Collections.Generic;
+using Elnerex.MindManager.Interop;
+
+namespace Elnerex.MindManager.Host
+{
+    public partial class HostTopic : Topic, DocumentObject
+    {
+        public HostTopic(HostDocument document, HostTopic parent, string text)
+        {
+            HostDocument = document;
+            HostParent = parent;
+            Text = text;
+        }
+
+        public HostDocument HostDocument { get; }
+        public HostTopic HostParent { get; }
+        public List<HostTopic> Children { get; } = new List<HostTopic>();
+        /// <summary>Plain notes text; empty when the topic has no notes.</summary>
+        public string NotesText { get; set; } = "";
+
+        public string Guid { get; } = System.Guid.NewGuid().ToString("B");
+        public bool IsValid => true;
+        public MmDocumentObjectType Type => MmDocumentObjectType.mmDocumentObjectTypeTopic;
+        public Document Document => HostDocument;
+        public string Text { get; set; }
+        public bool IsCentralTopic => HostParent == null;
+        public bool IsVisibleCentralTopic => HostParent == null;
+        public Topic ParentTopic => HostParent;
+        public Topics SubTopics => new HostTopics(Children);
+        public Topics get_SubTopics(bool includeFiltered = false) => new HostTopics(Children);
+        /// <summary>The stand-in holds no relationships: the topic's relationships are an empty collection.</summary>
+        public Relationships AllRelationships => new HostRelationships();
+        public Relationships UnfilteredRelationships => new HostRelationships();
+
+        /// <summary>All subtopics of this topic, at every level below it.</summary>
+        public Topics AllSubTopics
+        {
+            get
+            {
+                var all = new List<HostTopic>();
+                Collect(this, all);
+                return new HostTopics(all);
+            }
+        }
+
+        /// <summary>The topic and its subtopics as the host's XML (root ap:Topic).</summary>
+        public string Xml
+        {
+            get { return MapXml.TopicXml(this); }
+            set { throw new System.NotSupportedException("Topic.Xml set"); }
+        }
+
+        public Topic AddSubTopic(string pText)
+        {
+            var topic = new HostTopic(HostDocument, this, pText);
+            Children.Add(topic);
+            return topic;
+        }
+
+        public void Delete()
+        {
+            HostParent?.Children.Remove(this);
+        }
+
+        public void SelectOnly()
+        {
+            HostDocument.HostSelection.Items.Clear();
+            HostDocument.HostSelection.Items.Add(this);
+        }
+
+        private static void Collect(HostTopic topic, List<HostTopic> all)
+        {
+            foreach (HostTopic child in topic.Children)
+            {
+                all.Add(child);
+                Collect(child, all);
+            }
+        }
+    }
+}

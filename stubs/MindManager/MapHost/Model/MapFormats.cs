@@ -1,0 +1,143 @@
+// Stands in for the host's own file formats: the plain outline MapHost opens and saves (one topic a line,
+// two spaces a level, the central topic first) and OPML, which the host's file dialog saves and inserts.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Xml;
+
+namespace Elnerex.MindManager.Host
+{
+    public static class MapFormats
+    {
+        /// <summary>The file types the host's dialogs offer.</summary>
+        public static readonly HostFileDialogFilter[] Filters =
+        {
+            new HostFileDialogFilter("Outline", "*.txt"),
+            new HostFileDialogFilter("OPML (Outline Processor Markup Language)", "*.opml"),
+        };
+
+        public static HostDocument OpenOutline(HostApplication application, string path)
+        {
+            string[] lines = File.ReadAllLines(path);
+            var stack = new List<HostTopic>();
+            HostDocument document = null;
+            foreach (string line in lines)
+            {
+                if (line.Trim().Length == 0) continue;
+                int level = (line.Length - line.TrimStart(' ').Length) / 2;
+                string text = line.Trim();
+                if (document == null)
+                {
+                    document = new HostDocument(application, text) { FullName = Path.GetFullPath(path), Name = Path.GetFileNameWithoutExtension(path) };
+                    stack.Add(document.HostCentralTopic);
+                    continue;
+                }
+                level = Math.Max(1, Math.Min(level, stack.Count));
+                stack.RemoveRange(level, stack.Count - level);
+                stack.Add((HostTopic)stack[level - 1].AddSubTopic(text));
+            }
+            if (document == null) throw new InvalidDataException("The outline " + path + " holds no topic.");
+            application.HostDocuments.Items.Add(document);
+            application.HostActiveDocument = document;
+            return document;
+        }
+
+        public static void SaveOutline(HostDocument document, string path)
+        {
+            var text = new StringBuilder();
+            WriteOutline(document.HostCentralTopic, 0, text);
+            File.WriteAllText(path, text.ToString());
+        }
+
+        private static void WriteOutline(HostTopic topic, int level, StringBuilder text)
+        {
+            text.Append(' ', level * 2).AppendLine(topic.Text);
+            foreach (HostTopic child in topic.Children) WriteOutline(child, level + 1, text);
+        }
+
+        /// <summary>Saves the map as the given file type (the host's Save As).</summary>
+        public static void Save(HostDocument document, string path, string extensions)
+        {
+            if (extensions.Contains("*.opml")) SaveOpml(document, path);
+            else SaveOutline(document, path);
+        }
+
+        /// <summary>Inserts the file's topics below the target topic (the host's Insert File).</summary>
+        public static void Insert(HostTopic target, string path, string extensions)
+        {
+            if (extensions.Contains("*.opml")) InsertOpml(target, path);
+            else
+            {
+                HostDocument inserted = OpenOutline(target.HostDocument.Application, path);
+                target.HostDocument.Application.HostDocuments.Items.Remove(inserted);
+                target.HostDocument.Application.HostActiveDocument = target.HostDocument;
+                Copy(inserted.HostCentralTopic, target);
+            }
+        }
+
+        private static void Copy(HostTopic from, HostTopic toParent)
+        {
+            var copy = (HostTopic)toParent.AddSubTopic(from.Text);
+            copy.NotesText = from.NotesText;
+            foreach (HostTopic child in from.Children) Copy(child, copy);
+        }
+
+        public static void SaveOpml(HostDocument document, string path)
+        {
+            var settings = new XmlWriterSettings { Indent = true };
+            using (XmlWriter writer = XmlWriter.Create(path, settings))
+            {
+                writer.WriteStartElement("opml");
+                writer.WriteAttributeString("version", "2.0");
+                writer.WriteStartElement("head");
+                writer.WriteElementString("title", document.HostCentralTopic.Text);
+                writer.WriteEndElement();
+                writer.WriteStartElement("body");
+                WriteOutline(writer, document.HostCentralTopic);
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+            }
+        }
+
+        private static void WriteOutline(XmlWriter writer, HostTopic topic)
+        {
+            writer.WriteStartElement("outline");
+            writer.WriteAttributeString("text", topic.Text);
+            if (topic.NotesText.Length > 0) writer.WriteAttributeString("_note", topic.NotesText);
+            foreach (HostTopic child in topic.Children) WriteOutline(writer, child);
+            writer.WriteEndElement();
+        }
+
+        public static void InsertOpml(HostTopic target, string path)
+        {
+            var xml = new XmlDocument();
+            xml.Load(path);
+            XmlNode body = xml.SelectSingleNode("/opml/body");
+            if (body == null) throw new InvalidDataException(path + " is not an OPML file (no opml/body).");
+            foreach (XmlElement outline in body.SelectNodes("outline")) InsertOutline(target, outline);
+        }
+
+        private static void InsertOutline(HostTopic parent, XmlElement outline)
+        {
+            var topic = (HostTopic)parent.AddSubTopic(outline.GetAttribute("text"));
+            topic.NotesText = outline.GetAttribute("_note");
+            foreach (XmlElement child in outline.SelectNodes("outline")) InsertOutline(topic, child);
+        }
+
+        /// <summary>Prints every topic with the data the stand-in holds for it.</summary>
+        public static void Print(HostDocument document, TextWriter output)
+        {
+            output.WriteLine("map '{0}':", document.Name);
+            Print(document.HostCentralTopic, 1, output);
+        }
+
+        private static void Print(HostTopic topic, int level, TextWriter output)
+        {
+            string indent = new string(' ', level * 2);
+            output.WriteLine(indent + topic.Text);
+            foreach (string data in topic.DataLines()) output.WriteLine(indent + "  | " + data);
+            foreach (HostTopic child in topic.Children) Print(child, level + 1, output);
+        }
+    }
+}

@@ -1,0 +1,193 @@
+// Stands in for the mind-map host program. MapHost does the host's part and no more:
+//   mono MapHost.exe --addin <add-in dll> [--open <outline>] [--select <topic text>]... [--click <command caption>]...
+//                    [--answer-file <path>] [--save <outline>]
+// It creates the stand-in Application, connects the add-in's IDTExtensibility2 class as the host does, prints
+// the commands it registered, opens the outline as the active map, selects topics, clicks commands
+// (UpdateState, then Click, also behind a check that disables the command), answers the host's own file
+// dialogs with --answer-file, prints the resulting map, then shuts the add-in down.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Extensibility;
+
+namespace Elnerex.MindManager.Host
+{
+    public static class MapHostProgram
+    {
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            try
+            {
+                return Run(args, Console.Out);
+            }
+            catch (Exception error)
+            {
+                Console.WriteLine("MapHost: " + error);
+                return 2;
+            }
+        }
+
+        public static int Run(string[] args, TextWriter output)
+        {
+            string addInPath = null, openPath = null, savePath = null, answerFile = null;
+            var selects = new List<string>();
+            var clicks = new List<string>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                string value = i + 1 < args.Length ? args[i + 1] : null;
+                switch (args[i])
+                {
+                    case "--addin": addInPath = value; i++; break;
+                    case "--open": openPath = value; i++; break;
+                    case "--select": selects.Add(value); i++; break;
+                    case "--click": clicks.Add(value); i++; break;
+                    case "--answer-file": answerFile = value; i++; break;
+                    case "--save": savePath = value; i++; break;
+                    default:
+                        output.WriteLine("usage: MapHost --addin <dll> [--open <outline>] [--select <topic text>]... " +
+                                         "[--click <command caption>]... [--answer-file <path>] [--save <outline>]");
+                        return 1;
+                }
+            }
+            if (addInPath == null)
+            {
+                output.WriteLine("MapHost: --addin <add-in dll> is required");
+                return 1;
+            }
+            addInPath = Path.GetFullPath(addInPath);
+
+            using (var window = new Form { Text = "MapHost", Width = 1280, Height = 900 })
+            using (var dialogAnswerer = new Timer { Interval = 300 })
+            {
+                IntPtr handle = window.Handle; // the host window exists (not shown): its handle is Application.hWnd
+                dialogAnswerer.Tick += (s, e) => AnswerMessageBoxes(output);
+                dialogAnswerer.Start();
+
+                // The host's installation folder is the add-in's folder: GetPath answers it.
+                var application = new HostApplication(window, Path.GetDirectoryName(addInPath)) { AnswerFile = answerFile };
+                IDTExtensibility2 addIn = CreateAddIn(addInPath, output);
+                Array custom = new object[0];
+                addIn.OnConnection(application, ext_ConnectMode.ext_cm_Startup, null, ref custom);
+                addIn.OnStartupComplete(ref custom);
+                foreach (HostCommand command in application.HostCommands.Items)
+                {
+                    output.WriteLine("command '{0}' ({1}.{2}, menu {3})", command.Caption, command.ProgId, command.InternalName, command.DynamicMenu);
+                }
+
+                if (openPath != null)
+                {
+                    MapFormats.OpenOutline(application, openPath);
+                    output.WriteLine("opened {0}", openPath);
+                }
+                foreach (string text in selects)
+                {
+                    HostTopic topic = application.HostActiveDocument == null ? null : Find(application.HostActiveDocument.HostCentralTopic, text);
+                    if (topic == null)
+                    {
+                        output.WriteLine("select: no topic '{0}' in the active map", text);
+                        continue;
+                    }
+                    application.HostActiveDocument.HostSelection.Items.Add(topic);
+                    output.WriteLine("selected '{0}'", text);
+                }
+                foreach (string caption in clicks)
+                {
+                    Click(application, caption, output);
+                }
+
+                if (application.HostActiveDocument != null)
+                {
+                    MapFormats.Print(application.HostActiveDocument, output);
+                    if (savePath != null)
+                    {
+                        MapFormats.SaveOutline(application.HostActiveDocument, savePath);
+                        output.WriteLine("saved {0}", savePath);
+                    }
+                }
+                else
+                {
+                    output.WriteLine("no active map");
+                }
+
+                addIn.OnBeginShutdown(ref custom);
+                addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+                dialogAnswerer.Stop();
+            }
+            return 0;
+        }
+
+        /// <summary>Creates the add-in's public IDTExtensibility2 class (the one with a ProgId, as the host registers it).</summary>
+        private static IDTExtensibility2 CreateAddIn(string addInPath, TextWriter output)
+        {
+            Assembly assembly = Assembly.LoadFrom(addInPath);
+            Type[] candidates = assembly.GetExportedTypes()
+                .Where(t => t.IsClass && !t.IsAbstract && typeof(IDTExtensibility2).IsAssignableFrom(t))
+                .OrderByDescending(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Length)
+                .ToArray();
+            if (candidates.Length == 0)
+            {
+                throw new InvalidOperationException(addInPath + " holds no public IDTExtensibility2 class");
+            }
+            output.WriteLine("add-in {0}", candidates[0].FullName);
+            return (IDTExtensibility2)Activator.CreateInstance(candidates[0]);
+        }
+
+        private static void Click(HostApplication application, string caption, TextWriter output)
+        {
+            HostCommand command = application.HostCommands.Items.FirstOrDefault(c => c.Caption == caption)
+                                  ?? application.HostCommands.Items.FirstOrDefault(c => c.InternalName == caption);
+            if (command == null)
+            {
+                output.WriteLine("click: no command '{0}'", caption);
+                return;
+            }
+            bool enabled = command.RaiseUpdateState(out bool isChecked);
+            if (!enabled)
+            {
+                output.WriteLine("command '{0}' is disabled by the add-in's check; clicking behind it", caption);
+            }
+            output.WriteLine("click '{0}'", caption);
+            try
+            {
+                command.RaiseClick();
+            }
+            catch (Exception error)
+            {
+                // An exception leaving an add-in's event handler ends at the host, which reports it and goes on.
+                output.WriteLine("click '{0}' failed in the add-in: {1}", caption, error.GetType().Name + ": " + error.Message);
+            }
+        }
+
+        private static HostTopic Find(HostTopic topic, string text)
+        {
+            if (topic.Text == text) return topic;
+            foreach (HostTopic child in topic.Children)
+            {
+                HostTopic found = Find(child, text);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Message boxes the add-in shows are answered with their default button after their text is
+        /// printed, as a user reading them would; other add-in windows stay real forms.
+        /// </summary>
+        private static void AnswerMessageBoxes(TextWriter output)
+        {
+            foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+            {
+                if (form.GetType().Name != "MessageBoxForm" || !form.Visible) continue;
+                FieldInfo textField = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                output.WriteLine("message box '{0}': {1}", form.Text, textField?.GetValue(form));
+                if (form.AcceptButton != null) form.AcceptButton.PerformClick();
+                else form.Close();
+            }
+        }
+    }
+}

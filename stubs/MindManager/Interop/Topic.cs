@@ -10,6 +10,7 @@ namespace Elnerex.MindManager.Interop
     public interface Topic : ITopic
     {
         Relationships AllRelationships { get; }
+        Notes Notes { get; }
         Relationships UnfilteredRelationships { get; }
     }
 }

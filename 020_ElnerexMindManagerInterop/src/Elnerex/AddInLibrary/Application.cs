@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using FileDialog = Elnerex.AddInLibrary.Data.FileDialog;
 using Elnerex.AddInLibrary.Data;
+using Elnerex.AddInLibrary.UI;
 using Mm = Elnerex.MindManager.Interop;
 
 namespace Elnerex.AddInLibrary
@@ -42,6 +43,14 @@ namespace Elnerex.AddInLibrary
                 Mm.Document document = m_app.ActiveDocument;
                 return document != null ? new MapReader(this, document) : null;
             }
+        }
+
+        public IMapReader RawMapToMap(Mm.Document document) => document != null ? new MapReader(this, document) : null;
+
+        public IMapObject RawObjectToMapObject(object mapObject)
+        {
+            var topic = mapObject as Mm.Topic;
+            return topic != null ? new TopicReader(new MapReader(this, topic.Document), topic) : null;
         }
 
         public IApplicationOptions ApplicationOptions => new ApplicationOptions(m_app);

@@ -12,6 +12,8 @@ namespace Elnerex.AddInLibrary
         IMapReader ActiveMap { get; }
         IFeedbackManager FeedbackManager { get; }
         IApplicationOptions ApplicationOptions { get; }
+        IMapReader RawMapToMap(Elnerex.MindManager.Interop.Document document);
+        IMapObject RawObjectToMapObject(object mapObject);
         T CreateCommand<T>(string progId, string internalName) where T : InteractiveCommand;
         InteractiveImportFilter CreateImportFilter(string description, string[] extensions);
         InteractiveExportFilter CreateExportFilter(string description, string[] extensions);

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Elnerex.AddInLibrary.Data;
+using Elnerex.AddInLibrary.UI;
 using Mm = Elnerex.MindManager.Interop;
 
 namespace Elnerex.AddInLibrary
@@ -25,24 +26,31 @@ namespace Elnerex.AddInLibrary
 
     public interface IApplicationRibbon
     {
+        /// <summary>The ribbon tab of that id, or null when the host shows no such tab.</summary>
         IRibbonTab FindTab(string tabId);
     }
 
-    public interface IRibbonTab : IDisposable
-    {
-        IRibbonGroup FindRibbonGroup(string groupUri);
-    }
-
-    public interface IRibbonGroup : IDisposable
-    {
-        UiControl AddButton(InteractiveCommand command);
-    }
 
     public enum TaskPanePreTranslateInput { None, PreTranslateMessage }
 
     public interface IUiTaskPanes
     {
         UiTaskPane CreateTaskPane(IntPtr controlHandle, string imagePath, string caption, string shortCaption);
+    }
+}
+
+namespace Elnerex.AddInLibrary.UI
+{
+    /// <summary>A tab of the host's ribbon.</summary>
+    public interface IRibbonTab : IDisposable
+    {
+        IRibbonGroup FindRibbonGroup(string groupUri);
+    }
+
+    /// <summary>A group of a ribbon tab, where an add-in places its buttons.</summary>
+    public interface IRibbonGroup : IDisposable
+    {
+        UiControl AddButton(InteractiveCommand command);
     }
 }
 

@@ -22,8 +22,6 @@ namespace Elnerex.MindManager.Host
         public bool IsRemoteDocument { get { throw new NotSupportedException(); } }
         public Topics get_FloatingTopics(bool includeFiltered) { throw new NotSupportedException(); }
         public Transaction NewTransaction(string pUndoCaption) { throw new NotSupportedException(); }
-        public CustomAttributes GetAttributes(string pNamespaceUri) { throw new NotSupportedException(); }
-        public bool ContainsAttributesNamespace(string pNamespaceUri) { throw new NotSupportedException(); }
         public Range Range(MmRange Range, bool includeFiltered) { throw new NotSupportedException(); }
         public bool IsEditableFor(MmContributorPermissions contributorPermissions) { throw new NotSupportedException(); }
         public IDocumentObject FindByGuid(string pGuid) { throw new NotSupportedException(); }

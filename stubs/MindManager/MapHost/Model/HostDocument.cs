@@ -22,6 +22,11 @@ namespace Elnerex.MindManager.Host
 
         public string Guid { get; } = System.Guid.NewGuid().ToString("B");
         public bool IsValid => true;
+
+        /// <summary>The map's custom attributes, by namespace.</summary>
+        public HostAttributeStore Attributes { get; } = new HostAttributeStore();
+        public CustomAttributes GetAttributes(string pNamespaceUri) => Attributes.Get(pNamespaceUri);
+        public bool ContainsAttributesNamespace(string pNamespaceUri) => Attributes.Contains(pNamespaceUri);
         public string Name { get; set; }
         public string Path => FullName.Length == 0 ? "" : System.IO.Path.GetDirectoryName(FullName);
         public Topic CentralTopic => HostCentralTopic;

@@ -9,6 +9,7 @@ namespace Elnerex.MindManager.Host
         public IEnumerable<string> DataLines()
         {
             if (NotesText.Length > 0) yield return "notes: " + NotesText;
+            foreach (string line in Attributes.Lines()) yield return "attribute: " + line;
         }
     }
 }

@@ -14,10 +14,7 @@ namespace Elnerex.MindManager.Host
         public BusinessTopic BusinessTopic { get { throw new NotSupportedException(); } }
         public DataContainer DataContainer { get { throw new NotSupportedException(); } }
         public Hyperlinks Hyperlinks { get { throw new NotSupportedException(); } }
-        public CustomAttributes get_Attributes(string pNamespaceUri) { throw new NotSupportedException(); }
-        public bool get_HasAttributesNamespace(string pNamespaceUri) { throw new NotSupportedException(); }
         public Hyperlink CreateHyperlink(string pAddress) { throw new NotSupportedException(); }
         public void SetLevelOfDetail(int Level) { throw new NotSupportedException(); }
-        public CustomAttributes GetAttributes(string pNamespaceUri) { throw new NotSupportedException(); }
     }
 }

@@ -33,6 +33,15 @@ namespace Elnerex.MindManager.Host
         public Relationships AllRelationships => new HostRelationships();
         public Relationships UnfilteredRelationships => new HostRelationships();
 
+        /// <summary>The topic's notes (plain text, kept in NotesText).</summary>
+        public Notes Notes => new HostNotes(this);
+
+        /// <summary>The topic's custom attributes, by namespace.</summary>
+        public HostAttributeStore Attributes { get; } = new HostAttributeStore();
+        public CustomAttributes GetAttributes(string pNamespaceUri) => Attributes.Get(pNamespaceUri);
+        public CustomAttributes get_Attributes(string pNamespaceUri) => Attributes.Get(pNamespaceUri);
+        public bool get_HasAttributesNamespace(string pNamespaceUri) => Attributes.Contains(pNamespaceUri);
+
         /// <summary>All subtopics of this topic, at every level below it.</summary>
         public Topics AllSubTopics
         {

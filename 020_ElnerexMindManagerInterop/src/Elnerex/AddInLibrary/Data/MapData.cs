@@ -27,3 +27,20 @@ namespace Elnerex.AddInLibrary.Data
         public string Name { get; set; }
     }
 }
+
+namespace Elnerex.AddInLibrary.Data
+{
+    /// <summary>A run of a topic's text with its own font.</summary>
+    public class FontRange
+    {
+        public int Start { get; set; }
+        public int Length { get; set; }
+        public string Name { get; set; }
+        public float? Size { get; set; }
+        public bool? Bold { get; set; }
+        public bool? Italic { get; set; }
+        public bool? Underline { get; set; }
+        public bool? Strikethrough { get; set; }
+        public System.Drawing.Color? Color { get; set; }
+    }
+}

@@ -56,10 +56,14 @@ namespace Elnerex.AddInLibrary
     {
         string Text { get; }
         TopicType Type { get; }
+        IEnumerable<ITopicReader> SubTopics { get; }
     }
 
     public interface ITopicWriter : ITopicReader
     {
+        new string Text { get; set; }
+        ITopicWriter CreateSubTopic(string text);
+        IAttributes Attributes(string namespaceUri);
         string BusinessTooltip { set; }
         string BusinessTypeUri { set; }
         string BusinessTypeVariationUri { set; }
@@ -69,12 +73,19 @@ namespace Elnerex.AddInLibrary
     {
     }
 
+    /// <summary>The attributes of one namespace of a topic or a map.</summary>
     public interface IAttributes : IDisposable
     {
+        string GetValue(string name);
+        void SetValue(string name, string value);
+        void Delete(string name);
     }
 
-    public interface INotes : IDisposable
+    /// <summary>A topic's notes (implemented by the topic readers and writers).</summary>
+    public interface INotes
     {
+        TopicData.NoteInfo GetNote(FormattedTextType type);
+        void SetNotes(List<TopicData.NoteInfo> notes);
     }
 
     public interface ITopicImage : IDisposable

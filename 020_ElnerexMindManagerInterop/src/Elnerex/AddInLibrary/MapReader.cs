@@ -55,7 +55,7 @@ namespace Elnerex.AddInLibrary
     }
 
     /// <summary>Reads and writes a host topic through the interop.</summary>
-    internal sealed class TopicReader : ITopicWriter
+    internal sealed class TopicReader : ITopicWriter, INotes
     {
         internal TopicReader(MapReader map, Mm.Topic topic)
         {
@@ -86,6 +86,63 @@ namespace Elnerex.AddInLibrary
             }
         }
 
+        public IEnumerable<ITopicReader> SubTopics =>
+            Topic.SubTopics.OfType<Mm.Topic>().Select(t => (ITopicReader)new TopicReader(Map, t)).ToList();
+
+        public ITopicWriter CreateSubTopic(string text)
+        {
+            Mm.Topic topic = Topic.AddSubTopic(text);
+            return topic != null ? new TopicReader(Map, topic) : null;
+        }
+
+        public IAttributes Attributes(string namespaceUri) => new Attributes(Topic.GetAttributes(namespaceUri));
+
+        /// <summary>The topic's notes in the format asked for; null when the topic has none.</summary>
+        public TopicData.NoteInfo GetNote(FormattedTextType type)
+        {
+            Mm.Notes notes = Topic.Notes;
+            if (notes == null || notes.IsEmpty)
+                return null;
+            string text;
+            switch (type)
+            {
+                case FormattedTextType.RichText:
+                    text = notes.TextRTF;
+                    break;
+                case FormattedTextType.Html:
+                    text = notes.TextXHTML;
+                    break;
+                default:
+                    text = notes.Text;
+                    break;
+            }
+            return new TopicData.NoteInfo { Type = type, Text = text };
+        }
+
+        /// <summary>Writes the notes: each in its format, the first one replacing what the topic had.</summary>
+        public void SetNotes(List<TopicData.NoteInfo> notes)
+        {
+            Mm.Notes hostNotes = Topic.Notes;
+            bool first = true;
+            foreach (TopicData.NoteInfo note in notes ?? new List<TopicData.NoteInfo>())
+            {
+                switch (note.Type)
+                {
+                    case FormattedTextType.RichText:
+                        if (first) hostNotes.TextRTF = note.Text; else hostNotes.AppendRtf(note.Text);
+                        break;
+                    case FormattedTextType.Html:
+                        hostNotes.TextXHTML = note.Text;
+                        break;
+                    default:
+                        if (first) hostNotes.Text = note.Text; else hostNotes.Insert(note.Text);
+                        break;
+                }
+                first = false;
+            }
+            hostNotes.Commit();
+        }
+
         public string BusinessTooltip { set { } }
         public string BusinessTypeUri { set { } }
         public string BusinessTypeVariationUri { set { } }
@@ -105,6 +162,16 @@ namespace Elnerex.AddInLibrary
         }
 
         internal Mm.CustomAttributes Raw { get; private set; }
+
+        public string GetValue(string name) => Raw.HasAttribute(name) ? Raw.GetAttributeValue(name) : null;
+
+        public void SetValue(string name, string value) => Raw.SetAttributeValue(name, value);
+
+        public void Delete(string name)
+        {
+            if (Raw.HasAttribute(name))
+                Raw.DeleteAttribute(name);
+        }
 
         public void Dispose()
         {

@@ -14,7 +14,7 @@ namespace Elnerex.MindManager.Host
         {
             HostCustomAttributes attributes;
             if (!_namespaces.TryGetValue(namespaceUri, out attributes))
-                _namespaces[namespaceUri] = attributes = new HostCustomAttributes();
+                _namespaces[namespaceUri] = attributes = new HostCustomAttributes(namespaceUri);
             return attributes;
         }
 
@@ -33,7 +33,14 @@ namespace Elnerex.MindManager.Host
 
     public class HostCustomAttributes : CustomAttributes
     {
+        public HostCustomAttributes(string namespaceUri)
+        {
+            NamespaceUri = namespaceUri;
+        }
+
+        public string NamespaceUri { get; }
         public Dictionary<string, string> Values { get; } = new Dictionary<string, string>();
+        public void DeleteAll() => Values.Clear();
 
         public bool IsValid => true;
         public bool HasAttribute(string pLocalName) => Values.ContainsKey(pLocalName);

@@ -261,14 +261,14 @@ namespace Elnerex.MmBrainstormAddIn
 
             // Only the COM wrappers are released here; the commands are not removed from the
             // host's command collection.
-            Marshal.ReleaseComObject(mmCommand2);
-            Marshal.ReleaseComObject(mmChallenge);
-            Marshal.ReleaseComObject(mmIdea);
-            Marshal.ReleaseComObject(mmInspiration);
+            ComUtilities.Release(mmCommand2);
+            ComUtilities.Release(mmChallenge);
+            ComUtilities.Release(mmIdea);
+            ComUtilities.Release(mmInspiration);
 
-            Marshal.ReleaseComObject(eventHandler);
+            ComUtilities.Release(eventHandler);
 
-            Marshal.ReleaseComObject(mmCommand);
+            ComUtilities.Release(mmCommand);
 
             // The ribbon group is deleted, so the next load creates it again instead of finding it
             // through its URI.

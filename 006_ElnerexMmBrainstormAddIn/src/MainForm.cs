@@ -292,7 +292,7 @@ namespace Elnerex.MmBrainstormAddIn
 
         public void dlgChallengeShow()
         {
-            Document document = mdlMapAPI.MAGetCurrentMap();
+            Document document = mdlMapAPI.MAGetCurrentMap().map;
             this.dlgChallenges.SetMainForm(this, "custom");
             mdlUtil.p_CentreForm(this.dlgChallenges);
             this.dlgChallenges.Show(mdlUtil.m_ApplicationWindow);
@@ -523,7 +523,7 @@ namespace Elnerex.MmBrainstormAddIn
 
         public void dlgEnterIdeasShow()
         {
-            Document document = mdlMapAPI.MAGetCurrentMap();
+            Document document = mdlMapAPI.MAGetCurrentMap().map;
             this.dlgEnterIdeas.SetMainForm(this);
             this.dlgEnterIdeas.Show(mdlUtil.m_ApplicationWindow);
             this.dlgEnterIdeas.txtIdea.SelectAll();
@@ -542,7 +542,7 @@ namespace Elnerex.MmBrainstormAddIn
         /// </summary>
         private void btnAddCategorization_Handler(Document m_Document)
         {
-            Document document = mdlMapAPI.MAGetCurrentMap();
+            Document document = mdlMapAPI.MAGetCurrentMap().map;
             mdlMapAPI.MATopic topic;
             mdlMapAPI.MATopic topic2;
             if (mdlMapAPI.MAHasSelection())
@@ -580,7 +580,7 @@ namespace Elnerex.MmBrainstormAddIn
         {
             int num = 0;
             mdlMapAPI.MATopic[] array = new mdlMapAPI.MATopic[2];
-            Document document = mdlMapAPI.MAGetCurrentMap();
+            Document document = mdlMapAPI.MAGetCurrentMap().map;
             bool flag = mdlMapAPI.MAHasSelection();
             if (flag)
             {
@@ -620,7 +620,7 @@ namespace Elnerex.MmBrainstormAddIn
 
             // The edit dialog may change the branch lists, so the Add buttons' enabled state is
             // recomputed afterwards.
-            Document document = mdlMapAPI.MAGetCurrentMap();
+            Document document = mdlMapAPI.MAGetCurrentMap().map;
             this.SetDisable(!mdlMapAPI.MAIsEditable());
         }
 
@@ -638,7 +638,7 @@ namespace Elnerex.MmBrainstormAddIn
                 this.dlgEditBranches.SetEditBranches("refinement");
             }
 
-            Document document = mdlMapAPI.MAGetCurrentMap();
+            Document document = mdlMapAPI.MAGetCurrentMap().map;
             this.SetDisable(!mdlMapAPI.MAIsEditable());
         }
 
@@ -1450,7 +1450,7 @@ namespace Elnerex.MmBrainstormAddIn
                 bool flag4 = flag == 8;
                 if (flag4)
                 {
-                    Document document = mdlMapAPI.MAGetCurrentMap();
+                    Document document = mdlMapAPI.MAGetCurrentMap().map;
                     this.SetDisable(!mdlMapAPI.MAIsEditable());
                 }
                 else
@@ -1458,7 +1458,7 @@ namespace Elnerex.MmBrainstormAddIn
                     bool flag5 = flag == 256;
                     if (flag5)
                     {
-                        Document document2 = mdlMapAPI.MAGetCurrentMap();
+                        Document document2 = mdlMapAPI.MAGetCurrentMap().map;
                         this.SetDisable(!mdlMapAPI.MAIsEditable());
                     }
                     else
@@ -1466,7 +1466,7 @@ namespace Elnerex.MmBrainstormAddIn
                         bool flag6 = flag == 128;
                         if (flag6)
                         {
-                            Document document3 = mdlMapAPI.MAGetCurrentMap();
+                            Document document3 = mdlMapAPI.MAGetCurrentMap().map;
                             this.SetDisable(!mdlMapAPI.MAIsEditable());
                         }
                         else
@@ -1474,7 +1474,7 @@ namespace Elnerex.MmBrainstormAddIn
                             bool flag7 = flag == 64;
                             if (flag7)
                             {
-                                Document document4 = mdlMapAPI.MAGetCurrentMap();
+                                Document document4 = mdlMapAPI.MAGetCurrentMap().map;
                                 this.SetDisable(!mdlMapAPI.MAIsEditable());
                             }
                         }
@@ -1656,7 +1656,7 @@ namespace Elnerex.MmBrainstormAddIn
                         this.btnGenerateIdeas.FlatAppearance.MouseOverBackColor = backColor3;
                         this.btnCategorizeNRefine.FlatAppearance.MouseOverBackColor = flatAppearance;
                         this.dlgChallenges.Hide();
-                        Document document = mdlMapAPI.MAGetCurrentMap();
+                        Document document = mdlMapAPI.MAGetCurrentMap().map;
                         this.SetDisable(!mdlMapAPI.MAIsEditable());
                     }
                     else

@@ -536,7 +536,7 @@ namespace Elnerex.MmBrainstormAddIn
             {
                 // Custom attributes are stored under this fixed namespace URI. value1 is the
                 // attribute name and value2 is its value. MAGetAttr reads from the same namespace.
-                topic.topic["http://schemas.realize.se/therealizer/therealizeraddin/1.0"]
+                topic.topic.get_Attributes("http://schemas.realize.se/therealizer/therealizeraddin/1.0")
                     .SetAttributeValue(value1, value2);
             }
             else if (Operators.CompareString(attr, "Icon", false) == 0 && Operators.CompareString(value1, "PreDefined", false) == 0)
@@ -630,7 +630,7 @@ namespace Elnerex.MmBrainstormAddIn
             }
             else if (Operators.CompareString(attr, "Custom", false) == 0)
             {
-                retval = topic.topic["http://schemas.realize.se/therealizer/therealizeraddin/1.0"]
+                retval = topic.topic.get_Attributes("http://schemas.realize.se/therealizer/therealizeraddin/1.0")
                     .GetAttributeValue(value);
             }
             else

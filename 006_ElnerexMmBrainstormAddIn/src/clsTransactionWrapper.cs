@@ -73,7 +73,7 @@ namespace Elnerex.MmBrainstormAddIn
                 // Documents[false].Count guards the fallback; with no open documents
                 // ActiveDocument is not read and the call returns false without running the
                 // handler.
-                if (m_Document == null && mdlUtil.m_ApplicationObject.Documents[false].Count > 0)
+                if (m_Document == null && mdlUtil.m_ApplicationObject.get_Documents(false).Count > 0)
                 {
                     m_Document = mdlUtil.m_ApplicationObject.ActiveDocument;
                 }

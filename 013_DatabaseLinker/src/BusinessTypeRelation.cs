@@ -19,7 +19,7 @@ namespace DatabaseLinker
 
         public BusinessTypeRelation(Topic topic)
         {
-            CreateBusinessType(topic.BusinessTopic.BusinessTypeUri, topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri));
+            CreateBusinessType(topic.BusinessTopic.BusinessTypeUri, topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri));
             CheckConnection(topic, false);
         }
         public BusinessTypeRelation(string uri, string connectionUri)
@@ -65,33 +65,33 @@ namespace DatabaseLinker
         }
         private void SetRelation(Topic topic)
         {
-            Connection connectionParent = Connection.GetConnection(topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri));
+            Connection connectionParent = Connection.GetConnection(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri));
             ControlStrips.RemoveAllControlStrips(topic);
 
-            if(connectionParent != null &&  connectionParent.ContainsRelationBothWays(topic.GetAttributes(Uri).GetAttributeValue(AttributeTable)))
+            if(connectionParent != null &&  connectionParent.ContainsRelationBothWays(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeTable)))
             {
                 SchemaType schemaType = SchemaType.GetSchemaType(connectionParent.type);
 
-                var connectionUriParent1 = topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
-                var server1 = topic.GetAttributes(Uri).GetAttributeValue(AttributeServer);
-                var database1 = topic.GetAttributes(Uri).GetAttributeValue(AttributeDatabase);
-                var table1 = topic.GetAttributes(Uri).GetAttributeValue(AttributeTable);
-                var results1 = Utility.GetTable(topic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                var connectionUriParent1 = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri);
+                var server1 = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeServer);
+                var database1 = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeDatabase);
+                var table1 = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeTable);
+                var results1 = Utility.GetTable(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeData));
 
-                if(topic.ParentTopic != null && topic.ParentTopic.ContainsAttributesNamespace(Uri))
+                if(topic.ParentTopic != null && topic.ParentTopic.ContainsAttributesNamespace(DatabaseLinker.Uri))
                 {
-                    var connectionUriParent2 = topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
-                    var server2 = topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeServer);
-                    var database2 = topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeDatabase);
-                    var table2 = topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeTable);
-                    var results2 = Utility.GetTable(topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                    var connectionUriParent2 = topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri);
+                    var server2 = topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeServer);
+                    var database2 = topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeDatabase);
+                    var table2 = topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeTable);
+                    var results2 = Utility.GetTable(topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeData));
 
                     if(connectionUriParent2 == connectionUriParent1 && server2 == server1 && database2 == database1 && table2 == table1)
                     {
                         if(CheckPrimaryKeys(results2.PrimaryKey, results1.PrimaryKey))
-                            topic.AddControlStripType(UriControlStripRelationStrong);
+                            topic.AddControlStripType(DatabaseLinker.UriControlStripRelationStrong);
                         else
-                            topic.AddControlStripType(UriControlStripRelationPotential);
+                            topic.AddControlStripType(DatabaseLinker.UriControlStripRelationPotential);
                     }
                 }
             }
@@ -108,29 +108,29 @@ namespace DatabaseLinker
             dataSet.WriteXml(sw, XmlWriteMode.WriteSchema);
 
             Topic topicChild = _topic.AddSubTopic(table);
-            CustomAttributes attributes = topicChild.GetAttributes(Uri);
+            CustomAttributes attributes = topicChild.GetAttributes(DatabaseLinker.Uri);
 
-            attributes.SetAttributeValue(AttributeBusinessTypeUri, uri);
-            attributes.SetAttributeValue(AttributeConnectionUri, _connection.uri);
-            attributes.SetAttributeValue(AttributeServer, _connection.server);
-            attributes.SetAttributeValue(AttributeDatabase, _connection.database);
-            attributes.SetAttributeValue(AttributeTable, table);
-            attributes.SetAttributeValue(AttributeTitle, GetVisibleColumns());
-            attributes.SetAttributeValue(AttributeData, sw.ToString());
-            attributes.SetAttributeValue(AttributeParentGuid, _topic.Guid);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeBusinessTypeUri, uri);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeConnectionUri, _connection.uri);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeServer, _connection.server);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeDatabase, _connection.database);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeTable, table);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeTitle, GetVisibleColumns());
+            attributes.SetAttributeValue(DatabaseLinker.AttributeData, sw.ToString());
+            attributes.SetAttributeValue(DatabaseLinker.AttributeParentGuid, _topic.Guid);
             topicChild.BusinessTopic.BusinessTypeUri = uri;
 
             return topicChild;
         }
         private bool CheckCount(Topic topic, int count)
         {
-            if(topic.GetAttributes(Uri).GetAttributeValue(AttributeCount) == count.ToString())
+            if(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeCount) == count.ToString())
                 return true;
             return false;
         }
         private bool CheckData(Topic topic, DataTable table, int row)
         {
-            DataTable results = Utility.GetTable(topic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+            DataTable results = Utility.GetTable(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeData));
 
             for(int column = 0; column < results.Columns.Count; column++)
             {
@@ -144,9 +144,9 @@ namespace DatabaseLinker
         {
             foreach (Topic subTopic in topic.AllSubTopics)
             {
-                if(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
+                if(subTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeParentGuid) == topic.Guid)
                 {
-                    DataTable results = Utility.GetTable(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                    DataTable results = Utility.GetTable(subTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeData));
                     var foundPk = true;
 
                     for(int pk = 0; pk < table.PrimaryKey.Length; pk++)
@@ -168,9 +168,9 @@ namespace DatabaseLinker
         {
             foreach (Topic subTopic in topic.AllSubTopics)
             {
-                if(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
+                if(subTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeParentGuid) == topic.Guid)
                 {
-                    DataTable results = Utility.GetTable(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                    DataTable results = Utility.GetTable(subTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeData));
                     var foundRow = true;
 
                     for(int column = 0; column < results.Columns.Count; column++)
@@ -287,20 +287,20 @@ namespace DatabaseLinker
             // check relation links
             SetRelation(pTopic);
 
-            if(pTopic.GetAttributes(Uri).HasAttribute(AttributeExists) == false)
+            if(pTopic.GetAttributes(DatabaseLinker.Uri).HasAttribute(DatabaseLinker.AttributeExists) == false)
             {
-                pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeStart, __start);
-                pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeCount, Component.settings.CountShownRelationObjects);
-                pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeSearch, string.Empty);
+                pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(DatabaseLinker.AttributeStart, __start);
+                pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(DatabaseLinker.AttributeCount, Component.settings.CountShownRelationObjects);
+                pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(DatabaseLinker.AttributeSearch, string.Empty);
 
-                int count = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeCount).ToString());
-                int start = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeStart).ToString());
-                string search = pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeSearch).ToString();
+                int count = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(DatabaseLinker.AttributeCount).ToString());
+                int start = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(DatabaseLinker.AttributeStart).ToString());
+                string search = pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(DatabaseLinker.AttributeSearch).ToString();
 
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeStart, start.ToString());
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeSearch, search);
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeExists, true.ToString());
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeCount, count.ToString());
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeStart, start.ToString());
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeSearch, search);
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeExists, true.ToString());
 
                 pTopic.BusinessTopic.Refresh();
             }
@@ -310,26 +310,26 @@ namespace DatabaseLinker
             if(CheckConnection(pTopic, true) == false)
                 return;
 
-            int count = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeCount).ToString());
-            int start = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeStart).ToString());
-            string search = pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeSearch).ToString();
+            int count = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(DatabaseLinker.AttributeCount).ToString());
+            int start = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(DatabaseLinker.AttributeStart).ToString());
+            string search = pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(DatabaseLinker.AttributeSearch).ToString();
 
-            if(count != Convert.ToInt32(pTopic.GetAttributes(Uri).GetAttributeValue(AttributeCount)) ||
-               start != Convert.ToInt32(pTopic.GetAttributes(Uri).GetAttributeValue(AttributeStart)) ||
-               search != pTopic.GetAttributes(Uri).GetAttributeValue(AttributeSearch))
+            if(count != Convert.ToInt32(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeCount)) ||
+               start != Convert.ToInt32(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeStart)) ||
+               search != pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeSearch))
             {
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeStart, start.ToString());
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeSearch, search);
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeCount, count.ToString());
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeStart, start.ToString());
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeSearch, search);
                 pTopic.BusinessTopic.Refresh();
             }
         }
         private void transaction_Execute(Document pDocument)
         {
             Topic topic = pDocument.Selection.PrimaryTopic;
-            var relationUri = topic.GetAttributes(Uri).GetAttributeValue(AttributeRelationUri);
-            var connectionUri = topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
-            Relation relation = _connection.GetRelation(relationUri.Replace(UriCommandRelation + "." + connectionUri.Replace(UriConnection + ".", String.Empty) + ".", String.Empty));
+            var relationUri = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeRelationUri);
+            var connectionUri = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri);
+            Relation relation = _connection.GetRelation(relationUri.Replace(DatabaseLinker.UriCommandRelation + "." + connectionUri.Replace(DatabaseLinker.UriConnection + ".", String.Empty) + ".", String.Empty));
 
             DataColumn[] columns = CreateDataColumns();
 
@@ -346,28 +346,28 @@ namespace DatabaseLinker
 
                     if(topicChild != null)  
                     {
-                        if(topicChild.GetAttributes(Uri).HasAttribute(AttributePosition) == false)
+                        if(topicChild.GetAttributes(DatabaseLinker.Uri).HasAttribute(DatabaseLinker.AttributePosition) == false)
                         {
                             if(CheckCount(topicChild, count))
-                                topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationRead;
+                                topicChild.BusinessTopic.BusinessTypeVariationUri = DatabaseLinker.UriBusinessTypeVariationRead;
                             else
                             {
-                                topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationOutOfDate;
+                                topicChild.BusinessTopic.BusinessTypeVariationUri = DatabaseLinker.UriBusinessTypeVariationOutOfDate;
                                 topicChild.Text = count == 1 ? 
-                                    topicChild.Text.Replace("(" + topicChild.GetAttributes(Uri).GetAttributeValue(AttributeCount) + ")", String.Empty) :
-                                    topicChild.Text.Replace("(" + topicChild.GetAttributes(Uri).GetAttributeValue(AttributeCount) + ")", "(" + count.ToString() + ")");
-                                topicChild.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
+                                    topicChild.Text.Replace("(" + topicChild.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeCount) + ")", String.Empty) :
+                                    topicChild.Text.Replace("(" + topicChild.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeCount) + ")", "(" + count.ToString() + ")");
+                                topicChild.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeCount, count.ToString());
                             }
                         }
                     }
                     else
                     {
                         topicChild = CreateNewTopic(topic, _results.DefaultView[row].Row, uri, relation.foreignTable);
-                        topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationNew;
-                        topicChild.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
+                        topicChild.BusinessTopic.BusinessTypeVariationUri = DatabaseLinker.UriBusinessTypeVariationNew;
+                        topicChild.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeCount, count.ToString());
                         topicChild.Text = count == 1 ? topicChild.Text : topicChild.Text + " (" + count.ToString() + ")";
                     }
-                    topicChild.GetAttributes(Uri).SetAttributeValue(AttributePosition, row.ToString());  
+                    topicChild.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributePosition, row.ToString());  
                 }
             }
             // parent table has Primary Keys
@@ -380,29 +380,29 @@ namespace DatabaseLinker
                     if(topicChild != null)  
                     {
                         if(CheckData(topicChild, _results, row))
-                            topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationRead;
+                            topicChild.BusinessTopic.BusinessTypeVariationUri = DatabaseLinker.UriBusinessTypeVariationRead;
                         else
-                            topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationOutOfDate;
+                            topicChild.BusinessTopic.BusinessTypeVariationUri = DatabaseLinker.UriBusinessTypeVariationOutOfDate;
                     }
                     else
                     {
                         topicChild = CreateNewTopic(topic, _results.DefaultView[row].Row, uri, relation.foreignTable);
-                        topicChild.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationNew;
+                        topicChild.BusinessTopic.BusinessTypeVariationUri = DatabaseLinker.UriBusinessTypeVariationNew;
                     }
-                    topicChild.GetAttributes(Uri).SetAttributeValue(AttributePosition, row.ToString());
+                    topicChild.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributePosition, row.ToString());
                 }
             }
             // topics without any position-attribute are orphans
             foreach (Topic subTopic in topic.AllSubTopics)
             {
-                if(subTopic.GetAttributes(Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid &&
-                   subTopic.GetAttributes(Uri).HasAttribute(AttributePosition) == false)
-                    subTopic.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationOrphan;
+                if(subTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeParentGuid) == topic.Guid &&
+                   subTopic.GetAttributes(DatabaseLinker.Uri).HasAttribute(DatabaseLinker.AttributePosition) == false)
+                    subTopic.BusinessTopic.BusinessTypeVariationUri = DatabaseLinker.UriBusinessTypeVariationOrphan;
             }
 
             //remove all temporary position attributes
             foreach (Topic subTopic in topic.AllSubTopics)
-                subTopic.GetAttributes(Uri).DeleteAttribute(AttributePosition);
+                subTopic.GetAttributes(DatabaseLinker.Uri).DeleteAttribute(DatabaseLinker.AttributePosition);
         }
         private void _customPropertiesDefinition_CanShowBasicOrAllProperties(out bool pCanShowBasicOrAllProperties)
         {

@@ -207,30 +207,30 @@ namespace DatabaseLinker
         }
 
         /// <summary>
-        /// Fills the [User] and [Password] placeholders from the values on the data object, else
+        /// Fills the {username} and {password} placeholders from the values on the data object, else
         /// from the registry entry named by the connection URI. A null value leaves the placeholder
         /// in place.
         /// </summary>
         private static string CheckUserPassword(DataObject data, string connectionstring)
         {
-            if (connectionstring.Contains("[User]"))
+            if (connectionstring.Contains(DatabaseLinker.WildcardUsername))
             {
                 string user = data.username == null 
-                    ? Elnerex.Utility.LoadFromReg(data.Connection.uri.Replace(DatabaseLinker.Uri + ".connection.", ""), "Username")
+                    ? Elnerex.Utility.LoadFromReg(data.Connection.uri.Replace(DatabaseLinker.UriConnection + ".", ""), DatabaseLinker.RegistryUsername)
                     : data.username;
                 if (user != null)
                 {
-                    connectionstring = connectionstring.Replace("[User]", user);
+                    connectionstring = connectionstring.Replace(DatabaseLinker.WildcardUsername, user);
                 }
             }
-            if (connectionstring.Contains("[Password]"))
+            if (connectionstring.Contains(DatabaseLinker.WildcardPassword))
             {
                 string password = data.password == null
-                    ? Elnerex.Utility.LoadFromReg(data.Connection.uri.Replace(DatabaseLinker.Uri + ".connection.", ""), "Password")
+                    ? Elnerex.Utility.LoadFromReg(data.Connection.uri.Replace(DatabaseLinker.UriConnection + ".", ""), DatabaseLinker.RegistryPassword)
                     : data.password;
                 if (password != null)
                 {
-                    connectionstring = connectionstring.Replace("[Password]", password);
+                    connectionstring = connectionstring.Replace(DatabaseLinker.WildcardPassword, password);
                 }
             }
             return connectionstring;
@@ -440,9 +440,9 @@ namespace DatabaseLinker
                         // restriction are alternatives, while different columns are AND-ed.
                         string conjunct = filter.Contains(restriction.columnName) ? " OR " : " AND ";
                         filter += conjunct + restriction.columnName + " = '" + restriction.columnValue + "'";
-                        filter = filter.Replace("[Server]", data.Connection.server);
-                        filter = filter.Replace("[Database]", data.Connection.database);
-                        filter = filter.Replace("[User]", data.username);
+                        filter = filter.Replace(DatabaseLinker.WildcardServer, data.Connection.server);
+                        filter = filter.Replace(DatabaseLinker.WildcardDatabase, data.Connection.database);
+                        filter = filter.Replace(DatabaseLinker.WildcardUsername, data.username);
                     }
                     // Drops the leading " AND " or " OR "; both are 5 characters long when the
                     // first clause uses " AND ".
@@ -546,9 +546,9 @@ namespace DatabaseLinker
             string connectionstring = "";
             foreach (string str in connectionstrings)
             {
-                // When listing databases, any connection-string part that still holds [Database]
+                // When listing databases, any connection-string part that still holds {database}
                 // is dropped, because no database is chosen yet.
-                if (str.Contains("[Database]") && data.SchemaTypeName == "Database")
+                if (str.Contains(DatabaseLinker.WildcardDatabase) && data.SchemaTypeName == "Database")
                 {
                     continue;
                 }

@@ -131,7 +131,7 @@ namespace DatabaseLinker
         }
 
         /// <summary>
-        /// Loads saved credentials for a named connection and fills [Server] and [Database] in the
+        /// Loads saved credentials for a named connection and fills {server} and {database} in the
         /// schema's connection string. An empty server or database leaves its placeholder for later
         /// code.
         /// </summary>
@@ -142,12 +142,12 @@ namespace DatabaseLinker
             _schemaType = schemaType;
             if (connection.uri != string.Empty)
             {
-                username = Elnerex.Utility.LoadFromReg(connection.uri.Replace(DatabaseLinker.UriConnection + ".", ""), "Username");
-                password = Elnerex.Utility.LoadFromReg(connection.uri.Replace(DatabaseLinker.UriConnection + ".", ""), "Password");
+                username = Elnerex.Utility.LoadFromReg(connection.uri.Replace(DatabaseLinker.UriConnection + ".", ""), DatabaseLinker.RegistryUsername);
+                password = Elnerex.Utility.LoadFromReg(connection.uri.Replace(DatabaseLinker.UriConnection + ".", ""), DatabaseLinker.RegistryPassword);
             }
             _connectionString = _schemaType.connectionString;
-            _connectionString = _connection.server != "" ? _connectionString.Replace("[Server]", _connection.server) : _connectionString;
-            _connectionString = _connection.database != "" ? _connectionString.Replace("[Database]", _connection.database) : _connectionString;
+            _connectionString = _connection.server != "" ? _connectionString.Replace(DatabaseLinker.WildcardServer, _connection.server) : _connectionString;
+            _connectionString = _connection.database != "" ? _connectionString.Replace(DatabaseLinker.WildcardDatabase, _connection.database) : _connectionString;
             _providerName = _schemaType.providerName;
         }
 

@@ -211,9 +211,8 @@ namespace DatabaseLinker
                         ((Connection)this.listBox_Connections.SelectedItem).uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty) + DatabaseLinker.ExtensionConnection);
                     Utility.DeleteFile(Utility.UserDir + DatabaseLinker.FolderConnection + @"\" +
                         ((Connection)this.listBox_Connections.SelectedItem).uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty) + DatabaseLinker.ExtensionConfigurationMap);
-                    // The full uri is used as the key here, whereas Remove strips the prefix; the
-                    // two paths use different key names.
-                    Utility.RemoveKey(((Connection)this.listBox_Connections.SelectedItem).uri);
+                    // The key is named by the uri without its prefix, as Remove and SaveInReg name it.
+                    Utility.RemoveKey(((Connection)this.listBox_Connections.SelectedItem).uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty));
                 }
 
                 // Remove, Add and Sort keep the list ordered, and ListBox order depends on it.

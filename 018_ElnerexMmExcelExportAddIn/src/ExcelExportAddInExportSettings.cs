@@ -38,7 +38,7 @@ namespace Elnerex.MmExcelExportAddIn
         {
             try
             {
-            string layoutTypeString = document[_namespaceUri].GetAttributeValue(_layoutTypeAttributeName);
+            string layoutTypeString = document.GetAttributes(_namespaceUri).GetAttributeValue(_layoutTypeAttributeName);
             // IsDefined with a string is case-sensitive and rejects numeric text, so only exact
             // enum names, as WriteToMap stores them, are accepted.
             if (!string.IsNullOrEmpty(layoutTypeString) && Enum.IsDefined(typeof(LayoutType), layoutTypeString))
@@ -47,13 +47,13 @@ namespace Elnerex.MmExcelExportAddIn
             }
             if (0 == (lockedOptions & LockableOptions.Header))
             {
-                AddHeader = GetBooleanAttributeValue(document[_namespaceUri], _addHeaderAttributeName, AddHeader);
+                AddHeader = GetBooleanAttributeValue(document.GetAttributes(_namespaceUri), _addHeaderAttributeName, AddHeader);
             }
             if (EnableTaskInfoExport)
             {
                 if (0 == (lockedOptions & LockableOptions.TaskInfo))
                 {
-                    AddTaskInfo = GetBooleanAttributeValue(document[_namespaceUri], _addTaskInfoAttributeName, AddTaskInfo);
+                    AddTaskInfo = GetBooleanAttributeValue(document.GetAttributes(_namespaceUri), _addTaskInfoAttributeName, AddTaskInfo);
                 }
             }
             else
@@ -63,11 +63,11 @@ namespace Elnerex.MmExcelExportAddIn
             }
             if (0 == (lockedOptions & LockableOptions.FloatingTopics))
             {
-                IncludeFloatingTopics = GetBooleanAttributeValue(document[_namespaceUri], _includeFloatingTopicsAttributeName, IncludeFloatingTopics);
+                IncludeFloatingTopics = GetBooleanAttributeValue(document.GetAttributes(_namespaceUri), _includeFloatingTopicsAttributeName, IncludeFloatingTopics);
             }
             if (0 == (lockedOptions & LockableOptions.CustomProperties))
             {
-                AddCustomProperties = GetBooleanAttributeValue(document[_namespaceUri], _addCustomPropertiesAttributeName, AddCustomProperties);
+                AddCustomProperties = GetBooleanAttributeValue(document.GetAttributes(_namespaceUri), _addCustomPropertiesAttributeName, AddCustomProperties);
             }
             }
             catch (SystemException)
@@ -82,23 +82,23 @@ namespace Elnerex.MmExcelExportAddIn
             try
             {
             // LayoutType has no lock flag and is always written.
-            document[_namespaceUri].SetAttributeValue(_layoutTypeAttributeName, LayoutType.ToString());
+            document.GetAttributes(_namespaceUri).SetAttributeValue(_layoutTypeAttributeName, LayoutType.ToString());
             if (0 == (lockedOptions & LockableOptions.Header))
             {
-                document[_namespaceUri].SetAttributeValue(_addHeaderAttributeName, AddHeader.ToString());
+                document.GetAttributes(_namespaceUri).SetAttributeValue(_addHeaderAttributeName, AddHeader.ToString());
             }
             // With task info export disabled this stores False, since ReadFromMap forced it off.
             if (0 == (lockedOptions & LockableOptions.TaskInfo))
             {
-                document[_namespaceUri].SetAttributeValue(_addTaskInfoAttributeName, AddTaskInfo.ToString());
+                document.GetAttributes(_namespaceUri).SetAttributeValue(_addTaskInfoAttributeName, AddTaskInfo.ToString());
             }
             if (0 == (lockedOptions & LockableOptions.FloatingTopics))
             {
-                document[_namespaceUri].SetAttributeValue(_includeFloatingTopicsAttributeName, IncludeFloatingTopics.ToString());
+                document.GetAttributes(_namespaceUri).SetAttributeValue(_includeFloatingTopicsAttributeName, IncludeFloatingTopics.ToString());
             }
             if (0 == (lockedOptions & LockableOptions.CustomProperties))
             {
-                document[_namespaceUri].SetAttributeValue(_addCustomPropertiesAttributeName, AddCustomProperties.ToString());
+                document.GetAttributes(_namespaceUri).SetAttributeValue(_addCustomPropertiesAttributeName, AddCustomProperties.ToString());
             }
             }
             catch (SystemException)

@@ -5,6 +5,8 @@ using System.Threading;
 using System.Windows.Forms;
 using Elnerex.MindManager.Interop;
 using Microsoft.Win32;
+using Application = Elnerex.MindManager.Interop.Application;
+using FileDialog = Elnerex.MindManager.Interop.FileDialog;
 
 namespace Elnerex.MmExcelExportAddIn
 {

@@ -179,7 +179,7 @@ namespace Elnerex.MmExcelExportAddIn
             }
             else
             {
-                foreach (Topic childTopic in parentTopic[false])
+                foreach (Topic childTopic in parentTopic.get_SubTopics(false))
                 {
                     childTopics.Add(childTopic);
                 }
@@ -187,7 +187,7 @@ namespace Elnerex.MmExcelExportAddIn
                 // them even though the central topic is then the root.
                 if (parentTopic.IsCentralTopic && (_selection == null) && _exportSettings.IncludeFloatingTopics)
                 {
-                    foreach (Topic childTopic in parentTopic.Document.FloatingTopics[false])
+                    foreach (Topic childTopic in parentTopic.Document.get_FloatingTopics(false))
                     {
                         childTopics.Add(childTopic);
                     }

@@ -5,7 +5,7 @@ using Elnerex.MindManager.Interop;
 
 namespace Elnerex.MmExcelExportAddIn
 {
-    class InteractiveSendToExcelCommand : InteractiveCommandBase, IDisposable
+    partial class InteractiveSendToExcelCommand : InteractiveCommandBase, IDisposable
     {
         Command _menuCommand = null;
         const string _smallImageFilename = "DocCSV_16x16.png";

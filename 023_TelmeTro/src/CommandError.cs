@@ -8,7 +8,7 @@ namespace TelmeTro
     /// </summary>
     public class CommandError
     {
-        public CommandError(CommandErrors.SPOperation operation, CommandErrors.ErrorCode error, string errorDetails, TelmeTro.Data.SharePointContext spContext, object[] errorData)
+        public CommandError(CommandErrors.SPOperation operation, CommandErrors.ErrorCode error, string errorDetails, global::TelmeTro.Data.SharePointContext spContext, object[] errorData)
         {
             _operation = operation;
             _errorCode = error;
@@ -21,7 +21,7 @@ namespace TelmeTro
         /// <summary>
         /// Used when the failing operation and error code are not known; both fall back to Unknown.
         /// </summary>
-        public CommandError(string errorDetails, TelmeTro.Data.SharePointContext spContext, object[] errorData)
+        public CommandError(string errorDetails, global::TelmeTro.Data.SharePointContext spContext, object[] errorData)
         {
             _operation = CommandErrors.SPOperation.Unknown;
             _errorCode = CommandErrors.ErrorCode.Unknown;
@@ -53,7 +53,7 @@ namespace TelmeTro
             set { _errorCode = value; }
         }
 
-        public TelmeTro.Data.SharePointContext SPContext
+        public global::TelmeTro.Data.SharePointContext SPContext
         {
             get { return _spContext; }
             set { _spContext = value; }
@@ -81,7 +81,7 @@ namespace TelmeTro
         private string _key = "";
         private CommandErrors.SPOperation _operation;
         private CommandErrors.ErrorCode _errorCode;
-        private TelmeTro.Data.SharePointContext _spContext;
+        private global::TelmeTro.Data.SharePointContext _spContext;
         private object[] _errorData;
 
         private static int counter;

@@ -1,6 +1,6 @@
 using System;
 using TelmeTro;
-using O365Comm.REST;
+using DraraVan.REST;
 using System.Collections.Generic;
 
 namespace TelmeTro
@@ -66,14 +66,14 @@ namespace TelmeTro
             InvalidClientQueryException
         }
 
-        public void Add(TelmeTro.CommandErrors.SPOperation operation, TelmeTro.CommandErrors.ErrorCode errorCode, string errorDetails,
-                                    TelmeTro.Data.SharePointContext spContext, object[] errorData)
+        public void Add(global::TelmeTro.CommandErrors.SPOperation operation, global::TelmeTro.CommandErrors.ErrorCode errorCode, string errorDetails,
+                                    global::TelmeTro.Data.SharePointContext spContext, object[] errorData)
         {
             CommandError newError = new CommandError(operation, errorCode, errorDetails, spContext, errorData);
             this.Add(newError);
         }
 
-        public void Add(string errorDetails, TelmeTro.Data.SharePointContext spContext, object[] errorData)
+        public void Add(string errorDetails, global::TelmeTro.Data.SharePointContext spContext, object[] errorData)
         {
             CommandError newError = new CommandError(errorDetails, spContext, errorData);
             this.Add(newError);
@@ -103,7 +103,7 @@ namespace TelmeTro
         /// <summary>
         /// Returns true on the first error whose code matches; an empty list gives false.
         /// </summary>
-        public bool ContainsError(TelmeTro.CommandErrors.ErrorCode errCode)
+        public bool ContainsError(global::TelmeTro.CommandErrors.ErrorCode errCode)
         {
             bool bFound = false;
             foreach (CommandError err in _errors)
@@ -124,13 +124,13 @@ namespace TelmeTro
         /// </summary>
         public static SPOperation StringToOperation(string operationStr)
         {
-            TelmeTro.CommandErrors.SPOperation spOperation = TelmeTro.CommandErrors.SPOperation.Unknown;
+            global::TelmeTro.CommandErrors.SPOperation spOperation = TelmeTro.CommandErrors.SPOperation.Unknown;
             try
             {
                 if (!Utils.IsBlank(operationStr))
                 {
                     spOperation =
-                        (TelmeTro.CommandErrors.SPOperation)System.Enum.Parse(typeof(TelmeTro.CommandErrors.SPOperation), operationStr, true);
+                        (global::TelmeTro.CommandErrors.SPOperation)System.Enum.Parse(typeof(global::TelmeTro.CommandErrors.SPOperation), operationStr, true);
                 }
             }
             catch (Exception exUnknownPartType)

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using O365Comm.Columns;
-using O365Comm.Connectors;
-using O365Comm.Utilities;
+using DraraVan.Columns;
+using DraraVan.Connectors;
+using DraraVan.Utilities;
 
 namespace TelmeTro
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Text;
-using O365Comm.Connectors;
-using O365Comm.REST;
-using O365Comm.Utilities;
+using DraraVan.Connectors;
+using DraraVan.REST;
+using DraraVan.Utilities;
 using TelmeTro;
 using TelmeTro.Commands;
 using TelmeTro.Data;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Elnerex.MindManager.Interop;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 using TelmeTro.Data;
 using TelmeTro.Commands;
 using TelmeTro.MMHelpers;

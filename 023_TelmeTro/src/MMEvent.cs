@@ -14,11 +14,11 @@ namespace TelmeTro
     {
         public delegate void MMEventHandler(int eventFlag, MmEventTime time, object pSource, ref object pExtra);
         private Elnerex.MindManager.Interop.Event _event = null;
-        private MmDocumentEventFlags _eventType;
+        private MmEventFlag _eventType;
 
         private IEventEvents_FireEventHandler _fireEventHandler;
 
-        public MmDocumentEventFlags EventType { get { return this._eventType; } set { this._eventType = value; } }
+        public MmEventFlag EventType { get { return this._eventType; } set { this._eventType = value; } }
         public bool Enabled { get; set; }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace TelmeTro
 
         class EventsState
         {
-            internal Dictionary<MmDocumentEventFlags, bool> States { get; } = new Dictionary<MmDocumentEventFlags, bool>();
+            internal Dictionary<MmEventFlag, bool> States { get; } = new Dictionary<MmEventFlag, bool>();
 
             internal EventsState(string key)
             {
@@ -40,7 +40,7 @@ namespace TelmeTro
         public MMEventHandlers()
         {
         }
-        public void RegisterMMEvent(MmDocumentEventFlags eventType, bool onBefore, bool onAfter, object pSource, MMEvent.MMEventHandler handlerMethod)
+        public void RegisterMMEvent(MmEventFlag eventType, bool onBefore, bool onAfter, object pSource, MMEvent.MMEventHandler handlerMethod)
         {
             Logging.Log("Creating event handler.  " + eventType.ToString());
             MMEvent mmEvent = new MMEvent(eventType, onBefore, onAfter, pSource, handlerMethod);
@@ -75,7 +75,7 @@ namespace TelmeTro
         /// Reports the flag of the first handler registered for the type, or false when none is
         /// registered.
         /// </summary>
-        public bool GetEventEnabledState(MmDocumentEventFlags eventType)
+        public bool GetEventEnabledState(MmEventFlag eventType)
         {
             bool state = false;
             try
@@ -100,7 +100,7 @@ namespace TelmeTro
         /// Only the first handler of the given type is changed; later handlers of the same type
         /// keep their flag.
         /// </summary>
-        public void SetEventEnabledState(MmDocumentEventFlags eventType, bool state)
+        public void SetEventEnabledState(MmEventFlag eventType, bool state)
         {
             try
             {

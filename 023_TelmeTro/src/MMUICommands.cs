@@ -6,7 +6,7 @@ using Elnerex;
 using Elnerex.MindManager.Interop;
 using TelmeTro.Commands;
 using TelmeTro.Data;
-using O365Comm.Connectors.List;
+using static DraraVan.Connectors.List;
 using TelmeTro.MMHelpers;
 using TelmeTro.SharePointItems;
 using TelmeTro.SiteConnections;
@@ -229,7 +229,7 @@ namespace TelmeTro
             {
                 // Sending from the ribbon offers only announcement, event, link and task lists.
                 List<ListTypes> allowedTypes = new List<ListTypes>
-                    {ListTypes.Announcements, ListTypes.Events, ListTypes.Links, ListTypes.Tasks};
+                    {ListTypes.Announcements, ListTypes.Calendar, ListTypes.Hyperlinks, ListTypes.Tasks};
                 SPItem.DialogCreate(AppSiteConnections.Connections, allowedTypes, false, selectedTopics);
             }
             finally

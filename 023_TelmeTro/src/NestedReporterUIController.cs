@@ -10,12 +10,12 @@ namespace TelmeTro
     /// </summary>
     public class NestedReporterUIController
     {
-        private TelmeTro.UI_Components.frmAddInReporter _frmReporter;
+        private global::TelmeTro.UI_Components.frmAddInReporter _frmReporter;
         private SynchronizationContext _reporterContext;
         // Keep track of the instance of the NestedActivityReporter
         private NestedActivityReporter _nestedReporter;
 
-        public NestedReporterUIController(NestedActivityReporter nestedReporter, TelmeTro.UI_Components.frmAddInReporter frmReporter)
+        public NestedReporterUIController(NestedActivityReporter nestedReporter, global::TelmeTro.UI_Components.frmAddInReporter frmReporter)
         {
             _frmReporter = frmReporter;
 
@@ -97,7 +97,7 @@ namespace TelmeTro
         /// Can be swapped or set to null at run time; later messages go to whatever form is set
         /// then.
         /// </summary>
-        public TelmeTro.UI_Components.frmAddInReporter ReporterUI
+        public global::TelmeTro.UI_Components.frmAddInReporter ReporterUI
         {
             get { return _frmReporter;}
             set { _frmReporter = value;}

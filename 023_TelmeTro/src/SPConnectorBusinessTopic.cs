@@ -2,15 +2,11 @@ using System;
 using System.Threading;
 using Elnerex;
 using Elnerex.MindManager.Interop;
-using Elnerex.MindManager.BusinessTopics;
 using TelmeTro.MMHelpers;
 using TelmeTro.SharePointItems;
-using TelmeTro.Forms;
 using System.Collections.Generic;
-using O365Comm;
-using O365Comm.Connectors;
-using O365Comm.Columns;
-using TelmeTro.UISP;
+using DraraVan.Connectors;
+using DraraVan.Columns;
 
 namespace TelmeTro
 {
@@ -636,7 +632,7 @@ namespace TelmeTro
          else if ((column is SingleText) ||
                   (column is HyperlinkOrPicture) ||
                   (column is Lookup) ||
-                  (column is O365Comm.Columns.Attachments))
+                  (column is DraraVan.Columns.Attachments))
          {
             returnMe = MmCustomPropertyFormatType.mmCustomPropertyFormatTypeText;
          }

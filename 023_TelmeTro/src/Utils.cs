@@ -10,10 +10,9 @@ using TelmeTro.MMHelpers;
 using Microsoft.Win32;
 using System.Diagnostics;
 using System.Collections;
-using TelmeTro.O365;
 using TelmeTro.UI_Components;
 using System.Windows.Forms.VisualStyles;
-using O365Comm.Utilities;
+using DraraVan.Utilities;
 
 namespace TelmeTro
 {
@@ -428,7 +427,7 @@ namespace TelmeTro
 		}
 		#endregion
 
-		public static System.Drawing.Image IconToImage(Icon icon)
+		public static System.Drawing.Image IconToImage(System.Drawing.Icon icon)
 		{
 			Bitmap bitMap = icon.ToBitmap();
 
@@ -733,7 +732,7 @@ namespace TelmeTro
             try
             {
                 // Any failure to build the URI gives an empty string instead of an exception.
-                Uri website = O365Comm.Utilities.General.BuildContainerUri(url);
+                Uri website = DraraVan.Utilities.General.BuildContainerUri(url);
 
                 return website.ToString();
             }

@@ -38,7 +38,7 @@ namespace Elnerex
             // missing key is ignored silently; any other failure shows a warning.
             try
             {
-                Registry.CurrentUser.DeleteSubKey(__registryKey + DatabaseLinker.DatabaseLinker.UriConnection + @"s\" + name);
+                Registry.CurrentUser.DeleteSubKey(__registryKey + @"\" + DatabaseLinker.DatabaseLinker.FolderConnection + @"\" + name);
             }
             catch (ArgumentException)
             {

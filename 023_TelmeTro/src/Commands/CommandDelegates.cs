@@ -16,7 +16,7 @@ namespace TelmeTro.Commands
     /// </summary>
     public delegate void HandleErrorCallback(CommandErrors.SPOperation operation, CommandErrors.ErrorCode error, string details, SharePointContext spContext, object[] errorData, bool stopExecution, bool isFatal, bool showInModeless);
 
-    public delegate void HandleItemErrorCallback(O365Comm.Connectors.Item spItem, string details);
+    public delegate void HandleItemErrorCallback(DraraVan.Connectors.Item spItem, string details);
 
     /// <summary>
     /// Carries a single progress or status line.

@@ -4,9 +4,9 @@ using Elnerex.MindManager.Interop;
 using TelmeTro.Data;
 using TelmeTro.MMHelpers;
 using TelmeTro.Utilities;
-using O365Comm.Columns;
-using O365Comm.Connectors;
-using O365Comm.Utilities;
+using DraraVan.Columns;
+using DraraVan.Connectors;
+using DraraVan.Utilities;
 
 using System;
 using System.Collections.Generic;
@@ -19,10 +19,10 @@ using Calendar = Elnerex.MindManager.Interop.Calendar;
 
 
 
-using ComObjectWrapper = Elnerex.ComObjectWrapper;
+using Elnerex;
 
 using DataContainer = Elnerex.MindManager.Interop.DataContainer;
-using Logging = TelmeTro.Utilities.Logging;
+using Logging = TelmeTro.Logging;
 using CustomProperties = Elnerex.MindManager.Interop.CustomProperties;
 
 using CustomProperty = Elnerex.MindManager.Interop.CustomProperty;
@@ -204,7 +204,7 @@ namespace TelmeTro.Commands
     {
       // A null list is treated as a standard list. Predecessors, URL and the Tasks-only
       // description rule are then skipped.
-      var lt = list?.ListType ?? List.ListTypes.StandardList;
+      var lt = list?.ListType ?? List.ListTypes.Generic;
 
       foreach (FieldSwitch fs in fieldSwitches)
       {
@@ -234,7 +234,7 @@ namespace TelmeTro.Commands
             case "URL":
               // URL is forced into view only on Links lists, and only when a URLwMenu switch is
               // not already visible or default. This avoids showing the same link twice.
-              if (lt != List.ListTypes.Links)
+              if (lt != List.ListTypes.Hyperlinks)
                 continue;
               {
                 //Handle cases where the URLwMenu is already present, and likely visible.
@@ -274,7 +274,7 @@ namespace TelmeTro.Commands
 
       // A null list falls back to a standard list, which turns off the calendar UTC rule and
       // category tagging.
-      var lt = spList?.ListType ?? List.ListTypes.StandardList;
+      var lt = spList?.ListType ?? List.ListTypes.Generic;
 
       bool customPropertyUpdated = false;
       bool updatedMMTopic = true;
@@ -545,7 +545,7 @@ namespace TelmeTro.Commands
       // the list is a calendar, the field is EndDate or EventDate, and the item's fAllDayEvent
       // attribute reads "true" (ignoring case). A missing attribute counts as "false". In every
       // other case the value is taken as local time.
-      bool spDateTimeIsLocal = !(Properties.Settings.Default.UseUtcTime && spListType == List.ListTypes.CalendarList && (fieldName == "EndDate" || fieldName == "EventDate") &&
+      bool spDateTimeIsLocal = !(Properties.Settings.Default.UseUtcTime && spListType == List.ListTypes.Calendar && (fieldName == "EndDate" || fieldName == "EventDate") &&
                                  string.Equals(aSPItem.GetAttributeValue("fAllDayEvent", false) ?? "false", "true", StringComparison.CurrentCultureIgnoreCase));
 
       DateTime mmDateValue = ConvertDateTimeSPtoMM(dateValue, spDateTimeIsLocal);

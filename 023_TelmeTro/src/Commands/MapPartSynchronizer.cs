@@ -4,11 +4,10 @@ using TelmeTro.Properties;
 using TelmeTro.Data;
 using TelmeTro.SiteConnections;
 using TelmeTro.MMHelpers;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 using Elnerex.MindManager.Interop;
-using Elnerex.AddInProgress.Forms;
 using Elnerex;
-using O365Comm.Columns;
+using DraraVan.Columns;
 
 namespace TelmeTro.Commands
 {

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 
 using Elnerex.MindManager.Interop;
 using TelmeTro.Commands;
-using O365Comm.Connectors;
-using Elnerex.Lib;
+using DraraVan.Connectors;
 using TelmeTro.MMHelpers;
 
 namespace TelmeTro.Commands

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 using TelmeTro.Data;
 
 namespace TelmeTro.Commands

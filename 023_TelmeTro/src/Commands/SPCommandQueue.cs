@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 
 namespace TelmeTro.Commands
 {

@@ -1,6 +1,6 @@
 using System;
-using O365Comm.Connectors;
-using O365Comm.Utilities;
+using DraraVan.Connectors;
+using DraraVan.Utilities;
 using TelmeTro.SiteConnections;
 using TelmeTro.Data;
 

@@ -6,20 +6,15 @@ using System.Windows.Forms;
 
 using Elnerex;
 using Elnerex.MindManager.Interop;
-using Elnerex.Lib;
-using Elnerex.IO;
 
-using WindowsProgress.O365Comm.Controls;
 
-using O365Comm.Columns;
-using O365Comm.Connectors;
-using O365Comm.Controls;
-using O365Comm.Forms;
+using DraraVan.Columns;
+using DraraVan.Connectors;
 
 using TelmeTro.Commands;
 using TelmeTro.Data;
 using TelmeTro.MMHelpers;
-using O365Comm.Utilities;
+using DraraVan.Utilities;
 
 namespace TelmeTro.Commands
 {
@@ -32,10 +27,10 @@ namespace TelmeTro.Commands
         /// <summary>
         /// Set by retrieveList when no list is passed in; disconnectGalvomex clears it.
         /// </summary>
-        private O365Comm.Connectors.Site _site = null; // Stores site that contains the desired View
+        private DraraVan.Connectors.Site _site = null; // Stores site that contains the desired View
         
-        private O365Comm.Connectors.List _spList = null; // Stores the List that contains the desired Item
-        private O365Comm.Connectors.Item _spItem = null; // Stores the item retrieved from SharePoint
+        private DraraVan.Connectors.List _spList = null; // Stores the List that contains the desired Item
+        private DraraVan.Connectors.Item _spItem = null; // Stores the item retrieved from SharePoint
 
         private string _topicGuid = string.Empty; // Stores the guid of the topic to be updated
         private string _topicMapIdentifier = string.Empty; // Stores the map identifier of the map that stores the topic to be updated
@@ -55,7 +50,7 @@ namespace TelmeTro.Commands
         /// Initialize with the topic to be updated
         /// </summary>
         /// <param name="topic"></param>
-        public SPItemRetriever(string mapIdentifier, string topicGuid,string key, string itemname, O365Comm.Connectors.List parentList, CommandErrors errors)
+        public SPItemRetriever(string mapIdentifier, string topicGuid,string key, string itemname, DraraVan.Connectors.List parentList, CommandErrors errors)
             : base(string.Empty, ref errors)
         {
             // Only identifiers are kept here; the map and topic are resolved again in
@@ -77,7 +72,7 @@ namespace TelmeTro.Commands
             set { _siteUrl = value; }
         }
 
-        public O365Comm.Connectors.Site Site
+        public DraraVan.Connectors.Site Site
         {
             get { return _site; }
             set { _site = value; }
@@ -95,7 +90,7 @@ namespace TelmeTro.Commands
         /// <summary>
         /// Gets or sets the SPList to retrieve the item from.  If set, it is used as opposed to using the URL and List ID of the topic
         /// </summary>
-        public O365Comm.Connectors.List SPList
+        public DraraVan.Connectors.List SPList
         {
             // When this is still null at start, the list is looked up by the topic's stored site
             // URL and list ID.
@@ -106,7 +101,7 @@ namespace TelmeTro.Commands
         /// <summary>
         /// Get the item retrieved from SharePoint
         /// </summary>
-        public O365Comm.Connectors.Item SPItem { get { return _spItem; } set { _spItem = value; } }
+        public DraraVan.Connectors.Item SPItem { get { return _spItem; } set { _spItem = value; } }
 
         /// <summary>
         /// Null until startExecution has resolved the topic, and null again after dispose releases

@@ -1,6 +1,6 @@
 using System;
-using O365Comm.Connectors;
-using O365Comm.Columns;
+using DraraVan.Connectors;
+using DraraVan.Columns;
 using TelmeTro.Data;
 using TelmeTro.Properties;
 
@@ -302,7 +302,7 @@ namespace TelmeTro.Commands
                   // Picture lists that returned items are processed only after the thumbnails
                   // download, in imaging_DownloadCompleted. An empty picture list is processed
                   // right away.
-                  if ((_spList != null) && (_spListType == List.ListTypes.Image) && (_spList.Items.Count > 0))
+                  if ((_spList != null) && (_spListType == List.ListTypes.Images) && (_spList.Items.Count > 0))
                   {
                      reportMessage("List is type Image and items were returned.  Downloading thumbnails.");
                      downloadThumbNails();

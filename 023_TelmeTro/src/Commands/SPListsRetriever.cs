@@ -1,5 +1,5 @@
 using TelmeTro.Data;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 using TelmeTro.Properties;
 
 namespace TelmeTro.Commands
@@ -15,7 +15,7 @@ namespace TelmeTro.Commands
       private SPConnector _spConnector;
       private bool _includeSubSites;
 
-      public SPListsRetriever(O365Comm.Connectors.Site spSite)
+      public SPListsRetriever(DraraVan.Connectors.Site spSite)
       {
          _logCmdNamd = "LISTRET";
 

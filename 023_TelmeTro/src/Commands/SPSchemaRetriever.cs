@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using TelmeTro.Data;
-using O365Comm.Columns;
-using O365Comm.Connectors;
-using O365Comm.Utilities;
+using DraraVan.Columns;
+using DraraVan.Connectors;
+using DraraVan.Utilities;
 
 namespace TelmeTro.Commands
 {
@@ -145,7 +145,7 @@ namespace TelmeTro.Commands
                 }
                 else if (_spListIDs != null && _spListIDs.Count > 0)
                 {
-                    BaseConnector.O365CommSharePointCallback testConnectionCompletedHandler = null;
+                    BaseConnector.DraraVanSharePointCallback testConnectionCompletedHandler = null;
                     testConnectionCompletedHandler = (sender) =>
                     {
                         Amalgam amalgam = sender as Amalgam;
@@ -156,7 +156,7 @@ namespace TelmeTro.Commands
                             // are ignored, though each handler still detaches from the sender.
                             if (amalgam == _amalgam)
                             {
-                                BaseConnector.O365CommSharePointCallback getListsCompletedHandler = null;
+                                BaseConnector.DraraVanSharePointCallback getListsCompletedHandler = null;
                                 getListsCompletedHandler = (listsSender) =>
                                 {
                                     Amalgam listsAmalgam = listsSender as Amalgam;

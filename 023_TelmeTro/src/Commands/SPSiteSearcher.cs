@@ -2,13 +2,10 @@ using TelmeTro.Data;
 using TelmeTro.MMHelpers;
 using System;
 using System.Collections.Generic;
-using MMUtils = MMShared.Utilities.Utils;
-using static MMShared.Utilities.Utils;
-using static TelmeTro.Commands.CommandErrors;
-using static O365Comm.Connectors.BaseConnector;
-using static O365Comm.Connectors.Search;
-using static O365Comm.Utilities.Utils;
-using static MMShared.Utilities.CustomMindManager.ReporterI.IReporter;
+using static TelmeTro.Utils;
+using static DraraVan.Connectors.BaseConnector;
+using static DraraVan.Connectors.Search;
+using static TelmeTro.CommandErrors;
 
 #pragma warning disable IDE0063 // Use simple 'using' statement
 namespace TelmeTro.Commands
@@ -17,13 +14,13 @@ namespace TelmeTro.Commands
     /// SPSiteSearcher will query a sharepoint site for search results that match
     /// the current user defined criteria (SPSyncDef).  
     ///
-    /// A SPSiteSearchResult object is created that references the O365Comm.Site and
-    /// the O365Comm.QueryResultItems returned by the query. 
+    /// A SPSiteSearchResult object is created that references the DraraVan.Site and
+    /// the DraraVan.QueryResultItems returned by the query. 
     /// </summary>
     public partial class SPSiteSearcher : SPCommand
     {
-        private O365Comm.Connectors.Search _search;
-        private O365Comm.Connectors.Site _spSite;
+        private DraraVan.Connectors.Search _search;
+        private DraraVan.Connectors.Site _spSite;
         private Data.MMRefreshContext _refreshContext;
         private SPConnector _spConnector;
         private TopicSetUpdater _topicSetUpdater;
@@ -32,14 +29,14 @@ namespace TelmeTro.Commands
         /// Builds the search object against the site's URI and login type up front, so
         /// disconnectGalvomex can unhook its handlers even if execution never reached the search stage.
         /// </summary>
-        public SPSiteSearcher(O365Comm.Connectors.Site spSite, Data.MMRefreshContext mmRefreshContext,
+        public SPSiteSearcher(DraraVan.Connectors.Site spSite, Data.MMRefreshContext mmRefreshContext,
             string reporterKeyPath, ref CommandErrors errors) : base(reporterKeyPath, ref errors)
         {
             _logCmdNamd = "SITESRCH";
             _refreshContext = mmRefreshContext;
             _spSite = spSite;
             _spContext = new Data.SharePointContext(_spSite);
-            _search = new O365Comm.Connectors.Search(_galvomexSubReporter, _spSite.LoginType, _spSite.Uri);
+            _search = new DraraVan.Connectors.Search(_galvomexSubReporter, _spSite.LoginType, _spSite.Uri);
 
             // Set the operation constant (applies to generic SPCommand class).
             _operation = CommandErrors.SPOperation.SearchSite;
@@ -52,11 +49,11 @@ namespace TelmeTro.Commands
         /// Returns null, not an empty list, when no search exists or no query has completed;
         /// callers must check for null.
         /// </summary>
-        public List<O365Comm.Connectors.QueryResultItem> SearchResults
+        public List<DraraVan.Connectors.QueryResultItem> SearchResults
         {
             get
             {
-                List<O365Comm.Connectors.QueryResultItem> aResults = null;
+                List<DraraVan.Connectors.QueryResultItem> aResults = null;
                 if (_search?.QueryResultItems != null)
                 {
                     aResults = _search.QueryResultItems;
@@ -65,7 +62,7 @@ namespace TelmeTro.Commands
             }
         }
 
-        public O365Comm.Connectors.Site SPSite {
+        public DraraVan.Connectors.Site SPSite {
             get { return _spSite; }
             set { _spSite= value; }
         }
@@ -85,7 +82,7 @@ namespace TelmeTro.Commands
                 // We are allowed to use the parent ActivityKeyPath.  But, this command
                 // should present itself as a child of the parent (append itself to the parent key path)
                 reportDetailsMsg("Setting the reporterKeyPath for the SPSiteSynchronizer.");
-                string path = O365Comm.Utilities.NestedActivityReporter.AppendKey(
+                string path = TelmeTro.NestedActivityReporter.AppendKey(
                 _parentReporterKeyPath, _reporterKey);
                 reportDetailsMsg($"reporterKeyPath set to {path}");
 
@@ -204,11 +201,11 @@ namespace TelmeTro.Commands
             try
             {
                 // Make sure that we are responding to the correct object
-                if (sender is O365Comm.Connectors.Search)
+                if (sender is DraraVan.Connectors.Search)
                 {
                     if (_search.Success == false)
                     {
-                        handleError(ErrorCode.Unknown, (sender as O365Comm.Connectors.Search).Message);
+                        handleError(ErrorCode.Unknown, (sender as DraraVan.Connectors.Search).Message);
                     }
                     else
                     {
@@ -230,7 +227,7 @@ namespace TelmeTro.Commands
             {
                 // The query comes from the user-defined criteria for the map section and may be
                 // null.
-                O365Comm.Connectors.Query aQuery = _refreshContext.SyncDef.GetQuery();
+                DraraVan.Connectors.Query aQuery = _refreshContext.SyncDef.GetQuery();
 
                 // A query with neither predicates nor keywords is not sent. Having no criteria
                 // counts as a successful, empty search rather than a failure.
@@ -265,9 +262,9 @@ namespace TelmeTro.Commands
             {
                 reportDetailsMsg("_search_QueryCompleted");
 
-                if (sender is O365Comm.Connectors.Search)
+                if (sender is DraraVan.Connectors.Search)
                 {
-                    O365Comm.Connectors.Search aSearch = sender as O365Comm.Connectors.Search;
+                    DraraVan.Connectors.Search aSearch = sender as DraraVan.Connectors.Search;
 
                     if (aSearch.Success == true)
                     {

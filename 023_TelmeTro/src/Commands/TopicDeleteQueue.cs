@@ -5,8 +5,7 @@ using Elnerex;
 using Elnerex.MindManager.Interop;
 using TelmeTro.MMHelpers;
 using TelmeTro.Data;
-using O365Comm.Connectors;
-using O365Comm.ErrorsAndReporting;
+using DraraVan.Connectors;
 using TelmeTro.SiteConnections;
 
 namespace TelmeTro.Commands

@@ -21,9 +21,9 @@ namespace TelmeTro.Commands
         private string _folderPath = "";
         private Topic _topicDelCandidate;
         private Topic _parentTopic;
-        private O365Comm.Connectors.Item _spItem;
-        private O365Comm.Connectors.List _spList;
-        private O365Comm.Connectors.BaseConnector.O365CommSharePointCallback _listReadCompleted;
+        private DraraVan.Connectors.Item _spItem;
+        private DraraVan.Connectors.List _spList;
+        private DraraVan.Connectors.BaseConnector.DraraVanSharePointCallback _listReadCompleted;
         private IDocument _map;
         private Data.SyncDefinition _syncDef;
         /// <summary>
@@ -130,7 +130,7 @@ namespace TelmeTro.Commands
 
             if (onlyMarkAsDelete)
             {
-                O365Comm.Connectors.List spList = MMAppContext.Instance.SPCache.GetSPList(_siteUrl, _listID);
+                DraraVan.Connectors.List spList = MMAppContext.Instance.SPCache.GetSPList(_siteUrl, _listID);
                 // A list missing from the cache cannot be checked, so the topic is kept and the
                 // command succeeds.
                 if (spList == null)
@@ -143,19 +143,19 @@ namespace TelmeTro.Commands
                 // in spList_ReadCompleted.
                 if (spList.MostRecentQuery == null)
                 {
-                    O365Comm.Connectors.Item spItem = MMAppContext.Instance.SPCache.GetSPItem(_siteUrl, _listID, _itemId);
+                    DraraVan.Connectors.Item spItem = MMAppContext.Instance.SPCache.GetSPItem(_siteUrl, _listID, _itemId);
                     processTopicDeletion(spItem, OnlyMarkAsDeleted);
                 }
                 else
                 {
-                    _listReadCompleted = new O365Comm.Connectors.BaseConnector.O365CommSharePointCallback(this.spList_ReadCompleted);
+                    _listReadCompleted = new DraraVan.Connectors.BaseConnector.DraraVanSharePointCallback(this.spList_ReadCompleted);
                     // The handler is attached before Read is called so that the completion
                     // callback is not missed. It is detached in disconnectListReader during
                     // dispose.
                     spList.ReadCompleted += _listReadCompleted;
                     bool readSuccess = false;
                     // Calendar lists are read with a null view.
-                    if (SPUtils.GetListType(spList) == O365Comm.Connectors.List.ListTypes.Calendar)
+                    if (SPUtils.GetListType(spList) == DraraVan.Connectors.List.ListTypes.Calendar)
                     {
                         this.reportMessage("List Type is Calendar.  Calling list.Read and passing in null as a view.");
                         readSuccess = spList.Read(null, true);
@@ -182,7 +182,7 @@ namespace TelmeTro.Commands
         void spList_ReadCompleted(object sender)
         {
             // Kept in a field so that dispose can detach the read handler from this list.
-            _spList = sender as O365Comm.Connectors.List;
+            _spList = sender as DraraVan.Connectors.List;
             try
             {
                 // A failed read is reported but processing goes on. The item is still looked up in
@@ -220,7 +220,7 @@ namespace TelmeTro.Commands
             }
         }
 
-        private void processTopicDeletion(O365Comm.Connectors.Item spItem, bool onlyMarkAsDeleted)
+        private void processTopicDeletion(DraraVan.Connectors.Item spItem, bool onlyMarkAsDeleted)
         {
             // The topic is marked as deleted only when marking is requested and the item is
             // missing from the cache. In every other case the topic is removed from the map.

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 
 using Elnerex.MindManager.Interop;
-using O365Comm.Connectors;
-using O365Comm.Columns;
-using O365Comm.Utilities;
+using DraraVan.Connectors;
+using DraraVan.Columns;
+using DraraVan.Utilities;
 
 using TelmeTro.Data;
-using TelmeTro.Dialogs;
 using TelmeTro.MMHelpers;
 using TelmeTro.Utilities;
 
@@ -403,7 +402,7 @@ namespace TelmeTro.Commands
 
                     _spContext.FolderPath = context;
 
-                    if (_spListType == List.ListTypes.Picture)
+                    if (_spListType == List.ListTypes.Images)
                         TopicUpdater.AssignThumbnailToTopic(_spList, spItem, topic, handleItemError);
                 }
                 else

@@ -6,14 +6,12 @@ using System.IO;
 using System.Windows.Forms;
 
 using Elnerex.MindManager.Interop;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 using MM = Elnerex.MindManager.Interop;
-using O365 = O365Comm.Connectors;
-using O365Comm.Utilities;
-using O365Comm.SharePointOnline;
+using O365 = DraraVan.Connectors;
+using DraraVan.Utilities;
 using TelmeTro.Utilities;
 using TelmeTro.Data;
-using TelmeTro.SharePointLookup;
 using TelmeTro.MMHelpers;
 using TelmeTro.SiteConnections;
 
@@ -181,7 +179,7 @@ namespace TelmeTro.Commands
 
             try
             {
-                TelmeTro.Utilities.Metrics met = new TelmeTro.Utilities.Metrics();
+                global::TelmeTro.Utilities.Metrics met = new global::TelmeTro.Utilities.Metrics();
                 itemTopicMap = itemTopic.Document;
 
                 // The marker group is created once per call and passed to UpdateSPItemTopicType,
@@ -218,7 +216,7 @@ namespace TelmeTro.Commands
 
                 // Thumbnails are added only for picture libraries; every other list type skips the
                 // image step.
-                if (SPUtils.GetListType(spList) == O365.List.ListTypes.PictureLibrary)
+                if (SPUtils.GetListType(spList) == O365.List.ListTypes.Images)
                 {
                     AssignThumbnailToTopic(spList, spItem, itemTopic, handleItemError);
                 }

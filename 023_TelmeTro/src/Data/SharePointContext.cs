@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using O365Comm.Connectors;
-using static O365Comm.Connectors.List;
-using O365Comm.Utilities;
-using Elnerex.Definitions;
+using DraraVan.Connectors;
+using static DraraVan.Connectors.List;
+using DraraVan.Utilities;
 using TelmeTro.SiteConnections;
 using Elnerex.MindManager.Interop;
 

@@ -42,7 +42,7 @@ namespace TelmeTro.Data
 	/// Starts with a new connection so SiteUrl and IsComplete have an object to read even from the
 	/// parameterless constructor.
 	/// </summary>
-	private TelmeTro.SiteConnections.SPSiteConnection _siteConnection = new TelmeTro.SiteConnections.SPSiteConnection();
+	private global::TelmeTro.SiteConnections.SPSiteConnection _siteConnection = new global::TelmeTro.SiteConnections.SPSiteConnection();
 	private string _listID = "";
 	private string _viewID = "";
 
@@ -71,10 +71,10 @@ namespace TelmeTro.Data
 	/// <param name="listType"></param>
 	/// <param name="spView"></param>
 	/// <returns></returns>
-	private bool passesUsableViewFilter(O365Comm.Connectors.List.ListTypes listType, O365Comm.Connectors.View spView)
+	private bool passesUsableViewFilter(DraraVan.Connectors.List.ListTypes listType, DraraVan.Connectors.View spView)
 	{
 	  bool useView = true;
-	  if (listType == O365Comm.Connectors.List.ListTypes.msdocs)
+	  if (listType == DraraVan.Connectors.List.ListTypes.Documents)
 	  {
 		string name = spView.ServerRelativeUrl.ToLowerInvariant();
 
@@ -91,15 +91,15 @@ namespace TelmeTro.Data
 	/// <summary>
 	/// Builds the view choices from the list itself; no view is preselected and ViewID stays empty.
 	/// </summary>
-	public SPSiteListView(O365Comm.Connectors.List spList)
+	public SPSiteListView(DraraVan.Connectors.List spList)
 	{
-	  _siteConnection = TelmeTro.SiteConnections.AppSiteConnections.Connections.GetSiteConnectionByUrl(SPUtils.GetSiteUriString(spList.Container as O365Comm.Connectors.Site));
+	  _siteConnection = TelmeTro.SiteConnections.AppSiteConnections.Connections.GetSiteConnectionByUrl(SPUtils.GetSiteUriString(spList.Container as DraraVan.Connectors.Site));
 	  _listID = spList.ID;
 	  _listDisplayName = spList.DisplayName;
 
 	  if (spList.Views != null)
 	  {
-		foreach (O365Comm.Connectors.View spView in spList.Views)
+		foreach (DraraVan.Connectors.View spView in spList.Views)
 		{
 		  if (passesUsableViewFilter(spList.ListType, spView))
 		  {
@@ -113,15 +113,15 @@ namespace TelmeTro.Data
 	/// New map part use of the siteListView object
 	/// </summary>
 	/// <param name="listID"></param>
-	public SPSiteListView(TelmeTro.SiteConnections.SPSiteConnection siteConnection, string listID, string viewID, List<O365Comm.Connectors.View> spViews)
+	public SPSiteListView(global::TelmeTro.SiteConnections.SPSiteConnection siteConnection, string listID, string viewID, List<DraraVan.Connectors.View> spViews)
 	{
 	  _siteConnection = siteConnection;
 	  _listID = listID;
 	  _viewID = viewID;
 
-	  foreach (O365Comm.Connectors.View spView in spViews)
+	  foreach (DraraVan.Connectors.View spView in spViews)
 	  {
-		O365Comm.Connectors.List spList = spView.Container as O365Comm.Connectors.List;
+		DraraVan.Connectors.List spList = spView.Container as DraraVan.Connectors.List;
 		if (passesUsableViewFilter(spList.ListType, spView))
 		{
 		  SPViewOption opt = new SPViewOption(spView.ID, spView.DisplayName);
@@ -152,7 +152,7 @@ namespace TelmeTro.Data
 	/// <summary>
 	/// Primary Site Info
 	/// </summary>
-	public TelmeTro.SiteConnections.SPSiteConnection SiteConnection
+	public global::TelmeTro.SiteConnections.SPSiteConnection SiteConnection
 	{
 	  get { return _siteConnection; }
 	  set { _siteConnection = value; }

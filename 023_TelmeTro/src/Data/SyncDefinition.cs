@@ -4,10 +4,10 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.IO;
 using Elnerex;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 using Elnerex.MindManager.Interop;
 using TelmeTro.SiteConnections;
-using static O365Comm.Connectors.List;
+using static DraraVan.Connectors.List;
 
 namespace TelmeTro.Data
 {
@@ -70,28 +70,28 @@ namespace TelmeTro.Data
 		{
 		  switch ((int)ObjectTypes[0])
 		  {
-			case (int)ListTypes.msevt:
+			case (int)ListTypes.Calendar:
 			return TelmeTro.Wiz_SelectListType_Calendar;
 
-			case (int)ListTypes.mstask:
+			case (int)ListTypes.Tasks:
 			return TelmeTro.Wiz_SelectListType_Tasks;
 
-			case (int)ListTypes.msissue:
+			case (int)ListTypes.Issues:
 			return TelmeTro.Wiz_SelectListType_Issues;
 
-			case (int)ListTypes.msdocs:
+			case (int)ListTypes.Documents:
 			return TelmeTro.Wiz_SelectListType_Docs;
 
-			case (int)ListTypes.msdrmlib:
+			case (int)ListTypes.Images:
 			return TelmeTro.Wiz_SelectListType_Images;
 
-			case (int)ListTypes.mslists:
+			case (int)ListTypes.Custom:
 			return TelmeTro.Wiz_SelectListType_Custom;
 
-			case (int)ListTypes.msnews:
+			case (int)ListTypes.Announcements:
 			return TelmeTro.Wiz_SelectListType_Announcements;
 
-			case (int)ListTypes.mslinks:
+			case (int)ListTypes.Hyperlinks:
 			return TelmeTro.Wiz_SelectListType_Links;
 		  }
 		}
@@ -242,7 +242,7 @@ namespace TelmeTro.Data
 	/// Convert the specified sync Definition to xml format
 	/// via the xml serializer
 	/// </summary>
-	public static string GetXML(TelmeTro.Data.SyncDefinition syncDef)
+	public static string GetXML(global::TelmeTro.Data.SyncDefinition syncDef)
 	{
 	  string xml = string.Empty;
 	  StringWriter sw = null;
@@ -417,7 +417,7 @@ namespace TelmeTro.Data
 	{
 	  if (syncDefType == SyncDefinitionType.ImportCategories)
 	  {
-		_objectTypes.Add(ListTypes.mstask);
+		_objectTypes.Add(ListTypes.Tasks);
 	  }
 	}
 

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 using Elnerex.MindManager.Interop;
 using TelmeTro.Data;
-using O365COMM = O365Comm;
+using O365COMM = DraraVan;
 using MMSP = TelmeTro;
 using System.Globalization;
 using Microsoft.Win32;
@@ -20,6 +20,8 @@ namespace Elnerex
     }
 }
 
+// ComUtilities and ComObjectWrapper are built once, from 022's copy (linked by TelmeTro.csproj).
+#if DUPLICATE_COPY
 namespace Elnerex
 {
     internal static class ComUtilities
@@ -212,3 +214,4 @@ namespace Elnerex
         }
     }
 }
+#endif

@@ -1,5 +1,5 @@
 using System;
-using O365Comm.Utilities;
+using DraraVan.Utilities;
 
 namespace TelmeTro.ErrorsAndReporting
 {

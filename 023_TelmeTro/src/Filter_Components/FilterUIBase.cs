@@ -4,9 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using O365Comm;
-using O365Comm.Columns;
-using O365Comm.Connectors;
+using DraraVan.Columns;
+using DraraVan.Connectors;
 
 namespace TelmeTro.Filter_Components
 {
@@ -260,13 +259,13 @@ namespace TelmeTro.Filter_Components
 
     public class filterUIText : filterUIBase
     {
-        private List<O365Comm.Connectors.Predicate.Comparisons> _availableComparisons;
+        private List<DraraVan.Connectors.Predicate.Comparisons> _availableComparisons;
         private IContainer components = null;
         private TextBox txtBoxFilterVal;
         private UI_Components.ComparisonSelector comparisonText;
         
         public event filterUIBase.TextChangedHandler TextValChanged;
-        Predicate.Comparisons _defaultComparison = Predicate.Comparisons.Equal;
+        Predicate.Comparisons _defaultComparison = Predicate.Comparisons.Equals;
 
         public filterUIText()
         {
@@ -294,10 +293,10 @@ namespace TelmeTro.Filter_Components
             if (availableComparisonsOverride == null )
             {
                 _availableComparisons = new List<Predicate.Comparisons>();
-                _availableComparisons.Add(Predicate.Comparisons.Equal);
-                _availableComparisons.Add(Predicate.Comparisons.StartsWith);
-                _availableComparisons.Add(Predicate.Comparisons.Contains);
-                _availableComparisons.Add(Predicate.Comparisons.NotEqual);
+                _availableComparisons.Add(Predicate.Comparisons.Equals);
+                _availableComparisons.Add(Predicate.Comparisons.BeginsWith);
+                _availableComparisons.Add(Predicate.Comparisons.Like);
+                _availableComparisons.Add(Predicate.Comparisons.NotEquals);
                     
             }
             else

@@ -1,4 +1,4 @@
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 
 namespace TelmeTro.Filter_Components
 {

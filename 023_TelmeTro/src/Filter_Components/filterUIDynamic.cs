@@ -5,9 +5,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using TelmeTro.Commands;
 using TelmeTro.UI_Components;
-using O365Comm;
-using O365Comm.Columns;
-using O365Comm.Connectors;
+using DraraVan.Columns;
+using DraraVan.Connectors;
 
 namespace TelmeTro.Filter_Components
 {
@@ -764,7 +763,7 @@ namespace TelmeTro.Filter_Components
             // userInput
             // 
             userInput.BackColor = Color.Transparent;
-            userInput.Comparison = Predicate.Comparisons.Contains;
+            userInput.Comparison = Predicate.Comparisons.Like;
             userInput.Dock = DockStyle.Fill;
             userInput.InitialConjunction = Query.Conjunctions.And;
             userInput.Location = new Point(0, 0);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using TelmeTro.Commands;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 
 namespace TelmeTro.Filter_Components
 {
@@ -19,7 +19,7 @@ namespace TelmeTro.Filter_Components
         /// <summary>
         /// Defaults to Contains; loadPredicates replaces it with the stored comparison.
         /// </summary>
-        private Predicate.Comparisons _comparison = Predicate.Comparisons.Contains;
+        private Predicate.Comparisons _comparison = Predicate.Comparisons.Like;
 
         public filterUITextSimple()
         {

@@ -1,4 +1,3 @@
-using Elnerex.ComUtilities;
 using Elnerex.MindManager.Interop;
 using MindManagerViewer;
 using System;

@@ -1,10 +1,9 @@
 #region Using Directives
 
 using Elnerex;
-using O365Comm;
-using O365Comm.Columns;
-using O365Comm.Connectors;
-using O365Comm.Utilities;
+using DraraVan.Columns;
+using DraraVan.Connectors;
+using DraraVan.Utilities;
 using TelmeTro.Data;
 using TelmeTro.SiteConnections;
 using Elnerex.MindManager.Interop;
@@ -242,7 +241,7 @@ namespace TelmeTro.MMHelpers
 
         public static Uri GetSPUri(Topic aTopic)
         {
-            return O365Comm.Utilities.General.BuildContainerUri(GetTopicAttrVal(aTopic, "ServerUri"));
+            return DraraVan.Utilities.General.BuildContainerUri(GetTopicAttrVal(aTopic, "ServerUri"));
         }
 
         public static DateTime GetModifiedDateTime(Topic aTopic)
@@ -821,7 +820,7 @@ namespace TelmeTro.MMHelpers
             {
                 // Only document libraries get a topic image and a stored file path. Other list
                 // types are left untouched.
-                if (SPUtils.GetListType(spList) == List.ListTypes.Document)
+                if (SPUtils.GetListType(spList) == List.ListTypes.Documents)
                 {
                     // we want to always assign a topic image, even if it's the standard icon for the file type.
                     // For non documents, we will have to leave the SP provided image unless we can map it to a custom image.
@@ -1120,8 +1119,8 @@ namespace TelmeTro.MMHelpers
                 else    // check if it is a list type that supports bidirectional editing
                 {
                     List.ListTypes listType = MMTopic.GetListType(aTopic);
-                    if (listType == List.ListTypes.Task ||
-                        listType == List.ListTypes.Project ||
+                    if (listType == List.ListTypes.Tasks ||
+                        listType == List.ListTypes.Tasks ||
                         List.IsCustomListType(listType))
                     {
                         isBidir = true;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elnerex.MindManager.Interop;
-using Elnerex.MindManager.BusinessFramework.Interop;
 using TelmeTro.MMHelpers;
 
 namespace TelmeTro.MMHelpers

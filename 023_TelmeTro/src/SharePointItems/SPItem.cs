@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Elnerex.MindManager.Interop;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 using TelmeTro.SiteConnections;
 using TelmeTro.Commands;
 using TelmeTro.UI_Components;
@@ -17,7 +17,7 @@ namespace TelmeTro.SharePointItems
         /// Shows create dialog to queue topic for creation.
         /// </summary>
         /// <param name="availableSiteConnections"></param>
-        public static void DialogCreate(SPSiteConnections availableSiteConnections, List<O365Comm.Connectors.List.ListTypes> listTypes, bool isFolder)
+        public static void DialogCreate(SPSiteConnections availableSiteConnections, List<DraraVan.Connectors.List.ListTypes> listTypes, bool isFolder)
         {
             DialogCreate(availableSiteConnections, listTypes, isFolder, null);
         }
@@ -26,7 +26,7 @@ namespace TelmeTro.SharePointItems
         /// Shows create dialog to queue topic for creation.
         /// </summary>
         /// <param name="sourceTopics"></param>
-        public static void DialogCreate(SPSiteConnections availableSiteConnections, List<O365Comm.Connectors.List.ListTypes> listTypes, bool isFolder, List<Topic> sourceTopics)
+        public static void DialogCreate(SPSiteConnections availableSiteConnections, List<DraraVan.Connectors.List.ListTypes> listTypes, bool isFolder, List<Topic> sourceTopics)
         {
             try
             {

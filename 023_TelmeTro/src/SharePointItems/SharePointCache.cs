@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 
 namespace TelmeTro.SharePointItems
 {

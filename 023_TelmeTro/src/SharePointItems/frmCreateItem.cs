@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Elnerex.MindManager.Interop;
-using Elnerex.MindManager.Extensibility;
 using Mm = Elnerex.MindManager.Interop;
-using O365Comm.Connectors;
-using O365Comm.Utilities;
+using DraraVan.Connectors;
+using DraraVan.Utilities;
 using TelmeTro.SiteConnections;
-using O365Comm.Exceptions;
 using TelmeTro.Commands;
-using O365Comm;
 using static TelmeTro.TelmeTro;
 using System.ComponentModel;
 using System.Linq;
@@ -33,8 +30,8 @@ namespace TelmeTro.SharePointItems
         /// </summary>
         private CreateItemMode _formMode = CreateItemMode.UseTopicAsSource;
         private bool _isFolder;
-        private O365Comm.Connectors.Site _selectedSite;
-        private O365Comm.Connectors.List _selectedList;
+        private DraraVan.Connectors.Site _selectedSite;
+        private DraraVan.Connectors.List _selectedList;
 
         // timers
         private Timer _siteConnectTimer;
@@ -311,7 +308,7 @@ namespace TelmeTro.SharePointItems
                 }
 
                 // _isFolder selects the new-folder page instead of the new-item page.
-                Uri createUri = O365Comm.Utilities.SharePoint.BuildCreateUri(_selectedList.CreateUri, null, _isFolder);
+                Uri createUri = DraraVan.Utilities.SharePoint.BuildCreateUri(_selectedList.CreateUri, null, _isFolder);
                 // open create item URL in embedded browser or external browser
                 if (MMAppContext.Instance.EmbeddedBrowser.IsBrowserAddInEnabled)
                 {
@@ -405,7 +402,7 @@ namespace TelmeTro.SharePointItems
                 DialogResult response = DialogResult.Yes;
                 string newUrl = txtNewSCUrl.Text.Trim();
                 // normalize URL
-                newUrl = O365Comm.Utilities.General.NormalizeSiteUrl(newUrl);
+                newUrl = DraraVan.Utilities.General.NormalizeSiteUrl(newUrl);
                 // Shows the normalized URL back to the user.
                 txtNewSCUrl.Text = newUrl;
 
@@ -802,7 +799,7 @@ namespace TelmeTro.SharePointItems
             this.btnOK = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
-            this.spSiteBrowser = new TelmeTro.UI_Components.SPSiteBrowser();
+            this.spSiteBrowser = new global::TelmeTro.UI_Components.SPSiteBrowser();
             this.txtNewSCUrl = new System.Windows.Forms.TextBox();
             this.btnAddNewSC = new System.Windows.Forms.Button();
             this.lblEnterAddress = new System.Windows.Forms.Label();
@@ -942,7 +939,7 @@ namespace TelmeTro.SharePointItems
             this.spSiteBrowser.Name = "spSiteBrowser";
             this.spSiteBrowser.Size = new System.Drawing.Size(169, 225);
             this.spSiteBrowser.TabIndex = 1;
-            this.spSiteBrowser.SiteSelected += new TelmeTro.UI_Components.SPSiteBrowser.SiteSelectedHandler(this.spSiteBrowser1_SiteSelected);
+            this.spSiteBrowser.SiteSelected += new global::TelmeTro.UI_Components.SPSiteBrowser.SiteSelectedHandler(this.spSiteBrowser1_SiteSelected);
             this.spSiteBrowser.Load += new System.EventHandler(this.spSiteBrowser1_Load);
             // 
             // txtNewSCUrl
@@ -1079,7 +1076,7 @@ namespace TelmeTro.SharePointItems
         private System.Windows.Forms.Button btnOK;
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.ColumnHeader columnHeader2;
-        private TelmeTro.UI_Components.SPSiteBrowser spSiteBrowser;
+        private global::TelmeTro.UI_Components.SPSiteBrowser spSiteBrowser;
         private System.Windows.Forms.SplitContainer splitContainer1;
         private System.Windows.Forms.TextBox txtNewSCUrl;
         private System.Windows.Forms.Button btnAddNewSC;

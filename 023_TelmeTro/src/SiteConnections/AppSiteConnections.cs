@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Extensibility;
 
-using TelmeTro.Forms;
-using TelmeTro.Forms.Login;
 using System.Drawing;
 using System.IO;
 

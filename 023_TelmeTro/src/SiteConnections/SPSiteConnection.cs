@@ -1,8 +1,8 @@
 using Elnerex.MindManager.Interop;
 using TelmeTro.Commands;
 using TelmeTro.ErrorsAndReporting;
-using O365Comm.Connectors;
-using O365Comm.Utilities;
+using DraraVan.Connectors;
+using DraraVan.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +31,7 @@ namespace TelmeTro.SiteConnections
 
             // Falls back to the raw site URL when no container URI can be built; that path is not
             // lower-cased.
-            Uri theUri = O365Comm.Utilities.General.BuildContainerUri(_siteURL);
+            Uri theUri = DraraVan.Utilities.General.BuildContainerUri(_siteURL);
             if (theUri != null)
             {
                 _siteURL = theUri.ToString();
@@ -45,7 +45,7 @@ namespace TelmeTro.SiteConnections
             this._displayName = displayName;
             // Lower-cased before normalising, so connections built from URLs differing only in
             // case get the same stored URL.
-            this._siteURL = O365Comm.Utilities.General.BuildContainerUri(siteURL.ToLowerInvariant()).ToString();
+            this._siteURL = DraraVan.Utilities.General.BuildContainerUri(siteURL.ToLowerInvariant()).ToString();
             _key = createConnectionKey();
         }
         #endregion
@@ -110,7 +110,7 @@ namespace TelmeTro.SiteConnections
             {
                 // Every assignment is normalised, including the appended "/" in AddSiteConnection
                 // and LoadConnections and values read from XML.
-                _siteURL = O365Comm.Utilities.General.BuildContainerUri(value.ToLowerInvariant()).ToString();
+                _siteURL = DraraVan.Utilities.General.BuildContainerUri(value.ToLowerInvariant()).ToString();
             }
         }
         public DateTime LastSuccessfulConnection
@@ -984,7 +984,7 @@ namespace TelmeTro.SiteConnections
 
                     // Throws for a URL that is not absolute; the catch then returns false although
                     // the connection is already removed from the list.
-                    O365Comm.REST.AuthorizationsManager.RemoveAuthorization(new Uri(sc.SiteUrl), true);
+                    DraraVan.REST.AuthorizationsManager.RemoveAuthorization(new Uri(sc.SiteUrl), true);
                     crm = null;
                     sc = null;
                 }

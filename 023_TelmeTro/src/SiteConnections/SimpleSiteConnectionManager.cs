@@ -1,4 +1,3 @@
-using TelmeTro.Service;
 using System;
 using System.Drawing;
 using System.IO;
@@ -15,7 +14,7 @@ namespace TelmeTro.SiteConnections
         /// Keyed list view of connections. Each item's Name and Tag both hold the connection Key,
         /// and lookups by key depend on that.
         /// </summary>
-        private SharePointConnector.SPSiteConnections _siteConnections;
+        private SPSiteConnections _siteConnections;
 
         public SimpleSiteConnectionManager()
         {
@@ -36,7 +35,7 @@ namespace TelmeTro.SiteConnections
         }
         #region Methods
 
-        public SharePointConnector.SPSiteConnections SiteConnections
+        public SPSiteConnections SiteConnections
         {
             set
             {
@@ -75,11 +74,11 @@ namespace TelmeTro.SiteConnections
         /// <param name="defaultName">the default Name</param>
         /// <param name="defaultURL">The default URL</param>
         /// <returns></returns>
-        public static SharePointConnector.SPSiteConnection PromptForNewSiteConnection(SharePointConnector.SPSiteConnections siteConnections,
+        public static SPSiteConnection PromptForNewSiteConnection(SPSiteConnections siteConnections,
             string defaultName, string defaultURL, IWin32Window parentWindow = null)
         {
             Logging.EnteringMethod();
-            SharePointConnector.SPSiteConnection returnValue = null;
+            SPSiteConnection returnValue = null;
             try
             {
                 Logging.Log("Instantiating frmEditSiteConnection");
@@ -112,8 +111,8 @@ namespace TelmeTro.SiteConnections
         /// <param name="siteConnections">The Site Connections</param>
         /// <param name="siteConnection">A site connection to edit</param>
         /// <returns>True if a Site Connection edit was performed, False otherwise.</returns>
-        public static bool editSiteConnection(SharePointConnector.SPSiteConnections siteConnections,
-             SharePointConnector.SPSiteConnection aSiteConnection, IWin32Window parentWindow = null)
+        public static bool editSiteConnection(SPSiteConnections siteConnections,
+             SPSiteConnection aSiteConnection, IWin32Window parentWindow = null)
         {
             Logging.EnteringMethod();
             bool returnValue = false;
@@ -163,7 +162,7 @@ namespace TelmeTro.SiteConnections
             {
                 // Items are inserted at the current end, so they follow collection order. Because
                 // Sorting is Ascending, the view still reorders them by display name.
-                foreach (SharePointConnector.SPSiteConnection siteConnection in _siteConnections.Items)
+                foreach (SPSiteConnection siteConnection in _siteConnections.Items)
                 {
                     addSiteConnectionToList(siteConnection, listView1.Items.Count);
                 }
@@ -171,7 +170,7 @@ namespace TelmeTro.SiteConnections
             updateButtonStates();
         }
 
-        private void addSiteConnectionToList(SharePointConnector.SPSiteConnection siteConnection, int index)
+        private void addSiteConnectionToList(SPSiteConnection siteConnection, int index)
         {
             Logging.EnteringMethod();
             try
@@ -282,7 +281,7 @@ namespace TelmeTro.SiteConnections
         {
             if (_siteConnections.ContainsSiteConnectionKey(siteConnectionKey))
             {
-                SharePointConnector.SPSiteConnection siteConnection = _siteConnections.GetSiteConnection(siteConnectionKey);
+                SPSiteConnection siteConnection = _siteConnections.GetSiteConnection(siteConnectionKey);
                 bool siteConnectionUpdated = editSiteConnection(_siteConnections, siteConnection, this);
                 if (siteConnectionUpdated)
                 {
@@ -378,7 +377,7 @@ namespace TelmeTro.SiteConnections
                         if (File.Exists(saveFileDialog1.FileName))
                         {
                             //the file exists, so scrub the user-specific data                                        
-                            SharePointConnector.SPSiteConnections.ClearUserData(saveFileDialog1.FileName);
+                            SPSiteConnections.ClearUserData(saveFileDialog1.FileName);
                         }
                     }
                 }
@@ -418,7 +417,7 @@ namespace TelmeTro.SiteConnections
         /// <param name="e"></param>
         private void btnAddSiteConnection_Click(object sender, EventArgs e)
         {
-            SharePointConnector.SPSiteConnection newSiteConnection =
+            SPSiteConnection newSiteConnection =
                 PromptForNewSiteConnection(_siteConnections, string.Empty, string.Empty, this);
             if (newSiteConnection != null)
             {

@@ -7,8 +7,8 @@ namespace TelmeTro.SiteConnections
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        private SharePointConnector.SPSiteConnection _siteConnection;
-        private SharePointConnector.SPSiteConnections _siteConnections;
+        private SPSiteConnection _siteConnection;
+        private SPSiteConnections _siteConnections;
         private System.Windows.Forms.IWin32Window _currentAppWindow;
 
         /// <summary>

@@ -1,5 +1,4 @@
-using TelmeTro.Service;
-using O365Comm.Utilities;
+using DraraVan.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -35,7 +34,7 @@ namespace TelmeTro.SiteConnections
             txtSiteURL.Text = defaultURL;
         }
 
-        public SharePointConnector.SPSiteConnections SiteConnections
+        public SPSiteConnections SiteConnections
         {
             set
             {
@@ -48,7 +47,7 @@ namespace TelmeTro.SiteConnections
         /// Setting this puts the dialog in edit mode and copies the model into the controls at
         /// once. The value must therefore be non-null.
         /// </summary>
-        public SharePointConnector.SPSiteConnection SiteConnection
+        public SPSiteConnection SiteConnection
         {
             set
             {
@@ -93,7 +92,7 @@ namespace TelmeTro.SiteConnections
             bool result = true;
             try
             {
-                if (!SharePointConnector.SPSiteConnections.IsValidUrl(siteUrl, false))
+                if (!SPSiteConnections.IsValidUrl(siteUrl, false))
                 {
                     result = false;
                 }
@@ -105,13 +104,13 @@ namespace TelmeTro.SiteConnections
                 else 
                 {                   
                     //check if the specified url is already in use
-                    List<SharePointConnector.SPSiteConnection> colliders = _siteConnections.GetSiteConnectionsByUrl(siteUrl);
+                    List<SPSiteConnection> colliders = _siteConnections.GetSiteConnectionsByUrl(siteUrl);
                     //..we want to exclude the site connection that this dialog is editing
                     if (colliders != null && _siteConnection != null )
                     {
                         // The connection being edited may itself appear among the matches. It is
                         // dropped by Key so it never counts as its own duplicate.
-                        colliders.RemoveAll(delegate (SharePointConnector.SPSiteConnection connection)
+                        colliders.RemoveAll(delegate (SPSiteConnection connection)
                         {
                             return connection.Key == _siteConnection.Key;
                         }
@@ -175,7 +174,7 @@ namespace TelmeTro.SiteConnections
                         bool isNewConnection = (_siteConnection == null);
                         if (isNewConnection)
                         {
-                            _siteConnection = new SharePointConnector.SPSiteConnection();
+                            _siteConnection = new SPSiteConnection();
                         }
 
                         // A new connection object is created before validation ends, so on an
@@ -215,7 +214,7 @@ namespace TelmeTro.SiteConnections
         /// registration into line with the URL. It saves the whole collection and returns true when
         /// an authentication callback will close the dialog.
         /// </summary>
-        private bool updateSiteConnection(SharePointConnector.SPSiteConnection siteConnection, string siteName, string siteUrl,
+        private bool updateSiteConnection(SPSiteConnection siteConnection, string siteName, string siteUrl,
             bool tryWindowsCredentialsFirst, bool isNewConnection)
         {
             // Resource lists are keyed by the lower-cased URL, so the old key has to be captured
@@ -290,7 +289,7 @@ namespace TelmeTro.SiteConnections
             }
 
             //save the site connection
-            SharePointConnector.SPSiteConnections.Store(_siteConnections);
+            SPSiteConnections.Store(_siteConnections);
             // Clearing the local drops this method's reference to the COM object. It does not
             // release the object.
             resourceManager = null; //<--release COM object
@@ -303,7 +302,7 @@ namespace TelmeTro.SiteConnections
         /// </summary>
         private void siteConnection_AuthenticationFinished(object Sender)
         {
-            (Sender as SharePointConnector.SPSiteConnection).AuthenticationFinished -= siteConnection_AuthenticationFinished;
+            (Sender as SPSiteConnection).AuthenticationFinished -= siteConnection_AuthenticationFinished;
             Action siteConnectionQueued = delegate
             {
                 Enabled = true;

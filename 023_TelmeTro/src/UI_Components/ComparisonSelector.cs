@@ -1,8 +1,7 @@
 using System;
 using System.Windows.Forms;
-using O365Comm.Serialize.SearchRequest;
-using O365Comm.Connectors;
-using O365Comm.Connectors.Predicate;
+using DraraVan.Connectors;
+using static DraraVan.Connectors.Predicate;
 using System.ComponentModel;
 using System.Collections.Generic;
 namespace TelmeTro.UI_Components
@@ -123,7 +122,7 @@ namespace TelmeTro.UI_Components
         #region public methods
         public void Initialize(SPUtils.GeneralDataType dataType)
         {
-            Initialize(dataType, Comparisons.Empty);
+            Initialize(dataType, Comparisons.IsNull);
         }
         public void Initialize(SPUtils.GeneralDataType dataType, Comparisons defaultSelection)
         {
@@ -207,7 +206,7 @@ namespace TelmeTro.UI_Components
         private void selectRangeComparison()
         {
                 // Range is not a real comparison, so the stored value is reset to Empty.
-                _selectedComparison = Comparisons.Empty;
+                _selectedComparison = Comparisons.IsNull;
                 selectComparison(this.RangeComparison);
         }
         private void selectComparison(Comparisons aComparison)
@@ -215,7 +214,7 @@ namespace TelmeTro.UI_Components
             string compText = "";
             // Empty maps to the "all" entry only when that entry was added; otherwise Empty goes
             // through the normal text lookup.
-            if (aComparison == Comparisons.Empty && _includeAllComparison)
+            if (aComparison == Comparisons.IsNull && _includeAllComparison)
             {
                 compText = getAllComparison();
             }

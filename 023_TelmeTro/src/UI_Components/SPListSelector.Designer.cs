@@ -16,7 +16,7 @@ namespace TelmeTro.UI_Components
         private void InitializeComponent()
         {
             this.cbViewNames = new System.Windows.Forms.ComboBox();
-            this.lstListItems = new TelmeTro.UI_Components.CustomListView();
+            this.lstListItems = new global::TelmeTro.UI_Components.CustomListView();
             this.spSiteNameHeader = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
             this.spListNameHeader = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
             this.spViewNameHeader = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));

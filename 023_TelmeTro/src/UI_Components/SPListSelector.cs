@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using O365Comm.Utilities;
-using O365Comm.Connectors;
-using O365Comm.ExceptionsEx;
+using DraraVan.Utilities;
+using DraraVan.Connectors;
 using TelmeTro.SiteConnections;
 using TelmeTro.Data;
 using TelmeTro.Commands;
@@ -29,7 +28,7 @@ namespace TelmeTro.UI_Components
 
         private SPSiteConnections _siteConnections = null;
         private List<SPSiteListView> _siteListViews = new List<SPSiteListView>();
-        private List<O365Comm.Connectors.List.ListTypes> _listTypes = new List<O365Comm.Connectors.List.ListTypes>();
+        private List<DraraVan.Connectors.List.ListTypes> _listTypes = new List<DraraVan.Connectors.List.ListTypes>();
         private SortedList<string, SPListsRetriever> _listsRetrievers = new SortedList<string, SPListsRetriever>();
         private bool _listRetrievalIncomplete = false;
         private bool _allRetrieversExecuted = false;
@@ -512,7 +511,7 @@ namespace TelmeTro.UI_Components
         /// </summary>
         private void addSPListToListControl(List aList)
         {
-            aList.ReadViewsCompleted += new BaseConnector.O365CommSharePointCallback(aList_ReadViewsCompleted);
+            aList.ReadViewsCompleted += new BaseConnector.DraraVanSharePointCallback(aList_ReadViewsCompleted);
             aList.ReadViews(false);
         }
 
@@ -557,7 +556,7 @@ namespace TelmeTro.UI_Components
         private void aList_ReadViewsCompleted(object sender)
         {
             List aList = sender as List;
-            aList.ReadViewsCompleted -= new BaseConnector.O365CommSharePointCallback(aList_ReadViewsCompleted);
+            aList.ReadViewsCompleted -= new BaseConnector.DraraVanSharePointCallback(aList_ReadViewsCompleted);
 
             Action action = (() =>
             {

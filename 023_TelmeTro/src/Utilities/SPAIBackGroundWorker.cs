@@ -3,8 +3,8 @@ using System.Linq;
 using System.ComponentModel;
 using System.Threading;
 using TelmeTro.UI_Components;
-using O365Comm.Connectors;
-using O365Comm.Utilities;
+using DraraVan.Connectors;
+using DraraVan.Utilities;
 
 namespace TelmeTro.Utilities
 {

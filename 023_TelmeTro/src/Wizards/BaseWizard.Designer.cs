@@ -17,7 +17,7 @@ namespace TelmeTro.Wizards
 
         private void InitializeComponent()
         {
-            this.wizzardNavigator1 = new TelmeTro.Wizards.Navigator.Navigator();
+            this.wizzardNavigator1 = new global::TelmeTro.Wizards.Navigator.Navigator();
             this.SuspendLayout();
             // 
             // wizzardNavigator1
@@ -42,6 +42,6 @@ namespace TelmeTro.Wizards
 
         #endregion
 
-        private TelmeTro.Wizards.Navigator.Navigator wizzardNavigator1;
+        private global::TelmeTro.Wizards.Navigator.Navigator wizzardNavigator1;
     }
 }

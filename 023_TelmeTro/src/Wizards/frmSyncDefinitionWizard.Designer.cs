@@ -18,7 +18,7 @@ namespace TelmeTro.Wizards
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmSyncDefinitionWizard));
-            this.syncDefWizard = new TelmeTro.Wizards.WizardSyncDef();
+            this.syncDefWizard = new global::TelmeTro.Wizards.WizardSyncDef();
             this.SuspendLayout();
             // 
             // syncDefWizard
@@ -52,6 +52,6 @@ namespace TelmeTro.Wizards
 
         #endregion
 
-        private TelmeTro.Wizards.WizardSyncDef syncDefWizard;
+        private global::TelmeTro.Wizards.WizardSyncDef syncDefWizard;
     }
 }

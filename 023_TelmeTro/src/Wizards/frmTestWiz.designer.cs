@@ -29,7 +29,7 @@ namespace TelmeTro.Wizards
     private void InitializeComponent()
     {
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmTestWiz));
-      this.baseWizard1 = new TelmeTro.Wizards.BaseWizard();
+      this.baseWizard1 = new global::TelmeTro.Wizards.BaseWizard();
       this.SuspendLayout();
       // 
       // baseWizard1

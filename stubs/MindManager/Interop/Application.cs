@@ -24,5 +24,15 @@ namespace Elnerex.MindManager.Interop
         FileDialog GetFileDialog(MmFileDialogType dialogType);
         /// <summary>Licence state: the stand-in answers expired.</summary>
         bool GetProductExpired();
+        Options Options { get; }
+        ControlStripTypeRegistry ControlStripTypeRegistry { get; }
+        BusinessTypeRegistry BusinessTypeRegistry { get; }
+        OptionPanes OptionPanes { get; }
+        TaskPanes TaskPanes { get; }
+        void SetCustomAttributeIsModifyingDocument(string pNamespaceUri, bool isModifying);
+        void SetCustomAttributeEmitsUndoHistory(string pNamespaceUri, bool emitsUndo);
+        void ShowHelp(int helpId);
+        /// <summary>Trial state: the stand-in answers expired.</summary>
+        bool GetTrialExpired();
     }
 }

@@ -6,5 +6,11 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface BusinessTopic { }
+    public interface BusinessTopic
+    {
+        string BusinessTypeUri { get; set; }
+        string BusinessTypeVariationUri { get; set; }
+        /// <summary>Raises the business type's Refresh for this topic.</summary>
+        void Refresh();
+    }
 }

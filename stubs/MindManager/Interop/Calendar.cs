@@ -9,6 +9,8 @@ namespace Elnerex.MindManager.Interop
     public interface Calendar
     {
         bool IsValid { get; }
+        /// <summary>Working hours of a day.</summary>
+        int WorkHours { get; }
         string CurrencySymbol { get; }
         int DecimalPlaces { get; }
         MmPositiveCurrencyRepresentation PositiveCurrencyRepresentation { get; }

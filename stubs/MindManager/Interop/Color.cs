@@ -6,5 +6,9 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Color { }
+    public interface Color
+    {
+        void SetARGB(byte alpha, byte red, byte green, byte blue);
+        void GetARGB(out byte alpha, out byte red, out byte green, out byte blue);
+    }
 }

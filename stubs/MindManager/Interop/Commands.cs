@@ -11,5 +11,7 @@ namespace Elnerex.MindManager.Interop
         int Count { get; }
         /// <summary>Registers a command of the add-in with the given ProgId under an internal name.</summary>
         Command Add(string pProgId, string pInternalName);
+        /// <summary>Adds a file type of the add-in to the host's Save As (description, extension without the dot).</summary>
+        ExportFilter AddExportFilter(string pProgId, string pInternalName, string pDescription, string pExtension);
     }
 }

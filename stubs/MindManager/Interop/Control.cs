@@ -9,5 +9,9 @@ namespace Elnerex.MindManager.Interop
     public interface Control
     {
         void Delete();
+        void RemoveAllItems();
+        string Caption { get; }
+        /// <summary>The controls of a drop-down (two-part button, popup menu).</summary>
+        Controls Controls { get; }
     }
 }

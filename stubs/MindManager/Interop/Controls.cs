@@ -6,5 +6,10 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Controls : IControls { }
+    public interface Controls : IControls
+    {
+        /// <summary>A button running pCommand from its main part, with a drop-down of its own Controls.</summary>
+        Control AddTwoPartButton(Command pCommand, int index = 0);
+        Control AddSeparator(int index = 0);
+    }
 }

@@ -10,5 +10,11 @@ namespace Elnerex.MindManager.Interop
     public interface CustomProperty
     {
         string CustomPropertyName { get; }
+        string Uri { get; }
+        object Value { get; }
+        bool Basic { get; }
+        /// <summary>The value as the host shows it (formatted text).</summary>
+        string DisplayValue { get; }
+        CustomPropertyFormat CustomPropertyFormat { get; }
     }
 }

@@ -9,5 +9,6 @@ namespace Elnerex.MindManager.Interop
     /// <summary>The custom properties of a topic.</summary>
     public interface CustomPropertyCollection : IEnumerable
     {
+        int Count { get; }
     }
 }

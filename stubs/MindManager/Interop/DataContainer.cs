@@ -6,5 +6,10 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface DataContainer { }
+    public interface DataContainer
+    {
+        CustomProperties CustomProperties { get; }
+        MmDataContainerType DataContainerType { get; }
+        bool Visible { get; set; }
+    }
 }

@@ -13,5 +13,6 @@ namespace Elnerex.MindManager.Interop
     {
         /// <summary>The whole map as XML (root ap:Map).</summary>
         string Xml { get; }
+        DocumentBars DocumentBars { get; }
     }
 }

@@ -6,5 +6,9 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Events { }
+    public interface Events
+    {
+        /// <summary>Registers a document event for the flags; eventFlag/time/source/extra arrive with Fire.</summary>
+        Event AddDocumentEvent(int eventFlags, bool notifyBefore, bool notifyAfter, object pFilter);
+    }
 }

@@ -12,6 +12,9 @@ namespace Elnerex.MindManager.Interop
         MapMarkerIcon Icon { get; }
         MapMarkerPriority Priority { get; }
         MapMarkerPercentage Percentage { get; }
+        /// <summary>The kind of group the marker belongs to.</summary>
+        MmMapMarkerGroupType Type { get; }
+        void Delete();
     }
 
     /// <summary>The priority of a priority map marker.</summary>

@@ -6,5 +6,8 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface MapMarkerGroup : IMapMarkerGroup { }
+    public interface MapMarkerGroup : IMapMarkerGroup
+    {
+        MapMarker AddStockIconMarker(string pLabel, MmStockIcon stockIcon);
+    }
 }

@@ -11,5 +11,6 @@ namespace Elnerex.MindManager.Interop
         bool IsValid { get; }
         MapMarker FindStockIconMarker(MmStockIcon stockIcon);
         MapMarker FindCustomIconMarker(string customIconSignature);
+        MapMarkerGroup AddIconMarkerGroup(string pName);
     }
 }

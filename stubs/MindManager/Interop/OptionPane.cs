@@ -6,5 +6,11 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface OptionPane : IOptionPaneEvents_Event { }
+    public interface OptionPane : IOptionPaneEvents_Event
+    {
+        bool IsValid { get; }
+        /// <summary>Opens the host's options on this page (InitializeData, then Submit when confirmed).</summary>
+        void Show();
+        void Delete();
+    }
 }

@@ -6,5 +6,10 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface RibbonGroups : IRibbonGroups { }
+    public interface RibbonGroups : IRibbonGroups
+    {
+        int Count { get; }
+        /// <summary>Adds a group at index with its display name, URI and image.</summary>
+        RibbonGroup Add(int index, string pDisplayName, string pUri, string pImagePath);
+    }
 }

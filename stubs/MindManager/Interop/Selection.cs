@@ -10,5 +10,12 @@ namespace Elnerex.MindManager.Interop
     public interface Selection : IEnumerable
     {
         int Count { get; }
+        bool IsEmpty { get; }
+        /// <summary>Whether the object is selected.</summary>
+        bool this[IDocumentObject pDocumentObject] { get; }
+        /// <summary>The first selected topic; null when no topic is selected.</summary>
+        Topic PrimaryTopic { get; }
+        void Add(object pObject);
+        void RemoveAll();
     }
 }

@@ -6,5 +6,9 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Title { }
+    public interface Title
+    {
+        string Text { get; set; }
+        bool ReadOnly { get; set; }
+    }
 }

@@ -12,5 +12,23 @@ namespace Elnerex.MindManager.Interop
         Relationships AllRelationships { get; }
         Notes Notes { get; }
         Relationships UnfilteredRelationships { get; }
+        CustomAttributes this[string pNamespaceUri] { get; }
+        bool ContainsAttributesNamespace(string pNamespaceUri);
+        bool ContainsControlStripType(string pUri);
+        void AddControlStripType(string pUri);
+        void RemoveControlStripType(string pUri);
+        void CenterInView();
+        bool IsMainTopic { get; }
+        bool IsSubTopic { get; }
+        bool IsFloatingTopic { get; }
+        bool IsCalloutTopic { get; }
+        bool IsFlowchart { get; }
+        /// <summary>Sets the topic's image from a picture file.</summary>
+        Image CreateImage(string pPath);
+        Color TextColor { get; }
+        Color FillColor { get; }
+        /// <summary>Every icon of the topic (markers and user icons).</summary>
+        Icons AllIcons { get; }
+        Icons UserIcons { get; }
     }
 }

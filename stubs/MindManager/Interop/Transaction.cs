@@ -6,5 +6,13 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Transaction { }
+    /// <summary>An undoable change: Start raises Execute with the document.</summary>
+    public interface Transaction
+    {
+        event ITransactionEvents_ExecuteEventHandler Execute;
+        void Start();
+        void Commit();
+        bool IsUndoable { get; set; }
+        bool IsExecuting { get; }
+    }
 }

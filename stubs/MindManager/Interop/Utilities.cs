@@ -6,5 +6,9 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Utilities { }
+    public interface Utilities
+    {
+        /// <summary>A theme colour as a Win32 colour value.</summary>
+        int GetSystemColor(MmSystemColor color);
+    }
 }

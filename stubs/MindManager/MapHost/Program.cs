@@ -1,6 +1,6 @@
 // Stands in for the mind-map host program. MapHost does the host's part and no more:
 //   mono MapHost.exe --addin <add-in dll> [--open <outline>] [--select <topic text>]... [--click <command caption>]...
-//                    [--answer-file <path>] [--save <outline>]
+//                    [--answer-file <path>] [--save <outline>] [--wait <seconds>]
 // It creates the stand-in Application, connects the add-in's IDTExtensibility2 class as the host does, prints
 // the commands it registered, opens the outline as the active map, selects topics, clicks commands
 // (UpdateState, then Click, also behind a check that disables the command), answers the host's own file
@@ -35,6 +35,7 @@ namespace Elnerex.MindManager.Host
         public static int Run(string[] args, TextWriter output)
         {
             string addInPath = null, openPath = null, savePath = null, answerFile = null;
+            int waitSeconds = 0;
             var selects = new List<string>();
             var clicks = new List<string>();
             for (int i = 0; i < args.Length; i++)
@@ -48,6 +49,7 @@ namespace Elnerex.MindManager.Host
                     case "--click": clicks.Add(value); i++; break;
                     case "--answer-file": answerFile = value; i++; break;
                     case "--save": savePath = value; i++; break;
+                    case "--wait": waitSeconds = int.Parse(value); i++; break;
                     default:
                         output.WriteLine("usage: MapHost --addin <dll> [--open <outline>] [--select <topic text>]... " +
                                          "[--click <command caption>]... [--answer-file <path>] [--save <outline>]");
@@ -78,15 +80,18 @@ namespace Elnerex.MindManager.Host
                 {
                     output.WriteLine("command '{0}' ({1}.{2}, menu {3})", command.Caption, command.ProgId, command.InternalName, command.DynamicMenu);
                 }
+                application.HostRibbon.Print(output);
 
                 if (openPath != null)
                 {
                     MapFormats.OpenOutline(application, openPath);
                     output.WriteLine("opened {0}", openPath);
+                    application.HostEvents.Raise(Elnerex.MindManager.Interop.MmEventFlag.mmEventFlagDocumentActivate, application.HostActiveDocument);
                 }
                 foreach (string text in selects)
                 {
-                    HostTopic topic = application.HostActiveDocument == null ? null : Find(application.HostActiveDocument.HostCentralTopic, text);
+                    HostTopic topic = application.HostActiveDocument == null ? null : Find(application.HostActiveDocument.HostCentralTopic, text)
+                                      ?? application.HostActiveDocument.HostFloatingTopics.Select(f => Find(f, text)).FirstOrDefault(f => f != null);
                     if (topic == null)
                     {
                         output.WriteLine("select: no topic '{0}' in the active map", text);
@@ -94,10 +99,20 @@ namespace Elnerex.MindManager.Host
                     }
                     application.HostActiveDocument.HostSelection.Items.Add(topic);
                     output.WriteLine("selected '{0}'", text);
+                    application.HostEvents.Raise(Elnerex.MindManager.Interop.MmEventFlag.mmEventFlagSelectionChanged, application.HostActiveDocument);
                 }
                 foreach (string caption in clicks)
                 {
                     Click(application, caption, output);
+                }
+                // --wait: the user works in the add-in's windows (task panes, dialogs) until they are closed or
+                // the seconds are up; then the host prints the map.
+                var waited = System.Diagnostics.Stopwatch.StartNew();
+                while (waited.Elapsed.TotalSeconds < waitSeconds &&
+                       System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f != window && f.Visible))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
                 }
 
                 if (application.HostActiveDocument != null)
@@ -105,7 +120,15 @@ namespace Elnerex.MindManager.Host
                     MapFormats.Print(application.HostActiveDocument, output);
                     if (savePath != null)
                     {
-                        MapFormats.SaveOutline(application.HostActiveDocument, savePath);
+                        HostExportFilter filter = application.HostCommands.ExportFilters.FirstOrDefault(
+                            f => string.Equals(Path.GetExtension(savePath).TrimStart('.'), f.Extension, StringComparison.OrdinalIgnoreCase));
+                        if (filter != null)
+                        {
+                            // Save As in a file type an add-in added: the host hands the map to the add-in.
+                            bool succeeded = filter.RaiseExport(application.HostActiveDocument, Path.GetFullPath(savePath));
+                            output.WriteLine("save as '{0}' ({1}): {2}", filter.Description, filter.InternalName, succeeded ? "succeeded" : "failed");
+                        }
+                        else MapFormats.SaveOutline(application.HostActiveDocument, savePath);
                         output.WriteLine("saved {0}", savePath);
                     }
                 }

@@ -1,4 +1,3 @@
-using Mondo.Common;
 using TelmeTro.Wizards.Stages;
 using System.Windows.Forms;
 namespace TelmeTro.Wizards.StageManagers

@@ -1,5 +1,4 @@
 using TelmeTro.Wizards.Stages;
-using Mondo.Common;
 
 namespace TelmeTro.Wizards.StageManagers
 {

@@ -4,20 +4,15 @@ using System.Windows.Forms;
 using System.Drawing;
 
 // Our Namespaces
-using Elnerex.Core;
-using Elnerex.Core.Tasks;
-using Elnerex.Core.Automation;
 using System.Xml.XPath;
 using System.Threading;
-using Utils;
 
 // Connectors namespaces
-using O365Comm.Connectors;
-using O365Comm.Connectors.List;
-using SPUtils;
-using O365Comm.Connectors.Query;
-using O365Comm.Connectors.Predicate;
-using O365Comm.Connectors.Data;
+using DraraVan.Connectors;
+using static DraraVan.Connectors.List;
+using static DraraVan.Connectors.Query;
+using static DraraVan.Connectors.Predicate;
+using DraraVan.Data;
 
 using TelmeTro.Filter_Components;
 using TelmeTro.Commands;
@@ -36,9 +31,9 @@ namespace TelmeTro.Wizards.Stages
         /// Working query rebuilt from the filter controls. It is replaced wholesale on each rebuild
         /// rather than edited.
         /// </summary>
-        protected O365Comm.Connectors.Query _spQuery;
+        protected DraraVan.Connectors.Query _spQuery;
 
-        protected O365Comm.Connectors.List.ListTypes _listType;
+        protected DraraVan.Connectors.List.ListTypes _listType;
 
 
         // Object that holds our IUIFilter controls. This needs to be populated

@@ -28,7 +28,7 @@ namespace TelmeTro.Wizards.Stages
     {
       get
       {
-        var sumData = new SummaryTextBuilder();
+        var sumData = new SimpleTextBuilder();
 
         // Summary shows the header followed by the name, at indent level 1.
         sumData.addTextLine(TelmeTro.Summary_EnterName_Header + " " + DisplayName, 1);

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using TelmeTro.Data;
-using O365Comm.Connectors;
-using O365Comm.Connectors.Query;
-using O365Comm.Utils;
-using Utils;
+using DraraVan.Connectors;
+using static DraraVan.Connectors.Query;
+using static TelmeTro.Utils;
 
 namespace TelmeTro.Wizards.Stages
 {
@@ -18,7 +17,7 @@ namespace TelmeTro.Wizards.Stages
         /// Starts as true, so the lists are loaded the first time the stage is shown.
         /// </summary>
         private bool _listsRefreshRequired = true;
-        private TelmeTro.SiteConnections.SPSiteConnections _lastUsedSiteConnections;
+        private global::TelmeTro.SiteConnections.SPSiteConnections _lastUsedSiteConnections;
         /// <summary>
         /// This may be null until it is assigned. No null check is made here.
         /// </summary>
@@ -43,7 +42,7 @@ namespace TelmeTro.Wizards.Stages
             set { _listsRefreshRequired = value; }
         }
 
-        public TelmeTro.SiteConnections.SPSiteConnections LastUsedSiteConnections
+        public global::TelmeTro.SiteConnections.SPSiteConnections LastUsedSiteConnections
         {
             get { return _lastUsedSiteConnections; }
             set { _lastUsedSiteConnections = value; }
@@ -55,7 +54,7 @@ namespace TelmeTro.Wizards.Stages
         {
             get
             {
-                SummaryTextBuilder sb = new SummaryTextBuilder();
+                SimpleTextBuilder sb = new SimpleTextBuilder();
                 sb.addTextLine(
                     TelmeTro.Summary_SelectLists_Header,
                     1);
@@ -101,7 +100,7 @@ namespace TelmeTro.Wizards.Stages
 
         #region Public properties
 
-        public List<O365Comm.Connectors.List.ListTypes> ListTypes
+        public List<DraraVan.Connectors.List.ListTypes> ListTypes
         {
             get { return _syncDef.ObjectTypes; }
             set

@@ -19,12 +19,12 @@ namespace TelmeTro.Wizards.Stages
         {
             get
             {
-                SummaryTextBuilder stb = new SummaryTextBuilder();
+                SimpleTextBuilder stb = new SimpleTextBuilder();
                 stb.addTextLine(TelmeTro.Summary_Sites_Header, 1);
 
                 // Lists one indented line per connection under the header; with no connections
                 // only the header is shown.
-                foreach (TelmeTro.SiteConnections.SPSiteConnection conn in _syncDef.SiteConnections.Items)
+                foreach (global::TelmeTro.SiteConnections.SPSiteConnection conn in _syncDef.SiteConnections.Items)
                 {
                     stb.addTextLine(conn.DisplayName, 1, Utils.DefaultSummaryIndent);
                 }
@@ -57,7 +57,7 @@ namespace TelmeTro.Wizards.Stages
                 TelmeTro.Wiz_SelectSites_LongTitle, "", StageKey);
         }
 
-        public override void initializeFromSyncDef(TelmeTro.Data.SyncDefinition mapPartDefinition)
+        public override void initializeFromSyncDef(global::TelmeTro.Data.SyncDefinition mapPartDefinition)
         {
             base.initializeFromSyncDef(mapPartDefinition);
         }

@@ -2,7 +2,7 @@ using TelmeTro.Data;
 using TelmeTro.Wizards;
 using System;
 using System.Collections.Generic;
-using static O365Comm.Connectors.List;
+using static DraraVan.Connectors.List;
 
 namespace TelmeTro.Wizards.Stages
 {
@@ -47,7 +47,7 @@ namespace TelmeTro.Wizards.Stages
         {
             get
             {
-                SummaryTextBuilder stb = new SummaryTextBuilder();
+                SimpleTextBuilder stb = new SimpleTextBuilder();
                 // The plural header is used only for two or more types; zero or one type gets the
                 // singular header.
                 string summHeader = _syncDef.ObjectTypes.Count > 1 ? TelmeTro.Summary_ListTypes_Header : TelmeTro.Summary_ListType_Header;
@@ -121,7 +121,7 @@ namespace TelmeTro.Wizards.Stages
                     TelmeTro.Wiz_SelectType_LongTitle, "", StageKey);
         }
 
-        public override void initializeFromSyncDef(TelmeTro.Data.SyncDefinition mapPartDefinition)
+        public override void initializeFromSyncDef(global::TelmeTro.Data.SyncDefinition mapPartDefinition)
         {
             base.initializeFromSyncDef(mapPartDefinition);
         }

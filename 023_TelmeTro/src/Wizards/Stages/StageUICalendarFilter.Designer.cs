@@ -34,11 +34,11 @@ namespace TelmeTro.Wizards.Stages
       this.mainPanel = new System.Windows.Forms.Panel();
       this.lblEnd = new System.Windows.Forms.Label();
       this.lblStart = new System.Windows.Forms.Label();
-      this.filterUICreatedBy = new TelmeTro.Filter_Components.filterUIUser();
-      this.filterUIEndDate = new TelmeTro.Filter_Components.filterUIDate();
-      this.filterUIStartDate = new TelmeTro.Filter_Components.filterUIDate();
+      this.filterUICreatedBy = new global::TelmeTro.Filter_Components.filterUIUser();
+      this.filterUIEndDate = new global::TelmeTro.Filter_Components.filterUIDate();
+      this.filterUIStartDate = new global::TelmeTro.Filter_Components.filterUIDate();
       this.lblCreated = new System.Windows.Forms.Label();
-      this.filterUIKeywordsSimple = new TelmeTro.Filter_Components.filterUIKeywordsSimple();
+      this.filterUIKeywordsSimple = new global::TelmeTro.Filter_Components.filterUIKeywordsSimple();
       this.mainPanel.SuspendLayout();
       this.SuspendLayout();
       // 
@@ -91,7 +91,7 @@ namespace TelmeTro.Wizards.Stages
       this.filterUICreatedBy.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                   | System.Windows.Forms.AnchorStyles.Right)));
       this.filterUICreatedBy.BackColor = System.Drawing.Color.Transparent;
-      this.filterUICreatedBy.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.None;
+      this.filterUICreatedBy.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
       this.filterUICreatedBy.Location = new System.Drawing.Point(76, 74);
       this.filterUICreatedBy.Margin = new System.Windows.Forms.Padding(0);
       this.filterUICreatedBy.Name = "filterUICreatedBy";
@@ -104,7 +104,7 @@ namespace TelmeTro.Wizards.Stages
       this.filterUIEndDate.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                   | System.Windows.Forms.AnchorStyles.Right)));
       this.filterUIEndDate.BackColor = System.Drawing.Color.Transparent;
-      this.filterUIEndDate.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.None;
+      this.filterUIEndDate.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
       this.filterUIEndDate.IsNull = true;
       this.filterUIEndDate.Location = new System.Drawing.Point(77, 45);
       this.filterUIEndDate.MaximumSize = new System.Drawing.Size(300, 25);
@@ -118,7 +118,7 @@ namespace TelmeTro.Wizards.Stages
       this.filterUIStartDate.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                   | System.Windows.Forms.AnchorStyles.Right)));
       this.filterUIStartDate.BackColor = System.Drawing.Color.Transparent;
-      this.filterUIStartDate.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.None;
+      this.filterUIStartDate.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
       this.filterUIStartDate.IsNull = true;
       this.filterUIStartDate.Location = new System.Drawing.Point(77, 15);
       this.filterUIStartDate.MaximumSize =  new System.Drawing.Size(300, 25);
@@ -143,7 +143,7 @@ namespace TelmeTro.Wizards.Stages
       this.filterUIKeywordsSimple.BackColor = System.Drawing.Color.Transparent;
       this.filterUIKeywordsSimple.Delimiter = TelmeTro.Utils.KeyWordDelimiter.KeywordsInQuotes;
       this.filterUIKeywordsSimple.DescriptionColumn = SPUtils.SPColumnName.Body;
-      this.filterUIKeywordsSimple.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.None;
+      this.filterUIKeywordsSimple.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
       this.filterUIKeywordsSimple.Location = new System.Drawing.Point(2, 117);
       this.filterUIKeywordsSimple.Name = "filterUIKeywordsSimple";
       this.filterUIKeywordsSimple.SharePointField = SPUtils.SPColumnName.Unknown;

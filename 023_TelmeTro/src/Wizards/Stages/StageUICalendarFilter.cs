@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TelmeTro.Filter_Components;
-using DraraVan.Connectors.List;
+using static DraraVan.Connectors.List;
 
 namespace TelmeTro.Wizards.Stages
 {

@@ -28,13 +28,13 @@ namespace TelmeTro.Wizards.Stages
         {
 // PROTECTED REGION ID(Stage_Calendar_Filter_UI_1) ENABLED START
             this.mainPanel = new System.Windows.Forms.Panel();
-            this.filterUIEndDate = new TelmeTro.Filter_Components.filterUIDateAndRange();
+            this.filterUIEndDate = new global::TelmeTro.Filter_Components.filterUIDateAndRange();
             this.lblEnd = new System.Windows.Forms.Label();
             this.lblStart = new System.Windows.Forms.Label();
             this.lblCreated = new System.Windows.Forms.Label();
-            this.filterUIEventDate = new TelmeTro.Filter_Components.filterUIDateAndRange();
-            this.filterUICreatedBy = new TelmeTro.Filter_Components.filterUIUser();
-            this.filterUIKeywordsSimple = new TelmeTro.Filter_Components.filterUIKeywordsSimple();
+            this.filterUIEventDate = new global::TelmeTro.Filter_Components.filterUIDateAndRange();
+            this.filterUICreatedBy = new global::TelmeTro.Filter_Components.filterUIUser();
+            this.filterUIKeywordsSimple = new global::TelmeTro.Filter_Components.filterUIKeywordsSimple();
             this.mainPanel.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -58,7 +58,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterUIEndDate.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterUIEndDate.BackColor = System.Drawing.Color.Transparent;
-            this.filterUIEndDate.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AND;
+            this.filterUIEndDate.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUIEndDate.Location = new System.Drawing.Point(10, 167);
             this.filterUIEndDate.MaximumSize = new System.Drawing.Size(400, 53);
             this.filterUIEndDate.Name = "filterUIEndDate";
@@ -104,7 +104,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterUIEventDate.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterUIEventDate.BackColor = System.Drawing.Color.Transparent;
-            this.filterUIEventDate.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AND;
+            this.filterUIEventDate.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUIEventDate.Location = new System.Drawing.Point(10, 97);
             this.filterUIEventDate.MaximumSize = new System.Drawing.Size(400, 53);
             this.filterUIEventDate.Name = "filterUIEventDate";
@@ -117,7 +117,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterUICreatedBy.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterUICreatedBy.BackColor = System.Drawing.Color.Transparent;
-            this.filterUICreatedBy.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AND;
+            this.filterUICreatedBy.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUICreatedBy.Location = new System.Drawing.Point(10, 19);
             this.filterUICreatedBy.Margin = new System.Windows.Forms.Padding(0);
             this.filterUICreatedBy.Name = "filterUICreatedBy";
@@ -132,7 +132,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterUIKeywordsSimple.BackColor = System.Drawing.Color.Transparent;
             this.filterUIKeywordsSimple.Delimiter = Utils.KeyWordDelimiter.KeywordsInQuotes;
             this.filterUIKeywordsSimple.DescriptionColumn = SPUtils.SPColumnName.Description;
-            this.filterUIKeywordsSimple.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AND;
+            this.filterUIKeywordsSimple.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUIKeywordsSimple.Location = new System.Drawing.Point(7, 227);
             this.filterUIKeywordsSimple.Name = "filterUIKeywordsSimple";
             this.filterUIKeywordsSimple.SharePointField = SPUtils.SPColumnName.Unknown;
@@ -158,11 +158,11 @@ namespace TelmeTro.Wizards.Stages
 
         private System.Windows.Forms.Panel mainPanel;
         private System.Windows.Forms.Label lblStart;
-        private TelmeTro.Filter_Components.filterUIKeywordsSimple filterUIKeywordsSimple;
+        private global::TelmeTro.Filter_Components.filterUIKeywordsSimple filterUIKeywordsSimple;
         private System.Windows.Forms.Label lblEnd;
         private System.Windows.Forms.Label lblCreated;
-        private TelmeTro.Filter_Components.filterUIUser filterUICreatedBy;
-        private TelmeTro.Filter_Components.filterUIDateAndRange filterUIEventDate;
-        private TelmeTro.Filter_Components.filterUIDateAndRange filterUIEndDate;
+        private global::TelmeTro.Filter_Components.filterUIUser filterUICreatedBy;
+        private global::TelmeTro.Filter_Components.filterUIDateAndRange filterUIEventDate;
+        private global::TelmeTro.Filter_Components.filterUIDateAndRange filterUIEndDate;
     }
 }

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TelmeTro.Filter_Components;
-using TelmeTro.Wizards.StageModels;
-using TelmeTro.SPUtils;
-using O365Comm.Connectors.Predicate;
-using O365Comm.Connectors.Query;
-using Utils;
+using static DraraVan.Connectors.Predicate;
+using static DraraVan.Connectors.Query;
 
 namespace TelmeTro.Wizards.Stages
 {
@@ -17,7 +14,7 @@ namespace TelmeTro.Wizards.Stages
             InitializeComponent();
             loadResources();
             // This page sets _listType to Issue, not Calendar.
-            _listType = O365Comm.Connectors.List.ListTypes.Issue;
+            _listType = DraraVan.Connectors.List.ListTypes.Issues;
         }
 
         private void loadResources()

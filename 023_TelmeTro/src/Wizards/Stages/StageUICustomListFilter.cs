@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using TelmeTro;
 using TelmeTro.Wizards.Stages;
 using TelmeTro.Commands;
-using O365Comm.Connectors;
+using DraraVan.Connectors;
 using TelmeTro.Data;
 
 namespace TelmeTro.Wizards.Stages
@@ -315,7 +315,7 @@ namespace TelmeTro.Wizards.Stages
             // 
             this.m_filterUIDynamic4.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.m_filterUIDynamic4.BackColor = System.Drawing.Color.Transparent;
-            this.m_filterUIDynamic4.Comparison = Predicate.Comparisons.Equal;
+            this.m_filterUIDynamic4.Comparison = Predicate.Comparisons.Equals;
             this.m_filterUIDynamic4.HasMultipleValues = false;
             this.m_filterUIDynamic4.InitialConjunction = Query.Conjunctions.And;
             this.m_filterUIDynamic4.Location = new System.Drawing.Point(3, 207);
@@ -331,7 +331,7 @@ namespace TelmeTro.Wizards.Stages
             // 
             this.m_filterUIDynamic3.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.m_filterUIDynamic3.BackColor = System.Drawing.Color.Transparent;
-            this.m_filterUIDynamic3.Comparison = Predicate.Comparisons.Equal;
+            this.m_filterUIDynamic3.Comparison = Predicate.Comparisons.Equals;
             this.m_filterUIDynamic3.HasMultipleValues = false;
             this.m_filterUIDynamic3.InitialConjunction = Query.Conjunctions.And;
             this.m_filterUIDynamic3.Location = new System.Drawing.Point(3, 157);
@@ -347,7 +347,7 @@ namespace TelmeTro.Wizards.Stages
             // 
             this.m_filterUIDynamic2.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.m_filterUIDynamic2.BackColor = System.Drawing.Color.Transparent;
-            this.m_filterUIDynamic2.Comparison = Predicate.Comparisons.Equal;
+            this.m_filterUIDynamic2.Comparison = Predicate.Comparisons.Equals;
             this.m_filterUIDynamic2.HasMultipleValues = false;
             this.m_filterUIDynamic2.InitialConjunction = Query.Conjunctions.And;
             this.m_filterUIDynamic2.Location = new System.Drawing.Point(3, 107);
@@ -363,7 +363,7 @@ namespace TelmeTro.Wizards.Stages
             // 
             this.m_filterUIDynamic1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.m_filterUIDynamic1.BackColor = System.Drawing.Color.Transparent;
-            this.m_filterUIDynamic1.Comparison = Predicate.Comparisons.Equal;
+            this.m_filterUIDynamic1.Comparison = Predicate.Comparisons.Equals;
             this.m_filterUIDynamic1.HasMultipleValues = false;
             this.m_filterUIDynamic1.InitialConjunction = Query.Conjunctions.And;
             this.m_filterUIDynamic1.Location = new System.Drawing.Point(3, 57);

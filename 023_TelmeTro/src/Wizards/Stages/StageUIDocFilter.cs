@@ -57,7 +57,7 @@ namespace TelmeTro.Wizards.Stages
 
             // Overrides the Equal default set in the designer, so document names match on a part
             // of the name.
-            filterTitle.DefaultComparison = O365Comm.Connectors.Predicate.Comparisons.Contains;
+            filterTitle.DefaultComparison = DraraVan.Connectors.Predicate.Comparisons.Like;
             // Controls are added in top-to-bottom display order; each is bound to its column
             // through SharePointField.
             addFilterControl(filterTitle);
@@ -86,16 +86,16 @@ namespace TelmeTro.Wizards.Stages
             this.lblDueDate = new System.Windows.Forms.Label();
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.lblModified = new System.Windows.Forms.Label();
-            this.filterCreatedOn = new TelmeTro.Filter_Components.filterUIDate();
-            this.filterModifiedOn = new TelmeTro.Filter_Components.filterUIDate();
-            this.filterModifiedBy = new TelmeTro.Filter_Components.filterUIUser();
-            this.filterCreatedBy = new TelmeTro.Filter_Components.filterUIUser();
+            this.filterCreatedOn = new global::TelmeTro.Filter_Components.filterUIDate();
+            this.filterModifiedOn = new global::TelmeTro.Filter_Components.filterUIDate();
+            this.filterModifiedBy = new global::TelmeTro.Filter_Components.filterUIUser();
+            this.filterCreatedBy = new global::TelmeTro.Filter_Components.filterUIUser();
             this.lblModifiedBy = new System.Windows.Forms.Label();
             this.lblCreatedBy = new System.Windows.Forms.Label();
             this.lblCheckedOutTo = new System.Windows.Forms.Label();
-            this.filterCheckedOutTo = new TelmeTro.Filter_Components.filterUIUser();
+            this.filterCheckedOutTo = new global::TelmeTro.Filter_Components.filterUIUser();
             this.lblTitle = new System.Windows.Forms.Label();
-            this.filterTitle = new TelmeTro.Filter_Components.filterUIText();
+            this.filterTitle = new global::TelmeTro.Filter_Components.filterUIText();
             this.SuspendLayout();
             // 
             // lblDueDate
@@ -139,7 +139,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterCreatedOn.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right));
             this.filterCreatedOn.BackColor = System.Drawing.Color.Transparent;
-            this.filterCreatedOn.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterCreatedOn.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterCreatedOn.IsNull = true;
             this.filterCreatedOn.Location = new System.Drawing.Point(9, 62);
             this.filterCreatedOn.MaximumSize = new System.Drawing.Size(325, 25);
@@ -153,7 +153,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterModifiedOn.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right));
             this.filterModifiedOn.BackColor = System.Drawing.Color.Transparent;
-            this.filterModifiedOn.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterModifiedOn.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterModifiedOn.IsNull = true;
             this.filterModifiedOn.Location = new System.Drawing.Point(9, 183);
             this.filterModifiedOn.MaximumSize = new System.Drawing.Size(325, 25);
@@ -167,7 +167,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterModifiedBy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right));
             this.filterModifiedBy.BackColor = System.Drawing.Color.Transparent;
-            this.filterModifiedBy.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterModifiedBy.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterModifiedBy.Location = new System.Drawing.Point(9, 228);
             this.filterModifiedBy.Margin = new System.Windows.Forms.Padding(0);
             this.filterModifiedBy.Name = "filterModifiedBy";
@@ -180,7 +180,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterCreatedBy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right));
             this.filterCreatedBy.BackColor = System.Drawing.Color.Transparent;
-            this.filterCreatedBy.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterCreatedBy.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterCreatedBy.Location = new System.Drawing.Point(9, 107);
             this.filterCreatedBy.Margin = new System.Windows.Forms.Padding(0);
             this.filterCreatedBy.Name = "filterCreatedBy";
@@ -232,7 +232,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterCheckedOutTo.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right));
             this.filterCheckedOutTo.BackColor = System.Drawing.Color.Transparent;
-            this.filterCheckedOutTo.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterCheckedOutTo.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterCheckedOutTo.Location = new System.Drawing.Point(9, 303);
             this.filterCheckedOutTo.Margin = new System.Windows.Forms.Padding(0);
             this.filterCheckedOutTo.Name = "filterCheckedOutTo";
@@ -258,8 +258,8 @@ namespace TelmeTro.Wizards.Stages
             this.filterTitle.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right));
             this.filterTitle.BackColor = System.Drawing.Color.Transparent;
-            this.filterTitle.DefaultComparison = O365Comm.Connectors.Predicate.Comparisons.Equal;
-            this.filterTitle.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterTitle.DefaultComparison = DraraVan.Connectors.Predicate.Comparisons.Equals;
+            this.filterTitle.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterTitle.Location = new System.Drawing.Point(9, 19);
             this.filterTitle.Name = "filterTitle";
             this.filterTitle.SharePointField = TelmeTro.SPUtils.SPColumnName.FileLeafRef;

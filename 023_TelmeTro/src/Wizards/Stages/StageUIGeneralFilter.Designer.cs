@@ -32,10 +32,10 @@ namespace TelmeTro.Wizards.Stages
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(StageUIGeneralFilter));
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.mainPanel = new System.Windows.Forms.Panel();
-            this.filterModifiedOn = new TelmeTro.Filter_Components.filterUIDate();
-            this.filterCreatedOn = new TelmeTro.Filter_Components.filterUIDate();
-            this.filterTitle = new TelmeTro.Filter_Components.filterUIText();
-            this.filterUIKeywordsSimple = new TelmeTro.Filter_Components.filterUIKeywordsSimple();
+            this.filterModifiedOn = new global::TelmeTro.Filter_Components.filterUIDate();
+            this.filterCreatedOn = new global::TelmeTro.Filter_Components.filterUIDate();
+            this.filterTitle = new global::TelmeTro.Filter_Components.filterUIText();
+            this.filterUIKeywordsSimple = new global::TelmeTro.Filter_Components.filterUIKeywordsSimple();
             this.lblModifiedOnPrompt = new System.Windows.Forms.Label();
             this.lblCreatedOnPrompt = new System.Windows.Forms.Label();
             this.lblTitle = new System.Windows.Forms.Label();
@@ -73,7 +73,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterModifiedOn.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterModifiedOn.BackColor = System.Drawing.Color.Transparent;
-            this.filterModifiedOn.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AND;
+            this.filterModifiedOn.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterModifiedOn.IsNull = true;
             this.filterModifiedOn.Location = new System.Drawing.Point(9, 101);
             this.filterModifiedOn.Name = "filterModifiedOn";
@@ -86,7 +86,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterCreatedOn.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterCreatedOn.BackColor = System.Drawing.Color.Transparent;
-            this.filterCreatedOn.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AND;
+            this.filterCreatedOn.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterCreatedOn.IsNull = true;
             this.filterCreatedOn.Location = new System.Drawing.Point(9, 60);
             this.filterCreatedOn.Name = "filterCreatedOn";
@@ -99,8 +99,8 @@ namespace TelmeTro.Wizards.Stages
             this.filterTitle.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterTitle.BackColor = System.Drawing.Color.Transparent;
-            this.filterTitle.DefaultComparison = O365Comm.Connectors.Predicate.Comparisons.Contains;
-            this.filterTitle.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AND;
+            this.filterTitle.DefaultComparison = DraraVan.Connectors.Predicate.Comparisons.Like;
+            this.filterTitle.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterTitle.Location = new System.Drawing.Point(9, 19);
             this.filterTitle.Name = "filterTitle";
             this.filterTitle.SharePointField = SPUtils.SPColumnName.Title;
@@ -114,7 +114,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterUIKeywordsSimple.BackColor = System.Drawing.Color.Transparent;
             this.filterUIKeywordsSimple.Delimiter = Utils.KeyWordDelimiter.KeywordsInQuotes;
             this.filterUIKeywordsSimple.DescriptionColumn = SPUtils.SPColumnName.Body;
-            this.filterUIKeywordsSimple.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AND;
+            this.filterUIKeywordsSimple.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUIKeywordsSimple.Location = new System.Drawing.Point(9, 132);
             this.filterUIKeywordsSimple.Name = "filterUIKeywordsSimple";
             this.filterUIKeywordsSimple.SharePointField = SPUtils.SPColumnName.Unknown;
@@ -175,11 +175,11 @@ namespace TelmeTro.Wizards.Stages
         private System.Windows.Forms.ImageList imageList1;
         private System.Windows.Forms.Panel mainPanel;
         private System.Windows.Forms.Label lblTitle;
-        private TelmeTro.Filter_Components.filterUIDate filterCreatedOn;
-        private TelmeTro.Filter_Components.filterUIText filterTitle;
-        private TelmeTro.Filter_Components.filterUIDate filterModifiedOn;
+        private global::TelmeTro.Filter_Components.filterUIDate filterCreatedOn;
+        private global::TelmeTro.Filter_Components.filterUIText filterTitle;
+        private global::TelmeTro.Filter_Components.filterUIDate filterModifiedOn;
         private System.Windows.Forms.Label lblModifiedOnPrompt;
         private System.Windows.Forms.Label lblCreatedOnPrompt;
-        private TelmeTro.Filter_Components.filterUIKeywordsSimple filterUIKeywordsSimple;
+        private global::TelmeTro.Filter_Components.filterUIKeywordsSimple filterUIKeywordsSimple;
     }
 }

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TelmeTro.Filter_Components;
-using TelmeTro.Wizards.StageModels;
-using TelmeTro.SPUtils;
-using O365Comm.Connectors.Query;
-using O365Comm.Connectors.Predicate;
-using Utils;
+using static DraraVan.Connectors.Query;
+using static DraraVan.Connectors.Predicate;
 
 namespace TelmeTro.Wizards.Stages
 {

@@ -1,11 +1,10 @@
 using TelmeTro.Filter_Components;
-using O365Comm.Connectors.List;
-using O365Comm.Connectors.Predicate;
-using O365Comm.Connectors.Query;
+using static DraraVan.Connectors.List;
+using static DraraVan.Connectors.Predicate;
+using static DraraVan.Connectors.Query;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Utils;
 
 namespace TelmeTro.Wizards.Stages {
     /// <summary>
@@ -15,17 +14,17 @@ namespace TelmeTro.Wizards.Stages {
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.ImageList imageList1;
         private System.Windows.Forms.Panel mainPanel;
-        private TelmeTro.Filter_Components.filterUIDate filterDateTaken;
+        private global::TelmeTro.Filter_Components.filterUIDate filterDateTaken;
         private System.Windows.Forms.Label lblFileType;
         private System.Windows.Forms.Label lblKeywords;
         private System.Windows.Forms.Label lblTitle;
-        private TelmeTro.Filter_Components.filterUITextSimple filterUITitle;
+        private global::TelmeTro.Filter_Components.filterUITextSimple filterUITitle;
         private System.Windows.Forms.Label lblDatePictureTaken;
-        private TelmeTro.Filter_Components.filterUITextSimple filterDescription;
+        private global::TelmeTro.Filter_Components.filterUITextSimple filterDescription;
         private System.Windows.Forms.Label lblDescription;
-        private TelmeTro.Filter_Components.filterUITextSelection filterFileType;
-        private TelmeTro.Filter_Components.filterUIKeywordFreeForm filterKeywords;
-        private TelmeTro.Filter_Components.filterUITextSimple filterName;
+        private global::TelmeTro.Filter_Components.filterUITextSelection filterFileType;
+        private global::TelmeTro.Filter_Components.filterUIKeywordFreeForm filterKeywords;
+        private global::TelmeTro.Filter_Components.filterUITextSimple filterName;
         private System.Windows.Forms.Label lblName;
 
         /// <summary>
@@ -35,7 +34,7 @@ namespace TelmeTro.Wizards.Stages {
         public StageUIImagesFilter(BaseSyncDefStage stageModel) : base(stageModel) {
             this.InitializeComponent();
             loadResources();
-            _listType = ListTypes.IssuesTasks;
+            _listType = ListTypes.Issues;
             // Turns off fetching choice values from SharePoint for this stage, so the file-type
             // list below stays the fixed set built locally.
             _retrieveChoicesFromSP = false;
@@ -96,7 +95,7 @@ namespace TelmeTro.Wizards.Stages {
             this.filterFileType.Choices          = choices;
             // Contains replaces the Equals comparison set in InitializeComponent, so a chosen
             // extension matches when the file-type value contains it.
-            this.filterFileType.Comparison       = Comparisons.Contains;
+            this.filterFileType.Comparison       = Comparisons.Like;
             this.filterFileType.SharePointField  = SPUtils.SPColumnName.FileType;
         }
 
@@ -158,16 +157,16 @@ namespace TelmeTro.Wizards.Stages {
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(StageUIImagesFilter));
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.mainPanel = new System.Windows.Forms.Panel();
-            this.filterKeywords = new TelmeTro.Filter_Components.filterUIKeywordFreeForm();
-            this.filterDescription = new TelmeTro.Filter_Components.filterUITextSimple();
-            this.filterName = new TelmeTro.Filter_Components.filterUITextSimple();
-            this.filterUITitle = new TelmeTro.Filter_Components.filterUITextSimple();
+            this.filterKeywords = new global::TelmeTro.Filter_Components.filterUIKeywordFreeForm();
+            this.filterDescription = new global::TelmeTro.Filter_Components.filterUITextSimple();
+            this.filterName = new global::TelmeTro.Filter_Components.filterUITextSimple();
+            this.filterUITitle = new global::TelmeTro.Filter_Components.filterUITextSimple();
             this.lblName = new System.Windows.Forms.Label();
             this.lblTitle = new System.Windows.Forms.Label();
             this.lblDescription = new System.Windows.Forms.Label();
-            this.filterDateTaken = new TelmeTro.Filter_Components.filterUIDate();
+            this.filterDateTaken = new global::TelmeTro.Filter_Components.filterUIDate();
             this.lblDatePictureTaken = new System.Windows.Forms.Label();
-            this.filterFileType = new TelmeTro.Filter_Components.filterUITextSelection();
+            this.filterFileType = new global::TelmeTro.Filter_Components.filterUITextSelection();
             this.lblKeywords = new System.Windows.Forms.Label();
             this.lblFileType = new System.Windows.Forms.Label();
             this.mainPanel.SuspendLayout();
@@ -207,7 +206,7 @@ namespace TelmeTro.Wizards.Stages {
             this.filterKeywords.BackColor = System.Drawing.Color.Transparent;
             this.filterKeywords.Delimiter = Utils.KeyWordDelimiter.KeywordsInQuotes;
             this.filterKeywords.ExcludeKeywords = false;
-            this.filterKeywords.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterKeywords.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterKeywords.Location = new System.Drawing.Point(10, 189);
             this.filterKeywords.Name = "filterKeywords";
             this.filterKeywords.SharePointField = SPUtils.SPColumnName.Keywords;
@@ -220,8 +219,8 @@ namespace TelmeTro.Wizards.Stages {
             this.filterDescription.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterDescription.BackColor = System.Drawing.Color.Transparent;
-            this.filterDescription.Comparison = O365Comm.Connectors.Predicate.Comparisons.Contains;
-            this.filterDescription.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterDescription.Comparison = DraraVan.Connectors.Predicate.Comparisons.Like;
+            this.filterDescription.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterDescription.Location = new System.Drawing.Point(9, 145);
             this.filterDescription.MultiLine = false;
             this.filterDescription.Name = "filterDescription";
@@ -234,8 +233,8 @@ namespace TelmeTro.Wizards.Stages {
             this.filterName.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterName.BackColor = System.Drawing.Color.Transparent;
-            this.filterName.Comparison = O365Comm.Connectors.Predicate.Comparisons.Contains;
-            this.filterName.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterName.Comparison = DraraVan.Connectors.Predicate.Comparisons.Like;
+            this.filterName.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterName.Location = new System.Drawing.Point(9, 19);
             this.filterName.MultiLine = false;
             this.filterName.Name = "filterName";
@@ -248,8 +247,8 @@ namespace TelmeTro.Wizards.Stages {
             this.filterUITitle.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterUITitle.BackColor = System.Drawing.Color.Transparent;
-            this.filterUITitle.Comparison = O365Comm.Connectors.Predicate.Comparisons.Contains;
-            this.filterUITitle.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterUITitle.Comparison = DraraVan.Connectors.Predicate.Comparisons.Like;
+            this.filterUITitle.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterUITitle.Location = new System.Drawing.Point(9, 60);
             this.filterUITitle.MultiLine = false;
             this.filterUITitle.Name = "filterUITitle";
@@ -292,7 +291,7 @@ namespace TelmeTro.Wizards.Stages {
             this.filterDateTaken.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterDateTaken.BackColor = System.Drawing.Color.Transparent;
-            this.filterDateTaken.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterDateTaken.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterDateTaken.IsNull = true;
             this.filterDateTaken.Location = new System.Drawing.Point(9, 104);
             this.filterDateTaken.Margin = new System.Windows.Forms.Padding(0, 0, 3, 3);
@@ -319,10 +318,10 @@ namespace TelmeTro.Wizards.Stages {
             this.filterFileType.BackColor = System.Drawing.Color.Transparent;
             this.filterFileType.Choices = ((System.Collections.Generic.List<string>)(resources.GetObject("filterFileType.Choices")));
             this.filterFileType.ChoicesRetriever = null;
-            this.filterFileType.Comparison = O365Comm.Connectors.Predicate.Comparisons.Equals;
+            this.filterFileType.Comparison = DraraVan.Connectors.Predicate.Comparisons.Equals;
             this.filterFileType.GetChoicesFromSharePoint = false;
             this.filterFileType.HasMultipleValues = false;
-            this.filterFileType.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterFileType.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterFileType.Location = new System.Drawing.Point(9, 231);
             this.filterFileType.MultipleValueDelimiter = ",";
             this.filterFileType.Name = "filterFileType";

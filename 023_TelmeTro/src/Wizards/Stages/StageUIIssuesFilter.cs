@@ -1,11 +1,10 @@
 using TelmeTro.Filter_Components;
-using O365Comm.Connectors.List;
-using O365Comm.Connectors.Predicate;
-using O365Comm.Connectors.Query;
+using static DraraVan.Connectors.List;
+using static DraraVan.Connectors.Predicate;
+using static DraraVan.Connectors.Query;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Utils;
 
 namespace TelmeTro.Wizards.Stages {
     /// <summary>
@@ -16,17 +15,17 @@ namespace TelmeTro.Wizards.Stages {
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.ImageList imageList1;
         private System.Windows.Forms.Panel mainPanel;
-        private TelmeTro.Filter_Components.filterUIUser filterAssignedTo;
+        private global::TelmeTro.Filter_Components.filterUIUser filterAssignedTo;
         private System.Windows.Forms.Label lblDuePrompt;
-        private TelmeTro.Filter_Components.filterUIKeywordsSimple filterUIKeywordsSimple;
+        private global::TelmeTro.Filter_Components.filterUIKeywordsSimple filterUIKeywordsSimple;
         private System.Windows.Forms.Label lblAssignedTo;
-        private TelmeTro.Filter_Components.filterUIDateAndRange filterDueDate;
+        private global::TelmeTro.Filter_Components.filterUIDateAndRange filterDueDate;
         private System.Windows.Forms.Label lblStatus;
-        private TelmeTro.Filter_Components.filterUITextSelection filterUITextStatus;
+        private global::TelmeTro.Filter_Components.filterUITextSelection filterUITextStatus;
         private System.Windows.Forms.Label lblPriority;
-        private TelmeTro.Filter_Components.filterUITextSelection filterUITextPriority;
+        private global::TelmeTro.Filter_Components.filterUITextSelection filterUITextPriority;
         private System.Windows.Forms.Label lblCategory;
-        private TelmeTro.Filter_Components.filterUITextSelection filterUICategory;
+        private global::TelmeTro.Filter_Components.filterUITextSelection filterUICategory;
 
         /// <summary>
         /// Constructor.
@@ -35,7 +34,7 @@ namespace TelmeTro.Wizards.Stages {
         public StageUIIssuesFilter(BaseSyncDefStage stageModel) : base(stageModel) {
             this.InitializeComponent();
             loadResources();
-            _listType = ListTypes.IssuesTasks;
+            _listType = ListTypes.Issues;
             _retrieveChoicesFromSP = true;
         }
 
@@ -111,7 +110,7 @@ namespace TelmeTro.Wizards.Stages {
 
             // The list type is set on the shared retriever after it is handed out. It is a shared
             // reference, so all three filters see this value.
-            _choicesRetriever.ListType = ListTypes.IssuesTasks;
+            _choicesRetriever.ListType = ListTypes.Issues;
 
             addFilterControl(this.filterUITextStatus);
             // Registered even when hidden. Because it is disabled in that case, filter checks that
@@ -138,16 +137,16 @@ namespace TelmeTro.Wizards.Stages {
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(StageUIIssuesFilter));
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.mainPanel = new System.Windows.Forms.Panel();
-            this.filterUITextPriority = new TelmeTro.Filter_Components.filterUITextSelection();
-            this.filterUICategory = new TelmeTro.Filter_Components.filterUITextSelection();
-            this.filterUITextStatus = new TelmeTro.Filter_Components.filterUITextSelection();
+            this.filterUITextPriority = new global::TelmeTro.Filter_Components.filterUITextSelection();
+            this.filterUICategory = new global::TelmeTro.Filter_Components.filterUITextSelection();
+            this.filterUITextStatus = new global::TelmeTro.Filter_Components.filterUITextSelection();
             this.lblAssignedTo = new System.Windows.Forms.Label();
             this.lblPriority = new System.Windows.Forms.Label();
             this.lblCategory = new System.Windows.Forms.Label();
             this.lblStatus = new System.Windows.Forms.Label();
-            this.filterAssignedTo = new TelmeTro.Filter_Components.filterUIUser();
-            this.filterDueDate = new TelmeTro.Filter_Components.filterUIDateAndRange();
-            this.filterUIKeywordsSimple = new TelmeTro.Filter_Components.filterUIKeywordsSimple();
+            this.filterAssignedTo = new global::TelmeTro.Filter_Components.filterUIUser();
+            this.filterDueDate = new global::TelmeTro.Filter_Components.filterUIDateAndRange();
+            this.filterUIKeywordsSimple = new global::TelmeTro.Filter_Components.filterUIKeywordsSimple();
             this.lblDuePrompt = new System.Windows.Forms.Label();
             this.mainPanel.SuspendLayout();
             this.SuspendLayout();
@@ -188,10 +187,10 @@ namespace TelmeTro.Wizards.Stages {
             this.filterUITextPriority.BackColor = System.Drawing.Color.Transparent;
             this.filterUITextPriority.Choices = ((System.Collections.Generic.List<string>)(resources.GetObject("filterUITextPriority.Choices")));
             this.filterUITextPriority.ChoicesRetriever = null;
-            this.filterUITextPriority.Comparison = O365Comm.Connectors.Predicate.Comparisons.Equals;
+            this.filterUITextPriority.Comparison = DraraVan.Connectors.Predicate.Comparisons.Equals;
             this.filterUITextPriority.GetChoicesFromSharePoint = true;
             this.filterUITextPriority.HasMultipleValues = false;
-            this.filterUITextPriority.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterUITextPriority.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterUITextPriority.Location = new System.Drawing.Point(9, 169);
             this.filterUITextPriority.MaximumSize = new System.Drawing.Size(210, 24);
             this.filterUITextPriority.MultipleValueDelimiter = ",";
@@ -209,10 +208,10 @@ namespace TelmeTro.Wizards.Stages {
             this.filterUICategory.BackColor = System.Drawing.Color.Transparent;
             this.filterUICategory.Choices = ((System.Collections.Generic.List<string>)(resources.GetObject("filterUICategory.Choices")));
             this.filterUICategory.ChoicesRetriever = null;
-            this.filterUICategory.Comparison = O365Comm.Connectors.Predicate.Comparisons.Contains;
+            this.filterUICategory.Comparison = DraraVan.Connectors.Predicate.Comparisons.Like;
             this.filterUICategory.GetChoicesFromSharePoint = true;
             this.filterUICategory.HasMultipleValues = false;
-            this.filterUICategory.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterUICategory.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterUICategory.Location = new System.Drawing.Point(9, 334);
             this.filterUICategory.MaximumSize = new System.Drawing.Size(210, 24);
             this.filterUICategory.MultipleValueDelimiter = ",";
@@ -230,10 +229,10 @@ namespace TelmeTro.Wizards.Stages {
             this.filterUITextStatus.BackColor = System.Drawing.Color.Transparent;
             this.filterUITextStatus.Choices = ((System.Collections.Generic.List<string>)(resources.GetObject("filterUITextStatus.Choices")));
             this.filterUITextStatus.ChoicesRetriever = null;
-            this.filterUITextStatus.Comparison = O365Comm.Connectors.Predicate.Comparisons.Equals;
+            this.filterUITextStatus.Comparison = DraraVan.Connectors.Predicate.Comparisons.Equals;
             this.filterUITextStatus.GetChoicesFromSharePoint = true;
             this.filterUITextStatus.HasMultipleValues = false;
-            this.filterUITextStatus.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterUITextStatus.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterUITextStatus.Location = new System.Drawing.Point(9, 293);
             this.filterUITextStatus.MaximumSize = new System.Drawing.Size(210, 24);
             this.filterUITextStatus.MultipleValueDelimiter = ",";
@@ -289,7 +288,7 @@ namespace TelmeTro.Wizards.Stages {
             this.filterAssignedTo.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterAssignedTo.BackColor = System.Drawing.Color.Transparent;
-            this.filterAssignedTo.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterAssignedTo.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterAssignedTo.Location = new System.Drawing.Point(10, 19);
             this.filterAssignedTo.Margin = new System.Windows.Forms.Padding(0);
             this.filterAssignedTo.Name = "filterAssignedTo";
@@ -302,7 +301,7 @@ namespace TelmeTro.Wizards.Stages {
             this.filterDueDate.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterDueDate.BackColor = System.Drawing.Color.Transparent;
-            this.filterDueDate.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterDueDate.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterDueDate.Location = new System.Drawing.Point(10, 95);
             this.filterDueDate.MaximumSize = new System.Drawing.Size(400, 53);
             this.filterDueDate.Name = "filterDueDate";
@@ -317,7 +316,7 @@ namespace TelmeTro.Wizards.Stages {
             this.filterUIKeywordsSimple.BackColor = System.Drawing.Color.Transparent;
             this.filterUIKeywordsSimple.Delimiter = Utils.KeyWordDelimiter.KeywordsInQuotes;
             this.filterUIKeywordsSimple.DescriptionColumn = SPUtils.SPColumnName.Body;
-            this.filterUIKeywordsSimple.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.None;
+            this.filterUIKeywordsSimple.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
             this.filterUIKeywordsSimple.Location = new System.Drawing.Point(9, 194);
             this.filterUIKeywordsSimple.Name = "filterUIKeywordsSimple";
             this.filterUIKeywordsSimple.SharePointField = SPUtils.SPColumnName.Unknown;

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using O365Comm.Connectors.List;
-using O365Comm.Connectors.Query;
-using O365Comm.Connectors.Predicate;
+using static DraraVan.Connectors.List;
+using static DraraVan.Connectors.Query;
+using static DraraVan.Connectors.Predicate;
 
-using SPUtils;
 using TelmeTro.Filter_Components;
 using TelmeTro.Wizards.Stages;
 
@@ -97,10 +96,10 @@ namespace TelmeTro.Wizards.Stages
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(StageUILinksFilter));
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.mainPanel = new System.Windows.Forms.Panel();
-            this.filterModifiedOn = new TelmeTro.Filter_Components.filterUIDate();
-            this.filterCreatedOn = new TelmeTro.Filter_Components.filterUIDate();
-            this.filterUrl = new TelmeTro.Filter_Components.filterUIText();
-            this.filterUIKeywordsSimple = new TelmeTro.Filter_Components.filterUIKeywordsSimple();
+            this.filterModifiedOn = new global::TelmeTro.Filter_Components.filterUIDate();
+            this.filterCreatedOn = new global::TelmeTro.Filter_Components.filterUIDate();
+            this.filterUrl = new global::TelmeTro.Filter_Components.filterUIText();
+            this.filterUIKeywordsSimple = new global::TelmeTro.Filter_Components.filterUIKeywordsSimple();
             this.lblModifiedOnPrompt = new System.Windows.Forms.Label();
             this.lblCreatedOnPrompt = new System.Windows.Forms.Label();
             this.lblURL = new System.Windows.Forms.Label();
@@ -137,7 +136,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterModifiedOn.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterModifiedOn.BackColor = System.Drawing.Color.Transparent;
-            this.filterModifiedOn.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AndAlso;
+            this.filterModifiedOn.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterModifiedOn.IsNull = true;
             this.filterModifiedOn.Location = new System.Drawing.Point(9, 65);
             this.filterModifiedOn.MaximumSize = new System.Drawing.Size(325, 25);
@@ -151,7 +150,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterCreatedOn.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterCreatedOn.BackColor = System.Drawing.Color.Transparent;
-            this.filterCreatedOn.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AndAlso;
+            this.filterCreatedOn.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterCreatedOn.IsNull = true;
             this.filterCreatedOn.Location = new System.Drawing.Point(9, 19);
             this.filterCreatedOn.MaximumSize = new System.Drawing.Size(325, 25);
@@ -165,8 +164,8 @@ namespace TelmeTro.Wizards.Stages
             this.filterUrl.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterUrl.BackColor = System.Drawing.Color.Transparent;
-            this.filterUrl.DefaultComparison = O365Comm.Connectors.Predicate.Comparisons.BeginsWith;
-            this.filterUrl.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AndAlso;
+            this.filterUrl.DefaultComparison = DraraVan.Connectors.Predicate.Comparisons.BeginsWith;
+            this.filterUrl.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUrl.Location = new System.Drawing.Point(44, 235);
             this.filterUrl.Name = "filterUrl";
             this.filterUrl.SharePointField = SPUtils.SPColumnName.URL;
@@ -181,7 +180,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterUIKeywordsSimple.BackColor = System.Drawing.Color.Transparent;
             this.filterUIKeywordsSimple.Delimiter = Utils.KeyWordDelimiter.KeywordsInQuotes;
             this.filterUIKeywordsSimple.DescriptionColumn = SPUtils.SPColumnName.Body;
-            this.filterUIKeywordsSimple.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AndAlso;
+            this.filterUIKeywordsSimple.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUIKeywordsSimple.Location = new System.Drawing.Point(9, 98);
             this.filterUIKeywordsSimple.Name = "filterUIKeywordsSimple";
             this.filterUIKeywordsSimple.SharePointField = SPUtils.SPColumnName.Unknown;

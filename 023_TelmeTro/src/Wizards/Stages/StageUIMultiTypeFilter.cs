@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TelmeTro.Filter_Components;
-using TelmeTro.Wizards.StageModels;
-using O365Comm.Connectors.Predicate;
-using O365Comm.Connectors.Query;
-using Utils;
+using static DraraVan.Connectors.Predicate;
+using static DraraVan.Connectors.Query;
 
 namespace TelmeTro.Wizards.Stages
 {
@@ -28,7 +26,7 @@ namespace TelmeTro.Wizards.Stages
         /// Picks which child page the query, validation and model calls go to. It is set only by
         /// selectFilterType.
         /// </summary>
-        private O365Comm.Connectors.List.ListTypes _activeFilterType;
+        private DraraVan.Connectors.List.ListTypes _activeFilterType;
 
         public StageUIMultiTypeFilter(BaseSyncDefStage stageModel)
             : base(stageModel)
@@ -44,7 +42,7 @@ namespace TelmeTro.Wizards.Stages
         /// All eight pages are hidden and disabled first, so that exactly one is visible and takes
         /// input afterward. Every field must already be set, or disableFilterStage throws on null.
         /// </summary>
-        private void selectFilterType(O365Comm.Connectors.List.ListTypes type)
+        private void selectFilterType(DraraVan.Connectors.List.ListTypes type)
         {
             disableFilterStage(_calendarFilter);
             disableFilterStage(_customFilter);
@@ -132,31 +130,31 @@ namespace TelmeTro.Wizards.Stages
             BaseFilterStageUI activeFilterStage = _generalFilter;
 
 // PROTECTED REGION ID(Stage_Custom_Filter_getActiveFilterStage) ENABLED START
-            if (_activeFilterType == O365Comm.Connectors.List.ListTypes.Calendar)
+            if (_activeFilterType == DraraVan.Connectors.List.ListTypes.Calendar)
             {
                 activeFilterStage = _calendarFilter;
             }
-            else if (_activeFilterType == O365Comm.Connectors.List.ListTypes.Task)
+            else if (_activeFilterType == DraraVan.Connectors.List.ListTypes.Tasks)
             {
                 activeFilterStage = _taskFilter;
             }
-            else if (_activeFilterType == O365Comm.Connectors.List.ListTypes.Issue)
+            else if (_activeFilterType == DraraVan.Connectors.List.ListTypes.Issues)
             {
                 activeFilterStage = _issuesFilter;
             }
-            else if (_activeFilterType == O365Comm.Connectors.List.ListTypes.Documents)
+            else if (_activeFilterType == DraraVan.Connectors.List.ListTypes.Documents)
             {
                 activeFilterStage = _documentsFilter;
             }
-            else if (_activeFilterType == O365Comm.Connectors.List.ListTypes.Picture)
+            else if (_activeFilterType == DraraVan.Connectors.List.ListTypes.Images)
             {
                 activeFilterStage = _imagesFilter;
             }
-            else if (_activeFilterType == O365Comm.Connectors.List.ListTypes.Link)
+            else if (_activeFilterType == DraraVan.Connectors.List.ListTypes.Hyperlinks)
             {
                 activeFilterStage = _linksFilter;
             }
-            else if (_activeFilterType == O365Comm.Connectors.List.ListTypes.Custom)
+            else if (_activeFilterType == DraraVan.Connectors.List.ListTypes.Custom)
             {
                 activeFilterStage = _customFilter;
             }

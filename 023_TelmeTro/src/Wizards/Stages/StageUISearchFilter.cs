@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using O365Comm.Connectors.List;
-using O365Comm.Connectors.Query;
-using O365Comm.Connectors.Predicate;
+using static DraraVan.Connectors.List;
+using static DraraVan.Connectors.Query;
+using static DraraVan.Connectors.Predicate;
 
-using SPUtils;
 using TelmeTro.Filter_Components;
 using TelmeTro.Wizards.Stages;
 
@@ -185,13 +184,13 @@ namespace TelmeTro.Wizards.Stages
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.mainPanel = new System.Windows.Forms.Panel();
             this.lblKeywordInstructions = new System.Windows.Forms.Label();
-            this.filterExcludeKeywords = new TelmeTro.Filter_Components.filterUIKeywordFreeForm();
-            this.filterIncludeKeywords = new TelmeTro.Filter_Components.filterUIKeywordFreeForm();
+            this.filterExcludeKeywords = new global::TelmeTro.Filter_Components.filterUIKeywordFreeForm();
+            this.filterIncludeKeywords = new global::TelmeTro.Filter_Components.filterUIKeywordFreeForm();
             this.lblExcludeKeywords = new System.Windows.Forms.Label();
             this.lblIncludeKeywords = new System.Windows.Forms.Label();
-            this.filterModifiedOn = new TelmeTro.Filter_Components.filterUIDate();
-            this.filterCreatedOn = new TelmeTro.Filter_Components.filterUIDate();
-            this.filterTitle = new TelmeTro.Filter_Components.filterUIText();
+            this.filterModifiedOn = new global::TelmeTro.Filter_Components.filterUIDate();
+            this.filterCreatedOn = new global::TelmeTro.Filter_Components.filterUIDate();
+            this.filterTitle = new global::TelmeTro.Filter_Components.filterUIText();
             this.lblModifiedOnPrompt = new System.Windows.Forms.Label();
             this.lblCreatedOnPrompt = new System.Windows.Forms.Label();
             this.lblTitle = new System.Windows.Forms.Label();
@@ -246,7 +245,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterExcludeKeywords.Delimiter = Utils.KeyWordDelimiter.KeywordsInQuotes;
             this.filterExcludeKeywords.Enabled = false;
             this.filterExcludeKeywords.ExcludeKeywords = true;
-            this.filterExcludeKeywords.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AndAlso;
+            this.filterExcludeKeywords.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterExcludeKeywords.Location = new System.Drawing.Point(9, 108);
             this.filterExcludeKeywords.Name = "filterExcludeKeywords";
             this.filterExcludeKeywords.SharePointField = SPUtils.SPColumnName.Unknown;
@@ -261,7 +260,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterIncludeKeywords.BackColor = System.Drawing.Color.Transparent;
             this.filterIncludeKeywords.Delimiter = Utils.KeyWordDelimiter.KeywordsInQuotes;
             this.filterIncludeKeywords.ExcludeKeywords = false;
-            this.filterIncludeKeywords.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AndAlso;
+            this.filterIncludeKeywords.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterIncludeKeywords.Location = new System.Drawing.Point(9, 66);
             this.filterIncludeKeywords.Name = "filterIncludeKeywords";
             this.filterIncludeKeywords.SharePointField = SPUtils.SPColumnName.Unknown;
@@ -298,7 +297,7 @@ namespace TelmeTro.Wizards.Stages
             // 
             this.filterModifiedOn.BackColor = System.Drawing.Color.Transparent;
             this.filterModifiedOn.Enabled = false;
-            this.filterModifiedOn.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AndAlso;
+            this.filterModifiedOn.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterModifiedOn.IsNull = true;
             this.filterModifiedOn.Location = new System.Drawing.Point(81, 250);
             this.filterModifiedOn.Name = "filterModifiedOn";
@@ -311,7 +310,7 @@ namespace TelmeTro.Wizards.Stages
             // 
             this.filterCreatedOn.BackColor = System.Drawing.Color.Transparent;
             this.filterCreatedOn.Enabled = false;
-            this.filterCreatedOn.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AndAlso;
+            this.filterCreatedOn.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterCreatedOn.IsNull = true;
             this.filterCreatedOn.Location = new System.Drawing.Point(81, 219);
             this.filterCreatedOn.Name = "filterCreatedOn";
@@ -325,8 +324,8 @@ namespace TelmeTro.Wizards.Stages
             this.filterTitle.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterTitle.BackColor = System.Drawing.Color.Transparent;
-            this.filterTitle.DefaultComparison = O365Comm.Connectors.Predicate.Comparisons.Equals;
-            this.filterTitle.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.AndAlso;
+            this.filterTitle.DefaultComparison = DraraVan.Connectors.Predicate.Comparisons.Equals;
+            this.filterTitle.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterTitle.Location = new System.Drawing.Point(8, 18);
             this.filterTitle.Name = "filterTitle";
             this.filterTitle.SharePointField = SPUtils.SPColumnName.Title;

@@ -13,7 +13,7 @@ namespace TelmeTro.Wizards.Stages
     {
         #region fields
         private System.ComponentModel.IContainer components;
-        private TelmeTro.UI_Components.SPListSelector spListSelector1;
+        private global::TelmeTro.UI_Components.SPListSelector spListSelector1;
         private Label lblSelectListPrompt;
         #endregion
 
@@ -32,10 +32,10 @@ namespace TelmeTro.Wizards.Stages
         #endregion
 
         #region properties
-        public List<TelmeTro.Data.SPSiteListView> SiteListViews
+        public List<global::TelmeTro.Data.SPSiteListView> SiteListViews
         { get { return spListSelector1.SelectedSiteListViews; } set { spListSelector1.SelectedSiteListViews = value; } }
 
-        public SortedList<string, O365Comm.Connectors.List> Lists
+        public SortedList<string, DraraVan.Connectors.List> Lists
         { get { return spListSelector1.SelectedLists; } }
         #endregion
 
@@ -117,7 +117,7 @@ namespace TelmeTro.Wizards.Stages
 
         private void InitializeComponent()
         {
-            this.spListSelector1 = new TelmeTro.UI_Components.SPListSelector();
+            this.spListSelector1 = new global::TelmeTro.UI_Components.SPListSelector();
             this.lblSelectListPrompt = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
@@ -131,7 +131,7 @@ namespace TelmeTro.Wizards.Stages
             this.spListSelector1.Name = "spListSelector1";
             this.spListSelector1.Size = new System.Drawing.Size(513, 326);
             this.spListSelector1.TabIndex = 2;
-            this.spListSelector1.SelectionChanged += new TelmeTro.UI_Components.SPListSelector.SelectionChangedEventHandler(this.spListSelector1_SelectionChanged);
+            this.spListSelector1.SelectionChanged += new global::TelmeTro.UI_Components.SPListSelector.SelectionChangedEventHandler(this.spListSelector1_SelectionChanged);
             // 
             // lblSelectListPrompt
             // 

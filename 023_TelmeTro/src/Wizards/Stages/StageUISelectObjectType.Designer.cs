@@ -82,7 +82,7 @@ namespace TelmeTro.Wizards.Stages
         {
             StageSelectObjectTypes stage = _stageModel as StageSelectObjectTypes;
 
-            O365Comm.Connectors.List.ListTypes type = O365Comm.Connectors.List.ListTypes.Undefined;
+            DraraVan.Connectors.List.ListTypes type = DraraVan.Connectors.List.ListTypes.Unknown;
             if (stage.SyncDefinition.ObjectTypes.Count > 0)
             {
                 type = stage.SyncDefinition.ObjectTypes[0];
@@ -90,33 +90,33 @@ namespace TelmeTro.Wizards.Stages
             }
         }
 
-        private void selectType(O365Comm.Connectors.List.ListTypes type)
+        private void selectType(DraraVan.Connectors.List.ListTypes type)
         {
             switch (type)
             {
-                case O365Comm.Connectors.List.ListTypes.Announcements:
+                case DraraVan.Connectors.List.ListTypes.Announcements:
                     rbntAnnouncements.Checked = true;
                     break;
-                case O365Comm.Connectors.List.ListTypes.Calendar:
+                case DraraVan.Connectors.List.ListTypes.Calendar:
                     rbtnCalendar.Checked = true;
                     break;
-                case O365Comm.Connectors.List.ListTypes.Documents:
+                case DraraVan.Connectors.List.ListTypes.Documents:
                     rbtnDocuments.Checked = true;
                     break;
-                case O365Comm.Connectors.List.ListTypes.Links:
+                case DraraVan.Connectors.List.ListTypes.Hyperlinks:
                     rbtnLinks.Checked = true;
                     break;
-                case O365Comm.Connectors.List.ListTypes.Issues:
+                case DraraVan.Connectors.List.ListTypes.Issues:
                     rbtnIssues.Checked = true;
                     break;
-                case O365Comm.Connectors.List.ListTypes.Tasks:
+                case DraraVan.Connectors.List.ListTypes.Tasks:
                     rbtTasks.Checked = true;
                     break;
-                case O365Comm.Connectors.List.ListTypes.PictureLibrary:
+                case DraraVan.Connectors.List.ListTypes.Images:
                     rbtnImages.Checked = true;
                     break;
-                case O365Comm.Connectors.List.ListTypes.genericList:
-                case O365Comm.Connectors.List.ListTypes.Custom:
+                case DraraVan.Connectors.List.ListTypes.Generic:
+                case DraraVan.Connectors.List.ListTypes.Custom:
                     rbtnCustom.Checked = true;
                     break;
                 default:
@@ -126,44 +126,44 @@ namespace TelmeTro.Wizards.Stages
 
         protected override bool uiToModel()
         {
-            O365Comm.Connectors.List.ListTypes type = O365Comm.Connectors.List.ListTypes.Undefined;
+            DraraVan.Connectors.List.ListTypes type = DraraVan.Connectors.List.ListTypes.Unknown;
             StageSelectObjectTypes stage = _stageModel as StageSelectObjectTypes;
 
             if (rbntAnnouncements.Checked)
             {
-                type = O365Comm.Connectors.List.ListTypes.Announcements;
+                type = DraraVan.Connectors.List.ListTypes.Announcements;
             }
             else if (rbtnCalendar.Checked)
             {
-                type = O365Comm.Connectors.List.ListTypes.Calendar;
+                type = DraraVan.Connectors.List.ListTypes.Calendar;
             }
             else if (rbtnIssues.Checked)
             {
-                type = O365Comm.Connectors.List.ListTypes.Issues;
+                type = DraraVan.Connectors.List.ListTypes.Issues;
             }
             else if (rbtnLinks.Checked)
             {
-                type = O365Comm.Connectors.List.ListTypes.Links;
+                type = DraraVan.Connectors.List.ListTypes.Hyperlinks;
             }
             else if (rbtTasks.Checked)
             {
-                type = O365Comm.Connectors.List.ListTypes.Tasks;
+                type = DraraVan.Connectors.List.ListTypes.Tasks;
             }
             else if (rbtnDocuments.Checked)
             {
-                type = O365Comm.Connectors.List.ListTypes.Documents;
+                type = DraraVan.Connectors.List.ListTypes.Documents;
             }
             else if (rbtnImages.Checked)
             {
-                type = O365Comm.Connectors.List.ListTypes.PictureLibrary;
+                type = DraraVan.Connectors.List.ListTypes.Images;
             }
             else if (rbtnCustom.Checked)
             {
-                type = O365Comm.Connectors.List.ListTypes.Custom;
+                type = DraraVan.Connectors.List.ListTypes.Custom;
             }
             else
             {
-                type = O365Comm.Connectors.List.ListTypes.Undefined;
+                type = DraraVan.Connectors.List.ListTypes.Unknown;
             }
 
             if (!stage.IsObjectTypeSelected(type))
@@ -180,12 +180,12 @@ namespace TelmeTro.Wizards.Stages
 
         }
 
-        public override void initializeFromSyncDef(TelmeTro.Data.SyncDefinition mapPartDefinition)
+        public override void initializeFromSyncDef(global::TelmeTro.Data.SyncDefinition mapPartDefinition)
         {
             base.initializeFromSyncDef(mapPartDefinition);
             if (mapPartDefinition != null)
             {
-                foreach (O365Comm.Connectors.List.ListTypes type in mapPartDefinition.ObjectTypes)
+                foreach (DraraVan.Connectors.List.ListTypes type in mapPartDefinition.ObjectTypes)
                 {
                     selectType(type);
                 }

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using DraraVan.Connectors.List;
+using static DraraVan.Connectors.List;
 
 namespace TelmeTro.Wizards.Stages
 {
@@ -31,15 +31,15 @@ namespace TelmeTro.Wizards.Stages
 			StageSelectObjectTypes stage = this._stageModel as StageSelectObjectTypes;
 			// Each type is added when ticked and removed when not, so the model ends up matching
 			// the seven boxes.
-			storeObjTypeSelection(ListTypes.AnnouncementsList, chkAnnouncements.Checked);
-			storeObjTypeSelection(ListTypes.IssuesList, chkIssues.Checked);
-			storeObjTypeSelection(ListTypes.LinksList, chkLinks.Checked);
-			storeObjTypeSelection(ListTypes.TasksList, chkTasks.Checked);
-			storeObjTypeSelection(ListTypes.CalendarList, chkCalendarItems.Checked);
+			storeObjTypeSelection(ListTypes.Announcements, chkAnnouncements.Checked);
+			storeObjTypeSelection(ListTypes.Issues, chkIssues.Checked);
+			storeObjTypeSelection(ListTypes.Hyperlinks, chkLinks.Checked);
+			storeObjTypeSelection(ListTypes.Tasks, chkTasks.Checked);
+			storeObjTypeSelection(ListTypes.Calendar, chkCalendarItems.Checked);
 			// The Documents box is stored as GenericList, and selectType maps GenericList back to
 			// it.
-			storeObjTypeSelection(ListTypes.GenericList, chkDocuments.Checked);
-			storeObjTypeSelection(ListTypes.ImageList, chkImages.Checked);
+			storeObjTypeSelection(ListTypes.Documents, chkDocuments.Checked);
+			storeObjTypeSelection(ListTypes.Images, chkImages.Checked);
 			return true;
 		}
 
@@ -74,25 +74,25 @@ namespace TelmeTro.Wizards.Stages
 		{
 			switch (type)
 			{
-				case ListTypes.AnnouncementsList :
+				case ListTypes.Announcements :
 					chkAnnouncements.Checked = true;
 					break;
-				case ListTypes.CalendarList :
+				case ListTypes.Calendar :
 					chkCalendarItems.Checked = true;
 					break;
-				case ListTypes.GenericList:
+				case ListTypes.Documents:
 					chkDocuments.Checked = true;
 					break;
-				case ListTypes.LinksList :
+				case ListTypes.Hyperlinks :
 					chkLinks.Checked = true;
 					break;
-				case ListTypes.IssuesList :
+				case ListTypes.Issues :
 					chkIssues.Checked = true;
 					break;
-				case ListTypes.TasksList:
+				case ListTypes.Tasks:
 					chkTasks.Checked = true;
 					break;
-				case ListTypes.ImageList:
+				case ListTypes.Images:
 					chkImages.Checked = true;
 					break;
 			}

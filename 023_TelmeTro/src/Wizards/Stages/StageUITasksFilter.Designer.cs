@@ -6,9 +6,6 @@ using System.Windows.Forms;
 using TelmeTro.Data;
 using TelmeTro.Filter_Components;
 using OOM = Elnerex.MindManager.Interop;
-using MapPartEvents;
-using O365Comm;
-using Elnerex.MindManager.Connector;
 namespace TelmeTro.Wizards.Stages
 {
     /// <summary>
@@ -44,7 +41,7 @@ namespace TelmeTro.Wizards.Stages
 
             loadResources();
 
-            _listType = O365Comm.Connectors.List.ListTypes.Tasks;
+            _listType = DraraVan.Connectors.List.ListTypes.Tasks;
 
             _retrieveChoicesFromSP = true;
         }
@@ -109,7 +106,7 @@ namespace TelmeTro.Wizards.Stages
                 mainPanel.Top = 0;
             }
 
-            _choicesRetriever.ListType = O365Comm.Connectors.List.ListTypes.Tasks;
+            _choicesRetriever.ListType = DraraVan.Connectors.List.ListTypes.Tasks;
 
             filterUITextPriority.NoValueSelection = TelmeTro.Filter_Priority_Any;
             filterUITextPriority.ChoicesRetriever = _choicesRetriever;
@@ -169,16 +166,16 @@ namespace TelmeTro.Wizards.Stages
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.mainPanel = new System.Windows.Forms.Panel();
             this.lblPriority = new System.Windows.Forms.Label();
-            this.filterUITextPriority = new TelmeTro.Filter_Components.filterUITextSelection();
+            this.filterUITextPriority = new global::TelmeTro.Filter_Components.filterUITextSelection();
             this.lblCategory = new System.Windows.Forms.Label();
             this.lblPercentComplete = new System.Windows.Forms.Label();
             this.lblAssignedTo = new System.Windows.Forms.Label();
             this.lblDuePrompt = new System.Windows.Forms.Label();
-            this.filterAssignedTo = new TelmeTro.Filter_Components.filterUIUser();
-            this.filterDueDate = new TelmeTro.Filter_Components.filterUIDateAndRange();
-            this.filterUIPercentComplete = new TelmeTro.Filter_Components.filterUIPercentComplete();
-            this.filterUIKeywordsSimple = new TelmeTro.Filter_Components.filterUIKeywordsSimple();
-            this.filterUICategory = new TelmeTro.Filter_Components.filterUITextSelection();
+            this.filterAssignedTo = new global::TelmeTro.Filter_Components.filterUIUser();
+            this.filterDueDate = new global::TelmeTro.Filter_Components.filterUIDateAndRange();
+            this.filterUIPercentComplete = new global::TelmeTro.Filter_Components.filterUIPercentComplete();
+            this.filterUIKeywordsSimple = new global::TelmeTro.Filter_Components.filterUIKeywordsSimple();
+            this.filterUICategory = new global::TelmeTro.Filter_Components.filterUITextSelection();
             this.mainPanel.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -232,10 +229,10 @@ namespace TelmeTro.Wizards.Stages
             this.filterUITextPriority.BackColor = System.Drawing.Color.Transparent;
             this.filterUITextPriority.Choices = null;
             this.filterUITextPriority.ChoicesRetriever = null;
-            this.filterUITextPriority.Comparison = O365Comm.Connectors.Predicate.Comparisons.isExactly;
+            this.filterUITextPriority.Comparison = DraraVan.Connectors.Predicate.Comparisons.Equals;
             this.filterUITextPriority.GetChoicesFromSharePoint = true;
             this.filterUITextPriority.HasMultipleValues = false;
-            this.filterUITextPriority.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterUITextPriority.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUITextPriority.Location = new System.Drawing.Point(9, 207);
             this.filterUITextPriority.Margin = new System.Windows.Forms.Padding(5, 5, 5, 5);
             this.filterUITextPriority.MaximumSize = new System.Drawing.Size(210, 24);
@@ -295,7 +292,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterAssignedTo.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterAssignedTo.BackColor = System.Drawing.Color.Transparent;
-            this.filterAssignedTo.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterAssignedTo.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterAssignedTo.Location = new System.Drawing.Point(13, 23);
             this.filterAssignedTo.Margin = new System.Windows.Forms.Padding(0);
             this.filterAssignedTo.Name = "filterAssignedTo";
@@ -308,7 +305,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterDueDate.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterDueDate.BackColor = System.Drawing.Color.Transparent;
-            this.filterDueDate.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterDueDate.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterDueDate.Location = new System.Drawing.Point(13, 118);
             this.filterDueDate.Margin = new System.Windows.Forms.Padding(7, 6, 7, 6);
             this.filterDueDate.MaximumSize = new System.Drawing.Size(667, 65);
@@ -323,7 +320,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterUIPercentComplete.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
             this.filterUIPercentComplete.BackColor = System.Drawing.Color.Transparent;
-            this.filterUIPercentComplete.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterUIPercentComplete.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUIPercentComplete.Location = new System.Drawing.Point(12, 340);
             this.filterUIPercentComplete.Margin = new System.Windows.Forms.Padding(7, 6, 7, 6);
             this.filterUIPercentComplete.Name = "filterUIPercentComplete";
@@ -338,7 +335,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterUIKeywordsSimple.BackColor = System.Drawing.Color.Transparent;
             this.filterUIKeywordsSimple.Delimiter = Utils.KeyWordDelimiter.KeywordsInQuotes;
             this.filterUIKeywordsSimple.DescriptionColumn = SPUtils.SPColumnName.Body;
-            this.filterUIKeywordsSimple.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterUIKeywordsSimple.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUIKeywordsSimple.Location = new System.Drawing.Point(12, 240);
             this.filterUIKeywordsSimple.Margin = new System.Windows.Forms.Padding(7, 6, 7, 6);
             this.filterUIKeywordsSimple.Name = "filterUIKeywordsSimple";
@@ -353,10 +350,10 @@ namespace TelmeTro.Wizards.Stages
             this.filterUICategory.BackColor = System.Drawing.Color.Transparent;
             this.filterUICategory.Choices = null;
             this.filterUICategory.ChoicesRetriever = null;
-            this.filterUICategory.Comparison = O365Comm.Connectors.Predicate.Comparisons.contains;
+            this.filterUICategory.Comparison = DraraVan.Connectors.Predicate.Comparisons.Like;
             this.filterUICategory.GetChoicesFromSharePoint = true;
             this.filterUICategory.HasMultipleValues = false;
-            this.filterUICategory.InitialConjunction = O365Comm.Connectors.Query.Conjunctions.and;
+            this.filterUICategory.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterUICategory.Location = new System.Drawing.Point(220, 207);
             this.filterUICategory.Margin = new System.Windows.Forms.Padding(5, 5, 5, 5);
             this.filterUICategory.MaximumSize = new System.Drawing.Size(210, 24);

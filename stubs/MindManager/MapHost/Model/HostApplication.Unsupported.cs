@@ -7,8 +7,6 @@ namespace Elnerex.MindManager.Host
 {
     public partial class HostApplication
     {
-        public Events Events { get { throw new NotSupportedException(); } }
         public Utilities Utilities { get { throw new NotSupportedException(); } }
-        public Ribbon Ribbon { get { throw new NotSupportedException(); } }
     }
 }

@@ -60,6 +60,16 @@ namespace Elnerex.MindManager.Host
             return new HostFileDialog(this, dialogType);
         }
 
+        public Options Options { get; } = new HostOptions();
+
+        public HostRibbon HostRibbon { get; } = new HostRibbon();
+        public Ribbon Ribbon => HostRibbon;
+
+        public bool GetTrialExpired()
+        {
+            return HostLicence.TrialExpired;
+        }
+
         public bool GetProductExpired()
         {
             return HostLicence.ProductExpired;

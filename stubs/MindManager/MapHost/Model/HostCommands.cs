@@ -24,5 +24,15 @@ namespace Elnerex.MindManager.Host
             Items.Add(command);
             return command;
         }
+
+        /// <summary>The file types add-ins added to the host's Save As.</summary>
+        public List<HostExportFilter> ExportFilters { get; } = new List<HostExportFilter>();
+
+        public ExportFilter AddExportFilter(string pProgId, string pInternalName, string pDescription, string pExtension)
+        {
+            var filter = new HostExportFilter(this, pProgId, pInternalName, pDescription, pExtension);
+            ExportFilters.Add(filter);
+            return filter;
+        }
     }
 }

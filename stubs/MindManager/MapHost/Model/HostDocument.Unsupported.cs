@@ -9,19 +9,11 @@ namespace Elnerex.MindManager.Host
     {
         public DocumentWindow Window { get { throw new NotSupportedException(); } }
         public GraphicExport GraphicExport { get { throw new NotSupportedException(); } }
-        public Topics FloatingTopics { get { throw new NotSupportedException(); } }
-        public MapMarkerGroups MapMarkerGroups { get { throw new NotSupportedException(); } }
-        public Topics AllFloatingTopics { get { throw new NotSupportedException(); } }
-        public Topics UnfilteredFloatingTopics { get { throw new NotSupportedException(); } }
-        public Topic VisibleCentralTopic { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
-        public Calendar Calendar { get { throw new NotSupportedException(); } }
         public BackgroundObjects UnfilteredBackgroundObjects { get { throw new NotSupportedException(); } }
         public bool IsCoEditing { get { throw new NotSupportedException(); } }
         public string InstanceId { get { throw new NotSupportedException(); } }
         public bool IsRecovering { get { throw new NotSupportedException(); } }
         public bool IsRemoteDocument { get { throw new NotSupportedException(); } }
-        public Topics get_FloatingTopics(bool includeFiltered) { throw new NotSupportedException(); }
-        public Transaction NewTransaction(string pUndoCaption) { throw new NotSupportedException(); }
         public Range Range(MmRange Range, bool includeFiltered) { throw new NotSupportedException(); }
         public bool IsEditableFor(MmContributorPermissions contributorPermissions) { throw new NotSupportedException(); }
         public IDocumentObject FindByGuid(string pGuid) { throw new NotSupportedException(); }

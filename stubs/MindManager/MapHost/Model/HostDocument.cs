@@ -30,6 +30,23 @@ namespace Elnerex.MindManager.Host
         public string Name { get; set; }
         public string Path => FullName.Length == 0 ? "" : System.IO.Path.GetDirectoryName(FullName);
         public Topic CentralTopic => HostCentralTopic;
+        public HostMapMarkerGroups HostMapMarkerGroups { get; } = new HostMapMarkerGroups();
+        public MapMarkerGroups MapMarkerGroups => HostMapMarkerGroups;
+        public Topic VisibleCentralTopic { get { return HostCentralTopic; } set { throw new System.NotSupportedException("Document.VisibleCentralTopic set"); } }
+        /// <summary>The map's floating topics (top-level topics beside the central topic).</summary>
+        public System.Collections.Generic.List<HostTopic> HostFloatingTopics { get; } = new System.Collections.Generic.List<HostTopic>();
+        public Topics FloatingTopics => new HostTopics(HostFloatingTopics);
+        public Topics get_FloatingTopics(bool includeFiltered = false) => new HostTopics(HostFloatingTopics);
+        public Topics AllFloatingTopics => new HostTopics(HostFloatingTopics);
+        public Topics UnfilteredFloatingTopics => new HostTopics(HostFloatingTopics);
+        public Calendar Calendar { get; } = new HostCalendar();
+
+        public HostTopic AddFloatingTopic(string text)
+        {
+            var topic = new HostTopic(this, null, text) { IsFloating = true };
+            HostFloatingTopics.Add(topic);
+            return topic;
+        }
         public Selection Selection => HostSelection;
         public MmDocumentType Type => MmDocumentType.mmDocumentTypeMap;
         public bool IsBrowsable { get; set; } = true;

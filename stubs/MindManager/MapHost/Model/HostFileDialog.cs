@@ -20,6 +20,12 @@ namespace Elnerex.MindManager.Host
             _application = application;
             _type = type;
             _filters = new HostFileDialogFilters(MapFormats.Filters);
+            if (type == MmFileDialogType.mmFileDialogSaveAs)
+            {
+                // Save As also offers the file types add-ins added (Commands.AddExportFilter).
+                foreach (HostExportFilter exportFilter in application.HostCommands.ExportFilters)
+                    _filters.Items.Add(new HostFileDialogFilter(exportFilter.Description, "*." + exportFilter.Extension));
+            }
         }
 
         public string Title { get; set; } = "";
@@ -45,7 +51,12 @@ namespace Elnerex.MindManager.Host
         {
             HostFileDialogFilter filter = _filters.ForFile(Item, FilterIndex);
             HostDocument document = _application.HostActiveDocument;
-            if (_type == MmFileDialogType.mmFileDialogSaveAs)
+            HostExportFilter exportFilter = _application.HostCommands.ExportFilters.Find(f => "*." + f.Extension == filter.Extensions);
+            if (_type == MmFileDialogType.mmFileDialogSaveAs && exportFilter != null)
+            {
+                Console.WriteLine("save as '{0}': {1}", exportFilter.Description, exportFilter.RaiseExport(document, Item) ? "succeeded" : "failed");
+            }
+            else if (_type == MmFileDialogType.mmFileDialogSaveAs)
             {
                 MapFormats.Save(document, Item, filter.Extensions);
             }

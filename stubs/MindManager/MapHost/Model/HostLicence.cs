@@ -5,5 +5,6 @@ namespace Elnerex.MindManager.Host
     public static class HostLicence
     {
         public static bool ProductExpired { get; set; } = true;
+        public static bool TrialExpired { get; set; } = true;
     }
 }

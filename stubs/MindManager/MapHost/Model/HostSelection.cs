@@ -10,5 +10,10 @@ namespace Elnerex.MindManager.Host
         public List<DocumentObject> Items { get; } = new List<DocumentObject>();
         public int Count => Items.Count;
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
+        public bool this[IDocumentObject pDocumentObject] => Items.Contains(pDocumentObject as DocumentObject);
+        public bool IsEmpty => Items.Count == 0;
+        public Topic PrimaryTopic => Items.Find(o => o is HostTopic) as Topic;
+        public void Add(object pObject) { if (pObject is DocumentObject o && !Items.Contains(o)) Items.Add(o); }
+        public void RemoveAll() => Items.Clear();
     }
 }

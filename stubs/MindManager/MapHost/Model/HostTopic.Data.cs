@@ -10,6 +10,11 @@ namespace Elnerex.MindManager.Host
         {
             if (NotesText.Length > 0) yield return "notes: " + NotesText;
             foreach (string line in Attributes.Lines()) yield return "attribute: " + line;
+            foreach (var icon in StockIcons) yield return "icon: " + icon;
+            if (ImagePath.Length > 0) yield return "image: " + System.IO.Path.GetFileName(ImagePath);
+            foreach (string line in HostTask.Lines()) yield return line;
+            foreach (HostProperty property in HostBusiness.Properties) yield return "property: " + property.Name + "=" + property.DisplayValue;
+            if (IsFloating) yield return "floating topic";
         }
     }
 }

@@ -7,12 +7,8 @@ namespace Elnerex.MindManager.Host
 {
     public partial class HostTopic
     {
-        public Task Task { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
         public Hyperlink Hyperlink { get { throw new NotSupportedException(); } }
         public bool HasHyperlink { get { throw new NotSupportedException(); } }
-        public Title Title { get { throw new NotSupportedException(); } }
-        public BusinessTopic BusinessTopic { get { throw new NotSupportedException(); } }
-        public DataContainer DataContainer { get { throw new NotSupportedException(); } }
         public Hyperlinks Hyperlinks { get { throw new NotSupportedException(); } }
         public Hyperlink CreateHyperlink(string pAddress) { throw new NotSupportedException(); }
         public void SetLevelOfDetail(int Level) { throw new NotSupportedException(); }

@@ -24,9 +24,34 @@ namespace Elnerex.MindManager.Host
         public MmDocumentObjectType Type => MmDocumentObjectType.mmDocumentObjectTypeTopic;
         public Document Document => HostDocument;
         public string Text { get; set; }
-        public bool IsCentralTopic => HostParent == null;
-        public bool IsVisibleCentralTopic => HostParent == null;
+        /// <summary>A floating topic: top-level, not below the central topic (HostDocument.HostFloatingTopics).</summary>
+        public bool IsFloating { get; set; }
+        public bool IsCentralTopic => HostParent == null && !IsFloating;
+        public bool IsVisibleCentralTopic => HostParent == null && !IsFloating;
+        /// <summary>The topic's task fields.</summary>
+        public HostTask HostTask { get; } = new HostTask();
+        public Task Task { get { return HostTask; } set { throw new System.NotSupportedException("Topic.Task set"); } }
         public Topic ParentTopic => HostParent;
+        public bool IsMainTopic => HostParent != null && HostParent.HostParent == null;
+        public bool IsSubTopic => HostParent != null && HostParent.HostParent != null;
+        public bool IsFloatingTopic => false;
+        public bool IsCalloutTopic => false;
+        public bool IsFlowchart => false;
+        /// <summary>The stock icons the topic carries (markers and user icons).</summary>
+        public List<MmStockIcon> StockIcons { get; } = new List<MmStockIcon>();
+        public Icons AllIcons => new HostIcons(StockIcons);
+        public Icons UserIcons => new HostIcons(StockIcons);
+        public HostColor HostTextColor { get; } = new HostColor();
+        public HostColor HostFillColor { get; } = new HostColor();
+        public Color TextColor => HostTextColor;
+        public Color FillColor => HostFillColor;
+        /// <summary>The picture file the topic's image was made from; empty when it has none.</summary>
+        public string ImagePath { get; set; } = "";
+        public Image CreateImage(string pPath)
+        {
+            ImagePath = pPath;
+            return null;
+        }
         public Topics SubTopics => new HostTopics(Children);
         public Topics get_SubTopics(bool includeFiltered = false) => new HostTopics(Children);
         /// <summary>The stand-in holds no relationships: the topic's relationships are an empty collection.</summary>

@@ -27,10 +27,23 @@ namespace Elnerex.MindManager.Host
                 if (line.Trim().Length == 0) continue;
                 int level = (line.Length - line.TrimStart(' ').Length) / 2;
                 string text = line.Trim();
+                if (document != null && text.StartsWith("| "))
+                {
+                    // A data line of the topic above it, as Print shows it ("| key: value").
+                    ReadData(document, stack[stack.Count - 1], text.Substring(2));
+                    continue;
+                }
                 if (document == null)
                 {
                     document = new HostDocument(application, text) { FullName = Path.GetFullPath(path), Name = Path.GetFileNameWithoutExtension(path) };
                     stack.Add(document.HostCentralTopic);
+                    continue;
+                }
+                if (level == 0)
+                {
+                    // A further topic at the central topic's level is a floating topic.
+                    stack.Clear();
+                    stack.Add(document.AddFloatingTopic(text));
                     continue;
                 }
                 level = Math.Max(1, Math.Min(level, stack.Count));
@@ -43,16 +56,48 @@ namespace Elnerex.MindManager.Host
             return document;
         }
 
+        /// <summary>
+        /// Reads one data line of a topic: "notes: text", "attribute: namespace name=value", "task priority: 1"
+        /// (the other task fields as HostTask writes them), "property: Name=value" (a custom property), and on any
+        /// topic "map attribute: namespace name=value" (an attribute of the map).
+        /// </summary>
+        private static void ReadData(HostDocument document, HostTopic topic, string data)
+        {
+            int colon = data.IndexOf(": ", StringComparison.Ordinal);
+            string key = colon < 0 ? data : data.Substring(0, colon);
+            string value = colon < 0 ? "" : data.Substring(colon + 2);
+            if (key == "notes") topic.NotesText = value;
+            else if (key == "floating topic") { } // the topic stands at level 0, which makes it floating
+            else if (key == "attribute" || key == "map attribute")
+            {
+                int space = value.IndexOf(' '), equals = value.IndexOf('=');
+                if (space < 0 || equals < space) throw new InvalidDataException("An attribute line reads 'namespace name=value': " + data);
+                (key == "attribute" ? topic.Attributes : document.Attributes).Get(value.Substring(0, space))
+                    .SetAttributeValue(value.Substring(space + 1, equals - space - 1), value.Substring(equals + 1));
+            }
+            else if (key == "property")
+            {
+                int equals = value.IndexOf('=');
+                if (equals < 0) throw new InvalidDataException("A property line reads 'Name=value': " + data);
+                string name = value.Substring(0, equals);
+                topic.HostBusiness.Properties.Add(new HostProperty { Uri = name, Name = name, Basic = true, Value = value.Substring(equals + 1) });
+            }
+            else if (!topic.HostTask.Read(key, value)) throw new InvalidDataException("Unknown data line: " + data);
+        }
+
         public static void SaveOutline(HostDocument document, string path)
         {
             var text = new StringBuilder();
             WriteOutline(document.HostCentralTopic, 0, text);
+            foreach (string line in document.Attributes.Lines()) text.AppendLine("  | map attribute: " + line);
+            foreach (HostTopic floating in document.HostFloatingTopics) WriteOutline(floating, 0, text);
             File.WriteAllText(path, text.ToString());
         }
 
         private static void WriteOutline(HostTopic topic, int level, StringBuilder text)
         {
             text.Append(' ', level * 2).AppendLine(topic.Text);
+            foreach (string data in topic.DataLines()) text.Append(' ', level * 2 + 2).AppendLine("| " + data);
             foreach (HostTopic child in topic.Children) WriteOutline(child, level + 1, text);
         }
 
@@ -129,7 +174,9 @@ namespace Elnerex.MindManager.Host
         public static void Print(HostDocument document, TextWriter output)
         {
             output.WriteLine("map '{0}':", document.Name);
+            foreach (string line in document.Attributes.Lines()) output.WriteLine("  | map attribute: " + line);
             Print(document.HostCentralTopic, 1, output);
+            foreach (HostTopic floating in document.HostFloatingTopics) Print(floating, 1, output);
         }
 
         private static void Print(HostTopic topic, int level, TextWriter output)

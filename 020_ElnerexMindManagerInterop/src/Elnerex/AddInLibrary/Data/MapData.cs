@@ -44,3 +44,27 @@ namespace Elnerex.AddInLibrary.Data
         public System.Drawing.Color? Color { get; set; }
     }
 }
+
+namespace Elnerex.AddInLibrary.Data
+{
+    /// <summary>A topic's font: each value as the topic sets it, or null where the topic keeps its style's default.</summary>
+    public class FontWithDefault
+    {
+        public string Name { get; set; }
+        public float? Size { get; set; }
+        public bool? Bold { get; set; }
+        public bool? Italic { get; set; }
+        public bool? Underline { get; set; }
+        public bool? Strikethrough { get; set; }
+        public System.Drawing.Color? Color { get; set; }
+        public System.Collections.Generic.List<FontRange> Ranges { get; set; } = new System.Collections.Generic.List<FontRange>();
+    }
+
+    /// <summary>A file attached to a topic.</summary>
+    public class AttachmentInfo
+    {
+        public string Id { get; set; }
+        public string FileName { get; set; }
+        public string Path { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Written for the build: a class the part's files call that the first commit lacks, from its callers.
+namespace TelmeTro
+{
+    public class SPConnectorBusinessTopic
+    {
+    }
+    public class SPDashboardBusinessTopic
+    {
+    }
+    public class SPLinkedBusinessTopic
+    {
+    }
+}

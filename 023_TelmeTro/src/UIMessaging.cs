@@ -1,0 +1,7 @@
+// Written for the build: a class the part's files call that the first commit lacks, from its callers.
+namespace TelmeTro
+{
+    internal static class UIMessaging
+    {
+    }
+}

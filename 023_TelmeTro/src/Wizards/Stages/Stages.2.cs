@@ -1,0 +1,58 @@
+// Written for the build: a class the part's files call that the first commit lacks, from its callers.
+using System.Collections.Generic;
+using DraraVan.Connectors;
+
+namespace TelmeTro.Wizards.Stages
+{
+    /// <summary>The filter stage: the lists the filter applies to (by list ID) and the sync definition's query.</summary>
+    public class StageDefineFilter : BaseSyncDefStage
+    {
+        public Dictionary<string, List> SPLists { get; set; }
+
+        public override string SummaryText
+        {
+            get
+            {
+                var stb = new SimpleTextBuilder();
+                stb.addTextLine(_syncDef?.QuerySummary ?? "", 1);
+                return stb.ToString();
+            }
+        }
+    }
+
+    /// <summary>The last stage: the name of the map part and the summary of the other stages.</summary>
+    public class StageReviewAll : BaseSyncDefStage
+    {
+        protected override bool calculateCompleted()
+        {
+            return _syncDef != null;
+        }
+    }
+
+    /// <summary>Shows the summary of the definition.</summary>
+    public class StageUIReviewAll : BaseSyncDefStageUI
+    {
+        private readonly System.Windows.Forms.TextBox _txtSummary = new System.Windows.Forms.TextBox();
+
+        public StageUIReviewAll(StageReviewAll stageModel) : base(stageModel)
+        {
+            _txtSummary.Multiline = true;
+            _txtSummary.ReadOnly = true;
+            _txtSummary.Dock = System.Windows.Forms.DockStyle.Fill;
+            Controls.Add(_txtSummary);
+        }
+
+        protected override void modelToUI()
+        {
+            _txtSummary.Text = _stageModel.SyncDefinition?.QuerySummary ?? "";
+        }
+    }
+
+    /// <summary>The site stage of the wizards: choose site connections (or add new ones).</summary>
+    internal class StageUISelectOrCreateSites : StageUISelectMultipleSites
+    {
+        public StageUISelectOrCreateSites(StageSelectMultipleSites stageModel) : base(stageModel)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stands in for the host's type library (Elnerex.MindManager.Interop): a host declaration that no part holds,
+// written from its callers with only the members they call. Add a member here when a part calls one.
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+
+namespace Elnerex.MindManager.Interop
+{
+    /// <summary>The host's application options.</summary>
+    public interface Options
+    {
+        /// <summary>Whether the host shows task effort (work) beside duration.</summary>
+        bool ShowEffort { get; }
+    }
+}

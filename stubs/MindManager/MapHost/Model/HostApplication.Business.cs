@@ -1,0 +1,31 @@
+// Stands in for the host's Application: document events, business types, control strips, task panes and
+// option pages (see HostBusinessTypes.cs, HostEvents.cs, HostPanes.cs).
+using System;
+using Elnerex.MindManager.Interop;
+
+namespace Elnerex.MindManager.Host
+{
+    public partial class HostApplication
+    {
+        public HostEvents HostEvents { get; } = new HostEvents();
+        public HostBusinessTypeRegistry HostBusinessTypes { get; } = new HostBusinessTypeRegistry();
+        public HostControlStripTypeRegistry HostControlStrips { get; } = new HostControlStripTypeRegistry();
+        public HostTaskPanes HostTaskPanes { get; } = new HostTaskPanes();
+        public HostOptionPanes HostOptionPanes { get; } = new HostOptionPanes();
+
+        public Events Events => HostEvents;
+        public BusinessTypeRegistry BusinessTypeRegistry => HostBusinessTypes;
+        public ControlStripTypeRegistry ControlStripTypeRegistry => HostControlStrips;
+        public TaskPanes TaskPanes => HostTaskPanes;
+        public OptionPanes OptionPanes => HostOptionPanes;
+
+        /// <summary>The host keeps no undo history or modified flag: both settings are accepted as given.</summary>
+        public void SetCustomAttributeIsModifyingDocument(string pNamespaceUri, bool isModifying) { }
+        public void SetCustomAttributeEmitsUndoHistory(string pNamespaceUri, bool emitsUndo) { }
+
+        public void ShowHelp(int helpId)
+        {
+            Console.WriteLine("help {0}", helpId);
+        }
+    }
+}

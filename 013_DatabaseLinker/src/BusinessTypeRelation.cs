@@ -8,7 +8,7 @@ using System.Data;
 
 namespace DatabaseLinker
 {
-    class BusinessTypeRelation : BusinessType, IDisposable
+    partial class BusinessTypeRelation : BusinessType, IDisposable
     {
         private Connection _connection;
         private SchemaType _schemaType;

@@ -11,7 +11,7 @@ namespace DatabaseLinker
     /// Base for topic-backed business types that offer a relations submenu built from the
     /// connection's relations whose primary table is this type's table.
     /// </summary>
-    internal abstract class BusinessTypeTopic : BusinessType, IDisposable
+    internal abstract partial class BusinessTypeTopic : BusinessType, IDisposable
     {
         #region member variables
         protected ControlStripType _controlStripType;

@@ -13,7 +13,7 @@ namespace DatabaseLinker
     /// <summary>
     /// Configuration map object
     /// </summary>
-    internal class ConfigurationMap : IDisposable
+    internal partial class ConfigurationMap : IDisposable
     {
         #region Variables
 

@@ -457,7 +457,7 @@ namespace DatabaseLinker
 
                 for (int i = 0; i < schema.DefaultView.Count; i++)
                 {
-                    if (data.SchemaTypeName == "Database")
+                    if (data.SchemaTypeName == DatabaseLinker.SchemaTypeDatabases)
                     {
                         foreach (string tableNames in data.SchemaType.HideData.Databases)
                         {
@@ -471,7 +471,7 @@ namespace DatabaseLinker
                         }
                     }
 
-                    if (data.SchemaTypeName == "Table")
+                    if (data.SchemaTypeName == DatabaseLinker.SchemaTypeTables)
                     {
                         //remove tables defined in the schema
                         foreach (Table tables in data.SchemaType.HideData.Tables)
@@ -548,7 +548,7 @@ namespace DatabaseLinker
             {
                 // When listing databases, any connection-string part that still holds {database}
                 // is dropped, because no database is chosen yet.
-                if (str.Contains(DatabaseLinker.WildcardDatabase) && data.SchemaTypeName == "Database")
+                if (str.Contains(DatabaseLinker.WildcardDatabase) && data.SchemaTypeName == DatabaseLinker.SchemaTypeDatabases)
                 {
                     continue;
                 }

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace DatabaseLinker
 {
-	internal class DialogExport : Form
+	internal partial class DialogExport : Form
 	{
 		private const int __helpIdDialogExport = 151687;
 		private readonly Elnerex.MindManager.Interop.Application _application;

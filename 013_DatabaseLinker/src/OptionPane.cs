@@ -7,6 +7,7 @@ using Elnerex;
 using Elnerex.MindManager.Interop;
 using Application = Elnerex.MindManager.Interop.Application;
 using FileDialog = Elnerex.MindManager.Interop.FileDialog;
+using Color = System.Drawing.Color;
 
 namespace DatabaseLinker
 {

@@ -291,15 +291,8 @@ namespace Elnerex.Wildcat.RestClient
 
         internal virtual void OnBeforeRequestSent(RestRequest request)
         {
-            if (_customHeaders.Count > 0)
-            {
-                foreach (KeyValuePair<string, string> header in _customHeaders)
-                {
-                    // Headers.Add validates names and values, and throws for content headers and
-                    // malformed input.
-                    request.RequestMessage.Headers.Add(header.Key, header.Value);
-                }
-            }
+            // The custom headers are added once, by the request itself from the dictionary
+            // OnBeforeRequestQueued shares with it.
         }
 
         internal virtual void OnAfterRequestSent(RestRequest request)

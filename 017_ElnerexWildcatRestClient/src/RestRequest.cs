@@ -137,7 +137,12 @@ namespace Elnerex.Wildcat.RestClient
 
       private void OnBeforeRequestSent()
       {
-         // The custom headers are added once, by the client's handler of this event.
+         // HttpRequestHeaders.Add throws on a header it rejects, and SendRequestAsync then returns
+         // a faulted task.
+         if (CustomHeaders != null)
+         {
+            foreach (var h in CustomHeaders) { RequestMessage.Headers.Add(h.Key, h.Value); }
+         }
          if (OnBeforeRestRequestSent != null) { OnBeforeRestRequestSent(this, this); }
       }
 

@@ -32,6 +32,9 @@ namespace TelmeTro
             return refCount;
         }
 
+        /// <summary>Forwards to Elnerex.ComUtilities (022's), which callers in this namespace name as ComUtilities.</summary>
+        internal static Elnerex.ComObjectWrapper<T> CreateComObjectWrapper<T>(T rawObject) where T : class => Elnerex.ComUtilities.CreateComObjectWrapper(rawObject);
+
         /// <summary>
         /// Drops every runtime-callable-wrapper reference at once, so the object must not be used
         /// afterwards by any holder.

@@ -124,7 +124,7 @@ namespace TelmeTro
         /// </summary>
         public static SPOperation StringToOperation(string operationStr)
         {
-            global::TelmeTro.CommandErrors.SPOperation spOperation = TelmeTro.CommandErrors.SPOperation.Unknown;
+            global::TelmeTro.CommandErrors.SPOperation spOperation = global::TelmeTro.CommandErrors.SPOperation.Unknown;
             try
             {
                 if (!Utils.IsBlank(operationStr))
@@ -136,7 +136,7 @@ namespace TelmeTro
             catch (Exception exUnknownPartType)
             {
                 Logging.LogException(exUnknownPartType, "The listPartType string value = '" + operationStr + "' does not resolve into a valid listPartType enum value");
-                spOperation = TelmeTro.CommandErrors.SPOperation.Unknown;
+                spOperation = global::TelmeTro.CommandErrors.SPOperation.Unknown;
             }
             return spOperation;
         }

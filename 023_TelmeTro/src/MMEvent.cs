@@ -22,6 +22,26 @@ namespace TelmeTro
         public bool Enabled { get; set; }
 
         /// <summary>
+        /// Registers the document event with the host and attaches the handler; the handler runs only
+        /// while Enabled.
+        /// </summary>
+        public MMEvent(MmEventFlag eventType, bool onBefore, bool onAfter, object pSource, MMEventHandler handlerMethod)
+        {
+            _eventType = eventType;
+            Enabled = true;
+            _event = MMAppContext.Instance.MMApp.Events.AddDocumentEvent((int)eventType, onBefore, onAfter, pSource);
+            _fireEventHandler = delegate (int eventFlag, MmEventTime time, object source, ref object extra)
+            {
+                if (Enabled)
+                {
+                    handlerMethod(eventFlag, time, source, ref extra);
+                }
+            };
+            var fi = new ComAwareEventInfo(typeof(IEventEvents_Event), "Fire");
+            fi.AddEventHandler(_event, _fireEventHandler);
+        }
+
+        /// <summary>
         /// Detaches the Fire handler before releasing the COM object; errors are logged, not
         /// thrown.
         /// </summary>

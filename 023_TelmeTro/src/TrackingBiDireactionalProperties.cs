@@ -68,7 +68,7 @@ namespace TelmeTro
                 Resources= mmTask.Resources;
             }
 
-            OriginalCategoryTags = TelmeTro.MMHelpers.MMTopic.GetSPCategoriesFromCustomProperty(aTopic).ToList();
+            OriginalCategoryTags = global::TelmeTro.MMHelpers.MMTopic.GetSPCategoriesFromCustomProperty(aTopic).ToList();
 
             OriginalCustomProperties = MMCustomProperties.GetCustomPropertiesInfo(aTopic, true);
         }
@@ -131,7 +131,7 @@ namespace TelmeTro
 
             // The category tag comparison always runs, whatever isChanged is, so that
             // IsTextLabelChanged is refreshed on every call.
-            List<string> currentCategoryTags = TelmeTro.MMHelpers.MMTopic.GetSPCategoriesFromCustomProperty(aTopic).ToList();
+            List<string> currentCategoryTags = global::TelmeTro.MMHelpers.MMTopic.GetSPCategoriesFromCustomProperty(aTopic).ToList();
 
             int originalTagCount = OriginalCategoryTags?.Count ?? 0;
             int currentTagCount = currentCategoryTags?.Count ?? 0;

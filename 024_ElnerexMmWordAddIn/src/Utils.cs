@@ -46,7 +46,7 @@ namespace Elnerex.MmWordAddIn
 			return programId;
 		}
 
-		internal static string GetErrorString(MethodBase method)
+		internal static string GetErrorString(this MethodBase method)
 		{
 			return "Executing " + method.ReflectedType.Name + "." + method.Name + " failed.";
 		}

@@ -9,12 +9,14 @@ using Aspose.Words.Saving;
 
 namespace Aspose.Words
 {
-    public class Document : CompositeNode
+    public partial class Document : DocumentBase
     {
         public Document()
         {
             var section = (Section)AppendChild(new Section());
             section.AppendChild(new Body());
+            // A new document holds one empty paragraph (a loaded one only what it reads).
+            section.Body.AppendChild(new Paragraph());
             OriginalLoadFormat = LoadFormat.Unknown;
         }
 
@@ -22,6 +24,12 @@ namespace Aspose.Words
 
         public Document(Stream stream, LoadOptions loadOptions) : this()
         {
+            Load(stream, loadOptions);
+        }
+
+        private void Load(Stream stream, LoadOptions loadOptions)
+        {
+            FirstSection.Body.RemoveAllChildren();
             // The document must be stored at the beginning of the stream.
             if (stream.CanSeek)
                 stream.Position = 0;
@@ -42,6 +50,12 @@ namespace Aspose.Words
                     break;
                 case LoadFormat.Mhtml:
                     Formats.ReadHtml(this, Formats.HtmlOfMhtml(Formats.Decode(bytes, encoding ?? Encoding.UTF8)));
+                    break;
+                case LoadFormat.Docx:
+                case LoadFormat.Docm:
+                case LoadFormat.Dotx:
+                case LoadFormat.Dotm:
+                    Docx.Read(this, bytes);
                     break;
                 case LoadFormat.Text:
                     Formats.ReadText(this, Formats.Decode(bytes, encoding ?? Encoding.UTF8));
@@ -70,6 +84,15 @@ namespace Aspose.Words
                     break;
                 case SaveFormat.Mhtml:
                     Write(stream, Formats.WriteMhtml(this), Encoding.ASCII);
+                    break;
+                case SaveFormat.Docx:
+                case SaveFormat.Docm:
+                case SaveFormat.Dotx:
+                case SaveFormat.Dotm:
+                    Docx.Write(this, stream, saveFormat);
+                    break;
+                case SaveFormat.Text:
+                    Write(stream, GetText().Replace("\r", "\r\n").Replace("\a", "\t"), Encoding.UTF8);
                     break;
                 default:
                     throw new InvalidOperationException("This save format is not supported.");

@@ -14,6 +14,8 @@ namespace Aspose.Words
         internal static LoadFormat Detect(byte[] bytes)
         {
             var head = Encoding.ASCII.GetString(bytes, 0, Math.Min(bytes.Length, 2048)).TrimStart('\uFEFF', ' ', '\r', '\n', '\t');
+            if (bytes.Length > 4 && bytes[0] == (byte)'P' && bytes[1] == (byte)'K')
+                return LoadFormat.Docx;
             if (head.StartsWith("{\\rtf"))
                 return LoadFormat.Rtf;
             if (head.StartsWith("MIME-Version", StringComparison.OrdinalIgnoreCase) || head.IndexOf("multipart/related", StringComparison.OrdinalIgnoreCase) >= 0)

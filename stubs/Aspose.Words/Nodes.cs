@@ -16,10 +16,21 @@ namespace Aspose.Words
         Run,
         FieldStart,
         FieldSeparator,
-        FieldEnd
+        FieldEnd,
+        Unknown,
+        Table,
+        Row,
+        Cell,
+        Shape,
+        HeaderFooter,
+        BookmarkStart,
+        BookmarkEnd,
+        GroupShape,
+        Comment,
+        Footnote
     }
 
-    public abstract class Node
+    public abstract partial class Node
     {
         public abstract NodeType NodeType { get; }
         public CompositeNode ParentNode { get; internal set; }
@@ -30,7 +41,7 @@ namespace Aspose.Words
         }
     }
 
-    public abstract class CompositeNode : Node
+    public abstract partial class CompositeNode : Node
     {
         private readonly List<Node> m_children = new List<Node>();
 
@@ -74,7 +85,7 @@ namespace Aspose.Words
         }
     }
 
-    public class NodeCollection : IEnumerable<Node>
+    public partial class NodeCollection : IEnumerable<Node>
     {
         private readonly List<Node> m_nodes;
         internal NodeCollection(List<Node> nodes) { m_nodes = nodes; }
@@ -84,24 +95,24 @@ namespace Aspose.Words
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class Section : CompositeNode
+    public partial class Section : CompositeNode
     {
         public override NodeType NodeType => NodeType.Section;
         public Body Body => Children.OfType<Body>().FirstOrDefault();
     }
 
-    public class Body : CompositeNode
+    public partial class Body : CompositeNode
     {
         public override NodeType NodeType => NodeType.Body;
         public IEnumerable<Paragraph> Paragraphs => Children.OfType<Paragraph>();
     }
 
-    public class Paragraph : CompositeNode
+    public partial class Paragraph : CompositeNode
     {
         public override NodeType NodeType => NodeType.Paragraph;
     }
 
-    public class Font
+    public partial class Font
     {
         public bool Bold { get; set; }
         public bool Italic { get; set; }
@@ -113,10 +124,12 @@ namespace Aspose.Words
     public enum Underline
     {
         None = 0,
-        Single
+        Single,
+        Words, Double, Dotted, Thick, Dash, DotDash, DotDotDash, Wavy, DottedHeavy, DashHeavy, DotDashHeavy,
+        DotDotDashHeavy, WavyHeavy, DashLong, WavyDouble, DashLongHeavy
     }
 
-    public class Run : Node
+    public partial class Run : Node
     {
         public Run() { }
         public Run(string text) { Text = text; }
@@ -128,17 +141,17 @@ namespace Aspose.Words
     /// <summary>
     /// A field is FieldStart, the runs of its code, FieldSeparator, the runs of its result, FieldEnd.
     /// </summary>
-    public class FieldStart : Node
+    public partial class FieldStart : FieldChar
     {
         public override NodeType NodeType => NodeType.FieldStart;
     }
 
-    public class FieldSeparator : Node
+    public partial class FieldSeparator : FieldChar
     {
         public override NodeType NodeType => NodeType.FieldSeparator;
     }
 
-    public class FieldEnd : Node
+    public partial class FieldEnd : FieldChar
     {
         public override NodeType NodeType => NodeType.FieldEnd;
     }

@@ -6,6 +6,7 @@ namespace Aspose.Words
     public enum LoadFormat
     {
         Auto = 0,
+        Docx, Docm, Dotx, Dotm, Doc, Dot,
         Html,
         Mhtml,
         Rtf,
@@ -18,7 +19,10 @@ namespace Aspose.Words
         Unknown = 0,
         Html,
         Mhtml,
-        Rtf
+        Rtf,
+        Doc, Dot, Docx, Docm, Dotx, Dotm, FlatOpc, FlatOpcMacroEnabled, FlatOpcTemplate, FlatOpcTemplateMacroEnabled,
+        WordML, Pdf, Xps, XamlFixed, Svg, HtmlFixed, OpenXps, Ps, Pcl, Epub, Odt, Ott, Text, XamlFlow, XamlFlowPack,
+        Markdown, Tiff, Png, Bmp, Emf, Jpeg, Gif
     }
 }
 
@@ -33,7 +37,7 @@ namespace Aspose.Words.Loading
 
 namespace Aspose.Words.Saving
 {
-    public abstract class SaveOptions
+    public abstract partial class SaveOptions
     {
         public abstract SaveFormat SaveFormat { get; }
     }

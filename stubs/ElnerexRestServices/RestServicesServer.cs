@@ -41,6 +41,15 @@ namespace Elnerex.RestServices
 
         public string WatchedHeader { get; set; }
 
+        private readonly Dictionary<string, byte[]> _published = new Dictionary<string, byte[]>();
+
+        /// <summary>Serves bytes at files/{name} (icons and images the downloaders fetch).</summary>
+        public string Publish(string name, byte[] content)
+        {
+            lock (_lock) { _published[name] = content; }
+            return BaseUrl + "files/" + name;
+        }
+
         public RestServicesServer Start()
         {
             _listener.Start();
@@ -118,6 +127,8 @@ namespace Elnerex.RestServices
             if (path.StartsWith("api/")) return Wildcat(r, path.Substring(4));
             if (path == "oauth/cohuman/api") return Cohuman(r);
             if (path.StartsWith("remotedata/")) return RemoteData(r, path.Substring(11));
+            byte[] published;
+            if (path.StartsWith("files/") && _published.TryGetValue(path.Substring(6), out published)) return Reply.Bytes(published);
             return Reply.Text(404, "not found");
         }
 

@@ -681,53 +681,53 @@ namespace Elnerex.MmAnalyticViewsAddIn
         /// </summary>
         public void OnDisconnection(Extensibility.ext_DisconnectMode RemoveMode, ref Array custom)
         {
-            Marshal.ReleaseComObject((object)this.RibbonCommand);
-            Marshal.ReleaseComObject((object)this.NewCommand);
-            Marshal.ReleaseComObject((object)this.ManageTemplatesCommand);
-            Marshal.ReleaseComObject((object)this.NoSavedViewsCommand);
-            Marshal.ReleaseComObject((object)this.ViewCommandEmpty);
-            Marshal.ReleaseComObject((object)this.AddCommandEmpty);
-            Marshal.ReleaseComObject((object)this.ViewCommand0);
-            Marshal.ReleaseComObject((object)this.ViewCommand1);
-            Marshal.ReleaseComObject((object)this.ViewCommand2);
-            Marshal.ReleaseComObject((object)this.ViewCommand3);
-            Marshal.ReleaseComObject((object)this.ViewCommand4);
-            Marshal.ReleaseComObject((object)this.ViewCommand5);
-            Marshal.ReleaseComObject((object)this.ViewCommand6);
-            Marshal.ReleaseComObject((object)this.ViewCommand7);
-            Marshal.ReleaseComObject((object)this.ViewCommand8);
-            Marshal.ReleaseComObject((object)this.ViewCommand9);
-            Marshal.ReleaseComObject((object)this.ViewCommand10);
-            Marshal.ReleaseComObject((object)this.ViewCommand11);
-            Marshal.ReleaseComObject((object)this.ViewCommand12);
-            Marshal.ReleaseComObject((object)this.ViewCommand13);
-            Marshal.ReleaseComObject((object)this.ViewCommand14);
-            Marshal.ReleaseComObject((object)this.ViewCommand15);
-            Marshal.ReleaseComObject((object)this.ViewCommand16);
-            Marshal.ReleaseComObject((object)this.ViewCommand17);
-            Marshal.ReleaseComObject((object)this.ViewCommand18);
-            Marshal.ReleaseComObject((object)this.ViewCommand19);
-            Marshal.ReleaseComObject((object)this.AddCommand0);
-            Marshal.ReleaseComObject((object)this.AddCommand1);
-            Marshal.ReleaseComObject((object)this.AddCommand2);
-            Marshal.ReleaseComObject((object)this.AddCommand3);
-            Marshal.ReleaseComObject((object)this.AddCommand4);
-            Marshal.ReleaseComObject((object)this.AddCommand5);
-            Marshal.ReleaseComObject((object)this.AddCommand6);
-            Marshal.ReleaseComObject((object)this.AddCommand7);
-            Marshal.ReleaseComObject((object)this.AddCommand8);
-            Marshal.ReleaseComObject((object)this.AddCommand9);
-            Marshal.ReleaseComObject((object)this.AddCommand10);
-            Marshal.ReleaseComObject((object)this.AddCommand11);
-            Marshal.ReleaseComObject((object)this.AddCommand12);
-            Marshal.ReleaseComObject((object)this.AddCommand13);
-            Marshal.ReleaseComObject((object)this.AddCommand14);
-            Marshal.ReleaseComObject((object)this.AddCommand15);
-            Marshal.ReleaseComObject((object)this.AddCommand16);
-            Marshal.ReleaseComObject((object)this.AddCommand17);
-            Marshal.ReleaseComObject((object)this.AddCommand18);
-            Marshal.ReleaseComObject((object)this.AddCommand19);
-            Marshal.ReleaseComObject((object)this.eventHandler);
+            ComUtilities.Release((object)this.RibbonCommand);
+            ComUtilities.Release((object)this.NewCommand);
+            ComUtilities.Release((object)this.ManageTemplatesCommand);
+            ComUtilities.Release((object)this.NoSavedViewsCommand);
+            ComUtilities.Release((object)this.ViewCommandEmpty);
+            ComUtilities.Release((object)this.AddCommandEmpty);
+            ComUtilities.Release((object)this.ViewCommand0);
+            ComUtilities.Release((object)this.ViewCommand1);
+            ComUtilities.Release((object)this.ViewCommand2);
+            ComUtilities.Release((object)this.ViewCommand3);
+            ComUtilities.Release((object)this.ViewCommand4);
+            ComUtilities.Release((object)this.ViewCommand5);
+            ComUtilities.Release((object)this.ViewCommand6);
+            ComUtilities.Release((object)this.ViewCommand7);
+            ComUtilities.Release((object)this.ViewCommand8);
+            ComUtilities.Release((object)this.ViewCommand9);
+            ComUtilities.Release((object)this.ViewCommand10);
+            ComUtilities.Release((object)this.ViewCommand11);
+            ComUtilities.Release((object)this.ViewCommand12);
+            ComUtilities.Release((object)this.ViewCommand13);
+            ComUtilities.Release((object)this.ViewCommand14);
+            ComUtilities.Release((object)this.ViewCommand15);
+            ComUtilities.Release((object)this.ViewCommand16);
+            ComUtilities.Release((object)this.ViewCommand17);
+            ComUtilities.Release((object)this.ViewCommand18);
+            ComUtilities.Release((object)this.ViewCommand19);
+            ComUtilities.Release((object)this.AddCommand0);
+            ComUtilities.Release((object)this.AddCommand1);
+            ComUtilities.Release((object)this.AddCommand2);
+            ComUtilities.Release((object)this.AddCommand3);
+            ComUtilities.Release((object)this.AddCommand4);
+            ComUtilities.Release((object)this.AddCommand5);
+            ComUtilities.Release((object)this.AddCommand6);
+            ComUtilities.Release((object)this.AddCommand7);
+            ComUtilities.Release((object)this.AddCommand8);
+            ComUtilities.Release((object)this.AddCommand9);
+            ComUtilities.Release((object)this.AddCommand10);
+            ComUtilities.Release((object)this.AddCommand11);
+            ComUtilities.Release((object)this.AddCommand12);
+            ComUtilities.Release((object)this.AddCommand13);
+            ComUtilities.Release((object)this.AddCommand14);
+            ComUtilities.Release((object)this.AddCommand15);
+            ComUtilities.Release((object)this.AddCommand16);
+            ComUtilities.Release((object)this.AddCommand17);
+            ComUtilities.Release((object)this.AddCommand18);
+            ComUtilities.Release((object)this.AddCommand19);
+            ComUtilities.Release((object)this.eventHandler);
             if (this.mform != null)
             {
                 this.mform.Destroy();
@@ -740,13 +740,13 @@ namespace Elnerex.MmAnalyticViewsAddIn
             this.RibbonButton.RemoveAllItems();
             this.RibbonButton.Delete();
             this.RibbonButton = (Control)null;
-            Marshal.ReleaseComObject((object)this.ViewRibbonButton);
-            Marshal.ReleaseComObject((object)this.AddRibbonButton);
+            ComUtilities.Release((object)this.ViewRibbonButton);
+            ComUtilities.Release((object)this.AddRibbonButton);
             this.mmribbongroup.Delete();
             this.mmribbongroup = (RibbonGroup)null;
             // The shared host reference is cleared so that nothing in mdlMapAPI or mdlUtil keeps
             // the application object after disconnection.
-            mdlMapAPI.setMMapp((Application)null, (string)null);
+            mdlMapAPI.setMMapp((Application)null, (TaskPane)null);
             // A collection is forced here so that the wrappers just released and dropped are
             // collected now, while the host is still running.
             GC.Collect();
@@ -759,7 +759,7 @@ namespace Elnerex.MmAnalyticViewsAddIn
             this.startTime = DateAndTime.Now;
             mdlUtil.p_Trace("OnConnection() started");
             this.o_addInInstance = addInInst;
-            mdlMapAPI.setMMapp((Application)application, (string)null);
+            mdlMapAPI.setMMapp((Application)application, (TaskPane)null);
             this.p_SetLanguage();
             // OnConnection builds the ribbon in a fixed order, and the steps depend on each other.
             // The host application is handed to mdlMapAPI first, because every later step reaches
@@ -802,6 +802,7 @@ namespace Elnerex.MmAnalyticViewsAddIn
             // visibility match the current map before the menus are built.
             this.CreateViewAddCommands();
             this.UpdateViewAddCommands();
+            this.p_SubscribeCommandEvents();
             this.RibbonButton = this.mmribbongroup.GroupControls.AddButton(this.RibbonCommand, 0);
             this.RibbonButton.Controls.AddButton(this.NewCommand, 0);
             this.ViewRibbonButton = this.RibbonButton.Controls.AddPopupMenu(Elnerex.MmAnalyticViewsAddIn.My.Resources.MmAnalyticViewsAddIn.mmCommand3, 0);
@@ -865,7 +866,33 @@ namespace Elnerex.MmAnalyticViewsAddIn
             // which writes to every view and add command, so it must not fire before those
             // commands exist.
             this.eventHandler = mdlUtil.m_ApplicationObject.Events.AddDocumentEvent(_eventTypeMask, true, true, null);
+            this.eventHandler.Fire += this.eventHandler_Fire;
             mdlUtil.p_Trace("OnConnection() finished");
+        }
+
+        /// <summary>
+        /// Subscribes the commands' handlers (the VB WithEvents wiring of the commands). Every View and Add
+        /// slot is enabled, refreshes both menus on UpdateCommand and opens its view on Click.
+        /// </summary>
+        private void p_SubscribeCommandEvents()
+        {
+            this.RibbonCommand.UpdateState += this.RibbonCommand_UpdateState;
+            this.NewCommand.UpdateState += this.NewCommand_UpdateState;
+            this.NewCommand.Click += this.NewCommand_Click;
+            this.ManageTemplatesCommand.UpdateState += this.ManageTemplatesCommand_UpdateState;
+            this.NoSavedViewsCommand.UpdateState += this.NoSavedViewsCommand_UpdateState;
+            this.ViewCommandEmpty.UpdateState += this.EmptyCommand_UpdateState;
+            this.AddCommandEmpty.UpdateState += this.EmptyCommand_UpdateState;
+            Command[] slots = { this.ViewCommand0, this.ViewCommand1, this.ViewCommand2, this.ViewCommand3, this.ViewCommand4, this.ViewCommand5, this.ViewCommand6, this.ViewCommand7, this.ViewCommand8, this.ViewCommand9, this.ViewCommand10, this.ViewCommand11, this.ViewCommand12, this.ViewCommand13, this.ViewCommand14, this.ViewCommand15, this.ViewCommand16, this.ViewCommand17, this.ViewCommand18, this.ViewCommand19,
+                                this.AddCommand0, this.AddCommand1, this.AddCommand2, this.AddCommand3, this.AddCommand4, this.AddCommand5, this.AddCommand6, this.AddCommand7, this.AddCommand8, this.AddCommand9, this.AddCommand10, this.AddCommand11, this.AddCommand12, this.AddCommand13, this.AddCommand14, this.AddCommand15, this.AddCommand16, this.AddCommand17, this.AddCommand18, this.AddCommand19 };
+            ICommandEvents_ClickEventHandler[] clicks = { this.ViewCommand0Click, this.ViewCommand1Click, this.ViewCommand2Click, this.ViewCommand3Click, this.ViewCommand4Click, this.ViewCommand5Click, this.ViewCommand6Click, this.ViewCommand7Click, this.ViewCommand8Click, this.ViewCommand9Click, this.ViewCommand10Click, this.ViewCommand11Click, this.ViewCommand12Click, this.ViewCommand13Click, this.ViewCommand14Click, this.ViewCommand15Click, this.ViewCommand16Click, this.ViewCommand17Click, this.ViewCommand18Click, this.ViewCommand19Click,
+                                                          this.AddCommand0Click, this.AddCommand1Click, this.AddCommand2Click, this.AddCommand3Click, this.AddCommand4Click, this.AddCommand5Click, this.AddCommand6Click, this.AddCommand7Click, this.AddCommand8Click, this.AddCommand9Click, this.AddCommand10Click, this.AddCommand11Click, this.AddCommand12Click, this.AddCommand13Click, this.AddCommand14Click, this.AddCommand15Click, this.AddCommand16Click, this.AddCommand17Click, this.AddCommand18Click, this.AddCommand19Click };
+            for (int i = 0; i < slots.Length; i++)
+            {
+                slots[i].UpdateState += this.ViewCommandX_UpdateState;
+                slots[i].UpdateCommand += this.ViewAddCommandX_UpdateState;
+                slots[i].Click += clicks[i];
+            }
         }
 
         /// <summary>

@@ -236,13 +236,13 @@ namespace Elnerex.MmAnalyticViewsAddIn
                     switch (v_MarkerProfile.e_IconType)
                     {
                         case MmIconType.mmIconTypeStock:
-                            if (m_Topic.AllIcons.HasStockIcon[v_MarkerProfile.e_StockIcon])
+                            if (m_Topic.AllIcons.get_HasStockIcon(v_MarkerProfile.e_StockIcon))
                             {
                                 m_Topic.AllIcons.RemoveStockIcon(v_MarkerProfile.e_StockIcon);
                             }
                             break;
                         case MmIconType.mmIconTypeCustom:
-                            if (v_MarkerProfile.s_CustomIconSig.Length > 0 && m_Topic.AllIcons.HasCustomIcon[v_MarkerProfile.s_CustomIconSig])
+                            if (v_MarkerProfile.s_CustomIconSig.Length > 0 && m_Topic.AllIcons.get_HasCustomIcon(v_MarkerProfile.s_CustomIconSig))
                             {
                                 m_Topic.AllIcons.RemoveCustomIcon(v_MarkerProfile.s_CustomIconSig);
                             }
@@ -258,7 +258,7 @@ namespace Elnerex.MmAnalyticViewsAddIn
         /// </summary>
         internal static void p_RemoveMarkerByStoredProfile(Topic m_Topic)
         {
-            if (m_Topic.HasAttributesNamespace[T_NamespaceUri] && m_Topic[T_NamespaceUri].HasAttribute(T_MarkerProfileAttr))
+            if (m_Topic.get_HasAttributesNamespace(T_NamespaceUri) && m_Topic[T_NamespaceUri].HasAttribute(T_MarkerProfileAttr))
             {
                 var s = m_Topic[T_NamespaceUri].GetAttributeValue(T_MarkerProfileAttr);
                 if (s.Length > 0)
@@ -320,7 +320,7 @@ namespace Elnerex.MmAnalyticViewsAddIn
                             // If the topic already has this icon, nothing is recorded. A later
                             // stored-profile removal then leaves alone an icon that this code did
                             // not add.
-                            if (!m_Topic.AllIcons.HasStockIcon[v_MarkerProfile.e_StockIcon])
+                            if (!m_Topic.AllIcons.get_HasStockIcon(v_MarkerProfile.e_StockIcon))
                             {
                                 m_Topic.AllIcons.AddStockIcon(v_MarkerProfile.e_StockIcon);
                                 b_Successful = true;
@@ -328,7 +328,7 @@ namespace Elnerex.MmAnalyticViewsAddIn
                             break;
 
                         case MmIconType.mmIconTypeCustom:
-                            if (v_MarkerProfile.s_CustomIconSig.Length > 0 && !m_Topic.AllIcons.HasCustomIcon[v_MarkerProfile.s_CustomIconSig])
+                            if (v_MarkerProfile.s_CustomIconSig.Length > 0 && !m_Topic.AllIcons.get_HasCustomIcon(v_MarkerProfile.s_CustomIconSig))
                             {
                                 m_Topic.AllIcons.AddCustomIconFromMap(v_MarkerProfile.s_CustomIconSig);
                                 b_Successful = true;

@@ -190,7 +190,7 @@ namespace Elnerex.MmAnalyticViewsAddIn
             mdlUtil.ViewInit(ref v);
             // HasAttributesNamespace is checked first so that looking up the slot does not happen
             // for a slot that was never written.
-            if (!t.Topic.HasAttributesNamespace["http://www.realize.se/schemas/viewdata/" + saveindex.ToString()])
+            if (!t.Topic.get_HasAttributesNamespace("http://www.realize.se/schemas/viewdata/" + saveindex.ToString()))
             {
                 v.analyticsview = "@@notfound@@";
                 return v;

@@ -311,7 +311,7 @@ namespace Elnerex
         public static void SetPrimaryKeys(System.Data.DataTable results, Connection connection, SchemaType schemaType)
         {
             // Get schema information
-            System.Data.DataTable schemaTable = DataLayer.GetSchema(new DataObject(connection, schemaType, DatabaseLinker.DatabaseLinker.SchemaTypeIndexes));
+            System.Data.DataTable schemaTable = DataLayer.GetSchema(new DatabaseLinker.DataObject(connection, schemaType, DatabaseLinker.DatabaseLinker.SchemaTypeIndexes));
 
             string filterExpression = string.Empty;
             // Single quotes are doubled so the table name stays a valid literal in the RowFilter.

@@ -169,7 +169,7 @@ namespace Elnerex.MmExcel.AddIn
 					// When the flag is false only MapElements becomes None; the individual element
 					// switches keep their defaults.
 					bool floatingTopicsValue = GetBooleanAttributeValue(attributes, MapSettingsCSVAddInSerializer.c_legacyIncludeFloatingTopicsAttributeName, settings.MapElements != IncludeType.None);
-					settings.MapElements = floatingTopicsValue ? IncludeType.Custom : IncludeType.None;
+					settings.MapElements = floatingTopicsValue ? IncludeType.SelectedOnly : IncludeType.None;
 					if (floatingTopicsValue)
 					{
 						settings.Topics.FloatingTopics = floatingTopicsValue;

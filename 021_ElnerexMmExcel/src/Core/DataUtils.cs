@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.AddInLibrary.Data.TopicData;
+using static Elnerex.AddInLibrary.Data.TopicData;
 using Elnerex.AddInLibrary;
 using System.Linq;
 using Elnerex.IO.Grid;

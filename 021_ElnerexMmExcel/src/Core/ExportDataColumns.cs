@@ -35,7 +35,7 @@ namespace Elnerex.MmExcel.Core
 				{
 					// True as soon as any topic on any row of that column is a central or floating
 					// topic.
-					r = c.NodesByRows.SelectMany(row => row.Value).Any(n => n.Data.Type == TopicType.Central || n.Data.Type == TopicType.Floating);
+					r = c.NodesByRows.SelectMany(row => row.Value).Any(n => n.Data.Type == TopicType.CentralTopic || n.Data.Type == TopicType.FloatingTopic);
 				}
 
 				return r;

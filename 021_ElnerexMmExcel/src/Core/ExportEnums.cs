@@ -17,6 +17,7 @@ namespace Elnerex.MmExcel.Core
 	/// </summary>
 	public enum ExportColumnType
 	{
+		NotSpecified = -1,
 		Topic,
 		TaskPriority,
 		TaskProgress,

@@ -6,7 +6,7 @@ using Elnerex.AddInLibrary.Data;
 using Elnerex.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using Elnerex.MindManager.Interop;
+using Elnerex.IO.Grid;
 
 namespace Elnerex.MmExcel.Core
 {

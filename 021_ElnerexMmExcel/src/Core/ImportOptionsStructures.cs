@@ -5,7 +5,6 @@ namespace Elnerex.MmExcel.Core
 	/// <summary>
 	/// Level options
 	/// </summary>
-	[Serializable]
 	public partial class ImportOptions : ICloneable
 	{
 		/// <summary>

@@ -241,7 +241,7 @@ namespace Elnerex.MmExcel.UI
 
             // Layout is suspended while pages are added, and the guard resumes it even if page
             // setup throws.
-            using (new RAIIGuard(
+            using (new Elnerex.UI.RAIIGuard(
                 beforeAct: () =>
                 {
                     m_wizard.SuspendLayout();

@@ -220,7 +220,7 @@ namespace Elnerex.MmExcel.UI {
         internal bool ShowSelectFileDialog(string initialFolder) {
             bool result = false;
             try {
-                using (var dlg = AddIn.Application.GetFileDialog(AddInLibrary.Data.FileDialogType.OpenFileDialog)) {
+                using (var dlg = AddIn.Application.GetFileDialog(AddInLibrary.Data.FileDialogType.Open)) {
                     dlg.Reset();
                     dlg.Title = Properties.Resources.ImportTitle;
                     dlg.DeleteAllFilters();
@@ -253,7 +253,7 @@ namespace Elnerex.MmExcel.UI {
         internal bool ShowSelectPresetDialog() {
             bool result = false;
             try {
-                using (var dlg = AddIn.Application.GetFileDialog(AddInLibrary.Data.FileDialogType.OpenFileDialog)) {
+                using (var dlg = AddIn.Application.GetFileDialog(AddInLibrary.Data.FileDialogType.Open)) {
                     dlg.Reset();
                     dlg.Title = Properties.Resources.SelectPresetFile_Title;
                     dlg.DeleteAllFilters();
@@ -284,7 +284,7 @@ namespace Elnerex.MmExcel.UI {
             bool result = Settings.ImportSettings.IsLayoutValid;
             if (result) {
                 try {
-                    using (var dlg = AddIn.Application.GetFileDialog(AddInLibrary.Data.FileDialogType.SaveFileDialog)) {
+                    using (var dlg = AddIn.Application.GetFileDialog(AddInLibrary.Data.FileDialogType.Save)) {
                         dlg.Reset();
                         dlg.Title = Properties.Resources.SavePresetFile_Title;
                         dlg.DeleteAllFilters();
@@ -829,7 +829,7 @@ namespace Elnerex.MmExcel.UI {
 
             // Layout is suspended for the wizard and navigator and always resumed by the guard,
             // even if setup throws.
-            using (new RAIIGuard(() => {
+            using (new Elnerex.UI.RAIIGuard(() => {
                 m_wizard.SuspendLayout();
                 m_wizard.Navigator.SuspendLayout();
             }, () => {
@@ -946,7 +946,7 @@ namespace Elnerex.MmExcel.UI {
             };
             // default mode
             if (Settings.Map != null && !Settings.Map.Flowchart) { Settings.Mode = ImportWizardMode.SelectedTopic; };
-            using (new RAIIGuard(() => {
+            using (new Elnerex.UI.RAIIGuard(() => {
                 m_wizard.SuspendLayout();
                 m_wizard.Navigator.SuspendLayout();
             }, () => {
@@ -967,7 +967,7 @@ namespace Elnerex.MmExcel.UI {
 
         private void InitializeStartState(SettingsInfo settings) {
             Settings = settings;
-            using (new RAIIGuard(() => {
+            using (new Elnerex.UI.RAIIGuard(() => {
                 m_wizard.SuspendLayout();
                 m_wizard.Navigator.SuspendLayout();
             }, () => {
@@ -988,7 +988,7 @@ namespace Elnerex.MmExcel.UI {
 
         private void InitializePages() {
 
-            using (new RAIIGuard(() => {
+            using (new Elnerex.UI.RAIIGuard(() => {
                 m_wizard.SuspendLayout();
                 m_wizard.Navigator.SuspendLayout();
             }, () => {

@@ -460,6 +460,27 @@ namespace TelmeTro.Commands
         _spContext, null, true, false);
     }
 
+    protected virtual void handleError(string details, SharePointContext spContext)
+    {
+      handleError(details, spContext, true, false);
+    }
+
+    protected virtual void handleError(string details, SharePointContext spContext, bool stopExecution)
+    {
+      handleError(details, spContext, stopExecution, false);
+    }
+
+    protected virtual void handleError(CommandErrors.ErrorCode error, string details)
+    {
+      handleError(error, details, null, true, false);
+    }
+
+    protected virtual void handleError(CommandErrors.SPOperation operation,
+      CommandErrors.ErrorCode error, string details, SharePointContext spContext)
+    {
+      handleError(operation, error, details, spContext, null, true, false);
+    }
+
     protected virtual void handleError(string details, bool stopExecution,
       bool isFatal)
     {

@@ -82,7 +82,7 @@ namespace TelmeTro.Commands
                 // We are allowed to use the parent ActivityKeyPath.  But, this command
                 // should present itself as a child of the parent (append itself to the parent key path)
                 reportDetailsMsg("Setting the reporterKeyPath for the SPSiteSynchronizer.");
-                string path = TelmeTro.NestedActivityReporter.AppendKey(
+                string path = global::TelmeTro.NestedActivityReporter.AppendKey(
                 _parentReporterKeyPath, _reporterKey);
                 reportDetailsMsg($"reporterKeyPath set to {path}");
 

@@ -61,7 +61,7 @@ namespace TelmeTro.Commands
                 }
                 else 
                 { 
-                    if (!TelmeTro.MMHelpers.MMTopic.GetTopicSPIDProperties(_topicDelCandidate, out _siteUrl, 
+                    if (!global::TelmeTro.MMHelpers.MMTopic.GetTopicSPIDProperties(_topicDelCandidate, out _siteUrl, 
                                                                     out _listID, out _qualifiedID, 
                                                                     out _folderPath, out tempStr))
                     {
@@ -174,7 +174,7 @@ namespace TelmeTro.Commands
             }
             else
             {
-                TelmeTro.MMUtils.DeleteTopic(aTopic);
+                global::TelmeTro.MMUtils.DeleteTopic(aTopic);
                 this.endExecution(CommandResult.Successful);
             }
         }
@@ -226,11 +226,11 @@ namespace TelmeTro.Commands
             // missing from the cache. In every other case the topic is removed from the map.
             if ((spItem == null) && (onlyMarkAsDeleted == true))
             {
-                TelmeTro.MMHelpers.TopicVariation.SetVariation(_topicDelCandidate, MMUtils.SPMapPartVariation.Deleted);
+                global::TelmeTro.MMHelpers.TopicVariation.SetVariation(_topicDelCandidate, MMUtils.SPMapPartVariation.Deleted);
             }
             else
             {
-                TelmeTro.MMUtils.DeleteTopic(_topicDelCandidate);
+                global::TelmeTro.MMUtils.DeleteTopic(_topicDelCandidate);
             }
 
             endExecution(CommandResult.Successful);

@@ -46,7 +46,7 @@ namespace TelmeTro.Commands
             _itemTopicDocument = itemTopic.Document;
             _spContext = MMUtils.GetSPContext(itemTopic);
             _spFolderPath = _spContext.FolderPath;
-            _spaiMapPartGuid = TelmeTro.MMHelpers.MMTopic.GetTopicAttrVal(itemTopic, TelmeTro.MMHelpers.MMTopic.TopicAttrs.SpaiMapPartGuid);
+            _spaiMapPartGuid = global::TelmeTro.MMHelpers.MMTopic.GetTopicAttrVal(itemTopic, global::TelmeTro.MMHelpers.MMTopic.TopicAttrs.SpaiMapPartGuid);
 
             // The key appends the current tick count to the topic GUID, so two updaters on the
             // same topic still get separate event-state keys.
@@ -184,7 +184,7 @@ namespace TelmeTro.Commands
 
                 // The marker group is created once per call and passed to UpdateSPItemTopicType,
                 // which links the topic to it.
-                siteListMarkerGroup = TelmeTro.MMHelpers.MMTopic.CreateSiteListMarker(itemTopicMap, siteListPath);
+                siteListMarkerGroup = global::TelmeTro.MMHelpers.MMTopic.CreateSiteListMarker(itemTopicMap, siteListPath);
                 met.reportElapsed("SiteListMarkerGroupCreation");
                 reportMessage("Starting item translate  for topic '" + itemTopic.Title.Text + "'.");
 
@@ -206,12 +206,12 @@ namespace TelmeTro.Commands
                 if (IsListItemUnread(spItem))
                 {
                     met.reportElapsed("MarkUnread");
-                    TelmeTro.MMHelpers.MMTopic.MarkUnread(itemTopic);
+                    global::TelmeTro.MMHelpers.MMTopic.MarkUnread(itemTopic);
                 }
                 else
                 {
                     met.reportElapsed("MarkRead");
-                    TelmeTro.MMHelpers.MMTopic.MarkRead(itemTopic);
+                    global::TelmeTro.MMHelpers.MMTopic.MarkRead(itemTopic);
                 }
 
                 // Thumbnails are added only for picture libraries; every other list type skips the
@@ -395,7 +395,7 @@ namespace TelmeTro.Commands
 
                 errorMessage = TelmeTro.ErrMsg_CreatingTopicHyperlink;
                 reportMessage("Setting topic SharePoint hyperlinks.");
-                TelmeTro.MMHelpers.MMTopic.SetTopicHyperlink(aTopic, spItem, SPUtils.GetListType(spList));
+                global::TelmeTro.MMHelpers.MMTopic.SetTopicHyperlink(aTopic, spItem, SPUtils.GetListType(spList));
                 // The external control strip is removed once the topic is a linked result topic.
                 aTopic.RemoveControlStripType(SPAIControlStrips.GetExternalSPControlStripUri());
 
@@ -404,10 +404,10 @@ namespace TelmeTro.Commands
                 mmBusinessTopic.BusinessTypeUri = SPLinkedBusinessTopic.GetSPAIResultBusinessTopicUri();
 
                 reportMessage("Updating topic SharePoint location information.");
-                TelmeTro.MMHelpers.MMTopic.UpdateTopicSharePointLocation(aTopic, siteListPath, siteListMarkerGroup);
+                global::TelmeTro.MMHelpers.MMTopic.UpdateTopicSharePointLocation(aTopic, siteListPath, siteListMarkerGroup);
 
                 errorMessage = TelmeTro.ErrMsg_AssigningTopicImage + "  ";
-                TelmeTro.MMHelpers.MMTopic.SetTopicImage(spList, spItem, aTopic);
+                global::TelmeTro.MMHelpers.MMTopic.SetTopicImage(spList, spItem, aTopic);
 
             }
             catch (Exception ex)

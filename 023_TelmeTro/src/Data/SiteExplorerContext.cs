@@ -93,7 +93,7 @@ namespace TelmeTro.Data
 	/// </summary>
 	public SPSiteListView(DraraVan.Connectors.List spList)
 	{
-	  _siteConnection = TelmeTro.SiteConnections.AppSiteConnections.Connections.GetSiteConnectionByUrl(SPUtils.GetSiteUriString(spList.Container as DraraVan.Connectors.Site));
+	  _siteConnection = global::TelmeTro.SiteConnections.AppSiteConnections.Connections.GetSiteConnectionByUrl(SPUtils.GetSiteUriString(spList.Container as DraraVan.Connectors.Site));
 	  _listID = spList.ID;
 	  _listDisplayName = spList.DisplayName;
 

@@ -370,7 +370,7 @@ namespace TelmeTro.Data
 		{
 		  //store the syncDef object as xml string in the topic
 		  string xmlSync = SyncDefinition.GetXML(syncDef);
-		  TelmeTro.MMHelpers.MMTopic.SetTopicAttrVal(aTopic, MMHelpers.MMTopic.TopicAttrs.SyncDefinition, xmlSync);
+		  global::TelmeTro.MMHelpers.MMTopic.SetTopicAttrVal(aTopic, MMHelpers.MMTopic.TopicAttrs.SyncDefinition, xmlSync);
 		}
 		catch (Exception ex)
 		{

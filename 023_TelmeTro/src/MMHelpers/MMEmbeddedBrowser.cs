@@ -197,7 +197,7 @@ namespace TelmeTro.MMHelpers
             Document doc = MMAppContext.Instance.MMApp.ActiveDocument;
             if (doc != null)
             {
-                TelmeTro.Commands.SyncManager.Instance.RefreshMap(doc, true, siteUrls);
+                global::TelmeTro.Commands.SyncManager.Instance.RefreshMap(doc, true, siteUrls);
                 Elnerex.ComUtilities.Release(doc);
             }
         }
@@ -207,7 +207,7 @@ namespace TelmeTro.MMHelpers
             Document doc = MMAppContext.Instance.MMApp.ActiveDocument;
             if (doc != null)
             {
-                TelmeTro.Commands.SyncManager.Instance.RefreshStandAloneTopics(doc, true, editUrl);
+                global::TelmeTro.Commands.SyncManager.Instance.RefreshStandAloneTopics(doc, true, editUrl);
                 Elnerex.ComUtilities.Release(doc);
             }
         }

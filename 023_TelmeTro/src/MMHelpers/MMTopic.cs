@@ -15,7 +15,7 @@ using System.Linq;
 
 namespace TelmeTro.MMHelpers
 {
-    public partial class MMTopic
+    public static partial class MMTopic
     {
         #region Constants
 
@@ -221,7 +221,7 @@ namespace TelmeTro.MMHelpers
         /// <summary>
         /// Attribute name and value is specified using the enumeration.
         /// </summary>
-        public static string GetTopicAttrVal(Topic aTopic, MMTopic.TopicAttrs tpcAttr)
+        public static string GetTopicAttrVal(this Topic aTopic, MMTopic.TopicAttrs tpcAttr)
         {
             return GetTopicAttrVal(aTopic, tpcAttr.ToString());
         }
@@ -874,12 +874,12 @@ namespace TelmeTro.MMHelpers
             // link later.
             SetTopicAttrVal(aTopic, MMTopic.TopicAttrs.ItemEditUrl, hyperlink);
 
-            hyperlink = SPUtils.GetItemURL(itemListType, spItem, TelmeTro.Properties.Settings.Default.DefaultItemURLIsEdit);
+            hyperlink = SPUtils.GetItemURL(itemListType, spItem, global::TelmeTro.Properties.Settings.Default.DefaultItemURLIsEdit);
             // The setting decides whether the visible link is the edit or the view URL. The link
             // of the other kind is removed first, so only one of the pair stays on the topic.
             if (!MMTopic.DoesTopicHaveHyperlink(aTopic, hyperlink))
             {
-                string currentHyperlink = SPUtils.GetItemURL(itemListType, spItem, !TelmeTro.Properties.Settings.Default.DefaultItemURLIsEdit);
+                string currentHyperlink = SPUtils.GetItemURL(itemListType, spItem, !global::TelmeTro.Properties.Settings.Default.DefaultItemURLIsEdit);
                 if (MMTopic.DoesTopicHaveHyperlink(aTopic, currentHyperlink))
                 {
                     MMTopic.RemoveHyperLink(aTopic, currentHyperlink);
@@ -1134,7 +1134,7 @@ namespace TelmeTro.MMHelpers
         /// <summary>
         /// Indicates if this topic is synchronized with SP.
         /// </summary>
-        public static bool IsSynchronizedTopic(Topic aTopic)
+        public static bool IsSynchronizedTopic(this Topic aTopic)
         {
             bool rc = false;
 
@@ -1254,7 +1254,7 @@ namespace TelmeTro.MMHelpers
             }
         }
 
-        public static bool IsSPAIMapPart(Topic aTopic)
+        public static bool IsSPAIMapPart(this Topic aTopic)
         {
             return (GetBussinesTypeUri(aTopic) == SPConnectorBusinessTopic.GetSPAIBusinessTopicUri());
         }

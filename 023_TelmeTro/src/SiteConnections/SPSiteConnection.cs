@@ -27,7 +27,7 @@ namespace TelmeTro.SiteConnections
         public SPSiteConnection(Site aSite)
         {
             this._displayName = aSite.DisplayName;
-            this._siteURL = TelmeTro.SPUtils.GetSiteUriString(aSite);
+            this._siteURL = global::TelmeTro.SPUtils.GetSiteUriString(aSite);
 
             // Falls back to the raw site URL when no container URI can be built; that path is not
             // lower-cased.
@@ -240,7 +240,7 @@ namespace TelmeTro.SiteConnections
                 _authenticationSiteConnections = siteConnections;
                 _authenticationErrors = new CommandErrors();
                 _updateNameOnAuthentication = assignName;
-                Site spSite = TelmeTro.SPUtils.GetGALVOMEXSite(TelmeTro.ErrorsAndReporting.GALVOMEXLogReporter.SubReporter, _siteURL, TryWindowsCredentialsFirst);
+                Site spSite = global::TelmeTro.SPUtils.GetGALVOMEXSite(global::TelmeTro.ErrorsAndReporting.GALVOMEXLogReporter.SubReporter, _siteURL, TryWindowsCredentialsFirst);
                 _siteSync = new SPSiteSynchronizer();
 
                 _siteSync.Errors = _authenticationErrors;
@@ -253,7 +253,7 @@ namespace TelmeTro.SiteConnections
             }
             catch (Exception e)
             {
-                UIMessaging.ShowEx(e, TelmeTro.TelmeTro.ErrMsg_AuthenticatingSite);
+                UIMessaging.ShowEx(e, global::TelmeTro.TelmeTro.ErrMsg_AuthenticatingSite);
                 if (_siteSync != null)
                 {
                     _siteSync.Dispose();
@@ -305,13 +305,13 @@ namespace TelmeTro.SiteConnections
             // not-authenticated text instead of a date.
             if (Utils.IsDateNull(this.LastSuccessfulConnection))
             {
-                result = TelmeTro.TelmeTro.ConnectionStatus_NotAuthenticated;
+                result = global::TelmeTro.TelmeTro.ConnectionStatus_NotAuthenticated;
             }
             else
             {
                 if (includePrefix)
                 {
-                    result = TelmeTro.TelmeTro.Wiz_SelectMultipleSites_SCLastConnectionHeader + ": ";
+                    result = global::TelmeTro.TelmeTro.Wiz_SelectMultipleSites_SCLastConnectionHeader + ": ";
                 }
                 result += this.LastSuccessfulConnection.ToShortDateString() + " " + this.LastSuccessfulConnection.ToShortTimeString();
             }
@@ -365,9 +365,9 @@ namespace TelmeTro.SiteConnections
             {
                 if (resourceList != null)
                 {
-                    resourceList.LoadStatus = TelmeTro.TelmeTro.Resources_LoadingFromSharePoint;
+                    resourceList.LoadStatus = global::TelmeTro.TelmeTro.Resources_LoadingFromSharePoint;
                 }
-                Site theSite = TelmeTro.SPUtils.GetGALVOMEXSite(TelmeTro.ErrorsAndReporting.GALVOMEXLogReporter.SubReporter, _siteURL, TryWindowsCredentialsFirst);
+                Site theSite = global::TelmeTro.SPUtils.GetGALVOMEXSite(global::TelmeTro.ErrorsAndReporting.GALVOMEXLogReporter.SubReporter, _siteURL, TryWindowsCredentialsFirst);
 
                 // An empty name is always replaced by the site's own title, even when
                 // UpdateNameOnNextConnection is false.
@@ -393,7 +393,7 @@ namespace TelmeTro.SiteConnections
             {
                 if (resourceList != null)
                 {
-                    resourceList.LoadStatus = TelmeTro.TelmeTro.Resources_LoadingFromSharePointDueToAuthentication;
+                    resourceList.LoadStatus = global::TelmeTro.TelmeTro.Resources_LoadingFromSharePointDueToAuthentication;
                 }
             }
 
@@ -526,7 +526,7 @@ namespace TelmeTro.SiteConnections
             if (crm.IsResourceListRegistered(spSiteURL))
             {
                 resourceList = crm.GetResourceList(spSiteURL);
-                resourceList.LoadStatus = TelmeTro.TelmeTro.Resources_LoadedFromSharePoint;
+                resourceList.LoadStatus = global::TelmeTro.TelmeTro.Resources_LoadedFromSharePoint;
 
                 // Starts as every existing id; ids seen in this load are removed, leaving only
                 // stale entries to delete.
@@ -593,7 +593,7 @@ namespace TelmeTro.SiteConnections
 
                 // The status is set to loaded before the update and to ready afterwards, so the
                 // host can tell an update still in progress.
-                resourceList.LoadStatus = TelmeTro.TelmeTro.Resources_Ready;
+                resourceList.LoadStatus = global::TelmeTro.TelmeTro.Resources_Ready;
                 resourceList = null;
             }
 
@@ -685,7 +685,7 @@ namespace TelmeTro.SiteConnections
             }
             catch (Exception ex)
             {
-                ErrorHandling.HandleException(ex, Utils.StringFormat(TelmeTro.TelmeTro.ErrMsg_CreatingSC, ex.Message), true);
+                ErrorHandling.HandleException(ex, Utils.StringFormat(global::TelmeTro.TelmeTro.ErrMsg_CreatingSC, ex.Message), true);
                 result = false;
             }
 
@@ -735,7 +735,7 @@ namespace TelmeTro.SiteConnections
             }
             catch (Exception ex)
             {
-                ErrorHandling.HandleException(ex, TelmeTro.TelmeTro.ErrMsg_UpdatingSiteConnection, true);
+                ErrorHandling.HandleException(ex, global::TelmeTro.TelmeTro.ErrMsg_UpdatingSiteConnection, true);
             }
             return result;
         }
@@ -760,7 +760,7 @@ namespace TelmeTro.SiteConnections
             }
             catch (Exception ex)
             {
-                ErrorHandling.HandleException(ex, TelmeTro.TelmeTro.ErrMsg_UpdatingSiteConnection, true);
+                ErrorHandling.HandleException(ex, global::TelmeTro.TelmeTro.ErrMsg_UpdatingSiteConnection, true);
             }
             return result;
         }
@@ -783,7 +783,7 @@ namespace TelmeTro.SiteConnections
             }
             catch (Exception ex)
             {
-                ErrorHandling.HandleException(ex, TelmeTro.TelmeTro.ErrMsg_UpdatingSiteConnection, true);
+                ErrorHandling.HandleException(ex, global::TelmeTro.TelmeTro.ErrMsg_UpdatingSiteConnection, true);
             }
 
             return result;
@@ -882,7 +882,7 @@ namespace TelmeTro.SiteConnections
 
         public SPSiteConnection GetSiteConnection(Site aSite)
         {
-            return GetSiteConnectionByUrl(TelmeTro.SPUtils.GetSiteUriString(aSite));
+            return GetSiteConnectionByUrl(global::TelmeTro.SPUtils.GetSiteUriString(aSite));
         }
 
         public SPSiteConnection GetSiteConnection(string key)
@@ -1097,7 +1097,7 @@ namespace TelmeTro.SiteConnections
             }
 
             if (!result && !silent)
-                UIMessaging.ShowMsg(TelmeTro.TelmeTro.Msg_EnterAValidUrl);
+                UIMessaging.ShowMsg(global::TelmeTro.TelmeTro.Msg_EnterAValidUrl);
             return result;
         }
 
@@ -1187,7 +1187,7 @@ namespace TelmeTro.SiteConnections
             catch (Exception ex)
             {
                 Logging.LogException(ex, "Error loading the Site Connections file - " + siteConnectionsPath + ".");
-                UIMessaging.ShowErrorMsg(Utils.StringFormat(TelmeTro.TelmeTro.ErrMsg_LoadSCFileNoEx, siteConnectionsPath));
+                UIMessaging.ShowErrorMsg(Utils.StringFormat(global::TelmeTro.TelmeTro.ErrMsg_LoadSCFileNoEx, siteConnectionsPath));
             }
             finally
             {
@@ -1333,7 +1333,7 @@ namespace TelmeTro.SiteConnections
             }
             catch (Exception exc)
             {
-                ErrorHandling.HandleException(exc, Utils.StringFormat(TelmeTro.TelmeTro.ErrMsg_StoreSC, exc.Message), true);
+                ErrorHandling.HandleException(exc, Utils.StringFormat(global::TelmeTro.TelmeTro.ErrMsg_StoreSC, exc.Message), true);
             }
             finally
             {

@@ -43,11 +43,11 @@ namespace TelmeTro.UI_Components
         }
         private void loadSettings()
         {
-            chkCreateNestedLog.Checked = TelmeTro.Properties.Settings.Default.LogActivityToStandardLog;
-            chkShowSyncActivityPane.Checked = TelmeTro.Properties.Settings.Default.ShowSyncActivityWindow;
-            chkCreateXMLFile.Checked = TelmeTro.Properties.Settings.Default.LogActivityToXmlFile;
-            chkSaveAtEveryWrite.Checked = TelmeTro.Properties.Settings.Default.SaveXmlFileOnEveryUpdate;
-            chkShowUpdateOnBrowserClose.Checked = TelmeTro.Properties.Settings.Default.ShowUpdateOnBrowserClose;
+            chkCreateNestedLog.Checked = global::TelmeTro.Properties.Settings.Default.LogActivityToStandardLog;
+            chkShowSyncActivityPane.Checked = global::TelmeTro.Properties.Settings.Default.ShowSyncActivityWindow;
+            chkCreateXMLFile.Checked = global::TelmeTro.Properties.Settings.Default.LogActivityToXmlFile;
+            chkSaveAtEveryWrite.Checked = global::TelmeTro.Properties.Settings.Default.SaveXmlFileOnEveryUpdate;
+            chkShowUpdateOnBrowserClose.Checked = global::TelmeTro.Properties.Settings.Default.ShowUpdateOnBrowserClose;
             txtLogFile.Text = MMUtils.GetPath(MMUtils.SPAIDirectory.Logging, false); 
         }
 
@@ -59,15 +59,15 @@ namespace TelmeTro.UI_Components
             string newDir = txtLogFile.Text.Trim();
             if (oldDir.ToUpper() != newDir.ToUpper())
             {
-                TelmeTro.Properties.Settings.Default.LogFileDirectory = newDir;
+                global::TelmeTro.Properties.Settings.Default.LogFileDirectory = newDir;
             }            
-            TelmeTro.Properties.Settings.Default.ShowSyncActivityWindow = chkShowSyncActivityPane.Checked;
-            TelmeTro.Properties.Settings.Default.LogActivityToXmlFile = chkCreateXMLFile.Checked;
-            TelmeTro.Properties.Settings.Default.SaveXmlFileOnEveryUpdate = chkSaveAtEveryWrite.Checked;
-            TelmeTro.Properties.Settings.Default.ShowUpdateOnBrowserClose = chkShowUpdateOnBrowserClose.Checked;
-            TelmeTro.Properties.Settings.Default.LogActivityToStandardLog = chkCreateNestedLog.Checked;
+            global::TelmeTro.Properties.Settings.Default.ShowSyncActivityWindow = chkShowSyncActivityPane.Checked;
+            global::TelmeTro.Properties.Settings.Default.LogActivityToXmlFile = chkCreateXMLFile.Checked;
+            global::TelmeTro.Properties.Settings.Default.SaveXmlFileOnEveryUpdate = chkSaveAtEveryWrite.Checked;
+            global::TelmeTro.Properties.Settings.Default.ShowUpdateOnBrowserClose = chkShowUpdateOnBrowserClose.Checked;
+            global::TelmeTro.Properties.Settings.Default.LogActivityToStandardLog = chkCreateNestedLog.Checked;
             // Saved once after all values are set, so every change persists together.
-            TelmeTro.Properties.Settings.Default.Save();
+            global::TelmeTro.Properties.Settings.Default.Save();
 
         }
 

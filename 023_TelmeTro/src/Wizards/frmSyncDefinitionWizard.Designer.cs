@@ -29,7 +29,7 @@ namespace TelmeTro.Wizards
             this.syncDefWizard.Margin = new System.Windows.Forms.Padding(0);
             this.syncDefWizard.Name = "syncDefWizard";
             this.syncDefWizard.Size = new System.Drawing.Size(652, 470);
-            this.syncDefWizard.SyncDefType = TelmeTro.Data.SyncDefinitionType.None;
+            this.syncDefWizard.SyncDefType = global::TelmeTro.Data.SyncDefinitionType.None;
             this.syncDefWizard.TabIndex = 0;
             // 
             // frmSyncDefinitionWizard

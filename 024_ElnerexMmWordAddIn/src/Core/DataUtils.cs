@@ -1,7 +1,7 @@
 using Aspose.Words;
 using Elnerex.AddInLibrary;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.AddInLibrary.Data.TopicData;
+using static Elnerex.AddInLibrary.Data.TopicData;
 using Elnerex.Data;
 using Elnerex.MmWordAddIn.Data;
 using Elnerex.MmWordAddIn.Extensions;

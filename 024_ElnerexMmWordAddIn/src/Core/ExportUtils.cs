@@ -1,6 +1,6 @@
 using Elnerex.AddInLibrary;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.AddInLibrary.Data.TopicData;
+using static Elnerex.AddInLibrary.Data.TopicData;
 using Elnerex.Data;
 using Elnerex.MmWordAddIn.Data;
 using Elnerex.MmWordAddIn.Friend;

@@ -38,7 +38,7 @@ namespace Elnerex.MmWordAddIn.Core
             return text.Replace(String.Format("{0}", c_VT), "\r\n");
         }
 
-        internal static string RemoveNewLines(string sourceText, string replaceText = " ")
+        internal static string RemoveNewLines(this string sourceText, string replaceText = " ")
         {
             // CRLF is replaced before lone LF and CR so one Windows break gives one space, not
             // two.

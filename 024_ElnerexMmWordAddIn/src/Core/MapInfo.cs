@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Elnerex.AddInLibrary;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.AddInLibrary.Data.TopicData;
+using static Elnerex.AddInLibrary.Data.TopicData;
 
 namespace Elnerex.MmWordAddIn.Core
 {

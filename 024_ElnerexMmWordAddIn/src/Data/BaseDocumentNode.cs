@@ -64,7 +64,7 @@ namespace Elnerex.MmWordAddIn.Data {
         }
 
         public String ToHtml() {
-            return GetNode().ToString(SaveFormat.Html);            
+            return GetNode().ToString(Aspose.Words.SaveFormat.Html);            
         }
 
         public String ToRtf() {
@@ -118,7 +118,7 @@ namespace Elnerex.MmWordAddIn.Data {
                     // Aspose.Words issue - a workaround to fix fields
                     try {
                         using (MemoryStream ms = new MemoryStream()) {
-                            doc.Save(ms, SaveFormat.Html);
+                            doc.Save(ms, Aspose.Words.SaveFormat.Html);
                             ms.Position = 0;
                             doc = new Aspose.Words.Document(ms);                    
                         }
@@ -126,7 +126,7 @@ namespace Elnerex.MmWordAddIn.Data {
                 }
             }
             using (MemoryStream ms = new MemoryStream()) {
-                doc.Save(ms, SaveFormat.Rtf);
+                doc.Save(ms, Aspose.Words.SaveFormat.Rtf);
                 ms.Position = 0;
                 using (StreamReader sr = new StreamReader(ms)) {
                     res = sr.ReadToEnd();

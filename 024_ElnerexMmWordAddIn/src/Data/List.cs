@@ -29,7 +29,7 @@ namespace Elnerex.MmWordAddIn.Data
             var list = new List<ListLevelSettings>();
             try
             {
-                foreach (ListLevel level in this.m_list.ListLevels)
+                foreach (Aspose.Words.Lists.ListLevel level in this.m_list.ListLevels)
                 {
                     var info = new ListLevelSettings(level)
                     {

@@ -11,9 +11,9 @@ namespace Elnerex.MmWordAddIn.Data
     /// </summary>
     internal class ListLevelSettings
     {
-        private ListLevel m_listLevel;
+        private Aspose.Words.Lists.ListLevel m_listLevel;
 
-        internal ListLevelSettings(ListLevel listLevel)
+        internal ListLevelSettings(Aspose.Words.Lists.ListLevel listLevel)
         {
             this.m_listLevel = listLevel;
         }

@@ -13,6 +13,11 @@ namespace Elnerex.MindManager.Interop
     {
         /// <summary>Name sent with the command's feedback events.</summary>
         string FeedbackName { get; set; }
+        /// <summary>The add-in (ProgId) and name the command was added under (Commands.Add).</summary>
+        string RegisteredAddInName { get; }
+        string RegisteredName { get; }
         void Delete();
+        /// <summary>Whether the add-in changes the caption and menu visibility later (009).</summary>
+        bool Mutable { get; set; }
     }
 }

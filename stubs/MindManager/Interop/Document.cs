@@ -14,5 +14,8 @@ namespace Elnerex.MindManager.Interop
         /// <summary>The whole map as XML (root ap:Map).</summary>
         string Xml { get; }
         DocumentBars DocumentBars { get; }
+        /// <summary>Saves the map under the file name (raises the save event).</summary>
+        void SaveAs(string pFileName, bool pSaveForVersion = false);
+        void Save();
     }
 }

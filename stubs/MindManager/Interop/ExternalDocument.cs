@@ -9,5 +9,6 @@ namespace Elnerex.MindManager.Interop
     public interface ExternalDocument
     {
         bool IsLoading { get; }
+        bool IsExternal { get; }
     }
 }

@@ -12,5 +12,6 @@ namespace Elnerex.MindManager.Interop
         int Count { get; }
         FileDialogFilter this[int index] { get; }
         void Delete(int index);
+        FileDialogFilter Add(string pDescription, string pExtensions);
     }
 }

@@ -6,5 +6,13 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Icons : IIcons { }
+    public interface Icons : IIcons
+    {
+        bool get_HasStockIcon(MmStockIcon stockIcon);
+        bool get_HasCustomIcon(string pSignature);
+        void RemoveStockIcon(MmStockIcon stockIcon);
+        void RemoveCustomIcon(string pSignature);
+        /// <summary>Adds a custom icon the map already holds, by its signature.</summary>
+        Icon AddCustomIconFromMap(string pSignature);
+    }
 }

@@ -15,6 +15,8 @@ namespace Elnerex.MindManager.Interop
         /// <summary>The kind of group the marker belongs to.</summary>
         MmMapMarkerGroupType Type { get; }
         void Delete();
+        /// <summary>Writes the marker's icon as a picture file.</summary>
+        void SaveIcon(string pPath, MmGraphicType graphicType);
     }
 
     /// <summary>The priority of a priority map marker.</summary>

@@ -9,5 +9,8 @@ namespace Elnerex.MindManager.Interop
     public interface MapMarkerGroup : IMapMarkerGroup
     {
         MapMarker AddStockIconMarker(string pLabel, MmStockIcon stockIcon);
+        int Count { get; }
+        /// <summary>1-based.</summary>
+        MapMarker this[int index] { get; }
     }
 }

@@ -9,6 +9,9 @@ namespace Elnerex.MindManager.Interop
     public interface MapMarkerGroups : IEnumerable
     {
         bool IsValid { get; }
+        int Count { get; }
+        /// <summary>1-based.</summary>
+        MapMarkerGroup this[int index] { get; }
         MapMarker FindStockIconMarker(MmStockIcon stockIcon);
         MapMarker FindCustomIconMarker(string customIconSignature);
         MapMarkerGroup AddIconMarkerGroup(string pName);

@@ -12,5 +12,6 @@ namespace Elnerex.MindManager.Interop
         MmIconType Type { get; }
         MmStockIcon StockIcon { get; }
         string CustomIconSignature { get; }
+        string Name { get; }
     }
 }

@@ -6,5 +6,12 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Range { }
+    /// <summary>Objects of a map (Document.Range), 1-based: topics, or relationships.</summary>
+    public interface Range : System.Collections.IEnumerable
+    {
+        int Count { get; }
+        object this[int index] { get; }
+        /// <summary>The object of the range with this guid; null if none.</summary>
+        object FindByGuid(string pGuid);
+    }
 }

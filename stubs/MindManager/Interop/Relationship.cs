@@ -6,5 +6,8 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Relationship : IRelationship { }
+    public interface Relationship : IRelationship
+    {
+        CustomAttributes GetAttributes(string pNamespaceUri);
+    }
 }

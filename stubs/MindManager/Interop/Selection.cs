@@ -11,6 +11,8 @@ namespace Elnerex.MindManager.Interop
     {
         int Count { get; }
         bool IsEmpty { get; }
+        /// <summary>Whether a topic is among the selected objects.</summary>
+        bool HasTopic { get; }
         /// <summary>Whether the object is selected.</summary>
         bool this[IDocumentObject pDocumentObject] { get; }
         /// <summary>The first selected topic; null when no topic is selected.</summary>

@@ -11,5 +11,7 @@ namespace Elnerex.MindManager.Interop
         int Count { get; }
         bool IsValid { get; }
         Topic this[int index] { get; }
+        /// <summary>Adds a topic with the text (a relationship's callout).</summary>
+        Topic Add(string pText);
     }
 }

@@ -10,5 +10,7 @@ namespace Elnerex.MindManager.Interop
     {
         /// <summary>A theme colour as a Win32 colour value.</summary>
         int GetSystemColor(MmSystemColor color);
+        /// <summary>The signature under which the host keeps a custom icon file.</summary>
+        string GetCustomIconSignature(string pFileName);
     }
 }

@@ -36,6 +36,7 @@ namespace Elnerex.MindManager.Host
         {
             string addInPath = null, openPath = null, savePath = null, answerFile = null;
             int waitSeconds = 0;
+            double settleSeconds = 0;
             var selects = new List<string>();
             var clicks = new List<string>();
             for (int i = 0; i < args.Length; i++)
@@ -50,6 +51,7 @@ namespace Elnerex.MindManager.Host
                     case "--answer-file": answerFile = value; i++; break;
                     case "--save": savePath = value; i++; break;
                     case "--wait": waitSeconds = int.Parse(value); i++; break;
+                    case "--settle": settleSeconds = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture); i++; break;
                     default:
                         output.WriteLine("usage: MapHost --addin <dll> [--open <outline>] [--select <topic text>]... " +
                                          "[--click <command caption>]... [--answer-file <path>] [--save <outline>]");
@@ -81,6 +83,14 @@ namespace Elnerex.MindManager.Host
                     output.WriteLine("command '{0}' ({1}.{2}, menu {3})", command.Caption, command.ProgId, command.InternalName, command.DynamicMenu);
                 }
                 application.HostRibbon.Print(output);
+                // --settle: the host's message loop runs that long after startup (an add-in that loads its
+                // settings in the background hands its results to its windows through it) before the user acts.
+                var settling = System.Diagnostics.Stopwatch.StartNew();
+                while (settling.Elapsed.TotalSeconds < settleSeconds)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
 
                 if (openPath != null)
                 {
@@ -147,6 +157,14 @@ namespace Elnerex.MindManager.Host
         /// <summary>Creates the add-in's public IDTExtensibility2 class (the one with a ProgId, as the host registers it).</summary>
         private static IDTExtensibility2 CreateAddIn(string addInPath, TextWriter output)
         {
+            // The add-in's own libraries sit beside it; one asked for at another version (as the resource readers
+            // of preserialized .resx resources are) is taken from there.
+            string addInFolder = Path.GetDirectoryName(addInPath);
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                string file = Path.Combine(addInFolder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
             Assembly assembly = Assembly.LoadFrom(addInPath);
             Type[] candidates = assembly.GetExportedTypes()
                 .Where(t => t.IsClass && !t.IsAbstract && typeof(IDTExtensibility2).IsAssignableFrom(t))
@@ -157,11 +175,22 @@ namespace Elnerex.MindManager.Host
                 throw new InvalidOperationException(addInPath + " holds no public IDTExtensibility2 class");
             }
             output.WriteLine("add-in {0}", candidates[0].FullName);
+            // An installed add-in is registered with the host under its ProgId (the add-in keeps its settings there).
+            var progId = (ProgIdAttribute)candidates[0].GetCustomAttributes(typeof(ProgIdAttribute), false).FirstOrDefault();
+            if (progId != null)
+            {
+                using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Elnerex\MindManager\23\AddIns\" + progId.Value))
+                {
+                    key.SetValue("LoadBehavior", 3);
+                }
+            }
             return (IDTExtensibility2)Activator.CreateInstance(candidates[0]);
         }
 
         private static void Click(HostApplication application, string caption, TextWriter output)
         {
+            // The host refreshes the mutable commands (captions of dynamic menus) before it shows them.
+            foreach (HostCommand mutable in application.HostCommands.Items.Where(c => c.Mutable).ToArray()) mutable.RaiseUpdateCommand();
             HostCommand command = application.HostCommands.Items.FirstOrDefault(c => c.Caption == caption)
                                   ?? application.HostCommands.Items.FirstOrDefault(c => c.InternalName == caption);
             if (command == null)

@@ -12,7 +12,7 @@ namespace Elnerex.AddInLibrary
     /// The host application wrapper that AddInLib.GetApplication hands out: commands, filters, file dialogs, the
     /// active map (as a reader / writer of the host's document), menus, ribbon, task panes and events.
     /// </summary>
-    internal sealed class ApplicationWrapper : IApplication, IApplicationWindows, IDynamicMenu, IApplicationRibbon,
+    internal sealed partial class ApplicationWrapper : IApplication, IApplicationWindows, IDynamicMenu, IApplicationRibbon,
         IUiTaskPanes, IMapEventsFactory, IUIEventsFactory
     {
         private Mm.Application m_app;

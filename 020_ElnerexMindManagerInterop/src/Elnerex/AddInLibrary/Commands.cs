@@ -199,6 +199,8 @@ namespace Elnerex.AddInLibrary
         public string Description { get; }
         public string[] Extensions { get; }
         public ExportCommandBase Command { get; set; }
+        /// <summary>Whether the exported file can be opened afterwards (a file on this machine).</summary>
+        public bool CanBeOpened { get; set; } = true;
 
         /// <summary>Exports the host's document to the file, as the host asks when the user saves in this format.</summary>
         internal bool Export(Mm.Document document, string fileName)

@@ -7,7 +7,7 @@ using Elnerex.AddInLibrary.Data;
 namespace Elnerex.AddInLibrary
 {
     /// <summary>The host application as the add-ins see it.</summary>
-    public interface IApplication : IDisposable
+    public partial interface IApplication : IDisposable
     {
         IMapReader ActiveMap { get; }
         IFeedbackManager FeedbackManager { get; }
@@ -35,7 +35,7 @@ namespace Elnerex.AddInLibrary
         MapObjectType ObjectType { get; }
     }
 
-    public interface IMapReader : IDisposable
+    public partial interface IMapReader : IDisposable
     {
         MapType Type { get; }
         bool Browsable { get; }
@@ -47,29 +47,29 @@ namespace Elnerex.AddInLibrary
         IGroupReader GetTagsGroup(string groupId);
     }
 
-    public interface IMapWriter : IMapReader
+    public partial interface IMapWriter : IMapReader
     {
         IAttributes Attributes(string namespaceUri);
     }
 
-    public interface ITopicReader : IMapObject
+    public partial interface ITopicReader : IMapObject
     {
         string Text { get; }
         TopicType Type { get; }
         IEnumerable<ITopicReader> SubTopics { get; }
     }
 
-    public interface ITopicWriter : ITopicReader
+    public partial interface ITopicWriter : ITopicReader
     {
         new string Text { get; set; }
         ITopicWriter CreateSubTopic(string text);
         IAttributes Attributes(string namespaceUri);
-        string BusinessTooltip { set; }
-        string BusinessTypeUri { set; }
-        string BusinessTypeVariationUri { set; }
+        new string BusinessTooltip { get; set; }
+        new string BusinessTypeUri { get; set; }
+        new string BusinessTypeVariationUri { get; set; }
     }
 
-    public interface IGroupReader : IDisposable
+    public partial interface IGroupReader : IDisposable
     {
     }
 

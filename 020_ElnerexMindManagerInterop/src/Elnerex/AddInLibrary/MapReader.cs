@@ -7,7 +7,7 @@ using Mm = Elnerex.MindManager.Interop;
 namespace Elnerex.AddInLibrary
 {
     /// <summary>Reads and writes a host map (document) through the interop.</summary>
-    internal sealed class MapReader : IMapWriter
+    internal sealed partial class MapReader : IMapWriter
     {
         internal MapReader(ApplicationWrapper application, Mm.Document document)
         {
@@ -55,7 +55,7 @@ namespace Elnerex.AddInLibrary
     }
 
     /// <summary>Reads and writes a host topic through the interop.</summary>
-    internal sealed class TopicReader : ITopicWriter, INotes
+    internal sealed partial class TopicReader : ITopicWriter, INotes
     {
         internal TopicReader(MapReader map, Mm.Topic topic)
         {
@@ -143,9 +143,6 @@ namespace Elnerex.AddInLibrary
             hostNotes.Commit();
         }
 
-        public string BusinessTooltip { set { } }
-        public string BusinessTypeUri { set { } }
-        public string BusinessTypeVariationUri { set { } }
 
         public void Dispose()
         {

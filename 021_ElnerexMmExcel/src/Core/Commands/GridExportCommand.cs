@@ -72,7 +72,7 @@ namespace Elnerex.MmExcel.Core.Commands
                     var csvWriter = m_writer as Elnerex.IO.Grid.ICSVSettings;
                     switch (m_settings.ColumnSeparator)
                     {
-                        case ColumnSeparator.System:
+                        case ColumnSeparator.SystemBased:
                             // The override is passed so that a caller can replace the separator
                             // the system would otherwise supply.
                             csvWriter.ColumnSeparator = Elnerex.IO.Grid.Excel.ExcelUtils.SystemColumnSeparator(SystemColumnSeparatorOverride);

@@ -8,7 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Elnerex.AddInLibrary;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.AddInLibrary.Data.TopicData;
+using static Elnerex.AddInLibrary.Data.TopicData;
 using Elnerex.Data;
 using Elnerex.IO.Grid;
 using Elnerex.IO.Grid.Excel;

@@ -54,7 +54,7 @@ namespace TelmeTro.Wizards.Navigator
                 _wizardStageManager.AddStageUIsToHost(pnlContents);
 
                 // intially populate the sequence map with stage details and states
-                applyStageInfos(_wizardStageManager.Stages);
+                applyStageInfos(_wizardStageManager.WizardStages);
                 applyStageStates(_wizardStageManager.StageStates);
 
                 // set up buttons visibility

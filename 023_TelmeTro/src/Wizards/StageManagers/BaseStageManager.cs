@@ -28,7 +28,8 @@ namespace TelmeTro.Wizards.StageManagers
         private readonly List<BaseWizardStageUI> _stageUIs = new List<BaseWizardStageUI>();
         private int _currentStage = -1;
 
-        public List<BaseWizardStage> Stages { get { return _stages; } }
+        /// <summary>The stage models (named so that the managers' Stages.X still names the Stages namespace).</summary>
+        public List<BaseWizardStage> WizardStages { get { return _stages; } }
         public int StageCount { get { return _stages.Count; } }
         public int CurrentStageIndex { get { return _currentStage; } }
         public BaseWizardStage CurrentStage { get { return (_currentStage >= 0 && _currentStage < _stages.Count) ? _stages[_currentStage] : null; } }
@@ -212,7 +213,7 @@ namespace TelmeTro.Wizards.StageManagers
             _syncDefinition = mapPartDefinition ?? new SyncDefinition();
             initializeStages();
             initializeData();
-            foreach (var stage in Stages)
+            foreach (var stage in WizardStages)
             {
                 (stage as BaseSyncDefStage)?.initializeFromSyncDef(_syncDefinition);
                 stage.CheckCompleted();

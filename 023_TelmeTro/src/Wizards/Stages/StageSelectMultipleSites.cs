@@ -38,7 +38,7 @@ namespace TelmeTro.Wizards.Stages
         {
             // Connections are edited in a shared manager, so the stage signals a data update
             // afterwards to recompute completion and the summary.
-            TelmeTro.SiteConnections.AppSiteConnections.UIEditConnections();
+            global::TelmeTro.SiteConnections.AppSiteConnections.UIEditConnections();
             this.fireDataUpdated();
         }
         #endregion

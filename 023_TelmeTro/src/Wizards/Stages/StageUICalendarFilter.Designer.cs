@@ -141,7 +141,7 @@ namespace TelmeTro.Wizards.Stages
       this.filterUIKeywordsSimple.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                   | System.Windows.Forms.AnchorStyles.Right)));
       this.filterUIKeywordsSimple.BackColor = System.Drawing.Color.Transparent;
-      this.filterUIKeywordsSimple.Delimiter = TelmeTro.Utils.KeyWordDelimiter.KeywordsInQuotes;
+      this.filterUIKeywordsSimple.Delimiter = global::TelmeTro.Utils.KeyWordDelimiter.KeywordsInQuotes;
       this.filterUIKeywordsSimple.DescriptionColumn = SPUtils.SPColumnName.Body;
       this.filterUIKeywordsSimple.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.Begin;
       this.filterUIKeywordsSimple.Location = new System.Drawing.Point(2, 117);

@@ -144,7 +144,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterCreatedOn.Location = new System.Drawing.Point(9, 62);
             this.filterCreatedOn.MaximumSize = new System.Drawing.Size(325, 25);
             this.filterCreatedOn.Name = "filterCreatedOn";
-            this.filterCreatedOn.SharePointField = TelmeTro.SPUtils.SPColumnName.Created;
+            this.filterCreatedOn.SharePointField = global::TelmeTro.SPUtils.SPColumnName.Created;
             this.filterCreatedOn.Size = new System.Drawing.Size(287, 25);
             this.filterCreatedOn.TabIndex = 4;
             // 
@@ -158,7 +158,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterModifiedOn.Location = new System.Drawing.Point(9, 183);
             this.filterModifiedOn.MaximumSize = new System.Drawing.Size(325, 25);
             this.filterModifiedOn.Name = "filterModifiedOn";
-            this.filterModifiedOn.SharePointField = TelmeTro.SPUtils.SPColumnName.Modified;
+            this.filterModifiedOn.SharePointField = global::TelmeTro.SPUtils.SPColumnName.Modified;
             this.filterModifiedOn.Size = new System.Drawing.Size(287, 25);
             this.filterModifiedOn.TabIndex = 8;
             // 
@@ -171,7 +171,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterModifiedBy.Location = new System.Drawing.Point(9, 228);
             this.filterModifiedBy.Margin = new System.Windows.Forms.Padding(0);
             this.filterModifiedBy.Name = "filterModifiedBy";
-            this.filterModifiedBy.SharePointField = TelmeTro.SPUtils.SPColumnName.Editor;
+            this.filterModifiedBy.SharePointField = global::TelmeTro.SPUtils.SPColumnName.Editor;
             this.filterModifiedBy.Size = new System.Drawing.Size(287, 61);
             this.filterModifiedBy.TabIndex = 10;
             // 
@@ -184,7 +184,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterCreatedBy.Location = new System.Drawing.Point(9, 107);
             this.filterCreatedBy.Margin = new System.Windows.Forms.Padding(0);
             this.filterCreatedBy.Name = "filterCreatedBy";
-            this.filterCreatedBy.SharePointField = TelmeTro.SPUtils.SPColumnName.Author;
+            this.filterCreatedBy.SharePointField = global::TelmeTro.SPUtils.SPColumnName.Author;
             this.filterCreatedBy.Size = new System.Drawing.Size(287, 61);
             this.filterCreatedBy.TabIndex = 6;
             // 
@@ -236,7 +236,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterCheckedOutTo.Location = new System.Drawing.Point(9, 303);
             this.filterCheckedOutTo.Margin = new System.Windows.Forms.Padding(0);
             this.filterCheckedOutTo.Name = "filterCheckedOutTo";
-            this.filterCheckedOutTo.SharePointField = TelmeTro.SPUtils.SPColumnName.CheckoutUser;
+            this.filterCheckedOutTo.SharePointField = global::TelmeTro.SPUtils.SPColumnName.CheckoutUser;
             this.filterCheckedOutTo.Size = new System.Drawing.Size(287, 61);
             this.filterCheckedOutTo.TabIndex = 12;
             // 
@@ -262,7 +262,7 @@ namespace TelmeTro.Wizards.Stages
             this.filterTitle.InitialConjunction = DraraVan.Connectors.Query.Conjunctions.And;
             this.filterTitle.Location = new System.Drawing.Point(9, 19);
             this.filterTitle.Name = "filterTitle";
-            this.filterTitle.SharePointField = TelmeTro.SPUtils.SPColumnName.FileLeafRef;
+            this.filterTitle.SharePointField = global::TelmeTro.SPUtils.SPColumnName.FileLeafRef;
             this.filterTitle.Size = new System.Drawing.Size(287, 24);
             this.filterTitle.TabIndex = 1;
             // 

@@ -66,7 +66,7 @@ namespace TelmeTro.Wizards.Stages
     /// </summary>
     private void btnGotoSiteManager_Click(object sender, EventArgs e)
     {
-      TelmeTro.SiteConnections.AppSiteConnections.UIAddConnection("", "");
+      global::TelmeTro.SiteConnections.AppSiteConnections.UIAddConnection("", "");
       updateSiteConnectionList();
     }
 

@@ -14,7 +14,7 @@ namespace TelmeTro.Wizards.Stages
             get
             {
                 var stb = new SimpleTextBuilder();
-                stb.addTextLine(_syncDef?.QuerySummary ?? "", 1);
+                stb.addTextLine(_syncDef?.Summary ?? "", 1);
                 return stb.ToString();
             }
         }
@@ -44,7 +44,7 @@ namespace TelmeTro.Wizards.Stages
 
         protected override void modelToUI()
         {
-            _txtSummary.Text = _stageModel.SyncDefinition?.QuerySummary ?? "";
+            _txtSummary.Text = _stageModel.SyncDefinition?.Summary ?? "";
         }
     }
 

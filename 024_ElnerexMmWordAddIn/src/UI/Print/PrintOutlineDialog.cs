@@ -12,6 +12,7 @@ namespace Elnerex.MmWordAddIn.UI.Print
   using Elnerex.MmWordAddIn.Data;
   using Elnerex.MmWordAddIn.Properties;
   using Elnerex.UI.Controls;
+  using RadioButton = System.Windows.Forms.RadioButton; using CheckBox = System.Windows.Forms.CheckBox; using ComboBox = System.Windows.Forms.ComboBox; using PictureBox = System.Windows.Forms.PictureBox;
 
   /// <summary>
   /// Print dialog class for print outline.

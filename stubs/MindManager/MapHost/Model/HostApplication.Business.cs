@@ -23,9 +23,23 @@ namespace Elnerex.MindManager.Host
         public void SetCustomAttributeIsModifyingDocument(string pNamespaceUri, bool isModifying) { }
         public void SetCustomAttributeEmitsUndoHistory(string pNamespaceUri, bool emitsUndo) { }
 
+        public Utilities Utilities { get; } = new HostUtilities();
+
         public void ShowHelp(int helpId)
         {
             Console.WriteLine("help {0}", helpId);
         }
+    }
+
+    /// <summary>The host's utilities: its dialog colours are the system's (as Win32 colour values).</summary>
+    public class HostUtilities : Utilities
+    {
+        public int GetSystemColor(MmSystemColor color)
+        {
+            System.Drawing.Color value = color.ToString().Contains("Border") ? System.Drawing.SystemColors.ControlDark : System.Drawing.SystemColors.Control;
+            return System.Drawing.ColorTranslator.ToWin32(value);
+        }
+
+        public string GetCustomIconSignature(string pFileName) { throw new NotSupportedException("Utilities.GetCustomIconSignature"); }
     }
 }

@@ -7,6 +7,5 @@ namespace Elnerex.MindManager.Host
 {
     public partial class HostApplication
     {
-        public Utilities Utilities { get { throw new NotSupportedException(); } }
     }
 }

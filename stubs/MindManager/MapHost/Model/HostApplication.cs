@@ -50,8 +50,13 @@ namespace Elnerex.MindManager.Host
         public Commands Commands => HostCommands;
         public IFeedbackManager FeedbackManager => HostFeedback;
 
+        public string LocalDirectory { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MindManager", "23");
+
         public string GetPath(MmDirectory directory)
         {
+            // The user's local application folder is per user (under HOME; a test may set its own), the others are the host's folder.
+            if (directory == MmDirectory.mmDirectoryLocal)
+                return LocalDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return SystemDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
         }
 

@@ -28,6 +28,9 @@ namespace Elnerex.MindManager.Host
         public bool VisibleInDynamicMenu { get; set; } = true;
         public bool VisibleInRibbon { get; set; } = true;
         public string FeedbackName { get; set; } = "";
+        public bool Mutable { get; set; }
+        public string RegisteredAddInName => ProgId;
+        public string RegisteredName => InternalName;
 
         public event ICommandEvents_ClickEventHandler Click;
         public event ICommandEvents_UpdateStateEventHandler UpdateState;
@@ -50,6 +53,12 @@ namespace Elnerex.MindManager.Host
             isChecked = false;
             UpdateState?.Invoke(ref enabled, ref isChecked);
             return enabled;
+        }
+
+        /// <summary>Asks the add-in to refresh a mutable command (caption, menu visibility) before a menu shows it.</summary>
+        public void RaiseUpdateCommand()
+        {
+            UpdateCommand?.Invoke();
         }
 
         public void RaiseClick()

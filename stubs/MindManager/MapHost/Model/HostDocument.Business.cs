@@ -8,5 +8,40 @@ namespace Elnerex.MindManager.Host
         public HostDocumentBars HostDocumentBars { get; } = new HostDocumentBars();
         public DocumentBars DocumentBars => HostDocumentBars;
         public Transaction NewTransaction(string pUndoCaption) => new HostTransaction(this);
+
+        /// <summary>The map's relationships (Topic.AllRelationships adds them).</summary>
+        public System.Collections.Generic.List<HostRelationship> HostRelationshipItems { get; } = new System.Collections.Generic.List<HostRelationship>();
+
+        /// <summary>The map's topics (the central topic, its subtopics, the floating topics) or its relationships.</summary>
+        public Range Range(MmRange Range, bool includeFiltered = false)
+        {
+            var items = new System.Collections.Generic.List<object>();
+            if (Range == MmRange.mmRangeAllTopics || Range == MmRange.mmRangeAll)
+            {
+                items.Add(HostCentralTopic);
+                foreach (Topic topic in HostCentralTopic.AllSubTopics) items.Add(topic);
+                foreach (HostTopic floating in HostFloatingTopics)
+                {
+                    items.Add(floating);
+                    foreach (Topic topic in floating.AllSubTopics) items.Add(topic);
+                }
+            }
+            if (Range == MmRange.mmRangeAllRelationships || Range == MmRange.mmRangeAll)
+                items.AddRange(HostRelationshipItems);
+            return new HostRange(items);
+        }
+
+        /// <summary>Saves the map as an outline under the file name and raises the host's save event.</summary>
+        public void SaveAs(string pFileName, bool pSaveForVersion = false)
+        {
+            FullName = System.IO.Path.GetFullPath(pFileName.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+            Save();
+        }
+
+        public void Save()
+        {
+            MapFormats.SaveOutline(this, FullName);
+            Application.HostEvents.Raise(MmEventFlag.mmEventFlagDocumentSave, this);
+        }
     }
 }

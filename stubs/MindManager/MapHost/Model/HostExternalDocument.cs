@@ -6,5 +6,6 @@ namespace Elnerex.MindManager.Host
     public class HostExternalDocument : ExternalDocument
     {
         public bool IsLoading => false;
+        public bool IsExternal => false;
     }
 }

@@ -7,16 +7,11 @@ namespace Elnerex.MindManager.Host
 {
     public partial class HostFileDialog
     {
-        public bool AllowMultiSelect { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
-        public string ButtonName { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
-        public FileDialogSelectedItems SelectedItems { get { throw new NotSupportedException(); } }
-        public bool PreviewPane { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
         public bool IsRemotePlace { get { throw new NotSupportedException(); } }
         public string ItemUrl { get { throw new NotSupportedException(); } }
         public FileDialogSelectedItems SelectedItemUrls { get { throw new NotSupportedException(); } }
         public string RemotePlaceId { get { throw new NotSupportedException(); } }
         public bool ItemExists { get { throw new NotSupportedException(); } }
-        public void Reset() { throw new NotSupportedException(); }
         public void ClearFilters() { throw new NotSupportedException(); }
     }
 }

@@ -34,6 +34,20 @@ namespace Elnerex.MindManager.Host
         public bool EnablePlaces { get; set; } = true;
         public FileDialogFilters Filters => _filters;
         public string Item { get; private set; } = "";
+        public bool AllowMultiSelect { get; set; }
+        public string ButtonName { get; set; } = "";
+        public bool PreviewPane { get; set; }
+        /// <summary>The answered file, as the one selected item.</summary>
+        public FileDialogSelectedItems SelectedItems => new HostSelectedItems(Item.Length == 0 ? new string[0] : new[] { Item });
+        /// <summary>Back to the host's own file types and no title or file name.</summary>
+        public void Reset()
+        {
+            _filters.Items.Clear();
+            _filters.Items.AddRange(MapFormats.Filters);
+            Title = "";
+            InitialFileName = "";
+            FilterIndex = 1;
+        }
 
         public int Show()
         {
@@ -72,6 +86,15 @@ namespace Elnerex.MindManager.Host
         }
     }
 
+    /// <summary>The files a dialog answered with.</summary>
+    public class HostSelectedItems : FileDialogSelectedItems
+    {
+        private readonly string[] _items;
+        public HostSelectedItems(string[] items) { _items = items; }
+        public int Count => _items.Length;
+        public IEnumerator GetEnumerator() => _items.GetEnumerator();
+    }
+
     public class HostFileDialogFilters : FileDialogFilters
     {
         public List<HostFileDialogFilter> Items { get; }
@@ -84,6 +107,12 @@ namespace Elnerex.MindManager.Host
         public int Count => Items.Count;
         public FileDialogFilter this[int index] => Items[index - 1];
         public void Delete(int index) => Items.RemoveAt(index - 1);
+        public FileDialogFilter Add(string description, string extensions)
+        {
+            var filter = new HostFileDialogFilter(description, extensions.Replace(" ", ""));
+            Items.Add(filter);
+            return filter;
+        }
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
 
         /// <summary>The filter whose extension the answered file has, else the chosen filter.</summary>

@@ -11,6 +11,8 @@ namespace Elnerex.MindManager.Host
         public List<HostMapMarkerGroup> Items { get; } = new List<HostMapMarkerGroup>();
         public IEnumerator GetEnumerator() => Items.ToArray().GetEnumerator();
         public bool IsValid => true;
+        public int Count => Items.Count;
+        public MapMarkerGroup this[int index] => Items[index - 1];
 
         public MapMarkerGroup AddIconMarkerGroup(string pName)
         {
@@ -37,6 +39,8 @@ namespace Elnerex.MindManager.Host
         public IEnumerator GetEnumerator() => Items.ToArray().GetEnumerator();
         public string Name { get; set; }
         public MmMapMarkerGroupType Type { get; }
+        public int Count => Items.Count;
+        public MapMarker this[int index] => Items[index - 1];
         public bool MutuallyExclusive { get; set; } = true;
         public string GroupId { get; } = System.Guid.NewGuid().ToString("B");
         private readonly HostAttributeStore _attributes = new HostAttributeStore();
@@ -69,6 +73,13 @@ namespace Elnerex.MindManager.Host
         public MapMarkerPercentage Percentage => null;
         public MmMapMarkerGroupType Type => _group.Type;
         public void Delete() => _group.Items.Remove(this);
+
+        /// <summary>Writes the icon as a blank 16x16 picture (the stand-in draws no icons).</summary>
+        public void SaveIcon(string pPath, MmGraphicType graphicType)
+        {
+            using (var bitmap = new System.Drawing.Bitmap(16, 16))
+                bitmap.Save(pPath, graphicType == MmGraphicType.mmGraphicTypeJpeg ? System.Drawing.Imaging.ImageFormat.Jpeg : System.Drawing.Imaging.ImageFormat.Png);
+        }
     }
 
     public class HostIcon : Icon, MapMarkerIcon
@@ -104,6 +115,12 @@ namespace Elnerex.MindManager.Host
         }
 
         public Icon AddCustomIcon(string pFileName, bool toggleIfMapMarker = true) { throw new System.NotSupportedException(); }
+        public bool get_HasStockIcon(MmStockIcon stockIcon) => _icons.Contains(stockIcon);
+        public void RemoveStockIcon(MmStockIcon stockIcon) => _icons.Remove(stockIcon);
+        /// <summary>A topic of the stand-in holds stock icons only.</summary>
+        public bool get_HasCustomIcon(string pSignature) => false;
+        public void RemoveCustomIcon(string pSignature) { }
+        public Icon AddCustomIconFromMap(string pSignature) { throw new System.NotSupportedException(); }
         public Icon AddCustomIconFromLibrary(string pSignature, bool toggleIfMapMarker = true) { throw new System.NotSupportedException(); }
     }
 

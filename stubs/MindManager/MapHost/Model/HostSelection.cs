@@ -12,6 +12,7 @@ namespace Elnerex.MindManager.Host
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
         public bool this[IDocumentObject pDocumentObject] => Items.Contains(pDocumentObject as DocumentObject);
         public bool IsEmpty => Items.Count == 0;
+        public bool HasTopic => Items.Exists(o => o is HostTopic);
         public Topic PrimaryTopic => Items.Find(o => o is HostTopic) as Topic;
         public void Add(object pObject) { if (pObject is DocumentObject o && !Items.Contains(o)) Items.Add(o); }
         public void RemoveAll() => Items.Clear();

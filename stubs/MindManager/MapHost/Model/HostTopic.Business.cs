@@ -15,6 +15,7 @@ namespace Elnerex.MindManager.Host
 
         public Title Title => this;
         public bool ReadOnly { get; set; }
+        public string GetDisplayText(int options) => Text;
 
         public CustomAttributes this[string pNamespaceUri] => Attributes.Get(pNamespaceUri);
         public bool ContainsAttributesNamespace(string pNamespaceUri) => Attributes.Contains(pNamespaceUri);

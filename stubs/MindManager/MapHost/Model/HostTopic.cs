@@ -54,9 +54,9 @@ namespace Elnerex.MindManager.Host
         }
         public Topics SubTopics => new HostTopics(Children);
         public Topics get_SubTopics(bool includeFiltered = false) => new HostTopics(Children);
-        /// <summary>The stand-in holds no relationships: the topic's relationships are an empty collection.</summary>
-        public Relationships AllRelationships => new HostRelationships();
-        public Relationships UnfilteredRelationships => new HostRelationships();
+        /// <summary>The relationships that start or end at the topic (the map holds them).</summary>
+        public Relationships AllRelationships => new HostRelationships(this);
+        public Relationships UnfilteredRelationships => new HostRelationships(this);
 
         /// <summary>The topic's notes (plain text, kept in NotesText).</summary>
         public Notes Notes => new HostNotes(this);

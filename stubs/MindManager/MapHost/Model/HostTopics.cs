@@ -9,9 +9,28 @@ namespace Elnerex.MindManager.Host
     {
         private readonly List<HostTopic> _items;
 
+        private readonly List<HostTopic> _live;
+        private readonly HostDocument _document;
+
         public HostTopics(IEnumerable<HostTopic> items)
         {
             _items = new List<HostTopic>(items);
+        }
+
+        /// <summary>A collection that Add extends (a relationship's callout topics, held in live).</summary>
+        public HostTopics(List<HostTopic> live, HostDocument document) : this(live)
+        {
+            _live = live;
+            _document = document;
+        }
+
+        public Topic Add(string pText)
+        {
+            if (_live == null) throw new System.NotSupportedException("Topics.Add on this collection");
+            var topic = new HostTopic(_document, null, pText);
+            _live.Add(topic);
+            _items.Add(topic);
+            return topic;
         }
 
         public int Count => _items.Count;

@@ -2,9 +2,9 @@
 // converts to and from the host's enums (written from their callers).
 namespace Elnerex.AddInLibrary.Data
 {
-    public enum ApplicationArchitecture { Unknown, X86, Amd64 }
+    public enum ApplicationArchitecture { Unknown, X86, Amd64, x86 = X86, x64 = Amd64 }
 
-    public enum MapType { Map, MapTemplate, MapPart, Style, MarkersSet, SmartRulesTemplate, SlideDeck, SlideDeckTemplate }
+    public enum MapType { Map, MapTemplate, MapPart, Style, MarkersSet, SmartRulesTemplate, SlideDeck, SlideDeckTemplate, preview = SlideDeck, show = SlideDeckTemplate }
 
     public enum Priority { None, Priority1, Priority2, Priority3, Priority4, Priority5, Priority6, Priority7, Priority8, Priority9 }
 
@@ -12,14 +12,20 @@ namespace Elnerex.AddInLibrary.Data
     {
         Undefined = -1,
         Text = 0, Color, Date, Time, DateAndTime, MaskedField, MultiLineText, Boolean, Integer, Currency, Percentage,
-        FileOrFolderLink, List, Real, Custom, Number
+        FileOrFolderLink, List, Real, Custom, Number,
+        // The names the Excel add-in's import and export use for the same formats (and the formats only it knows).
+        PLAIN_TEXT = Text, text = Text, number = Number, integer = Integer, fixedPoint = Real, percentage = Percentage,
+        date = Date, time = Time, dateTime = DateAndTime, url = FileOrFolderLink, scientificPoint = Custom, duration = MaskedField,
+        formula = MultiLineText, DateCompact = Date, TimeCompact = Time, DateTimeCompact = DateAndTime, TimeOfDay = Time,
+        DateTime = DateAndTime, FilePath = FileOrFolderLink, File = FileOrFolderLink, Flag = Boolean, MultipleChoice = List,
+        SingleChoice = 100, Image, Duration, Rating, Cost, Priority
     }
 
     public enum TaskDependency { None, FinishToStart, StartToFinish, StartToStart, FinishToFinish }
 
-    public enum TaskDurationUnit { Hour, Day, Week, Month, Minute, Elapsed_hours }
+    public enum TaskDurationUnit { Hour, Day, Week, Month, Minute, Elapsed_hours, None = -1, AutoScale = 100, Hours = Hour, Workdays = Day, Weeks = Week, Months = Month, Minutes = Minute }
 
-    public enum RelationshipConnectionType { NoArrow, Arrow, OpenArrow, StealthArrow, DiamondArrow, OvalArrow }
+    public enum RelationshipConnectionType { NoArrow, Arrow, OpenArrow, StealthArrow, DiamondArrow, OvalArrow, end = Arrow }
 
     public enum RateUnit { Auto, Hour, Day, Week, Usage }
 
@@ -40,5 +46,11 @@ namespace Elnerex.AddInLibrary.Data
 namespace Elnerex.AddInLibrary.Data
 {
     /// <summary>The host's roll-up functions of a custom property over its subtopics.</summary>
-    public enum AutoCalcFunction { None, Sum, Average, Min, Max, Count }
+    public enum AutoCalcFunction
+    {
+        None, Sum, Average, Min, Max, Count,
+        // The host's own names of the roll-ups.
+        Off = None, none = None, sumChildrenValues = Sum, averageDates = Average,
+        sumChildrenValuesCumulative = 10, sumChildDurations, sumChildDurationsCumulative
+    }
 }

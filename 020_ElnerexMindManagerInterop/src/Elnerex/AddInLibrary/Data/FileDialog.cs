@@ -22,11 +22,24 @@ namespace Elnerex.AddInLibrary.Data
         {
             internal SelectedFile(string fileName) { FileName = fileName; }
             public string FileName { get; }
+            /// <summary>The chosen place's address (a remote place's URL; the path for a local file).</summary>
+            public string Url => FileName;
+            public bool Exists => File.Exists(FileName);
         }
 
         public string Title { get => m_dialog.Title; set => m_dialog.Title = value; }
         public string InitialFileName { get => m_dialog.InitialFileName; set => m_dialog.InitialFileName = value; }
         public bool IsRemotePlace => m_dialog.IsRemotePlace;
+        public string RemotePlaceId => m_dialog.RemotePlaceId;
+
+        public void DeleteAllFilters()
+        {
+            Mm.FileDialogFilters filters = m_dialog.Filters;
+            for (int i = filters.Count; i >= 1; i--)
+                filters.Delete(i);
+        }
+
+        public void AddFilter(string description, string extensions) => m_dialog.Filters.Add(description, extensions);
 
         /// <summary>The file chosen by the last Show.</summary>
         public SelectedFile SelectedItem => new SelectedFile(m_dialog.Item);

@@ -26,6 +26,16 @@ namespace Elnerex.AddInLibrary.Data
         public List<Icon> Icons { get; set; } = new List<Icon>();
         public List<Tag> Tags { get; set; } = new List<Tag>();
         public List<RelationshipInfo> Relationships { get; set; } = new List<RelationshipInfo>();
+        /// <summary>The topic's numbering as the map shows it before the text ("1.2"); empty without numbering.</summary>
+        public string NumberingPrefix { get; set; }
+        public FormatSettings Format { get; set; }
+
+        /// <summary>A formula (roll-up) of a topic and the property that shows its result.</summary>
+        public class FormulaInfo
+        {
+            public string Formula { get; set; }
+            public Property Property { get; set; }
+        }
 
         /// <summary>A topic's formatting (colors, font, shape) as an export reads it.</summary>
         public class FormatSettings
@@ -55,6 +65,7 @@ namespace Elnerex.AddInLibrary.Data
             public object Value { get; set; }
             public PropertyFormat Format { get; set; } = PropertyFormat.Text;
             public bool ReadOnly { get; set; }
+            public bool Hidden { get; set; }
             public FormattingOptions FormattingOptions { get; set; }
 
 
@@ -83,6 +94,14 @@ namespace Elnerex.AddInLibrary.Data
             public List<Resource> Resources { get; set; } = new List<Resource>();
             public Dictionary<TaskDurationUnit, double> Duration { get; set; }
             public List<Dependency> Dependencies { get; set; } = new List<Dependency>();
+            public TaskDurationUnit? DurationUnit { get; set; }
+            public Dictionary<TaskDurationUnit, double> Effort { get; set; }
+            public TaskDurationUnit? EffortUnit { get; set; }
+            public bool? EffortCalculated { get; set; }
+            public double? GeneralCost { get; set; }
+            public double? ResourcesCost { get; set; }
+            public double? TotalCost { get; set; }
+            public CurrencyFormat CostFormat { get; set; }
 
             /// <summary>A task dependency (a relationship between two topics with a dependency type).</summary>
             public class Dependency : RelationshipInfo
@@ -97,6 +116,9 @@ namespace Elnerex.AddInLibrary.Data
         public class Resource
         {
             public string Name { get; set; }
+            public double Cost { get; set; }
+            /// <summary>The resource's share of its time on the task (1 = 100 %).</summary>
+            public double Load { get; set; } = 1;
         }
 
         public class Icon
@@ -116,19 +138,44 @@ namespace Elnerex.AddInLibrary.Data
         {
             public string Address { get; set; }
             public string Label { get; set; }
+            public string Url { get => Address; set => Address = value; }
+            public string Name { get => Label; set => Label = value; }
         }
 
         public class NoteInfo
         {
             public FormattedTextType Type { get; set; }
             public string Text { get; set; }
+
+            private string m_plainText;
+            /// <summary>The note as plain text (also when Text holds it in another format).</summary>
+            public string PlainText
+            {
+                get => m_plainText ?? (Type == FormattedTextType.Plain ? Text : null);
+                set
+                {
+                    m_plainText = value;
+                    if (Text == null)
+                    {
+                        Type = FormattedTextType.Plain;
+                        Text = value;
+                    }
+                }
+            }
+
+            public void SetText(FormattedTextType type, string text)
+            {
+                Type = type;
+                Text = text;
+            }
         }
 
         public class Comment
         {
             public string Author { get; set; }
+            public string Email { get; set; }
             public string Text { get; set; }
-            public DateTime Date { get; set; }
+            public DateTime? Date { get; set; }
         }
     }
 

@@ -72,7 +72,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
             }
             else
             {
-                using (new RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
                 {
                     bool quickExport = (Settings.Mode == ExportWizardMode.Quick);
                     m_quickExportButton.Checked = quickExport;

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using Elnerex.Data;
+using Elnerex.IO.Grid;
 using Elnerex.MmExcel.Core;
 using Elnerex.MmExcel.Properties;
 using Elnerex.UI.Controls.Wizard;
@@ -183,7 +184,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
         {
             // Layout is suspended around the image changes so the page lays out once after all six
             // are set; panels resume in reverse order of suspension.
-            using (new RAIIGuard(() => {
+            using (new Elnerex.UI.RAIIGuard(() => {
                     SuspendLayout();
                     m_horizontalAlignmentPanel.SuspendLayout();
                     m_verticalAlignmentPanel.SuspendLayout();

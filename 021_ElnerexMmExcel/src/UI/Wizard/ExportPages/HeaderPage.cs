@@ -56,7 +56,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                 // Each control assignment below raises change events. The guard keeps
                 // UpdateControls from running on half-loaded values, and it then runs once after
                 // the guard ends.
-                using (new RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
                 {
                     ParentWizard.SetNavigationButtonsVisible(true);
                     // This must run before SetupHeadreColors and UpdateControls, because both read

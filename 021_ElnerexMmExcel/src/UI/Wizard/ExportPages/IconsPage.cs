@@ -11,8 +11,8 @@ using Elnerex.MmExcel.Properties;
 using Elnerex.Shell;
 using Elnerex.UI.Controls;
 using Elnerex.UI.Controls.Wizard;
-using Elnerex.UI.Utilities;
-using LinqExtensions = Elnerex.MmExcel.Utils.LinqExtensions;
+using Elnerex.UI;
+using LinqExtensions = Elnerex.MmExcel.LinqExtensions;
 
 
 namespace Elnerex.MmExcel.UI.Wizard.ExportPages

@@ -124,7 +124,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                exportSettings.MapElements = IncludeType.None;
             }
             // Comments style
-            exportSettings.Comments.Style = this.m_detailedCommentsBox.Checked ? CommentsStyle.Expanded : CommentsStyle.TopicColumn;
+            exportSettings.Comments.Style = this.m_detailedCommentsBox.Checked ? CommentsStyle.Expanded : CommentsStyle.Compact;
             // Callouts order
             exportSettings.Callouts.Order = this.m_calloutBeforeSubtopicsBox.Checked ? CalloutsOrder.BeforeSubtopics : CalloutsOrder.AfterSubtopics;
          }
@@ -134,7 +134,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
             // return early, so enabled states are not recomputed from a half-loaded set of radio
             // buttons and boxes. The single UpdateControls call after the guard is released
             // applies them once.
-            using (new RAIIGuard(() => this.m_updatingData = true, () => this.m_updatingData = false))
+            using (new Elnerex.UI.RAIIGuard(() => this.m_updatingData = true, () => this.m_updatingData = false))
             {
                // Map elements
                this.ParentWizard.SetNavigationButtonsVisible(true);
@@ -246,7 +246,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
       {
          // Layout is suspended on both the page and the panel while images change, and resumed
          // inner panel first.
-         using (new RAIIGuard(() => { this.SuspendLayout(); this.m_mapElementsPanel.SuspendLayout(); }, () => { this.m_mapElementsPanel.ResumeLayout();  this.ResumeLayout(); }))
+         using (new Elnerex.UI.RAIIGuard(() => { this.SuspendLayout(); this.m_mapElementsPanel.SuspendLayout(); }, () => { this.m_mapElementsPanel.ResumeLayout();  this.ResumeLayout(); }))
          {
             // Get images
             ImageList images = AssetsManager.GetMapElementsSmallImages();

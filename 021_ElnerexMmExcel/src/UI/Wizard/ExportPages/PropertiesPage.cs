@@ -186,7 +186,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                 // While the guard is set, UpdateControls and OnPropertySelected return at once, so
                 // the programmatic Checked changes below do not re-enter them. The flag is reset
                 // even if an exception is thrown.
-                using (new Elnerex.MmExcel.UI.Wizard.RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
                 {
                     ParentWizard.SetNavigationButtonsVisible(true);
 
@@ -263,7 +263,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
             {
                 // Changing Selected inside this handler raises SelectedIndexChanged again; the
                 // guard stops that nested call from toggling the item back.
-                using (new RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
                 {
                     m_propertiesListView.SelectedItems.Cast<ListViewItem>().ForEach((ListViewItem i) => {
                         i.Checked = !i.Checked;
@@ -280,7 +280,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
             {
                 // Resizing the columns can raise Resize again; the flag keeps that nested call
                 // from resizing a second time.
-                using (new RAIIGuard(() => m_propertiesListResizing = true, () => m_propertiesListResizing = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_propertiesListResizing = true, () => m_propertiesListResizing = false))
                 {
                     UpdatePropertiesListColumnsSize();
                 }
@@ -338,7 +338,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                     if (properties.Any())
                     {
                         var propertiesImages = AssetsManager.GetPropertiesImages(size.Height, true);
-                        using (new Elnerex.MmExcel.UI.Wizard.RAIIGuard(
+                        using (new Elnerex.UI.RAIIGuard(
                             () => m_propertiesListView.BeginUpdate(),
                             () => m_propertiesListView.EndUpdate()))
                         {

@@ -74,7 +74,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                 }
                 // Each Checked assignment raises CheckedChanged, and UpdateControls does nothing
                 // while this flag is set; the controls are updated once, after the guard ends.
-                using (new RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
                 {
                     ParentWizard.SetNavigationButtonsVisible(true);
                     switch (exportSettings.TagsGroups.IncludedInfo)
@@ -128,7 +128,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
             {
                 // Clearing Selected raises SelectedIndexChanged again; the guard stops that second
                 // event from toggling the check back.
-                using (new RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
                 {
                     // A row click toggles its check box and drops the selection, so rows never
                     // stay highlighted.
@@ -148,7 +148,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
             {
                 // Resizing the column can raise Resize again; the guard stops that from
                 // re-entering.
-                using (new RAIIGuard(() => m_tagsListResizing = true, () => m_tagsListResizing = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_tagsListResizing = true, () => m_tagsListResizing = false))
                     UpdateTagsListColumnsSize();
             }
         }
@@ -191,7 +191,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                 if (tagsGroups?.Any() == true)
                 {
                     var tagsImages = AssetsManager.GetTagsImages(iconSize.Height, true);
-                    using (new RAIIGuard(() => m_tagsListView.BeginUpdate(), () => m_tagsListView.EndUpdate()))
+                    using (new Elnerex.UI.RAIIGuard(() => m_tagsListView.BeginUpdate(), () => m_tagsListView.EndUpdate()))
                     using (var noIcon = tagsImages.Images[0])
                     {
                         // Only one image is added, and every item uses index 0.

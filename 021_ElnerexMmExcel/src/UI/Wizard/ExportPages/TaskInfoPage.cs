@@ -111,7 +111,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
             {
                 // Holds m_updatingData true while controls are loaded, so no handler recomputes
                 // enabled states against a half-loaded page.
-                using (new RAIIGuard(
+                using (new Elnerex.UI.RAIIGuard(
                             () => { m_updatingData = true; },
                             () => { m_updatingData = false; }))
                 {
@@ -230,7 +230,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
         {
             // Suspends layout so the ten image changes cause a single relayout. The panel resumes
             // before the page, in reverse order.
-            using (new RAIIGuard(() =>
+            using (new Elnerex.UI.RAIIGuard(() =>
                                     {
                                         SuspendLayout();
                                         m_taskInfoPanel.SuspendLayout();

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Elnerex.IO.Grid;
 using Elnerex.MmExcel.Core;
 using Elnerex.MmExcel.Core.Commands;
-using Elnerex.MmExcel.Core.ImportLayout;
+using static Elnerex.MmExcel.Core.ImportLayout;
 using Elnerex.MmExcel.UI.Wizard.ImportPages.Controls;
 using Elnerex.MmExcel.Properties;
 using Elnerex.UI;
@@ -937,12 +937,12 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
                 if(isFirstStep)
                 {
                     // The scroll position is reset both before and after adding the first batch,
-                    // because ForceNewSet replaces the controls and the panel would otherwise keep
+                    // because Replace replaces the controls and the panel would otherwise keep
                     // an offset from the previous set.
                     m_scrollPanel.AutoScrollPosition = Point.Empty;
                 }
 
-                m_controlsManager.AddDataControls(m_dynamicPopulationColumns.Take(nextControlsCount), isFirstStep ? AddControlsMode.ForceNewSet : AddControlsMode.Default) ;
+                m_controlsManager.AddDataControls(m_dynamicPopulationColumns.Take(nextControlsCount), isFirstStep ? AddControlsMode.Replace : AddControlsMode.Add) ;
 
                 if (isFirstStep)
                 {

@@ -1,7 +1,7 @@
 namespace Elnerex.MmExcel.UI.Wizard.ImportPages
 {
     using AddInLibrary;
-    using Core.ImportSource;
+    using static Core.ImportSource;
     using IO.Grid;
     using IO.Grid.Excel;
     using Elnerex.MmExcel.Properties;
@@ -16,6 +16,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
     using Elnerex.UI.Controls.Wizard;
     using Elnerex.MmExcel.UI.Wizard.ImportPages.Controls;
     using Elnerex.UI.Controls;
+    using RadioButton = System.Windows.Forms.RadioButton;
 
     /// <summary>
     /// Represents the general options page of the import wizard.
@@ -352,7 +353,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
         {
             // Layout is suspended from the outer panel to the inner one and resumed in reverse, so
             // the page lays out once after all texts and items change.
-            using (new RAIIGuard(
+            using (new Elnerex.UI.RAIIGuard(
                 () =>
                 {
                     SuspendLayout();
@@ -416,7 +417,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
         /// </summary>
         private void InitPresetControls()
         {
-            using (new RAIIGuard(
+            using (new Elnerex.UI.RAIIGuard(
                 () =>
                 {
                     SuspendLayout();
@@ -467,7 +468,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
                 m_rangeCustomBox.CueBanner = range;
             }
 
-            using (new RAIIGuard(
+            using (new Elnerex.UI.RAIIGuard(
                 () =>
                 {
                     ParentWizard.SuspendLayout();

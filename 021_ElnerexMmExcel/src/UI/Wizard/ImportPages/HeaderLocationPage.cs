@@ -7,9 +7,9 @@ using Elnerex.MmExcel.Properties;
 using Elnerex.MmExcel.Core.Commands;
 using Elnerex.MmExcel.Core;
 using Elnerex.IO.Grid;
-using Elnerex.MmExcel.Core.ImportLayout;
+using static Elnerex.MmExcel.Core.ImportLayout;
 using Elnerex.MmExcel.UI.Extensions;
-using Elnerex.MmExcel.Core.ImportSource;
+using static Elnerex.MmExcel.Core.ImportSource;
 using Elnerex.AddInLibrary;
 
 namespace Elnerex.MmExcel.UI.Wizard.ImportPages
@@ -82,7 +82,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
         {
             // Layout stays suspended while the base class registers events, so the panel lays out
             // once afterwards.
-            using (new RAIIGuard(
+            using (new Elnerex.UI.RAIIGuard(
                 () => m_headerItemsPanel.SuspendLayout(),
                 () => m_headerItemsPanel.ResumeLayout()))
             {
@@ -110,7 +110,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
             {
                 // Setting SelectedIndex below raises OnOrientationChanged. The flag stops it
                 // rebuilding the list before the saved selection and count are applied.
-                using (new RAIIGuard(
+                using (new Elnerex.UI.RAIIGuard(
                     () => m_updatingData = true,
                     () => m_updatingData = false))
                 {
@@ -235,7 +235,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
         /// </summary>
         private void PopulateHeaderItemsControls(GridOrientation orientation, bool cleanPrevious = true, int? selection = null, int? count = null)
         {
-            using (new RAIIGuard(
+            using (new Elnerex.UI.RAIIGuard(
                 () => m_headerItemsPanel.SuspendLayout(),
                 () =>
                 {
@@ -354,7 +354,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
 
         private void UpdateControls()
         {
-            using (new RAIIGuard(
+            using (new Elnerex.UI.RAIIGuard(
                 () =>
                 {
                     // Resumed in the reverse order of suspension.

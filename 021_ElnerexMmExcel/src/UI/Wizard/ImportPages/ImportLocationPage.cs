@@ -208,7 +208,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
         {
             // Layout is suspended for the batch of button changes and resumed even if one of them
             // throws.
-            using (new RAIIGuard(
+            using (new Elnerex.UI.RAIIGuard(
                 () =>
                 {
                     ParentWizard.SuspendLayout();

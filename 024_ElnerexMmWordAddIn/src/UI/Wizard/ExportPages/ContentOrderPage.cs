@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using Elnerex.MmWordAddIn.Core;
 using Elnerex.MmWordAddIn.Data;
-using Elnerex.MmWordAddIn.Data.ExportSettings;
+using static Elnerex.MmWordAddIn.Data.ExportSettings;
 using Elnerex.MmWordAddIn.Properties;
 using Elnerex.UI.Controls;
 using Elnerex.UI.Controls.Wizard;

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Elnerex.MmWordAddIn.Util;
+using Elnerex.UI;
 using Page = Elnerex.UI.Controls.Wizard.Page;
 
 namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages

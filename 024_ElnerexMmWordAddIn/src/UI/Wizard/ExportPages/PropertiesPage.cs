@@ -8,7 +8,7 @@ namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages
     using System.Windows.Forms;
     using Core;
     using Data;
-    using Elnerex.AddInLibrary.Data.TopicData;
+    using static Elnerex.AddInLibrary.Data.TopicData;
     using Elnerex.Shell;
     using Elnerex.UI.Controls.Wizard;
     using UI;

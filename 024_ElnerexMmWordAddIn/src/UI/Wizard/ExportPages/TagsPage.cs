@@ -13,6 +13,7 @@ namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages
     using Elnerex.AddInLibrary.Interfaces;
     using Elnerex.Shell;
     using Elnerex.UI.Controls;
+    using RadioButton = System.Windows.Forms.RadioButton; using CheckBox = System.Windows.Forms.CheckBox;
 
     /// <summary>
     /// Wizard page that maps the tag-group choice (all, none or a checked subset) and the

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Elnerex.AddInLibrary.Data;
 using Elnerex.MmWordAddIn.Data;
 using Elnerex.UI.Controls.Wizard;
-using RAIIGuard = Elnerex.MmWordAddIn.Util.RAIIGuard;
 using WinFormsUtils = Elnerex.MmWordAddIn.UI.Util.ControlsUtils;
 
 namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using Elnerex.MmWordAddIn.Util;
+using Elnerex.UI;
 using Page = Elnerex.UI.Controls.Wizard.Page;
 
 namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages

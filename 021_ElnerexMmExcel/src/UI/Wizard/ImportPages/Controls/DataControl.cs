@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Elnerex.MmExcel.Core;
 using System.Windows.Forms;
-using Elnerex.MmExcel.Core.ImportLayout;
+using static Elnerex.MmExcel.Core.ImportLayout;
 using Elnerex.MmExcel.Services;
 
 namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
@@ -74,14 +74,14 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
 
             switch (column.Type)
             {
-                case ImportColumnType.Level:
+                case ImportColumnType.Topic:
                     ctrl = new LevelControl() { Level = column as Core.ImportLayout.Level };
                     break;
-                case ImportColumnType.DataColumn:
-                case ImportColumnType.Notes:
+                case ImportColumnType.Property:
+                case ImportColumnType.Note:
                 case ImportColumnType.Link:
-                case ImportColumnType.Markers:
-                case ImportColumnType.ComputedProperty:
+                case ImportColumnType.TaskStartDate:
+                case ImportColumnType.TaskDueDate:
                     ctrl = new DataColumnControl() { DataColumn = column };
                     break;
             }
@@ -98,14 +98,14 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
         {
             switch (column.Type)
             {
-                case ImportColumnType.Level:
+                case ImportColumnType.Topic:
                     (control as LevelControl).Level = column as Core.ImportLayout.Level;
                     break;
-                case ImportColumnType.DataColumn:
-                case ImportColumnType.Notes:
+                case ImportColumnType.Property:
+                case ImportColumnType.Note:
                 case ImportColumnType.Link:
-                case ImportColumnType.Markers:
-                case ImportColumnType.ComputedProperty:
+                case ImportColumnType.TaskStartDate:
+                case ImportColumnType.TaskDueDate:
                     (control as DataColumnControl).DataColumn = column;
                     break;
             }
@@ -121,14 +121,14 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
 
             switch (column.Type)
             {
-                case ImportColumnType.Level:
+                case ImportColumnType.Topic:
                     possible = control is LevelControl;
                     break;
-                case ImportColumnType.DataColumn:
-                case ImportColumnType.Notes:
+                case ImportColumnType.Property:
+                case ImportColumnType.Note:
                 case ImportColumnType.Link:
-                case ImportColumnType.Markers:
-                case ImportColumnType.ComputedProperty:
+                case ImportColumnType.TaskStartDate:
+                case ImportColumnType.TaskDueDate:
                     possible = control is DataColumnControl;
                     break;
             }

@@ -115,6 +115,18 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
         /// ToolTip keeps its native handle in a non-public Handle property, so it is read through
         /// reflection.
         /// </summary>
+        private static int GetToolTipMaxWidth(System.Windows.Forms.ToolTip toolTipManager)
+        {
+            // TTM_GETMAXTIPWIDTH
+            return (int)Elnerex.UI.WinApi.SendMessage(GetHandle(toolTipManager), 0x0419, System.IntPtr.Zero, System.IntPtr.Zero);
+        }
+
+        private static void SetTooltipMaxWidth(System.Windows.Forms.ToolTip toolTipManager, int maxWidth)
+        {
+            // TTM_SETMAXTIPWIDTH
+            Elnerex.UI.WinApi.SendMessage(GetHandle(toolTipManager), 0x0418, System.IntPtr.Zero, new System.IntPtr(maxWidth));
+        }
+
         private static System.IntPtr GetHandle(System.Windows.Forms.ToolTip toolTipManager)
         {
             return (System.IntPtr)toolTipManager.GetType().GetProperty("Handle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(toolTipManager);

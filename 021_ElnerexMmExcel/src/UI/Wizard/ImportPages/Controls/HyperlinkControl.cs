@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using Elnerex.MmExcel.Core;
-using Elnerex.MmExcel.Core.ImportLayout;
-using Elnerex.MmExcel.Core.ImportLayout.Strategies;
-using Elnerex.MmExcel.IO;
+using static Elnerex.MmExcel.Core.ImportLayout;
 using Elnerex.MmExcel.Properties;
 
 namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
@@ -105,7 +103,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
             {
                 // The guard sets m_updatingData for the duration of the reload and clears it again
                 // even if populating or matching throws.
-                using (new RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
                 {
                     this.PopulateDataColumns();
                     // The saved GridIndex is matched against the columns currently accessible; if
@@ -196,7 +194,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
 
             // In a vertical layout the hyperlink source is a column and in a horizontal layout it
             // is a row, so the cue text follows the orientation.
-            string text = Settings.Layout.Orientation == Orientation.Vertical
+            string text = Settings.Layout.Orientation == GridOrientation.Vertical
                 ? Resources.HyperlinkControl_VerticalSourceCue
                 : Resources.HyperlinkControl_HorizontalSourceCue;
 
@@ -208,7 +206,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
             var valid = this.CurrentDataColumn != null;
             if (!valid)
             {
-                string error = Settings.Layout.Orientation == Orientation.Vertical
+                string error = Settings.Layout.Orientation == GridOrientation.Vertical
                     ? Resources.Error_InvalidColumnName
                     : Resources.Error_InvalidRowName;
 

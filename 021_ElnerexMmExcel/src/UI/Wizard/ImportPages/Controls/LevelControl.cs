@@ -6,7 +6,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Elnerex.MmExcel.Core.ImportLayout;
+using static Elnerex.MmExcel.Core.ImportLayout;
+using ComboBox = Elnerex.UI.Controls.ComboBox;
 using Elnerex.MmExcel.Core;
 using Elnerex.MmExcel.Properties;
 
@@ -532,7 +533,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
             m_levelComboBox.PostponedItems = new ComboBox.Postpone() { Items = this.AccessibleColumns };
             // The cue text follows the import orientation: column layout uses the vertical cue,
             // row layout the horizontal one.
-            m_levelComboBox.CueBanner = (Settings.Layout.Orientation == ImportOrientation.Columns)
+            m_levelComboBox.CueBanner = (Settings.Layout.Orientation == GridOrientation.Vertical)
                 ? Resources.LevelControl_VerticalSourceCue
                 : Resources.LevelControl_HorizontalSourceCue;
         }
@@ -546,7 +547,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
             bool isValidLevelColumn = CurrentLevelColumn != null;
             if (!isValidLevelColumn)
             {
-                var message = Settings.Layout.Orientation == ImportOrientation.Columns
+                var message = Settings.Layout.Orientation == GridOrientation.Vertical
                     ? Resources.Error_InvalidColumnName
                     : Resources.Error_InvalidRowName;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Elnerex.MmExcel.Core.ImportLayout;
+using static Elnerex.MmExcel.Core.ImportLayout;
 using Elnerex.MmExcel.Properties;
 
 namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using Elnerex.MmExcel.Core;
-using Elnerex.MmExcel.Core.ImportLayout;
+using static Elnerex.MmExcel.Core.ImportLayout;
 using Elnerex.MmExcel.Properties;
 using Elnerex.UI.Controls;
 
@@ -70,7 +70,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
             {
                 // m_updatingData is raised while the list and text are reset, and lowered when the
                 // guard is disposed.
-                using (new RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
+                using (new Elnerex.UI.RAIIGuard(() => m_updatingData = true, () => m_updatingData = false))
                 {
                     PopulateDataColumns();
                     ImportWizard.DataColumnInfo info = AccessibleColumns.FirstOrDefault(dataColumn

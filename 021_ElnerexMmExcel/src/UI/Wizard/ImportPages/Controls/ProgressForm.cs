@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Elnerex.AddInLibrary;
 using Elnerex.MmExcel.Core;
 using Elnerex.MmExcel.Core.Commands;
-using Elnerex.MmExcel.Core.ImportLayout;
+using static Elnerex.MmExcel.Core.ImportLayout;
 using Elnerex.MmExcel.Data;
 using Elnerex.MmExcel.Properties;
 

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Elnerex.AddInLibrary.Data;
 using Elnerex.MmExcel.Core;
-using Elnerex.MmExcel.Core.ImportLayout;
+using static Elnerex.MmExcel.Core.ImportLayout;
 using Elnerex.MmExcel.Properties;
 using Elnerex.UI;
 using Elnerex.UI.Controls;
@@ -209,7 +209,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
 
             // In a vertical layout the source is a column, otherwise a row, which matches the two
             // messages in ValidateLevelColumn.
-            m_columnComboBox.CueBanner = (Settings.Layout.Orientation == Orientation.Vertical)
+            m_columnComboBox.CueBanner = (Settings.Layout.Orientation == GridOrientation.Vertical)
                 ? Resources.PropertyControl_VerticalSourceCue
                 : Resources.PropertyControl_HorizontalSourceCue;
         }
@@ -237,7 +237,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
             bool valid = CurrentDataColumn != null;
             if (!valid)
             {
-                string message = (Settings.Layout.Orientation == Orientation.Vertical)
+                string message = (Settings.Layout.Orientation == GridOrientation.Vertical)
                     ? Resources.Error_InvalidColumnName
                     : Resources.Error_InvalidRowName;
                 m_columnComboBox.Select();

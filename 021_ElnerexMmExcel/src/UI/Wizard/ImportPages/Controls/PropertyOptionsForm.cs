@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Elnerex.AddInLibrary.Data;
 using Elnerex.MmExcel.Core;
-using Elnerex.MmExcel.Core.ImportLayout;
+using static Elnerex.MmExcel.Core.ImportLayout;
 using Elnerex.MmExcel.Properties;
 
 namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls

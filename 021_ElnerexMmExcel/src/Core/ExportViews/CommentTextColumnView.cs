@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using Elnerex.AddInLibrary;
+using Elnerex.AddInLibrary.Data;
+using Elnerex.IO.Grid;
+using Elnerex.MmExcel.Properties;
+
+namespace Elnerex.MmExcel.Core.ExportViews
+{
+    /// <summary>
+    /// View of a <see cref="ExportColumnType.CommentText"/> column (written from DataColumnViewFactory and the other views).
+    /// </summary>
+    internal class CommentTextColumnView : DataColumnView
+    {
+        internal CommentTextColumnView(ExportDataColumn column, IMapReader reader, IGridWriter writer, ExportSettings settings) : base(column, reader, writer, settings) { }
+
+        internal override string BuildTitle()
+        {
+            return m_column.Parent.Where(c => c.Type == ExportColumnType.CommentText).Skip(1).Any() ?
+                string.Format(Resources.ColumnTitle_CommentText_Format, (Convert.ToInt32(m_column.Id) + 1)) :
+                Resources.ColumnTitle_CommentText;
+        }
+
+        internal override bool Render()
+        {
+            bool rendered = true;
+            int columnIndex = m_column.ColumnIndex;
+            int index = string.IsNullOrEmpty(m_column.Id) ? 0 : Convert.ToInt32(m_column.Id);
+            foreach (var nodeGroup in m_column.NodesByRows)
+            {
+                int rowIndex = nodeGroup.Key;
+                ExportTopicsTree.Node node = nodeGroup.Value.FirstOrDefault(n => n.Data?.Comments?.Any() == true);
+                var comment = node?.Data.Comments.ElementAtOrDefault(index);
+                if (string.IsNullOrEmpty(comment?.Text))
+                    continue;
+                rendered = m_writer.SetCellTextValue(rowIndex, columnIndex, comment.Text, true);
+                if (rendered == false)
+                {
+                    break;
+                }
+            }
+            return rendered;
+        }
+
+        internal static bool IsColumnVisible(ExportSettings settings)
+        {
+            // The expanded style gives each comment field its own column.
+            return settings.Comments?.Style == CommentsStyle.Expanded;
+        }
+    }
+}

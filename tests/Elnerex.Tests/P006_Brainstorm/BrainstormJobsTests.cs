@@ -1,0 +1,202 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Elnerex.MindManager.Host;
+using Elnerex.MindManager.Interop;
+using Elnerex.MmBrainstormAddIn;
+using Elnerex.Tests.Host;
+using Extensibility;
+using Xunit;
+using Application = System.Windows.Forms.Application;
+
+namespace Elnerex.Tests.P006
+{
+    /// <summary>
+    /// The Brainstorm add-in connected as MapHost connects it (stand-in Application, the add-in's folder copied to a
+    /// fresh host folder), driven through its pane, dialogs and commands. The trial answers expired: where that
+    /// disables a button, the test starts behind it with the button's own handler.
+    /// </summary>
+    public class BrainstormJobsTests : IDisposable
+    {
+        private readonly string _dir = MapHostRunner.TempDir();
+        private readonly HostApplication _app;
+        private readonly Connect _addIn = new Connect();
+        private readonly Form _window = new Form();
+
+        public BrainstormJobsTests()
+        {
+            Copy(Path.Combine(MapHostRunner.Dir, "BrainstormingAddIn"), Path.Combine(_dir, "BrainstormingAddIn"));
+            File.WriteAllText(Path.Combine(_dir, "map.txt"), "Launch plan\n  Goals\n    Ship it\n  Risks\n");
+            _app = new HostApplication(_window, _dir) { LocalDirectory = _dir };
+            Array custom = new object[0];
+            _addIn.OnConnection(_app, ext_ConnectMode.ext_cm_Startup, null, ref custom);
+            MapFormats.OpenOutline(_app, Path.Combine(_dir, "map.txt"));
+            _app.HostEvents.Raise(MmEventFlag.mmEventFlagDocumentActivate, _app.HostActiveDocument);
+        }
+
+        public void Dispose()
+        {
+            Array custom = new object[0];
+            _addIn.OnBeginShutdown(ref custom);
+            _addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+            _window.Dispose();
+        }
+
+        private static void Copy(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string sub in Directory.GetDirectories(from)) Copy(sub, Path.Combine(to, Path.GetFileName(sub)));
+        }
+
+        private static T Get<T>(object owner, string name)
+        {
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                PropertyInfo p = t.GetProperty(name, all);
+                if (p != null) return (T)p.GetValue(owner);
+                FieldInfo f = t.GetField(name, all);
+                if (f != null) return (T)f.GetValue(owner);
+            }
+            throw new MissingMemberException(owner.GetType().Name, name);
+        }
+
+        private static void Call(object owner, string handler) =>
+            owner.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { owner, EventArgs.Empty });
+
+        private void Click(string command) => _app.HostCommands.Items.Single(c => c.InternalName == command).RaiseClick();
+
+        private void Select(string text)
+        {
+            _app.HostActiveDocument.HostSelection.Items.Add(Topic(text));
+            _app.HostEvents.Raise(MmEventFlag.mmEventFlagSelectionChanged, _app.HostActiveDocument);
+        }
+
+        private HostTopic Topic(string text) => _app.HostActiveDocument.HostCentralTopic.AllSubTopics.Cast<HostTopic>().First(t => t.Text == text);
+        private MainForm Pane => Get<MainForm>(_addIn, "mform");
+
+        [Fact]
+        public void BrainstormButtonOpensThePaneOnTheAdvancedTabAndWalksItsThreeSteps()
+        {
+            var output = new StringWriter();
+            _app.HostRibbon.Print(output);
+            Assert.Contains("ribbon group 'Brainstorm' on tab mmRibbonTabAdvanced: 'Brainstorm' ['Session planning', -, 'Challenge', 'Idea', 'Inspiration']", output.ToString());
+            Assert.False(_app.HostCommands.Items.Single(c => c.InternalName == "brainstorm").RaiseUpdateState(out _));   // trial expired
+
+            Click("brainstorm");
+            Assert.True(_app.HostTaskPanes.Items.Single().Window.Visible);
+            Get<Button>(Pane, "btnGenerateIdeas").PerformClick();
+            Assert.True(Get<Panel>(Pane, "pnlGenerateIdeas").Visible);
+            Get<Button>(Pane, "btnCategorizeNRefine").PerformClick();
+            Assert.True(Get<Panel>(Pane, "pnlCategorizeNRefine").Visible);
+            Assert.False(Get<Button>(Pane, "btnAddCategorization").Enabled);                                              // trial expired
+            Get<Button>(Pane, "btnDefineChallenge").PerformClick();
+            Assert.True(Get<Panel>(Pane, "pnlDefineChallenge").Visible);
+        }
+
+        [Fact]
+        public void ChallengesTypedWithNotesAndPickedFromTheListArriveWithTheQuestionIcon()
+        {
+            Select("Goals");
+            Click("challenge");
+            var dialog = Get<frmChallenges>(Pane, "dlgChallenges");
+            Get<TextBox>(dialog, "txtChallenge").Text = "How might we launch sooner?";
+            Get<TextBox>(dialog, "txtNotes").Text = "Before summer";
+            Get<Button>(dialog, "OK_Button").PerformClick();
+            dialog.SwitchDialog(true);
+            Get<ListBox>(dialog, "lstChallenges").SelectedIndex = 1;
+            Get<Button>(dialog, "OK_Button").PerformClick();
+
+            HostTopic typed = Topic("How might we launch sooner?");
+            Assert.Equal("Goals", typed.HostParent.Text);
+            Assert.Equal("Before summer", typed.NotesText);
+            Assert.Equal(MmStockIcon.mmStockIconQuestionMark, typed.StockIcons.Single());
+            Assert.Equal(MmStockIcon.mmStockIconQuestionMark, Topic("How might we reach more people?").StockIcons.Single());
+            Assert.Equal("Brainstorm", _app.HostActiveDocument.HostMapMarkerGroups.Items.Single().Name);
+        }
+
+        [Fact]
+        public void AnEmptyChallengeCannotBeAdded()
+        {
+            Click("challenge");
+            var dialog = Get<frmChallenges>(Pane, "dlgChallenges");
+            Get<TextBox>(dialog, "txtChallenge").Text = "x";
+            Assert.True(Get<Button>(dialog, "OK_Button").Enabled);
+            Get<TextBox>(dialog, "txtChallenge").Text = "";
+            Assert.False(Get<Button>(dialog, "OK_Button").Enabled);
+            Get<Button>(dialog, "OK_Button").PerformClick();
+            Assert.Equal(3, _app.HostActiveDocument.HostCentralTopic.AllSubTopics.Count);
+        }
+
+        [Fact]
+        public void AnIdeaEnteredInTheIdeaDialogBecomesABulbTopicUnderTheSelection()
+        {
+            Select("Risks");
+            Click("idea");
+            var dialog = Get<frmEnterIdeas>(Pane, "dlgEnterIdeas");
+            Get<TextBox>(dialog, "txtIdea").Text = "Ask early users";
+            Get<TextBox>(dialog, "txtNotes").Text = "Five interviews";
+            Get<Button>(dialog, "OK_Button").PerformClick();
+
+            HostTopic idea = Topic("Ask early users");
+            Assert.Equal("Risks", idea.HostParent.Text);
+            Assert.Equal("Five interviews", idea.NotesText);
+            Assert.Equal(MmStockIcon.mmStockIconLightbulb, idea.StockIcons.Single());
+            Assert.Equal("", Get<TextBox>(dialog, "txtIdea").Text);
+        }
+
+        [Fact]
+        public void InspirationCardsTurnOverAndBecomeFavourites()
+        {
+            Click("inspiration");
+            var card = Get<frmCard>(Pane, "dlgCard");
+            Assert.True(card.Visible);
+            Get<Button>(card, "btnNext").PerformClick();
+            string first = Get<TextBox>(Pane, "txtPromptBig").Text;
+            Assert.Contains(first, new[] { "What if it were the other way round?", "What would a child do?" });
+            Get<Button>(card, "btnFavorite").PerformClick();
+            Assert.True(Get<Button>(card, "btnNextFavorite").Visible);
+            Get<Button>(card, "btnNext").PerformClick();
+            Assert.NotEqual(first, Get<TextBox>(Pane, "txtPromptBig").Text);
+            Get<Button>(card, "btnNextFavorite").PerformClick();
+            Assert.Equal(first, Get<TextBox>(Pane, "txtPromptBig").Text);
+
+            Array custom = new object[0];
+            _addIn.OnBeginShutdown(ref custom);                               // a changed deck is kept in the local data folder
+            Assert.Contains("<Favorite>True</Favorite>", File.ReadAllText(Path.Combine(_dir, "BrainstormingAddIn", "Cards.xml")));
+        }
+
+        [Fact]
+        public void CategorizationAndRefinementBranchSetsAddTheirBranches()
+        {
+            Click("brainstorm");
+            Get<Button>(Pane, "btnCategorizeNRefine").PerformClick();
+            Call(Pane, "btnAddCategorization_Click");                        // behind the trial check
+            Assert.Equal(new[] { "Who", "What", "Where" }, Topic("Who, what, where").Children.Select(t => t.Text));
+
+            Select("Ship it");
+            Get<ComboBox>(Pane, "cboAddRefinement").SelectedIndex = 1;
+            Call(Pane, "btnAddRefinement_Click");
+            Assert.Equal(new[] { "Owner", "Due date" }, Topic("Ship it").Children.Select(t => t.Text));
+        }
+
+        [Fact]
+        public void TheEditedChallengeListIsSavedAndLoadedNextTime()
+        {
+            Click("challenge");
+            var dialog = Get<frmChallenges>(Pane, "dlgChallenges");
+            dialog.SwitchDialog(true);
+            Get<Button>(dialog, "btnEdit").PerformClick();
+            Assert.Equal("How might we save time?\r\nHow might we reach more people?\r\nHow might we cut costs?\r\n", Get<TextBox>(dialog, "txtChallengesEdit").Text);
+            Get<TextBox>(dialog, "txtChallengesEdit").Text = "How might we grow?\r\nWhat would we stop?";
+            Get<Button>(dialog, "btnSave").PerformClick();
+
+            Assert.Equal(new[] { "How might we grow?", "What would we stop?" }, Get<ListBox>(dialog, "lstChallenges").Items.Cast<string>());
+            string saved = File.ReadAllText(Path.Combine(_dir, "BrainstormingAddIn", "Challenges.xml"));
+            Assert.Contains("<Challenge>What would we stop?</Challenge>", saved);
+        }
+    }
+}

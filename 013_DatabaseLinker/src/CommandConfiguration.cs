@@ -11,7 +11,7 @@ namespace DatabaseLinker
         private readonly Application _application;
 
         /// <summary>
-        /// Created in Initialize; Dispose releases this COM object.
+        /// Created in Initialize; Dispose deletes it from the host and releases this COM object.
         /// </summary>
         private Command _command;
 
@@ -68,6 +68,8 @@ namespace DatabaseLinker
         /// </summary>
         public void Dispose()
         {
+            // The ribbon menu is rebuilt with new commands of the same names, so the old ones leave the host.
+            _command.Delete();
             Elnerex.Utility.Release(_command);
             GC.SuppressFinalize(this);
         }

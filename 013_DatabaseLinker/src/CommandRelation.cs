@@ -102,6 +102,7 @@ namespace DatabaseLinker
         /// </summary>
         public void Dispose()
         {
+            _command.Delete();
             Elnerex.Utility.Release(_command);
             GC.SuppressFinalize(this);
         }

@@ -6,6 +6,9 @@ using System.Runtime.InteropServices;
 using Elnerex.MindManager.Interop;
 using System.Drawing;
 using System.Windows.Forms;
+using Icon = System.Drawing.Icon;
+using Image = System.Drawing.Image;
+using Color = System.Drawing.Color;
 
 namespace MindManagerViewer
 {

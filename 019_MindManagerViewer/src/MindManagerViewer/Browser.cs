@@ -156,7 +156,8 @@ namespace MindManagerViewer
 		/// path.
 		/// </summary>
 		WebDocument, MindManagerDocument, Undefined, NoExtension,
-		MSWordDocument, MSExcelDocument, MSAccessDocument, MSVisioDocument, MSPowerpointDocument
+		MSWordDocument, MSExcelDocument, MSAccessDocument, MSVisioDocument, MSPowerpointDocument,
+		None, BitMapImageFile, GIFImageFile, JPGImageFile, PDFDocument, RTFDocument, TextDocument, OFFICEOpenXMLDocument
 	}
 
 	#endregion ENUM_DOCTYPE

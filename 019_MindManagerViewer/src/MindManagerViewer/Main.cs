@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Threading;
 using Extensibility;
 using Elnerex.MindManager.Interop;
-using Elnerex.Mm8Browser.Logger;
+using MindManagerViewer.Log;
 
 namespace MindManagerViewer
 {

@@ -10,6 +10,8 @@ using System.Reflection;
 using System.Collections.Generic;
 using System.Resources;
 using Elnerex.MindManager.Interop;
+using Control = System.Windows.Forms.Control;
+using Image = System.Drawing.Image;
 
 namespace MindManagerViewer
 {
@@ -1231,7 +1233,7 @@ namespace MindManagerViewer
                 {
                     if (!_openingType.OpenExernally)
                     {
-                        string eventLabel = feedbackManager[MmFeedbackActions.MmFeedbackActionHyperlinkOpened];
+                        string eventLabel = feedbackManager.get_Action(MmFeedbackActions.MmFeedbackActionHyperlinkOpened);
                         docManager.SendCustomEvent(MmFeedbackCategories.MmFeedbackCategoryMapObjects, eventLabel, webLink.Address, 0);
                         _openingType.OpenExernally = false;
                         // Sends the usage event before showing the link in the pane.
@@ -1245,7 +1247,7 @@ namespace MindManagerViewer
                 }
                 else
                 {
-                    string eventLabel = feedbackManager[MmFeedbackActions.MmFeedbackActionHyperlinkOpened];
+                    string eventLabel = feedbackManager.get_Action(MmFeedbackActions.MmFeedbackActionHyperlinkOpened);
                     // Links this pane refuses are not opened here, but the usage event is still
                     // sent.
                     docManager.SendCustomEvent(MmFeedbackCategories.MmFeedbackCategoryMapObjects, eventLabel, webLink.Address, 0);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.MmExcel.Logging;
 using Elnerex.MmExcel.Properties;
 
 namespace Elnerex.MmExcel.Core

@@ -2,7 +2,6 @@ using System.Collections.Generic; // IEnumerator<T>, List<T>
 using System.Collections;
 using System.Linq;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.MmExcel.Structures;
 
 namespace Elnerex.MmExcel.Core
 {

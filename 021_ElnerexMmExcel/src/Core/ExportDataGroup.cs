@@ -1,6 +1,5 @@
 using System;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.MmExcel.Logging;
 using Elnerex.MmExcel.Properties;
 
 namespace Elnerex.MmExcel.Core

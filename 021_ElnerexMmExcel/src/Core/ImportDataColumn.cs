@@ -1,9 +1,5 @@
 using Elnerex.AddInLibrary.Data;
-using Elnerex.MmExcel.Exceptions;
-using Elnerex.MmExcel.Helpers;
-using Elnerex.MmExcel.Logging;
 using Elnerex.MmExcel.Properties;
-using Elnerex.MmExcel.Structures;
 
 namespace Elnerex.MmExcel.Core
 {

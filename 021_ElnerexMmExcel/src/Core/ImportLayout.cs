@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.MmExcel.Structures;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Elnerex.MmExcel.Structures;
 using Newtonsoft.Json;
 
 namespace Elnerex.MmExcel.Core

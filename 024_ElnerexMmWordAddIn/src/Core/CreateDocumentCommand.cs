@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using TopicType = Elnerex.AddInLibrary.Data.TopicType;
+using InclusionType = Elnerex.MmWordAddIn.Data.IncludeType;
 
 namespace Elnerex.MmWordAddIn.Core
 {
@@ -1071,7 +1072,7 @@ namespace Elnerex.MmWordAddIn.Core
             var documentSettings = m_settings.DocumentFormatting;
             // With custom numbering at indent level 1 inner content gets no extra indent; 5.4 pt
             // is used in every other case.
-            m_innerParagraphIndent = ((documentSettings.NumberingScheme == DocumentNumbering.CustomNumbering) && (documentSettings.IndentLevel == IndentLevel.Level1)) ? 0 : c_baseInnerParagraphIndent;
+            m_innerParagraphIndent = ((documentSettings.NumberingScheme == DocumentNumbering.CustomNumbering) && (documentSettings.IndentLevel == ListLevel.Level1)) ? 0 : c_baseInnerParagraphIndent;
          }
 
          var startPage = m_settings.DocumentFormatting.StartPage;
@@ -1608,7 +1609,7 @@ namespace Elnerex.MmWordAddIn.Core
          var documentSettings = m_settings.DocumentFormatting;
          // With custom numbering at indent level 1 there is no indent; otherwise the list indent
          // is kept as a direct value.
-         writer.CurrentParagraph.LeftIndent = (documentSettings.NumberingScheme == DocumentNumbering.CustomNumbering) && (documentSettings.IndentLevel == IndentLevel.Level1) ? 0 : originalLeftIndent;
+         writer.CurrentParagraph.LeftIndent = (documentSettings.NumberingScheme == DocumentNumbering.CustomNumbering) && (documentSettings.IndentLevel == ListLevel.Level1) ? 0 : originalLeftIndent;
       }
 
       private void WriteTopicInfoEndLabel(IDocWriter writer, ITopicReader topic)

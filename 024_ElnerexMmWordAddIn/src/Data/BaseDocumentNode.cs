@@ -92,9 +92,9 @@ namespace Elnerex.MmWordAddIn.Data {
                 // but the RTF is still produced.
                 try {
                     root.Range.Fields.ForEach(item => {
-                        if (item.Type == FieldType.FieldPrivate) {
+                        if (item.Type == Aspose.Words.Fields.FieldType.FieldPrivate) {
                             item.Remove();
-                        } else if (item.Type == FieldType.FieldSequence) {
+                        } else if (item.Type == Aspose.Words.Fields.FieldType.FieldSequence) {
                             hasSequences = true;
                         }
                     });

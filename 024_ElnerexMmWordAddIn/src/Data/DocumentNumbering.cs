@@ -9,6 +9,7 @@ namespace Elnerex.MmWordAddIn.Data
         /// None is 0, so the default value means no numbering.
         /// </summary>
         None = 0,
+        NoNumbering = None,
         MapNumbering = 1,
         CustomNumbering = 2,
         TemplateNumbering = 3

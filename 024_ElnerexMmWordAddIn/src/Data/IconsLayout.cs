@@ -12,6 +12,10 @@ namespace Elnerex.MmWordAddIn.Data
         List = 1,
         BeforeTopicText = 2,
         AfterTopicText = 3,
-        UnderTopicText = 4
+        UnderTopicText = 4,
+        NextToTopicTextTopRight = 5,
+        NextToTopicTextTopLeft = 6,
+        NextToTopicTextBottomRight = 7,
+        NextToTopicTextBottomLeft = 8
     }
 }

@@ -9,7 +9,9 @@ namespace Elnerex.MmWordAddIn.Data
         /// All is 0, so the default value includes everything.
         /// </summary>
         All = 0,
+        AllMap = All,
         None = 1,
-        SelectedOnly = 2
+        SelectedOnly = 2,
+        ConfirmInclude = All
     }
 }

@@ -9,6 +9,7 @@ namespace Elnerex.MmWordAddIn.Data
         /// None is 0, so Level1 to Level9 equal their level numbers 1 to 9.
         /// </summary>
         None = 0,
+        NoLevel = None,
         Level1 = 1,
         Level2 = 2,
         Level3 = 3,

@@ -62,7 +62,7 @@ namespace Elnerex.MmWordAddIn.Properties
         internal static string LevelXFormat => ResourceManager.GetString("LevelXFormat", resourceCulture);
         internal static string LevelsAll => ResourceManager.GetString("LevelsAll", resourceCulture);
         internal static string LinkPrefix => ResourceManager.GetString("LinkPrefix", resourceCulture);
-        internal static string ListLayout => ResourceManager.GetString("ListLayout", resourceCulture);
+        internal static System.Drawing.Bitmap ListLayout => (System.Drawing.Bitmap)ResourceManager.GetObject("ListLayout", resourceCulture);
         internal static string MapElements_Callouts => ResourceManager.GetString("MapElements_Callouts", resourceCulture);
         internal static string MapElements_Comments => ResourceManager.GetString("MapElements_Comments", resourceCulture);
         internal static string MapElements_Hyperlinks => ResourceManager.GetString("MapElements_Hyperlinks", resourceCulture);
@@ -89,7 +89,7 @@ namespace Elnerex.MmWordAddIn.Properties
         internal static string PageTopicLayout_Title => ResourceManager.GetString("PageTopicLayout_Title", resourceCulture);
         internal static string PageTopics_Title => ResourceManager.GetString("PageTopics_Title", resourceCulture);
         internal static string PageXFormat => ResourceManager.GetString("PageXFormat", resourceCulture);
-        internal static string ParagraphLayout => ResourceManager.GetString("ParagraphLayout", resourceCulture);
+        internal static System.Drawing.Bitmap ParagraphLayout => (System.Drawing.Bitmap)ResourceManager.GetObject("ParagraphLayout", resourceCulture);
         internal static System.Drawing.Bitmap PrintCollate => (System.Drawing.Bitmap)ResourceManager.GetObject("PrintCollate", resourceCulture);
         internal static System.Drawing.Bitmap PrintNoCollate => (System.Drawing.Bitmap)ResourceManager.GetObject("PrintNoCollate", resourceCulture);
         internal static string PrintOutline_DefaultFormat => ResourceManager.GetString("PrintOutline_DefaultFormat", resourceCulture);
@@ -104,7 +104,7 @@ namespace Elnerex.MmWordAddIn.Properties
         internal static string SendToDescription => ResourceManager.GetString("SendToDescription", resourceCulture);
         internal static string StartPageAfterTemplateContent => ResourceManager.GetString("StartPageAfterTemplateContent", resourceCulture);
         internal static string StopButton_Title => ResourceManager.GetString("StopButton_Title", resourceCulture);
-        internal static string TableLayout => ResourceManager.GetString("TableLayout", resourceCulture);
+        internal static System.Drawing.Bitmap TableLayout => (System.Drawing.Bitmap)ResourceManager.GetObject("TableLayout", resourceCulture);
         internal static string TagsGroupTitle => ResourceManager.GetString("TagsGroupTitle", resourceCulture);
         internal static string TaskDurationDaysFormat => ResourceManager.GetString("TaskDurationDaysFormat", resourceCulture);
         internal static string TaskDurationHoursFormat => ResourceManager.GetString("TaskDurationHoursFormat", resourceCulture);

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Elnerex.AddInLibrary;
 using Elnerex.AddInLibrary.Data;
 using Elnerex.MmWordAddIn.Data;
+using Font = System.Drawing.Font;
 using Elnerex.MmWordAddIn.Properties;
 using Elnerex.UI.Controls;
 using Elnerex.UI.Controls.Wizard;

@@ -34,5 +34,13 @@ namespace Elnerex.MindManager.Interop
         void ShowHelp(int helpId);
         /// <summary>Trial state: the stand-in answers expired.</summary>
         bool GetTrialExpired();
+        /// <summary>Raises the events before the host opens a hyperlink, URL or attachment.</summary>
+        LinkManager LinkManager { get; }
+        /// <summary>The 1-based item last chosen in a link submenu (a topic's several hyperlinks); 0 if none.</summary>
+        int LastSubMenu { get; }
+        /// <summary>The resource lists (people) add-ins register for task resources.</summary>
+        CustomResourcesManager CustomResourcesManager { get; }
+        /// <summary>The object of the loaded add-in with the ProgId; null when none is loaded.</summary>
+        object GetAddInByProgramId(string pProgId);
     }
 }

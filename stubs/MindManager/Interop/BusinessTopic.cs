@@ -12,5 +12,7 @@ namespace Elnerex.MindManager.Interop
         string BusinessTypeVariationUri { get; set; }
         /// <summary>Raises the business type's Refresh for this topic.</summary>
         void Refresh();
+        /// <summary>Makes the topic a plain topic again (drops the business type and its properties).</summary>
+        void ConvertToRegular();
     }
 }

@@ -15,5 +15,9 @@ namespace Elnerex.MindManager.Interop
         int DecimalPlaces { get; }
         MmPositiveCurrencyRepresentation PositiveCurrencyRepresentation { get; }
         MmNegativeCurrencyRepresentation NegativeCurrencyRepresentation { get; }
+        /// <summary>The date moved to the start of the working time it falls in (or the next).</summary>
+        DateTime ConvertToValidStartDate(DateTime date);
+        /// <summary>The date moved to the end of the working time it falls in (or the one before).</summary>
+        DateTime ConvertToValidDueDate(DateTime date);
     }
 }

@@ -19,5 +19,9 @@ namespace Elnerex.MindManager.Interop
         void Delete();
         /// <summary>Whether the add-in changes the caption and menu visibility later (009).</summary>
         bool Mutable { get; set; }
+        /// <summary>Label sent with the command's feedback events (e.g. a toggle's state).</summary>
+        string FeedbackLabel { get; set; }
+        /// <summary>Whether the host sets the callback context (the document) before raising the command's events.</summary>
+        bool AutomaticCallbackContext { get; set; }
     }
 }

@@ -11,8 +11,11 @@ namespace Elnerex.MindManager.Interop
     {
         string CustomPropertyName { get; }
         string Uri { get; }
-        object Value { get; }
-        bool Basic { get; }
+        object Value { get; set; }
+        bool Basic { get; set; }
+        bool ReadOnly { get; set; }
+        /// <summary>False while no value was set.</summary>
+        bool HasValue { get; }
         /// <summary>The value as the host shows it (formatted text).</summary>
         string DisplayValue { get; }
         CustomPropertyFormat CustomPropertyFormat { get; }

@@ -10,5 +10,7 @@ namespace Elnerex.MindManager.Interop
     public interface CustomPropertyCollection : IEnumerable
     {
         int Count { get; }
+        CustomProperty AddCustomProperty(string pUri, string pName, MmCustomPropertyFormatType formatType);
+        void RemoveCustomProperty(string pUri);
     }
 }

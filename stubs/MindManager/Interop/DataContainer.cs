@@ -11,5 +11,8 @@ namespace Elnerex.MindManager.Interop
         CustomProperties CustomProperties { get; }
         MmDataContainerType DataContainerType { get; }
         bool Visible { get; set; }
+        /// <summary>Shows the custom properties in the topic's data container.</summary>
+        void InsertCustomProperties();
+        int Width { get; set; }
     }
 }

@@ -17,5 +17,7 @@ namespace Elnerex.MindManager.Interop
         /// <summary>Saves the map under the file name (raises the save event).</summary>
         void SaveAs(string pFileName, bool pSaveForVersion = false);
         void Save();
+        /// <summary>The 1-based hyperlink whose title the pointer rests on in the map; 0 if none.</summary>
+        int HoveredLinkTitleIndex { get; }
     }
 }

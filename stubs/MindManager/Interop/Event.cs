@@ -22,7 +22,9 @@ namespace Elnerex.MindManager.Interop
         mmEventFlagDocumentSave = 0x4,
         mmEventFlagObjectAdded = 0x8,
         mmEventFlagObjectModified = 0x10,
+        mmEventFlagDocumentNew = 0x20,
         mmEventFlagDocumentActivate = 0x40,
+        mmEventFlagDocumentDeactivate = 0x80,
         mmEventFlagSelectionChanged = 0x800
     }
 }

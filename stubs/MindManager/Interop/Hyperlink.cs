@@ -6,5 +6,14 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Hyperlink { }
+    public interface Hyperlink
+    {
+        string Address { get; }
+        /// <summary>False for a link relative to the map's hyperlink base (DocumentProperties.CurrentHyperlinkBase).</summary>
+        bool Absolute { get; }
+        /// <summary>The bookmark (fragment) the link points at; empty if none.</summary>
+        string Bookmark { get; }
+        /// <summary>Opens the link as a click on it does; with pFireEvents the link manager's BeforeHyperlinkOpened comes first (an add-in may cancel).</summary>
+        void Open(bool pFireEvents);
+    }
 }

@@ -6,5 +6,13 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Hyperlinks { }
+    /// <summary>A topic's hyperlinks, 1-based.</summary>
+    public interface Hyperlinks : IEnumerable
+    {
+        int Count { get; }
+        Hyperlink this[int index] { get; }
+        Hyperlink AddHyperlink(string pAddress);
+        /// <summary>Removes the hyperlink at the 1-based index.</summary>
+        void Remove(int index);
+    }
 }

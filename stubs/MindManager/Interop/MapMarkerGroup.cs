@@ -12,5 +12,6 @@ namespace Elnerex.MindManager.Interop
         int Count { get; }
         /// <summary>1-based.</summary>
         MapMarker this[int index] { get; }
+        string GroupId { get; }
     }
 }

@@ -6,5 +6,8 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public enum MmContributorPermissions { }
+    public enum MmContributorPermissions
+    {
+        mmContributorPermissionsView = 1
+    }
 }

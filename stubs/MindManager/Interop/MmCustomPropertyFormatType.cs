@@ -22,6 +22,7 @@ namespace Elnerex.MindManager.Interop
         mmCustomPropertyFormatTypeFileOrFolderLink = 12,
         mmCustomPropertyFormatTypeList = 13,
         mmCustomPropertyFormatTypeReal = 14,
-        mmCustomPropertyFormatTypeCustom = 15
+        mmCustomPropertyFormatTypeCustom = 15,
+        mmCustomPropertyFormatTypeUserDefined1 = 16
     }
 }

@@ -17,6 +17,8 @@ namespace Elnerex.MindManager.Interop
         bool this[IDocumentObject pDocumentObject] { get; }
         /// <summary>The first selected topic; null when no topic is selected.</summary>
         Topic PrimaryTopic { get; }
+        /// <summary>The selected object at the 1-based index.</summary>
+        object this[int index] { get; }
         void Add(object pObject);
         void RemoveAll();
     }

@@ -6,5 +6,12 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface Task : ITask { }
+    public interface Task : ITask
+    {
+        /// <summary>The task's categories, separated by commas.</summary>
+        string Categories { get; set; }
+        bool IsCompleteLockedByConditionalFormatting { get; }
+        bool IsPriorityLockedByConditionalFormatting { get; }
+        bool IsResourceRemovingLockedByConditionalFormatting(string pResource);
+    }
 }

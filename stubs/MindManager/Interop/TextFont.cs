@@ -6,5 +6,8 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface TextFont { }
+    public interface TextFont
+    {
+        bool Bold { get; set; }
+    }
 }

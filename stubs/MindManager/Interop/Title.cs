@@ -10,6 +10,8 @@ namespace Elnerex.MindManager.Interop
     {
         string Text { get; set; }
         bool ReadOnly { get; set; }
+        /// <summary>The title as rich text.</summary>
+        string TextRTF { get; }
         /// <summary>The title as the map shows it (the text; the argument is the host's display option).</summary>
         string GetDisplayText(int options);
     }

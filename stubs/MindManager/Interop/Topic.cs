@@ -30,5 +30,13 @@ namespace Elnerex.MindManager.Interop
         /// <summary>Every icon of the topic (markers and user icons).</summary>
         Icons AllIcons { get; }
         Icons UserIcons { get; }
+        /// <summary>The files embedded in the topic.</summary>
+        Attachments Attachments { get; }
+        bool Collapsed { get; set; }
+        TextFont Font { get; }
+        TextLabels TextLabels { get; }
+        bool IsSelected { get; }
+        /// <summary>The topics this topic's dependencies point to.</summary>
+        Topics OutgoingDependencies { get; }
     }
 }

@@ -12,5 +12,7 @@ namespace Elnerex.MindManager.Interop
         int GetSystemColor(MmSystemColor color);
         /// <summary>The signature under which the host keeps a custom icon file.</summary>
         string GetCustomIconSignature(string pFileName);
+        /// <summary>Whether the URL is a share link of the host's cloud (the host opens those itself).</summary>
+        bool IsCloudShareLink(string pUrl);
     }
 }

@@ -39,6 +39,8 @@ namespace Elnerex.MindManager.Host
             double settleSeconds = 0;
             var selects = new List<string>();
             var clicks = new List<string>();
+            var linkOpens = new List<KeyValuePair<string, string>>();
+            var optionPages = new List<string>();
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -48,13 +50,16 @@ namespace Elnerex.MindManager.Host
                     case "--open": openPath = value; i++; break;
                     case "--select": selects.Add(value); i++; break;
                     case "--click": clicks.Add(value); i++; break;
+                    case "--open-link": linkOpens.Add(new KeyValuePair<string, string>("hyperlink", value)); i++; break;
+                    case "--open-attachment": linkOpens.Add(new KeyValuePair<string, string>("attachment", value)); i++; break;
+                    case "--options": optionPages.Add(value); i++; break;
                     case "--answer-file": answerFile = value; i++; break;
                     case "--save": savePath = value; i++; break;
                     case "--wait": waitSeconds = int.Parse(value); i++; break;
                     case "--settle": settleSeconds = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture); i++; break;
                     default:
                         output.WriteLine("usage: MapHost --addin <dll> [--open <outline>] [--select <topic text>]... " +
-                                         "[--click <command caption>]... [--answer-file <path>] [--save <outline>]");
+                                         "[--click <command caption>]... [--answer-file <path>] [--save <outline>] [--wait <seconds>] [--settle <seconds>]");
                         return 1;
                 }
             }
@@ -111,9 +116,25 @@ namespace Elnerex.MindManager.Host
                     output.WriteLine("selected '{0}'", text);
                     application.HostEvents.Raise(Elnerex.MindManager.Interop.MmEventFlag.mmEventFlagSelectionChanged, application.HostActiveDocument);
                 }
+                // --open-link / --open-attachment: the user clicks the topic's (first) hyperlink or attachment in the map.
+                foreach (KeyValuePair<string, string> open in linkOpens)
+                {
+                    HostTopic topic = application.HostActiveDocument == null ? null : Find(application.HostActiveDocument.HostCentralTopic, open.Value);
+                    if (topic == null) output.WriteLine("open {0}: no topic '{1}' in the active map", open.Key, open.Value);
+                    else if (open.Key == "hyperlink" && topic.HostHyperlinkItems.Count > 0) topic.HostHyperlinkItems[0].Open(true);
+                    else if (open.Key == "attachment" && topic.HostAttachmentItems.Count > 0) topic.HostAttachmentItems[0].OpenAttachment(true);
+                    else output.WriteLine("open {0}: topic '{1}' has none", open.Key, open.Value);
+                }
                 foreach (string caption in clicks)
                 {
                     Click(application, caption, output);
+                }
+                // --options: the user opens the host's options on the add-in's page (its caption) and confirms with OK.
+                foreach (string page in optionPages)
+                {
+                    HostOptionPane pane = application.HostOptionPanes.Items.FirstOrDefault(p => p.Window.Text == page);
+                    if (pane == null) output.WriteLine("options: no page '{0}'", page);
+                    else pane.Show();
                 }
                 // --wait: the user works in the add-in's windows (task panes, dialogs) until they are closed or
                 // the seconds are up; then the host prints the map.
@@ -184,7 +205,9 @@ namespace Elnerex.MindManager.Host
                     key.SetValue("LoadBehavior", 3);
                 }
             }
-            return (IDTExtensibility2)Activator.CreateInstance(candidates[0]);
+            var addIn = (IDTExtensibility2)Activator.CreateInstance(candidates[0]);
+            if (progId != null) HostApplication.LoadedAddIns[progId.Value] = addIn;
+            return addIn;
         }
 
         private static void Click(HostApplication application, string caption, TextWriter output)

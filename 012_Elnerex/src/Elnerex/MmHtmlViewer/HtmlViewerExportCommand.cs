@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Elnerex.MindManager.Interop;
+using Elnerex.MmOpml;
 using Application = Elnerex.MindManager.Interop.Application;
 
 namespace Elnerex.MmHtmlViewer
@@ -54,14 +55,14 @@ namespace Elnerex.MmHtmlViewer
 
                     feedBackManager.SendCustomEvent(
                         MmUtils.GetDocumentExportCategory(documentToExport),
-                        feedBackManager.Action[MmUtils.GetDocumentExportSelectedAction(documentToExport)],
+                        feedBackManager.get_Action(MmUtils.GetDocumentExportSelectedAction(documentToExport)),
                         feedBackLabelName, 0);
 
                     if (DoExport(documentToExport, path))
                     {
                         feedBackManager.SendCustomEvent(
                             MmUtils.GetDocumentExportCategory(documentToExport),
-                            feedBackManager.Action[MmUtils.GetDocumentExportSucceededAction(documentToExport)],
+                            feedBackManager.get_Action(MmUtils.GetDocumentExportSucceededAction(documentToExport)),
                             feedBackLabelName, 0);
 
                         AttachEmail(fileName, path);
@@ -70,7 +71,7 @@ namespace Elnerex.MmHtmlViewer
                     {
                         feedBackManager.SendCustomEvent(
                             MmUtils.GetDocumentExportCategory(documentToExport),
-                            feedBackManager.Action[MmUtils.GetDocumentExportFailedAction(documentToExport)],
+                            feedBackManager.get_Action(MmUtils.GetDocumentExportFailedAction(documentToExport)),
                             feedBackLabelName, 0);
                     }
                 }
@@ -90,7 +91,7 @@ namespace Elnerex.MmHtmlViewer
                 return;
 
             _exportCommand.FeedbackName =
-                _application.FeedbackManager.Action[MmUtils.GetDocumentExportSelectedAction(document)];
+                _application.FeedbackManager.get_Action(MmUtils.GetDocumentExportSelectedAction(document));
             DoSaveDialog(MmHtmlViewer.ExportDialogTitle);
         }
 
@@ -137,7 +138,7 @@ namespace Elnerex.MmHtmlViewer
             {
                 feedBackManager.SendCustomEvent(
                     MmUtils.GetDocumentExportCategory(document),
-                    feedBackManager.Action[MmUtils.GetDocumentExportSelectedAction(document)],
+                    feedBackManager.get_Action(MmUtils.GetDocumentExportSelectedAction(document)),
                     feedBackLabelName, 0);
 
                 isSucceeded = DoExport(document, fileName);
@@ -145,7 +146,7 @@ namespace Elnerex.MmHtmlViewer
                 {
                     feedBackManager.SendCustomEvent(
                         MmUtils.GetDocumentExportCategory(document),
-                        feedBackManager.Action[MmUtils.GetDocumentExportSucceededAction(document)],
+                        feedBackManager.get_Action(MmUtils.GetDocumentExportSucceededAction(document)),
                         feedBackLabelName, 0);
 
                     var exportForm = new ExportCompleteForm(fileName, _exportFilter.IsOpenEnabledForCurrentExport);
@@ -155,7 +156,7 @@ namespace Elnerex.MmHtmlViewer
                 {
                     feedBackManager.SendCustomEvent(
                         MmUtils.GetDocumentExportCategory(document),
-                        feedBackManager.Action[MmUtils.GetDocumentExportFailedAction(document)],
+                        feedBackManager.get_Action(MmUtils.GetDocumentExportFailedAction(document)),
                         feedBackLabelName, 0);
                 }
             }
@@ -242,7 +243,7 @@ namespace Elnerex.MmHtmlViewer
 
         private void DoSaveDialog(string dialogCaption)
         {
-            var saveDialog = _application.GetFileDialog(MmFileDialogType.mmFileDialogTypeSaveAs);
+            var saveDialog = _application.GetFileDialog(MmFileDialogType.mmFileDialogSaveAs);
 
             for (var i = 1; i <= saveDialog.Filters.Count; i++)
             {

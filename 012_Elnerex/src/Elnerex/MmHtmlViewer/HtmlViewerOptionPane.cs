@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Elnerex.MindManager.Interop;
+using Application = Elnerex.MindManager.Interop.Application;
 
 namespace Elnerex.MmHtmlViewer
 {

@@ -31,8 +31,8 @@ namespace Elnerex.MmHtmlViewer
             _versionFilename = "MmHtmlViewerTemplateVersion.txt";
 
             _application = application;
-            var templateLocal = Path.Combine(application.Path[MmDirectory.mmDirectoryUserApp], _templateFilename);
-            var templateUser = Path.Combine(_application.Path[MmDirectory.mmDirectoryUserData], _templateFilename);
+            var templateLocal = Path.Combine(application.GetPath(MmDirectory.mmDirectoryApplication), _templateFilename);
+            var templateUser = Path.Combine(_application.GetPath(MmDirectory.mmDirectoryLocal), _templateFilename);
 
             TemplatePath = File.Exists(templateUser) ? templateUser : templateLocal;
         }
@@ -64,8 +64,8 @@ namespace Elnerex.MmHtmlViewer
 
         private void ReadLocalVersion()
         {
-            var versionFileLocal = Path.Combine(_application.Path[MmDirectory.mmDirectoryUserApp], _versionFilename);
-            var versionFileUser = Path.Combine(_application.Path[MmDirectory.mmDirectoryUserData], _versionFilename);
+            var versionFileLocal = Path.Combine(_application.GetPath(MmDirectory.mmDirectoryApplication), _versionFilename);
+            var versionFileUser = Path.Combine(_application.GetPath(MmDirectory.mmDirectoryLocal), _versionFilename);
             var localFilePath = File.Exists(versionFileUser) ? versionFileUser : versionFileLocal;
 
             try
@@ -73,7 +73,7 @@ namespace Elnerex.MmHtmlViewer
                 if (File.Exists(localFilePath))
                 {
                     var localVersion = File.ReadAllText(localFilePath);
-                    localVersion.Trim(new char[] { ' ', '\n', '\r' });
+                    localVersion = localVersion.Trim(new char[] { ' ', '\n', '\r' });
                     if (Version.TryParse(localVersion, out _localTemplateVersion))
                     {
                         Trace.TraceInformation("local template version: " + _localTemplateVersion);
@@ -126,7 +126,7 @@ namespace Elnerex.MmHtmlViewer
 
         private async Task<bool> DownloadTemplate()
         {
-            var destination = Path.Combine(_application.Path[MmDirectory.mmDirectoryUserData], _templateFilename);
+            var destination = Path.Combine(_application.GetPath(MmDirectory.mmDirectoryLocal), _templateFilename);
 
             try
             {
@@ -158,7 +158,7 @@ namespace Elnerex.MmHtmlViewer
 
         private void UpdateLocalVersion()
         {
-            var filePath = Path.Combine(_application.Path[MmDirectory.mmDirectoryUserData], _versionFilename);
+            var filePath = Path.Combine(_application.GetPath(MmDirectory.mmDirectoryLocal), _versionFilename);
             try
             {
                 File.WriteAllText(filePath, _serverTemplateVersion.ToString());

@@ -78,7 +78,7 @@ namespace Elnerex.AddInLibrary
     {
         string GetValue(string name);
         void SetValue(string name, string value);
-        void Delete(string name);
+        bool Delete(string name);
     }
 
     /// <summary>A topic's notes (implemented by the topic readers and writers).</summary>

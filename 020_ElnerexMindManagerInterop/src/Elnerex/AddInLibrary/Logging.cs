@@ -10,6 +10,7 @@ namespace Elnerex.AddInLibrary
     public interface ILogger : Elnerex.IO.Log.ILogger
     {
         void LogError(string message);
+        void LogError(string message, Exception exception);
         void LogMessage(string message);
     }
 
@@ -37,6 +38,11 @@ namespace Elnerex.AddInLibrary
         public void LogError(string message)
         {
             Write("ERROR", message);
+        }
+
+        public void LogError(string message, Exception exception)
+        {
+            Write("ERROR", exception != null ? message + " " + exception : message);
         }
 
         public void LogMessage(string message)

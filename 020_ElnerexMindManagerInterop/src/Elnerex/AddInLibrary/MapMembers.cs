@@ -329,6 +329,16 @@ namespace Elnerex.AddInLibrary
                     .Select(r => new TopicData.Resource { Name = r, Load = task.GetResourceDLoad(r), Cost = task.GetResourceCost(r) }).ToList();
                 if (task.GeneralCost != 0)
                     info.GeneralCost = task.GeneralCost;
+                if (task.HasStartDate && task.HasDueDate)
+                {
+                    info.Duration = MmUtils.c_allUnits.ToDictionary(MmUtils.ToTaskDurationUnit, task.GetDurationDouble);
+                    info.DurationUnit = MmUtils.ToTaskDurationUnit(task.DurationUnit);
+                }
+                if (task.HasEffort)
+                {
+                    info.Effort = MmUtils.c_allUnits.ToDictionary(MmUtils.ToTaskDurationUnit, task.GetEffortDouble);
+                    info.EffortUnit = MmUtils.ToTaskDurationUnit(task.EffortUnit);
+                }
                 return info;
             }
             set
@@ -345,10 +355,7 @@ namespace Elnerex.AddInLibrary
             }
         }
 
-        public IEnumerable<TopicData.Property> Properties => Enumerable.Empty<TopicData.Property>();
         public IEnumerable<TopicData.Tag> Tags => Enumerable.Empty<TopicData.Tag>();
-        public IEnumerable<TopicData.Icon> Icons => Enumerable.Empty<TopicData.Icon>();
-        public IEnumerable<TopicData.Hyperlink> Hyperlinks => Enumerable.Empty<TopicData.Hyperlink>();
         public IEnumerable<TopicData.Comment> Comments => Enumerable.Empty<TopicData.Comment>();
         public IEnumerable<RelationshipInfo> AllRelationships => Enumerable.Empty<RelationshipInfo>();
 
@@ -357,8 +364,6 @@ namespace Elnerex.AddInLibrary
 
         public TopicData.FormulaInfo FindFormula(string formulaOrPropertyName) => null;
 
-        public bool AddProperty(TopicData.Property property) => false;
-        public bool UpdatePropertyFormat(string name, PropertyFormat format, FormattingOptions formattingOptions) => false;
         public TopicData.FormulaInfo AddFormula(string formula) => null;
         public bool RemoveFormulas() => true;
         public bool RemoveProperties() => true;

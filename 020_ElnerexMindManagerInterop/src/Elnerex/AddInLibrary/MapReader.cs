@@ -42,10 +42,6 @@ namespace Elnerex.AddInLibrary
             return root.AllSubTopics.OfType<Mm.Topic>().FirstOrDefault(t => t.Guid == id);
         }
 
-        public IGroupReader GetIconsGroup(string groupId) => null;
-
-        public IGroupReader GetTagsGroup(string groupId) => null;
-
         public IAttributes Attributes(string namespaceUri) => new Attributes(Document.GetAttributes(namespaceUri));
 
         public void Dispose()
@@ -164,10 +160,12 @@ namespace Elnerex.AddInLibrary
 
         public void SetValue(string name, string value) => Raw.SetAttributeValue(name, value);
 
-        public void Delete(string name)
+        /// <summary>Deletes the attribute; true when it is gone.</summary>
+        public bool Delete(string name)
         {
             if (Raw.HasAttribute(name))
                 Raw.DeleteAttribute(name);
+            return !Raw.HasAttribute(name);
         }
 
         public void Dispose()

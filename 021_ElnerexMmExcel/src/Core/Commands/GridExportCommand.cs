@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Drawing;
 
 using Elnerex.MmExcel.Core.ExportViews;
-using Elnerex.MmExcel.Core.ViewData;
 using Elnerex.MmExcel.Properties;
 
 namespace Elnerex.MmExcel.Core.Commands

@@ -24,6 +24,10 @@ namespace Elnerex.MindManager.Host
         public void SetCustomAttributeEmitsUndoHistory(string pNamespaceUri, bool emitsUndo) { }
 
         public Utilities Utilities { get; } = new HostUtilities();
+        public HostLinkManager HostLinkManager { get; } = new HostLinkManager();
+        public LinkManager LinkManager => HostLinkManager;
+        /// <summary>MapHost shows no link submenus: no item was chosen in one.</summary>
+        public int LastSubMenu => 0;
 
         public void ShowHelp(int helpId)
         {
@@ -41,5 +45,8 @@ namespace Elnerex.MindManager.Host
         }
 
         public string GetCustomIconSignature(string pFileName) { throw new NotSupportedException("Utilities.GetCustomIconSignature"); }
+
+        /// <summary>The stand-in host has no cloud, so no URL is one of its share links.</summary>
+        public bool IsCloudShareLink(string pUrl) => false;
     }
 }

@@ -169,6 +169,26 @@ namespace Elnerex.MindManager.Host
         }
 
         public object GetCustomPropertyValue(string pUri) => Properties.FirstOrDefault(p => p.Uri == pUri)?.Value;
+
+        /// <summary>Adds the property (or gives the one the topic already has under the uri).</summary>
+        public CustomProperty AddCustomProperty(string pUri, string pName, MmCustomPropertyFormatType formatType)
+        {
+            HostProperty property = Properties.FirstOrDefault(p => p.Uri == pUri);
+            if (property == null) Properties.Add(property = new HostProperty { Uri = pUri, Name = pName, FormatType = formatType });
+            return property;
+        }
+
+        public void RemoveCustomProperty(string pUri) => Properties.RemoveAll(p => p.Uri == pUri);
+        public void InsertCustomProperties() => Visible = true;
+        public int Width { get; set; }
+
+        /// <summary>The topic stops being one of the business type: type, variation and properties go.</summary>
+        public void ConvertToRegular()
+        {
+            _typeUri = "";
+            BusinessTypeVariationUri = "";
+            Properties.Clear();
+        }
     }
 
     public class HostProperty : CustomProperty, CustomPropertyFormat
@@ -181,6 +201,18 @@ namespace Elnerex.MindManager.Host
         public bool Basic { get; set; }
         public MmCustomPropertyFormatType FormatType { get; set; } = MmCustomPropertyFormatType.mmCustomPropertyFormatTypeText;
         public CustomPropertyFormat CustomPropertyFormat => this;
+        public bool ReadOnly { get; set; }
+        public bool HasValue => Value != null && !(Value is string text && text.Length == 0);
+        public string CurrencySymbol { get; set; } = "$";
+        public MmPositiveCurrencyRepresentation PositiveCurrencyRepresentation { get; set; }
+        public MmNegativeCurrencyRepresentation NegativeCurrencyRepresentation { get; set; }
+        public int DecimalPlaces { get; set; } = 2;
+        public int MaximumTextLength { get; set; } = -1;
+        public bool EnableEdit { get; set; }
+        public List<string> ListOptions { get; } = new List<string>();
+        public void AddListOption(string pOption) => ListOptions.Add(pOption);
+        public string GetListOption(int index) => ListOptions[index - 1];
+        public int GetListOptionCount() => ListOptions.Count;
     }
 
     public class HostControlStripTypeRegistry : ControlStripTypeRegistry

@@ -29,6 +29,8 @@ namespace Elnerex.MindManager.Host
         public bool VisibleInRibbon { get; set; } = true;
         public string FeedbackName { get; set; } = "";
         public bool Mutable { get; set; }
+        public string FeedbackLabel { get; set; } = "";
+        public bool AutomaticCallbackContext { get; set; }
         public string RegisteredAddInName => ProgId;
         public string RegisteredName => InternalName;
 

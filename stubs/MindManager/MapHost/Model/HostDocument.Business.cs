@@ -34,13 +34,14 @@ namespace Elnerex.MindManager.Host
         /// <summary>Saves the map as an outline under the file name and raises the host's save event.</summary>
         public void SaveAs(string pFileName, bool pSaveForVersion = false)
         {
-            FullName = System.IO.Path.GetFullPath(pFileName.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+            // A full name stays as the add-in gave it (the host answers FullName so); a relative one is made full.
+            FullName = System.IO.Path.IsPathRooted(pFileName) ? pFileName : System.IO.Path.GetFullPath(pFileName.Replace('\\', System.IO.Path.DirectorySeparatorChar));
             Save();
         }
 
         public void Save()
         {
-            MapFormats.SaveOutline(this, FullName);
+            MapFormats.SaveOutline(this, FullName.Replace('\\', System.IO.Path.DirectorySeparatorChar));
             Application.HostEvents.Raise(MmEventFlag.mmEventFlagDocumentSave, this);
         }
     }

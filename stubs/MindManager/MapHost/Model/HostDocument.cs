@@ -55,6 +55,8 @@ namespace Elnerex.MindManager.Host
         public string MjServiceID => "";
         public ExternalDocument ExternalDocument { get; } = new HostExternalDocument();
         public DocumentProperties Properties { get; } = new HostDocumentProperties();
+        /// <summary>MapHost has no pointer resting on a link title.</summary>
+        public int HoveredLinkTitleIndex => 0;
 
         /// <summary>The whole map as the host's XML: ap:Map with its DocumentGroup and the central topic.</summary>
         public string Xml => MapXml.DocumentXml(this);

@@ -35,6 +35,8 @@ namespace Elnerex.MindManager.Host
         public TaskPane Add(int hWnd, string pImagePath, string pCaption, string pTabCaption)
         {
             var pane = new HostTaskPane(HostPaneWindow.Create(hWnd, pCaption));
+            // Closing a task pane hides it (the add-in may show it again); the host deletes it (Delete).
+            pane.Window.FormClosing += (s, e) => { if (e.CloseReason == CloseReason.UserClosing) { e.Cancel = true; pane.Window.Hide(); } };
             Items.Add(pane);
             return pane;
         }

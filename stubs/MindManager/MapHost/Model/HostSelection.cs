@@ -14,6 +14,7 @@ namespace Elnerex.MindManager.Host
         public bool IsEmpty => Items.Count == 0;
         public bool HasTopic => Items.Exists(o => o is HostTopic);
         public Topic PrimaryTopic => Items.Find(o => o is HostTopic) as Topic;
+        public object this[int index] => Items[index - 1];
         public void Add(object pObject) { if (pObject is DocumentObject o && !Items.Contains(o)) Items.Add(o); }
         public void RemoveAll() => Items.Clear();
     }

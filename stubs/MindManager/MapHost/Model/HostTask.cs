@@ -17,6 +17,11 @@ namespace Elnerex.MindManager.Host
         /// <summary>Percent complete; -1 when not set.</summary>
         public int Complete { get; set; } = -1;
         public string Resources { get; set; } = "";
+        public string Categories { get; set; } = "";
+        // The stand-in has no conditional formatting, so nothing is locked by it.
+        public bool IsCompleteLockedByConditionalFormatting => false;
+        public bool IsPriorityLockedByConditionalFormatting => false;
+        public bool IsResourceRemovingLockedByConditionalFormatting(string pResource) => false;
         public bool Milestone { get; set; }
         public int EffortMinutes { get; set; }
         public bool HasEffort => EffortMinutes > 0;
@@ -78,6 +83,7 @@ namespace Elnerex.MindManager.Host
             if (HasStartDate) yield return "task start: " + StartDate.ToString("yyyy-MM-dd");
             if (HasDueDate) yield return "task due: " + DueDate.ToString("yyyy-MM-dd");
             if (Resources.Length > 0) yield return "task resources: " + Resources;
+            if (Categories.Length > 0) yield return "task categories: " + Categories;
             if (Milestone) yield return "task milestone: yes";
             if (HasEffort) yield return "task effort: " + EffortMinutes / 60.0 + "h";
         }
@@ -92,6 +98,7 @@ namespace Elnerex.MindManager.Host
                 case "task start": StartDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture); return true;
                 case "task due": DueDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture); return true;
                 case "task resources": Resources = value; return true;
+                case "task categories": Categories = value; return true;
                 case "task milestone": Milestone = value == "yes"; return true;
                 case "task effort": EffortMinutes = (int)Math.Round(double.Parse(value.TrimEnd('h'), System.Globalization.CultureInfo.InvariantCulture) * 60); return true;
                 default: return false;
@@ -109,6 +116,20 @@ namespace Elnerex.MindManager.Host
         public int DecimalPlaces => 2;
         public MmPositiveCurrencyRepresentation PositiveCurrencyRepresentation => default(MmPositiveCurrencyRepresentation);
         public MmNegativeCurrencyRepresentation NegativeCurrencyRepresentation => default(MmNegativeCurrencyRepresentation);
+
+        /// <summary>A start on a weekend moves to the Monday after.</summary>
+        public DateTime ConvertToValidStartDate(DateTime date)
+        {
+            while (date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday) date = date.AddDays(1);
+            return date;
+        }
+
+        /// <summary>A due date on a weekend moves to the Friday before.</summary>
+        public DateTime ConvertToValidDueDate(DateTime date)
+        {
+            while (date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday) date = date.AddDays(-1);
+            return date;
+        }
     }
 
     /// <summary>The host's options: effort (work) is shown.</summary>

@@ -14,6 +14,9 @@ namespace Elnerex.MindManager.Host
             if (ImagePath.Length > 0) yield return "image: " + System.IO.Path.GetFileName(ImagePath);
             foreach (string line in HostTask.Lines()) yield return line;
             foreach (HostProperty property in HostBusiness.Properties) yield return "property: " + property.Name + "=" + property.DisplayValue;
+            foreach (string label in HostTextLabels.Labels) yield return "text label: " + label;
+            foreach (HostHyperlink link in HostHyperlinkItems) yield return "hyperlink: " + link.Line;
+            foreach (HostAttachment attachment in HostAttachmentItems) yield return "attachment: " + attachment.SourcePath;
             if (IsFloating) yield return "floating topic";
         }
     }

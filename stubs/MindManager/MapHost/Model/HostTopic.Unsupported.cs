@@ -7,10 +7,6 @@ namespace Elnerex.MindManager.Host
 {
     public partial class HostTopic
     {
-        public Hyperlink Hyperlink { get { throw new NotSupportedException(); } }
-        public bool HasHyperlink { get { throw new NotSupportedException(); } }
-        public Hyperlinks Hyperlinks { get { throw new NotSupportedException(); } }
-        public Hyperlink CreateHyperlink(string pAddress) { throw new NotSupportedException(); }
         public void SetLevelOfDetail(int Level) { throw new NotSupportedException(); }
     }
 }

@@ -16,6 +16,14 @@ namespace Elnerex.MindManager.Host
         public HostDocument HostDocument { get; }
         public HostTopic HostParent { get; }
         public List<HostTopic> Children { get; } = new List<HostTopic>();
+        /// <summary>The topic's hyperlinks and attachments (HostLinks.cs).</summary>
+        public List<HostHyperlink> HostHyperlinkItems { get; } = new List<HostHyperlink>();
+        public List<HostAttachment> HostAttachmentItems { get; } = new List<HostAttachment>();
+        public Hyperlinks Hyperlinks => new HostHyperlinks(this);
+        public Hyperlink Hyperlink => HostHyperlinkItems.Count == 0 ? null : HostHyperlinkItems[0];
+        public bool HasHyperlink => HostHyperlinkItems.Count > 0;
+        public Hyperlink CreateHyperlink(string pAddress) => Hyperlinks.AddHyperlink(pAddress);
+        public Attachments Attachments => new HostAttachments(HostAttachmentItems);
         /// <summary>Plain notes text; empty when the topic has no notes.</summary>
         public string NotesText { get; set; } = "";
 

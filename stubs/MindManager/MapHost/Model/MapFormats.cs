@@ -59,7 +59,8 @@ namespace Elnerex.MindManager.Host
         /// <summary>
         /// Reads one data line of a topic: "notes: text", "attribute: namespace name=value", "task priority: 1"
         /// (the other task fields as HostTask writes them), "property: Name=value" (a custom property), and on any
-        /// topic "map attribute: namespace name=value" (an attribute of the map).
+        /// topic "map attribute: namespace name=value" (an attribute of the map); "hyperlink: address" and
+        /// "attachment: file" (a file beside the outline, embedded in the map).
         /// </summary>
         private static void ReadData(HostDocument document, HostTopic topic, string data)
         {
@@ -75,6 +76,9 @@ namespace Elnerex.MindManager.Host
                 (key == "attribute" ? topic.Attributes : document.Attributes).Get(value.Substring(0, space))
                     .SetAttributeValue(value.Substring(space + 1, equals - space - 1), value.Substring(equals + 1));
             }
+            else if (key == "hyperlink") topic.HostHyperlinkItems.Add(new HostHyperlink(topic, value));
+            // An attachment names a file beside the outline (or a full path); its content is embedded in the map.
+            else if (key == "attachment") topic.HostAttachmentItems.Add(new HostAttachment(topic, Path.Combine(Path.GetDirectoryName(document.FullName), value)));
             else if (key == "property")
             {
                 int equals = value.IndexOf('=');

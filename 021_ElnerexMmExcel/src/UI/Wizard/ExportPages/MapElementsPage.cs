@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Elnerex.MmExcel.Core;
 using Elnerex.MmExcel.Properties;
-using Elnerex.MmExcel.BLL.Wizard;
 
 namespace Elnerex.MmExcel.UI.Wizard.ExportPages
 {

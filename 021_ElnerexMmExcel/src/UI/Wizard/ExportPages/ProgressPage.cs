@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Elnerex.MapWizard.Data;
 using Elnerex.UI.Controls.Wizard;
 
 using Elnerex.AddInLibrary;

@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using Elnerex.AddInLibrary.Data;
-using Elnerex.Helpers;
 using Elnerex.MmExcel.Core;
 using Elnerex.MmExcel.Properties;
 using Elnerex.Shell;

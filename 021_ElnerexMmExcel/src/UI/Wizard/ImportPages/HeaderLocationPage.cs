@@ -8,7 +8,6 @@ using Elnerex.MmExcel.Core.Commands;
 using Elnerex.MmExcel.Core;
 using Elnerex.IO.Grid;
 using static Elnerex.MmExcel.Core.ImportLayout;
-using Elnerex.MmExcel.UI.Extensions;
 using static Elnerex.MmExcel.Core.ImportSource;
 using Elnerex.AddInLibrary;
 

@@ -5,6 +5,7 @@ using Elnerex.MmAddInLibrary;
 using Elnerex.MmAddInUI;
 using Elnerex.MmWordAddIn.Commands;
 using Elnerex.MmWordAddIn.Data;
+using Font = System.Drawing.Font;
 using Elnerex.MmWordAddIn.Properties;
 
 namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using Elnerex.MmWordAddIn.Core;
 using Elnerex.MmWordAddIn.Data;
+using Font = System.Drawing.Font;
 using static Elnerex.MmWordAddIn.Data.ExportSettings;
 using Elnerex.MmWordAddIn.Properties;
 using Elnerex.UI.Controls;

@@ -1,4 +1,5 @@
 using Elnerex.MmWordAddIn.Data;
+using Font = System.Drawing.Font;
 using Elnerex.MmWordAddIn.Properties;
 using Elnerex.UI.Controls.Wizard;
 using System;

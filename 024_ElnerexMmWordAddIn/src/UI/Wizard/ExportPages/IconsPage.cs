@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using Elnerex.AddInLibrary;
 using Elnerex.AddInLibrary.Data;
 using Elnerex.MmWordAddIn.Data;
+using Font = System.Drawing.Font;
 using Elnerex.MmWordAddIn.Properties;
 using Elnerex.Shell;
 using Elnerex.UI.Controls.Wizard;

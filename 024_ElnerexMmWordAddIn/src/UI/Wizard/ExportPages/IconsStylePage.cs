@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Elnerex.MmWordAddIn.Data;
+using Font = System.Drawing.Font;
 using Elnerex.MmWordAddIn.Properties;
 
 namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages

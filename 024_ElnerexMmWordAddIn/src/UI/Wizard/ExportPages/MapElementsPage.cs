@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Elnerex.MmWordAddIn.Data;
+using Font = System.Drawing.Font;
 
 #endregion
 

@@ -8,6 +8,7 @@ namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages
     using System.Windows.Forms;
     using Core;
     using Data;
+    using Font = System.Drawing.Font;
     using static Elnerex.AddInLibrary.Data.TopicData;
     using Elnerex.Shell;
     using Elnerex.UI.Controls.Wizard;

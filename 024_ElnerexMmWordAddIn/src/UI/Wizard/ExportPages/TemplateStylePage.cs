@@ -10,6 +10,8 @@ using System.Windows.Forms;
 using Elnerex.AddInLibrary.Data;
 using Elnerex.MmWordAddIn.Core;
 using Elnerex.MmWordAddIn.Data;
+using Font = System.Drawing.Font;
+using FileDialog = Elnerex.AddInLibrary.Data.FileDialog;
 using Elnerex.MmWordAddIn.Properties;
 using Elnerex.UI.Controls.Wizard;
 

@@ -3,6 +3,7 @@ namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages
     using System.Drawing;
     using Core;
     using Data;
+    using Font = System.Drawing.Font;
     using Elnerex.UI.Controls.Wizard;
 
     public partial class TopicLayoutPage : Page

@@ -1,5 +1,4 @@
 using Elnerex.MmExcel.Core;
-using Elnerex.MmExcel.Static;
 using Elnerex.UI;
 using System;
 using System.Linq;

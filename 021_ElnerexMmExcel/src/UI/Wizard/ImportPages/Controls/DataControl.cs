@@ -5,7 +5,6 @@ using System.ComponentModel;
 using Elnerex.MmExcel.Core;
 using System.Windows.Forms;
 using static Elnerex.MmExcel.Core.ImportLayout;
-using Elnerex.MmExcel.Services;
 
 namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
 {

@@ -7,7 +7,6 @@ using Elnerex.AddInLibrary;
 using Elnerex.MmExcel.Core;
 using Elnerex.MmExcel.Core.Commands;
 using static Elnerex.MmExcel.Core.ImportLayout;
-using Elnerex.MmExcel.Data;
 using Elnerex.MmExcel.Properties;
 
 namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls

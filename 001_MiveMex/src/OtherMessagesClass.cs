@@ -203,7 +203,8 @@ internal bool adjust_labels { get => force_dynamics; set => force_dynamics = val
 internal bool a045 { get => display_update; set => display_update = value; }
 internal bool a132 { get => tree_stale; set => tree_stale = value; }
 internal bool local_only { get => inactive_state; set => inactive_state = value; }
-internal bool pickable { get => inactive_state; set => inactive_state = value; }
+// Pick tolerance of the lines being set up (own value).
+internal int pickable;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal int current_state;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -295,7 +296,7 @@ internal int a051 { get => repeat_mask2; set => repeat_mask2 = value; }
 internal int draw_type { get => repeat_mask2; set => repeat_mask2 = value; }
 internal int draw_flags { get => repeat_mask2; set => repeat_mask2 = value; }
 internal int gradient_iteration { get => nsegments_2d; set => nsegments_2d = value; }
-internal int shadow { get => nsegments_2d; set => nsegments_2d = value; }
+internal bool shadow { get => a052; set => a052 = value; }
 internal bool a052 { get => elision_animation; set => elision_animation = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal double ref_line_width;
@@ -337,7 +338,7 @@ internal bool parent_select { get => forced_lazy_fetch; set => forced_lazy_fetch
 internal bool clip_set { get => forced_lazy_fetch; set => forced_lazy_fetch = value; }
 internal bool a055 { get => final_draw; set => final_draw = value; }
 internal bool no_screen_set { get => final_draw; set => final_draw = value; }
-internal bool parent_highlight { get => final_draw; set => final_draw = value; }
+internal byte parent_highlight { get => dc_mask; set => dc_mask = value; }
 internal object draw_context;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal bool post_internal;
@@ -537,7 +538,8 @@ internal WelvirioObject a064 { get => child; set => child = value; }
 internal string a065 { get => name; set => name = value; }
 internal WelvirioObject a066 { get => selected_obj; set => selected_obj = value; }
 internal WelvirioObject a067 { get => result; set => result = value; }
-internal WelvirioObject value { get => result; set => result = value; }
+// The name searched for.
+internal string value { get => name; set => name = value; }
 internal WelvirioObject a068 { get => unselectable_cp; set => unselectable_cp = value; }
 internal WelvirioObject a069;
 internal bool a070 { get => selected; set => selected = value; }

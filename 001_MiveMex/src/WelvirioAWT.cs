@@ -6,6 +6,8 @@ namespace MiveMex
 {
     internal class WelvirioAWT
     {
+        // The option menu widget type, shown as a combo box.
+        internal const byte AWT_TYPE_COMBO_BOX = (byte)WelvirioWidgetType.OPTION_MENU_WIDGET;
         [System.Diagnostics.DebuggerHidden]
         internal void vpSetNamedSensitivity(WelvirioObject viewport, string a000a, bool state, bool a104)
         {

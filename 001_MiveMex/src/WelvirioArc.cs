@@ -1,3 +1,4 @@
+using WelvirioBasicDataValue = MiveMex.WelvirioDataValue;
 using System;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
@@ -10,6 +11,11 @@ namespace MiveMex
 {
 public class WelvirioArc: WelvirioDrawable, WelvirioInterface
 {
+  // This file's names for inherited state: the object class, and the regeneration flag (a006).
+  byte props { get => a025; set => a025 = value; }
+  bool created { get => a006; set => a006 = value; }
+  bool not_created { get => !a006; set => a006 = !value; }
+  bool visible { get => a006; set => a006 = value; }
   [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
   internal WelvirioObject center_obj, vector_obj, radius_obj, min_radius_obj, start_obj, end_obj,
                      resolution_obj, polygon_obj, arc_fill_obj, first_point_obj;

@@ -11,7 +11,7 @@ namespace MiveMex
 	//## Generic attributes cannot be accessed via
 	//## obGetSpecAttribute and obSetSpecAttribute.
 	//##end$$
-    internal class WelvirioAttribute
+    internal partial class WelvirioAttribute
     {
         /// <summary>
         /// Types 399 and 400 exist on every object without a table lookup. Below 22 the generic

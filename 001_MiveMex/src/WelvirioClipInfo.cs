@@ -9,6 +9,7 @@ class WelvirioClipInfo
 {
 internal bool region_created;
 internal WelvirioCube clip_rect;
+internal WelvirioCube bounding_box { get => clip_rect; set => clip_rect = value; }
 internal Region saved_clip;
 
 internal WelvirioClipInfo ()

@@ -5,6 +5,9 @@ namespace MiveMex
 {
 public class WelvirioConnection: WelvirioObject, WelvirioInterface
 {
+     // This file's names for the inherited object type and object class.
+     byte ObjectType { get => a000; set => a000 = value; }
+     byte IsLocal { get => a025; set => a025 = value; }
      [DebuggerBrowsable (DebuggerBrowsableState.Never)]internal
                                                             string
      display_name;

@@ -12,4 +12,10 @@ namespace MiveMex
         object FindBy(int count, int start, object index);
         int GetSizeI();
     }
+
+    /// <summary>Add with one argument appends the element at the end (position 0).</summary>
+    internal static class WelvirioContainerAdd
+    {
+        internal static bool Add(this WelvirioContainer container, object element) { return container.Add(element, 0, 0, null, null); }
+    }
 }

@@ -8,7 +8,7 @@ namespace MiveMex
 	/// Base of the data points: holds a data value object, an optional tag, a type byte choosing
 	/// the subclass, and a role byte.
 	/// </summary>
-	public abstract class WelvirioDataPoint : WelvirioXformed, WelvirioInterface
+	public abstract partial class WelvirioDataPoint : WelvirioXformed, WelvirioInterface
 	{
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		internal byte type;
@@ -204,7 +204,7 @@ namespace MiveMex
 
                     // When the held object is itself a data point, the set is passed to it instead
                     // of replacing it.
-                    if (data_obj != null && data_obj.a000 == WelvirioObjectType.WELVIRIO_DATA_POINT)
+                    if (data_obj != null && data_obj.a000 == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
                         return WelvirioAttribute.SetAttr(data_obj, attr);
                     // Assigning null clears the field and still reports failure.
                     if ((data_obj = (WelvirioObject)attr) == null)
@@ -215,7 +215,7 @@ namespace MiveMex
                 case WelvirioObject.WELVIRIO_TAG_OBJECT_TYPE:
 
 
-                    if (tag_obj != null && tag_obj.a000 == WelvirioObjectType.WELVIRIO_DATA_POINT)
+                    if (tag_obj != null && tag_obj.a000 == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
                         return WelvirioAttribute.SetAttr(tag_obj, attr);
                     if ((tag_obj = (WelvirioObject)attr) == null)
                         return false;
@@ -385,7 +385,7 @@ namespace MiveMex
 
         public WelvirioSDataPoint(WelvirioRole role, WelvirioObject dv)
         {
-            a000 = WelvirioObjectType.WELVIRIO_DATA_POINT;
+            a000 = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
             a025 = 1;
             obCreate();
 
@@ -399,7 +399,7 @@ namespace MiveMex
             {
                 data_obj = new WelvirioSDataValue((string)null);
             }
-            else if (dv.a000 == WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
+            else if (dv.a000 == (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
             {
                 data_obj = dv;
             }
@@ -421,9 +421,11 @@ namespace MiveMex
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal WelvirioPoint xf_value;
 
+        public WelvirioGDataPoint(WelvirioRole role) : this(role, null) { }
+
         public WelvirioGDataPoint(WelvirioRole role, WelvirioObject dv)
         {
-            a000 = WelvirioObjectType.WELVIRIO_DATA_POINT;
+            a000 = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
             a025 = 1;
             obCreate();
 
@@ -435,7 +437,7 @@ namespace MiveMex
             {
                 data_obj = new WelvirioGDataValue((WelvirioObject)null);
             }
-            else if (dv.a000 == WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
+            else if (dv.a000 == (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
             {
                 data_obj = dv;
             }
@@ -455,9 +457,11 @@ namespace MiveMex
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal double xf_value;
 
+        public WelvirioDDataPoint(WelvirioRole role) : this(role, null) { }
+
         public WelvirioDDataPoint(WelvirioRole role, WelvirioObject dv)
         {
-            a000 = WelvirioObjectType.WELVIRIO_DATA_POINT;
+            a000 = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
             a025 = 1;
             obCreate();
 
@@ -468,7 +472,7 @@ namespace MiveMex
             {
                 data_obj = new WelvirioDDataValue((WelvirioObject)null);
             }
-            else if (dv.a000 == WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
+            else if (dv.a000 == (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
             {
                 data_obj = dv;
             }

@@ -8,6 +8,8 @@ namespace MiveMex
         S = 1,
         D = 2,
         G = 3,
-        O = 4
+        O = 4,
+        UNDEFINED = 0,
+        OBJECT = 4
     }
 }

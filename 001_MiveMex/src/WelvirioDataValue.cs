@@ -16,6 +16,8 @@ namespace MiveMex
     internal WelvirioObject   tag_obj;
     [DebuggerBrowsableAttribute( DebuggerBrowsableState.Never )]
     internal WelvirioObject   alarm_obj;
+    // Set while the value was never given one, so a direct write still goes through change handling.
+    internal bool not_defined;
 
     ///////////////////////////////////////////////////////////////////////
     //                     METHODS INHERITED FROM WelvirioObject              //
@@ -47,9 +49,9 @@ namespace MiveMex
 	if( ( ( WelvirioSLMessage ) msg ).version >= 50 )
 	{
 	  if( s.type == WelvirioMessage.READ_WRITE )
-	    s.WriteString( tag_name );
+	    s.WriteString( tag_name, null );
 	  else
-	    tag_name = s.ReadString();
+	    tag_name = s.ReadString( null );
 	}
 	else
 	  tag_name = null;

@@ -31,7 +31,8 @@ internal double visibility_factor;
 internal double a030k { get => visibility_factor; set => visibility_factor = value; }
 internal WelvirioObject display_list;
 internal WelvirioObject a048 { get => display_list; set => display_list = value; }
-internal WelvirioObject owner { get => viewport; set => viewport = value; }
+// The dim factor a color is lit with, as the screen and background code read it.
+internal double owner { get => a030k; set => a030k = value; }
       /***********************************************************************/
 	  /****
 	   * Package Level Fields (variables) 

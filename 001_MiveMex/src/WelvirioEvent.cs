@@ -23,11 +23,14 @@ namespace MiveMex
     public const int KEY_TYPED = 11;
     public const int KEY_PRESS = 12;
     public const int KEY_RELEASE = 13;
-    public const int FOCUS_IN = 14;
-    public const int FOCUS_OUT = 15;
+    // The widgets send 14 when they lose the focus and 15 when they get it.
+    public const int FOCUS_OUT = 14;
+    public const int FOCUS_IN = 15;
     public const int DRAG = 16;
     public const int EXPOSE_ONLY = 17;
     public const int WELVIRIO_BINDING_EVENT = 18;
+    // Mouse names of the same ids.
+    public const int MOUSE_DOWN = BUTTON_PRESS, MOUSE_UP = BUTTON_RELEASE, MOUSE_EXIT = LEAVE, MOUSE_MOTION = MOTION, MOUSE_SHIFT = DRAG;
 
     internal int id;
     public EventArgs event_args;

@@ -7,6 +7,8 @@ namespace MiveMex
 
 public class WelvirioFontTable : WelvirioViewported, WelvirioInterface
 {
+// This file's name for the inherited object class.
+byte obj_subtype { get => a025; set => a025 = value; }
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal WelvirioObject         font_array;

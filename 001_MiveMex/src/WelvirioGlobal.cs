@@ -14,7 +14,7 @@ namespace MiveMex
 /// Process-wide state of the toolkit. Init fills it and Terminate drops it. Nothing here is locked,
 /// so Init, Terminate and the setters are expected to run from one thread.
 /// </summary>
-internal class WelvirioGlobal
+internal partial class WelvirioGlobal
 {
 	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 	internal static bool initialized = false;
@@ -378,7 +378,7 @@ internal class WelvirioGlobal
 			// The callback runs once right away. The timer is then created with an interval of
 			// 30*60*1000 = 1,800,000, which is thirty minutes in milliseconds. All of this happens
 			// only when colours are loaded and the display has not been set up.
-			update_timer = WelvirioUtilTimer.CreateTimer(30*60*1000, true, (Object)cb);
+			update_timer = WelvirioUtilTimer.CreateTimer(30*60*1000, true, cb);
 			WelvirioUtilTimer.StartTimer(update_timer, 0, false);
 		}
 
@@ -513,15 +513,15 @@ internal class WelvirioGlobal
 		DefaultNumFontSizes.object_name = "WelvirioDefaultNumFontSizes";
 		((WelvirioContainer)config_array).Add(DefaultNumFontSizes, 0, 0, null, null);
 
-		DefaultFontFile = new WelvirioSDataValue(null);
+		DefaultFontFile = new WelvirioSDataValue((string)null);
 		DefaultFontFile.object_name = "WelvirioDefaultFontFile";
 		((WelvirioContainer)config_array).Add(DefaultFontFile, 0, 0, null, null);
 
-		DefaultFontURL = new WelvirioSDataValue(null);
+		DefaultFontURL = new WelvirioSDataValue((string)null);
 		DefaultFontURL.object_name = "WelvirioDefaultFontURL";
 		((WelvirioContainer)config_array).Add(DefaultFontURL, 0, 0, null, null);
 
-		DefaultFontTableFile = new WelvirioSDataValue(null);
+		DefaultFontTableFile = new WelvirioSDataValue((string)null);
 		DefaultFontTableFile.object_name = "WelvirioDefaultFontTableFile";
 		((WelvirioContainer)config_array).Add(DefaultFontTableFile, 0, 0, null, null);
 
@@ -531,11 +531,11 @@ internal class WelvirioGlobal
 		((WelvirioContainer)config_array).Add(obj, 0, 0, null, null);
 		DefaultFontTableRef = obj;
 
-		DefaultPSFontFile = new WelvirioSDataValue(null);
+		DefaultPSFontFile = new WelvirioSDataValue((string)null);
 		DefaultPSFontFile.object_name = "WelvirioDefaultPSFontFile";
 		((WelvirioContainer)config_array).Add(DefaultPSFontFile, 0, 0, null, null);
 
-		DefaultPSFontURL = new WelvirioSDataValue(null);
+		DefaultPSFontURL = new WelvirioSDataValue((string)null);
 		DefaultPSFontURL.object_name = "WelvirioDefaultPSFontURL";
 		((WelvirioContainer)config_array).Add(DefaultPSFontURL, 0, 0, null, null);
 
@@ -732,6 +732,9 @@ internal class WelvirioGlobal
 		timer_message = null;
 	}
 
+
+	internal static void ErrorHandler(string string_cs, int error_type) { ErrorHandler(string_cs, error_type, null); }
+	internal static void ErrorHandler(string string_cs) { ErrorHandler(string_cs, 0, null); }
 
 	[System.Diagnostics.DebuggerHidden]
     internal static void ErrorHandler(string string_cs, int error_type, Exception e)

@@ -113,7 +113,7 @@ public class WelvirioHistory : WelvirioObject, WelvirioInterface
 
 public WelvirioHistory( string var_name_p, WelvirioObject ep_obj_p, WelvirioDataType ep_type_p )
 {
-  obj_type = WelvirioObjectType.HISTORY;
+  obj_type = (byte)WelvirioObjectType.HISTORY;
   obj_flags = 0;
   obCreate();
 
@@ -161,7 +161,7 @@ public WelvirioObject Clone( WelvirioMessage msg )
 //
 WelvirioHistory( WelvirioObject orig_obj, WelvirioMessage msg ) // Clone constructor.
 {
-  obj_type = WelvirioObjectType.HISTORY;
+  obj_type = (byte)WelvirioObjectType.HISTORY;
   obj_flags = 0;
 
   var_name = ((WelvirioHistory)orig_obj).var_name;
@@ -196,7 +196,7 @@ WelvirioHistory( WelvirioObject orig_obj, WelvirioMessage msg ) // Clone constru
 [DebuggerHidden]
 internal WelvirioHistory( WelvirioMessage msg ) // Object blank constructor.
 {
-  obj_type = WelvirioObjectType.HISTORY;
+  obj_type = (byte)WelvirioObjectType.HISTORY;
   obj_flags = 0;
 
   hsReadWrite( msg );
@@ -345,7 +345,7 @@ private int hsHICreate( WelvirioMessage msg )
   parent = WelvirioHUtil.obGetParent( this );
 
   if( line_history != 0  &&  parent != null  &&
-      parent.obj_type == WelvirioObjectType.LINE )
+      parent.obj_type == (byte)WelvirioObjectType.LINE )
   {
     WelvirioObject segs_obj =
       ((WelvirioPolyline)parent).segments_obj;
@@ -581,7 +581,7 @@ private int hsHICreate( WelvirioMessage msg )
 
     // For series with position type 1, the last end resource is also bound to the last history
     // element.
-    if( parent.obj_type == WelvirioObjectType.SERIES  &&
+    if( parent.obj_type == (byte)WelvirioObjectType.SERIES  &&
         (int)(((WelvirioDDataValue)((WelvirioDataPoint)(
                 (WelvirioSeries)parent).pos_type_obj).data_obj).xf_value) == 1 )
     {
@@ -649,7 +649,7 @@ private int hsHICreate( WelvirioMessage msg )
     var_name = this.var_name;
     s = null;
 
-    if( parent.obj_type == WelvirioObjectType.LINE ) {
+    if( parent.obj_type == (byte)WelvirioObjectType.LINE ) {
       String reduced_name;
       // For lines, the init value is looked up in the marker or polygon template instead of in the
       // per-sample resources.
@@ -802,7 +802,7 @@ private int hsChange( WelvirioMessage msg )
   p_obj = ((WelvirioBaseChangeMessage)msg).p_resource3;
   // A change that comes from a USER object is ignored, which keeps the update from looping back
   // into the history.
-  if( p_obj != null && p_obj.obj_type == WelvirioObjectType.USER )
+  if( p_obj != null && p_obj.obj_type == (byte)WelvirioObjectType.USER )
     return 0;	// Don't want the loop.
 
   array_ob = elem_array;
@@ -1414,25 +1414,25 @@ public bool SetSpecAttribute( int attr_id, object attr )
   switch( attr_id )
   {
     case WelvirioAttribute.SCROLL_TYPE:
-	if( scroll_type_obj != null && scroll_type_obj.obj_type == WelvirioObjectType.DPOINT )
+	if( scroll_type_obj != null && scroll_type_obj.obj_type == (byte)WelvirioObjectType.DPOINT )
 	  return WelvirioAttribute.SetAttr( scroll_type_obj, attr );
 	else
 	  return ((scroll_type_obj = (WelvirioObject)attr) != null);
 
     case WelvirioAttribute.PACK_FACTOR:
-	if( pack_factor_obj != null && pack_factor_obj.obj_type == WelvirioObjectType.DPOINT )
+	if( pack_factor_obj != null && pack_factor_obj.obj_type == (byte)WelvirioObjectType.DPOINT )
 	  return WelvirioAttribute.SetAttr( pack_factor_obj, attr );
 	else
 	  return ((pack_factor_obj = (WelvirioObject)attr) != null);
 
     case WelvirioAttribute.MAJOR_FACTOR:
-	if( major_factor_obj != null && major_factor_obj.obj_type == WelvirioObjectType.DPOINT )
+	if( major_factor_obj != null && major_factor_obj.obj_type == (byte)WelvirioObjectType.DPOINT )
 	  return WelvirioAttribute.SetAttr( major_factor_obj, attr );
 	else
 	  return ((major_factor_obj = (WelvirioObject)attr) != null);
 
     case WelvirioAttribute.MINOR_FACTOR:
-	if( minor_factor_obj != null && minor_factor_obj.obj_type == WelvirioObjectType.DPOINT )
+	if( minor_factor_obj != null && minor_factor_obj.obj_type == (byte)WelvirioObjectType.DPOINT )
 	  return WelvirioAttribute.SetAttr( minor_factor_obj, attr );
 	else
 	  return ((minor_factor_obj = (WelvirioObject)attr) != null);
@@ -1442,31 +1442,31 @@ public bool SetSpecAttribute( int attr_id, object attr )
 	return true;
 
     case WelvirioAttribute.ENTRY_POINT:
-	if( entry_point_obj != null && entry_point_obj.obj_type == WelvirioObjectType.DPOINT )
+	if( entry_point_obj != null && entry_point_obj.obj_type == (byte)WelvirioObjectType.DPOINT )
 	  return WelvirioAttribute.SetAttr( entry_point_obj, attr );
 	else
 	  return ((entry_point_obj = (WelvirioObject)attr) != null);
 
     case WelvirioAttribute.MAJOR_REL_INDEX:
-	if( major_rel_index_obj != null && major_rel_index_obj.obj_type == WelvirioObjectType.DPOINT )
+	if( major_rel_index_obj != null && major_rel_index_obj.obj_type == (byte)WelvirioObjectType.DPOINT )
 	  return WelvirioAttribute.SetAttr( major_rel_index_obj, attr );
 	else
 	  return ((major_rel_index_obj = (WelvirioObject)attr) != null);
 
     case WelvirioAttribute.MINOR_REL_INDEX:
-	if( minor_rel_index_obj != null && minor_rel_index_obj.obj_type == WelvirioObjectType.DPOINT )
+	if( minor_rel_index_obj != null && minor_rel_index_obj.obj_type == (byte)WelvirioObjectType.DPOINT )
 	  return WelvirioAttribute.SetAttr( minor_rel_index_obj, attr );
 	else
 	  return ((minor_rel_index_obj = (WelvirioObject)attr) != null);
 
     case WelvirioAttribute.INVERSED:
-	if( inversed_obj != null && inversed_obj.obj_type == WelvirioObjectType.DPOINT )
+	if( inversed_obj != null && inversed_obj.obj_type == (byte)WelvirioObjectType.DPOINT )
 	  return WelvirioAttribute.SetAttr( inversed_obj, attr );
 	else
 	  return ((inversed_obj = (WelvirioObject)attr) != null);
 
     case WelvirioAttribute.ROLL_BACK:
-	if( roll_back_obj != null && roll_back_obj.obj_type == WelvirioObjectType.DPOINT )
+	if( roll_back_obj != null && roll_back_obj.obj_type == (byte)WelvirioObjectType.DPOINT )
 	  return WelvirioAttribute.SetAttr( roll_back_obj, attr );
 	else
 	  return ((roll_back_obj = (WelvirioObject)attr) != null);

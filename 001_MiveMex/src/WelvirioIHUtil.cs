@@ -34,6 +34,14 @@ namespace MiveMex
         const int BUTTON_EVENT = 9;
         const int KEY_PRESS_EVENT = 12;
 
+        // Resource names of the handlers' message objects, and the option handler's selection modes
+        // (select by the stored index, or by the given position).
+        internal const string FORMAT_RNAME = "Format", ORIGIN_RNAME = "Origin", ACTION_RNAME = "Action";
+        internal const string ITEM_LIST_RNAME = "ItemList", INIT_ITEM_LIST_RNAME = "InitItemList";
+        internal const string SELECTED_INDEX_RNAME = "SelectedIndex", INIT_SELECTED_INDEX_RNAME = "InitSelectedIndex";
+        internal const string SELECTED_ITEM_RNAME = "SelectedItem", OPTION_FORMAT = "Option";
+        internal const char SELECT = 's', DATA = 'd';
+
         /* Widget types. */
         const int MOTIF_WIDGET = 1;
         const int SGIGL_WIDGET = 3;
@@ -50,7 +58,7 @@ namespace MiveMex
             Object param4 )
         {
             Object rval = null;
-            WelvirioUtil.ObType ttobj_type;
+            byte ttobj_type;
             WelvirioObject recipient;
 
             if( recipient_res != null )

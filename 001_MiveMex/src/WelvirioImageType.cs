@@ -6,6 +6,7 @@ namespace MiveMex
     public enum WelvirioImageType
     {
         FIXED_IMAGE = 1,
-        SCALED_IMAGE = 2
+        SCALED_IMAGE = 2,
+        Unspecified = 0
     }
 }

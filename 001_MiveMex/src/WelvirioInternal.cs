@@ -82,6 +82,7 @@ namespace MiveMex
     internal int type;
     [DebuggerBrowsable (DebuggerBrowsableState.Never)]
     internal String name;
+    internal String tag_name { get => name; set => name = value; }
     [DebuggerBrowsable (DebuggerBrowsableState.Never)]
     internal String value;
   }
@@ -106,6 +107,8 @@ namespace MiveMex
   public class WelvirioTextDrawData
   {
     public WelvirioCube text_cube;
+    internal WelvirioCube bounds { get => text_cube; set => text_cube = value; }
+    internal WelvirioCube bbox { get => text_cube; set => text_cube = value; }
     public String Sval, SXfval;
 
     [DebuggerHidden]

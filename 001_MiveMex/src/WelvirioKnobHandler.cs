@@ -1,4 +1,5 @@
 using WelvirioSliderHandler = MiveMex.WelvirioNSliderHandler;
+using WelvirioObjectCS = MiveMex.WelvirioEvent;
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
@@ -55,45 +56,45 @@ namespace MiveMex
           }
 
           WelvirioObject center = WelvirioResUtil.obGetTypedResource(viewport, "Center",
-                              WelvirioRole.GEOM_XR, WelvirioObject.GDATA_POINT, false, true);
+                              (int)WelvirioRole.GEOM_XR, WelvirioObject.GDATA_POINT, false, true);
           WelvirioObject start_angle = WelvirioResUtil.obGetTypedResource(viewport, "StartAngle",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
           WelvirioObject end_angle = WelvirioResUtil.obGetTypedResource(viewport, "EndAngle",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
           WelvirioObject rotate_angle = WelvirioResUtil.obGetTypedResource(viewport, "RotateAngle",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
 
           WelvirioObject value_param = WelvirioResUtil.obGetTypedResource(viewport, "ValueParam",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
           // Value is required only when there is no ValueParam.
           WelvirioObject value = WelvirioResUtil.obGetTypedResource(viewport, "Value",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, value_param == null,
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, value_param == null,
                               true);
 
           WelvirioObject plane =
                        WelvirioResUtil.obGetTypedResource(viewport, "Plane",
-                              WelvirioRole.GEOM_XR, WelvirioObject.GDATA_POINT, false, true);
+                              (int)WelvirioRole.GEOM_XR, WelvirioObject.GDATA_POINT, false, true);
           WelvirioObject active_area =
                        WelvirioResUtil.obGetTypedResource(viewport, "ActiveArea",
-                              WelvirioRole.GEOM_XR, WelvirioObject.GDATA_POINT, false, true);
+                              (int)WelvirioRole.GEOM_XR, WelvirioObject.GDATA_POINT, false, true);
 
         /* Need these two to implement Tab-key motion. */
           WelvirioObject increment = WelvirioResUtil.obGetTypedResource(viewport, "Increment",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
           WelvirioObject page_increment = WelvirioResUtil.obGetTypedResource(viewport, "PageIncrement",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
 
         /* Increase/decrease keys. */
           WelvirioObject increase_keys = WelvirioResUtil.obGetTypedResource(viewport, "IncreaseKeys",
-                              WelvirioRole.DDATA_XR, WelvirioObject.STRING, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.STRING, false, true);
           WelvirioObject decrease_keys = WelvirioResUtil.obGetTypedResource(viewport, "DecreaseKeys",
-                              WelvirioRole.DDATA_XR, WelvirioObject.STRING, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.STRING, false, true);
 
           WelvirioObject wrap = WelvirioResUtil.obGetTypedResource(viewport, "Wrap",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
 
           WelvirioObject granularity = WelvirioResUtil.obGetTypedResource(viewport, "Granularity",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
           // Granularity 0 means none; values between 0 and 1 are rejected and dropped.
           if(granularity != null && ((WelvirioDDataValue)granularity).value != 0.0 &&
               ((WelvirioDDataValue)granularity).value < 1.0)
@@ -103,12 +104,12 @@ namespace MiveMex
           }
 
           WelvirioObject disable_motion = WelvirioResUtil.obGetTypedResource(viewport,
-                       "DisableMotion", WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false,
+                       "DisableMotion", (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false,
                        true);
           WelvirioObject increment_on_click =
 
             WelvirioResUtil.obGetTypedResource(viewport, "IncrementOnClick",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
 
         /* Need this for repeat timing */
           WelvirioObject repeat_timeout = null, repeat_interval = null;
@@ -117,14 +118,14 @@ namespace MiveMex
           {
             repeat_timeout =
                WelvirioResUtil.obGetTypedResource(viewport, "RepeatTimeout",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
             repeat_interval =
                WelvirioResUtil.obGetTypedResource(viewport, "RepeatInterval",
-                              WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                              (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
 
             active_element =
                WelvirioResUtil.obGetTypedResource(viewport, "ActiveElement",
-                              WelvirioRole.GEOM_XR, WelvirioObject.GDATA_POINT, false, true);
+                              (int)WelvirioRole.GEOM_XR, WelvirioObject.GDATA_POINT, false, true);
             if(active_element != null && active_element.a025 < WelvirioObjectFlag.DRAWABLE)
             {
               WelvirioGlobal.ErrorHandler("Non-drawable ActiveElement object.", WelvirioMessage.DEBUG);
@@ -133,7 +134,7 @@ namespace MiveMex
           }
 
           WelvirioObject active_state_obj = WelvirioResUtil.obGetTypedResource(viewport,
-                       "ActiveState", WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false,
+                       "ActiveState", (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false,
                        true);
           // State and ValueLast/ValueChange are created here, not read from the drawing; motion
           // events act only while State is 1.
@@ -141,7 +142,7 @@ namespace MiveMex
           state_obj.a000a = "State";
 
           WelvirioObject stateless    = WelvirioResUtil.obGetTypedResource(viewport, "Stateless",
-                         WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
+                         (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
           /* default for knob is stateless = true */
 
           WelvirioObject last_value_obj = new WelvirioDDataValue((WelvirioObject)null);

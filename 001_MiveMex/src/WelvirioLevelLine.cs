@@ -17,6 +17,7 @@ namespace MiveMex
         internal WelvirioObject range_lock;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal WelvirioObject level;
+        internal WelvirioObject level_obj { get => level; set => level = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal WelvirioObject line_obj;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -38,6 +38,21 @@ namespace MiveMex {
         [DebuggerBrowsable( DebuggerBrowsableState.Never )]
         internal byte anti_aliasing;
 
+        // Visibility and opacity of the lines: not part of the stream; both start at 1 (shown,
+        // opaque) and are made on first use.
+        WelvirioObject visibility_dp, opacity_dp;
+        internal WelvirioObject visibility_obj { get { return visibility_dp ?? ( visibility_dp = NewUnitPoint() ); } set { visibility_dp = value; } }
+        internal WelvirioObject visibility { get => visibility_obj; set => visibility_obj = value; }
+        internal WelvirioObject a030c { get => visibility_obj; set => visibility_obj = value; }
+        internal WelvirioObject opacity_obj { get { return opacity_dp ?? ( opacity_dp = NewUnitPoint() ); } set { opacity_dp = value; } }
+        internal WelvirioObject line_alpha_obj { get => opacity_obj; set => opacity_obj = value; }
+        static WelvirioObject NewUnitPoint() {
+            WelvirioDDataPoint point = new WelvirioDDataPoint( WelvirioRole.UNDEFINED_XR, null );
+            ( (WelvirioDDataValue)point.data_obj ).value = 1.0;
+            point.xf_value = 1.0;
+            return point;
+        }
+
         public WelvirioLineAttr( WelvirioLineAttrType type ) {
             a000 = 40;
             a025 = 0;

@@ -19,7 +19,7 @@ namespace MiveMex
             if (listener == null)
             {
                 // A missing listener is reported as an internal error and nothing is drawn.
-                WelvirioGlobal.ErrorHandler("Invalid custom draw callback.", WelvirioErrorType.INTERNAL_ERROR, null);
+                WelvirioGlobal.ErrorHandler("Invalid custom draw callback.", (int) WelvirioErrorType.INTERNAL_ERROR, null);
             }
             else
             {

@@ -149,11 +149,11 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
 
    WelvirioObject vec = WelvirioVector.vcCreateConcat(null, null, 0, null);
    WelvirioInteger pos = WelvirioUtil.NewIntegerValue(1);
-    ((WelvirioContainer) vec).Delete(WelvirioContainer.WELVIRIO_APPEND, 0, pos, true, obj, null);
+    ((WelvirioContainer) vec).Delete(4 /* at the index pos */, 0, pos, true, obj, null);
 
    if(pos != null)
    {
-     WelvirioUtil.FreeCacheObject(pos, WelvirioRole.INTEGER_XR);
+     WelvirioUtil.FreeCacheObject(pos, WelvirioObj.INTEGER);
      pos = null;
    }
 
@@ -436,6 +436,8 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  internal WelvirioObject abs_xform;
  [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
  internal WelvirioObject cp;
+ // Set to 1 for a marker drawn only while its sample is selected (the chart area's marker).
+ internal int erased;
 }
 
 public class WelvirioMinMax

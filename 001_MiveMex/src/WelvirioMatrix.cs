@@ -34,6 +34,8 @@ namespace MiveMex
 		/// </summary>
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)] internal byte type;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)] internal double[][] array;
+		// How the matrix was made: DERIVED for one computed by the toolkit rather than loaded.
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)] internal byte format;
 		/*                              1           2           3           4           5
 		                                0           1           2           3           4           5
 		    */

@@ -6,6 +6,8 @@ namespace MiveMex
     public enum WelvirioModifierKey
     {
         SHIFT_KEY = 1,
-        CONTROL_KEY = 2
+        CONTROL_KEY = 2,
+        SHIFT_MOD = 1,
+        CONTROL_MOD = 2
     }
 }

@@ -469,11 +469,11 @@ namespace MiveMex
         // that type field.
         switch( ((WelvirioDynArray)item_list).type )
         {
-          case WelvirioContainerType.STRING:
+          case (byte)WelvirioContainerType.STRING:
             item = (String)value;
             break;
 
-          case WelvirioContainerType.OBJECT:
+          case (byte)WelvirioContainerType.OBJECT:
             if( ((WelvirioObject)value).obj_type != WelvirioObj.DATA_VALUE && ((WelvirioObject)value).obj_type != WelvirioObj.DATA_POINT ||
                 ( value is WelvirioDataPoint ? ((WelvirioDataPoint)value).type : ((WelvirioDataValue)value).type ) != WelvirioG.STRING_VALUE )
             {

@@ -46,13 +46,13 @@ internal class WelvirioNSliderHandler: WelvirioHandler
     grab_active = false;
     suspend = false;
 
-    WelvirioObject value_param = WelvirioResUtil.obGetTypedResource(viewport, "ValueParam", WelvirioRole.DDATA_XR, 2, false, true);
-    WelvirioObject value = WelvirioResUtil.obGetTypedResource(viewport, "Value", WelvirioRole.DDATA_XR, 2, false, true);
-    WelvirioObject increment = WelvirioResUtil.obGetTypedResource(viewport, "Increment", WelvirioRole.DDATA_XR, 2, false, true);
-    WelvirioObject page_increment = WelvirioResUtil.obGetTypedResource(viewport, "PageIncrement", WelvirioRole.DDATA_XR, 2, false, true);
-    WelvirioObject slider_size = WelvirioResUtil.obGetTypedResource(viewport, "SliderSize", WelvirioRole.DDATA_XR, 2, false, true);
-    WelvirioObject stateless = WelvirioResUtil.obGetTypedResource(viewport, "Stateless", WelvirioRole.DDATA_XR, 2, false, true);
-    WelvirioObject granularity = WelvirioResUtil.obGetTypedResource(viewport, "Granularity", WelvirioRole.DDATA_XR, 2, false, true);
+    WelvirioObject value_param = WelvirioResUtil.obGetTypedResource(viewport, "ValueParam", (int)WelvirioRole.DDATA_XR, 2, false, true);
+    WelvirioObject value = WelvirioResUtil.obGetTypedResource(viewport, "Value", (int)WelvirioRole.DDATA_XR, 2, false, true);
+    WelvirioObject increment = WelvirioResUtil.obGetTypedResource(viewport, "Increment", (int)WelvirioRole.DDATA_XR, 2, false, true);
+    WelvirioObject page_increment = WelvirioResUtil.obGetTypedResource(viewport, "PageIncrement", (int)WelvirioRole.DDATA_XR, 2, false, true);
+    WelvirioObject slider_size = WelvirioResUtil.obGetTypedResource(viewport, "SliderSize", (int)WelvirioRole.DDATA_XR, 2, false, true);
+    WelvirioObject stateless = WelvirioResUtil.obGetTypedResource(viewport, "Stateless", (int)WelvirioRole.DDATA_XR, 2, false, true);
+    WelvirioObject granularity = WelvirioResUtil.obGetTypedResource(viewport, "Granularity", (int)WelvirioRole.DDATA_XR, 2, false, true);
 
     WelvirioObject value_last = new WelvirioDDataValue(null);
     value_last.a000a = "ValueLast";
@@ -78,8 +78,8 @@ internal class WelvirioNSliderHandler: WelvirioHandler
     WelvirioObject hdata = WelvirioIHUtil.CreateMessage(viewport);
     ((WelvirioViewport) viewport).hdata = hdata;
 
-    WelvirioResUtil.obSetTypedResourceGen(hdata, "Format", WelvirioRole.STRING_XR, "Slider", false, false);
-    WelvirioResUtil.obSetTypedResourceGen(hdata, "Origin", WelvirioRole.STRING_XR, viewport.a000a, false, false);
+    WelvirioResUtil.obSetTypedResourceGen(hdata, "Format", (int)WelvirioRole.STRING_XR, "Slider", false, false);
+    WelvirioResUtil.obSetTypedResourceGen(hdata, "Origin", (int)WelvirioRole.STRING_XR, viewport.a000a, false, false);
 
     if(value_param != null)
       ((WelvirioContainer) hdata).Add(value_param, 0, 0, null, null);
@@ -201,7 +201,7 @@ internal class WelvirioNSliderHandler: WelvirioHandler
     WelvirioObject msg = call_event.message;
 
     string action =
-       (string) WelvirioResUtil.obGetTypedResourceGen(msg, "Action", WelvirioRole.STRING_XR, true, false, false);
+       (string) WelvirioResUtil.obGetTypedResourceGen(msg, "Action", (int)WelvirioRole.STRING_XR, true, false, false);
 
     if(!WelvirioIHUtil.ProcessStandardActions(action, viewport, hdata))
       WelvirioIHUtil.SendParentMessage(viewport, msg);
@@ -228,16 +228,16 @@ internal class WelvirioNSliderHandler: WelvirioHandler
   suspend = true;
 
   WelvirioObject value_param = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata, "ValueParam",
-                     WelvirioRole.XFORMED_DDATA_XR, false, false, false);
+                     (int)WelvirioRole.XFORMED_DDATA_XR, false, false, false);
   if(value_param == null)
-    value_param = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata, "Value", WelvirioRole.XFORMED_DDATA_XR, true,
+    value_param = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata, "Value", (int)WelvirioRole.XFORMED_DDATA_XR, true,
                      false, false);
 
   WelvirioObject value_last = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata, "ValueLast",
-                     WelvirioRole.XFORMED_DDATA_XR, true, false, false);
+                     (int)WelvirioRole.XFORMED_DDATA_XR, true, false, false);
 
   WelvirioObject value_change = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata, "ValueChange",
-                     WelvirioRole.XFORMED_DDATA_XR, true, false, false);
+                     (int)WelvirioRole.XFORMED_DDATA_XR, true, false, false);
 
   // All three resources are looked up by name in hdata, which was built at initialize time. A
   // rename after that leaves them missing until the handler is reset.
@@ -275,7 +275,7 @@ internal class WelvirioNSliderHandler: WelvirioHandler
 
     // granulate
   WelvirioObject granularity = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata, "Granularity",
-                    WelvirioRole.XFORMED_DDATA_XR, false, false, false);
+                    (int)WelvirioRole.XFORMED_DDATA_XR, false, false, false);
 
   if(granularity == null)
     granularity = WelvirioGlobal.ScrollbarGranularity;
@@ -288,7 +288,7 @@ internal class WelvirioNSliderHandler: WelvirioHandler
 
     if(num_val != null)
     {
-      WelvirioUtil.FreeCacheObject(num_val, WelvirioRole.XFORMED_DDATA_XR);
+      WelvirioUtil.FreeCacheObject(num_val, (int)WelvirioRole.XFORMED_DDATA_XR);
       num_val = null;
     }
 
@@ -345,9 +345,9 @@ internal class WelvirioNSliderHandler: WelvirioHandler
   if(is_stateless == false)
   {
    WelvirioObject value_param = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata, "ValueParam",
-                      WelvirioRole.XFORMED_DDATA_XR, false, false, false);
+                      (int)WelvirioRole.XFORMED_DDATA_XR, false, false, false);
    if(value_param == null)
-     value_param = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata, "Value", WelvirioRole.XFORMED_DDATA_XR,
+     value_param = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata, "Value", (int)WelvirioRole.XFORMED_DDATA_XR,
                       true, false, false);
 
    if(value_param == null)
@@ -371,16 +371,16 @@ internal class WelvirioNSliderHandler: WelvirioHandler
   int diff = max - min;
 
    // set unit increment
-  increment = WelvirioResUtil.obGetTypedResource(hdata, "Increment", WelvirioRole.DDATA_XR, 2, false, false);
+  increment = WelvirioResUtil.obGetTypedResource(hdata, "Increment", (int)WelvirioRole.DDATA_XR, 2, false, false);
    // get scrollbar int increments
-  page_increment = WelvirioResUtil.obGetTypedResource(hdata, "PageIncrement", WelvirioRole.DDATA_XR, 2, false,
+  page_increment = WelvirioResUtil.obGetTypedResource(hdata, "PageIncrement", (int)WelvirioRole.DDATA_XR, 2, false,
                   false);
   // A positive PageIncrement takes precedence over SliderSize as the source of the thumb size.
   bool inc_decimal = page_increment != null && ((WelvirioDDataValue) page_increment).value > 0.0;
   if(inc_decimal)
     sizeval = page_increment;
   else
-    sizeval = WelvirioResUtil.obGetTypedResource(hdata, "SliderSize", WelvirioRole.DDATA_XR, 2, false, false);
+    sizeval = WelvirioResUtil.obGetTypedResource(hdata, "SliderSize", (int)WelvirioRole.DDATA_XR, 2, false, false);
 
   int vis;
 

@@ -65,14 +65,14 @@ namespace MiveMex
 
             case WelvirioCB.INIT:
                 
-                if (viewport.a000 != WelvirioObjectType.VIEWPORT)
+                if (viewport.a000 != (byte)WelvirioObjectType.VIEWPORT)
                 {
                     WelvirioGlobal.ErrorHandler("Invalid viewport of the handler.", 0, null);
                     return;
                 }
 
-                if (((WelvirioScreen)(((WelvirioViewport)viewport).screen)).widget_type != WelvirioWidgetType.TEXT_WIDGET &&
-                    ((WelvirioScreen)(((WelvirioViewport)viewport).screen)).widget_type != WelvirioWidgetType.PASSWORD_WIDGET)
+                if (((WelvirioScreen)(((WelvirioViewport)viewport).screen)).widget_type != (byte)WelvirioWidgetType.TEXT_WIDGET &&
+                    ((WelvirioScreen)(((WelvirioViewport)viewport).screen)).widget_type != (byte)WelvirioWidgetType.PASSWORD_WIDGET)
                 {
                     WelvirioGlobal.ErrorHandler("Invalid widget type for WelvirioNText handler.", 2, null);
                     return;
@@ -96,7 +96,7 @@ namespace MiveMex
                 {
                     text_obj =
                         WelvirioResUtil.obGetTypedResource(viewport, "TextObject",
-                                                      WelvirioObjectType.TEXT, SEARCH_RESOURCES, false, true);
+                                                      (int)WelvirioObjectType.TEXT, SEARCH_RESOURCES, false, true);
                     if (text_obj != null) // Init text_string_obj from it.
                     {
                         text_string_obj = ((WelvirioDataPoint)(((WelvirioText)(text_obj)).text_data_obj)).data_obj;
@@ -252,7 +252,7 @@ namespace MiveMex
 
                 // Enter and character filtering are hooked only for the single-line text widget.
                 // Password boxes get TextChanged only.
-                if (((WelvirioScreen)(((WelvirioViewport)viewport).screen)).widget_type == WelvirioWidgetType.TEXT_WIDGET)
+                if (((WelvirioScreen)(((WelvirioViewport)viewport).screen)).widget_type == (byte)WelvirioWidgetType.TEXT_WIDGET)
                     t.KeyPress += new System.Windows.Forms.KeyPressEventHandler(KeyPressCS);
 
                 /*
@@ -310,7 +310,7 @@ namespace MiveMex
                 if (input_format == WelvirioDefs.IFMT_INTEGER || input_format == WelvirioDefs.IFMT_DOUBLE)
                 {
                     value_obj = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj, "Value",
-                                                                            WelvirioObjectType.RESOURCE_REFERENCE, true, false, false);
+                                                                            (int)WelvirioObjectType.RESOURCE_REFERENCE, true, false, false);
 
                     // Only a change to the Value link decides whether the box is refreshed on the
                     // next CHANGE. A change made during keystroke checking is ignored so the
@@ -398,7 +398,7 @@ namespace MiveMex
             if (text_vp.a002)
                 text_string_obj =
                     (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen((WelvirioObject)((WelvirioViewport)text_vp).hdata, "TextString",
-                                                                WelvirioObjectType.RESOURCE_REFERENCE, true, false, false);
+                                                                (int)WelvirioObjectType.RESOURCE_REFERENCE, true, false, false);
             else
                 text_string_obj =
                     WelvirioResUtil.obGetTypedResource(text_vp, "TextString",
@@ -427,6 +427,25 @@ namespace MiveMex
             return GetText(((WelvirioScreen)(((WelvirioViewport)text_vp).screen)).widget);
         }
 
+        internal static string GetTextString(WelvirioObject text_vp) { return NGetTextString(text_vp); }
+
+        // The text viewport that last got the keyboard focus through SetFocus (null: none).
+        static WelvirioObject focus_vp;
+        internal static WelvirioObject GetFocus() { return focus_vp; }
+        internal static WelvirioObject FocusObject { get { return focus_vp; } }
+        // A press in a viewport gives it the keyboard focus (set_focus true).
+        internal static void XSetFocus(WelvirioObject vp, bool set_focus) { if (set_focus) SetFocus(vp); }
+        internal static void SetTextString(WelvirioObject text_vp, string string_cs, WelvirioObject change_vp)
+        {
+            NSetTextString(text_vp, string_cs, change_vp, true);
+        }
+        internal static void SetFocus(WelvirioObject text_vp)
+        {
+            focus_vp = text_vp;
+            if (text_vp != null)
+                ((Control)((WelvirioScreen)(((WelvirioViewport)text_vp).screen)).widget).Focus();
+        }
+
         [DebuggerHidden]
         internal static string NUpdateTextString(WelvirioObject viewport)
         {
@@ -441,7 +460,7 @@ namespace MiveMex
 
             text_string_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj, "TextString",
-                                                            WelvirioObjectType.RESOURCE_REFERENCE, true, false, false);
+                                                            (int)WelvirioObjectType.RESOURCE_REFERENCE, true, false, false);
 
             if (text_string_obj == null)
             {
@@ -468,7 +487,7 @@ namespace MiveMex
             WelvirioObject h;
 
             if (string_cs != null &&
-                ((WelvirioScreen)(((WelvirioViewport)text_vp).screen)).widget_type == WelvirioWidgetType.TEXT_WIDGET) // exclude \n \r 
+                ((WelvirioScreen)(((WelvirioViewport)text_vp).screen)).widget_type == (byte)WelvirioWidgetType.TEXT_WIDGET) // exclude \n \r 
             {
                 // A single-line box shows text only up to the first line break. A "\r" just before
                 // the "\n" is dropped too, so "ab\r\ncd" shows "ab".
@@ -637,7 +656,7 @@ namespace MiveMex
             string format_string;
             WelvirioObject input_format_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj, "InputFormat",
-                                                            WelvirioObjectType.RESOURCE_REFERENCE, false, false, false);
+                                                            (int)WelvirioObjectType.RESOURCE_REFERENCE, false, false, false);
 
             // A missing or null InputFormat gives 0, which is treated as plain text. An unknown
             // name gives IFMT_INVALID after an error report.
@@ -674,7 +693,7 @@ namespace MiveMex
             value_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj,
                              "Value",
-                             WelvirioObjectType.RESOURCE_REFERENCE,
+                             (int)WelvirioObjectType.RESOURCE_REFERENCE,
                              true, /* required */
                              false, /* server */
                              false /* local */);
@@ -691,7 +710,7 @@ namespace MiveMex
 
             vformat_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj, "ValueFormat",
-                                                            WelvirioObjectType.RESOURCE_REFERENCE,
+                                                            (int)WelvirioObjectType.RESOURCE_REFERENCE,
                                                             false, /* required */
                                                             false, /* server */
                                                             false /* local */);
@@ -796,7 +815,7 @@ namespace MiveMex
             invalid_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj,
                                              "InputInvalid",
-                                             WelvirioObjectType.RESOURCE_REFERENCE,
+                                             (int)WelvirioObjectType.RESOURCE_REFERENCE,
                                              true, /* required */
                                              false, /* server */
                                              false /* local */);
@@ -804,7 +823,7 @@ namespace MiveMex
             value_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj,
                                              "Value",
-                                             WelvirioObjectType.RESOURCE_REFERENCE,
+                                             (int)WelvirioObjectType.RESOURCE_REFERENCE,
                                              true, /* required */
                                              false, /* server */
                                              false /* local */);
@@ -902,7 +921,7 @@ namespace MiveMex
             min_val_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj,
                                              "MinValue",
-                                             WelvirioObjectType.RESOURCE_REFERENCE,
+                                             (int)WelvirioObjectType.RESOURCE_REFERENCE,
                                              false, /* required */
                                              false, /* server */
                                              false /* local */);
@@ -916,7 +935,7 @@ namespace MiveMex
             max_val_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj,
                                              "MaxValue",
-                                             WelvirioObjectType.RESOURCE_REFERENCE,
+                                             (int)WelvirioObjectType.RESOURCE_REFERENCE,
                                              false, /* required */
                                              false, /* server */
                                              false /* local */);
@@ -1004,7 +1023,7 @@ namespace MiveMex
             enforce_range_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj,
                                              "EnforceRange",
-                                             WelvirioObjectType.RESOURCE_REFERENCE,
+                                             (int)WelvirioObjectType.RESOURCE_REFERENCE,
                                              false, /* required */
                                              false, /* server */
                                              false /* local */);
@@ -1025,7 +1044,7 @@ namespace MiveMex
         {
             WelvirioObject new_value_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj, "NewInput",
-                                                            WelvirioObjectType.RESOURCE_REFERENCE,
+                                                            (int)WelvirioObjectType.RESOURCE_REFERENCE,
                                                             true, /* required */
                                                             false, /* server */
                                                             false /* local */);
@@ -1043,7 +1062,7 @@ namespace MiveMex
         {
             WelvirioObject new_value_obj =
                 (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(message_obj, "NewInput",
-                                                            WelvirioObjectType.RESOURCE_REFERENCE, true, false, false);
+                                                            (int)WelvirioObjectType.RESOURCE_REFERENCE, true, false, false);
 
             if (new_value_obj == null)
             {

@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 namespace MiveMex 
 {
 [DebuggerDisplay("Name={a000a} WelvirioType={(WelvirioObjectType)a000}")]
-public abstract class WelvirioObject
+public abstract partial class WelvirioObject
 {
 internal byte obj_type { get => a000; set => a000 = value; }
 internal byte object_type { get => a000; set => a000 = value; }
@@ -50,6 +50,28 @@ internal bool changed { get => a009; set => a009 = value; }
 internal bool obChanged { get => a009; set => a009 = value; }
 internal bool geom_changed { get => a009; set => a009 = value; }
 internal bool marked { get => a017; set => a017 = value; }
+internal byte obj_class { get => a025; set => a025 = value; }
+internal byte ob_class { get => a025; set => a025 = value; }
+internal byte ob_group { get => a025; set => a025 = value; }
+internal byte instance_type { get => a025; set => a025 = value; }
+internal byte obj_flags { get => a025; set => a025 = value; }
+internal bool is_visible { get => a021; set => a021 = value; }
+internal bool displayed { get => a021; set => a021 = value; }
+internal bool geom_change { get => a009; set => a009 = value; }
+internal int ref_count { get => a028; set => a028 = value; }
+internal string StringValue { get => ((WelvirioSDataValue)this).value; set => ((WelvirioSDataValue)this).value = value; }
+// State the subclasses and helpers read by these names only; each is its own flag or value.
+internal bool di_created, bounds_change, needs_set, size_cached, xf_valid, setup_flag, reset_initialize, is_di_resource, change_notify;
+internal bool up_to_date, is_3d, generated, is_valid, is_dynamic_load, is_constrained, hi_active, cn_initialized, recalc;
+internal bool obUpToDate, obChangedOutside, no_draw, inside_mult, force_full_setup, bounds_dirty;
+internal int rotatable, obj_attrs, obMaxLength, obSubType, selector, save_index;
+internal byte ref_type, sort_type, smoothing;
+internal WelvirioObject partial_list;
+internal byte category { get => a025; set => a025 = value; }
+internal bool hsetup_done { get => a002; set => a002 = value; }
+internal bool display_setup_done { get => a004; set => a004 = value; }
+internal bool reset_bounds, is_hi_resource, di_valid, new_data_point, needs_recreate, in_update, in_change, geometry_valid, force_change, extent_flag;
+internal WelvirioContainerType container_type { get { return (WelvirioContainerType)a000; } }
 public const int MAJOR_VERSION = 3;
 public const int MINOR_VERSION = 4;
 public const double COORD_MAPPING_ADJ = 0.5;

@@ -6,6 +6,9 @@ namespace MiveMex
     public enum WelvirioOrientation
     {
         HORIZONTAL = 0,
-        VERTICAL = 1
+        VERTICAL = 1,
+        NORMAL = 0,
+        UP = 3,
+        DOWN = 2
     }
 }

@@ -6,6 +6,8 @@ namespace MiveMex
     public enum WelvirioParallType
     {
         PA_PA = 0,
-        RECT_PA = 1
+        RECT_PA = 1,
+        WELVIRIO_NORMAL_PARALLELOGRAM = 0,
+        WELVIRIO_RECTANGLE = 1
     }
 }

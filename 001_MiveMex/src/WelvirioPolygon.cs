@@ -4,6 +4,9 @@ namespace MiveMex
 {
     public class WelvirioPolygon : WelvirioDrawable, WelvirioInterface, WelvirioContainer
     {
+        // The path the path attributes go to, and this file's name for the inherited change flag.
+        internal WelvirioObject path;
+        bool geometry_changed { get => a009; set => a009 = value; }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal WelvirioObject edge_color;
@@ -46,7 +49,7 @@ namespace MiveMex
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal double cos_a;
-        public WelvirioPolygon(int size_p, WelvirioObject pt_array_p)
+        public WelvirioPolygon(int size_p, WelvirioObject pt_array_p = null)
         {
             obID = 8;
             obSubType = 3;

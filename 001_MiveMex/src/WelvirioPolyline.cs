@@ -14,6 +14,8 @@ namespace MiveMex
   public class WelvirioPolyline : WelvirioDrawable, WelvirioInterface
   {
     // Object type of a reference.
+    // Open types of a polygon's outline (WelvirioOpenType): closed, open, and the continuous tail.
+    internal const int CLOSED = 0, OPEN = 1, CONTINUOUS = 2;
     private const int REFERENCE_OBJ_TYPE = 3;
     // Object type of a list.
     private const int LIST_OBJ_TYPE = 10;

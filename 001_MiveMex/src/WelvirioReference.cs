@@ -37,6 +37,8 @@ namespace MiveMex
 		internal Encoding charset;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		internal int ref_count;
+		// The rebind array a clone through this reference fills and the next clone reuses.
+		internal WelvirioObject a128;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		internal bool enable_cache = false, used_cache = false;
 
@@ -520,7 +522,7 @@ namespace MiveMex
 			}
 			
 			// Notify the hierarchy viewer.
-			WelvirioCallback hierarchy_viewer_vp;
+			WelvirioObject hierarchy_viewer_vp;
 			
 			hierarchy_viewer_vp = null;
 			if (WelvirioGlobal.hierarchy_cb != null)

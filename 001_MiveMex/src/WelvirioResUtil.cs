@@ -4,7 +4,7 @@ using System.Diagnostics;
 
 namespace MiveMex
 {
-internal class WelvirioResUtil
+internal partial class WelvirioResUtil
 {
 	// cache object types
 	private const int CACHE_DOUBLE = 4;

@@ -22,9 +22,14 @@ namespace MiveMex
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		internal WelvirioObject object_cs;
 
+		// Link types, and the attribute ids of ResRefAttrTable.
+		internal const int WELVIRIO_ALWAYS = 0, WELVIRIO_ONCE = 1;
+		const int WELVIRIO_FROM_NAME_TYPE = 165, WELVIRIO_TO_NAME_TYPE = 166, WELVIRIO_LINK_TYPE_TYPE = 167,
+			WELVIRIO_OBJECT_CS_TYPE = 168;
+
 		public WelvirioResourceReference(string from_name_p, string to_name_p, WelvirioObject object_p)
 		{
-			a000 = WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
+			a000 = (byte)WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
 			a025 = 0;
 			obCreate();
 
@@ -46,7 +51,7 @@ namespace MiveMex
 		[DebuggerHidden]
 		internal WelvirioResourceReference(WelvirioMessage msg)
 		{
-			a000 = WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
+			a000 = (byte)WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
 			a025 = 0;
 
 			rrReadWrite(msg);
@@ -104,7 +109,7 @@ namespace MiveMex
 					WelvirioGlobal.ErrorHandler("Recursive alias usage!", 0x2, null);
 					return 0;
 				}
-				object_cs = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(WelvirioHUtil.obGetParent(this), to_name, WelvirioObjectType.WELVIRIO_RESOURCE_OBJECT, true, false, false);
+				object_cs = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(WelvirioHUtil.obGetParent(this), to_name, (int)WelvirioObjectType.WELVIRIO_RESOURCE_OBJECT, true, false, false);
 			}
 
 			return 0;
@@ -156,7 +161,7 @@ namespace MiveMex
 								}
 							}
 
-							((WelvirioFindResMessage)msg).a067 = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(((WelvirioFindResMessage)msg).a069, to_name, WelvirioObjectType.WELVIRIO_RESOURCE_OBJECT, false, false, false);
+							((WelvirioFindResMessage)msg).a067 = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(((WelvirioFindResMessage)msg).a069, to_name, (int)WelvirioObjectType.WELVIRIO_RESOURCE_OBJECT, false, false, false);
 						}
 					}
 				}
@@ -175,15 +180,15 @@ namespace MiveMex
 						to_obj = object_cs;
 					else to_obj =
 						(WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(((WelvirioFindResMessage)msg).a069, to_name,
-					  WelvirioObjectType.WELVIRIO_RESOURCE_OBJECT, false, false, false);
+					  (int)WelvirioObjectType.WELVIRIO_RESOURCE_OBJECT, false, false, false);
 
 					// to_obj is null if the object is not found in local hierarchy.
 					if (to_obj != null)
 					{
-						if (to_obj.a000 == WelvirioObjectType.WELVIRIO_DATA_POINT)
+						if (to_obj.a000 == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
 							to_obj = ((WelvirioDataPoint)to_obj).data_obj;
 
-						if (to_obj.a000 != WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE || to_obj.a000b)
+						if (to_obj.a000 != (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE || to_obj.a000b)
 							children_array.a000b = true;
 					}
 				}

@@ -15,6 +15,10 @@ namespace MiveMex
         GDATA_XR = 7,
         DDATA_XR = 8,
         SDATA_XR = 9,
-        MAX_XR = 10
+        MAX_XR = 10,
+        // Names other files use for the same roles.
+        XFORMED_DDATA_XR = 8,
+        STRING_XR = 9,
+        INTEGER_XR = 8
     }
 }

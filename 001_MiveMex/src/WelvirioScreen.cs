@@ -64,6 +64,13 @@ namespace MiveMex
   internal int thickness_hint;
 
   internal byte widget_type;
+  // This file's name for the inherited object class, and the screen's own first-DI-setup flag.
+  byte obj_prec { get => a025; set => a025 = value; }
+  internal bool was_DI_processed;
+  // Widget types the native slider handler drives: the vertical ones (_R, _BR) count upwards, so their
+  // position is flipped.
+  internal const int WELVIRIO_SCROLLBAR = WelvirioObject.SW_H_SCROLLBAR, WELVIRIO_SCROLLBAR_R = WelvirioObject.SW_V_SCROLLBAR,
+    WELVIRIO_SCROLLBAR_BR = WelvirioObject.SW_V_SLIDER, WELVIRIO_SCROLLBAR_BL = WelvirioObject.SW_H_SLIDER;
   internal byte top_shell_type;
   internal WelvirioObject shadow_thickness_obj;
 
@@ -84,6 +91,8 @@ namespace MiveMex
 
   /***** State *****/
   internal WelvirioObject ps_draw;   /* PS draw structure pointer */
+  internal WelvirioObject ps_output { get => ps_draw; set => ps_draw = value; }
+  internal WelvirioObject a035 { get => ps_draw; set => ps_draw = value; }
   internal int stream_type;
 
 
@@ -148,7 +157,7 @@ namespace MiveMex
      // messages to them without null checks.
      if(connection_p != null) 
             connection = connection_p;
-     else connection = new WelvirioConnection(null);
+     else connection = new WelvirioConnection((string)null);
 
      if(xform_p != null) 
             screen_xform = xform_p;

@@ -65,7 +65,7 @@ namespace MiveMex
     //==========================================================================
     public WelvirioSeries( WelvirioObject mult_obj_p, WelvirioObject path_xform_p )
     {
-      ob_type = WelvirioObjectType.WELVIRIO_SERIES;
+      ob_type = (byte)WelvirioObjectType.WELVIRIO_SERIES;
       ob_class = 3;
       obCreate();
 
@@ -95,10 +95,10 @@ namespace MiveMex
       {
 	path_xform = new WelvirioXform( WelvirioRole.GEOM_XR, WelvirioXformType.PATH_XF, null, null );
       }
-      else if( path_xform.ob_type == WelvirioObjectType.WELVIRIO_XFORM )
+      else if( path_xform.ob_type == (byte)WelvirioObjectType.WELVIRIO_XFORM )
       {
       }
-      else if( path_xform.ob_type == WelvirioObjectType.WELVIRIO_GROUP || path_xform.ob_type == WelvirioObjectType.WELVIRIO_LIST )
+      else if( path_xform.ob_type == (byte)WelvirioObjectType.WELVIRIO_GROUP || path_xform.ob_type == (byte)WelvirioObjectType.WELVIRIO_LIST )
       { // Wrap into an Xform.
 	path_xform = new WelvirioXform( WelvirioRole.GEOM_XR, WelvirioXformType.PATH_XF, path_xform, null );
       }
@@ -118,7 +118,7 @@ namespace MiveMex
     }
     WelvirioSeries( WelvirioObject orig_obj, WelvirioMessage msg )
     {
-      ob_type = WelvirioObjectType.WELVIRIO_SERIES;
+      ob_type = (byte)WelvirioObjectType.WELVIRIO_SERIES;
       ob_class = 3;
       limit = ((WelvirioSeries)orig_obj).limit;
 
@@ -180,7 +180,7 @@ namespace MiveMex
     [DebuggerHidden]
     internal WelvirioSeries( WelvirioMessage msg )
     {
-      ob_type = WelvirioObjectType.WELVIRIO_SERIES;
+      ob_type = (byte)WelvirioObjectType.WELVIRIO_SERIES;
       ob_class = 3;
       pmReadWrite( msg );
     }
@@ -512,7 +512,7 @@ namespace MiveMex
       WelvirioMessage emsg = WelvirioUtil.NewMessage( WelvirioMessageType.WELVIRIO_DI_SETUP );
       ( (WelvirioDataPoint) path_factor_obj ).data_obj.obSendMessage( emsg );
       ( (WelvirioDataPoint) pos_type_obj ).data_obj.obSendMessage( emsg );
-      WelvirioUtil.FreeCacheObject( emsg, WelvirioObjectType.WELVIRIO_TRAV_MESSAGE );
+      WelvirioUtil.FreeCacheObject( emsg, (int)WelvirioObjectType.WELVIRIO_TRAV_MESSAGE );
       emsg = null;
 
       int path_factor = (int) ( (WelvirioDDataValue) ( (WelvirioDataPoint) path_factor_obj ).data_obj ).xf_value;
@@ -803,7 +803,7 @@ namespace MiveMex
               emsg = WelvirioUtil.NewMessage( WelvirioMessageType.WELVIRIO_DI_SETUP );
               val1.obSendMessage( emsg );
               val2.obSendMessage( emsg );
-              WelvirioUtil.FreeCacheObject( emsg, WelvirioObjectType.WELVIRIO_TRAV_MESSAGE );
+              WelvirioUtil.FreeCacheObject( emsg, (int)WelvirioObjectType.WELVIRIO_TRAV_MESSAGE );
               emsg = null;
             }
 
@@ -929,7 +929,7 @@ namespace MiveMex
           matrix.obChangeUntilGen( null, this );
       }
 
-      WelvirioUtil.FreeCacheObject( auxmsg, WelvirioObjectType.WELVIRIO_TRAV_MESSAGE );
+      WelvirioUtil.FreeCacheObject( auxmsg, (int)WelvirioObjectType.WELVIRIO_TRAV_MESSAGE );
       auxmsg = null;
 
       switch( pos_type )
@@ -970,11 +970,11 @@ namespace MiveMex
 
       switch( object_cs.ob_type )
       {
-          case WelvirioObjectType.WELVIRIO_SERIES:
+          case (byte)WelvirioObjectType.WELVIRIO_SERIES:
               factor = (int) ( (WelvirioDDataValue) ( (WelvirioDataPoint) ( (WelvirioSeries) object_cs ).path_factor_obj ).data_obj ).value;
               integer = ( (WelvirioSeries) object_cs ).integer_range;
               break;
-          case WelvirioObjectType.WELVIRIO_POLYLINE:
+          case (byte)WelvirioObjectType.WELVIRIO_POLYLINE:
               factor = (int) ( (WelvirioDDataValue) ( (WelvirioDataPoint) ( (WelvirioPolyline) object_cs ).path_factor_obj ).data_obj ).value;
               integer = ( (WelvirioPolyline) object_cs ).integer_range;
               break;
@@ -990,41 +990,41 @@ namespace MiveMex
         factor = 1;
       }
 
-      if( drawn_obj.ob_type == WelvirioObjectType.WELVIRIO_LIST )
+      if( drawn_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_LIST )
         ( (WelvirioList) drawn_obj ).current_index = ( (WelvirioList) drawn_obj ).start;
       else
         ( (WelvirioDynArray) drawn_obj ).current_index = -1;
 
-      for( j = ( drawn_obj.ob_type == WelvirioObjectType.WELVIRIO_LIST ? ( (WelvirioList) drawn_obj ).size : ( (WelvirioDynArray) drawn_obj ).size ), i = 0;
+      for( j = ( drawn_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_LIST ? ( (WelvirioList) drawn_obj ).size : ( (WelvirioDynArray) drawn_obj ).size ), i = 0;
            i < j; i++ )
       {
-	shifted_value = drawn_obj.ob_type == WelvirioObjectType.WELVIRIO_LIST ? (WelvirioObject) ( (WelvirioList) drawn_obj ).lsGetElemSetNext() :
+	shifted_value = drawn_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_LIST ? (WelvirioObject) ( (WelvirioList) drawn_obj ).lsGetElemSetNext() :
 	  (WelvirioObject) ( (WelvirioDynArray) drawn_obj ).array[( (WelvirioDynArray) drawn_obj).current_index=( (WelvirioDynArray) drawn_obj).current_index+1];
 
-        if( shifted_value.ob_type == WelvirioObjectType.WELVIRIO_DATA_POINT )
+        if( shifted_value.ob_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT )
           shifted_value = ( (WelvirioDataPoint) shifted_value ).data_obj;
 
         if( !shifted_value.is_dynamic_load )
           break;
 
         mult_val = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen( shifted_value, "$MValue",
-	    WelvirioObjectType.WELVIRIO_GDATA_POINT, false, false, false );
+	    (int)WelvirioObjectType.WELVIRIO_GDATA_POINT, false, false, false );
 
         if( mult_val == null )
           break;
 
         switch( mult_val.ob_type )
         {
-          case WelvirioObjectType.WELVIRIO_DATA_VALUE:
+          case (byte)WelvirioObjectType.WELVIRIO_DATA_VALUE:
             switch( ( (WelvirioDataValue) mult_val ).type )
             {
-                case WelvirioValueType.WELVIRIO_D_DOUBLE:
+                case (byte)WelvirioValueType.WELVIRIO_D_DOUBLE:
                   set_value = true;
                   ( (WelvirioDDataValue) mult_val ).value = i / (double) factor + add_shift;
                   break;
 
                 // A color resource is reported but not assigned, and the loop goes on.
-                case WelvirioValueType.WELVIRIO_D_COLOR:
+                case (byte)WelvirioValueType.WELVIRIO_D_COLOR:
 		  WelvirioGlobal.ErrorHandler( "Color Palettes with Series are not supported in Java - explode the Series.", WelvirioErrorLevel.WELVIRIO_PROGRAMMER, null );
                   if( polyline_val == null && ( (WelvirioViewported) drawn_obj ).viewport == null )
                     WelvirioGlobal.ErrorHandler( "Color object is required.", WelvirioErrorLevel.WELVIRIO_PROGRAMMER, null );
@@ -1058,7 +1058,7 @@ namespace MiveMex
       case 123:
         return scale_factor_obj;
       case 66:
-        return  WelvirioUtil.NewDoubleValue( (double) has_resources );
+        return  WelvirioUtil.NewDoubleValue( has_resources ? 1.0 : 0.0 );
       case 142:
         return drawn_obj;
       case 56:
@@ -1108,7 +1108,7 @@ namespace MiveMex
       case 71:
         // An existing data point is updated in place, so anything that refers to it sees the
         // change. Otherwise the object is replaced, and true means it was non-null.
-        if ( pos_type_obj != null &&  pos_type_obj.ob_type == WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  pos_type_obj,  attr);
+        if ( pos_type_obj != null &&  pos_type_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  pos_type_obj,  attr);
         return !(( pos_type_obj = ( WelvirioObject) attr) == null);
       case 72:
         map_coord = (byte)((WelvirioDouble)attr).dvalue;
@@ -1123,7 +1123,7 @@ namespace MiveMex
         scale_z = ((int)((WelvirioDouble) attr).dvalue != 0);
         return true;
       case 123:
-        if ( scale_factor_obj != null &&  scale_factor_obj.ob_type == WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  scale_factor_obj,  attr);
+        if ( scale_factor_obj != null &&  scale_factor_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  scale_factor_obj,  attr);
         return !(( scale_factor_obj = ( WelvirioObject) attr) == null);
       case 76:
         dont_use_path = ((int)((WelvirioDouble) attr).dvalue != 0);
@@ -1138,28 +1138,28 @@ namespace MiveMex
         clone_type = (byte)((WelvirioDouble)attr).dvalue;
         return true;
       case 103:
-        if ( log_type_obj != null &&  log_type_obj.ob_type == WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  log_type_obj,  attr);
+        if ( log_type_obj != null &&  log_type_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  log_type_obj,  attr);
         return !(( log_type_obj = ( WelvirioObject) attr) == null);
       case 52:
         path_xform = (WelvirioObject) attr;
         return true;
       case 53:
-        if ( path_factor_obj != null &&  path_factor_obj.ob_type == WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  path_factor_obj,  attr);
+        if ( path_factor_obj != null &&  path_factor_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  path_factor_obj,  attr);
         return !(( path_factor_obj = ( WelvirioObject) attr) == null);
       case 81:
-        if ( minor_factor_obj != null &&  minor_factor_obj.ob_type == WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  minor_factor_obj,  attr);
+        if ( minor_factor_obj != null &&  minor_factor_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  minor_factor_obj,  attr);
         return !(( minor_factor_obj = ( WelvirioObject) attr) == null);
       case 56:
         mult_obj = (WelvirioObject) attr;
         return true;
       case 82:
-        if ( shift_obj != null &&  shift_obj.ob_type == WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  shift_obj,  attr);
+        if ( shift_obj != null &&  shift_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  shift_obj,  attr);
         return !(( shift_obj = ( WelvirioObject) attr) == null);
       case 129:
-        if ( inversed_obj != null &&  inversed_obj.ob_type == WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  inversed_obj,  attr);
+        if ( inversed_obj != null &&  inversed_obj.ob_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT ) return WelvirioAttribute.SetAttr(  inversed_obj,  attr);
         return !(( inversed_obj = ( WelvirioObject) attr) == null);
       case 66:
-        has_resources = (byte)((WelvirioDouble)attr).dvalue;
+        has_resources = ((WelvirioDouble)attr).dvalue != 0.0;
         return true;
       case 142:
         drawn_obj = (WelvirioObject) attr;

@@ -10,6 +10,8 @@ namespace MiveMex
     {
         DATA_TAG = 1,
         EXPORT_TAG = 2,
-        EXPORT_DYN_TAG = 4
+        EXPORT_DYN_TAG = 4,
+        ATTR_TAG = 2,
+        LOGIC_TAG = 4
     }
 }

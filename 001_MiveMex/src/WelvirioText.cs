@@ -6,6 +6,11 @@ namespace MiveMex {
 	/// itself in a fixed field order, and exposes its parts through numeric attribute ids.
 	/// </summary>
 	public class WelvirioText : WelvirioDrawable, WelvirioInterface {
+		// This file's names for inherited fields: subtype, redraw-queued flag, set-up flag, rendering attribute.
+		byte obj_subtype { get => a025; set => a025 = value; }
+		bool redraw { get => a013; set => a013 = value; }
+		bool is_initialized { get => a002; }
+		WelvirioObject render_attr { get => rendering_attr; set => rendering_attr = value; }
 
 		private const byte FIXED_TEXT = 1;
 		private const byte FIT_TO_BOX_TEXT = 2;

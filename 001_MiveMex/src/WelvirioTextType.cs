@@ -8,6 +8,7 @@ namespace MiveMex
         FIXED_TEXT = 1,
         AUTOSCALED_TEXT = 2,
         SCROLLED_TEXT = 3,
-        SPACED_TEXT = 4
+        SPACED_TEXT = 4,
+        TEXT_TYPE_DEFAULT = 1
     }
 }

@@ -9,7 +9,8 @@ using System.Net;
 using System.Text;
 
 namespace MiveMex {
- internal class WelvirioUtil {
+ internal partial class WelvirioUtil {
+  internal const int TRUE = 1, FALSE = 0;
   private static NumberFormatInfo number_format = null;
   private static StringBuilder string_builder = null;
   internal static System.Net.Cache.HttpRequestCachePolicy no_cache_policy = null,

@@ -6,7 +6,7 @@ namespace MiveMex;
 //
 //	Viewport ("vp") object.
 //
-public class WelvirioViewport : WelvirioDrawable, WelvirioInterface, WelvirioContainer
+public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, WelvirioContainer
 {
 
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -928,7 +928,7 @@ public class WelvirioViewport : WelvirioDrawable, WelvirioInterface, WelvirioCon
     else
     {
       // Create default built-in scrollbars if the scrollbar resource files were not found.
-      scrollbar = new WelvirioViewport( null );
+      scrollbar = new WelvirioViewport( (WelvirioObject) null );
       ( (WelvirioScreen) ( (WelvirioViewport) scrollbar ).screen ).widget_type = (byte) widget_type;
       ( (WelvirioScreen) ( (WelvirioViewport) scrollbar ).screen ).double_buffering_hint = false;
     }

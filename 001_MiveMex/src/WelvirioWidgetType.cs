@@ -35,6 +35,7 @@ namespace MiveMex
         MULTI_LIST_WIDGET = 0x1b,
         EXT_LIST_WIDGET = 0x1c,
         DIALOG_AREA_WIDGET = 0x1d,
-        MAX_WIDGET_TYPE = 30
+        MAX_WIDGET_TYPE = 30,
+        PASSWORD_WIDGET = 0x13
     }
 }

@@ -6,6 +6,9 @@ namespace MiveMex
 {
 	internal class WelvirioXDraw
 	{
+		// Draw modes (0 edge, 1 fill, 2 clip path), and the PostScript line cap and join codes.
+		internal const int DRAW = 0, FILL = 1, CLIP = 2, DRAW_LINE = 0, DRAW_FILL = 1;
+		internal const int NOT_LAST = 0, BUTT_CAP = 1, PROJECTING_CAP = 2, MITER_JOIN = 0, ROUND_JOIN = 1, BEVEL_JOIN = 2;
 		internal static int points_buf_size=0;
 		internal static int points_buf_curr_size=0;
 		internal static float[] x_points_buf=null;

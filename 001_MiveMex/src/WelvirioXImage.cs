@@ -171,16 +171,16 @@ internal static WelvirioObject imMatch( WelvirioObject image )
 
  // Container type 10 is walked as a list from its start; any other type is walked as a dynamic
  // array whose index is pre-incremented from -1.
- size = WelvirioGlobal.image_array.container_type == 10 ? ((WelvirioList)WelvirioGlobal.image_array).size : ((WelvirioDynArray)WelvirioGlobal.image_array).size;
+ size = (int) WelvirioGlobal.image_array.container_type == 10 ? ((WelvirioList)WelvirioGlobal.image_array).size : ((WelvirioDynArray)WelvirioGlobal.image_array).size;
 
- if( WelvirioGlobal.image_array.container_type == 10 )
+ if( (int) WelvirioGlobal.image_array.container_type == 10 )
   ((WelvirioList)WelvirioGlobal.image_array).current_index = ((WelvirioList)WelvirioGlobal.image_array).start;
  else
   ((WelvirioDynArray)WelvirioGlobal.image_array).current_index = -1;
 
  for( int i = 0; i < size; i++ )
  {
-  if( WelvirioGlobal.image_array.container_type != 10 )
+  if( (int) WelvirioGlobal.image_array.container_type != 10 )
    real_image = (WelvirioObject) ((WelvirioDynArray)WelvirioGlobal.image_array).array[ ++((WelvirioDynArray)WelvirioGlobal.image_array).current_index ];
   else
    real_image = (WelvirioObject) ((WelvirioList)WelvirioGlobal.image_array).lsGetElemSetNext();

@@ -3450,7 +3450,7 @@ internal class WelvirioXScreen
 		    // On a chart the press position decides which axes can be dragged; outside any drag
 		    // region the gesture is dropped.
 		    if (drag_region != WelvirioChart.DRAG_NONE)
-			((WelvirioViewport)viewport).zoom_mode |= drag_region;
+			((WelvirioViewport)viewport).zoom_mode |= (byte) drag_region;
 		    else
 		    {
 			((WelvirioViewport)viewport).zoom_mode = WelvirioViewport.ZOOM_OFF;

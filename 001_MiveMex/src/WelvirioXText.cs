@@ -122,7 +122,7 @@ namespace MiveMex
       // The clone becomes the shared real font; the reference font keeps no name afterwards,
       // because full_name is moved rather than copied.
       real_font = (font == null) ? null : font.obCloneTop
-	(WelvirioObjectType.INDEPENDENT_GROUP, null);
+	((int)WelvirioObjectType.INDEPENDENT_GROUP, null);
 
       ((WelvirioFont) real_font).is_reference = false;
       ((WelvirioFont) real_font).full_name = ((WelvirioFont) font).full_name;
@@ -469,7 +469,7 @@ namespace MiveMex
       text_char_width = ((WelvirioFont) real_font).width;
       text_char_height = ((WelvirioFont) real_font).height;
 
-      int direction = (int) ((WelvirioDDataPoint) ((WelvirioText) object_cs).direction_obj).xf_value;
+      WelvirioOrientation direction = (WelvirioOrientation) (int) ((WelvirioDDataPoint) ((WelvirioText) object_cs).direction_obj).xf_value;
       int anchoring = (int) ((WelvirioDDataPoint) ((WelvirioText) object_cs).anchoring_obj).xf_value;
       // Anchoring packs the horizontal anchor in the low nibble and the vertical anchor in the
       // next one; for example, 0x21 gives ha 1 and va 2.
@@ -666,7 +666,7 @@ namespace MiveMex
 		case (int) WelvirioStreamType.PS_STREAM:
 		  WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).a056, x + shadow_x_offset, y + shadow_y_offset,
 					      ((WelvirioText) object_cs).char_array, ix,
-					      l_length, direction, fill_gradient);
+					      l_length, (int) direction, fill_gradient);
 		  break;
 		}
 	    }
@@ -787,7 +787,7 @@ namespace MiveMex
 		  if (l_length > 0)
 		    WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).a056, x0 + shadow_x_offset,
 						y + shadow_y_offset, ((WelvirioText) object_cs).char_array,
-						ix, l_length, direction, fill_gradient);
+						ix, l_length, (int) direction, fill_gradient);
 		}
 		else
                 {
@@ -850,7 +850,7 @@ namespace MiveMex
 		  WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).a056, x0 + shadow_x_offset,
 					      y + shadow_y_offset,
 					      ((WelvirioText) object_cs).char_array,
-					      ix + j, l_length, direction, fill_gradient);
+					      ix + j, l_length, (int) direction, fill_gradient);
 		  break;
 		}
 	      }
@@ -995,7 +995,7 @@ namespace MiveMex
 	      case (int) WelvirioStreamType.PS_STREAM:
 		WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).a056, x + shadow_x_offset, y + shadow_y_offset,
 					    ((WelvirioText) object_cs).char_array,
-					    ix + j, l_length, direction, fill_gradient);
+					    ix + j, l_length, (int) direction, fill_gradient);
 		break;
 	      }
           }
@@ -1098,7 +1098,7 @@ namespace MiveMex
 					      x + shadow_x_offset, y + shadow_y_offset,
 					      ((WelvirioText) object_cs).char_array,
 					      ix + text_start_index,
-					      l_length, direction, fill_gradient);
+					      l_length, (int) direction, fill_gradient);
 		  break;
 		}
 	    }

@@ -6,7 +6,7 @@ using System.Threading;
 namespace MiveMex
 {
 /// Internal class
-class WelvirioXTooltip
+partial class WelvirioXTooltip
 {
 internal static object TooltipTimer = null;
 internal static int TooltipTimerRefCount = 0;
@@ -146,7 +146,7 @@ for (int index = 0; index < num_objs; index++)
                         ((WelvirioDynArray) obj_array).array[++
                                     ((WelvirioDynArray) obj_array).current_index];
         else
-            object_cs = ((WelvirioList) obj_array).lsGetElemSetNext();
+            object_cs = (WelvirioObject) ((WelvirioList) obj_array).lsGetElemSetNext();
         
         // Objects no longer in use are skipped rather than ending the walk.
         if (! object_cs.a002) /* used */

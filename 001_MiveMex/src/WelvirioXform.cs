@@ -37,6 +37,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     private const byte DIVIDE_XF = 23;
     private const byte TRANSFER_XF = 24;
     private const byte RANGE_XF = 25;
+    internal const byte CONVERSION_XFORM = RANGE_XF; // the range conversion of a handler's value
     private const byte THRESHOLD_XF = 26;
     private const byte SIMPLE_SCALE_XF = 27;
     private const byte SCALE_XY_XF = 28;

@@ -50,6 +50,16 @@ namespace MiveMex
         RANGE_CONVERSION_XF = 0x33,
         IDENTITY_XF = 0x34,
         LINEAR3_XF = 0x35,
-        MAX_XFORM_TYPE = 0x36
+        MAX_XFORM_TYPE = 0x36,
+        // Names other files use; the path, map and GIS transforms take the unused codes.
+        MATRIX = 5,
+        SCALE_XF = 14,
+        UTM_INVERSED_XF = 19,
+        CONCATENATE_GIS_XF = 29,
+        LINEAR_PATH_XF = 34,
+        MAP_X_XF = 38,
+        MAP_Y_XF = 39,
+        MAP_Z_XF = 0x32,
+        INVERSED_MATRIX_XF = 0x37
     }
 }

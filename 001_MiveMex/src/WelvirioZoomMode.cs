@@ -7,6 +7,7 @@ namespace MiveMex
     {
         DRAWING_ZOOM_MODE = 0,
         GIS_ZOOM_MODE = 1,
-        CHART_ZOOM_MODE = 2
+        CHART_ZOOM_MODE = 2,
+        ORIGINAL_ZOOM_MODE = 0
     }
 }

@@ -37,6 +37,8 @@ public class WelvirioEdge: WelvirioDrawable, WelvirioInterface, WelvirioContaine
   internal WelvirioObject pt_array;
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
   internal WelvirioObject drawn_obj;
+  // The change messages this edge starts carry the edge itself as their origin.
+  WelvirioObject change_origin { get => this; }
 
   public WelvirioEdge( WelvirioObjectType type_p, int size_p,
        WelvirioObject drawn_obj_p, WelvirioObject pt_array_p )

@@ -143,15 +143,18 @@ namespace DatabaseLinker
                 return;
             string table = comboBox_Tables.SelectedItem.ToString();
             DataTable columns = DataLayer.GetColumns(new DataObject(_connection, _schemaType, new DataTable(table)));
+            columns.TableName = table;
+            Utility.SetPrimaryKeys(columns, _connection, _schemaType);
             int shown = 0;
             foreach (DataColumn column in columns.Columns)
             {
                 if (column.DataType == typeof(sbyte) || column.DataType == typeof(byte[]) || column.DataType == typeof(byte))
                     continue;
-                // The configuration's basic columns are checked; without any, the first two columns are.
-                bool check = _connection.ContainsBasicColumns(table) ? _connection.IsBasicColumn(table, column.ColumnName) : shown < 2;
+                // The configuration's basic columns are checked; without any, the first two that are no key are
+                // (as a relation's topics show them).
+                bool check = _connection.ContainsBasicColumns(table) ? _connection.IsBasicColumn(table, column.ColumnName) : shown < 2 && !Utility.IsPrimaryKey(column.ColumnName, columns);
                 checkedListBox_Columns.Items.Add(column.ColumnName, check);
-                shown++;
+                if (check) shown++;
             }
             _page = 1;
             Search();

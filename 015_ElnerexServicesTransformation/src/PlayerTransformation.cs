@@ -118,8 +118,9 @@ namespace Elnerex.Services.Transformation {
 			
 			// Standard output is redirected because the console technique reads the result from
 			// stdout. The path arguments are quoted so paths containing spaces stay single
-			// arguments.
-			ProcessStartInfo pInfo = new ProcessStartInfo {FileName = "\"" + javaExecutableLocation + "\"",Arguments = " -Dfile.encoding=UTF-8 -Xms32m -Xmx512m -jar \"" + playerTransformationJavaFileLocation + "\" " +param,CreateNoWindow = true,UseShellExecute = false,RedirectStandardOutput = true};
+			// arguments. The program's own path is not quoted: ProcessStartInfo quotes it itself, and Mono
+			// takes quotes in FileName as part of the name.
+			ProcessStartInfo pInfo = new ProcessStartInfo {FileName = javaExecutableLocation,Arguments = " -Dfile.encoding=UTF-8 -Xms32m -Xmx512m -jar \"" + playerTransformationJavaFileLocation + "\" " +param,CreateNoWindow = true,UseShellExecute = false,RedirectStandardOutput = true};
 
 			// With false, Start blocks until the Java process closes its stdout.
 			result =_factory.Factory().Start(pInfo, false);
@@ -398,7 +399,7 @@ namespace Elnerex.Services.Transformation {
 				
 				
 				
-				ProcessStartInfo pInfo = new ProcessStartInfo {FileName = "\"" + javaExecutableLocation + "\"",Arguments = " -jar \"" + playerTransformationJavaFileLocation + "\" " + param,WindowStyle = ProcessWindowStyle.Hidden};
+				ProcessStartInfo pInfo = new ProcessStartInfo {FileName = javaExecutableLocation,Arguments = " -jar \"" + playerTransformationJavaFileLocation + "\" " + param,WindowStyle = ProcessWindowStyle.Hidden};
 				// With true, Start does not read stdout and returns without waiting. AcceptSocket
 				// then blocks until the Java tool connects.
 				_factory.Factory().Start(pInfo, true);

@@ -34,6 +34,11 @@ namespace TelmeTro
         /// <summary>
         /// Unlike the one argument form, nothing here catches a failure while showing the message.
         /// </summary>
+        internal static void HandleException(Exception ex, string message)
+        {
+            HandleException(ex, message, true);
+        }
+
         internal static void HandleException(Exception ex, string message, bool displayMessage)
         {
             if (displayMessage)

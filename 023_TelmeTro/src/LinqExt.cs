@@ -31,6 +31,17 @@ namespace TelmeTro
         }
 
         /// <summary>
+        /// Runs the action on each item of the collection.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+            {
+                action(item);
+            }
+        }
+
+        /// <summary>
         /// Method combines different item hast codes.
         /// </summary>
         public static int GetSequenceHashCode<TItem>(this IEnumerable<TItem> list)

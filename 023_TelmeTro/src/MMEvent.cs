@@ -37,8 +37,9 @@ namespace TelmeTro
                     handlerMethod(eventFlag, time, source, ref extra);
                 }
             };
-            var fi = new ComAwareEventInfo(typeof(IEventEvents_Event), "Fire");
-            fi.AddEventHandler(_event, _fireEventHandler);
+            // The host hands its objects over directly (no COM), so the event is attached as it is
+            // (ComAwareEventInfo is not implemented on Mono).
+            ((IEventEvents_Event)_event).Fire += _fireEventHandler;
         }
 
         /// <summary>
@@ -51,8 +52,7 @@ namespace TelmeTro
             {
                 if (_event != null)
                 {
-                    var fi = new ComAwareEventInfo(typeof(IEventEvents_Event), "Fire");
-                    fi.RemoveEventHandler(_event, _fireEventHandler);
+                    ((IEventEvents_Event)_event).Fire -= _fireEventHandler;
                     ComUtilities.Release(_event);
                     // Cleared so a second CleanUp call skips the detach and release.
                     _event = null;

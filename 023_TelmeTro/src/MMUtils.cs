@@ -93,7 +93,7 @@ namespace TelmeTro
             return FindTopicByGuid(GetMap(mapIdentifier), topicGuid);
         }
 
-        public static Topic FindTopicByGuid(Document map, string topicGuid)
+        public static Topic FindTopicByGuid(IDocument map, string topicGuid)
         {
             return map?.Range(MmRange.mmRangeAllTopics, true).FindByGuid(topicGuid) as Topic;
         }

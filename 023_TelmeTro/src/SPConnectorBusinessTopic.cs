@@ -504,7 +504,7 @@ namespace TelmeTro
                   site.Members.ForEach((Member member)=> propFormat.Item.AddListOption((member as BaseConnector).DisplayName) );
                   if((column as PersonOrGroup).AllowGroupSelection)
                   {
-                     site.Groups.ForEach((Group group) => propFormat.Item.AddListOption((group as BaseConnector).DisplayName));
+                     site.Groups.ForEach((Member group) => propFormat.Item.AddListOption((group as BaseConnector).DisplayName));
                   }
                }
             }

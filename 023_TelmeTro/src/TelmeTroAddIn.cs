@@ -36,6 +36,8 @@ namespace TelmeTro
                 Application app = (Application)application;
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(app.MindManagerLanguage);
                 MMAppContext.Instance.MMApp = app;
+                Logging.Initialize();
+                SiteConnections.AppSiteConnections.Load();
 
                 _reporters = new Reporters();
                 _reporters.DoWorkInBackground = false;

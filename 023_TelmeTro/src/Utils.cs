@@ -13,6 +13,8 @@ using System.Collections;
 using TelmeTro.UI_Components;
 using System.Windows.Forms.VisualStyles;
 using DraraVan.Utilities;
+using Icon = System.Drawing.Icon;
+using Control = System.Windows.Forms.Control;
 
 namespace TelmeTro
 {

@@ -227,6 +227,7 @@ namespace Elnerex.MmWordAddIn
                 {
                     m_interactiveCommands.Add(outlineButton);
                     outlineButton.Command = command2.Value;
+                    command2.Value.Logger = Logger;
                 }
             }
         }

@@ -1,5 +1,5 @@
 // Stands in for the REST services the 017 REST client library talks to (the Wildcat file store, the
-// Cohuman endpoint, the MFT map catalogue and the RemoteData service): an HttpListener on 127.0.0.1
+// Cohuman endpoint, the MFT map catalogue, the RemoteData service, Box, Dropbox, OneDrive uploads and Jira): an HttpListener on 127.0.0.1
 // keeping everything in memory. Sign-in is a plain stand-in: one user with a password, a session cookie.
 using System;
 using System.Collections.Generic;
@@ -28,6 +28,8 @@ namespace Elnerex.RestServices
             SeedCohuman();
             SeedMft();
             SeedRemoteData();
+            SeedBox();
+            SeedJira();
         }
 
         public int Port { get; }
@@ -127,6 +129,10 @@ namespace Elnerex.RestServices
             if (path.StartsWith("api/")) return Wildcat(r, path.Substring(4));
             if (path == "oauth/cohuman/api") return Cohuman(r);
             if (path.StartsWith("remotedata/")) return RemoteData(r, path.Substring(11));
+            if (path.StartsWith("box/")) return Box(r, path.Substring(4));
+            if (path.StartsWith("jira/")) return Jira(r, path.Substring(5));
+            if (path.StartsWith("dropbox/")) return Dropbox(r, path.Substring(8));
+            if (path.StartsWith("onedrive/")) return OneDrive(r, path.Substring(9));
             byte[] published;
             if (path.StartsWith("files/") && _published.TryGetValue(path.Substring(6), out published)) return Reply.Bytes(published);
             return Reply.Text(404, "not found");
@@ -145,6 +151,7 @@ namespace Elnerex.RestServices
                 Cookie = request.Cookies["mjSessionId"]?.Value;
                 Authorization = request.Headers["Authorization"];
                 SessionHeader = request.Headers["mjSessionId"];
+                Headers = request.Headers;
                 using (var ms = new MemoryStream())
                 {
                     request.InputStream.CopyTo(ms);
@@ -159,6 +166,7 @@ namespace Elnerex.RestServices
             public string Cookie { get; }
             public string Authorization { get; }
             public string SessionHeader { get; }
+            public System.Collections.Specialized.NameValueCollection Headers { get; }
             public byte[] Body { get; }
             public string BodyText => Encoding.UTF8.GetString(Body);
             public JToken Json => JToken.Parse(BodyText);

@@ -28,7 +28,7 @@ namespace Elnerex.MmPlayerExport
         //images at send and export buttons
         private const string _playerExportSmallImageFilename = "PlayerExport.png";
         private const string _playerExportLargeImageFilename = "PlayerExportLarge.png";
-        private const string _playerExportSwfSmallImageFilename = "PlayerExportSwfLarge.png";
+        private const string _playerExportSwfSmallImageFilename = "PlayerExportSwf.png";
         private const string _playerExportSwfLargeImageFilename = "PlayerExportSwfLarge.png";
         private const string _sendSmallImageFileName = "PlayerSend.png";
         private const string _sendLargeImageFileName = "PlayerSendLarge.png";
@@ -148,7 +148,7 @@ namespace Elnerex.MmPlayerExport
         private void CallLocalPlayerExport(string documentXml)
         { 
             //Get the application folder
-            string mMapPath = _application[MmDirectory.mmDirectoryApplication];
+            string mMapPath = _application.GetPath(MmDirectory.mmDirectoryApplication);
             
             //Create a unique GUID as the name of the temporary xml file that is to be created from the string
             Guid myNewGuid = Guid.NewGuid();
@@ -272,7 +272,8 @@ namespace Elnerex.MmPlayerExport
             }
             catch (System.Exception)
             {
-                HandleError(new Exception(MmPlayerExport.WebServiceError));
+                // BackgroundExecute reports the failure and keeps the exception for Execute.
+                throw;
             }
             finally
             {
@@ -333,7 +334,7 @@ namespace Elnerex.MmPlayerExport
             System.Windows.Forms.Application.DoEvents();
   
             // _isSucceeded is set only after the transformation call returns without throwing. Any
-            // failure leaves it false, and the caller gets false.
+            // failure leaves it false, and its exception is rethrown below.
             isSucceeded = _isSucceeded;
 
             Cursor.Current = Cursors.Default;
@@ -452,7 +453,7 @@ namespace Elnerex.MmPlayerExport
                     if (urlAccepted == false)
                     {
                         //use the default MMP path
-                        mmpPath = _application[MmDirectory.mmDirectoryMyMaps];
+                        mmpPath = _application.GetPath(MmDirectory.mmDirectoryMyMaps);
                         hNode.Attributes["Absolute"].Value = "true";
                         hNode.Attributes["Url"].Value = mmpPath + hNode.Attributes["Url"].Value;
                     }

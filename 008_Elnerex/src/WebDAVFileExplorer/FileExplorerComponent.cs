@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Elnerex.MindManager.Interop;
 using Elnerex.IO;
 using Elnerex.WebDAVFileExplorer.ShellLibrary;
+using Elnerex.UI;
 using Application = Elnerex.MindManager.Interop.Application;
 using Control = Elnerex.MindManager.Interop.Control;
 
@@ -74,8 +75,8 @@ namespace Elnerex.WebDAVFileExplorer
 						Cursor curCursor = Cursor.Current;
 						// The guard puts the previous cursor back even when the insert throws.
 						using (var cursorGuard = new RAIIGuard(
-							acquire: () => Cursor.Current = Cursors.WaitCursor,
-							release:() => Cursor.Current = curCursor))
+							beforeAct: () => Cursor.Current = Cursors.WaitCursor,
+							afterAct:() => Cursor.Current = curCursor))
 						{
 							string topicText = ribbonCommand.Caption;
 
@@ -202,8 +203,8 @@ namespace Elnerex.WebDAVFileExplorer
 			{
 				Cursor curCursor = Cursor.Current;
 				using (var cursorGuard = new RAIIGuard(
-					acquire: () => Cursor.Current = Cursors.WaitCursor,
-					release:() => Cursor.Current = curCursor))
+					beforeAct: () => Cursor.Current = Cursors.WaitCursor,
+					afterAct:() => Cursor.Current = curCursor))
 				{
 					// Both checks must pass, so topics whose attributes this add-in did not write
 					// are left untouched.
@@ -254,8 +255,8 @@ namespace Elnerex.WebDAVFileExplorer
 			{
 				Cursor curCursor = Cursor.Current;
 				using (var cursorGuard = new RAIIGuard(
-					acquire: () => Cursor.Current = Cursors.WaitCursor,
-					release:() => Cursor.Current = curCursor))
+					beforeAct: () => Cursor.Current = Cursors.WaitCursor,
+					afterAct:() => Cursor.Current = curCursor))
 				{
 					// Check if the topic has business type of file explorer first
 					if (Commons.VerifyFileExplorerAttributes(pTopic) && Commons.IsFileExplorerBusinessTopic(pTopic))
@@ -296,7 +297,7 @@ namespace Elnerex.WebDAVFileExplorer
 					}
 
 					FileSystemFetch smartfetch = new FileSystemFetch(hyperlinkAddress, pTopic, m_BTFolderUri, m_BTFileUri);
-					smartfetch.SmartRefresh(pTopic.Hyperlink.Address, pTopic);
+					smartfetch.SmartRefresh(hyperlinkAddress, pTopic);
 				}
 				else if (Commons.IsHTTPLink(hyperlinkAddress))
 				{

@@ -103,14 +103,12 @@ namespace Elnerex.WebDAVFileExplorer
                             {
                                 throw;
                             }
-                            // The credential is looked up by the folder link of the address, while
-                            // the listing below uses the full address; the prompt stored it under
-                            // pHyperlinkaddress, so the lookup depends on how
-                            // GetFolderlinkfromHyperlink maps that URL.
+                            // The credential is looked up under the address the prompt stored it
+                            // under (pHyperlinkaddress).
                             WebdavSession pwebsession = new
                                 WebdavSession(
                                 (ICredentials)secondaryCredentialCache.GetCredential(
-                                new Uri(Commons.GetFolderlinkfromHyperlink(pHyperlinkaddress)), "Digest"));
+                                new Uri(pHyperlinkaddress), "Digest"));
                             this.resource = new Resource(pwebsession);
                             pcoll = GetPropertyDefinition();
                             reslist = this.resource.List(pHyperlinkaddress, pcoll);
@@ -402,7 +400,7 @@ namespace Elnerex.WebDAVFileExplorer
 
                 // Subtopics are read before any are added, so topics created during this pass are
                 // not checked again by RemoveNonNodalTopics.
-                subtopics = pSelectedTopic.SubTopics[true];
+                subtopics = pSelectedTopic.get_SubTopics(true);
                 Boolean subTopicString = false;
                 PropertyName[] list;
                 ResourceInfo[] reslist = null;

@@ -142,17 +142,18 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
             Summary = (string)fields["summary"];
             Description = fields["description"]?.Type == JTokenType.String ? (string)fields["description"] : fields["description"]?.ToString();
             int priority;
-            if (int.TryParse((string)fields["priority"]?["id"], out priority))
+            if (int.TryParse((string)(fields["priority"] as JObject)?["id"], out priority))
             {
                 Priority = priority;
             }
-            Assignee = (string)fields["assignee"]?["displayName"];
-            AssigneeId = (string)fields["assignee"]?["accountId"];
+            // An unassigned issue carries "assignee": null.
+            Assignee = (string)(fields["assignee"] as JObject)?["displayName"];
+            AssigneeId = (string)(fields["assignee"] as JObject)?["accountId"];
             foreach (var comment in (fields["comment"]?["comments"] as JArray) ?? new JArray())
             {
                 Comments.Add(new JiraComment
                 {
-                    Author = (string)comment["author"]?["displayName"],
+                    Author = (string)(comment["author"] as JObject)?["displayName"],
                     Body = comment["body"]?.Type == JTokenType.String ? (string)comment["body"] : comment["body"]?.ToString(),
                     Created = (DateTime?)comment["created"]
                 });

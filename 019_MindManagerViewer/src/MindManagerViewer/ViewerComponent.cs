@@ -934,7 +934,7 @@ namespace MindManagerViewer
         public void ExtractIcons()
         {
             AllForms.IMAGESFOLDER = Path.Combine(_appHelper.Application.GetPath(MmDirectory.mmDirectoryLocal), "Sys");
-            AllForms.TEMPFOLDER = Path.Combine(_appHelper.Application.GetPath(MmDirectory.mmDirectoryLocal), "Temp\\Viewer");
+            AllForms.TEMPFOLDER = Path.Combine(_appHelper.Application.GetPath(MmDirectory.mmDirectoryLocal), "Temp", "Viewer");
             AllForms.TEMPFOLDERPOLLING = Path.Combine(AllForms.TEMPFOLDER, "Polling");
             AllForms.TEMPFOLDERNEWSAVES = Path.Combine(AllForms.TEMPFOLDER, "NewSaves");
             AllForms.ICON_BROWSER_PATH = Path.Combine(AllForms.TEMPFOLDER, "TP_Browser.png");

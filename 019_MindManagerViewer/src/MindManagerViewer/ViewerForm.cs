@@ -77,7 +77,7 @@ namespace MindManagerViewer
 
         private void InitializeComponent()
         {
-            toolBar = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Name = "toolBar" };
+            toolBar = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Name = "toolBar", LayoutStyle = ToolStripLayoutStyle.Flow };
             btnBack = Button("BrowserBackButton", AllForms.VIEW_PREVIOUS_RES, (s, e) => browser.GoBack());
             btnForward = Button("BrowserForwardButton", AllForms.VIEW_NEXT_RES, (s, e) => browser.GoForward());
             btnStop = Button("BrowserStopButton", AllForms.VIEW_STOP_RES, (s, e) => StopBrowsing());
@@ -240,6 +240,7 @@ namespace MindManagerViewer
         private void LoadFinished(bool success)
         {
             lblStatus.Text = success ? GetPageTitle() : _locationUrl;
+            Log.Logger.Info((success ? "Loaded " : "Could not load ") + _locationUrl);
             if (success) AddVisitedLink(_locationUrl);
             OnUrlLoading?.Invoke(success);
             if (success) OnUrlChanging?.Invoke();
@@ -284,6 +285,7 @@ namespace MindManagerViewer
                 if (text.IndexOf("<html", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     text = Regex.Replace(text, "<(script|style)[^>]*>.*?</\\1>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                    text = Regex.Replace(text, "<(br|/p|/h\\d|/div|/li|/tr|/title)[^>]*>", Environment.NewLine, RegexOptions.IgnoreCase);
                     text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]+>", ""));
                     text = Regex.Replace(text, "[ \\t]*(\\r?\\n[ \\t]*)+", Environment.NewLine).Trim();
                 }
@@ -445,7 +447,9 @@ namespace MindManagerViewer
 
         private void cmbAddress_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // Choosing the entry the pane already shows (the list selects it after a load) loads nothing again.
             var link = cmbAddress.SelectedItem as BrowserLink;
+            if ((link != null ? link.Url : cmbAddress.SelectedItem as string) == _locationUrl) return;
             if (link != null) NavigateToAddress(link);
             else if (cmbAddress.SelectedItem is string) Navigate((string)cmbAddress.SelectedItem);
         }

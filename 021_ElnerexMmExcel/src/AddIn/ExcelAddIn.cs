@@ -304,7 +304,7 @@ namespace Elnerex.MmExcel.AddIn
 			// The format's extension string may be comma-separated, and each part becomes a
 			// separate filter extension.
 			string[] csvMmExtensions = DataUtils.GetExportFormatFileExtension(csvExportCommand.Format).Split(',');
-			m_csvExportFilter = Application.CreateExportFilter(Resources.ExcelExportFilterCaption, csvMmExtensions);
+			m_csvExportFilter = Application.CreateExportFilter(Resources.CSVExportFilterCaption, csvMmExtensions);
 
 			if (m_csvExportFilter != null)
 			{

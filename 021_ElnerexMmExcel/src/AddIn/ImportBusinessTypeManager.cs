@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 
 namespace Elnerex.MmExcel.AddIn
 {
@@ -318,7 +319,7 @@ namespace Elnerex.MmExcel.AddIn
                         {
                             m_businessType.ToolTip = Properties.Resources.ImportBusinessTopic_Tooltip;
                             m_businessType.ShowContextMenuOnClick = true;
-                            m_businessType.DataContainerType = MmDataContainerType.TextAndNote;
+                            m_businessType.DataContainerType = MmDataContainerType.mmDataContainerTypeNone;
                             // A mask passed straight to the host. It controls which UI actions are
                             // disabled for topics of this type.
                             m_businessType.DisableUiMask = 0x0112;

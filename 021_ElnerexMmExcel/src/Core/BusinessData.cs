@@ -5,7 +5,10 @@ namespace Elnerex.MmExcel.Core
 	internal enum BusinessVariations
 	{
 		None,
-		Error
+		Error,
+		// The states an import leaves the root topic in.
+		ImportFinished = None,
+		ImportCanceled = Error
 	}
 
 	internal interface IExcelBusinessTopic

@@ -330,6 +330,15 @@ namespace Elnerex.MmExcel.Core
 
             return format;
         }
+        /// <summary>
+        /// The roll-ups a property of the format can have: the numerical formats take every one, the others none.
+        /// </summary>
+        internal static IEnumerable<AutoCalcFunction> AccessibleAutoCalcFunctions(PropertyFormat format)
+        {
+            return IsNumericalProperty(format)
+                ? new[] { AutoCalcFunction.Sum, AutoCalcFunction.Average, AutoCalcFunction.Min, AutoCalcFunction.Max, AutoCalcFunction.Count }
+                : new AutoCalcFunction[0];
+        }
         internal static bool SupportsAutoCalcFuntions(PropertyFormat format)
         {
             // A null list of functions counts as none.

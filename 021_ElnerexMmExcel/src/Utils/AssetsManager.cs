@@ -27,6 +27,11 @@ namespace Elnerex.MmExcel
 			return new Size((int)Math.Round(size.Width * s_ribbonScale), (int)Math.Round(size.Height * s_ribbonScale));
 		}
 
+		internal static Size GetRibbonScaledSize(int size)
+		{
+			return GetRibbonScaledSize(new Size(size, size));
+		}
+
 		internal static float GetDpiScale(Control control)
 		{
 			using (Graphics graphics = control.CreateGraphics())

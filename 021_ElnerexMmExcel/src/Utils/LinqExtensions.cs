@@ -33,6 +33,18 @@ namespace Elnerex.MmExcel
 			return true;
 		}
 
+		/// <summary>Runs the function on every item with its index, stopping at the first false; true when none returned false.</summary>
+		internal static bool ForEach<T>(this IEnumerable<T> source, Func<T, int, bool> action)
+		{
+			int index = 0;
+			foreach (var item in source)
+			{
+				if (!action(item, index++))
+					return false;
+			}
+			return true;
+		}
+
 		/// <summary>Runs the action on every item and hands the items on.</summary>
 		internal static IEnumerable<T> ForEachIterable<T>(this IEnumerable<T> source, Action<T> action)
 		{

@@ -8,6 +8,7 @@ using DraraVan.Connectors;
 using Elnerex.MindManager.Interop;
 using Elnerex;
 using DraraVan.Columns;
+using SPMMHelpers = TelmeTro.MMHelpers;
 
 namespace TelmeTro.Commands
 {

@@ -49,7 +49,7 @@ namespace TelmeTro.Commands
                     // With excludeSelectedSubTopics set, a selected subtopic is skipped together
                     // with everything under it. The flag only applies to subtopics; the topic
                     // passed in is always queued.
-                    foreach (Topic t in topic.SubTopics[false])
+                    foreach (Topic t in topic.get_SubTopics(false))
                     {
                         if (!excludeSelectedSubTopics || !t.IsSelected)
                         {

@@ -609,6 +609,11 @@ namespace TelmeTro.Commands
 
     }
 
+    protected void reportError(string userMessage)
+    {
+      reportError(userMessage, string.Empty);
+    }
+
     protected void reportError(CommandError cmdError)
     {
       reportError(cmdError, _isSilent);
@@ -682,6 +687,11 @@ namespace TelmeTro.Commands
       reportMessage(_fullReporterKey, "", message, messageType, false);
     }
 
+    protected void reportMessage(string subKey, string message)
+    {
+      reportMessage(subKey, message, false);
+    }
+
     protected void reportMessage(string subKey, string message, bool startTimed)
     {
       reportMessage(_fullReporterKey, subKey, message, ReporterMessageType.Standard, startTimed);
@@ -713,6 +723,11 @@ namespace TelmeTro.Commands
         }
       }
       catch { }
+    }
+
+    protected void updateMessage(string subkey, string message)
+    {
+      updateMessage(subkey, message, true);
     }
 
     protected void updateMessage(string subkey, string message, bool endTimed)

@@ -74,7 +74,7 @@ namespace TelmeTro.Commands
                         reportMessage("Updating LastAttemptDate for site connection.", ReporterMessageType.Error);
                         AppSiteConnections.UpdateLastAttemptDate(SPUtils.GetSiteUriString(_spSite), _connectionAttemptDate);
                         reportMessage("Calling handleError.", ReporterMessageType.Error);
-                        handleError(_spSite);
+                        handleError(_spSite, null, true, false);
                     }
                 }
             }

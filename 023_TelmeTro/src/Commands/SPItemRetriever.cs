@@ -565,7 +565,7 @@ namespace TelmeTro.Commands
                 }
             }
             // The last argument is passed as true for every topic error raised by this command.
-            handleError(operation, errorCode, details, _spContext, null, true);
+            handleError(operation, errorCode, details, _spContext, null, true, false);
         }
         void handleAndSaveTopicErrorMessage(CommandErrors.SPOperation operation, string details)
         {

@@ -108,7 +108,7 @@ namespace TelmeTro.Commands
                 // beyond connecting has been attempted yet.
                 handleError(CommandErrors.SPOperation.TestConnection,
                                 CommandErrors.ErrorCode.Unknown,
-                                ex.Message);
+                                ex.Message, _spContext);
                 return false;
             }
         }

@@ -13,6 +13,7 @@ using TelmeTro.MMHelpers;
 using TelmeTro.Utilities;
 
 using static Elnerex.ComUtilities;
+using File = System.IO.File;
 
 namespace TelmeTro.Commands
 {
@@ -135,7 +136,7 @@ namespace TelmeTro.Commands
             {
                 // This runs after the early return above as well, so the event state is always
                 // restored and the result is reported.
-                endExecution(result ? CommandResult.Succeed : CommandResult.Failed);
+                endExecution(result ? CommandResult.Successful : CommandResult.Failed);
             }
 
         }

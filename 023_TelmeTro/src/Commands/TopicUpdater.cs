@@ -490,7 +490,7 @@ namespace TelmeTro.Commands
                                         // However, if the item is no longer accessible, that 
                                         // fact will come up when the topic part is created.
                                         // So, I don't expect this code to commonly be hit.
-                                        handleError(CommandErrors.ErrorCode.ItemDoesNotExist);
+                                        handleError(CommandErrors.ErrorCode.ItemDoesNotExist, string.Empty);
                                         return;
                                     }
 

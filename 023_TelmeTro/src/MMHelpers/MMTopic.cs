@@ -729,7 +729,7 @@ namespace TelmeTro.MMHelpers
 
                 using (var wrappedTask = ComUtilities.CreateComObjectWrapper(aTopic.Task))
                 {
-                    if (wrappedTask.Item.Priority != MindManager_Priority.mmPriorityNone &&
+                    if (wrappedTask.Item.Priority != MmTaskPriority.mmTaskPriorityNone &&
                         MMCustomProperties.DoesTopicCustPropExist(aTopic, custPropName))
                     {
                         int selectIndex = MMUtils.GetPriorityIndex(wrappedTask.Item.Priority);

@@ -148,7 +148,7 @@ namespace TelmeTro.MMHelpers
                 }
                 else
                 {
-                    _spControlStripType = _controlStripRegistry.RegisterControlStripType(GetExternalSPControlStripUri(), spControlStripPath);
+                    _spControlStripType = _controlStripRegistry.RegisterControlStripType(GetExternalSPControlStripUri(), spControlStripPath, false);
                 }
             }
             catch (Exception ex)

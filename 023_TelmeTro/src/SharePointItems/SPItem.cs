@@ -92,7 +92,7 @@ namespace TelmeTro.SharePointItems
                                         command.ExecutionFinished -= sendFinishedHandler;
                                         // Any result that is not a success is reported as
                                         // cancelled, including errors.
-                                        EmjFeedbackAction action = command.Success ? EmjFeedbackAction.SendToSelectedComplete : EmjFeedbackAction.SendToSelectedCanceled;
+                                        EmjFeedbackAction action = command.Success ? EmjFeedbackAction.SendToSucceded : EmjFeedbackAction.SendToFailed;
                                         FeedbackManagerWrapper.SendEvent(map, action, null);
                                     }
                                 };

@@ -10,6 +10,7 @@ using TelmeTro.Commands;
 using static TelmeTro.TelmeTro;
 using System.ComponentModel;
 using System.Linq;
+using View = DraraVan.Connectors.View;
 
 namespace TelmeTro.SharePointItems
 {
@@ -141,7 +142,7 @@ namespace TelmeTro.SharePointItems
             {
                 // Reset every time, because an earlier empty result may have left the view in Tile
                 // mode.
-                lstListItems.View = View.Details;
+                lstListItems.View = System.Windows.Forms.View.Details;
                 foreach (List list in aListRetriever.Site.Lists)
                 {
                     // check if list item is in limited display type collection
@@ -195,7 +196,7 @@ namespace TelmeTro.SharePointItems
                 lstListItems.Items.Add(anItem);
 
                 // set display view to tiles (centered)
-                lstListItems.View = View.Tile;
+                lstListItems.View = System.Windows.Forms.View.Tile;
             }
         }
         private void _listRetriever_ExecutionFinished(object Sender)

@@ -563,7 +563,7 @@ namespace TelmeTro.SiteConnections
                     }
                 }
 
-                foreach (Group group in spSite.Groups)
+                foreach (Member group in spSite.Groups)
                 {
                     string name = group.DisplayName;
                     if (name.IndexOf(',') >= 0)

@@ -4,10 +4,8 @@ using Elnerex.AddInLibrary.Data;
 using static Elnerex.AddInLibrary.Data.TopicData;
 using Elnerex.Data;
 using Elnerex.MmWordAddIn.Data;
-using Elnerex.MmWordAddIn.Extensions;
 using Elnerex.MmWordAddIn.Properties;
 using Elnerex.Shell;
-using Elnerex.Threading;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,7 +18,7 @@ namespace Elnerex.MmWordAddIn.Core
     {
         #region Public Methods
 
-        internal static bool IsMapSupported(IMapReader map)
+        internal static bool IsMapSupported(this IMapReader map)
         {
             return !IsSlideDeck(map);
         }
@@ -236,7 +234,7 @@ namespace Elnerex.MmWordAddIn.Core
 
         #region Data Extraction
 
-        internal static string GetPropertyGroupId(Property property)
+        internal static string GetPropertyGroupId(this Property property)
         {
             // Two properties share a group only when both name and format match. For example,
             // "Cost" as Number gives "Cost.Number", and "Cost" as Text gives "Cost.Text", so these

@@ -899,9 +899,9 @@ namespace Elnerex.MmWordAddIn.Core
                                 writer.AddText($" {cResourceRatePrefix}{res.Rate}");
                                 writer.AddText($" {cResourceRateUnitPrefix}{res.RateUnit}");
                             }
-                            if (res.Load.HasValue)
+                            if (((double?)res.Load).HasValue)
                             {
-                                writer.AddText($" {cResourceLoadPrefix}{res.Load.Value}");
+                                writer.AddText($" {cResourceLoadPrefix}{res.Load}");
                             }
                         }
                     }

@@ -312,7 +312,7 @@ namespace Elnerex.MmWordAddIn.Core
             double result;
             if (!double.TryParse(text.Substring("Load:".Length), NumberStyles.Number, (IFormatProvider) numberFormat, out result))
               return;
-            resource.Load = new double?(result);
+            resource.Load = result;
           }
         }
       }));

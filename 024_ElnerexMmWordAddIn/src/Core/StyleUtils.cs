@@ -1321,7 +1321,7 @@ namespace Elnerex.MmWordAddIn.Core
             {
                 // A missing list is filled with the default map style names and cached in the
                 // settings, changing the settings object.
-                settings.TemplateStyle.DefaultMapStyleList = DataUtils.GetDefaultTemplateStyleItems(bPopulateMapStyleNames: true);
+                settings.TemplateStyle.DefaultMapStyleList = DataUtils.GetDefaultTemplateStyleItems(useMapStyle: true);
                 dictionary = settings.TemplateStyle.DefaultMapStyleList;
             }
 
@@ -1426,7 +1426,7 @@ namespace Elnerex.MmWordAddIn.Core
         private static void SetDefaultFontSettings(Font font, Elnerex.AddInLibrary.Data.FontWithDefault fontWithDefault)
         {
             // The topic's default font is applied to both ASCII and Far East text.
-            FontSettings fontSettings = new FontSettings(fontWithDefault, bBothAsciiAndFarEast: true);
+            FontSettings fontSettings = new FontSettings(fontWithDefault, useDefaultsOnly: true);
             font.FontSettings = fontSettings;
         }
     }

@@ -6,7 +6,6 @@ namespace Elnerex.MmWordAddIn.Data
     using Aspose.Words.Notes;
 
     using Elnerex.AddInLibrary.Data;
-    using Elnerex.AddInLibrary.MarkablesExport;
 
     /// <summary>
     /// Formatting snapshot that carries font settings both ways: taken from a document font on

@@ -2,7 +2,6 @@ using Aspose.Words.Drawing;
 
 using Elnerex.IO.Log;
 using Elnerex.MmWordAddIn.Core;
-using Elnerex.MmWordAddIn.Services;
 
 using System;
 using System.Collections.Generic;

@@ -54,7 +54,7 @@ namespace Elnerex.MmWordAddIn.Data
         [Serializable]
         public class PrinterSettingsInfo
         {
-            public string PrinterName { get; set; } = string.Empty;
+            public string PrinterName { get; set; } = new System.Drawing.Printing.PrinterSettings().PrinterName;
             public bool IsWholeMapPrint { get; set; } = true;
             public string TemplatePath { get; set; } = string.Empty;
             public PrintContent Content { get; set; } = new PrintContent();

@@ -38,7 +38,16 @@ namespace DraraVan.Columns
 
         public BaseColumn(XmlNode column)
         {
+            mAttributes = column.Attributes;
             build(column.Attributes);
+        }
+
+        private XmlAttributeCollection mAttributes;
+
+        /// <summary>An attribute of the column's schema node; empty when absent or when built from a name.</summary>
+        protected string attribute(string name)
+        {
+            return value(mAttributes, name);
         }
 
         protected virtual void build(XmlAttributeCollection attributes)

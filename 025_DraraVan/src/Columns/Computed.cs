@@ -6,7 +6,7 @@ namespace DraraVan.Columns
     /// <summary>
     /// Read-only computed column whose value passes through as text.
     /// </summary>
-    public class Computed : BaseColumn
+    public partial class Computed : BaseColumn
     {
         public const string cDefaultType = "Computed";
 

@@ -7,7 +7,7 @@ namespace DraraVan.Columns
     /// <summary>
     /// Number column, optionally a percentage kept as a 0–1 fraction.
     /// </summary>
-    public class Number : NumberBase
+    public partial class Number : NumberBase
     {
         #region Constants
         public const string cPercentage = "Percentage";

@@ -8,7 +8,7 @@ namespace DraraVan.Columns
     /// <summary>
     /// Person or group column; the UserMulti type allows several people.
     /// </summary>
-    public class PersonOrGroup : BaseColumn
+    public partial class PersonOrGroup : BaseColumn
     {
         public const string cDefaultType = "User";
         public const string cMultiType = "UserMulti";

@@ -10,7 +10,7 @@ namespace DraraVan.Connectors
     /// combined "super" connection site with all their respective lists
     /// and items exposed under.
     /// </summary>
-    public class Amalgam
+    public partial class Amalgam
     {
         #region Delegates and Events
         public event BaseConnector.DraraVanSharePointCallback 

@@ -90,5 +90,32 @@ namespace DraraVan.Connectors
         {
             return GetItem(inRootFolder ? "" : FolderRelativeUrl, itemID);
         }
+
+        /// <summary>A list type whose columns the user defines (the custom-list templates).</summary>
+        public static bool IsCustomListType(ListTypes listType)
+        {
+            return listType == ListTypes.Generic || listType == ListTypes.Custom;
+        }
+
+        private View _queryView;
+
+        /// <summary>Reads the items the query selects, within the view of that ID (the default view when none has it).</summary>
+        public bool Read(Query query, string viewID)
+        {
+            _queryView = viewID == null ? null : mViews.Find(v => v.ID == viewID);
+            return Read(query);
+        }
+
+        /// <summary>Reads the views; unless forced, views read since the list was last marked dirty are kept
+        /// and ReadViewsCompleted comes at once.</summary>
+        public bool ReadViews(bool force)
+        {
+            if (force || IsViewsDirty)
+                return ReadViews();
+            mSuccess = true;
+            if (ReadViewsCompleted != null)
+                ReadViewsCompleted(this);
+            return true;
+        }
     }
 }

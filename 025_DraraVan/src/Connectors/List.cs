@@ -1686,7 +1686,8 @@ namespace DraraVan.Connectors
 			Message = "Read with Query";
 			initializeCallStates();
 
-			mMostRecentView = mDefaultView;
+			mMostRecentView = _queryView ?? mDefaultView;
+			_queryView = null;
 			mMostRecentQuery = query;
 			mReadItemsIsRecursive = query.IsRecursive;
 			mActions.Clear();

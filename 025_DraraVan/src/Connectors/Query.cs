@@ -15,7 +15,7 @@ namespace DraraVan.Connectors
     /// <summary>
     /// Query
     /// </summary>
-    public class Query
+    public partial class Query
     {
         #region properties
 

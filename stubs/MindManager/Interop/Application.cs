@@ -14,6 +14,8 @@ namespace Elnerex.MindManager.Interop
         string Name { get; }
         string Version { get; }
         int hWnd { get; }
+        /// <summary>The window handle of the active map frame (owner of the add-ins' dialogs).</summary>
+        int ActiveFrameHWnd { get; }
         int Left { get; }
         int Top { get; }
         int Width { get; }

@@ -14,6 +14,8 @@ namespace Elnerex.MindManager.Interop
         BusinessTypeVariations Variations { get; }
         Controls ContextMenu { get; }
         DataContainerDefinition DataContainerDefinition { get; }
+        bool ShowContextMenuOnClick { get; set; }
+        MmDataContainerType DataContainerType { get; set; }
     }
 
     public interface IBusinessTypeEvents_Event

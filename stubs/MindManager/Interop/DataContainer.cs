@@ -13,6 +13,7 @@ namespace Elnerex.MindManager.Interop
         bool Visible { get; set; }
         /// <summary>Shows the custom properties in the topic's data container.</summary>
         void InsertCustomProperties();
-        int Width { get; set; }
+        float Width { get; set; }
+        float Height { get; set; }
     }
 }

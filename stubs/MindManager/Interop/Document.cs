@@ -17,6 +17,15 @@ namespace Elnerex.MindManager.Interop
         /// <summary>Saves the map under the file name (raises the save event).</summary>
         void SaveAs(string pFileName, bool pSaveForVersion = false);
         void Save();
+        /// <summary>Saves the map under the file name; with pSaveAsCopy the map keeps its own file name.</summary>
+        void SaveAsWithVersionOption(bool pSaveForVersion, string pFileName, bool pSaveAsCopy);
+        void SaveWithVersionOption(bool pSaveForVersion);
+        /// <summary>Reduces the map's images for the web.</summary>
+        void OptimizeForWeb(bool pShowProgress);
+        /// <summary>Closes the map (it leaves Documents; the map opened before it becomes active).</summary>
+        void Close();
+        /// <summary>The view the map is shown in.</summary>
+        MmViewMode ActiveViewMode { get; }
         /// <summary>The 1-based hyperlink whose title the pointer rests on in the map; 0 if none.</summary>
         int HoveredLinkTitleIndex { get; }
     }

@@ -9,5 +9,7 @@ namespace Elnerex.MindManager.Interop
     public interface Documents : IDocuments
     {
         int Count { get; }
+        /// <summary>Opens the map file and makes it the active map.</summary>
+        Document Open(string pFileName);
     }
 }

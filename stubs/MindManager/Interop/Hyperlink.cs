@@ -10,7 +10,7 @@ namespace Elnerex.MindManager.Interop
     {
         string Address { get; }
         /// <summary>False for a link relative to the map's hyperlink base (DocumentProperties.CurrentHyperlinkBase).</summary>
-        bool Absolute { get; }
+        bool Absolute { get; set; }
         /// <summary>The bookmark (fragment) the link points at; empty if none.</summary>
         string Bookmark { get; }
         /// <summary>Opens the link as a click on it does; with pFireEvents the link manager's BeforeHyperlinkOpened comes first (an add-in may cancel).</summary>

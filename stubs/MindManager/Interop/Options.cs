@@ -11,5 +11,9 @@ namespace Elnerex.MindManager.Interop
     {
         /// <summary>Whether the host shows task effort (work) beside duration.</summary>
         bool ShowEffort { get; }
+        /// <summary>The address of the host's cloud services (ends with '/').</summary>
+        string ElnerexCloudUrl { get; }
+        /// <summary>Whether the user allows the host and its add-ins to use the internet.</summary>
+        bool InternetConnectionEnabled { get; }
     }
 }

@@ -13,5 +13,7 @@ namespace Elnerex.MindManager.Interop
         Topic this[int index] { get; }
         /// <summary>Adds a topic with the text (a relationship's callout).</summary>
         Topic Add(string pText);
+        /// <summary>Moves the topic (with its subtopics) under the topic whose subtopics these are.</summary>
+        void Insert(Topic pTopic);
     }
 }

@@ -34,13 +34,15 @@ namespace Elnerex.MindManager.Host
 
         public static int Run(string[] args, TextWriter output)
         {
-            string addInPath = null, openPath = null, savePath = null, answerFile = null;
+            string addInPath = null, openPath = null, savePath = null, answerFile = null, cloudUrl = null;
             int waitSeconds = 0;
-            double settleSeconds = 0;
+            double settleSeconds = 0, idleSeconds = 0;
             var selects = new List<string>();
             var clicks = new List<string>();
+            var refreshes = new List<string>();
             var linkOpens = new List<KeyValuePair<string, string>>();
             var optionPages = new List<string>();
+            string addInExportPath = null;
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -50,13 +52,17 @@ namespace Elnerex.MindManager.Host
                     case "--open": openPath = value; i++; break;
                     case "--select": selects.Add(value); i++; break;
                     case "--click": clicks.Add(value); i++; break;
+                    case "--refresh": refreshes.Add(value); i++; break;
+                    case "--addin-export": addInExportPath = value; i++; break;
                     case "--open-link": linkOpens.Add(new KeyValuePair<string, string>("hyperlink", value)); i++; break;
                     case "--open-attachment": linkOpens.Add(new KeyValuePair<string, string>("attachment", value)); i++; break;
                     case "--options": optionPages.Add(value); i++; break;
                     case "--answer-file": answerFile = value; i++; break;
+                    case "--cloud-url": cloudUrl = value; i++; break;
                     case "--save": savePath = value; i++; break;
                     case "--wait": waitSeconds = int.Parse(value); i++; break;
                     case "--settle": settleSeconds = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture); i++; break;
+                    case "--idle": idleSeconds = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture); i++; break;
                     default:
                         output.WriteLine("usage: MapHost --addin <dll> [--open <outline>] [--select <topic text>]... " +
                                          "[--click <command caption>]... [--answer-file <path>] [--save <outline>] [--wait <seconds>] [--settle <seconds>]");
@@ -79,6 +85,8 @@ namespace Elnerex.MindManager.Host
 
                 // The host's installation folder is the add-in's folder: GetPath answers it.
                 var application = new HostApplication(window, Path.GetDirectoryName(addInPath)) { AnswerFile = answerFile };
+                // --cloud-url: the host's option for its cloud services' address.
+                if (cloudUrl != null) ((HostOptions)application.Options).ElnerexCloudUrl = cloudUrl;
                 IDTExtensibility2 addIn = CreateAddIn(addInPath, output);
                 Array custom = new object[0];
                 addIn.OnConnection(application, ext_ConnectMode.ext_cm_Startup, null, ref custom);
@@ -129,6 +137,18 @@ namespace Elnerex.MindManager.Host
                 {
                     Click(application, caption, output);
                 }
+                // --refresh: the user refreshes a business topic (the host raises its business type's Refresh).
+                foreach (string text in refreshes)
+                {
+                    HostTopic topic = application.HostActiveDocument == null ? null : Find(application.HostActiveDocument.HostCentralTopic, text);
+                    if (topic == null) output.WriteLine("refresh: no topic '{0}' in the active map", text);
+                    else
+                    {
+                        output.WriteLine("refresh '{0}'", text);
+                        topic.HostBusiness.Refresh();
+                    }
+                }
+                if (addInExportPath != null) AddInExport(addIn, application, addInExportPath, output);
                 // --options: the user opens the host's options on the add-in's page (its caption) and confirms with OK.
                 foreach (string page in optionPages)
                 {
@@ -138,9 +158,19 @@ namespace Elnerex.MindManager.Host
                 }
                 // --wait: the user works in the add-in's windows (task panes, dialogs) until they are closed or
                 // the seconds are up; then the host prints the map.
+                // The host's message loop first handles what the add-in posted to it (BeginInvoke) after the clicks.
+                if (waitSeconds > 0) System.Windows.Forms.Application.DoEvents();
                 var waited = System.Diagnostics.Stopwatch.StartNew();
                 while (waited.Elapsed.TotalSeconds < waitSeconds &&
                        System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f != window && f.Visible))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                // --idle: the host stays open that long after the user's acts, running its message loop, while the
+                // add-in's background work (a refresh, a send) hands its results to the host's thread.
+                var idling = System.Diagnostics.Stopwatch.StartNew();
+                while (idling.Elapsed.TotalSeconds < idleSeconds)
                 {
                     System.Windows.Forms.Application.DoEvents();
                     System.Threading.Thread.Sleep(20);
@@ -235,6 +265,29 @@ namespace Elnerex.MindManager.Host
             {
                 // An exception leaving an add-in's event handler ends at the host, which reports it and goes on.
                 output.WriteLine("click '{0}' failed in the add-in: {1}", caption, error.GetType().Name + ": " + error.Message);
+            }
+        }
+
+        /// <summary>
+        /// --addin-export: the host calls the export the add-in offers it (its COM interface's
+        /// bool Export(Document, string), e.g. the Player export's IPlayerExport) with the active map, without dialogs.
+        /// </summary>
+        private static void AddInExport(object addIn, HostApplication application, string path, TextWriter output)
+        {
+            MethodInfo export = addIn.GetType().GetMethod("Export", new[] { typeof(Elnerex.MindManager.Interop.Document), typeof(string) });
+            if (export == null || export.ReturnType != typeof(bool))
+            {
+                output.WriteLine("addin-export: the add-in offers no Export(Document, string)");
+                return;
+            }
+            try
+            {
+                bool succeeded = (bool)export.Invoke(addIn, new object[] { application.HostActiveDocument, Path.GetFullPath(path) });
+                output.WriteLine("addin-export '{0}': {1}", path, succeeded ? "succeeded" : "failed");
+            }
+            catch (TargetInvocationException error)
+            {
+                output.WriteLine("addin-export '{0}' failed in the add-in: {1}", path, error.InnerException.GetType().Name + ": " + error.InnerException.Message);
             }
         }
 

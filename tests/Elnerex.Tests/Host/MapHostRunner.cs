@@ -34,13 +34,13 @@ namespace Elnerex.Tests.Host
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();
-                string output = process.StandardOutput.ReadToEnd();
+                var output = process.StandardOutput.ReadToEndAsync();
                 if (!process.WaitForExit(120000))
                 {
                     process.Kill();
-                    throw new TimeoutException("MapHost did not end: " + output);
+                    throw new TimeoutException("MapHost did not end");
                 }
-                return output + error.Result;
+                return output.Result + error.Result;
             }
         }
 

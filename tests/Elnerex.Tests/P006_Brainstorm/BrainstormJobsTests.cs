@@ -10,6 +10,7 @@ using Elnerex.Tests.Host;
 using Extensibility;
 using Xunit;
 using Application = System.Windows.Forms.Application;
+using FileDialog = System.Windows.Forms.FileDialog;
 
 namespace Elnerex.Tests.P006
 {
@@ -77,6 +78,35 @@ namespace Elnerex.Tests.P006
 
         private HostTopic Topic(string text) => _app.HostActiveDocument.HostCentralTopic.AllSubTopics.Cast<HostTopic>().First(t => t.Text == text);
         private MainForm Pane => Get<MainForm>(_addIn, "mform");
+
+        /// <summary>
+        /// Runs what the user does while a timer answers the modal dialogs it opens, in turn, as the user would
+        /// (each answer takes the open dialog and presses its button).
+        /// </summary>
+        private static void WithDialogs(Action action, params Action<Form>[] answers)
+        {
+            int next = 0;
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+                    if (dialog != null && next < answers.Length) answers[next++](dialog);
+                };
+                timer.Start();
+                action();
+            }
+            Assert.Equal(answers.Length, next);
+        }
+
+        /// <summary>The file dialog's answer: the path typed as file name, then Open / Save.</summary>
+        private static Action<Form> FileAnswer(FileDialog fileDialog, string path) => form =>
+        {
+            Get<ComboBox>(fileDialog, "fileNameComboBox").Text = path;
+            Get<Button>(fileDialog, "openSaveButton").PerformClick();
+        };
+
+        private static void Ok(Form messageBox) => messageBox.AcceptButton.PerformClick();
 
         [Fact]
         public void BrainstormButtonOpensThePaneOnTheAdvancedTabAndWalksItsThreeSteps()
@@ -197,6 +227,100 @@ namespace Elnerex.Tests.P006
             Assert.Equal(new[] { "How might we grow?", "What would we stop?" }, Get<ListBox>(dialog, "lstChallenges").Items.Cast<string>());
             string saved = File.ReadAllText(Path.Combine(_dir, "BrainstormingAddIn", "Challenges.xml"));
             Assert.Contains("<Challenge>What would we stop?</Challenge>", saved);
+        }
+
+        [Fact]
+        public void ANewBranchSetMadeInTheBranchSetEditorIsSavedAndOfferedInThePane()
+        {
+            Click("brainstorm");
+            Get<Button>(Pane, "btnCategorizeNRefine").PerformClick();
+            WithDialogs(() => Get<Button>(Pane, "btnEditCategorization").PerformClick(), editor =>
+            {
+                Get<Button>(editor, "btnCreateSet").PerformClick();                 // after the selected set
+                Get<TextBox>(editor, "txtBranches").Text = "Now\r\nLater";
+                Get<ListView>(editor, "lstBranchSet").Items[0].Selected = true;     // another set: the typed branches are kept
+                Get<Button>(editor, "OK_Button").PerformClick();
+            });
+
+            Assert.Equal(new[] { "Who, what, where", "New set 3", "Cost and benefit" }, Get<ComboBox>(Pane, "cboAddCategorization").Items.Cast<string>());
+            Get<ComboBox>(Pane, "cboAddCategorization").SelectedIndex = 1;
+            Assert.Equal(new[] { "Now", "Later" }, Get<ListBox>(Pane, "lstAddCategorization").Items.Cast<string>());
+            Assert.Contains("<SetName>New set 3</SetName>", File.ReadAllText(Path.Combine(_dir, "BrainstormingAddIn", "Branches.xml")));
+        }
+
+        [Fact]
+        public void TheChallengeListIsExportedImportedAndResetToTheDefaults()
+        {
+            string exported = Path.Combine(_dir, "mine.mmbc"), other = Path.Combine(_dir, "other.mmbc");
+            File.WriteAllText(other, "<challenges><Challenge>How might we hire faster?</Challenge></challenges>");
+            Click("challenge");
+            var dialog = Get<frmChallenges>(Pane, "dlgChallenges");
+            dialog.SwitchDialog(true);
+            Get<Button>(dialog, "btnEdit").PerformClick();
+            var list = Get<TextBox>(dialog, "txtChallengesEdit");
+            list.Text += "How might we share more?";
+
+            WithDialogs(() => Get<Button>(dialog, "btnExport").PerformClick(), FileAnswer(Get<FileDialog>(dialog, "fdlgExport"), exported));
+            Assert.Contains("<Challenge>How might we share more?</Challenge>", File.ReadAllText(exported));
+            WithDialogs(() => Get<Button>(dialog, "btnImport").PerformClick(), FileAnswer(Get<FileDialog>(dialog, "fdlgImport"), other));
+            Assert.Equal("How might we hire faster?\r\n", list.Text);
+            WithDialogs(() => Get<Button>(dialog, "btnReset").PerformClick(), Ok);
+            Assert.Equal("How might we save time?\r\nHow might we reach more people?\r\nHow might we cut costs?\r\n", list.Text);
+        }
+
+        [Fact]
+        public void AnEditedCardAndANewCardAreKeptInTheDeck()
+        {
+            Click("inspiration");
+            var card = Get<frmCard>(Pane, "dlgCard");
+            Get<Button>(card, "btnNext").PerformClick();
+            string edited = Get<TextBox>(Pane, "txtPromptBig").Text;
+            WithDialogs(() => Get<ToolStripMenuItem>(card, "EditCardToolStripMenuItem").PerformClick(), editor =>
+            {
+                Get<TextBox>(editor, "txtDetails").Text = "Ask a six-year-old.";
+                Get<Button>(editor, "OK_Button").PerformClick();
+            });
+            WithDialogs(() => Get<ToolStripMenuItem>(card, "NewCardToolStripMenuItem").PerformClick(), editor =>
+            {
+                Get<TextBox>(editor, "txtPrompt").Text = "What would you remove?";
+                Get<Button>(editor, "OK_Button").PerformClick();
+            });
+            Assert.Equal("What would you remove?", Get<TextBox>(Pane, "txtPromptBig").Text);
+
+            Array custom = new object[0];
+            _addIn.OnBeginShutdown(ref custom);                               // the changed deck is kept in the local data folder
+            string deck = File.ReadAllText(Path.Combine(_dir, "BrainstormingAddIn", "Cards.xml"));
+            Assert.Matches("<Text>" + System.Text.RegularExpressions.Regex.Escape(edited) + "</Text>\\s*<Word />\\s*<Image />\\s*<BackText>Ask a six-year-old.</BackText>", deck);
+            Assert.Contains("<Text>What would you remove?</Text>", deck);
+        }
+
+        [Fact]
+        public void ACardDeckIsSavedToAFileAndAnotherIsLoaded()
+        {
+            string saved = Path.Combine(_dir, "saved.mmbd"), small = Path.Combine(_dir, "small.mmbd");
+            File.WriteAllText(small, "<deck><card><Type>Image</Type><Mode>Challenge</Mode><Text>Who needs this most?</Text></card></deck>");
+            Click("inspiration");
+            var card = Get<frmCard>(Pane, "dlgCard");
+
+            WithDialogs(() => Get<ToolStripMenuItem>(card, "SaveCardDeckToolStripMenuItem").PerformClick(), FileAnswer(Get<FileDialog>(Pane, "fdlgSaveCards"), saved));
+            Assert.Equal(6, File.ReadAllText(saved).Split(new[] { "<card>" }, StringSplitOptions.None).Length - 1);
+            WithDialogs(() => Get<ToolStripMenuItem>(card, "LoadCardDeckToolStripMenuItem").PerformClick(), FileAnswer(Get<FileDialog>(Pane, "fdlgLoadCards"), small), Ok);
+            Get<Button>(card, "btnNext").PerformClick();
+            Assert.Equal("Who needs this most?", Get<TextBox>(Pane, "txtPromptSmall").Text);
+        }
+
+        [Fact]
+        public void TheCardDetachesIntoItsOwnWindowAndReturnsToThePaneWhenClosed()
+        {
+            Click("brainstorm");
+            var card = Get<frmCard>(Pane, "dlgCard");
+            Get<Button>(Pane, "btnDetach").PerformClick();
+            Assert.True(card.Visible);
+            Assert.False(Get<Panel>(Pane, "pnlCard").Visible);
+
+            card.Close();
+            Assert.False(card.Visible);
+            Assert.True(Get<Panel>(Pane, "pnlCard").Visible);
         }
     }
 }

@@ -39,21 +39,8 @@ namespace Elnerex.Tests.P010
             return page;
         }
 
-        /// <summary>One UI thread with a message loop for all the tests (Mono runs one loop per process), as the program runs its pages.</summary>
-        private static readonly Lazy<SynchronizationContext> s_ui = new Lazy<SynchronizationContext>(() =>
-        {
-            var ready = new TaskCompletionSource<SynchronizationContext>();
-            var thread = new Thread(() =>
-            {
-                var context = new WindowsFormsSynchronizationContext();
-                SynchronizationContext.SetSynchronizationContext(context);
-                ready.SetResult(context);
-                Application.Run();
-            }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            return ready.Task.Result;
-        });
+        /// <summary>The tests' one UI thread with its message loop, as the program runs its pages.</summary>
+        private static readonly Lazy<SynchronizationContext> s_ui = new Lazy<SynchronizationContext>(() => Host.UiThread.Context);
 
         private static void Ui(Func<Task> body)
         {

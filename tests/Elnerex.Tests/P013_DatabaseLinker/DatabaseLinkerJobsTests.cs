@@ -11,6 +11,7 @@ using Extensibility;
 using Microsoft.Win32;
 using MySqlConnector;
 using Xunit;
+using Control = System.Windows.Forms.Control;
 
 namespace Elnerex.Tests.P013
 {
@@ -77,7 +78,19 @@ namespace Elnerex.Tests.P013
             foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
             {
                 if (!form.Visible) continue;
-                if (form.GetType().Name == "MessageBoxForm") { if (form.AcceptButton != null) form.AcceptButton.PerformClick(); else form.Close(); }
+                if (form.GetType().Name == "MessageBoxForm")
+                {
+                    Button ok = Buttons(form).FirstOrDefault(b => b.DialogResult == DialogResult.OK);
+                    if (ok != null) ok.PerformClick(); else if (form.AcceptButton != null) form.AcceptButton.PerformClick(); else form.Close();
+                }
+                if (form.GetType().Name == "DialogExport")
+                {
+                    // The user picks the connection and the file (the host's dialog answers AnswerFile), then OK.
+                    ListBox list = Get<ListBox>(form, "listBox_Connections");
+                    list.SelectedItem = list.Items.Cast<object>().First(c => c.ToString() == "Shop");
+                    Call(form, "button_Select_Click", null, EventArgs.Empty);
+                    Get<Button>(form, "button_OK").PerformClick();
+                }
                 if (form.GetType().Name == "DialogServerUrl")
                 {
                     form.Controls.Find("textBox_Url", true)[0].Text = _serverUrl;
@@ -85,6 +98,9 @@ namespace Elnerex.Tests.P013
                 }
             }
         }
+
+        private static System.Collections.Generic.IEnumerable<Button> Buttons(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => (c is Button b ? new[] { b } : new Button[0]).Concat(Buttons(c)));
 
         private static void Pump(Func<bool> done)
         {
@@ -156,9 +172,176 @@ namespace Elnerex.Tests.P013
             string hash = uri.Substring(uri.LastIndexOf('.') + 1);
             Type utility = _dbl.GetType("Elnerex.Utility");
             // The file name as the add-in builds it (backslash separators, which MONO_IOMAP maps where it is set).
-            string file = (string)utility.GetProperty("UserDir").GetValue(null) + "Connections\\" + hash + "dxpq";
+            string file = (string)utility.GetProperty("UserDir").GetValue(null) + "Connections\\" + hash + ".dxpq";
             Assert.Contains("<Database>dblinker_test</Database>", File.ReadAllText(file));
             Assert.Equal("dblinker-pw", utility.GetMethod("LoadFromReg").Invoke(null, new object[] { hash, "Password" }));
+        }
+
+        private static object Scalar(string sql)
+        {
+            using (var connection = new MySqlConnection("Server=127.0.0.1;Database=" + Database + ";User ID=dblinker;Password=dblinker-pw"))
+            {
+                connection.Open();
+                using (var command = new MySqlCommand(sql, connection)) return command.ExecuteScalar();
+            }
+        }
+
+        private object Shop()
+        {
+            Form dialog = AddConnectionDialog("Shop");
+            dialog.DialogResult = DialogResult.OK;
+            dialog.Close();
+            return ((IList)Static("Component", "connections")).Cast<object>().Single(c => c.ToString() == "Shop");
+        }
+
+        /// <summary>In the task pane: the connection, the table, the columns that make the text, then Add to map.</summary>
+        private HostDocument AddCustomers(params string[] columns)
+        {
+            var map = (HostDocument)_app.Documents.Add(true);
+            object shop = Shop();
+            var pane = (Control)Static("Component", "taskPane");
+            Get<ComboBox>(pane, "comboBox_Connections").SelectedItem = shop;
+            Get<ComboBox>(pane, "comboBox_Tables").SelectedItem = "customers";
+            CheckedListBox shown = Get<CheckedListBox>(pane, "checkedListBox_Columns");
+            for (int i = 0; i < shown.Items.Count; i++) shown.SetItemChecked(i, columns.Contains(shown.Items[i].ToString()));
+            Call(pane, "AddToMap");
+            return map;
+        }
+
+        private string Res2(string name) =>
+            (string)_dbl.GetType("DatabaseLinker.DatabaseLinker").GetProperty(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
+        private static void Select(HostDocument map, params HostTopic[] topics)
+        {
+            map.HostSelection.Items.Clear();
+            map.HostSelection.Items.AddRange(topics);
+        }
+
+        private HostCommand Command(string caption) => _app.HostCommands.Items.Last(c => c.Caption == caption);
+
+        /// <summary>Clicks a command on the selected topic; the expired product disables it, so the click goes behind the check.</summary>
+        private void Click(HostDocument map, HostTopic topic, string caption)
+        {
+            Select(map, topic);
+            Assert.False(Command(caption).RaiseUpdateState(out _));
+            Command(caption).RaiseClick();
+        }
+
+        private static string Text(HostTopic topic) => string.Join(",", topic.Children.Select(c => c.Text + (c.Children.Count > 0 ? "(" + Text(c) + ")" : "")));
+
+        [Fact]
+        public void Browse_AddsTheRecordsAsTopicsWithTheirProperties()
+        {
+            HostDocument map = AddCustomers("name", "city");
+            Assert.Equal("Ada London,Bob Paris", Text(map.HostCentralTopic));
+            HostTopic ada = map.HostCentralTopic.Children[0];
+            Assert.Equal("name=Ada;city=London", string.Join(";", ada.HostBusiness.Properties.Select(p => p.Name + "=" + p.Value)));
+            // The primary key, found through the MySQL index schema (INDEX_NAME = 'PRIMARY'), makes it a record with identifier.
+            Assert.StartsWith(Res2("UriBusinessTypeIdentifier"), ada.HostBusiness.BusinessTypeUri);
+        }
+
+        [Fact]
+        public void FollowRelation_AddsTheRelatedRowsUnderTheRecord()
+        {
+            object shop = Shop();
+            Type relationType = _dbl.GetType("DatabaseLinker.Relation");
+            object relation = Activator.CreateInstance(relationType);
+            foreach (var field in new[] { ("uri", "r1"), ("relationName", "Orders"), ("primaryTable", "customers"), ("foreignTable", "orders"), ("primaryKey", "id"), ("foreignKey", "customer_id") })
+                relationType.GetField(field.Item1).SetValue(relation, field.Item2);
+            ((IList)shop.GetType().GetField("Relations").GetValue(shop)).Add(relation);
+            HostDocument map = AddCustomers("name", "city");
+
+            Click(map, map.HostCentralTopic.Children[0], "Orders");
+            Assert.Equal("Ada London(Orders(1 Lamp,1 Desk)),Bob Paris", Text(map.HostCentralTopic));
+        }
+
+        [Fact]
+        public void EditRecord_WritesTheChangedPropertyToTheRow()
+        {
+            HostTopic ada = AddCustomers("name", "city").HostCentralTopic.Children[0];
+            HostDataContainerDefinition editor = ada.HostBusiness.Type.HostDefinition;
+            Assert.True(editor.RaiseStartEditor(ada));
+            ada.HostBusiness.SetCustomPropertyValue("city", "Berlin");
+            editor.RaiseSubmitEditor(ada);
+            Assert.Equal("Berlin", Scalar("SELECT city FROM customers WHERE id = 1"));
+        }
+
+        [Fact]
+        public void Refresh_ReadsTheRowAgain_AndAGoneRowTakesTheTopicOffline()
+        {
+            HostDocument map = AddCustomers("name", "city");
+            Sql("USE " + Database + "; UPDATE customers SET city = 'Rome' WHERE id = 1; DELETE FROM customers WHERE id = 2;");
+            map.HostCentralTopic.Children[0].BusinessTopic.Refresh();
+            map.HostCentralTopic.Children[1].BusinessTopic.Refresh();
+            Assert.Equal("Ada Rome", map.HostCentralTopic.Children[0].Text);
+            Assert.StartsWith(Res2("UriBusinessTypeOffline"), map.HostCentralTopic.Children[1].HostBusiness.BusinessTypeUri);
+        }
+
+        [Fact]
+        public void Disconnect_MakesTheTopicOffline()
+        {
+            HostDocument map = AddCustomers("name", "city");
+            HostTopic ada = map.HostCentralTopic.Children[0];
+            Click(map, ada, "Disconnect");
+            Assert.StartsWith(Res2("UriBusinessTypeOffline"), ada.HostBusiness.BusinessTypeUri);
+            Assert.Equal("Ada London", ada.Text);
+        }
+
+        [Fact]
+        public void Convert_TurnsThePropertiesIntoSubtopics_AndDropsTheLink()
+        {
+            HostDocument map = AddCustomers("name", "city");
+            HostTopic ada = map.HostCentralTopic.Children[0];
+            Click(map, ada, "Convert");
+            Assert.Equal("name(Ada),city(London)", Text(ada));
+            Assert.Equal("", ada.HostBusiness.BusinessTypeUri);
+            Assert.False(ada.ContainsAttributesNamespace(Res2("Uri")) && ada.GetAttributes(Res2("Uri")).HasAttribute(Res2("AttributeData")));
+        }
+
+        [Fact]
+        public void ConfigurationMap_ShowsTablesAndColumns_AndSavingItStoresRelationAndTopicText()
+        {
+            object shop = Shop();
+            string uri = (string)shop.GetType().GetField("uri").GetValue(shop);
+            _app.HostCommands.Items.Last(c => c.InternalName.EndsWith(uri)).RaiseClick();
+            HostDocument map = (HostDocument)_app.ActiveDocument;
+            Assert.Equal("Shop(customers(id,name,city),orders(id,customer_id,item))", map.HostCentralTopic.Text + "(" + Text(map.HostCentralTopic) + ")");
+
+            // The user selects columns and presses the document bar's buttons.
+            HostTopic customers = map.HostCentralTopic.Children[0], orders = map.HostCentralTopic.Children[1];
+            object bar = Get<object>(((IList)Static("Component", "configurationMaps")).Cast<object>().Last(), "documentBar");
+            Select(map, customers.Children[1]);
+            Call(bar, "Toggle", Res2("UriConfigurationColumn"), Res2("AttributeColumnText"), Res2("UriControlStripConfigurationTopic"));
+            Select(map, customers.Children[0], orders.Children[1]);
+            Call(bar, "SetRelation");
+            map.Save();
+
+            string saved = File.ReadAllText(map.FullName.Replace('\\', '/'));
+            string file = File.ReadAllText(map.FullName.Replace('\\', '/').Replace(".mmap", ".dxpq"));
+            Assert.Contains("primaryTable=\"customers\" foreignTable=\"orders\" primaryKey=\"id\" foreignKey=\"customer_id\"", file);
+            Assert.Contains("<TopicTitle tableName=\"customers\">[name]</TopicTitle>", file);
+            Assert.Contains("columnText=True", saved);
+        }
+
+        [Fact]
+        public void ExportThenImport_BringsTheConnectionBack()
+        {
+            Shop();
+            string file = Path.Combine(Path.GetTempPath(), "p013-export.configuration");
+            File.Delete(file);
+            _app.AnswerFile = file;
+            var options = (Control)Static("Component", "optionPane");
+            Call(options, "Event_Button_Export_Click", null, EventArgs.Empty);
+            Assert.Contains("<Database>dblinker_test</Database>", File.ReadAllText(file));
+
+            ListBox listed = Get<ListBox>(options, "listBox_Connections");
+            listed.SelectedItem = listed.Items.Cast<object>().First(c => c.ToString() == "Shop");
+            Call(options, "Event_Button_Remove_Click", null, EventArgs.Empty);
+            Assert.DoesNotContain("Shop", ((IList)Static("Component", "connections")).Cast<object>().Select(c => c.ToString()));
+            Call(options, "Event_Button_Import_Click", null, EventArgs.Empty);
+            Assert.Contains("Shop", ((IList)Static("Component", "connections")).Cast<object>().Select(c => c.ToString()));
+            // The ribbon menu was rebuilt twice: one configure command per connection stays.
+            Assert.Single(_app.HostCommands.Items, c => c.Caption == "Shop");
         }
     }
 }

@@ -24,21 +24,8 @@ namespace Elnerex.Tests.P017
 
         static RestClientFixture()
         {
-            var ready = new ManualResetEventSlim();
-            Control ui = null;
-            var thread = new Thread(() =>
-            {
-                RestSyncronizationContext.SetSynchronizationContext();
-                ui = new Control();
-                ui.CreateControl();
-                WildcatRestClient.GetRestClient();
-                ready.Set();
-                Application.Run();
-            }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            ready.Wait();
-            _ui = ui;
+            _ui = Host.UiThread.Control;
+            _ui.Invoke((Action)(() => WildcatRestClient.GetRestClient()));
         }
 
         public RestServicesServer Server => _server.Value;

@@ -186,7 +186,7 @@ namespace Elnerex.MmHtmlViewer
                 document.SaveAsWithVersionOption(true, fileName, true);
                 try
                 {
-                    var newlySavedDocument = _application.Documents[false].Open(fileName);
+                    var newlySavedDocument = _application.get_Documents(false).Open(fileName);
                     if (newlySavedDocument != null)
                     {
                         newlySavedDocument.OptimizeForWeb(false);
@@ -275,7 +275,7 @@ namespace Elnerex.MmHtmlViewer
         {
             try
             {
-                if (Type.GetTypeFromProgID("Outlook.Application") == null)
+                if (GetTypeFromProgID("Outlook.Application") == null)
                 {
                     var mailAttachment = new MailAttachment(filename, path);
                     var mailAttachmens = new[]

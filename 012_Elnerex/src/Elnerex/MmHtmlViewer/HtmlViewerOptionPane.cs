@@ -16,6 +16,25 @@ namespace Elnerex.MmHtmlViewer
         private OptionPane _mmOptionPane;
         private HtmlViewerOptions _options;
 
+        /// <summary>
+        /// Builds the page and adds it to the host's options; the host fills it (InitializeData) and hands it
+        /// back (Submit).
+        /// </summary>
+        public HtmlViewerOptionPane(Application application)
+        {
+            _application = application;
+            InitializeComponent();
+            LocalizeControls();
+
+            _options = new HtmlViewerOptions();
+            _options.ReadOptions(_application);
+
+            _mmOptionPane = _application.OptionPanes.Add(Handle.ToInt32(), MmHtmlViewer.OptionCaption,
+                AddInUtilities.ImagePath("HtmlViewerExport_16x16.png"));
+            _mmOptionPane.InitializeData += _mmOptionPane_InitializeData;
+            _mmOptionPane.Submit += _mmOptionPane_Submit;
+        }
+
         #region Windows Form Designer generated code
 
         /// <summary>

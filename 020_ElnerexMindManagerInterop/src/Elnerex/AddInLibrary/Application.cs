@@ -57,8 +57,12 @@ namespace Elnerex.AddInLibrary
 
         public IWin32Window MainWindow => null;
 
+        /// <summary>The add-in's ProgId (the last one it created a command under), for the file types it adds.</summary>
+        internal string ProgId { get; private set; } = string.Empty;
+
         public T CreateCommand<T>(string progId, string internalName) where T : InteractiveCommand
         {
+            ProgId = progId;
             Mm.Command command = m_app.Commands.Add(progId, internalName);
             if (command == null)
                 return null;
@@ -134,8 +138,15 @@ namespace Elnerex.AddInLibrary
 
         public IUIEvent BuildUIEvent(UIEvents uiEvent)
         {
-            var libraryEvent = new LibraryEvent(MapEvents.None, uiEvent, e => m_events.Remove(e));
+            EventHandler idle = null;
+            var libraryEvent = new LibraryEvent(MapEvents.None, uiEvent, e => { m_events.Remove(e); System.Windows.Forms.Application.Idle -= idle; });
             m_events.Add(libraryEvent);
+            // The host's idle time is its message loop's (the host runs a Windows Forms loop).
+            if (uiEvent == UIEvents.ApplicationIdle)
+            {
+                idle = (s, a) => libraryEvent.RaiseUI(UIEvents.ApplicationIdle);
+                System.Windows.Forms.Application.Idle += idle;
+            }
             return libraryEvent;
         }
 
@@ -164,7 +175,7 @@ namespace Elnerex.AddInLibrary
     }
 
     /// <summary>The host's application options (paper size and units for printing).</summary>
-    internal sealed class ApplicationOptions : IApplicationOptions
+    internal sealed partial class ApplicationOptions : IApplicationOptions
     {
         private Mm.Application m_app;
 

@@ -189,11 +189,27 @@ namespace Elnerex.AddInLibrary
     {
         private ApplicationWrapper m_application;
 
+        private readonly System.Collections.Generic.List<Mm.ExportFilter> m_hostFilters = new System.Collections.Generic.List<Mm.ExportFilter>();
+
         internal InteractiveExportFilter(ApplicationWrapper application, string description, string[] extensions)
         {
             m_application = application;
             Description = description;
             Extensions = extensions;
+            // Each extension becomes a file type of the host's Save As; saving the map in it runs Export.
+            foreach (string extension in extensions ?? new string[0])
+            {
+                Mm.ExportFilter hostFilter = application.Raw.Commands.AddExportFilter(application.ProgId, description + " " + extension, description, extension);
+                if (hostFilter == null)
+                    continue;
+                hostFilter.Export += OnHostExport;
+                m_hostFilters.Add(hostFilter);
+            }
+        }
+
+        private void OnHostExport(Mm.Document pDocument, string pFileName, out bool pSucceeded)
+        {
+            pSucceeded = Export(pDocument, pFileName);
         }
 
         public string Description { get; }
@@ -211,6 +227,12 @@ namespace Elnerex.AddInLibrary
 
         public void Dispose()
         {
+            foreach (Mm.ExportFilter hostFilter in m_hostFilters)
+            {
+                hostFilter.Export -= OnHostExport;
+                hostFilter.Delete();
+            }
+            m_hostFilters.Clear();
             m_application?.RemoveFilter(this);
             m_application = null;
         }

@@ -25,11 +25,11 @@ namespace Elnerex.AddInLibrary
         IWin32Window MainWindow { get; }
     }
 
-    public interface IApplicationOptions : IDisposable
+    public partial interface IApplicationOptions : IDisposable
     {
     }
 
-    public interface IMapObject : IDisposable
+    public partial interface IMapObject : IDisposable
     {
         string Id { get; }
         MapObjectType ObjectType { get; }
@@ -82,17 +82,17 @@ namespace Elnerex.AddInLibrary
     }
 
     /// <summary>A topic's notes (implemented by the topic readers and writers).</summary>
-    public interface INotes
+    public partial interface INotes
     {
         TopicData.NoteInfo GetNote(FormattedTextType type);
         void SetNotes(List<TopicData.NoteInfo> notes);
     }
 
-    public interface ITopicImage : IDisposable
+    public partial interface ITopicImage : IDisposable
     {
     }
 
-    public interface IRelationship : IMapObject
+    public partial interface IRelationship : IMapObject
     {
     }
 }

@@ -38,7 +38,7 @@ namespace Elnerex.AddInLibrary
     }
 
     /// <summary>A formatting value of a topic: the topic's own (when set) and its style's default.</summary>
-    public class FormatValue<T>
+    public partial class FormatValue<T>
     {
         public T Value { get; set; }
         public T Default { get; set; }
@@ -54,16 +54,9 @@ namespace Elnerex.AddInLibrary
             => (custom && value.IsCustom) ? value.Value : (theme ? value.Default : (T?)null);
     }
 
-    /// <summary>A topic's font as FormatValues.</summary>
-    public class TopicFont
+    /// <summary>A topic's font as FormatValues (the values are FontWithDefault's, which the Word add-in reads).</summary>
+    public class TopicFont : FontWithDefault
     {
-        public FormatValue<string> Name { get; set; } = new FormatValue<string>();
-        public FormatValue<float> Size { get; set; } = new FormatValue<float>();
-        public FormatValue<bool> Bold { get; set; } = new FormatValue<bool>();
-        public FormatValue<bool> Italic { get; set; } = new FormatValue<bool>();
-        public FormatValue<bool> Underline { get; set; } = new FormatValue<bool>();
-        public FormatValue<bool> Strikethrough { get; set; } = new FormatValue<bool>();
-        public List<FontRange> Ranges { get; set; } = new List<FontRange>();
     }
 
     public partial interface IApplication

@@ -93,18 +93,17 @@ namespace Elnerex.AddInLibrary
 
         public IAttributes Attributes(string namespaceUri) => new Attributes(Topic.GetAttributes(namespaceUri));
 
-        /// <summary>The topic's notes in the format asked for; null when the topic has none.</summary>
+        /// <summary>The topic's notes in the format asked for; empty text when the topic has none.</summary>
         public TopicData.NoteInfo GetNote(FormattedTextType type)
         {
             Mm.Notes notes = Topic.Notes;
             if (notes == null || notes.IsEmpty)
-                return null;
+                return new TopicData.NoteInfo { Type = type, Text = string.Empty };
             string text;
             switch (type)
             {
+                // The host's formatted notes are XHTML: rich text reads them too.
                 case FormattedTextType.RichText:
-                    text = notes.TextRTF;
-                    break;
                 case FormattedTextType.Html:
                     text = notes.TextXHTML;
                     break;

@@ -78,7 +78,7 @@ namespace Elnerex.AddInLibrary
     /// <summary>
     /// A list of disposable objects (readers of the host's objects) that disposes them all with itself.
     /// </summary>
-    public class DisposableCollection<T> : List<T>, IDisposable where T : IDisposable
+    public partial class DisposableCollection<T> : List<T>, IDisposable where T : IDisposable
     {
         public DisposableCollection(IEnumerable<T> items)
             : base(items ?? Enumerable.Empty<T>())

@@ -90,8 +90,17 @@ namespace Elnerex.AddInLibrary.Data
             m_window = new Form { Text = caption, ClientSize = new Size(360, 600), ShowInTaskbar = false };
             if (control != null)
             {
+                // A form (an add-in's window shown in the pane) becomes a child window of the pane.
+                if (control is Form form)
+                {
+                    form.TopLevel = false;
+                    form.FormBorderStyle = FormBorderStyle.None;
+                    form.Visible = true;
+                }
                 control.Dock = DockStyle.Fill;
                 m_window.Controls.Add(control);
+                // The host's pane window exists (hidden) from its creation, so the add-in's window keeps its handle.
+                IntPtr windowHandle = m_window.Handle, controlHandle = control.Handle;
             }
             m_window.FormClosing += (sender, e) =>
             {

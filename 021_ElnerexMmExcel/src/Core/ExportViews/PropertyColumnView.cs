@@ -25,7 +25,6 @@ namespace Elnerex.MmExcel.Core.ExportViews
         {
             bool rendered = true;
             int columnIndex = m_column.ColumnIndex;
-            int index = string.IsNullOrEmpty(m_column.Id) ? 0 : Convert.ToInt32(m_column.Id);
             foreach (var nodeGroup in m_column.NodesByRows)
             {
                 int rowIndex = nodeGroup.Key;

@@ -159,7 +159,7 @@ namespace Elnerex.MmExcel.Core.ExportViews
             .Select(n =>
             {
                 return type == DateType.Duration ? n.Data.Task.Duration[durationUnit] : n.Data.Task.Effort[durationUnit];
-            }).All(d => d.IsInteger());
+            }).All(d => Elnerex.IO.Grid.Excel.ExcelUtils.IsInteger(d));
         }
 
         /// <summary>

@@ -13,6 +13,13 @@ namespace Elnerex.MmExcel.Core.ImportViews
     /// </summary>
     internal class PropertyView : TopicView
     {
+        /// <summary>The images of the level commands strip that the property column's roll-up button shows.</summary>
+        internal enum ImageIndex
+        {
+            SortAscending = 5,
+            SortDescending = 6
+        }
+
         IEnumerable<ImportLayout.PropertyColumn> m_settings;
 
         internal PropertyView(TopicData topicData, ITopicWriter writer, IEnumerable<ImportLayout.PropertyColumn> settings)

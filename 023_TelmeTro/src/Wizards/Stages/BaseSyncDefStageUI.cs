@@ -13,6 +13,7 @@ namespace TelmeTro.Wizards.Stages
     public class BaseSyncDefStageUI : BaseWizardStageUI
     {
         protected BaseSyncDefStage _stageModel;
+        protected SyncDefinition _mapPartDefinition;
 
         private System.ComponentModel.IContainer components = null;
 
@@ -35,6 +36,7 @@ namespace TelmeTro.Wizards.Stages
         /// </summary>
         public override void initializeFromSyncDef(SyncDefinition mapPartDefinition)
         {
+            _mapPartDefinition = mapPartDefinition;
             base.initializeFromSyncDef(mapPartDefinition);
         }
 

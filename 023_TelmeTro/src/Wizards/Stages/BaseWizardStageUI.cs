@@ -7,7 +7,7 @@ namespace TelmeTro.Wizards.Stages
     public class BaseWizardStageUI : UserControl
     {
         protected BaseWizardStage _baseModel;
-        private bool _uiInitialized = false;
+        protected bool _initialized = false;
 
         public BaseWizardStageUI()
         {
@@ -23,12 +23,30 @@ namespace TelmeTro.Wizards.Stages
         /// <summary>Shows the stage: initializes the controls once, then loads them from the model.</summary>
         public bool PrepareStageUI()
         {
-            if (!_uiInitialized)
+            if (!_initialized)
             {
-                initializeUI();
-                _uiInitialized = true;
+                InitializeUI();
             }
             modelToUI();
+            return prepareStageUI();
+        }
+
+        /// <summary>Sets up the controls (once the stage is shown, or by a page that holds this one).</summary>
+        public void InitializeUI()
+        {
+            initializeUI();
+            _initialized = true;
+        }
+
+        /// <summary>Loads the controls from the model (a page that holds this one calls it).</summary>
+        public void ModelToUI()
+        {
+            modelToUI();
+        }
+
+        /// <summary>Prepares the page for showing, after ModelToUI.</summary>
+        public bool Prepare()
+        {
             return prepareStageUI();
         }
 

@@ -7,7 +7,10 @@ namespace TelmeTro.Wizards.Stages
     /// <summary>The filter stage: the lists the filter applies to (by list ID) and the sync definition's query.</summary>
     public class StageDefineFilter : BaseSyncDefStage
     {
-        public Dictionary<string, List> SPLists { get; set; }
+        public SortedList<string, List> SPLists { get; set; }
+
+        /// <summary>Whether the filter page holds at least one filter (the images and search pages set it).</summary>
+        public bool FilterDefined { get; set; }
 
         public override string SummaryText
         {

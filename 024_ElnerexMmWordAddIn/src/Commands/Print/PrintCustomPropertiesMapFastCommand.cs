@@ -21,7 +21,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
 		{
 			try
 			{
-				PrintUtils.PrintProperties(m_addIn, wholeMap: true, fastMode: true);
+				PrintUtils.PrintProperties(m_addIn, isWholeMap: true, isQuickPrint: true);
 			}
 			catch (Exception ex)
 			{
@@ -51,7 +51,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
 		{
 			try
 			{
-				PrintUtils.PrintProperties(m_addIn, wholeMap: true, fastMode: false);
+				PrintUtils.PrintProperties(m_addIn, isWholeMap: true, isQuickPrint: false);
 			}
 			catch (Exception ex)
 			{
@@ -81,7 +81,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
 		{
 			try
 			{
-				PrintUtils.PrintProperties(m_addIn, wholeMap: false, fastMode: true);
+				PrintUtils.PrintProperties(m_addIn, isWholeMap: false, isQuickPrint: true);
 			}
 			catch (Exception ex)
 			{

@@ -21,7 +21,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
 		{
 			try
 			{
-				PrintUtils.PrintProperties(m_addIn, wholeMap: false, fastMode: false);
+				PrintUtils.PrintProperties(m_addIn, isWholeMap: false, isQuickPrint: false);
 			}
 			catch (Exception ex)
 			{

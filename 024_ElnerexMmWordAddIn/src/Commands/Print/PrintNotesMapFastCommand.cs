@@ -20,7 +20,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
 		{
 			try
 			{
-				PrintUtils.PrintNotes(m_addIn, wholeMap: true, fastMode: true);
+				PrintUtils.PrintNotes(m_addIn, isWholeMap: true, isQuickPrint: true);
 			}
 			catch (Exception ex)
 			{
@@ -50,7 +50,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
 		{
 			try
 			{
-				PrintUtils.PrintNotes(m_addIn, wholeMap: true, fastMode: false);
+				PrintUtils.PrintNotes(m_addIn, isWholeMap: true, isQuickPrint: false);
 			}
 			catch (Exception ex)
 			{

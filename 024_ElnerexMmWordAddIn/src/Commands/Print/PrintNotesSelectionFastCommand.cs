@@ -20,7 +20,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
 		{
 			try
 			{
-				PrintUtils.PrintNotes(m_addIn, wholeMap: false, fastMode: true);
+				PrintUtils.PrintNotes(m_addIn, isWholeMap: false, isQuickPrint: true);
 			}
 			catch (Exception ex)
 			{
@@ -61,7 +61,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
 		{
 			try
 			{
-				PrintUtils.PrintNotes(m_addIn, wholeMap: false, fastMode: false);
+				PrintUtils.PrintNotes(m_addIn, isWholeMap: false, isQuickPrint: false);
 			}
 			catch (Exception ex)
 			{

@@ -20,7 +20,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
 		{
 			try
 			{
-                PrintUtils.PrintOutline(m_addIn, fastMode: false);
+                PrintUtils.PrintOutline(m_addIn, isQuickPrint: false);
 			}
 			catch (Exception ex)
 			{

@@ -20,7 +20,7 @@ namespace Elnerex.MmWordAddIn.Commands.Print
         {
 			try
 			{
-                PrintUtils.PrintOutline(m_addIn, fastMode: true);
+                PrintUtils.PrintOutline(m_addIn, isQuickPrint: true);
 			}
 			catch (Exception ex)
 			{

@@ -68,7 +68,7 @@ namespace Elnerex.MmWordAddIn.Core.Commands
                                                 : note.FormattedText;
 
 
-                        writer.AddHtml(htmlContent, isFragment: true);
+                        writer.AddHtml(htmlContent, useParagraphStyle: true);
                     }
                 });
         }

@@ -185,8 +185,9 @@ namespace Elnerex.MmWordAddIn.UI.Print
 
       var isMultipleCopiesEnabled = printerSettings.MaximumCopies > 1;
       // Clamps to the printer's limit: 5 saved copies on a printer with a maximum of 1 become 1.
+      // A printer that reports no limit (0, as Mono's CUPS printers do) counts as one copy.
       this.m_copiesCount.Value = Math.Min(
-        this.m_copiesCount.Value, printerSettings.MaximumCopies);
+        this.m_copiesCount.Value, Math.Max(1, printerSettings.MaximumCopies));
       this.m_copiesCount.Enabled = isMultipleCopiesEnabled;
       this.m_collateChk.Enabled = isMultipleCopiesEnabled;
 

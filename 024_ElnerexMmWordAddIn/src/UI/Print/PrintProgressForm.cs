@@ -3,8 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Elnerex.AddInLibrary;
-using Elnerex.AddInLibrary.Utilities;
-using Elnerex.MapUI.Dialogs;
 using Elnerex.MmWordAddIn.Core.Interfaces;
 using Elnerex.MmWordAddIn.Data;
 using Elnerex.MmWordAddIn.Properties;

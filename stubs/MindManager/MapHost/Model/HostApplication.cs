@@ -38,6 +38,7 @@ namespace Elnerex.MindManager.Host
         public string MindManagerLanguage => "en-US";
         public string MindManagerLanguageShort => "en";
         public int hWnd => _window.Handle.ToInt32();
+        public int ActiveFrameHWnd => _window.Handle.ToInt32();
         public int Left => _window.Left;
         public int Top => _window.Top;
         public int Width => _window.Width;
@@ -56,7 +57,7 @@ namespace Elnerex.MindManager.Host
         {
             // The user's local application folder is per user (under HOME; a test may set its own), the others are the host's folder.
             if (directory == MmDirectory.mmDirectoryLocal)
-                return LocalDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                return Directory.CreateDirectory(LocalDirectory).FullName.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return SystemDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
         }
 

@@ -44,6 +44,8 @@ namespace Elnerex.MindManager.Host
         public Controls ContextMenu { get; } = new HostMenuControls();
         public HostDataContainerDefinition HostDefinition { get; } = new HostDataContainerDefinition();
         public DataContainerDefinition DataContainerDefinition => HostDefinition;
+        public bool ShowContextMenuOnClick { get; set; }
+        public MmDataContainerType DataContainerType { get; set; } = MmDataContainerType.mmDataContainerTypeNone;
         public event IBusinessTypeEvents_BusinessTopicAddedEventHandler BusinessTopicAdded;
         public event IBusinessTypeEvents_RefreshEventHandler Refresh;
 
@@ -154,6 +156,9 @@ namespace Elnerex.MindManager.Host
 
         public void Refresh() => Type?.RaiseRefresh(_topic);
 
+        /// <summary>The type a saved map gives the topic (no BusinessTopicAdded: the topic was added before).</summary>
+        public void LoadBusinessTypeUri(string uri) => _typeUri = uri ?? "";
+
         public CustomProperties CustomProperties => this;
         /// <summary>A topic with properties holds a custom-properties container, else none.</summary>
         public MmDataContainerType DataContainerType => Properties.Count > 0 ? MmDataContainerType.mmDataContainerTypeCustomProperties : MmDataContainerType.mmDataContainerTypeNone;
@@ -180,7 +185,8 @@ namespace Elnerex.MindManager.Host
 
         public void RemoveCustomProperty(string pUri) => Properties.RemoveAll(p => p.Uri == pUri);
         public void InsertCustomProperties() => Visible = true;
-        public int Width { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
 
         /// <summary>The topic stops being one of the business type: type, variation and properties go.</summary>
         public void ConvertToRegular()

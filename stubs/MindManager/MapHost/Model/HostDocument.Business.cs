@@ -39,6 +39,27 @@ namespace Elnerex.MindManager.Host
             Save();
         }
 
+        public void SaveAsWithVersionOption(bool pSaveForVersion, string pFileName, bool pSaveAsCopy)
+        {
+            string fullName = FullName;
+            SaveAs(pFileName, pSaveForVersion);
+            if (pSaveAsCopy) FullName = fullName;
+        }
+
+        public void SaveWithVersionOption(bool pSaveForVersion) => Save();
+
+        /// <summary>The stand-in's maps hold no images: nothing to reduce.</summary>
+        public void OptimizeForWeb(bool pShowProgress) { }
+
+        public MmViewMode ActiveViewMode => MmViewMode.mmViewMode_OriginalMap;
+
+        public void Close()
+        {
+            Application.HostDocuments.Items.Remove(this);
+            if (Application.HostActiveDocument == this)
+                Application.HostActiveDocument = Application.HostDocuments.Items.Count == 0 ? null : Application.HostDocuments.Items[Application.HostDocuments.Items.Count - 1];
+        }
+
         public void Save()
         {
             MapFormats.SaveOutline(this, FullName.Replace('\\', System.IO.Path.DirectorySeparatorChar));

@@ -17,6 +17,8 @@ namespace Elnerex.MindManager.Host
         public HostApplication Application { get; }
         public HostTopic HostCentralTopic { get; }
         public HostSelection HostSelection { get; }
+        /// <summary>The stand-in's maps are open for editing by every contributor.</summary>
+        public bool IsEditableFor(MmContributorPermissions contributorPermissions) => true;
         /// <summary>The file the map was opened from; empty for a new map.</summary>
         public string FullName { get; set; } = "";
 

@@ -19,6 +19,9 @@ namespace Elnerex.MindManager.Host
 
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
 
+        /// <summary>Opens the outline file as the active map.</summary>
+        public Document Open(string pFileName) => MapFormats.OpenOutline(_application, pFileName);
+
         /// <summary>Creates a map with a central topic and makes it the active map.</summary>
         public Document Add(bool Visible = true)
         {

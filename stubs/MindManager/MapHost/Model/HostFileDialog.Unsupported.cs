@@ -7,10 +7,8 @@ namespace Elnerex.MindManager.Host
 {
     public partial class HostFileDialog
     {
-        public bool IsRemotePlace { get { throw new NotSupportedException(); } }
         public string ItemUrl { get { throw new NotSupportedException(); } }
         public FileDialogSelectedItems SelectedItemUrls { get { throw new NotSupportedException(); } }
-        public string RemotePlaceId { get { throw new NotSupportedException(); } }
         public bool ItemExists { get { throw new NotSupportedException(); } }
         public void ClearFilters() { throw new NotSupportedException(); }
     }

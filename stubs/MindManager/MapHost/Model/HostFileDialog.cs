@@ -20,16 +20,24 @@ namespace Elnerex.MindManager.Host
             _application = application;
             _type = type;
             _filters = new HostFileDialogFilters(MapFormats.Filters);
-            if (type == MmFileDialogType.mmFileDialogSaveAs)
+            AddExportFilters();
+        }
+
+        private void AddExportFilters()
+        {
+            if (_type == MmFileDialogType.mmFileDialogSaveAs)
             {
                 // Save As also offers the file types add-ins added (Commands.AddExportFilter).
-                foreach (HostExportFilter exportFilter in application.HostCommands.ExportFilters)
+                foreach (HostExportFilter exportFilter in _application.HostCommands.ExportFilters)
                     _filters.Items.Add(new HostFileDialogFilter(exportFilter.Description, "*." + exportFilter.Extension));
             }
         }
 
         public string Title { get; set; } = "";
         public string InitialFileName { get; set; } = "";
+        /// <summary>The stand-in host's dialog offers files of this machine only (no remote places).</summary>
+        public bool IsRemotePlace => false;
+        public string RemotePlaceId => "";
         public int FilterIndex { get; set; } = 1;
         public bool EnablePlaces { get; set; } = true;
         public FileDialogFilters Filters => _filters;
@@ -44,6 +52,7 @@ namespace Elnerex.MindManager.Host
         {
             _filters.Items.Clear();
             _filters.Items.AddRange(MapFormats.Filters);
+            AddExportFilters();
             Title = "";
             InitialFileName = "";
             FilterIndex = 1;
@@ -58,6 +67,9 @@ namespace Elnerex.MindManager.Host
                 return 0;
             }
             Item = _application.AnswerFile;
+            // The user picked the file type of the answered file: FilterIndex is that filter's (1-based).
+            int typeIndex = _filters.Items.FindIndex(f => f.Extensions.Split(';').Contains("*" + Path.GetExtension(Item).ToLowerInvariant()));
+            if (typeIndex >= 0) FilterIndex = typeIndex + 1;
             return 1;
         }
 

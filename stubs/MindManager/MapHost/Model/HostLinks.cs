@@ -48,10 +48,15 @@ namespace Elnerex.MindManager.Host
             Bookmark = hash < 0 ? "" : address.Substring(hash + 1);
         }
 
-        public string Address { get; }
+        public string Address { get; private set; }
         public string Bookmark { get; }
-        /// <summary>A link with a scheme (http://, file://) or a rooted path is absolute.</summary>
-        public bool Absolute => Address.Contains("://") || Address.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || Path.IsPathRooted(Address);
+        /// <summary>A link with a scheme (http://, file://) or a rooted path is absolute.
+        /// Setting it true makes a relative link absolute against the map's folder.</summary>
+        public bool Absolute
+        {
+            get { return Address.Contains("://") || Address.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || Path.IsPathRooted(Address); }
+            set { if (value && !Absolute) Address = Path.GetFullPath(Path.Combine(_topic.HostDocument.Path, Address)); }
+        }
         public string Line => Bookmark.Length == 0 ? Address : Address + "#" + Bookmark;
 
         public void Open(bool pFireEvents)

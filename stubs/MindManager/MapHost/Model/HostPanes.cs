@@ -87,7 +87,12 @@ namespace Elnerex.MindManager.Host
         public void Show()
         {
             InitializeData?.Invoke(this);
+            // A page that is a form of the add-in's is one of the open forms Mono disables while a dialog is
+            // shown; it belongs to the dialog, so it is enabled again once the dialog shows.
+            EventHandler shown = (s, e) => { foreach (System.Windows.Forms.Control page in Window.Controls) if (page is Form) { page.Enabled = false; page.Enabled = true; } };
+            Window.Shown += shown;
             if (Window.ShowDialog() == DialogResult.OK) Submit?.Invoke(this);
+            Window.Shown -= shown;
         }
 
         public void Delete() { Window.Dispose(); }

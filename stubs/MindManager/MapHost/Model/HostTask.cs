@@ -136,5 +136,8 @@ namespace Elnerex.MindManager.Host
     public class HostOptions : Options
     {
         public bool ShowEffort => true;
+        /// <summary>MapHost --cloud-url sets it (the cloud services' replacement on 127.0.0.1).</summary>
+        public string ElnerexCloudUrl { get; set; } = "http://127.0.0.1:8780/";
+        public bool InternetConnectionEnabled { get; set; } = true;
     }
 }

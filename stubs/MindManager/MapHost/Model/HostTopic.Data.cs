@@ -17,6 +17,7 @@ namespace Elnerex.MindManager.Host
             foreach (string label in HostTextLabels.Labels) yield return "text label: " + label;
             foreach (HostHyperlink link in HostHyperlinkItems) yield return "hyperlink: " + link.Line;
             foreach (HostAttachment attachment in HostAttachmentItems) yield return "attachment: " + attachment.SourcePath;
+            if (HostBusiness.BusinessTypeUri.Length > 0) yield return "business type: " + HostBusiness.BusinessTypeUri;
             if (IsFloating) yield return "floating topic";
         }
     }

@@ -7,6 +7,5 @@ namespace Elnerex.MindManager.Host
 {
     public partial class HostTopic
     {
-        public void SetLevelOfDetail(int Level) { throw new NotSupportedException(); }
     }
 }

@@ -8,6 +8,13 @@ namespace Elnerex.MindManager.Host
     public partial class HostTopic
     {
         public bool Collapsed { get; set; }
+
+        /// <summary>Shows the branch down to the level: 0 collapses the topic, 1 shows its subtopics collapsed, and so on.</summary>
+        public void SetLevelOfDetail(int Level)
+        {
+            Collapsed = Level <= 0;
+            foreach (HostTopic child in Children) child.SetLevelOfDetail(Level - 1);
+        }
         public HostTextFont HostFont { get; } = new HostTextFont();
         public TextFont Font => HostFont;
         public HostTextLabels HostTextLabels { get; } = new HostTextLabels();

@@ -14,7 +14,7 @@ namespace Elnerex.MindManager.Host
         }
 
         public HostDocument HostDocument { get; }
-        public HostTopic HostParent { get; }
+        public HostTopic HostParent { get; private set; }
         public List<HostTopic> Children { get; } = new List<HostTopic>();
         /// <summary>The topic's hyperlinks and attachments (HostLinks.cs).</summary>
         public List<HostHyperlink> HostHyperlinkItems { get; } = new List<HostHyperlink>();
@@ -28,7 +28,8 @@ namespace Elnerex.MindManager.Host
         public string NotesText { get; set; } = "";
 
         public string Guid { get; } = System.Guid.NewGuid().ToString("B");
-        public bool IsValid => true;
+        /// <summary>False once the topic was deleted from the map.</summary>
+        public bool IsValid { get; private set; } = true;
         public MmDocumentObjectType Type => MmDocumentObjectType.mmDocumentObjectTypeTopic;
         public Document Document => HostDocument;
         public string Text { get; set; }
@@ -82,7 +83,7 @@ namespace Elnerex.MindManager.Host
             {
                 var all = new List<HostTopic>();
                 Collect(this, all);
-                return new HostTopics(all);
+                return new HostTopics(all, this);
             }
         }
 
@@ -100,9 +101,19 @@ namespace Elnerex.MindManager.Host
             return topic;
         }
 
+        /// <summary>Moves the topic under the new parent (last subtopic).</summary>
+        public void MoveTo(HostTopic parent)
+        {
+            HostParent?.Children.Remove(this);
+            HostParent = parent;
+            parent.Children.Add(this);
+        }
+
         public void Delete()
         {
             HostParent?.Children.Remove(this);
+            HostDocument.HostSelection.Items.Remove(this);
+            IsValid = false;
         }
 
         public void SelectOnly()

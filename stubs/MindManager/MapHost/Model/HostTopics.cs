@@ -24,8 +24,30 @@ namespace Elnerex.MindManager.Host
             _document = document;
         }
 
+        private readonly HostTopic _parent;
+
+        /// <summary>The subtopics of a topic: Add and Insert put topics under it.</summary>
+        public HostTopics(IEnumerable<HostTopic> items, HostTopic parent) : this(items)
+        {
+            _parent = parent;
+        }
+
+        public void Insert(Topic pTopic)
+        {
+            if (_parent == null) throw new System.NotSupportedException("Topics.Insert on this collection");
+            var topic = (HostTopic)pTopic;
+            topic.MoveTo(_parent);
+            _items.Add(topic);
+        }
+
         public Topic Add(string pText)
         {
+            if (_parent != null)
+            {
+                Topic child = _parent.AddSubTopic(pText);
+                _items.Add((HostTopic)child);
+                return child;
+            }
             if (_live == null) throw new System.NotSupportedException("Topics.Add on this collection");
             var topic = new HostTopic(_document, null, pText);
             _live.Add(topic);

@@ -77,6 +77,7 @@ namespace Elnerex.MindManager.Host
                     .SetAttributeValue(value.Substring(space + 1, equals - space - 1), value.Substring(equals + 1));
             }
             else if (key == "hyperlink") topic.HostHyperlinkItems.Add(new HostHyperlink(topic, value));
+            else if (key == "business type") topic.HostBusiness.LoadBusinessTypeUri(value);
             // An attachment names a file beside the outline (or a full path); its content is embedded in the map.
             else if (key == "attachment") topic.HostAttachmentItems.Add(new HostAttachment(topic, Path.Combine(Path.GetDirectoryName(document.FullName), value)));
             else if (key == "property")

@@ -9,7 +9,7 @@ namespace Elnerex.AddInLibrary.Data
     /// <summary>
     /// The host's own file dialog (open / save), as IApplication.GetFileDialog hands it out.
     /// </summary>
-    public class FileDialog : IDisposable
+    public partial class FileDialog : IDisposable
     {
         private Mm.FileDialog m_dialog;
 
@@ -52,8 +52,12 @@ namespace Elnerex.AddInLibrary.Data
         /// <summary>Shows the dialog; non-zero when the user chose a file.</summary>
         public int Show() => m_dialog.Show();
 
-        /// <summary>Runs the host's command for the chosen place (open or save through the host).</summary>
-        public void RunFilterCommand() => m_dialog.Execute();
+        /// <summary>Runs the host's command for the chosen place (open or save through the host); true when it ran.</summary>
+        public bool RunFilterCommand()
+        {
+            m_dialog.Execute();
+            return true;
+        }
 
         /// <summary>Keeps only the filters whose extensions are among the given ones.</summary>
         public void DeleteFiltersExcept(IEnumerable<string> extensions)

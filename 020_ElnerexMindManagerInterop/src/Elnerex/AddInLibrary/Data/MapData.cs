@@ -31,7 +31,7 @@ namespace Elnerex.AddInLibrary.Data
 namespace Elnerex.AddInLibrary.Data
 {
     /// <summary>A run of a topic's text with its own font.</summary>
-    public class FontRange
+    public partial class FontRange
     {
         public int Start { get; set; }
         public int Length { get; set; }
@@ -50,13 +50,15 @@ namespace Elnerex.AddInLibrary.Data
     /// <summary>A topic's font: each value as the topic sets it, or null where the topic keeps its style's default.</summary>
     public class FontWithDefault
     {
-        public string Name { get; set; }
-        public float? Size { get; set; }
-        public bool? Bold { get; set; }
-        public bool? Italic { get; set; }
-        public bool? Underline { get; set; }
-        public bool? Strikethrough { get; set; }
-        public System.Drawing.Color? Color { get; set; }
+        public FormatValue<string> Name { get; set; } = new FormatValue<string>();
+        public FormatValue<float> Size { get; set; } = new FormatValue<float>();
+        public FormatValue<bool> Bold { get; set; } = new FormatValue<bool>();
+        public FormatValue<bool> Italic { get; set; } = new FormatValue<bool>();
+        public FormatValue<bool> Underline { get; set; } = new FormatValue<bool>();
+        public FormatValue<bool> Strikethrough { get; set; } = new FormatValue<bool>();
+        public FormatValue<System.Drawing.Color> TextColor { get; set; } = new FormatValue<System.Drawing.Color>();
+        /// <summary>Whether the font has its style's defaults to fall back on.</summary>
+        public bool CanHaveDefaults { get; set; } = true;
         public System.Collections.Generic.List<FontRange> Ranges { get; set; } = new System.Collections.Generic.List<FontRange>();
     }
 

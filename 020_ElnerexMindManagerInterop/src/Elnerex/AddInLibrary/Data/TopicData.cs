@@ -7,7 +7,7 @@ namespace Elnerex.AddInLibrary.Data
     /// <summary>
     /// A topic's data as a plain object: what ITopicReader reads from the host's topic and ITopicWriter writes to it.
     /// </summary>
-    public class TopicData
+    public partial class TopicData
     {
         public TopicData(string id)
         {
@@ -59,7 +59,7 @@ namespace Elnerex.AddInLibrary.Data
         }
 
         /// <summary>A custom property of a topic.</summary>
-        public class Property
+        public partial class Property
         {
             public string Name { get; set; }
             public object Value { get; set; }
@@ -113,7 +113,7 @@ namespace Elnerex.AddInLibrary.Data
             }
         }
 
-        public class Resource
+        public partial class Resource
         {
             public string Name { get; set; }
             public double Cost { get; set; }
@@ -134,7 +134,7 @@ namespace Elnerex.AddInLibrary.Data
             public string GroupId { get; set; }
         }
 
-        public class Hyperlink
+        public partial class Hyperlink
         {
             public string Address { get; set; }
             public string Label { get; set; }
@@ -142,7 +142,7 @@ namespace Elnerex.AddInLibrary.Data
             public string Name { get => Label; set => Label = value; }
         }
 
-        public class NoteInfo
+        public partial class NoteInfo
         {
             public FormattedTextType Type { get; set; }
             public string Text { get; set; }

@@ -547,7 +547,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                             this.Settings.Reader,
                             FeedbackUtils.GetExportCategory(this.Settings.Reader),
                             FeedbackUtils.GetExportSelectedAction(this.Settings.Reader),
-                            this.Format.GetFeedbackLabel()
+                            DataUtils.GetFeedbackLabel(this.Format)
                         );
                 }
 
@@ -700,7 +700,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                         : FeedbackUtils.GetExportFailedAction(this.Settings.Reader);
 
                 /// Get the label:
-                String label = this.Format.GetFeedbackLabel();
+                String label = DataUtils.GetFeedbackLabel(this.Format);
 
                 /// Instance of Feedback Manager.
                 var feedbackManager = this.Settings.FeedbackManager;
@@ -761,7 +761,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                 IMapReader mapReader = this.Settings.Reader;
 
                 /// File writer.
-                using (var fileWriter = WriterFactory.BuildWriter(this.Format.GetWriteFormat(), this.Settings.Path, this.Settings.Logger))
+                using (var fileWriter = WriterFactory.BuildWriter(DataUtils.GetWriteFormat(this.Format), this.Settings.Path, this.Settings.Logger))
                     {
                         ////////////////////////////////////////////////////////
                         // Build Export command.

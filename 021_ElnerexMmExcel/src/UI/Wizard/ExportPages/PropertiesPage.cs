@@ -357,7 +357,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                                         Selected = false,
                                         ImageIndex = 0
                                     };
-                                    i.SubItems.Add(ExportViews.PropertyColumnView.GetPropertyFormatTitle(p.Format));
+                                    i.SubItems.Add(Core.ExportViews.PropertyColumnView.GetPropertyFormatTitle(p.Format));
                                     m_propertiesListView.Items.Add(i);
                                 });
                                 // Sorted once after all items are added, still inside BeginUpdate.

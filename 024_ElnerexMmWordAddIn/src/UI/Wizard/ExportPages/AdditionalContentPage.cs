@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Elnerex.MmAddInLibrary;
-using Elnerex.MmAddInUI;
 using Elnerex.MmWordAddIn.Commands;
 using Elnerex.MmWordAddIn.Data;
 using Font = System.Drawing.Font;

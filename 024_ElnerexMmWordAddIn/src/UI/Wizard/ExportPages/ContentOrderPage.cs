@@ -311,7 +311,7 @@ namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages
       {
         // Only the first marker of the icon group is used. With no marker or no image stream, the
         // method returns null.
-        var iconMarker = iconReader.Markers.FirstOrDefault() as AddInLibrary.Data.IconMarker;
+        var iconMarker = iconReader.Markers.FirstOrDefault() as AddInLibrary.IconMarker;
         if (iconMarker != null)
         {
           using (var stream = reader.GetGroupIconImage(iconReader.Group.Id, iconMarker.Signature))

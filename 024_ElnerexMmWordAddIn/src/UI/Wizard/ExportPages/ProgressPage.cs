@@ -145,7 +145,7 @@ namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages {
       // button then closes the wizard. Otherwise it requests cancellation once and stays disabled
       // until the status changes.
       if (this.m_cancellationSource == null) {
-        (this.ParentForm as ExportWizard).CloseWizard(inSuccess: true);
+        (this.ParentForm as ExportWizard).CloseWizard(isSucceeded: true);
       } else {
         m_cancelCloseExportButton.Enabled = false;
         this.m_cancellationSource.Cancel();

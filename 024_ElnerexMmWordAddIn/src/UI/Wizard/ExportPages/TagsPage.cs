@@ -9,8 +9,8 @@ namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages
     using global::System.Windows.Forms;
     using Elnerex.UI.Controls.Wizard;
 
+    using Core;
     using Properties;
-    using Elnerex.AddInLibrary.Interfaces;
     using Elnerex.Shell;
     using Elnerex.UI.Controls;
     using RadioButton = System.Windows.Forms.RadioButton; using CheckBox = System.Windows.Forms.CheckBox;

@@ -174,7 +174,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
         {
             ImageList smallImages = AssetsManager.GetLevelCommandsSmallImages();
 
-            LevelControl.FlatButton(m_settingsButton, smallImages, LevelWalker.Settings);
+            LevelControl.FlatButton(m_settingsButton, smallImages, (int)Core.ImportViews.LevelView.ImageIndex.Options);
         }
 
         private void PopulateDataColumns()

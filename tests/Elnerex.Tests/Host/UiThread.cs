@@ -1,0 +1,35 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Elnerex.IO.Utilities;
+
+namespace Elnerex.Tests.Host
+{
+    /// <summary>
+    /// One UI thread with a message loop for all the tests (Mono runs one loop per process). Its context is the
+    /// REST client's Windows Forms context, first touched on this thread as that class asks.
+    /// </summary>
+    public static class UiThread
+    {
+        private static readonly Lazy<Tuple<Control, SynchronizationContext>> s_ui = new Lazy<Tuple<Control, SynchronizationContext>>(() =>
+        {
+            var ready = new TaskCompletionSource<Tuple<Control, SynchronizationContext>>();
+            var thread = new Thread(() =>
+            {
+                RestSyncronizationContext.SetSynchronizationContext();
+                var control = new Control();
+                control.CreateControl();
+                ready.SetResult(Tuple.Create(control, SynchronizationContext.Current));
+                Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return ready.Task.Result;
+        });
+
+        public static Control Control => s_ui.Value.Item1;
+
+        public static SynchronizationContext Context => s_ui.Value.Item2;
+    }
+}

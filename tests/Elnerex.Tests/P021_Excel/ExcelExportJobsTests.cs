@@ -1,0 +1,87 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Elnerex.IO.Grid;
+using Elnerex.Tests.Host;
+using Xunit;
+
+namespace Elnerex.Tests.P021
+{
+    public class ExcelExportJobsTests
+    {
+        private const string AddIn = "Elnerex.MmExcel.dll";
+        private const string Map =
+            "Project\n  Design\n    | notes: Design phase\n    | task priority: 1\n    | task complete: 50\n" +
+            "    | task start: 2024-03-04\n    | task due: 2024-03-08\n    | property: Cost=120\n" +
+            "    Sketches\n      | task resources: Ann\n      | property: Cost=30\n    Review\n" +
+            "  Build\n    | notes: Build it\n    | property: Owner=Bob\n    Code\n      | hyperlink: http://example.com/code\n";
+
+        private static string Xdotool(string arguments)
+        {
+            var start = new ProcessStartInfo("timeout", "60 xdotool " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd().Trim();
+                process.WaitForExit();
+                return output;
+            }
+        }
+
+        /// <summary>Runs MapHost; the user keeps the quick export in the wizard, presses Export, then Close.</summary>
+        private static string RunWizard(string title, params string[] args)
+        {
+            Task driver = Task.Run(() =>
+            {
+                string window = Xdotool("search --sync --onlyvisible --name \"" + title + "\"").Split('\n')[0];
+                System.Threading.Thread.Sleep(2000);
+                Xdotool("mousemove --window " + window + " 784 629 click 1");
+                System.Threading.Thread.Sleep(6000);
+                Xdotool("mousemove --window " + window + " 849 631 click 1");
+            });
+            string output = MapHostRunner.Run(AddIn, null, args);
+            driver.Wait(10000);
+            return output;
+        }
+
+        /// <summary>The user selects one branch and sends it to CSV: only that branch is written.</summary>
+        [Fact]
+        public void SendToCsvWritesTheSelectedBranchOnly()
+        {
+            string dir = MapHostRunner.TempDir();
+            File.WriteAllText(Path.Combine(dir, "map.txt"), Map);
+            string csv = Path.Combine(dir, "out.csv");
+            string output = RunWizard("^CSV export$", "--open", Path.Combine(dir, "map.txt"), "--select", "Design", "--answer-file", csv, "--click", "Send to CSV");
+
+            Assert.Contains("save as 'CSV (Comma delimited)': succeeded", output);
+            string text = File.ReadAllText(csv);
+            Assert.Contains("\"1 Design\"", text);
+            Assert.Contains("\"1.1 Sketches\"", text);
+            Assert.DoesNotContain("Build", text);
+        }
+
+        /// <summary>The user clicks "Excel File", keeps the quick export, presses Export, then Close.</summary>
+        [Fact]
+        public void ExportToExcelThroughTheWizardWritesTopicsTaskInfoPropertiesAndNotes()
+        {
+            string dir = MapHostRunner.TempDir();
+            File.WriteAllText(Path.Combine(dir, "map.txt"), Map);
+            string xlsx = Path.Combine(dir, "out.xlsx");
+            string output = RunWizard("^Excel export$", "--open", Path.Combine(dir, "map.txt"), "--answer-file", xlsx, "--click", "Excel File");
+
+            Assert.Contains("save as 'Excel Workbook': succeeded", output);
+            using (IWorkbookReader workbook = ReadFactory.BuildReader(ReadFormat.Excel, xlsx, null))
+            {
+                Assert.True(workbook.InitializeAsync().Result);
+                IGridReader sheet = workbook.Sheets.First();
+                var cells = Enumerable.Range(0, 7).SelectMany(r => Enumerable.Range(0, 14).Select(c => sheet.GetCellValueAsString(r, c))).ToList();
+                Assert.Contains("Project", cells);
+                Assert.Contains("1.1 Sketches", cells);
+                Assert.Contains("Ann", cells);
+                Assert.Contains("120", cells);
+                Assert.Contains("Design phase", cells);
+                Assert.Contains("http://example.com/code", cells);
+            }
+        }
+    }
+}

@@ -203,8 +203,8 @@ internal bool adjust_labels { get => force_dynamics; set => force_dynamics = val
 internal bool a045 { get => display_update; set => display_update = value; }
 internal bool a132 { get => tree_stale; set => tree_stale = value; }
 internal bool local_only { get => inactive_state; set => inactive_state = value; }
-// Pick tolerance of the lines being set up (own value).
-internal int pickable;
+// The pick size that geometry points add to their parent's box (a043, as the other setups read it).
+internal int pickable { get => current_state; set => current_state = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal int current_state;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -289,11 +289,13 @@ internal WelvirioObject a048 { get => viewport; set => viewport = value; }
     {
 internal double a049 { get => ref_line_width; set => ref_line_width = value; }
 internal int a050 { get => repeat_mask1; set => repeat_mask1 = value; }
-internal int print_flag { get => repeat_mask1; set => repeat_mask1 = value; }
-internal int print_depth { get => repeat_mask1; set => repeat_mask1 = value; }
+// a050 is the output medium (screen, image, paper/EPS); a051 counts the nested viewports being
+// drawn, 0 for the top (primary) window.
 internal int stream_type { get => repeat_mask1; set => repeat_mask1 = value; }
+internal int draw_type { get => repeat_mask1; set => repeat_mask1 = value; }
 internal int a051 { get => repeat_mask2; set => repeat_mask2 = value; }
-internal int draw_type { get => repeat_mask2; set => repeat_mask2 = value; }
+internal int print_flag { get => repeat_mask2; set => repeat_mask2 = value; }
+internal int print_depth { get => repeat_mask2; set => repeat_mask2 = value; }
 internal int draw_flags { get => repeat_mask2; set => repeat_mask2 = value; }
 internal int gradient_iteration { get => nsegments_2d; set => nsegments_2d = value; }
 internal bool shadow { get => a052; set => a052 = value; }

@@ -85,7 +85,8 @@ internal class WelvirioCE : WelvirioEventsE { }
 internal class WelvirioCB : WelvirioEventsE { }
 
 /// <summary>Screen output streams: 0 the window, 1 a bitmap, 2 PostScript.</summary>
-internal enum WelvirioStreamType { NULL = 0, X_STREAM = 0, REGULAR_STREAM = 0, VECTOR_STREAM = 1, PS_STREAM = 2 }
+// The screen's stream while drawing: 0 its own window, 1 a Graphics given to a static draw, 2 PostScript.
+internal enum WelvirioStreamType { NULL = 0, X_STREAM = 1, REGULAR_STREAM = 0, VECTOR_STREAM = 1, PS_STREAM = 2 }
 
 /// <summary>Run modes of WelvirioGlobal.run_mode: 0 run time, 1 editing.</summary>
 internal class WelvirioRunMode { internal const int WELVIRIO_RUNTIME = 0; }
@@ -94,15 +95,18 @@ internal class WelvirioRunMode { internal const int WELVIRIO_RUNTIME = 0; }
 internal class MatrixTypes { internal const int UNIT = 1, TRANSLATE = 2, SHEAR_SCA = 3, ROT_SCA = 4, NON_AFFINE = 5; }
 internal class ObTypes
 {
-  internal const int TMATRIX = 4, DDATA_POINT = 2, TGDATA_POINT = 3, GX_AXIS = 0, GY_AXIS = 1, GZ_AXIS = 2;
-  internal const int TMATRIX_INIT = 1, TMATRIX_INIT_SCREEN = 2, TMATRIX_CLONE = 3, TMATRIX_MULT = 4, TMATRIX_TRANSLATE = 5,
-    TMATRIX_SCALE = 6, TMATRIX_ROTATE = 7, TMATRIX_X_AXIS_ROTATE = 8, TMATRIX_Y_AXIS_ROTATE = 9, TMATRIX_Z_AXIS_ROTATE = 10,
-    TMATRIX_TRANSLATE_XF = 11, TMATRIX_SCALE_XF = 12, TMATRIX_SHEAR_XF = 13, TMATRIX_X_AXIS_SHEAR_XF = 14,
-    TMATRIX_Y_AXIS_SHEAR_XF = 15, TMATRIX_Z_AXIS_SHEAR_XF = 16, TMATRIX_WIDTH_RESIZE_XF = 17, TMATRIX_HEIGHT_RESIZE_XF = 18,
-    TMATRIX_DEPTH_RESIZE_XF = 19, TMATRIX_WIDTH_AND_HEIGHT_RESIZE_XF = 20, TMATRIX_HEIGHT_DEPTH_RESIZE_XF = 21,
-    TMATRIX_DEPTH_WIDTH_RESIZE_XF = 22, TMATRIX_RATIO_RESIZE_XF = 23, TMATRIX_RESIZE_XF2 = 24, TMATRIX_RESIZE_XF_PATH = 25,
-    TMATRIX_RATIO_PRESERVING_XF_PATH = 26, TMATRIX_INITIAL_DOCK_XF_PATH = 27, TMATRIX_INITIAL_POINT_XF_PATH = 28,
-    TMATRIX_SCALE_AROUND_POINT_PATH = 29;
+  // A000 of a matrix; the a000 of a data point (3) and of a data value (2); the axes.
+  internal const int TMATRIX = 4, DDATA_POINT = 3, TGDATA_POINT = 2, GX_AXIS = 0, GY_AXIS = 1, GZ_AXIS = 2;
+  // CreateMatrix subtypes share the code of the transformation type that asks for them (WelvirioXform passes
+  // its xf_type: 1 identity, 2 translate, 18 concatenate, 38 GIS, ...); clone is internal to the matrix.
+  internal const int TMATRIX_CLONE = 0, TMATRIX_INIT = 1, TMATRIX_TRANSLATE = 2, TMATRIX_SCALE = 3, TMATRIX_ROTATE = 4,
+    TMATRIX_TRANSLATE_XF = 7, TMATRIX_SCALE_XF = 8, TMATRIX_SHEAR_XF = 9, TMATRIX_RESIZE_XF2 = 10,
+    TMATRIX_WIDTH_AND_HEIGHT_RESIZE_XF = 11, TMATRIX_HEIGHT_DEPTH_RESIZE_XF = 12, TMATRIX_DEPTH_WIDTH_RESIZE_XF = 13,
+    TMATRIX_RATIO_RESIZE_XF = 14, TMATRIX_X_AXIS_ROTATE = 15, TMATRIX_Y_AXIS_ROTATE = 16, TMATRIX_Z_AXIS_ROTATE = 17,
+    TMATRIX_MULT = 18, TMATRIX_INITIAL_POINT_XF_PATH = 27, TMATRIX_SCALE_AROUND_POINT_PATH = 28,
+    TMATRIX_X_AXIS_SHEAR_XF = 30, TMATRIX_Y_AXIS_SHEAR_XF = 31, TMATRIX_Z_AXIS_SHEAR_XF = 32,
+    TMATRIX_RATIO_PRESERVING_XF_PATH = 34, TMATRIX_INIT_SCREEN = 38, TMATRIX_INITIAL_DOCK_XF_PATH = 44,
+    TMATRIX_RESIZE_XF_PATH = 45, TMATRIX_WIDTH_RESIZE_XF = 46, TMATRIX_HEIGHT_RESIZE_XF = 47, TMATRIX_DEPTH_RESIZE_XF = 48;
 }
 
 /// <summary>Spec attribute ids of the box and marker attributes.</summary>

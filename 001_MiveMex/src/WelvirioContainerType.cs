@@ -11,10 +11,12 @@ namespace MiveMex
         INT_VALUE = 3,
         WELVIRIO_NON_DRAWABLE_OBJECT = 6,
         OBJECT = 1,
-        WELVIRIO_CONTAINER = 1,
-        WELVIRIO_LIST = 1,
-        WELVIRIO_CLONE_REF = 4,
+        // Non-drawable object containers (lists and arrays of objects that are traversed but not
+        // drawn) and their drawable counterparts; a list object's own type code is 10.
+        WELVIRIO_CONTAINER = 6,
+        WELVIRIO_LIST = 10,
+        WELVIRIO_CLONE_REF = 6,
         WELVIRIO_COPY_REF = 5,
-        WELVIRIO_ANIMATOR = 6
+        WELVIRIO_ANIMATOR = 5
     }
 }

@@ -426,6 +426,8 @@ internal partial class WelvirioGlobal
 		config_array = new WelvirioDynArray(WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0);
 		// The config array holds settings, not graphics, so it is excluded from drawing.
 		config_array.no_draw = true; // Do not Draw config array
+		// Its settings are looked up by name, so it holds named resources.
+		config_array.has_resources = true;
 
 		int i10 = 0;
 

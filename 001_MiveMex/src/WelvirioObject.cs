@@ -64,7 +64,11 @@ internal string StringValue { get => ((WelvirioSDataValue)this).value; set => ((
 internal bool di_created, bounds_change, needs_set, size_cached, xf_valid, setup_flag, reset_initialize, is_di_resource, change_notify;
 internal bool up_to_date, is_3d, generated, is_valid, is_dynamic_load, is_constrained, hi_active, cn_initialized, recalc;
 internal bool obUpToDate, obChangedOutside, no_draw, inside_mult, force_full_setup, bounds_dirty;
-internal int rotatable, obj_attrs, obMaxLength, obSubType, selector, save_index;
+internal int rotatable, obj_attrs, obMaxLength, selector;
+// The object class (3 for drawables), as the polygon sets and reads it.
+internal int obSubType { get => a025; set => a025 = (byte)value; }
+// The save numbering (obCreateObjectArray) keeps each object's index in a028.
+internal int save_index { get => a028; set => a028 = value; }
 internal byte ref_type, sort_type, smoothing;
 internal WelvirioObject partial_list;
 internal byte category { get => a025; set => a025 = value; }

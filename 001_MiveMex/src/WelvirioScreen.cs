@@ -13,6 +13,8 @@ namespace MiveMex
   public class WelvirioScreen: WelvirioDrawable, WelvirioInterface
   {
     internal WelvirioObject screen_xform;    /* xform */
+    // Callers that hold a screen read its transform as a030b.
+    internal new WelvirioObject a030b { get => screen_xform; set => screen_xform = value; }
     internal WelvirioObject parent_screen;    /* parent screen object  */
     internal WelvirioObject connection;
 

@@ -23,10 +23,8 @@ internal int obj_type { get => open_mode; set => open_mode = value; }
 internal int rw_mode { get => open_mode; set => open_mode = value; }
 internal int xflags { get => open_mode; set => open_mode = value; }
 internal int orig_mode_cnt { get => open_mode; set => open_mode = value; }
-internal WelvirioObject object_vector;
-internal WelvirioObject a036 { get => object_vector; set => object_vector = value; }
-internal int object_count;
-internal int a037 { get => object_count; set => object_count = value; }
+internal WelvirioObject a036 { get => object_list; set => object_list = value; }
+internal int a037 { get => save_count; set => save_count = value; }
 private const int WELVIRIO_PROTO = 2;
 private const int WELVIRIO_BINARY = 1;
 

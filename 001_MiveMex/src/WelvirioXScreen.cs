@@ -1805,7 +1805,7 @@ internal class WelvirioXScreen
 	    // transformed value (xf_value) of a data object is used.
 	    if (color_obj is WelvirioPoint)
 		color_out.CopyFrom((WelvirioPoint)color_obj);
-	    else if (((WelvirioObject)color_obj).a000 == WelvirioObject.DDATA_POINT)
+	    else if (((WelvirioObject)color_obj).a000 == WelvirioObject.DATA_POINT)
 		color_out.CopyFrom(((WelvirioGDataPoint)color_obj).xf_value);
 	    else
 		color_out.CopyFrom(((WelvirioGDataValue)color_obj).xf_value);

@@ -479,9 +479,13 @@ namespace MindManagerViewer
             visited.Remove(url);
             visited.Insert(0, url);
             if (visited.Count > MAX_VISITED_LINKS) visited.RemoveRange(MAX_VISITED_LINKS, visited.Count - MAX_VISITED_LINKS);
-            Registry.CurrentUser.DeleteSubKeyTree(AllForms.REG_RECENT_FILE_PATH, false);
             using (RegistryKey list = Registry.CurrentUser.CreateSubKey(AllForms.REG_RECENT_FILE_PATH))
             {
+                foreach (string name in list.GetSubKeyNames())
+                {
+                    int index;
+                    if (!int.TryParse(name, out index) || index >= visited.Count) list.DeleteSubKeyTree(name, false);
+                }
                 for (int i = 0; i < visited.Count; i++)
                 {
                     using (RegistryKey entry = list.CreateSubKey(i.ToString()))

@@ -7,8 +7,8 @@ using Elnerex.IO.Utilities;
 namespace Elnerex.Tests.Host
 {
     /// <summary>
-    /// One UI thread with a message loop for all the tests (Mono runs one loop per process). Its context is the
-    /// REST client's Windows Forms context, first touched on this thread as that class asks.
+    /// One UI thread with a message loop for all the tests (Mono runs one loop per process), with a Windows Forms
+    /// context; the REST client's context class is first touched on this thread, as that class asks.
     /// </summary>
     public static class UiThread
     {
@@ -17,6 +17,9 @@ namespace Elnerex.Tests.Host
             var ready = new TaskCompletionSource<Tuple<Control, SynchronizationContext>>();
             var thread = new Thread(() =>
             {
+                // A Windows Forms context of its own first, so the REST client's class (touched here first, as it asks)
+                // keeps it and leaves Windows Forms' auto-installed contexts on the other test threads alone.
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 RestSyncronizationContext.SetSynchronizationContext();
                 var control = new Control();
                 control.CreateControl();

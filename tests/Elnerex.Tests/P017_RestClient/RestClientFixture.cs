@@ -57,6 +57,8 @@ namespace Elnerex.Tests.P017
 
         public void Dispose()
         {
+            // The REST client turns Windows Forms' context auto-install off for the whole process; the other parts' tests need it.
+            WindowsFormsSynchronizationContext.AutoInstall = true;
         }
 
         public class Outcome : RestRequestCallbacks

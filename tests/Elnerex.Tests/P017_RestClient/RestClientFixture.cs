@@ -51,7 +51,15 @@ namespace Elnerex.Tests.P017
             var client = WildcatRestClient.GetRestClient();
             var callbacks = new Outcome();
             OnUi(() => client.Connect(Server.BaseUrl, RestServicesServer.UserId, RestServicesServer.Password, callbacks));
-            Assert.True(callbacks.Done.Task.Wait(TimeSpan.FromSeconds(30)) && callbacks.Done.Task.Result, "sign-in failed");
+            if (!(callbacks.Done.Task.Wait(TimeSpan.FromSeconds(30)) && callbacks.Done.Task.Result))
+            {
+                // Another client started since (the request events are static, so the last client to start keeps them):
+                // end this client's session and sign in again, as a user would.
+                OnUi(() => { client.Terminate(); return true; });
+                callbacks = new Outcome();
+                OnUi(() => client.Connect(Server.BaseUrl, RestServicesServer.UserId, RestServicesServer.Password, callbacks));
+                Assert.True(callbacks.Done.Task.Wait(TimeSpan.FromSeconds(30)) && callbacks.Done.Task.Result, "sign-in failed");
+            }
             return callbacks.Get<Elnerex.Wildcat.RestClient.Wildcat.WildcatConnectResponseData>();
         }
 

@@ -104,17 +104,8 @@ namespace Elnerex.Tests.P019
 
         // --- IViewer, as other add-ins call it on the pane (in this process, with the host stand-in) ---
 
-        /// <summary>Mono's Windows Forms keeps to the thread that first used it: every in-process job runs on one UI thread.</summary>
-        private static readonly Lazy<Form> UiForm = new Lazy<Form>(() =>
-        {
-            Form form = null;
-            var ready = new ManualResetEvent(false);
-            var thread = new Thread(() => { form = new Form(); IntPtr handle = form.Handle; ready.Set(); Application.Run(); }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            ready.WaitOne();
-            return form;
-        });
+        /// <summary>Mono's Windows Forms keeps to the thread that first used it: every in-process job runs on the tests' one UI thread.</summary>
+        private static readonly Lazy<Control> UiForm = new Lazy<Control>(() => Host.UiThread.Control);
 
         private static void OnUiThread(Action job)
         {

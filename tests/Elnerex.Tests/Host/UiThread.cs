@@ -34,5 +34,13 @@ namespace Elnerex.Tests.Host
         public static Control Control => s_ui.Value.Item1;
 
         public static SynchronizationContext Context => s_ui.Value.Item2;
+
+        /// <summary>Runs a test's part on the UI thread (where its forms live and Application.DoEvents pumps) and rethrows its failure.</summary>
+        public static void Run(Action job)
+        {
+            Exception failure = null;
+            Control.Invoke((MethodInvoker)(() => { try { job(); } catch (Exception e) { failure = e; } }));
+            if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+        }
     }
 }

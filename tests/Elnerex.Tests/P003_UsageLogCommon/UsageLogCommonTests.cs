@@ -14,6 +14,8 @@ namespace Elnerex.Tests.P003
         {
             RegistryUtils.WriteHkcuRegistryValue(Constants.MmSettingsKeyName, Constants.UsageLogFolderSizeLimitValueName, 7, RegistryValueKind.DWord);
             RegistryUtils.WriteHkcuRegistryValue(Constants.MmSettingsKeyName, Constants.UsageLogBufferSizeValueName, 0, RegistryValueKind.DWord);
+            // A fresh start: the settings another test's usage log loaded in this process are dropped.
+            typeof(SettingsManager).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             var settings = SettingsManager.GetSettings();
 
             Assert.Equal(7, settings.GetLogFolderSizeLimit());

@@ -56,7 +56,8 @@ namespace Elnerex.Tests.P008
                     Xdotool("windowfocus --sync " + window + " type davuser");
                     Xdotool("key Tab type " + password);
                     Xdotool("key Return");
-                    System.Threading.Thread.Sleep(2000);
+                    // the next login dialog (after a refused password) comes once this one has gone
+                    for (int i = 0; i < 30 && Xdotool("search --onlyvisible --name \"dav/private\"").Contains(window); i++) System.Threading.Thread.Sleep(1000);
                 }
             });
             string output = MapHostRunner.Run(AddIn, null, args);

@@ -25,14 +25,14 @@ namespace Elnerex.Tests.P013
     {
         private const string AddInKey = @"Software\Elnerex\MindManager\23\AddIns\Elnerex.DatabaseLinker.AddIn.23";
         private const string Database = "dblinker_test";
-        private readonly Form _window = new Form();
-        private readonly Timer _answer = new Timer { Interval = 100 };
-        private readonly HostApplication _app;
-        private readonly IDTExtensibility2 _addIn;
+        private Form _window;
+        private Timer _answer;
+        private HostApplication _app;
+        private IDTExtensibility2 _addIn;
         private readonly Assembly _dbl = Assembly.Load("DatabaseLinker");
         private string _serverUrl = "127.0.0.1";
 
-        public DatabaseLinkerJobsTests()
+        public DatabaseLinkerJobsTests() => UiThread.Run(() =>
         {
             Sql("CREATE DATABASE IF NOT EXISTS " + Database + "; USE " + Database + "; DROP TABLE IF EXISTS orders; DROP TABLE IF EXISTS customers;" +
                 "CREATE TABLE customers (id INT PRIMARY KEY, name VARCHAR(50), city VARCHAR(50));" +
@@ -45,6 +45,8 @@ namespace Elnerex.Tests.P013
             string userDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MindManager", "23", "Database Linker");
             if (Directory.Exists(userDir)) Directory.Delete(userDir, true);
 
+            _window = new Form();
+            _answer = new Timer { Interval = 100 };
             _answer.Tick += (s, e) => Answer();
             _answer.Start();
             _app = new HostApplication(_window, MapHostRunner.Dir);
@@ -53,15 +55,15 @@ namespace Elnerex.Tests.P013
             Array custom = new object[0];
             _addIn.OnConnection(_app, ext_ConnectMode.ext_cm_Startup, null, ref custom);
             Pump(() => Static("Component", "settings") != null);
-        }
+        });
 
-        public void Dispose()
+        public void Dispose() => UiThread.Run(() =>
         {
             Array custom = new object[0];
             _addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
             _answer.Dispose();
             _window.Dispose();
-        }
+        });
 
         private static void Sql(string sql)
         {
@@ -158,7 +160,7 @@ namespace Elnerex.Tests.P013
         }
 
         [Fact]
-        public void AddConnection_TestsItOnceWithAWrongPassword_ThenSavesItWithItsCredentials()
+        public void AddConnection_TestsItOnceWithAWrongPassword_ThenSavesItWithItsCredentials() => UiThread.Run(() =>
         {
             Form dialog = AddConnectionDialog("Shop");
             Assert.Equal(Res("StringsConnectionInvalid"), Verify(dialog, "not-the-password"));
@@ -175,7 +177,7 @@ namespace Elnerex.Tests.P013
             string file = (string)utility.GetProperty("UserDir").GetValue(null) + "Connections\\" + hash + ".dxpq";
             Assert.Contains("<Database>dblinker_test</Database>", File.ReadAllText(file));
             Assert.Equal("dblinker-pw", utility.GetMethod("LoadFromReg").Invoke(null, new object[] { hash, "Password" }));
-        }
+        });
 
         private static object Scalar(string sql)
         {
@@ -230,7 +232,7 @@ namespace Elnerex.Tests.P013
         private static string Text(HostTopic topic) => string.Join(",", topic.Children.Select(c => c.Text + (c.Children.Count > 0 ? "(" + Text(c) + ")" : "")));
 
         [Fact]
-        public void Browse_AddsTheRecordsAsTopicsWithTheirProperties()
+        public void Browse_AddsTheRecordsAsTopicsWithTheirProperties() => UiThread.Run(() =>
         {
             HostDocument map = AddCustomers("name", "city");
             Assert.Equal("Ada London,Bob Paris", Text(map.HostCentralTopic));
@@ -238,10 +240,10 @@ namespace Elnerex.Tests.P013
             Assert.Equal("name=Ada;city=London", string.Join(";", ada.HostBusiness.Properties.Select(p => p.Name + "=" + p.Value)));
             // The primary key, found through the MySQL index schema (INDEX_NAME = 'PRIMARY'), makes it a record with identifier.
             Assert.StartsWith(Res2("UriBusinessTypeIdentifier"), ada.HostBusiness.BusinessTypeUri);
-        }
+        });
 
         [Fact]
-        public void FollowRelation_AddsTheRelatedRowsUnderTheRecord()
+        public void FollowRelation_AddsTheRelatedRowsUnderTheRecord() => UiThread.Run(() =>
         {
             object shop = Shop();
             Type relationType = _dbl.GetType("DatabaseLinker.Relation");
@@ -253,10 +255,10 @@ namespace Elnerex.Tests.P013
 
             Click(map, map.HostCentralTopic.Children[0], "Orders");
             Assert.Equal("Ada London(Orders(1 Lamp,1 Desk)),Bob Paris", Text(map.HostCentralTopic));
-        }
+        });
 
         [Fact]
-        public void EditRecord_WritesTheChangedPropertyToTheRow()
+        public void EditRecord_WritesTheChangedPropertyToTheRow() => UiThread.Run(() =>
         {
             HostTopic ada = AddCustomers("name", "city").HostCentralTopic.Children[0];
             HostDataContainerDefinition editor = ada.HostBusiness.Type.HostDefinition;
@@ -264,10 +266,10 @@ namespace Elnerex.Tests.P013
             ada.HostBusiness.SetCustomPropertyValue("city", "Berlin");
             editor.RaiseSubmitEditor(ada);
             Assert.Equal("Berlin", Scalar("SELECT city FROM customers WHERE id = 1"));
-        }
+        });
 
         [Fact]
-        public void Refresh_ReadsTheRowAgain_AndAGoneRowTakesTheTopicOffline()
+        public void Refresh_ReadsTheRowAgain_AndAGoneRowTakesTheTopicOffline() => UiThread.Run(() =>
         {
             HostDocument map = AddCustomers("name", "city");
             Sql("USE " + Database + "; UPDATE customers SET city = 'Rome' WHERE id = 1; DELETE FROM customers WHERE id = 2;");
@@ -275,20 +277,20 @@ namespace Elnerex.Tests.P013
             map.HostCentralTopic.Children[1].BusinessTopic.Refresh();
             Assert.Equal("Ada Rome", map.HostCentralTopic.Children[0].Text);
             Assert.StartsWith(Res2("UriBusinessTypeOffline"), map.HostCentralTopic.Children[1].HostBusiness.BusinessTypeUri);
-        }
+        });
 
         [Fact]
-        public void Disconnect_MakesTheTopicOffline()
+        public void Disconnect_MakesTheTopicOffline() => UiThread.Run(() =>
         {
             HostDocument map = AddCustomers("name", "city");
             HostTopic ada = map.HostCentralTopic.Children[0];
             Click(map, ada, "Disconnect");
             Assert.StartsWith(Res2("UriBusinessTypeOffline"), ada.HostBusiness.BusinessTypeUri);
             Assert.Equal("Ada London", ada.Text);
-        }
+        });
 
         [Fact]
-        public void Convert_TurnsThePropertiesIntoSubtopics_AndDropsTheLink()
+        public void Convert_TurnsThePropertiesIntoSubtopics_AndDropsTheLink() => UiThread.Run(() =>
         {
             HostDocument map = AddCustomers("name", "city");
             HostTopic ada = map.HostCentralTopic.Children[0];
@@ -296,10 +298,10 @@ namespace Elnerex.Tests.P013
             Assert.Equal("name(Ada),city(London)", Text(ada));
             Assert.Equal("", ada.HostBusiness.BusinessTypeUri);
             Assert.False(ada.ContainsAttributesNamespace(Res2("Uri")) && ada.GetAttributes(Res2("Uri")).HasAttribute(Res2("AttributeData")));
-        }
+        });
 
         [Fact]
-        public void ConfigurationMap_ShowsTablesAndColumns_AndSavingItStoresRelationAndTopicText()
+        public void ConfigurationMap_ShowsTablesAndColumns_AndSavingItStoresRelationAndTopicText() => UiThread.Run(() =>
         {
             object shop = Shop();
             string uri = (string)shop.GetType().GetField("uri").GetValue(shop);
@@ -321,10 +323,10 @@ namespace Elnerex.Tests.P013
             Assert.Contains("primaryTable=\"customers\" foreignTable=\"orders\" primaryKey=\"id\" foreignKey=\"customer_id\"", file);
             Assert.Contains("<TopicTitle tableName=\"customers\">[name]</TopicTitle>", file);
             Assert.Contains("columnText=True", saved);
-        }
+        });
 
         [Fact]
-        public void ExportThenImport_BringsTheConnectionBack()
+        public void ExportThenImport_BringsTheConnectionBack() => UiThread.Run(() =>
         {
             Shop();
             string file = Path.Combine(Path.GetTempPath(), "p013-export.configuration");
@@ -342,6 +344,6 @@ namespace Elnerex.Tests.P013
             Assert.Contains("Shop", ((IList)Static("Component", "connections")).Cast<object>().Select(c => c.ToString()));
             // The ribbon menu was rebuilt twice: one configure command per connection stays.
             Assert.Single(_app.HostCommands.Items, c => c.Caption == "Shop");
-        }
+        });
     }
 }

@@ -36,7 +36,9 @@ namespace Elnerex.Tests.P021
                 string window = Xdotool("search --sync --onlyvisible --name \"" + title + "\"").Split('\n')[0];
                 System.Threading.Thread.Sleep(2000);
                 Xdotool("mousemove --window " + window + " 784 629 click 1");
-                System.Threading.Thread.Sleep(6000);
+                string file = args[System.Array.IndexOf(args, "--answer-file") + 1];
+                for (int i = 0; i < 60 && !File.Exists(file); i++) System.Threading.Thread.Sleep(1000);
+                System.Threading.Thread.Sleep(3000);
                 Xdotool("mousemove --window " + window + " 849 631 click 1");
             });
             string output = MapHostRunner.Run(AddIn, null, args);

@@ -24,14 +24,17 @@ namespace Elnerex.Tests.P021
     public class ExcelImportJobsTests : IDisposable
     {
         private readonly string _dir = MapHostRunner.TempDir();
-        private readonly Form _window = new Form();
-        private readonly Timer _answer = new Timer { Interval = 100 };
-        private readonly HostApplication _app;
-        private readonly ExcelAddIn _addIn = new ExcelAddIn();
+        private Form _window;
+        private Timer _answer;
+        private HostApplication _app;
+        private ExcelAddIn _addIn;
         private readonly StringWriter _boxes = new StringWriter();
 
-        public ExcelImportJobsTests()
+        public ExcelImportJobsTests() => UiThread.Run(() =>
         {
+            _window = new Form();
+            _answer = new Timer { Interval = 100 };
+            _addIn = new ExcelAddIn();
             _answer.Tick += (s, e) => AnswerBoxes();
             _answer.Start();
             File.WriteAllText(Path.Combine(_dir, "map.txt"), "Plan\n  Goals\n  Risks\n");
@@ -40,16 +43,16 @@ namespace Elnerex.Tests.P021
             _addIn.OnConnection(_app, ext_ConnectMode.ext_cm_Startup, null, ref custom);
             MapFormats.OpenOutline(_app, Path.Combine(_dir, "map.txt"));
             _app.HostEvents.Raise(MmEventFlag.mmEventFlagDocumentActivate, _app.HostActiveDocument);
-        }
+        });
 
-        public void Dispose()
+        public void Dispose() => UiThread.Run(() =>
         {
             Array custom = new object[0];
             _addIn.OnBeginShutdown(ref custom);
             _addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
             _answer.Dispose();
             _window.Dispose();
-        }
+        });
 
         private void AnswerBoxes()
         {
@@ -170,7 +173,7 @@ namespace Elnerex.Tests.P021
         }
 
         [Fact]
-        public void ImportingAWorkbookIntoTheSelectedTopicWithAFieldMappingMakesAnImportTopicAndSavesThePreset()
+        public void ImportingAWorkbookIntoTheSelectedTopicWithAFieldMappingMakesAnImportTopicAndSavesThePreset() => UiThread.Run(() =>
         {
             string xlsx = Path.Combine(_dir, "plan.xlsx"), preset = Path.Combine(_dir, "plan.preset");
             WriteWorkbook(xlsx);
@@ -180,10 +183,10 @@ namespace Elnerex.Tests.P021
             Assert.Contains("      | business type: http://www.vendor.example/MindManager/MmExcel/2019/Import/RootTopic\n      Design\n        Sketch\n        Review\n      Build\n        Code\n", Printed());
             Assert.Contains("\"Levels\":[{", File.ReadAllText(preset));
             Assert.DoesNotContain("\"GridIndex\":2", File.ReadAllText(preset));
-        }
+        });
 
         [Fact]
-        public void ImportingACsvFileIntoANewMapWithALoadedPresetUsesThePresetsMapping()
+        public void ImportingACsvFileIntoANewMapWithALoadedPresetUsesThePresetsMapping() => UiThread.Run(() =>
         {
             string csv = Path.Combine(_dir, "plan.csv"), preset = Path.Combine(_dir, "two-levels.preset");
             File.WriteAllText(csv, "Phase,Task,Cost\nDesign,Sketch,30\nBuild,Code,50\n");
@@ -200,10 +203,10 @@ namespace Elnerex.Tests.P021
 
             Assert.NotSame(before, _app.HostActiveDocument);
             Assert.Contains("    Sketch\n      Design\n    Code\n      Build\n", Printed());
-        }
+        });
 
         [Fact]
-        public void AnImportTopicIsRefreshedFromItsChangedSourceShowsItsConfigurationAndIsDisconnected()
+        public void AnImportTopicIsRefreshedFromItsChangedSourceShowsItsConfigurationAndIsDisconnected() => UiThread.Run(() =>
         {
             string xlsx = Path.Combine(_dir, "plan.xlsx");
             WriteWorkbook(xlsx);
@@ -232,10 +235,10 @@ namespace Elnerex.Tests.P021
             _app.HostCommands.Items.Single(c => c.Caption == "Disconnect").RaiseClick();
             Assert.DoesNotContain("business type", Printed());
             Assert.Contains("      Test\n        Try\n", Printed());
-        }
+        });
 
         [Fact]
-        public void RefreshingWhenTheSourceFileIsGoneSaysSoAndKeepsTheTopics()
+        public void RefreshingWhenTheSourceFileIsGoneSaysSoAndKeepsTheTopics() => UiThread.Run(() =>
         {
             string xlsx = Path.Combine(_dir, "plan.xlsx");
             WriteWorkbook(xlsx);
@@ -247,6 +250,6 @@ namespace Elnerex.Tests.P021
             Pump(() => _boxes.ToString().Contains("plan.xlsx"));
             Assert.Contains("File not exist: " + xlsx, _boxes.ToString());
             Assert.Contains("      Design\n        Sketch\n", Printed());
-        }
+        });
     }
 }

@@ -4,8 +4,9 @@ namespace MiveMex
 {
   public class WelvirioCallEvent
   {
-    // Call types: 1 setup, 2 reset, 3 update, 4 destroy, 5 input event, 6 message, 8 action.
-    public const int WELVIRIO_CALL_INITIALIZE = 1, WELVIRIO_CALL_RESET = 2, WELVIRIO_CALL_UPDATE = 3, WELVIRIO_CALL_DESTROY = 4,
+    // Call types as WelvirioFunction sends them: 1 hierarchy setup, 2 draw setup (update), 3 change
+    // (the handler marks itself for an update), 4 reset, 5 input event, 6 message, 8 action.
+    public const int WELVIRIO_CALL_INITIALIZE = 1, WELVIRIO_CALL_UPDATE = 2, WELVIRIO_CALL_DESTROY = 3, WELVIRIO_CALL_RESET = 4,
       WELVIRIO_CALL_EVENT = 5, WELVIRIO_CALL_MESSAGE = 6, WELVIRIO_CALL_ACTION = 8;
     public byte type;
     public WelvirioObject welvirio_object;

@@ -9,7 +9,8 @@ namespace MiveMex
 internal partial class WelvirioGlobal
 {
 internal const int WELVIRIO_INTERNAL_ERROR = 0, WELVIRIO_ERROR = 2, ERROR = 2, WELVIRIO_WARNING = 4;
-internal const int c_viewport_type = 13, PARENT = 1, WELVIRIO_POINT = 3;
+// PARENT: a screen that lives in its parent's window (WelvirioShellType.NO_TOP_SHELL, as XScreen's TOP_NO_SHELL).
+internal const int c_viewport_type = 13, PARENT = 0, WELVIRIO_POINT = 3;
 internal const int NEITHER_SCROLLBAR = 0, WELVIRIO_X_SCROLLBAR = 1, WELVIRIO_Y_SCROLLBAR = 2, WELVIRIO_BOTH_SCROLLBARS = 3,
   WELVIRIO_AUTO_X_SCROLLBAR = 4, WELVIRIO_AUTO_Y_SCROLLBAR = 8, WELVIRIO_AUTO_SCROLLBARS = 12;
 internal const int WELVIRIO_H_SCROLLBAR = 14, WELVIRIO_V_SCROLLBAR = 15, WELVIRIO_PIXMAP = 0;

@@ -16,9 +16,10 @@ namespace MiveMex
         DDATA_XR = 8,
         SDATA_XR = 9,
         MAX_XR = 10,
-        // Names other files use for the same roles.
-        XFORMED_DDATA_XR = 8,
-        STRING_XR = 9,
+        // Names the native slider handler uses. Its STRING_XR and XFORMED_DDATA_XR stand for resource
+        // types (1 string, 4 object) and the double cache kind (4), not for roles.
+        XFORMED_DDATA_XR = 4,
+        STRING_XR = 1,
         INTEGER_XR = 8
     }
 }

@@ -1,6 +1,7 @@
 // Stands in for Aspose.Words (paid key, not used): Word files (docx, docm, dotx, dotm) read and written with
 // DocumentFormat.OpenXml: paragraphs with their styles, outline levels, list numbering and indents, runs with
-// their font, fields (hyperlinks, table of contents), bookmarks, tables, inline images, headers and footers.
+// their font, fields (hyperlinks, table of contents), bookmarks, tables (also in content controls), inline images,
+// text boxes, headers and footers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -439,6 +440,7 @@ namespace Aspose.Words
                 if (element is W.Paragraph wp) parent.AppendChild(ReadParagraph(wp));
                 else if (element is W.Table wt) parent.AppendChild(ReadTable(wt));
                 else if (element is W.SdtBlock sdt) foreach (var e in sdt.SdtContentBlock?.Elements() ?? Enumerable.Empty<OpenXmlElement>()) ReadBlock(parent, e);
+                else if (element is W.CustomXmlBlock xml) foreach (var e in xml.Elements()) ReadBlock(parent, e);
             }
 
             private Paragraph ReadParagraph(W.Paragraph wp)
@@ -516,6 +518,16 @@ namespace Aspose.Words
                         case W.SdtRun sdt:
                             ReadInline(p, sdt.SdtContentRun?.Elements() ?? Enumerable.Empty<OpenXmlElement>());
                             break;
+                        // Runs inside tracked insertions, smart tags and custom XML are the paragraph's text too.
+                        case W.InsertedRun _:
+                        case W.MoveToRun _:
+                        case W.CustomXmlRun _:
+                            ReadInline(p, e.Elements());
+                            break;
+                        case OpenXmlUnknownElement tag when tag.LocalName == "smartTag":
+                            // The SDK keeps smart tags (gone from its schema) unknown, their runs too: they are read as a paragraph's.
+                            ReadInline(p, new W.Paragraph("<w:p xmlns:w=\"" + tag.NamespaceUri + "\">" + tag.InnerXml + "</w:p>").Elements());
+                            break;
                     }
                 }
             }
@@ -557,6 +569,7 @@ namespace Aspose.Words
                             Flush();
                             var blip = d.Descendants<A.Blip>().FirstOrDefault();
                             var extent = d.Descendants<DW.Extent>().FirstOrDefault();
+                            if (blip == null) ReadTextBox(p, d);
                             if (blip?.Embed?.Value != null && m_main.GetPartById(blip.Embed.Value) is ImagePart ip)
                             {
                                 var shape = new Shape(m_doc, ShapeType.Image);
@@ -566,9 +579,23 @@ namespace Aspose.Words
                                 p.AppendChild(shape);
                             }
                             break;
+                        case W.Picture _:
+                        case AlternateContent _:
+                            Flush();
+                            ReadTextBox(p, c);
+                            break;
                     }
                 }
                 Flush();
+            }
+
+            /// <summary>A text box (its first content, as AlternateContent holds it twice) is a shape holding its paragraphs.</summary>
+            private void ReadTextBox(Paragraph p, OpenXmlElement element)
+            {
+                var content = element.Descendants<W.TextBoxContent>().FirstOrDefault();
+                if (content == null) return;
+                var box = (Shape)p.AppendChild(new Shape(m_doc, ShapeType.TextBox));
+                foreach (var e in content.Elements()) ReadBlock(box, e);
             }
 
             /// <summary>Gives the field marks of the field just closed the type its code names.</summary>
@@ -591,13 +618,24 @@ namespace Aspose.Words
                 }
             }
 
+            /// <summary>The rows (cells) of a table (row), also those inside content controls and custom XML.</summary>
+            private static IEnumerable<T> Unwrap<T>(OpenXmlElement parent) where T : OpenXmlElement
+            {
+                foreach (var e in parent.Elements())
+                {
+                    if (e is T found) yield return found;
+                    else if (e is W.SdtRow || e is W.SdtCell || e is W.SdtContentRow || e is W.SdtContentCell || e is W.CustomXmlRow || e is W.CustomXmlCell)
+                        foreach (var inner in Unwrap<T>(e)) yield return inner;
+                }
+            }
+
             private Table ReadTable(W.Table wt)
             {
                 var t = new Table(m_doc);
-                foreach (var tr in wt.Elements<W.TableRow>())
+                foreach (var tr in Unwrap<W.TableRow>(wt))
                 {
                     var row = (Row)t.AppendChild(new Row(m_doc));
-                    foreach (var tc in tr.Elements<W.TableCell>())
+                    foreach (var tc in Unwrap<W.TableCell>(tr))
                     {
                         var cell = (Cell)row.AppendChild(new Cell(m_doc));
                         foreach (var e in tc.Elements()) ReadBlock(cell, e);

@@ -190,7 +190,7 @@ namespace SharePointStub
 
         #region REST search
         /// <summary>
-        /// querytext='words' matches items whose text fields hold every word; a querytemplate's
+        /// querytext='words' matches items whose text fields hold every word (and none of the -words); a querytemplate's
         /// title:"x*", title:"*x*", title="x" or title&lt;&gt;"x" filters on the title.
         /// </summary>
         string search(SPWeb web, string query)
@@ -205,7 +205,7 @@ namespace SharePointStub
                     foreach (SPItem item in list.Items)
                     {
                         string all = string.Join(" ", list.Fields.Where(f => f.IsText).Select(f => item.Get(f.Name)));
-                        if (!words.All(x => all.IndexOf(x, StringComparison.OrdinalIgnoreCase) >= 0))
+                        if (!words.All(x => x.StartsWith("-") ? all.IndexOf(x.Substring(1), StringComparison.OrdinalIgnoreCase) < 0 : all.IndexOf(x, StringComparison.OrdinalIgnoreCase) >= 0))
                             continue;
                         if (!titleMatches(item.Title, template))
                             continue;

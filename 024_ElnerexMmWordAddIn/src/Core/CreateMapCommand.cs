@@ -47,7 +47,8 @@ namespace Elnerex.MmWordAddIn.Core
                 {
                     using (var reader = new DocumentReader(m_fileName) { Logger = Logger })
                     {
-                        var paragraphs = reader.TopLevelParagraphs.ToList();
+                        // The paragraphs in tables too: an exported document holds its task info in tables, and a table's text is notes.
+                        var paragraphs = reader.AllParagraphs.ToList();
                         ProgressStart?.Invoke(paragraphs.Count + 1);
 
                         IMapWriter map = m_addIn.Application.CreateNewMap();

@@ -1721,6 +1721,8 @@ namespace DraraVan.Connectors
 					l.readViewsForDefaultCalendarItemGet();
 				};
 				mActions.Enqueue(action1);
+				// the views were read again: the view's fields (the items' properties) come from the new one
+				mActions.Enqueue((List l) => l.ReadView(l.mMostRecentView = l.mViews.Find(v => v.ID == l.mMostRecentView?.ID) ?? l.mDefaultView));
 			}
 			else
 			{

@@ -3,7 +3,8 @@
 //                    [--answer-file <path>] [--save <outline>] [--wait <seconds>]
 // It creates the stand-in Application, connects the add-in's IDTExtensibility2 class as the host does, prints
 // the commands it registered, opens the outline as the active map, selects topics, clicks commands
-// (UpdateState, then Click, also behind a check that disables the command), answers the host's own file
+// (UpdateState, then Click, also behind a licence check that disables the command; a command the add-in disables
+// by its own state, without asking the licence, is greyed and not run), answers the host's own file
 // dialogs with --answer-file, prints the resulting map, then shuts the add-in down.
 using System;
 using System.Collections.Generic;
@@ -251,7 +252,14 @@ namespace Elnerex.MindManager.Host
                 output.WriteLine("click: no command '{0}'", caption);
                 return;
             }
+            int questions = HostLicence.Questions;
             bool enabled = command.RaiseUpdateState(out bool isChecked);
+            if (!enabled && HostLicence.Questions == questions)
+            {
+                // Disabled by the add-in's own state (no licence question asked): the greyed command does nothing.
+                output.WriteLine("command '{0}' is disabled; the click does nothing", caption);
+                return;
+            }
             if (!enabled)
             {
                 output.WriteLine("command '{0}' is disabled by the add-in's check; clicking behind it", caption);

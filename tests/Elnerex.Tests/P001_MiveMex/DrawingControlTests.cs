@@ -66,7 +66,8 @@ namespace Elnerex.Tests.P001
             using (Bitmap image = control.GetViewport().CreateImage(null)) return image.GetPixel(x, y);
         }
 
-        private static readonly Color Blue = Color.FromArgb(51, 127, 255), Orange = Color.FromArgb(255, 102, 51), Paper = Color.FromArgb(229, 229, 204);
+        private static readonly Color Blue = Color.FromArgb(51, 127, 255), Orange = Color.FromArgb(255, 102, 51), Paper = Color.FromArgb(229, 229, 204),
+            ButtonFace = Color.FromArgb(178, 178, 178);
 
         private static void Near(Color expected, Color actual) =>
             Assert.True(Math.Abs(expected.R - actual.R) < 8 && Math.Abs(expected.G - actual.G) < 8 && Math.Abs(expected.B - actual.B) < 8, $"expected {expected}, got {actual}");
@@ -78,6 +79,8 @@ namespace Elnerex.Tests.P001
             Assert.Equal(1, c.GetViewport().GetDResource("Box/Visibility").dvalue);
             Near(Blue, Pixel(c, 150, 250));
             Near(Orange, Pixel(c, 350, 300));
+            Near(Color.Black, Pixel(c, 150, 333)); // the closing edges of the box and the triangle
+            Near(Color.Black, Pixel(c, 350, 333));
         });
 
         [Fact]
@@ -96,6 +99,7 @@ namespace Elnerex.Tests.P001
             {
                 Assert.Equal(new Size(800, 600), image.Size);
                 Near(Blue, image.GetPixel(250, 400));
+                Near(ButtonFace, image.GetPixel(590, 40)); // the button's viewport follows the resize
             }
         });
 
@@ -109,6 +113,7 @@ namespace Elnerex.Tests.P001
                 Assert.Equal(new Size(500, 400), saved.Size);
                 Near(Paper, saved.GetPixel(20, 380));
                 Near(Blue, saved.GetPixel(150, 250));
+                Near(ButtonFace, saved.GetPixel(372, 10));
             }
         });
 
@@ -126,20 +131,27 @@ namespace Elnerex.Tests.P001
         });
 
         [Fact]
-        public void ClickingTheButtonActivatesIt() => Ui(c => c.DrawingFile = Drawing, (form, c) =>
+        public void ClickingTheButtonOrTheSliderActivatesIt() => Ui(c => c.DrawingFile = Drawing, (form, c) =>
         {
             var actions = new List<string>();
             c.WelvirioInput += (s, e) => actions.Add(e.message_obj.GetSResource("Origin") + " " + e.message_obj.GetSResource("Action"));
-            Control button = c;
-            for (Control child; (child = button.GetChildAtPoint(button.PointToClient(c.PointToScreen(new Point(372, 28))))) != null; ) button = child;
-            Assert.NotSame(c, button);
-            var point = button.PointToClient(c.PointToScreen(new Point(372, 28)));
-            Call(button, "OnMouseEnter", EventArgs.Empty);
-            Call(button, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
-            Call(button, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
+            Click(c, new Point(372, 28));
+            Click(c, new Point(220, 33)); // the slider's track, right of its thumb
             Pump();
             Assert.Contains("Button1 Activate", actions);
+            Assert.Contains("Slider1 ValueChanged", actions);
         });
+
+        private static void Click(Control c, Point at)
+        {
+            Control target = c;
+            for (Control child; (child = target.GetChildAtPoint(target.PointToClient(c.PointToScreen(at)))) != null; ) target = child;
+            Assert.NotSame(c, target);
+            var point = target.PointToClient(c.PointToScreen(at));
+            Call(target, "OnMouseEnter", EventArgs.Empty);
+            Call(target, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
+            Call(target, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
+        }
 
         private static void Call(Control control, string name, EventArgs args) =>
             typeof(Control).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args });
@@ -153,6 +165,7 @@ namespace Elnerex.Tests.P001
             Assert.StartsWith("%!PS", ps);
             Assert.Contains("0.200 0.500 1.000 sr", ps);
             Assert.Contains("(Hello)", ps);
+            Assert.Contains("(Press)", ps); // the button's nested viewport
         });
 
         [Fact]

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Elnerex.AddInLibrary;
 using Elnerex.AddInLibrary.Data;
 using Elnerex.MindManager.Host;
+using Elnerex.Tests.Host;
 using Xunit;
 
 namespace Elnerex.Tests.P020
@@ -22,7 +23,7 @@ namespace Elnerex.Tests.P020
         }
 
         [Fact]
-        public void ActiveMapReadsAndWritesTopicsNotesAndAttributes()
+        public void ActiveMapReadsAndWritesTopicsNotesAndAttributes() => UiThread.Run(() =>
         {
             var (host, app) = OpenMap("Plan", "  Design", "    Sketch", "  Build");
             host.HostActiveDocument.HostCentralTopic.Children[0].NotesText = "first draft";
@@ -63,10 +64,10 @@ namespace Elnerex.Tests.P020
                 mapAttributes.Delete("layout");
                 Assert.Null(mapAttributes.GetValue("layout"));
             }
-        }
+        });
 
         [Fact]
-        public void CommandRunsItsWorkWhenTheHostClicksIt()
+        public void CommandRunsItsWorkWhenTheHostClicksIt() => UiThread.Run(() =>
         {
             var (host, app) = OpenMap("Plan");
             var work = new CountingCommand(app);
@@ -85,7 +86,7 @@ namespace Elnerex.Tests.P020
             Assert.False(hostCommand.RaiseUpdateState(out _));
             command.Dispose();
             Assert.Empty(host.HostCommands.Items);
-        }
+        });
 
         private class CountingCommand : CommandBase
         {

@@ -45,7 +45,7 @@ namespace Elnerex.Tests.P023
             return output;
         }
 
-        private static string Xdotool(string arguments)
+        internal static string Xdotool(string arguments)
         {
             var start = new ProcessStartInfo("timeout", "40 xdotool " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
             using (Process process = Process.Start(start))
@@ -59,14 +59,14 @@ namespace Elnerex.Tests.P023
         private static string Window(string name) =>
             Xdotool("search --sync --onlyvisible --name \"" + name + "\"").Split('\n')[0];
 
-        private static void Click(string window, int x, int y, int pause = 1500)
+        internal static void Click(string window, int x, int y, int pause = 1500)
         {
             Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
             Thread.Sleep(pause);
         }
 
         /// <summary>In the wizard's first stage: Select sites, enter a new site connection (name, URL), OK.</summary>
-        private static string AddSite(string url)
+        internal static string AddSite(string url)
         {
             string wizard = Window(Wizard);
             Thread.Sleep(2000);

@@ -156,7 +156,7 @@ namespace Elnerex.Tests.P024
         }
 
         [Fact]
-        public void ImportMakesANewMapOfTheHeadingsAndNotesOfAnExportedDocument()
+        public void ImportMakesANewMapOfTheHeadingsNotesAndTaskInfoOfAnExportedDocument()
         {
             string dir = MapHostRunner.TempDir();
             string docx = Path.Combine(dir, "plan.docx");
@@ -165,7 +165,46 @@ namespace Elnerex.Tests.P024
             string output = MapHostRunner.Run(AddIn, null, "--click", "WordImportMenuCommand", "--answer-file", docx);
 
             string map = output.Substring(output.LastIndexOf("map '", StringComparison.Ordinal));
-            Assert.Contains("  Project Plan\n    | notes: The plan for the year.\n    Design\n      | notes: Sketch the screens first.\n      Screens\n      Review\n    Build\n      Backend\n", map.Replace("\r", ""));
+            Assert.Contains("  Project Plan\n    | notes: The plan for the year.\n    Design\n      | notes: Sketch the screens first.\n      | task priority: 1\n" +
+                "      | task complete: 50\n      | task start: 2024-03-04\n      | task due: 2024-03-20\n      Screens\n      Review\n    Build\n      | task priority: 2\n      Backend\n", map.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void ImportReadsTheHeadingsInsideCustomXmlTrackedChangesAndTextBoxes()
+        {
+            string dir = MapHostRunner.TempDir();
+            string docx = Path.Combine(dir, "trip.docx");
+            const string w = "xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\"";
+            Func<string, string, string> p = (style, runs) => "<w:p><w:pPr><w:pStyle w:val=\"" + style + "\"/></w:pPr>" + runs + "</w:p>";
+            Func<string, string> r = text => "<w:r><w:t>" + text + "</w:t></w:r>";
+            using (ZipArchive zip = ZipFile.Open(docx, ZipArchiveMode.Create))
+            {
+                Action<string, string> add = (name, text) => { using (var writer = new StreamWriter(zip.CreateEntry(name).Open())) writer.Write(text); };
+                add("[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/>" +
+                    "<Override PartName=\"/word/document.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml\"/><Override PartName=\"/word/styles.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.styles+xml\"/></Types>");
+                add("_rels/.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"word/document.xml\"/></Relationships>");
+                add("word/_rels/document.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/styles\" Target=\"styles.xml\"/></Relationships>");
+                add("word/styles.xml", "<w:styles " + w + "><w:style w:type=\"paragraph\" w:styleId=\"Title\"><w:name w:val=\"Title\"/></w:style>" +
+                    "<w:style w:type=\"paragraph\" w:styleId=\"Heading1\"><w:name w:val=\"heading 1\"/><w:pPr><w:outlineLvl w:val=\"0\"/></w:pPr></w:style></w:styles>");
+                add("word/document.xml", "<w:document " + w + " xmlns:v=\"urn:schemas-microsoft-com:vml\"><w:body>" + p("Title", r("Trip")) +
+                    "<w:customXml w:element=\"part\">" + p("Heading1", r("Goals")) + "</w:customXml>" +
+                    p("Heading1", "<w:ins w:id=\"1\" w:author=\"A\">" + r("Budget") + "</w:ins>") + p("Normal", "<w:smartTag w:element=\"place\">" + r("By train.") + "</w:smartTag>") +
+                    p("Normal", "<w:r><w:pict><v:shape><v:textbox><w:txbxContent>" + p("Heading1", r("Risks")) + "</w:txbxContent></v:textbox></v:shape></w:pict></w:r>") + "</w:body></w:document>");
+            }
+
+            string output = MapHostRunner.Run(AddIn, null, "--click", "WordImportMenuCommand", "--answer-file", docx);
+
+            Assert.Contains("  Trip\n    Goals\n    Budget\n      | notes: By train.\n    Risks\n", output.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void PrintingTheSelectionWithNothingSelectedIsDisabledAndDoesNothing()
+        {
+            string dir = MapHostRunner.TempDir();
+            string output = MapHostRunner.Run(AddIn, null, "--open", WriteMap(dir), "--click", "InteractiveNotesPrintSelectionFastCommand");
+
+            Assert.Contains("command 'InteractiveNotesPrintSelectionFastCommand' is disabled; the click does nothing", output);
+            Assert.DoesNotContain("click 'InteractiveNotesPrintSelectionFastCommand'", output);
         }
 
         [Fact]

@@ -234,6 +234,7 @@ namespace TelmeTro.Wizards.StageManagers
                 case SyncDefinitionType.SharePointDocuments: return new StageManagerDocuments();
                 case SyncDefinitionType.Images: return new StageManagerImages();
                 case SyncDefinitionType.SiteExplorer: return new StageManagerSiteExplorer();
+                case SyncDefinitionType.SharePointSearch: return new StageManagerSearch();
                 default: return new StageManagerCustomList();
             }
         }

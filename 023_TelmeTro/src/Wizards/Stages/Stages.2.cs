@@ -12,6 +12,11 @@ namespace TelmeTro.Wizards.Stages
         /// <summary>Whether the filter page holds at least one filter (the images and search pages set it).</summary>
         public bool FilterDefined { get; set; }
 
+        protected override void initializeStageInfo()
+        {
+            _stageInfo = new BaseWizardStage.StageInfo(TelmeTro.Wiz_DefineFilter_ShortTitle, TelmeTro.Wiz_DefineFilter_LongTitle, "", "DefineFilter");
+        }
+
         public override string SummaryText
         {
             get
@@ -26,6 +31,11 @@ namespace TelmeTro.Wizards.Stages
     /// <summary>The last stage: the name of the map part and the summary of the other stages.</summary>
     public class StageReviewAll : BaseSyncDefStage
     {
+        protected override void initializeStageInfo()
+        {
+            _stageInfo = new BaseWizardStage.StageInfo(TelmeTro.Wiz_ReviewAll_ShortTitle, TelmeTro.Wiz_ReviewAll_LongTitle, "", "ReviewAll");
+        }
+
         protected override bool calculateCompleted()
         {
             return _syncDef != null;

@@ -73,11 +73,13 @@ namespace Elnerex.MindManager.Host
 
         public bool GetTrialExpired()
         {
+            HostLicence.Questions++;
             return HostLicence.TrialExpired;
         }
 
         public bool GetProductExpired()
         {
+            HostLicence.Questions++;
             return HostLicence.ProductExpired;
         }
     }

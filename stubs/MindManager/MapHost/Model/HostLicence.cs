@@ -6,5 +6,7 @@ namespace Elnerex.MindManager.Host
     {
         public static bool ProductExpired { get; set; } = true;
         public static bool TrialExpired { get; set; } = true;
+        /// <summary>How many licence questions the add-in has asked (a command it disables while asking is behind the check).</summary>
+        public static int Questions { get; set; }
     }
 }

@@ -94,7 +94,9 @@ namespace TelmeTro
         /// <summary>The item's ID within its list ("listID?itemID"), unique across the map part's lists.</summary>
         public static string CreateQualifiedServerID(string listID, Item spItem)
         {
-            return listID + MMHelpers.MMTopic.QualifiedKeyDelim + spItem.ID;
+            // the list ID and the item ID, joined as they stand: its readers (TopicDeletor, SPItemRetriever) take the item ID
+            // as what follows the list ID / its closing brace
+            return listID + spItem.ID;
         }
 
         /// <summary>"site / list" (the site list path a topic is labelled with); with the server when asked.</summary>

@@ -1,6 +1,7 @@
 // Written for the build: a class the part's files call that the first commit lacks, from its callers.
 using System;
 using System.Collections.Generic;
+using DraraVan.Columns;
 using DraraVan.Connectors;
 using Elnerex.MindManager.Interop;
 using TelmeTro.MMHelpers;
@@ -51,8 +52,15 @@ namespace TelmeTro.Commands
                     handleError(errorMsg ?? string.Empty);
                     return false;
                 }
+                if (Utils.IsBlank(topic.Title.Text))
+                {
+                    // the progress dialog reports the topics not sent for a blank title
+                    handleError(CommandErrors.ErrorCode.BlankTitle, TelmeTro.ErrMsg_CreatingNewSPItem, null, true, false);
+                    return false;
+                }
                 var data = new SortedList<string, object>();
                 data[SPUtils.SPColumnName.Title.ToString()] = topic.Title.Text;
+                addTaskFields(topic.Task, data);
                 SPList.CreateItemCompleted += list_CreateItemCompleted;
                 if (!SPList.CreateItem(false, null, data))
                 {
@@ -67,6 +75,36 @@ namespace TelmeTro.Commands
                 handleError(TelmeTro.ErrMsg_CreatingNewSPItem + "  " + ex.Message);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The topic's task info goes to the list's columns that hold it (as TranslateFromSP reads it back): the priority
+        /// as the Priority choice of its rank, % complete, start and due dates. A priority beyond the list's choices and
+        /// resources (the updater has no site members to match them to) are reported to the progress dialog, not sent.
+        /// </summary>
+        private void addTaskFields(Task task, SortedList<string, object> data)
+        {
+            SortedList<string, BaseColumn> schema = SPList.Schema;
+            if (schema == null)
+                return;
+            if (task.Priority != MmTaskPriority.mmTaskPriorityNone && schema.ContainsKey(SPUtils.SPColumnName.Priority.ToString()))
+            {
+                List<string> choices = SPUtils.GetColumnChoices(schema, SPUtils.SPColumnName.Priority.ToString());
+                int index = (int)task.Priority - 1;
+                if (choices != null && index < choices.Count)
+                    data[SPUtils.SPColumnName.Priority.ToString()] = choices[index];
+                else
+                    handleError(CommandErrors.ErrorCode.PriorityOutOfRange, TelmeTro.ErrMsg_CreatingNewSPItem, new object[] { (int)task.Priority }, false, false);
+            }
+            double? complete = MMSPTranslator.ConvertTaskPercentMMtoSP(task.Complete);
+            if (complete.HasValue && schema.ContainsKey(SPUtils.SPColumnName.PercentComplete.ToString()))
+                data[SPUtils.SPColumnName.PercentComplete.ToString()] = complete.Value;
+            if (!MMUtils.IsMMDateNull(task.StartDate) && schema.ContainsKey("StartDate"))
+                data["StartDate"] = MMSPTranslator.ConvertDateTimeMMtoSP(task.StartDate);
+            if (!MMUtils.IsMMDateNull(task.DueDate) && schema.ContainsKey(SPUtils.SPColumnName.DueDate.ToString()))
+                data[SPUtils.SPColumnName.DueDate.ToString()] = MMSPTranslator.ConvertDateTimeMMtoSP(task.DueDate);
+            if (!Utils.IsBlank(task.Resources) && schema.ContainsKey(SPUtils.SPColumnName.AssignedTo.ToString()))
+                handleError(CommandErrors.ErrorCode.ResourceCantBeTranslated, TelmeTro.ErrMsg_CreatingNewSPItem, null, false, false);
         }
 
         private void list_CreateItemCompleted(object sender, Item item)

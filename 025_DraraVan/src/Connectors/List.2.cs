@@ -85,9 +85,17 @@ namespace DraraVan.Connectors
             _defaultViewWhenDirty = mDefaultView;
         }
 
-        /// <summary>Reads one item again from the list's folder; the item arrives through GetItemCompleted.</summary>
+        /// <summary>Reads one item again from the list's folder; the item arrives through GetItemCompleted, then ReadCompleted
+        /// (its caller waits for that and finds the item among the list's items).</summary>
         public bool RefreshItem(string itemID, string viewID, bool inRootFolder)
         {
+            DraraVanSharePointCallback2 completed = null;
+            completed = (sender, item) =>
+            {
+                GetItemCompleted -= completed;
+                ReadCompleted?.Invoke(this);
+            };
+            GetItemCompleted += completed;
             return GetItem(inRootFolder ? "" : FolderRelativeUrl, itemID);
         }
 

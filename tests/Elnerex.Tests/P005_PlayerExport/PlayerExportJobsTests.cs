@@ -43,7 +43,7 @@ namespace Elnerex.Tests.P005
                 { "HOME", Home }, { "LANG", "en_US.UTF-8" },
                 { "MONO_REGISTRY_PATH", java ? Path.Combine(MapHostRunner.Dir, "registry") : Path.Combine(_dir, "no-java") },
             };
-            Task<bool> driver = Task.Run(() => dialog == null || Xdotool("search --sync --onlyvisible --name \"^" + dialog + "$\" windowfocus --sync key Return"));
+            Task<bool> driver = Task.Run(() => dialog == null || Xdotool("search --sync --onlyvisible --name \"^" + dialog + "$\" key --window %1 Return"));
             string output = MapHostRunner.Run(AddIn, environment, args);
             Assert.True(driver.Wait(10000) && driver.Result, "no dialog '" + dialog + "' in: " + output);
             return output;

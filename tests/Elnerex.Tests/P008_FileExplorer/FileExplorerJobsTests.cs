@@ -53,9 +53,10 @@ namespace Elnerex.Tests.P008
                 {
                     string window = Xdotool("search --sync --onlyvisible --name \"dav/private\"").Split('\n')[0];
                     System.Threading.Thread.Sleep(1000);
-                    Xdotool("windowfocus --sync " + window + " type davuser");
-                    Xdotool("key Tab type " + password);
-                    Xdotool("key Return");
+                    // keys go to the dialog itself, whichever window has the focus
+                    Xdotool("type --window " + window + " davuser");
+                    Xdotool("key --window " + window + " Tab type --window " + window + " " + password);
+                    Xdotool("key --window " + window + " Return");
                     // the next login dialog (after a refused password) comes once this one has gone
                     for (int i = 0; i < 30 && Xdotool("search --onlyvisible --name \"dav/private\"").Contains(window); i++) System.Threading.Thread.Sleep(1000);
                 }

@@ -29,7 +29,10 @@ namespace Elnerex.Tests.P019
 
         public ViewerJobsTests()
         {
-            int port = 8190 + new Random().Next(600);
+            var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0); // a free port
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
             _site = "http://127.0.0.1:" + port + "/";
             _server.Prefixes.Add(_site);
             _server.Start();

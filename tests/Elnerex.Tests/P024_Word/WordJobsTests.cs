@@ -38,9 +38,9 @@ namespace Elnerex.Tests.P024
             {
                 string id = Tool("xdotool", "search --sync --onlyvisible --name \"" + window + "\"").Split('\n')[0].Trim();
                 Thread.Sleep(1500);
-                foreach (string click in clicks)
+                for (int c = 0; c < clicks.Length; c++)
                 {
-                    if (click == "wait")
+                    if (clicks[c] == "wait")
                     {
                         // The export runs until the answered file is written; its last page then waits for Close.
                         string file = args[Array.IndexOf(args, "--answer-file") + 1];
@@ -49,8 +49,15 @@ namespace Elnerex.Tests.P024
                         Thread.Sleep(3000);
                         continue;
                     }
-                    Tool("xdotool", "mousemove --window " + id + " " + click + " click 1");
+                    Tool("xdotool", "mousemove --window " + id + " " + clicks[c] + " click 1");
                     Thread.Sleep(700);
+                }
+                // a last click the window missed is given again while it stays open
+                for (int i = 0; i < 5 && Tool("xdotool", "search --onlyvisible --name \"" + window + "\"").Contains(id); i++)
+                {
+                    Thread.Sleep(2000);
+                    if (Tool("xdotool", "search --onlyvisible --name \"" + window + "\"").Contains(id))
+                        Tool("xdotool", "mousemove --window " + id + " " + clicks[clicks.Length - 1] + " click 1");
                 }
             });
             string output = MapHostRunner.Run(AddIn, null, args);

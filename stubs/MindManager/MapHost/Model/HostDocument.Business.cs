@@ -31,6 +31,9 @@ namespace Elnerex.MindManager.Host
             return new HostRange(items);
         }
 
+        /// <summary>The map's topic or relationship of that Guid (null when none).</summary>
+        public IDocumentObject FindByGuid(string pGuid) => Range(MmRange.mmRangeAll).FindByGuid(pGuid) as IDocumentObject;
+
         /// <summary>Saves the map as an outline under the file name and raises the host's save event.</summary>
         public void SaveAs(string pFileName, bool pSaveForVersion = false)
         {

@@ -14,7 +14,6 @@ namespace Elnerex.MindManager.Host
         public string InstanceId { get { throw new NotSupportedException(); } }
         public bool IsRecovering { get { throw new NotSupportedException(); } }
         public bool IsRemoteDocument { get { throw new NotSupportedException(); } }
-        public IDocumentObject FindByGuid(string pGuid) { throw new NotSupportedException(); }
         public void SavePriorityIcon(MmTaskPriority Priority, string pPath, MmGraphicType graphicType, bool ReadOnly) { throw new NotSupportedException(); }
         public void SavePercentageIcon(int Percentage, string pPath, MmGraphicType graphicType, bool ReadOnly) { throw new NotSupportedException(); }
         public Topics GetAllBusinessTopics(string pBusinessTypeUri) { throw new NotSupportedException(); }

@@ -73,10 +73,12 @@ namespace Elnerex.MindManager.Host
             {
                 int space = value.IndexOf(' '), equals = value.IndexOf('=');
                 if (space < 0 || equals < space) throw new InvalidDataException("An attribute line reads 'namespace name=value': " + data);
+                // A line break in an attribute's value is saved as the two characters \n (and \r), so the value stays on its line.
                 (key == "attribute" ? topic.Attributes : document.Attributes).Get(value.Substring(0, space))
-                    .SetAttributeValue(value.Substring(space + 1, equals - space - 1), value.Substring(equals + 1));
+                    .SetAttributeValue(value.Substring(space + 1, equals - space - 1), value.Substring(equals + 1).Replace("\\r", "\r").Replace("\\n", "\n"));
             }
             else if (key == "hyperlink") topic.HostHyperlinkItems.Add(new HostHyperlink(topic, value));
+            else if (key == "text label") topic.HostTextLabels.Labels.Add(value);
             else if (key == "business type") topic.HostBusiness.LoadBusinessTypeUri(value);
             // An attachment names a file beside the outline (or a full path); its content is embedded in the map.
             else if (key == "attachment") topic.HostAttachmentItems.Add(new HostAttachment(topic, Path.Combine(Path.GetDirectoryName(document.FullName), value)));
@@ -94,7 +96,7 @@ namespace Elnerex.MindManager.Host
         {
             var text = new StringBuilder();
             WriteOutline(document.HostCentralTopic, 0, text);
-            foreach (string line in document.Attributes.Lines()) text.AppendLine("  | map attribute: " + line);
+            foreach (string line in document.Attributes.Lines()) text.AppendLine("  | map attribute: " + EscapeBreaks(line));
             foreach (HostTopic floating in document.HostFloatingTopics) WriteOutline(floating, 0, text);
             File.WriteAllText(path, text.ToString());
         }
@@ -102,9 +104,12 @@ namespace Elnerex.MindManager.Host
         private static void WriteOutline(HostTopic topic, int level, StringBuilder text)
         {
             text.Append(' ', level * 2).AppendLine(topic.Text);
-            foreach (string data in topic.DataLines()) text.Append(' ', level * 2 + 2).AppendLine("| " + data);
+            foreach (string data in topic.DataLines()) text.Append(' ', level * 2 + 2).AppendLine("| " + (data.StartsWith("attribute: ") ? EscapeBreaks(data) : data));
             foreach (HostTopic child in topic.Children) WriteOutline(child, level + 1, text);
         }
+
+        /// <summary>An attribute's line breaks as \r / \n, so a multi-line value (023's SyncDefinition) stays on its line.</summary>
+        private static string EscapeBreaks(string line) => line.Replace("\r", "\\r").Replace("\n", "\\n");
 
         /// <summary>Saves the map as the given file type (the host's Save As).</summary>
         public static void Save(HostDocument document, string path, string extensions)

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using Elnerex.Tests.Host;
+using SharePointStub;
+using Xunit;
+using static Elnerex.Tests.P023.MapPartJobsTests;
+
+namespace Elnerex.Tests.P023
+{
+    /// <summary>
+    /// A List map part (the wizard's first list) is made in one MapHost run and saved; its items change on the
+    /// SharePoint stand-in; a second run opens the saved map and refreshes it.
+    /// </summary>
+    public class MapPartRefreshTests : IDisposable
+    {
+        private readonly SharePointServer _server;
+        private readonly string _dir;
+
+        public MapPartRefreshTests()
+        {
+            _server = new SharePointServer(Path.Combine(MapHostRunner.Dir, "site.xml"), 0);
+            _server.Start();
+            _dir = MapHostRunner.TempDir();
+            File.WriteAllText(Path.Combine(_dir, "map.txt"), "Plans\n  Notes\n");
+        }
+
+        public void Dispose() { _server.Dispose(); }
+
+        private string Saved => Path.Combine(_dir, "saved.txt");
+
+        private string Run(Action driver, params string[] args)
+        {
+            Task task = Task.Run(driver ?? (() => { }));
+            var env = new Dictionary<string, string> { { "XDG_CONFIG_HOME", _dir }, { "XDG_DATA_HOME", Path.Combine(_dir, "data") } };
+            string output = MapHostRunner.Run("TelmeTro.dll", env, args);
+            task.Wait(10000);
+            return output;
+        }
+
+        /// <summary>The wizard: a new site connection, its first list, Finish; the map is saved with the map part.</summary>
+        private string AddListMapPart(string wait = "60", Action then = null) => Run(() =>
+        {
+            string wizard = AddSite(_server.Url);
+            Click(wizard, 216, 98);
+            Click(wizard, 478, 478, 6000);
+            Click(wizard, 193, 80);
+            Click(wizard, 600, 478);
+            then?.Invoke();
+        }, "--open", Path.Combine(_dir, "map.txt"), "--click", "List", "--wait", wait, "--idle", "12", "--save", Saved);
+
+        /// <summary>The items of the list the map part shows (the wizard's first list), by its topics' text label.</summary>
+        private static List<SharePointStub.SPItem> Items(SharePointServer server, string output) =>
+            server.RootWeb.GetList(output.Split('\n').First(l => l.Contains("| text label: Team Site / ")).Split('/').Last().Trim()).Items;
+
+        private string Refresh(params string[] acts) =>
+            Run(null, new[] { "--open", Saved }.Concat(acts).Concat(new[] { "--idle", "12", "--save", Saved }).ToArray());
+
+        [Fact]
+        public void RefreshSelectedAndRefreshAll_TopicsFollowTheChangedItems()
+        {
+            List<SharePointStub.SPItem> items = Items(_server, AddListMapPart());
+            string first = items[0].Title;
+
+            items[0].Values["Title"] = "Changed first";
+            string output = Refresh("--select", "SharePoint list", "--click", "Refresh selected title");
+            Assert.Contains("      Changed first\n", output);
+            Assert.DoesNotContain(first, output);
+
+            items[1].Values["Title"] = "Changed second";
+            items[1].Values["Priority"] = "(1) High";
+            output = Refresh("--click", "Refresh all title");
+            int topic = output.IndexOf("      Changed second\n");
+            Assert.Contains("| task priority: 1\n", output.Substring(topic, output.IndexOf("| business type:", topic) - topic));
+
+            // Refresh Selected on one item's topic refreshes that topic from its item
+            items[0].Values["Title"] = "Changed again";
+            Assert.Contains("      Changed again\n", Refresh("--select", "Changed first", "--click", "Refresh selected title"));
+        }
+
+        [Fact]
+        public void ItemDeletedOnTheServer_ItsTopicLeaves_TopicDeletedInTheMap_ComesBackFromItsItem()
+        {
+            List<SharePointStub.SPItem> items = Items(_server, AddListMapPart());
+            string deleted = items[1].Title;
+            items.RemoveAt(1);
+            // the user deletes the first item's topic in the map (and saves the map)
+            List<string> lines = File.ReadAllLines(Saved).ToList();
+            int at = lines.IndexOf("    " + items[0].Title);
+            do lines.RemoveAt(at); while (lines[at].StartsWith("      |"));
+            File.WriteAllLines(Saved, lines);
+
+            string output = Refresh("--click", "Refresh all title");
+
+            Assert.Contains("      " + items[0].Title + "\n", output);
+            Assert.DoesNotContain(deleted, output);
+        }
+
+        [Fact]
+        public void SendTopicWithTaskInfo_WritesItsTaskFieldsToTheNewItem()
+        {
+            AddListMapPart(); // the site connection the send dialog offers
+            File.WriteAllText(Path.Combine(_dir, "task.txt"), "Plans\n  Report\n    | task priority: 1\n    | task complete: 50\n    | task due: 2024-05-02\n");
+            Run(() =>
+            {
+                string send = Xdotool("search --sync --onlyvisible --name \"Create item title send to\"").Split('\n')[0];
+                System.Threading.Thread.Sleep(2000);
+                Click(send, 53, 168, 5000);  // the site
+                Click(send, 233, 218);       // Tasks
+                Click(send, 405, 418, 6000); // Create item
+                Xdotool("mousemove 486 126 click 1");
+            }, "--open", Path.Combine(_dir, "task.txt"), "--select", "Report", "--click", "Send title", "--wait", "60", "--idle", "3");
+
+            SharePointStub.SPItem item = _server.RootWeb.GetList("Tasks").Items.Single(i => i.Title == "Report");
+            Assert.Equal("(1) High", item.Get("Priority"));
+            Assert.Equal("0.5", item.Get("PercentComplete"));
+            Assert.StartsWith("2024-05-02", item.Get("DueDate"));
+        }
+
+        [Fact]
+        public void Sync_ShowsTheProgressPaneAndWritesItsStepsToTheLog()
+        {
+            // the user's setting "show the sync activity pane" (user.config of the host program, by its location)
+            string exe = "file://" + Path.Combine(MapHostRunner.Dir, "MapHost.exe");
+            string hash = string.Concat(new SHA1Managed().ComputeHash(Encoding.UTF8.GetBytes(exe)).Select(b => b.ToString("x2")));
+            string config = Path.Combine(_dir, "data", "Elnerex", "MapHost.exe_Url_" + hash);
+            Directory.CreateDirectory(config);
+            File.WriteAllText(Path.Combine(config, "user.config"), "<configuration><configSections><sectionGroup name=\"userSettings\" " +
+                "type=\"System.Configuration.UserSettingsGroup, System\"><section name=\"TelmeTro.Properties.Settings\" " +
+                "type=\"System.Configuration.ClientSettingsSection, System\" /></sectionGroup></configSections><userSettings>" +
+                "<TelmeTro.Properties.Settings><setting name=\"ShowSyncActivityWindow\" serializeAs=\"String\"><value>True</value>" +
+                "</setting></TelmeTro.Properties.Settings></userSettings></configuration>");
+            string pane = null;
+            string output = AddListMapPart("30", () => pane = Xdotool("search --onlyvisible --name \"SharePoint Progress\""));
+            Assert.NotEmpty(pane);
+
+            // the log gets a line for each step of the sync (its text is kept encoded: it is not read here)
+            Assert.True(File.ReadAllLines(Path.Combine(_dir, "TelmeTro", "Logging", "TelmeTro.log")).Length >= 3);
+        }
+    }
+}

@@ -153,15 +153,7 @@ namespace Elnerex.Tests.P013
             Get<TextBox>(dialog, "textBox_Password").Text = "dblinker-pw";
             Call(dialog, "button_ServerOK_Click", null, EventArgs.Empty);
             ComboBox databases = Get<ComboBox>(dialog, "comboBox_Databases");
-            try { Pump(() => !Get<bool>(dialog, "_isRunning") && databases.Items.Contains(Database)); }
-            catch (Exception e)
-            {
-                string diag = "DIAG running=" + Get<bool>(dialog, "_isRunning") + " valid=" + Get<bool>(dialog, "_isValid") + " items=" + string.Join(",", databases.Items.Cast<object>()) +
-                    " server=" + Get<TextBox>(dialog, "textBox_Server").Text + " forms=" + string.Join(",", System.Windows.Forms.Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Visible)) + " culture=" + System.Globalization.CultureInfo.CurrentCulture + " cwd=" + Environment.CurrentDirectory;
-                try { var f = System.Data.Common.DbProviderFactories.GetFactory("MySqlConnector"); using (var c = f.CreateConnection()) { c.ConnectionString = "Server=127.0.0.1;User ID=dblinker;Password=dblinker-pw"; c.Open(); diag += " open ok"; } }
-                catch (Exception x) { diag += " open: " + x; }
-                throw new Exception(diag, e);
-            }
+            Pump(() => !Get<bool>(dialog, "_isRunning") && databases.Items.Contains(Database));
             databases.SelectedItem = Database;
             Call(dialog, "comboBox_Databases_SelectedIndexChanged", databases, EventArgs.Empty);
             return dialog;

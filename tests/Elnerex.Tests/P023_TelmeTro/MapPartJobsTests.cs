@@ -128,6 +128,7 @@ namespace Elnerex.Tests.P023
         public void SendTopicToSharePoint_CreatesTheItem()
         {
             AddListMapPart(); // the site connection the send dialog offers
+            File.WriteAllText(Path.Combine(_dir, "task.txt"), "Plans\n  Notes\n    | task priority: 1\n    | task complete: 50\n    | task due: 2024-05-02\n");
             Run(() =>
             {
                 string send = Window("Create item title send to");
@@ -136,9 +137,13 @@ namespace Elnerex.Tests.P023
                 Click(send, 233, 218);       // Tasks
                 Click(send, 405, 418, 6000); // Create item; the progress dialog reports the item sent
                 Xdotool("mousemove 486 126 click 1");
-            }, "--open", Path.Combine(_dir, "map.txt"), "--select", "Notes", "--click", "Send title", "--wait", "60", "--idle", "3");
+            }, "--open", Path.Combine(_dir, "task.txt"), "--select", "Notes", "--click", "Send title", "--wait", "60", "--idle", "3");
 
-            Assert.Contains(_server.RootWeb.GetList("Tasks").Items, i => i.Title == "Notes");
+            // the item is there, with the topic's task info in its task fields
+            SPItem item = _server.RootWeb.GetList("Tasks").Items.Single(i => i.Title == "Notes");
+            Assert.Equal("(1) High", item.Get("Priority"));
+            Assert.Equal("0.5", item.Get("PercentComplete"));
+            Assert.StartsWith("2024-05-02", item.Get("DueDate"));
         }
     }
 }

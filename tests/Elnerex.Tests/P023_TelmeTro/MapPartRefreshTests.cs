@@ -102,27 +102,6 @@ namespace Elnerex.Tests.P023
         }
 
         [Fact]
-        public void SendTopicWithTaskInfo_WritesItsTaskFieldsToTheNewItem()
-        {
-            AddListMapPart(); // the site connection the send dialog offers
-            File.WriteAllText(Path.Combine(_dir, "task.txt"), "Plans\n  Report\n    | task priority: 1\n    | task complete: 50\n    | task due: 2024-05-02\n");
-            Run(() =>
-            {
-                string send = Xdotool("search --sync --onlyvisible --name \"Create item title send to\"").Split('\n')[0];
-                System.Threading.Thread.Sleep(2000);
-                Click(send, 53, 168, 5000);  // the site
-                Click(send, 233, 218);       // Tasks
-                Click(send, 405, 418, 6000); // Create item
-                Xdotool("mousemove 486 126 click 1");
-            }, "--open", Path.Combine(_dir, "task.txt"), "--select", "Report", "--click", "Send title", "--wait", "60", "--idle", "3");
-
-            SharePointStub.SPItem item = _server.RootWeb.GetList("Tasks").Items.Single(i => i.Title == "Report");
-            Assert.Equal("(1) High", item.Get("Priority"));
-            Assert.Equal("0.5", item.Get("PercentComplete"));
-            Assert.StartsWith("2024-05-02", item.Get("DueDate"));
-        }
-
-        [Fact]
         public void Sync_ShowsTheProgressPaneAndWritesItsStepsToTheLog()
         {
             // the user's setting "show the sync activity pane" (user.config of the host program, by its location)

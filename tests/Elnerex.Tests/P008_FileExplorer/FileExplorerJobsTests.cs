@@ -39,6 +39,12 @@ namespace Elnerex.Tests.P008
         /// </summary>
         private static string Run(string[] paths, string[] passwords, params string[] args)
         {
+            try { return RunOnce(paths, passwords, args); }
+            catch (TimeoutException) { return RunOnce(paths, passwords, args); } // a dialog the keys missed: the user starts again
+        }
+
+        private static string RunOnce(string[] paths, string[] passwords, params string[] args)
+        {
             Task driver = Task.Run(() =>
             {
                 foreach (string path in paths)

@@ -34,6 +34,18 @@ namespace Elnerex.Tests.P024
         /// <summary>Runs MapHost while xdotool clicks at the points of the window ("x y") once it shows ("wait": until the export is written).</summary>
         private static string RunWithClicks(string window, string[] clicks, params string[] args)
         {
+            try { return RunWithClicksOnce(window, clicks, args); }
+            catch (TimeoutException)
+            {
+                // a click the window missed left it open: the user starts again
+                int answer = Array.IndexOf(args, "--answer-file");
+                if (answer >= 0) File.Delete(args[answer + 1]);
+                return RunWithClicksOnce(window, clicks, args);
+            }
+        }
+
+        private static string RunWithClicksOnce(string window, string[] clicks, params string[] args)
+        {
             Task driver = Task.Run(() =>
             {
                 string id = Tool("xdotool", "search --sync --onlyvisible --name \"" + window + "\"").Split('\n')[0].Trim();

@@ -160,6 +160,13 @@ namespace Elnerex.CaptureTool
 
                 m_contextMenu.Show(senderControl, mouseArgs.Location);
             }
+            else if (sender is Control)
+            {
+                // A click that carries no mouse position (the keyboard, or Mono's Button) opens the menu below the button.
+                Control senderControl = sender as Control;
+
+                m_contextMenu.Show(senderControl, new Point(0, senderControl.Height));
+            }
         }
 
         /// <summary>

@@ -77,7 +77,8 @@ namespace DatabaseLinker
             if (BusinessType.CheckConnection(pTopic, true))
             {
                 SchemaType schema = SchemaType.GetSchemaType(connection.type);
-                DataTable results = DataLayer.Select(new DataObject(connection, schema, Elnerex.Utility.GetTable(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeData))));
+                DataTable stored = Elnerex.Utility.GetTable(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeData));
+                DataTable results = DataLayer.Select(new DataObject(connection, schema, stored));
                 // A result in this namespace marks a failed query; the topic is left unchanged.
                 if (results.Namespace == "uri:elnerex.dblinker.error")
                 {
@@ -99,6 +100,12 @@ namespace DatabaseLinker
                         break;
 
                     default:
+                        // The stored row, which captions are built from, takes the values read again
+                        // (its schema keeps the table name and key), as SubmitEditor writes it.
+                        stored.Rows[0].ItemArray = results.Rows[0].ItemArray;
+                        StringWriter writer = new StringWriter();
+                        stored.WriteXml(writer, XmlWriteMode.WriteSchema);
+                        pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeData, writer.ToString());
                         SetRelation(pTopic);
                         SetAttributes(pTopic, results);
                         AddRelationControlStrip(pTopic);

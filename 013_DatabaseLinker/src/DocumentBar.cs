@@ -43,6 +43,8 @@ namespace DatabaseLinker
             panel.Controls.AddRange(new Control[] { label_Connection, label_Table, label_Column, button_Basic, button_Text, button_SetRelation, button_ShowTable });
             Controls.Add(panel);
             Size = new Size(900, 36);
+            // The host bar takes the PreferredSize, which the filling panel leaves empty: the minimum keeps it this size.
+            MinimumSize = Size;
         }
 
         private static Button NewButton(string name, string text, Image image)

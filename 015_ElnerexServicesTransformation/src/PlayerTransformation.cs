@@ -93,10 +93,10 @@ namespace Elnerex.Services.Transformation {
 
 			//set the outputFileLocation to the swfOutputFileLocation if PDF is requested.
 			if (isPDFRequest) {
-				// Replace swaps every ".pdf" in the path, not just the extension. For example,
-				// "C:\out\map.pdf" becomes "C:\out\map.swf". The Java tool writes this
-				// intermediate SWF, and CreatePDF later converts and removes it.
-				swfOutputFileLocation = outputFileLocation.Replace(".pdf", ".swf");
+				// The intermediate SWF gets a name of its own beside the PDF, e.g. "C:\out\map.<guid>.swf",
+				// so a player file "C:\out\map.swf" there is neither overwritten nor removed. The Java tool
+				// writes this intermediate SWF, and CreatePDF later converts and removes it.
+				swfOutputFileLocation = Path.ChangeExtension(outputFileLocation, Guid.NewGuid().ToString("N") + ".swf");
 			}
 
 			//update paths with unicode character 
@@ -362,7 +362,7 @@ namespace Elnerex.Services.Transformation {
 
 			//set the outputFileLocation to the swfOutputFileLocation if PDF is requested.
 			if (isPDFRequest) {
-				swfOutputFileLocation = outputFileLocation.Replace(".pdf", ".swf");
+				swfOutputFileLocation = Path.ChangeExtension(outputFileLocation, Guid.NewGuid().ToString("N") + ".swf");
 			}
 			string result = string.Empty;
 

@@ -106,7 +106,7 @@ namespace Elnerex.MmExcelExportAddIn
         {
             get
             {
-                return (_startDate == DateTime.MinValue || _dueDate == DateTime.MinValue) ? string.Empty : string.Format(_durationFormat, _durationInDays);
+                return (!_startDate.HasValue || !_dueDate.HasValue) ? string.Empty : string.Format(_durationFormat, _durationInDays);
             }
         }
 

@@ -311,13 +311,56 @@ namespace TelmeTro
             return d;
         }
 
-        /// <summary>Opens the map-part wizard on the definition (the import definitions run when it finishes).</summary>
+        /// <summary>Opens the map-part wizard on the definition; the import definitions run when it finishes.</summary>
         public static void EditSyncDefinition(SyncDefinition syncDef)
         {
             using (var wizard = new frmSyncDefinitionWizard())
             {
-                if (wizard.Initialize(syncDef.SyncDefType, syncDef, 0))
-                    wizard.ShowDialog();
+                if (wizard.Initialize(syncDef.SyncDefType, syncDef, 0) && wizard.ShowDialog() == System.Windows.Forms.DialogResult.OK && wizard.SyncDef != null)
+                    runImport(wizard.SyncDef, MMAppContext.Instance.MMApp.ActiveDocument);
+            }
+        }
+
+        /// <summary>Import resources: the members and groups of each chosen site fill the site's resource list (FillResources,
+        /// after the sign-in when the connection has none yet). Import categories: the categories of each chosen list become
+        /// text labels of the map's Categories group.</summary>
+        private static void runImport(SyncDefinition syncDef, Document map)
+        {
+            foreach (IGrouping<string, SPSiteListView> siteViews in syncDef.SiteListViews.GroupBy(v => v.SiteUrl))
+            {
+                SiteConnections.SPSiteConnection connection = SiteConnections.AppSiteConnections.Connections.GetSiteConnectionByUrl(siteViews.Key) ?? siteViews.First().SiteConnection;
+                if (syncDef.SyncDefType == SyncDefinitionType.ImportResources)
+                {
+                    if (connection.IsAuthenticated)
+                        connection.FillResources();
+                    else
+                        connection.Authenticate(SiteConnections.AppSiteConnections.Connections, false);
+                    continue;
+                }
+                if (syncDef.SyncDefType != SyncDefinitionType.ImportCategories || map == null)
+                    continue;
+                Site site = SPUtils.GetGALVOMEXSite(ErrorsAndReporting.GALVOMEXLogReporter.SubReporter, connection);
+                site.GetListsCompleted += sender =>
+                {
+                    foreach (SPSiteListView siteListView in siteViews)
+                    {
+                        List spList = SPUtils.GetListByID(site, siteListView.ListID);
+                        if (spList == null)
+                        {
+                            UIMessaging.ShowErrorMsg(TelmeTro.ErrMsg_ReadingSPLists + "  " + siteListView.ListDisplayName);
+                            continue;
+                        }
+                        spList.ReadCompleted += listSender =>
+                        {
+                            if (!spList.Success)
+                                UIMessaging.ShowErrorMsg(TelmeTro.ErrMsg_ReadingSPLists + "  " + spList.Message);
+                            else
+                                ExecuteMMTransaction(map, TelmeTro.Cmd_ImportCategories_Title, doc => BuildSPGeneralCategories(DataUtils.GetCategories(spList), (Document)doc));
+                        };
+                        spList.Read(false);
+                    }
+                };
+                site.GetLists();
             }
         }
 

@@ -1,6 +1,7 @@
 // Stands in for the machine's mail (SMTP) server, on 127.0.0.1: takes the mail SmtpClient sends (EHLO/HELO,
 // MAIL FROM, RCPT TO, DATA, RSET, NOOP, QUIT) and keeps each message as an .eml file (the message as sent,
-// with its envelope recipients in X-Receiver headers) in its mail folder instead of delivering it.
+// with its envelope recipients in X-Receiver headers) in its mail folder instead of delivering it. As a server
+// does, it refuses DATA (503) when no RCPT TO was given.
 using System;
 using System.IO;
 using System.Net;
@@ -66,6 +67,7 @@ namespace Elnerex.Stubs.MailServer
                     if (command == "EHLO" || command == "HELO") writer.WriteLine("250 127.0.0.1");
                     else if (command == "MAIL") { recipients.Clear(); writer.WriteLine("250 OK"); }
                     else if (command == "RCPT") { recipients.Append("X-Receiver: ").Append(Address(line)).Append("\r\n"); writer.WriteLine("250 OK"); }
+                    else if (command == "DATA" && recipients.Length == 0) writer.WriteLine("503 5.5.1 Need RCPT (recipient)");
                     else if (command == "DATA")
                     {
                         writer.WriteLine("354 End data with <CR><LF>.<CR><LF>");

@@ -85,8 +85,9 @@ namespace DraraVan.Connectors
             _defaultViewWhenDirty = mDefaultView;
         }
 
-        /// <summary>Reads one item again from the list's folder; the item arrives through GetItemCompleted, then ReadCompleted
-        /// (its caller waits for that and finds the item among the list's items).</summary>
+        /// <summary>Reads the schema when it is not read yet and the view of that ID (the default view when none has it), as
+        /// Read(Query) does, then one item again from the list's folder; the item arrives through GetItemCompleted, then
+        /// ReadCompleted (its caller waits for that and finds the item among the list's items, whose properties are the view's fields).</summary>
         public bool RefreshItem(string itemID, string viewID, bool inRootFolder)
         {
             DraraVanSharePointCallback2 completed = null;
@@ -96,7 +97,14 @@ namespace DraraVan.Connectors
                 ReadCompleted?.Invoke(this);
             };
             GetItemCompleted += completed;
-            return GetItem(inRootFolder ? "" : FolderRelativeUrl, itemID);
+            mMostRecentView = mViews.Find(v => v.ID == viewID) ?? mDefaultView;
+            mActions.Clear();
+            if (mSchema.Count == 0)
+                mActions.Enqueue((List l) => l.readSchema());
+            mActions.Enqueue((List l) => l.ReadView(l.mMostRecentView));
+            mActions.Enqueue((List l) => l.GetItem(inRootFolder ? "" : FolderRelativeUrl, itemID));
+            mActions.Dequeue()(this);
+            return mSuccess;
         }
 
         /// <summary>A list type whose columns the user defines (the custom-list templates).</summary>

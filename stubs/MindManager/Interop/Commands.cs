@@ -13,5 +13,7 @@ namespace Elnerex.MindManager.Interop
         Command Add(string pProgId, string pInternalName);
         /// <summary>Adds a file type of the add-in to the host's Save As (description, extension without the dot).</summary>
         ExportFilter AddExportFilter(string pProgId, string pInternalName, string pDescription, string pExtension);
+        /// <summary>Adds a file type of the add-in to the host's Open (description, extension without the dot).</summary>
+        ImportFilter AddImportFilter(string pProgId, string pInternalName, string pDescription, string pExtension);
     }
 }

@@ -10,5 +10,7 @@ namespace Elnerex.MindManager.Interop
     public interface Formula
     {
         string Text { get; }
+        /// <summary>Deletes the formula from its topic.</summary>
+        void Delete();
     }
 }

@@ -9,5 +9,7 @@ namespace Elnerex.MindManager.Interop
     /// <summary>The formulas of a topic or a map.</summary>
     public interface Formulas : IEnumerable
     {
+        /// <summary>Adds a formula ("[Result] = SUM(Descendants[Property])"); the host keeps the result property's value.</summary>
+        Formula Add(string pFormula);
     }
 }

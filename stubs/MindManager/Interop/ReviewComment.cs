@@ -6,5 +6,9 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    public interface ReviewComment { }
+    public interface ReviewComment
+    {
+        string Text { get; }
+        string AuthorName { get; }
+    }
 }

@@ -6,8 +6,8 @@ using System.Runtime.InteropServices;
 
 namespace Elnerex.MindManager.Interop
 {
-    /// <summary>The text labels (tags) of a topic.</summary>
-    public interface TextLabels
+    /// <summary>The text labels (tags) of a topic; enumerating gives each label's text.</summary>
+    public interface TextLabels : IEnumerable
     {
         bool ContainsTextLabel(string pLabel);
         /// <summary>Whether the topic has the label from the marker group with the id.</summary>

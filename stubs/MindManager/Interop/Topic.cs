@@ -35,6 +35,12 @@ namespace Elnerex.MindManager.Interop
         bool Collapsed { get; set; }
         TextFont Font { get; }
         TextLabels TextLabels { get; }
+        Formulas Formulas { get; }
+        ReviewComments ReviewComments { get; }
+        /// <summary>The topic's image; null when it has none.</summary>
+        Image Image { get; }
+        /// <summary>The callout topics attached to the topic.</summary>
+        Topics AllCalloutTopics { get; }
         bool IsSelected { get; }
         /// <summary>The topics this topic's dependencies point to.</summary>
         Topics OutgoingDependencies { get; }

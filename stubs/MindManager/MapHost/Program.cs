@@ -2,10 +2,11 @@
 //   mono MapHost.exe --addin <add-in dll> [--open <outline>] [--select <topic text>]... [--click <command caption>]...
 //                    [--answer-file <path>] [--save <outline>] [--wait <seconds>]
 // It creates the stand-in Application, connects the add-in's IDTExtensibility2 class as the host does, prints
-// the commands it registered, opens the outline as the active map, selects topics, clicks commands
-// (UpdateState, then Click, also behind a licence check that disables the command; a command the add-in disables
-// by its own state, without asking the licence, is greyed and not run), answers the host's own file
-// dialogs with --answer-file, prints the resulting map, then shuts the add-in down.
+// the commands it registered, opens the outline as the active map (a file of a type an add-in added, through the
+// add-in's import filter), selects topics, clicks commands
+// (UpdateState, then Click, also behind a licence check that disables the command, asked then or kept from loading;
+// a command the add-in disables by its own state, without asking the licence, is greyed and not run), answers the
+// host's own file dialogs with --answer-file, prints the resulting map, then shuts the add-in down.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -92,6 +93,8 @@ namespace Elnerex.MindManager.Host
                 Array custom = new object[0];
                 addIn.OnConnection(application, ext_ConnectMode.ext_cm_Startup, null, ref custom);
                 addIn.OnStartupComplete(ref custom);
+                // Licence questions the add-in asked while loading: a command it disables later may rest on the kept answer.
+                bool askedWhileLoading = HostLicence.Questions > 0;
                 foreach (HostCommand command in application.HostCommands.Items)
                 {
                     output.WriteLine("command '{0}' ({1}.{2}, menu {3})", command.Caption, command.ProgId, command.InternalName, command.DynamicMenu);
@@ -106,7 +109,17 @@ namespace Elnerex.MindManager.Host
                     System.Threading.Thread.Sleep(20);
                 }
 
-                if (openPath != null)
+                HostImportFilter importFilter = openPath == null ? null : application.HostCommands.ImportFilters.FirstOrDefault(
+                    f => string.Equals(Path.GetExtension(openPath).TrimStart('.'), f.Extension, StringComparison.OrdinalIgnoreCase));
+                if (importFilter != null)
+                {
+                    // Open of a file type an add-in added: the host hands the file to the add-in, which makes the map.
+                    bool succeeded = importFilter.RaiseImport(Path.GetFullPath(openPath));
+                    output.WriteLine("open '{0}' ({1}): {2}", importFilter.Description, importFilter.InternalName, succeeded ? "succeeded" : "failed");
+                    if (application.HostActiveDocument != null)
+                        application.HostEvents.Raise(Elnerex.MindManager.Interop.MmEventFlag.mmEventFlagDocumentActivate, application.HostActiveDocument);
+                }
+                else if (openPath != null)
                 {
                     MapFormats.OpenOutline(application, openPath);
                     output.WriteLine("opened {0}", openPath);
@@ -136,7 +149,7 @@ namespace Elnerex.MindManager.Host
                 }
                 foreach (string caption in clicks)
                 {
-                    Click(application, caption, output);
+                    Click(application, caption, output, askedWhileLoading);
                 }
                 // --refresh: the user refreshes a business topic (the host raises its business type's Refresh).
                 foreach (string text in refreshes)
@@ -180,6 +193,10 @@ namespace Elnerex.MindManager.Host
                 if (application.HostActiveDocument != null)
                 {
                     MapFormats.Print(application.HostActiveDocument, output);
+                    // the resource lists add-ins registered (the people the map's tasks can be assigned to)
+                    foreach (var list in application.HostResources.Lists)
+                        output.WriteLine("resource list '{0}' ({1}, {2}): {3}", list.Key, list.Value.DisplayName, list.Value.LoadStatus,
+                            string.Join("; ", list.Value.Items.Select(r => r.DisplayName + (string.IsNullOrEmpty(r.Email) ? "" : " <" + r.Email + ">"))));
                     if (savePath != null)
                     {
                         HostExportFilter filter = application.HostCommands.ExportFilters.FirstOrDefault(
@@ -241,7 +258,7 @@ namespace Elnerex.MindManager.Host
             return addIn;
         }
 
-        private static void Click(HostApplication application, string caption, TextWriter output)
+        private static void Click(HostApplication application, string caption, TextWriter output, bool askedWhileLoading)
         {
             // The host refreshes the mutable commands (captions of dynamic menus) before it shows them.
             foreach (HostCommand mutable in application.HostCommands.Items.Where(c => c.Mutable).ToArray()) mutable.RaiseUpdateCommand();
@@ -252,11 +269,13 @@ namespace Elnerex.MindManager.Host
                 output.WriteLine("click: no command '{0}'", caption);
                 return;
             }
-            int questions = HostLicence.Questions;
+            int questions = HostLicence.Questions, mapReads = application.ActiveDocumentReads;
             bool enabled = command.RaiseUpdateState(out bool isChecked);
-            if (!enabled && HostLicence.Questions == questions)
+            // Behind the check: a licence question asked now, or the answer kept from loading where the state looked at no map.
+            bool byCheck = HostLicence.Questions != questions || (askedWhileLoading && application.ActiveDocumentReads == mapReads);
+            if (!enabled && !byCheck)
             {
-                // Disabled by the add-in's own state (no licence question asked): the greyed command does nothing.
+                // Disabled by the add-in's own state (e.g. nothing selected): the greyed command does nothing.
                 output.WriteLine("command '{0}' is disabled; the click does nothing", caption);
                 return;
             }

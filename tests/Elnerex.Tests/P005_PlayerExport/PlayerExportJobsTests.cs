@@ -96,6 +96,17 @@ namespace Elnerex.Tests.P005
         }
 
         [Fact]
+        public void SaveAsPlayerFlashKeepsItsFileWhenAPdfOfTheSameNameIsSavedBesideIt()
+        {
+            string swf = Path.Combine(_dir, "saved.swf");
+            string output = Run("Player Export Complete", false, true, "--open", WriteMap(), "--save", swf);
+            Run("Player Export Complete", false, true, "--open", WriteMap(), "--save", Path.ChangeExtension(swf, "pdf"));
+
+            Assert.Contains("save as 'Player Flash File' (PlayerExportCommandSwf): succeeded", output);
+            Assert.Contains("PlainText=\"North coast\"", Text(swf));
+        }
+
+        [Fact]
         public void SendBuildsAMailMessageWithThePlayerFileOfTheChosenFormatAttached()
         {
             Run("Send as Player", false, true, "--open", WriteMap(), "--click", "Player File");

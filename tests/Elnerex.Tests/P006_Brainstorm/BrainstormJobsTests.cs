@@ -323,4 +323,30 @@ namespace Elnerex.Tests.P006
             Assert.True(Get<Panel>(Pane, "pnlCard").Visible);
         }
     }
+
+    /// <summary>The README's start of a Brainstorm job in MapHost, the dialog worked with xdotool as a user does.</summary>
+    public class BrainstormHostTests
+    {
+        private static void Xdotool(string arguments) =>
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("timeout", "40 xdotool " + arguments) { UseShellExecute = false }).WaitForExit();
+
+        [Fact]
+        public void TheIdeaCommandGreyedByTheKeptTrialAnswerOpensItsDialogBehindTheCheckAndTheTypedIdeaIsInTheMap()
+        {
+            string map = Path.Combine(MapHostRunner.TempDir(), "map.txt");
+            File.WriteAllText(map, "Launch plan\n  Goals\n  Risks\n");
+            var user = System.Threading.Tasks.Task.Run(() =>
+            {
+                Xdotool("search --sync --onlyvisible --name \"^Idea$\"");
+                System.Threading.Thread.Sleep(2000);
+                Xdotool("mousemove 200 42 click 1 sleep 0.5 type --delay 50 \"Ask early users\"");
+                Xdotool("mousemove 280 197 click 1 sleep 1 mousemove 406 197 click 1");   // Add to map, Close
+            });
+            string output = MapHostRunner.Run("Elnerex.MmBrainstormAddIn.dll", null, "--open", map, "--select", "Goals", "--click", "Idea", "--wait", "40");
+            user.Wait(10000);
+
+            Assert.Contains("command 'Idea' is disabled by the add-in's check; clicking behind it", output);
+            Assert.Contains("    Goals\n      Ask early users\n        | icon: mmStockIconLightbulb\n", output.Replace("\r", ""));
+        }
+    }
 }

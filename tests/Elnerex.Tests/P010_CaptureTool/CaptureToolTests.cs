@@ -139,5 +139,45 @@ namespace Elnerex.Tests.P010
             Assert.False(await manager.ChangeSession("not-a-token"));
             Assert.False(manager.IsConnected);
         });
+
+        private static string Xdotool(string arguments)
+        {
+            var start = new System.Diagnostics.ProcessStartInfo("timeout", "30 xdotool " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var process = System.Diagnostics.Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd().Trim();
+                process.WaitForExit();
+                return output;
+            }
+        }
+
+        [Fact]
+        public void TheMenuButtonOpensTheMenuAndSignOutReturnsToTheSignInPage()
+        {
+            // The running program, signed in with a token on its command line, its cloud URL in its own registry.
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "p010-" + Guid.NewGuid().ToString("N"))).FullName;
+            string settings = Directory.CreateDirectory(Path.Combine(dir, "registry", "LocalMachine", "software", "elnerex", "mindmanager", "0", "settings")).FullName;
+            File.WriteAllText(Path.Combine(settings, "values.xml"), "<values><value name=\"ElnerexCloudUrl\" type=\"string\">" + m_cloud.Server.Address + "</value></values>");
+            var start = new System.Diagnostics.ProcessStartInfo("mono", "Elnerex.CaptureTool.exe /UserToken:" + m_cloud.Server.SignIn(m_cloud.Alice).refreshToken)
+            { UseShellExecute = false, WorkingDirectory = Host.MapHostRunner.Dir };
+            start.EnvironmentVariables["HOME"] = dir;
+            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(dir, "registry");
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var tool = System.Diagnostics.Process.Start(start))
+            {
+                try
+                {
+                    Assert.NotEmpty(Xdotool("search --sync --onlyvisible --name \"^alice$\""));
+                    string window = Xdotool("search --onlyvisible --name \"MindManager Snap\"").Split('\n')[0];
+                    // The "..." button beside the user's name, then Sign Out, the menu's first item below it.
+                    Xdotool("mousemove --window " + window + " 65 736 click 1 sleep 1.5 mousemove --window " + window + " 119 764 click 1");
+                    Assert.NotEmpty(Xdotool("search --sync --onlyvisible --name \"^Please Sign In$\""));
+                }
+                finally
+                {
+                    tool.Kill();
+                }
+            }
+        }
     }
 }

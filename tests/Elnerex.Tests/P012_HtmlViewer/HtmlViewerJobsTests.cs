@@ -147,6 +147,30 @@ namespace Elnerex.Tests.P012
         }
 
         [Fact]
+        public void MailWithNoRecipientShowsTheServersRefusalAndTheDialogStaysOpen()
+        {
+            string dir = MapHostRunner.TempDir();
+            TemplateServer service = StartService(LocalTemplate, "23.0.0");
+            var mail = new SmtpServer(8725, Path.Combine(dir, "mail"));
+            mail.Start();
+            string output;
+            try
+            {
+                // Send with To, Cc and Bcc empty; the dialog is still there to be cancelled.
+                output = Run(dir, "plan.html", "key Return sleep 3 mousemove --window {0} 429 323 click 1", "--open", Path.Combine(dir, "plan.txt"),
+                    "--cloud-url", service.Address.ToString(), "--click", "Mail as HTML5 Interactive Map");
+            }
+            finally
+            {
+                mail.Stop();
+                service.Stop();
+            }
+
+            Assert.Contains("message box 'HTML5 Interactive Map': 503", output);
+            Assert.Empty(Directory.GetFiles(mail.MailFolder, "*.eml"));
+        }
+
+        [Fact]
         public void OptionsChosenInThePaneAreSavedAndGoIntoTheNextExport()
         {
             string dir = MapHostRunner.TempDir();

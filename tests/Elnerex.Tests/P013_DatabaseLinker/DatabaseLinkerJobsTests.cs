@@ -17,7 +17,8 @@ namespace Elnerex.Tests.P013
 {
     /// <summary>
     /// DatabaseLinker connected as MapHost connects it (stand-in Application, the add-in's folder beside the tests),
-    /// against the MariaDB server on 127.0.0.1 (.ci/run starts it and creates the user dblinker). Each test makes
+    /// against the MariaDB server on 127.0.0.1 (.ci/run starts it and creates the user dblinker; the PostgreSQL test
+    /// needs the PostgreSQL server with the user pglinker and the database dblinker_test). Each test makes
     /// its own database with two related tables. Where the expired-product answer disables a command, the test
     /// starts behind it with the command's own handler.
     /// </summary>
@@ -31,6 +32,7 @@ namespace Elnerex.Tests.P013
         private IDTExtensibility2 _addIn;
         private readonly Assembly _dbl = Assembly.Load("DatabaseLinker");
         private string _serverUrl = "127.0.0.1";
+        private string _caption;
 
         public DatabaseLinkerJobsTests() => UiThread.Run(() =>
         {
@@ -93,6 +95,11 @@ namespace Elnerex.Tests.P013
                     Call(form, "button_Select_Click", null, EventArgs.Empty);
                     Get<Button>(form, "button_OK").PerformClick();
                 }
+                if (form.GetType().Name == "DialogBusinessTypes")
+                {
+                    Get<TextBox>(form, "textBox_TopicText").Text = _caption;
+                    Get<Button>(form, "button_OK").PerformClick();
+                }
                 if (form.GetType().Name == "DialogServerUrl")
                 {
                     form.Controls.Find("textBox_Url", true)[0].Text = _serverUrl;
@@ -141,16 +148,16 @@ namespace Elnerex.Tests.P013
         }
 
         /// <summary>The add-connection dialog as the user fills it: type, name, credentials, server, database.</summary>
-        private Form AddConnectionDialog(string name)
+        private Form AddConnectionDialog(string name, string typeName = "MySQL", string user = "dblinker", string password = "dblinker-pw")
         {
             Form dialog = (Form)Activator.CreateInstance(_dbl.GetType("DatabaseLinker.DialogConnections"));
             dialog.Show();
             ComboBox type = Get<ComboBox>(dialog, "comboBox_Type");
-            type.SelectedItem = type.Items.Cast<object>().First(t => t.ToString() == "MySQL");
+            type.SelectedItem = type.Items.Cast<object>().First(t => t.ToString() == typeName);
             Call(dialog, "comboBox_Type_SelectedIndexChanged", type, EventArgs.Empty);
             Get<TextBox>(dialog, "textBox_ConnectionName").Text = name;
-            Get<TextBox>(dialog, "textBox_Username").Text = "dblinker";
-            Get<TextBox>(dialog, "textBox_Password").Text = "dblinker-pw";
+            Get<TextBox>(dialog, "textBox_Username").Text = user;
+            Get<TextBox>(dialog, "textBox_Password").Text = password;
             Call(dialog, "button_ServerOK_Click", null, EventArgs.Empty);
             ComboBox databases = Get<ComboBox>(dialog, "comboBox_Databases");
             Pump(() => !Get<bool>(dialog, "_isRunning") && databases.Items.Contains(Database));
@@ -177,6 +184,15 @@ namespace Elnerex.Tests.P013
             string file = (string)utility.GetProperty("UserDir").GetValue(null) + "Connections\\" + hash + ".dxpq";
             Assert.Contains("<Database>dblinker_test</Database>", File.ReadAllText(file));
             Assert.Equal("dblinker-pw", utility.GetMethod("LoadFromReg").Invoke(null, new object[] { hash, "Password" }));
+        });
+
+        [Fact]
+        public void AddConnection_PostgreSql_ListsTheDatabasesThroughPostgres() => UiThread.Run(() =>
+        {
+            // PostgreSQL on 127.0.0.1 (the README's lines): the user pglinker has no database named after it.
+            Form dialog = AddConnectionDialog("Pg", "PostgreSQL", "pglinker", "pglinker-pw");
+            Assert.Equal(Res("StringsConnectionValid"), Verify(dialog, "pglinker-pw"));
+            dialog.Close();
         });
 
         private static object Scalar(string sql)
@@ -277,6 +293,18 @@ namespace Elnerex.Tests.P013
             map.HostCentralTopic.Children[1].BusinessTopic.Refresh();
             Assert.Equal("Ada Rome", map.HostCentralTopic.Children[0].Text);
             Assert.StartsWith(Res2("UriBusinessTypeOffline"), map.HostCentralTopic.Children[1].HostBusiness.BusinessTypeUri);
+        });
+
+        [Fact]
+        public void EditCaption_AfterARefresh_TakesTheValuesReadAgain() => UiThread.Run(() =>
+        {
+            HostDocument map = AddCustomers("name", "city");
+            HostTopic ada = map.HostCentralTopic.Children[0];
+            Sql("USE " + Database + "; UPDATE customers SET city = 'Rome' WHERE id = 1;");
+            ada.BusinessTopic.Refresh();
+            _caption = "[city] - [name]";
+            Click(map, ada, "Edit Caption");
+            Assert.Equal("Rome - Ada", ada.Text);
         });
 
         [Fact]

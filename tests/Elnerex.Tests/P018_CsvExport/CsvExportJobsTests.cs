@@ -74,7 +74,7 @@ namespace Elnerex.Tests.P018
                     "\"Design\",\"Sketches\",\n,\"Review\",\n\"Build\",\"Backend\",\n,\"Frontend\",\n", null)]
         [InlineData(new string[0],
                     "Level 1,Level 2,Priority,Progress,Start,Due,Duration,Work,Milestone,Resources,\n\"Design\",\"Sketches\",,,,,,,,,\n" +
-                    "\"Design\",\"Review\",\"\",\"\",\"\",\"\",\"         0\",\"         0\",\"1\",\"\",\n", "\"Parking lot\",\"Ideas\",")]
+                    "\"Design\",\"Review\",\"\",\"\",\"\",\"\",\"\",\"         0\",\"1\",\"\",\n", "\"Parking lot\",\"Ideas\",")]
         public void ExportWritesTheMapInTheLayoutAndWithTheOptionsTheDialogShows(string[] settings, string expectedStart, string floating)
         {
             string dir = MapHostRunner.TempDir();
@@ -96,7 +96,7 @@ namespace Elnerex.Tests.P018
                 "--click", "Send to CSV", "--answer-file", csv);
 
             Assert.Equal("Level 1,Level 2,Priority,Progress,Start,Due,Duration,Work,Milestone,Resources,\n\"Design\",\"Sketches\",,,,,,,,,\n" +
-                         "\"Design\",\"Review\",\"\",\"\",\"\",\"\",\"         0\",\"         0\",\"1\",\"\",\n", Csv(csv));
+                         "\"Design\",\"Review\",\"\",\"\",\"\",\"\",\"\",\"         0\",\"1\",\"\",\n", Csv(csv));
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace Elnerex.Tests.P021
     /// pane. The product answers expired, which disables the wizard's Next and Import buttons: the test starts behind
     /// them with the buttons' own handlers.
     /// </summary>
-    public class ExcelImportJobsTests : IDisposable
+    public partial class ExcelImportJobsTests : IDisposable
     {
         private readonly string _dir = MapHostRunner.TempDir();
         private Form _window;
@@ -153,10 +153,13 @@ namespace Elnerex.Tests.P021
             Next();
         }
 
+        /// <summary>The field mapping page's levels, once it has built them; the user sees them.</summary>
         private List<Control> Levels()
         {
             Pump(() => !Get<bool>(Steps.ActivePage, "IsDynamicPopulation"));
-            return ((System.Collections.IEnumerable)Get<object>(Get<object>(Steps.ActivePage, "m_controlsManager"), "DataControls")).Cast<Control>().ToList();
+            object levels = Get<object>(Steps.ActivePage, "m_controlsManager");
+            Assert.True(Get<Control>(levels, "LayoutPanel").Visible, "the field mapping page shows its levels");
+            return ((System.Collections.IEnumerable)Get<object>(levels, "DataControls")).Cast<Control>().ToList();
         }
 
         /// <summary>Imports the workbook into "Goals" with the Cost level removed, saving that mapping as a preset.</summary>
@@ -248,7 +251,7 @@ namespace Elnerex.Tests.P021
             Select("Goals");
             _app.HostCommands.Items.Single(c => c.Caption == "Refresh").RaiseClick();
             Pump(() => _boxes.ToString().Contains("plan.xlsx"));
-            Assert.Contains("File not exist: " + xlsx, _boxes.ToString());
+            Assert.Contains("The file " + xlsx + " does not exist.", _boxes.ToString());
             Assert.Contains("      Design\n        Sketch\n", Printed());
         });
     }

@@ -19,7 +19,7 @@ namespace Elnerex.Tests.P023
     public class MapPartJobsTests : IDisposable
     {
         private const string AddIn = "TelmeTro.dll";
-        private const string Wizard = "Caption format";
+        private const string Wizard = "SharePoint Map Part Wizard";
         private readonly SharePointServer _server;
         private readonly string _dir;
 
@@ -39,10 +39,22 @@ namespace Elnerex.Tests.P023
         private string Run(Action driver, params string[] args)
         {
             var env = new Dictionary<string, string> { { "XDG_CONFIG_HOME", _dir } };
-            Task task = Task.Run(driver);
-            string output = MapHostRunner.Run(AddIn, env, args);
-            task.Wait(10000);
-            return output;
+            for (int attempt = 1; ; attempt++)
+            {
+                Task task = Task.Run(driver);
+                try
+                {
+                    string output = MapHostRunner.Run(AddIn, env, args);
+                    task.Wait(10000);
+                    return output;
+                }
+                catch (TimeoutException) when (attempt < 2)
+                {
+                    // a click the wizard missed left it open: the user starts again, without the half-made connection
+                    task.Wait(10000);
+                    File.Delete(SiteConnectionsFile);
+                }
+            }
         }
 
         internal static string Xdotool(string arguments)
@@ -71,7 +83,7 @@ namespace Elnerex.Tests.P023
             string wizard = Window(Wizard);
             Thread.Sleep(2000);
             Click(wizard, 512, 101);
-            string edit = Window("Form SC edit caption");
+            string edit = Window("Site Connection");
             Thread.Sleep(1000);
             Xdotool("type --delay 30 Team");
             Xdotool("key Tab");
@@ -80,19 +92,19 @@ namespace Elnerex.Tests.P023
             return wizard;
         }
 
-        /// <summary>A List map part: a new site connection, its first list, Finish; the host stays open for the refresh.</summary>
-        private string AddListMapPart(params string[] more)
+        /// <summary>A List map part (or the command's wizard): a new site connection, its first list, Finish; the host stays
+        /// open for the refresh.</summary>
+        private string AddListMapPart(string command = "List", Action beforeFinish = null)
         {
-            var args = new List<string> { "--open", Path.Combine(_dir, "map.txt"), "--click", "List", "--wait", "60", "--idle", "12" };
-            args.AddRange(more);
             return Run(() =>
             {
                 string wizard = AddSite(_server.Url);
                 Click(wizard, 216, 98);      // the site's box
                 Click(wizard, 478, 478, 6000); // Next: the site's lists
                 Click(wizard, 193, 80);      // the first list
+                beforeFinish?.Invoke();
                 Click(wizard, 600, 478);     // Finish
-            }, args.ToArray());
+            }, "--open", Path.Combine(_dir, "map.txt"), "--click", command, "--wait", "60", "--idle", "12");
         }
 
         [Fact]
@@ -107,6 +119,24 @@ namespace Elnerex.Tests.P023
             Assert.Contains("business type: http://www.elnerex.com/MindManager/SharePoint/2007/SPLinked", output);
             Assert.Contains("SiteURL=" + _server.Url, output);
             Assert.Contains("ItemURL=" + _server.Url, output);
+        }
+
+        [Fact]
+        public void ImportResources_BringsTheSiteMembersAtFinish()
+        {
+            // a member who joins the site after the wizard signed in arrives with the import
+            string output = AddListMapPart("Import Resources", () =>
+                _server.RootWeb.Users.Add(new SPUser { ID = 9, Name = "Ann Lee", Login = @"TEAM\ann", Email = "ann@example.com" }));
+
+            string list = output.Split('\n').Single(l => l.StartsWith("resource list '" + _server.Url + "' (Team, Ready): "));
+            Assert.Contains("John Smith <john@example.com>", list);
+            Assert.Contains("Ann Lee <ann@example.com>", list);
+        }
+
+        [Fact]
+        public void ImportCategories_MakesTheTaskListsCategoriesMarkers()
+        {
+            Assert.Contains("| map marker group: Categories: Reports, Events, Venues\n", AddListMapPart("Import Categories"));
         }
 
         [Fact]
@@ -131,13 +161,13 @@ namespace Elnerex.Tests.P023
             File.WriteAllText(Path.Combine(_dir, "task.txt"), "Plans\n  Notes\n    | task priority: 1\n    | task complete: 50\n    | task due: 2024-05-02\n");
             Run(() =>
             {
-                string send = Window("Create item title send to");
+                string send = Window("Send to SharePoint");
                 Thread.Sleep(2000);
                 Click(send, 53, 168, 5000);  // the site: its lists that take new items (Calendar, Hyperlinks, Tasks)
                 Click(send, 233, 218);       // Tasks
                 Click(send, 405, 418, 6000); // Create item; the progress dialog reports the item sent
                 Xdotool("mousemove 486 126 click 1");
-            }, "--open", Path.Combine(_dir, "task.txt"), "--select", "Notes", "--click", "Send title", "--wait", "60", "--idle", "3");
+            }, "--open", Path.Combine(_dir, "task.txt"), "--select", "Notes", "--click", "Send", "--wait", "60", "--idle", "3");
 
             // the item is there, with the topic's task info in its task fields
             SPItem item = _server.RootWeb.GetList("Tasks").Items.Single(i => i.Title == "Notes");

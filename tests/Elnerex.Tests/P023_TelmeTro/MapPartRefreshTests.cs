@@ -80,19 +80,22 @@ namespace Elnerex.Tests.P023
             string first = items[0].Title;
 
             items[0].Values["Title"] = "Changed first";
-            string output = Refresh("--select", "SharePoint list", "--click", "Refresh selected title");
+            string output = Refresh("--select", "SharePoint list", "--click", "Refresh Selected");
             Assert.Contains("      Changed first\n", output);
             Assert.DoesNotContain(first, output);
 
             items[1].Values["Title"] = "Changed second";
             items[1].Values["Priority"] = "(1) High";
-            output = Refresh("--click", "Refresh all title");
+            output = Refresh("--click", "Refresh All");
             int topic = output.IndexOf("      Changed second\n");
             Assert.Contains("| task priority: 1\n", output.Substring(topic, output.IndexOf("| business type:", topic) - topic));
 
-            // Refresh Selected on one item's topic refreshes that topic from its item
+            // Refresh Selected on one item's topic refreshes that topic from its item, its column properties too
             items[0].Values["Title"] = "Changed again";
-            Assert.Contains("      Changed again\n", Refresh("--select", "Changed first", "--click", "Refresh selected title"));
+            items[0].Values["Status"] = "Closed";
+            output = Refresh("--select", "Changed first", "--click", "Refresh Selected");
+            topic = output.IndexOf("      Changed again\n");
+            Assert.Contains("| property: Issue Status=Closed\n", output.Substring(topic, output.IndexOf("| business type:", topic) - topic));
         }
 
         [Fact]
@@ -107,10 +110,29 @@ namespace Elnerex.Tests.P023
             do lines.RemoveAt(at); while (lines[at].StartsWith("      |"));
             File.WriteAllLines(Saved, lines);
 
-            string output = Refresh("--click", "Refresh all title");
+            string output = Refresh("--click", "Refresh All");
 
             Assert.Contains("      " + items[0].Title + "\n", output);
             Assert.DoesNotContain(deleted, output);
+        }
+
+        [Fact]
+        public void AMapPartWithTheLibrariesImagesIsSavedAndRefreshedWhenOpenedAgain()
+        {
+            Run(() =>
+            {
+                string wizard = AddSite(_server.Url);
+                Click(wizard, 216, 98);
+                Click(wizard, 478, 478, 6000);
+                foreach (int y in new[] { 80, 96, 113, 129, 145, 161, 177 }) Click(wizard, 193, y);   // every list, the libraries among them
+                Click(wizard, 600, 478);
+            }, "--open", Path.Combine(_dir, "map.txt"), "--click", "List", "--wait", "60", "--idle", "12", "--save", Saved);
+            Assert.Contains("| image: folder.png", File.ReadAllText(Saved));
+
+            string output = Refresh("--click", "Refresh All");
+
+            Assert.Contains("opened " + Saved, output);
+            Assert.Contains("| image: folder.png", output);
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace Elnerex.Tests.P024
     /// The Word add-in's jobs run from MapHost: its windows are worked with xdotool as a user does; printing goes
     /// through the system's print path (CUPS with its PDF printer, whose files land in ~/PDF).
     /// </summary>
-    public class WordJobsTests
+    public partial class WordJobsTests
     {
         private const string AddIn = "Elnerex.MmWordAddIn.dll";
         private const string Map =
@@ -188,11 +188,10 @@ namespace Elnerex.Tests.P024
                 "      | task complete: 50\n      | task start: 2024-03-04\n      | task due: 2024-03-20\n      Screens\n      Review\n    Build\n      | task priority: 2\n      Backend\n", map.Replace("\r", ""));
         }
 
-        [Fact]
-        public void ImportReadsTheHeadingsInsideCustomXmlTrackedChangesAndTextBoxes()
+        /// <summary>A document whose headings sit inside custom XML, a tracked insertion and a text box.</summary>
+        private static string WriteTripDocument()
         {
-            string dir = MapHostRunner.TempDir();
-            string docx = Path.Combine(dir, "trip.docx");
+            string docx = Path.Combine(MapHostRunner.TempDir(), "trip.docx");
             const string w = "xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\"";
             Func<string, string, string> p = (style, runs) => "<w:p><w:pPr><w:pStyle w:val=\"" + style + "\"/></w:pPr>" + runs + "</w:p>";
             Func<string, string> r = text => "<w:r><w:t>" + text + "</w:t></w:r>";
@@ -210,9 +209,23 @@ namespace Elnerex.Tests.P024
                     p("Heading1", "<w:ins w:id=\"1\" w:author=\"A\">" + r("Budget") + "</w:ins>") + p("Normal", "<w:smartTag w:element=\"place\">" + r("By train.") + "</w:smartTag>") +
                     p("Normal", "<w:r><w:pict><v:shape><v:textbox><w:txbxContent>" + p("Heading1", r("Risks")) + "</w:txbxContent></v:textbox></v:shape></w:pict></w:r>") + "</w:body></w:document>");
             }
+            return docx;
+        }
 
-            string output = MapHostRunner.Run(AddIn, null, "--click", "WordImportMenuCommand", "--answer-file", docx);
+        [Fact]
+        public void ImportReadsTheHeadingsInsideCustomXmlTrackedChangesAndTextBoxes()
+        {
+            string output = MapHostRunner.Run(AddIn, null, "--click", "WordImportMenuCommand", "--answer-file", WriteTripDocument());
 
+            Assert.Contains("  Trip\n    Goals\n    Budget\n      | notes: By train.\n    Risks\n", output.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void OpeningAWordDocumentInTheHostMakesTheMapFromIt()
+        {
+            string output = MapHostRunner.Run(AddIn, null, "--open", WriteTripDocument());
+
+            Assert.Contains("open 'Word Document (*.docx)' (Word Document (*.docx) docx): succeeded", output);
             Assert.Contains("  Trip\n    Goals\n    Budget\n      | notes: By train.\n    Risks\n", output.Replace("\r", ""));
         }
 

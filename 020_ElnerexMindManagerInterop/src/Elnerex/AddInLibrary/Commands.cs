@@ -243,11 +243,27 @@ namespace Elnerex.AddInLibrary
     {
         private ApplicationWrapper m_application;
 
+        private readonly System.Collections.Generic.List<Mm.ImportFilter> m_hostFilters = new System.Collections.Generic.List<Mm.ImportFilter>();
+
         internal InteractiveImportFilter(ApplicationWrapper application, string description, string[] extensions)
         {
             m_application = application;
             Description = description;
             Extensions = extensions;
+            // Each extension becomes a file type of the host's Open; opening a file of it runs Import.
+            foreach (string extension in extensions ?? new string[0])
+            {
+                Mm.ImportFilter hostFilter = application.Raw.Commands.AddImportFilter(application.ProgId, description + " " + extension, description, extension);
+                if (hostFilter == null)
+                    continue;
+                hostFilter.Import += OnHostImport;
+                m_hostFilters.Add(hostFilter);
+            }
+        }
+
+        private void OnHostImport(string pFileName, out bool pSucceeded)
+        {
+            pSucceeded = Import(pFileName);
         }
 
         public string Description { get; }
@@ -260,6 +276,12 @@ namespace Elnerex.AddInLibrary
 
         public void Dispose()
         {
+            foreach (Mm.ImportFilter hostFilter in m_hostFilters)
+            {
+                hostFilter.Import -= OnHostImport;
+                hostFilter.Delete();
+            }
+            m_hostFilters.Clear();
             m_application?.RemoveFilter(this);
             m_application = null;
         }

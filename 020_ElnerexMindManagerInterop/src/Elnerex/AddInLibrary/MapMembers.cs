@@ -153,7 +153,8 @@ namespace Elnerex.AddInLibrary
             switch (color)
             {
                 case SystemColor.WindowTextColor:
-                    return ColorTranslator.ToWin32(SystemColors.WindowText);
+                    // The colour behind a window's text: the Excel import pane is painted with it, its labels in ControlText.
+                    return ColorTranslator.ToWin32(SystemColors.Window);
                 case SystemColor.HotTrackingColor:
                     return ColorTranslator.ToWin32(SystemColors.HotTrack);
                 default:
@@ -286,7 +287,8 @@ namespace Elnerex.AddInLibrary
 
         private const string BusinessNamespace = "http://www.elnerex.com/MindManager/AddInLibrary/Business";
 
-        public IEnumerable<ITopicReader> CalloutTopics => Enumerable.Empty<ITopicReader>();
+        public IEnumerable<ITopicReader> CalloutTopics =>
+            (Topic.AllCalloutTopics?.OfType<Mm.Topic>() ?? Enumerable.Empty<Mm.Topic>()).Select(t => (ITopicReader)new TopicReader(Map, t)).ToList();
 
         public TopicFont Font => new TopicFont();
 
@@ -348,18 +350,69 @@ namespace Elnerex.AddInLibrary
             }
         }
 
-        public IEnumerable<TopicData.Tag> Tags => Enumerable.Empty<TopicData.Tag>();
-        public IEnumerable<TopicData.Comment> Comments => Enumerable.Empty<TopicData.Comment>();
-        public IEnumerable<RelationshipInfo> AllRelationships => Enumerable.Empty<RelationshipInfo>();
+        /// <summary>The topic's text labels, each with the id of the map's text-label group that holds it (empty: a single label).</summary>
+        public IEnumerable<TopicData.Tag> Tags =>
+            (Topic.TextLabels?.Cast<string>() ?? Enumerable.Empty<string>()).Select(label => new TopicData.Tag
+            {
+                Name = label,
+                GroupId = Map.Document.MapMarkerGroups?.Cast<Mm.MapMarkerGroup>().FirstOrDefault(g => g.Type == Mm.MmMapMarkerGroupType.mmMapMarkerGroupTypeTextLabel
+                    && g.Cast<Mm.MapMarker>().Any(m => m.Label == label))?.GroupId ?? string.Empty
+            }).ToList();
+
+        public IEnumerable<TopicData.Comment> Comments =>
+            (Topic.ReviewComments?.Cast<Mm.ReviewComment>() ?? Enumerable.Empty<Mm.ReviewComment>())
+                .Select(c => new TopicData.Comment { Author = c.AuthorName, Text = c.Text }).ToList();
+
+        /// <summary>The relationships that start or end at the topic; a relationship's name is its callout text.</summary>
+        public IEnumerable<RelationshipInfo> AllRelationships =>
+            (Topic.AllRelationships?.Cast<Mm.Relationship>() ?? Enumerable.Empty<Mm.Relationship>()).Select(r => new RelationshipInfo(r.Guid)
+            {
+                Name = string.Join(" ", r.AllCalloutTopics.OfType<Mm.Topic>().Select(t => t.Text)),
+                Object1Id = r.ConnectedObject1.Guid,
+                Object2Id = r.ConnectedObject2.Guid,
+                Object1Type = MmUtils.ToMapObjectType(r.ConnectedObject1.Type),
+                Object2Type = MmUtils.ToMapObjectType(r.ConnectedObject2.Type),
+                Connection1Type = MmUtils.ToRelationshipConnectionType(r.Shape1),
+                Connection2Type = MmUtils.ToRelationshipConnectionType(r.Shape2)
+            }).ToList();
 
         public IAttributes FindAttributes(string namespaceUri) =>
             Topic.ContainsAttributesNamespace(namespaceUri) ? Attributes(namespaceUri) : null;
 
-        public TopicData.FormulaInfo FindFormula(string formulaOrPropertyName) => null;
+        /// <summary>The topic's formula of that text, or whose result property ("[Name] = …") has that name; null when none.</summary>
+        public TopicData.FormulaInfo FindFormula(string formulaOrPropertyName)
+        {
+            Mm.Formula formula = MmUtils.FindFormula(Topic.Formulas, formulaOrPropertyName)
+                ?? Topic.Formulas.Cast<Mm.Formula>().FirstOrDefault(f => string.Compare(ResultPropertyName(f.Text), formulaOrPropertyName, StringComparison.OrdinalIgnoreCase) == 0);
+            return formula != null ? new TopicData.FormulaInfo { Formula = formula.Text, Property = FindProperty(ResultPropertyName(formula.Text)) } : null;
+        }
 
-        public TopicData.FormulaInfo AddFormula(string formula) => null;
-        public bool RemoveFormulas() => true;
-        public bool RemoveProperties() => true;
+        private static string ResultPropertyName(string formula)
+        {
+            int end = formula.IndexOf(']');
+            return formula.StartsWith("[") && end > 0 ? formula.Substring(1, end - 1) : string.Empty;
+        }
+
+        public TopicData.FormulaInfo AddFormula(string formula)
+        {
+            Mm.Formula added = Topic.Formulas.Add(formula);
+            return added != null ? new TopicData.FormulaInfo { Formula = added.Text, Property = FindProperty(ResultPropertyName(added.Text)) } : null;
+        }
+
+        public bool RemoveFormulas()
+        {
+            foreach (Mm.Formula formula in Topic.Formulas.Cast<Mm.Formula>().ToList())
+                formula.Delete();
+            return true;
+        }
+
+        public bool RemoveProperties()
+        {
+            Mm.CustomPropertyCollection collection = CustomProperties?.CustomPropertyCollection;
+            foreach (Mm.CustomProperty property in collection?.Cast<Mm.CustomProperty>().ToList() ?? new List<Mm.CustomProperty>())
+                collection.RemoveCustomProperty(property.Uri);
+            return true;
+        }
 
         public bool RemoveSubTopics()
         {

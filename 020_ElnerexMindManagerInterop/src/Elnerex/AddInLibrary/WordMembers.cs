@@ -199,12 +199,31 @@ namespace Elnerex.AddInLibrary
 
         FontWithDefault INotes.Font => new FontWithDefault();
 
-        /// <summary>The host's topics of the stand-in hold no pictures.</summary>
-        public bool HasImage => false;
-        public bool Thumbnail => false;
-        public SizeF SourceSize => SizeF.Empty;
-        public SizeF SizeInTopic => SizeF.Empty;
-        public Stream GetImage(bool original) => null;
+        public bool HasImage => Topic.Image != null;
+        public bool Thumbnail => Topic.Image?.IsThumbnail ?? false;
+        public SizeF SourceSize => Topic.Image is Mm.Image image ? new SizeF(image.RealWidth, image.RealHeight) : SizeF.Empty;
+        public SizeF SizeInTopic => Topic.Image is Mm.Image image ? new SizeF(image.Width, image.Height) : SizeF.Empty;
+
+        /// <summary>The topic's picture as PNG (the source picture when original), or null when it has none.</summary>
+        public Stream GetImage(bool original)
+        {
+            Mm.Image image = Topic.Image;
+            if (image == null)
+                return null;
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            try
+            {
+                if (original)
+                    image.SaveSourceImage(path, Mm.MmGraphicType.mmGraphicTypePng);
+                else
+                    image.Save(path, Mm.MmGraphicType.mmGraphicTypePng);
+                return new MemoryStream(File.ReadAllBytes(path));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 
     /// <summary>

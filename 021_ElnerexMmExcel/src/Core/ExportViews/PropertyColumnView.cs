@@ -54,10 +54,12 @@ namespace Elnerex.MmExcel.Core.ExportViews
             return rendered;
         }
 
-        /// <summary>The format's name as the column titles and the properties page show it.</summary>
+        /// <summary>The format's name as the column titles and the properties page show it (looked up under each of the
+        /// format's names, as an aliased value may print as any of them, e.g. PLAIN_TEXT for Text).</summary>
         internal static string GetPropertyFormatTitle(PropertyFormat format)
         {
-            return Resources.ResourceManager.GetString("PropertyFormat_" + format, Resources.Culture) ?? format.ToString();
+            return Enum.GetNames(typeof(PropertyFormat)).Where(n => (PropertyFormat)Enum.Parse(typeof(PropertyFormat), n) == format)
+                .Select(n => Resources.ResourceManager.GetString("PropertyFormat_" + n, Resources.Culture)).FirstOrDefault(t => t != null) ?? format.ToString();
         }
     }
 }

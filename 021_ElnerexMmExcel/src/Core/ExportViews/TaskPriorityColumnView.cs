@@ -31,8 +31,8 @@ namespace Elnerex.MmExcel.Core.ExportViews
                 if (node == null)
                     continue;
                 Priority priority = node.Data.Task.Priority.Value;
-                // Priority1 .. Priority9 name the levels; None has its own text.
-                string text = priority == Priority.None ? Resources.PriorityNone : Resources.ResourceManager.GetString(priority.ToString(), Resources.Culture);
+                // Priority1 .. Priority9 name the levels by number (an aliased value may print as Stars_N); None has its own text.
+                string text = priority == Priority.None ? Resources.PriorityNone : Resources.ResourceManager.GetString("Priority" + (int)priority, Resources.Culture);
                 rendered = m_writer.SetCellTextValue(rowIndex, columnIndex, text);
                 if (rendered == false)
                 {

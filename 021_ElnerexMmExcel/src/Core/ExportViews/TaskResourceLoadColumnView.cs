@@ -33,8 +33,8 @@ namespace Elnerex.MmExcel.Core.ExportViews
                 TopicData.Resource resource = node?.Data.Task.Resources.ElementAtOrDefault(index);
                 if (resource == null)
                     continue;
-                // The load is a share of the resource's time: 1 is 100 %.
-                rendered = m_writer.SetCellPercentageValue(rowIndex, columnIndex, resource.Load * 100, 0);
+                // The load is a share of the resource's time: 1 is 100 %, the fraction the double overload takes.
+                rendered = m_writer.SetCellPercentageValue(rowIndex, columnIndex, resource.Load, 0);
                 if (rendered == false)
                 {
                     break;

@@ -44,7 +44,9 @@ namespace Elnerex.MindManager.Host
         public int Width => _window.Width;
         public int Height => _window.Height;
 
-        public Document ActiveDocument => HostActiveDocument;
+        /// <summary>How often the add-in read the active map (a command whose state follows the map is greyed by that state).</summary>
+        public int ActiveDocumentReads { get; private set; }
+        public Document ActiveDocument { get { ActiveDocumentReads++; return HostActiveDocument; } }
         public Documents Documents => HostDocuments;
         public Documents get_Documents(bool includeHidden = false) => HostDocuments;
         public Documents AllDocuments => HostDocuments;

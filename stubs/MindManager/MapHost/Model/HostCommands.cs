@@ -34,5 +34,15 @@ namespace Elnerex.MindManager.Host
             ExportFilters.Add(filter);
             return filter;
         }
+
+        /// <summary>The file types add-ins added to the host's Open.</summary>
+        public List<HostImportFilter> ImportFilters { get; } = new List<HostImportFilter>();
+
+        public ImportFilter AddImportFilter(string pProgId, string pInternalName, string pDescription, string pExtension)
+        {
+            var filter = new HostImportFilter(this, pProgId, pInternalName, pDescription, pExtension);
+            ImportFilters.Add(filter);
+            return filter;
+        }
     }
 }

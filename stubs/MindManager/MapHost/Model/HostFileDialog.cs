@@ -20,16 +20,22 @@ namespace Elnerex.MindManager.Host
             _application = application;
             _type = type;
             _filters = new HostFileDialogFilters(MapFormats.Filters);
-            AddExportFilters();
+            AddAddInFilters();
         }
 
-        private void AddExportFilters()
+        private void AddAddInFilters()
         {
             if (_type == MmFileDialogType.mmFileDialogSaveAs)
             {
                 // Save As also offers the file types add-ins added (Commands.AddExportFilter).
                 foreach (HostExportFilter exportFilter in _application.HostCommands.ExportFilters)
                     _filters.Items.Add(new HostFileDialogFilter(exportFilter.Description, "*." + exportFilter.Extension));
+            }
+            else if (_type == MmFileDialogType.mmFileDialogOpen)
+            {
+                // Open also offers the file types add-ins added (Commands.AddImportFilter).
+                foreach (HostImportFilter importFilter in _application.HostCommands.ImportFilters)
+                    _filters.Items.Add(new HostFileDialogFilter(importFilter.Description, "*." + importFilter.Extension));
             }
         }
 
@@ -52,7 +58,7 @@ namespace Elnerex.MindManager.Host
         {
             _filters.Items.Clear();
             _filters.Items.AddRange(MapFormats.Filters);
-            AddExportFilters();
+            AddAddInFilters();
             Title = "";
             InitialFileName = "";
             FilterIndex = 1;

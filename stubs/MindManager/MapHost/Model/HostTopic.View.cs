@@ -1,6 +1,7 @@
 // Stands in for the host's Topic: how the map shows it (collapsed, bold title, text labels, selection) and
 // its dependencies (the stand-in holds none).
 using System.Collections.Generic;
+using System.Linq;
 using Elnerex.MindManager.Interop;
 
 namespace Elnerex.MindManager.Host
@@ -35,6 +36,7 @@ namespace Elnerex.MindManager.Host
     public class HostTextLabels : TextLabels
     {
         public List<string> Labels { get; } = new List<string>();
+        public System.Collections.IEnumerator GetEnumerator() => Labels.ToList().GetEnumerator();
         public bool ContainsTextLabel(string pLabel) => Labels.Contains(pLabel);
         public bool ContainsTextLabelFromGroup(string pLabel, string pGroupId) => Labels.Contains(pLabel);
         public void AddTextLabel(string pLabel, bool pToggle)

@@ -59,7 +59,8 @@ namespace Elnerex.MindManager.Host
         public Image CreateImage(string pPath)
         {
             ImagePath = pPath;
-            return null;
+            _image = null;
+            return Image;
         }
         public Topics SubTopics => new HostTopics(Children);
         public Topics get_SubTopics(bool includeFiltered = false) => new HostTopics(Children);

@@ -51,6 +51,7 @@ namespace Elnerex.MindManager.Host
                 stack.Add((HostTopic)stack[level - 1].AddSubTopic(text));
             }
             if (document == null) throw new InvalidDataException("The outline " + path + " holds no topic.");
+            HostTopic.ConnectRelationships(document);
             application.HostDocuments.Items.Add(document);
             application.HostActiveDocument = document;
             return document;
@@ -60,7 +61,7 @@ namespace Elnerex.MindManager.Host
         /// Reads one data line of a topic: "notes: text", "attribute: namespace name=value", "task priority: 1"
         /// (the other task fields as HostTask writes them), "property: Name=value" (a custom property), and on any
         /// topic "map attribute: namespace name=value" (an attribute of the map); "hyperlink: address" and
-        /// "attachment: file" (a file beside the outline, embedded in the map).
+        /// "attachment: file" (a file beside the outline, embedded in the map); "icon: stock icon" and "image: file".
         /// </summary>
         private static void ReadData(HostDocument document, HostTopic topic, string data)
         {
@@ -79,6 +80,15 @@ namespace Elnerex.MindManager.Host
             }
             else if (key == "hyperlink") topic.HostHyperlinkItems.Add(new HostHyperlink(topic, value));
             else if (key == "text label") topic.HostTextLabels.Labels.Add(value);
+            // "formula: [Result] = SUM(Descendants[Name])", "comment: author: text", "callout: text", and
+            // "relationship: text" (to the topic of that text, connected once the whole outline is read).
+            else if (key == "formula") topic.Formulas.Add(value);
+            else if (key == "comment") { int at = value.IndexOf(": ", StringComparison.Ordinal); topic.ReviewComments.Add(value.Substring(at + 2), value.Substring(0, Math.Max(at, 0))); }
+            else if (key == "callout") topic.CalloutItems.Add(new HostTopic(document, topic, value));
+            else if (key == "relationship") topic.RelationshipTargets.Add(value);
+            else if (key == "icon") topic.StockIcons.Add((Elnerex.MindManager.Interop.MmStockIcon)Enum.Parse(typeof(Elnerex.MindManager.Interop.MmStockIcon), value));
+            // An image names its picture file beside the outline, as Print shows it.
+            else if (key == "image") topic.ImagePath = Path.Combine(Path.GetDirectoryName(document.FullName), value);
             else if (key == "business type") topic.HostBusiness.LoadBusinessTypeUri(value);
             // An attachment names a file beside the outline (or a full path); its content is embedded in the map.
             else if (key == "attachment") topic.HostAttachmentItems.Add(new HostAttachment(topic, Path.Combine(Path.GetDirectoryName(document.FullName), value)));
@@ -185,6 +195,8 @@ namespace Elnerex.MindManager.Host
         {
             output.WriteLine("map '{0}':", document.Name);
             foreach (string line in document.Attributes.Lines()) output.WriteLine("  | map attribute: " + line);
+            foreach (HostMapMarkerGroup group in document.HostMapMarkerGroups.Items)
+                output.WriteLine("  | map marker group: " + group.Name + ": " + string.Join(", ", group.Items.ConvertAll(m => m.Label)));
             Print(document.HostCentralTopic, 1, output);
             foreach (HostTopic floating in document.HostFloatingTopics) Print(floating, 1, output);
         }

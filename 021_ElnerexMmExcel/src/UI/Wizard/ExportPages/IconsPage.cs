@@ -247,8 +247,9 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
 												               {
 													               using (var icon = AssetsManager.GetScaledImage(image, iconSize))
 													               {
-														               m_iconsListView.SmallImageList.Images.Add(icon);
-														               m_iconsListView.LargeImageList.Images.Add(icon);
+														               // Each list gets its own copy: Mono's ImageList keeps and draws the image it is given.
+														               m_iconsListView.SmallImageList.Images.Add((Image)icon.Clone());
+														               m_iconsListView.LargeImageList.Images.Add((Image)icon.Clone());
 														               item.ImageIndex = m_iconsListView.SmallImageList.Images.Count - 1;
 													               }
 												               }

@@ -172,7 +172,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
             /// If the export is ended and CancellationTokenSource not exits
             if (this.m_cancellationSource == null)
             {
-                ((this.ParentForm) as ExportWizard).CloseWizard(isSucceeded: false);
+                ((this.ParentForm) as ExportWizard).CloseWizard(isSucceeded: this.Settings.IsSucceeded);
                 // A null source means no export is running, because EndExport clears it. The
                 // button then acts as Close instead of Cancel.
                 return;

@@ -344,8 +344,9 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                         {
                             using (Image albumPropertyImage = propertiesImages.Images[0])
                             {
-                                m_propertiesListView.SmallImageList.Images.Add(albumPropertyImage);
-                                m_propertiesListView.LargeImageList.Images.Add(albumPropertyImage);
+                                // Each list gets its own copy: Mono's ImageList keeps and draws the image it is given.
+                                m_propertiesListView.SmallImageList.Images.Add((Image)albumPropertyImage.Clone());
+                                m_propertiesListView.LargeImageList.Images.Add((Image)albumPropertyImage.Clone());
 
                                 properties.ForEach((TopicData.Property p) => 
                                 {

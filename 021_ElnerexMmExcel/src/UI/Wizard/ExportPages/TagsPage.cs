@@ -193,9 +193,10 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
                     using (new Elnerex.UI.RAIIGuard(() => m_tagsListView.BeginUpdate(), () => m_tagsListView.EndUpdate()))
                     using (var noIcon = tagsImages.Images[0])
                     {
-                        // Only one image is added, and every item uses index 0.
-                        m_tagsListView.SmallImageList.Images.Add(noIcon);
-                        m_tagsListView.LargeImageList.Images.Add(noIcon);
+                        // Only one image is added, and every item uses index 0. Each list gets its own copy:
+                        // Mono's ImageList keeps and draws the image it is given.
+                        m_tagsListView.SmallImageList.Images.Add((Image)noIcon.Clone());
+                        m_tagsListView.LargeImageList.Images.Add((Image)noIcon.Clone());
                         tagsGroups.ForEach(g =>
                         {
                             var item = new ListViewItem {Tag = new ExportSettings.MarkersGroup {Name = g.Name, Id = g.Id}, Text = g.Name, Checked = true, Selected = false, ImageIndex = 0};

@@ -51,7 +51,7 @@ namespace Elnerex.UI.Controls.Wizard
         }
 
         /// <summary>
-        /// Shows the page and loads its data, or hides it.
+        /// Shows or hides the page; the wizard loads the page's data (UpdateData(false)) after showing it.
         /// </summary>
         public virtual void Activate(bool activate)
         {
@@ -59,7 +59,6 @@ namespace Elnerex.UI.Controls.Wizard
             {
                 Visible = true;
                 BringToFront();
-                UpdateData(false);
             }
             else
             {

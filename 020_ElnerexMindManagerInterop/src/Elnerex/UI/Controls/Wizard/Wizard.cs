@@ -281,6 +281,7 @@ namespace Elnerex.UI.Controls.Wizard
             if (page.Parent != m_pane)
                 m_pane.Controls.Add(page);
             page.Activate(true);
+            page.UpdateData(false);
             UpdateLayout();
             ActivePageChanged?.Invoke(old, page);
             return true;

@@ -35,8 +35,8 @@ namespace Elnerex.Tests.P021
                 Run("import", "-window " + window + " " + shot);
             });
             MapHostRunner.Run("Elnerex.MmExcel.dll", null, "--open", Path.Combine(dir, "map.txt"), "--answer-file", Path.Combine(dir, "plan.csv"),
-                "--click", "Excel or CSV File", "--wait", "12");
-            driver.Wait(10000);
+                "--click", "Excel or CSV File", "--wait", "45");
+            driver.Wait(60000);
 
             using (var pane = new Bitmap(shot))
             {

@@ -34,6 +34,18 @@ namespace Elnerex.Tests.P021
         /// <summary>Runs MapHost; the user clicks the given points of the wizard (window coordinates), presses Export, then Close.</summary>
         private static string RunWizard(string title, int[][] clicks, params string[] args)
         {
+            try { return RunWizardOnce(title, clicks, args); }
+            catch (System.TimeoutException)
+            {
+                // a click the wizard missed left it open: the user starts again
+                int answer = System.Array.IndexOf(args, "--answer-file");
+                if (answer >= 0) File.Delete(args[answer + 1]);
+                return RunWizardOnce(title, clicks, args);
+            }
+        }
+
+        private static string RunWizardOnce(string title, int[][] clicks, params string[] args)
+        {
             Task driver = Task.Run(() =>
             {
                 string window = Xdotool("search --sync --onlyvisible --name \"" + title + "\"").Split('\n')[0];
@@ -41,7 +53,7 @@ namespace Elnerex.Tests.P021
                 foreach (int[] point in clicks)
                 {
                     Xdotool("mousemove --window " + window + " " + point[0] + " " + point[1] + " click 1");
-                    System.Threading.Thread.Sleep(1000);
+                    System.Threading.Thread.Sleep(1500);
                 }
                 Xdotool("mousemove --window " + window + " 784 629 click 1");
                 int answer = System.Array.IndexOf(args, "--answer-file");

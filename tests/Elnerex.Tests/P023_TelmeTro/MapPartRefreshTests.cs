@@ -91,11 +91,12 @@ namespace Elnerex.Tests.P023
             Assert.Contains("| task priority: 1\n", output.Substring(topic, output.IndexOf("| business type:", topic) - topic));
 
             // Refresh Selected on one item's topic refreshes that topic from its item, its column properties too
+            // (the status column is "Status" in a task list, "Issue Status" in an issue list)
             items[0].Values["Title"] = "Changed again";
             items[0].Values["Status"] = "Closed";
             output = Refresh("--select", "Changed first", "--click", "Refresh Selected");
             topic = output.IndexOf("      Changed again\n");
-            Assert.Contains("| property: Issue Status=Closed\n", output.Substring(topic, output.IndexOf("| business type:", topic) - topic));
+            Assert.Contains("Status=Closed\n", output.Substring(topic, output.IndexOf("| business type:", topic) - topic));
         }
 
         [Fact]

@@ -34,7 +34,8 @@ namespace Elnerex.MindManager.Host
             foreach (HostTopic topic in topics)
             {
                 foreach (string target in topic.RelationshipTargets)
-                    topic.AllRelationships.AddToTopic(topics.First(t => t.Text == target));
+                    topic.AllRelationships.AddToTopic(topics.FirstOrDefault(t => t.Text == target)
+                        ?? throw new System.IO.InvalidDataException("A relationship line names no topic of the map: " + target));
                 topic.RelationshipTargets.Clear();
             }
         }

@@ -83,7 +83,7 @@ namespace Elnerex.MindManager.Host
             // "formula: [Result] = SUM(Descendants[Name])", "comment: author: text", "callout: text", and
             // "relationship: text" (to the topic of that text, connected once the whole outline is read).
             else if (key == "formula") topic.Formulas.Add(value);
-            else if (key == "comment") { int at = value.IndexOf(": ", StringComparison.Ordinal); topic.ReviewComments.Add(value.Substring(at + 2), value.Substring(0, Math.Max(at, 0))); }
+            else if (key == "comment") { int at = value.IndexOf(": ", StringComparison.Ordinal); topic.ReviewComments.Add(at < 0 ? value : value.Substring(at + 2), value.Substring(0, Math.Max(at, 0))); }
             else if (key == "callout") topic.CalloutItems.Add(new HostTopic(document, topic, value));
             else if (key == "relationship") topic.RelationshipTargets.Add(value);
             else if (key == "icon") topic.StockIcons.Add((Elnerex.MindManager.Interop.MmStockIcon)Enum.Parse(typeof(Elnerex.MindManager.Interop.MmStockIcon), value));

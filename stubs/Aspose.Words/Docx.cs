@@ -36,8 +36,33 @@ namespace Aspose.Words
                 var main = package.AddMainDocumentPart();
                 new Writer(doc, main).Run();
             }
+            MoveMediaUnderWord(buffer);
             buffer.Position = 0;
             buffer.CopyTo(stream);
+        }
+
+        /// <summary>Word keeps a document's pictures in word/media; the OpenXml library adds them at /media: they are moved there.</summary>
+        private static void MoveMediaUnderWord(Stream buffer)
+        {
+            using (var package = System.IO.Packaging.Package.Open(buffer, FileMode.Open, FileAccess.ReadWrite))
+            {
+                var parts = package.GetParts().Where(p => !System.IO.Packaging.PackUriHelper.IsRelationshipPartUri(p.Uri)).ToList();
+                foreach (var media in parts.Where(p => p.Uri.OriginalString.StartsWith("/media/")))
+                {
+                    var moved = package.CreatePart(new Uri("/word" + media.Uri.OriginalString, UriKind.Relative), media.ContentType);
+                    using (Stream from = media.GetStream(), to = moved.GetStream()) from.CopyTo(to);
+                    foreach (var source in parts.Where(p => p.Uri.OriginalString.StartsWith("/word/")))
+                    {
+                        foreach (var link in source.GetRelationships().Where(r => r.TargetMode == System.IO.Packaging.TargetMode.Internal
+                            && System.IO.Packaging.PackUriHelper.ResolvePartUri(source.Uri, r.TargetUri) == media.Uri).ToList())
+                        {
+                            source.DeleteRelationship(link.Id);
+                            source.CreateRelationship(moved.Uri, System.IO.Packaging.TargetMode.Internal, link.RelationshipType, link.Id);
+                        }
+                    }
+                    package.DeletePart(media.Uri);
+                }
+            }
         }
 
         private class Writer

@@ -20,7 +20,7 @@ namespace Elnerex.Tests.P024
             RunWithClicks("Export to Word", new[] { "784 628", "wait", "821 628" }, "--open", Path.Combine(dir, "map.txt"), "--click", "Microsoft Word", "--answer-file", docx);
 
             using (ZipArchive zip = ZipFile.OpenRead(docx))
-                Assert.Contains(zip.Entries.Where(e => e.FullName.Contains("media/")), e =>
+                Assert.Contains(zip.Entries.Where(e => e.FullName.StartsWith("word/media/")), e =>
                 {
                     using (var image = System.Drawing.Image.FromStream(new MemoryStream(new BinaryReader(e.Open()).ReadBytes((int)e.Length))))
                         return image.Width == 40 && image.Height == 30;

@@ -162,6 +162,14 @@ namespace Elnerex.Tests.P021
             return ((System.Collections.IEnumerable)Get<object>(levels, "DataControls")).Cast<Control>().ToList();
         }
 
+        /// <summary>The "Add level" button is drawn below every level of the field mapping page.</summary>
+        private void AssertAddLevelIsBelowTheLevels()
+        {
+            var panel = Get<TableLayoutPanel>(Steps.ActivePage, "m_levelsPanel");
+            int buttonRow = panel.GetPositionFromControl(Get<Control>(Steps.ActivePage, "m_addLevelButton")).Row;
+            Assert.All(Levels(), level => Assert.True(panel.GetPositionFromControl(level).Row < buttonRow, "Add level is in row " + buttonRow));
+        }
+
         /// <summary>Imports the workbook into "Goals" with the Cost level removed, saving that mapping as a preset.</summary>
         private void ImportIntoGoals(string xlsx, string preset)
         {
@@ -169,6 +177,7 @@ namespace Elnerex.Tests.P021
             StartImport(xlsx, false);
             Next();
             Next();
+            AssertAddLevelIsBelowTheLevels();
             Call(Steps.ActivePage, "OnRemoveLevel", Levels()[2]);
             _app.AnswerFile = preset;
             Call(Steps.ActivePage, "OnPresetSaveClick", null, EventArgs.Empty);
@@ -234,6 +243,9 @@ namespace Elnerex.Tests.P021
             _app.HostCommands.Items.Single(c => c.Caption == "Show Configuration").RaiseClick();
             Assert.IsType<Elnerex.MmExcel.UI.Wizard.ImportPages.FieldMappingPage>(Steps.ActivePage);
             Assert.Equal(2, Levels().Count);
+            Call(Steps.ActivePage, "OnAddLevel", null, EventArgs.Empty);
+            Assert.Equal(3, Levels().Count);
+            AssertAddLevelIsBelowTheLevels();
 
             _app.HostCommands.Items.Single(c => c.Caption == "Disconnect").RaiseClick();
             Assert.DoesNotContain("business type", Printed());

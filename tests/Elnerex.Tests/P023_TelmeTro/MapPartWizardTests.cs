@@ -70,12 +70,14 @@ namespace Elnerex.Tests.P023
                 Xdotool("type --delay 50 the");
                 Click(wizard, 456, 173); // exclude keywords
                 Xdotool("type --delay 50 venue");
+                Click(wizard, 478, 478, 4000); // Next: the Review page
             });
 
             Assert.Contains("<SyncDefType>SharePointSearch</SyncDefType>", output);
             Assert.Contains("ItemURL=" + _server.Url + "Lists/Tasks/1_.000", output);
             Assert.Contains("      Write the report\n", output);
             Assert.DoesNotContain("Book the venue", output);
+            Assert.Matches(@"<Summary>Sites\s+Team\s+Filter\s+Keywords: the\s+-venue\s+</Summary>", output);
         }
 
         [Fact]
@@ -86,6 +88,7 @@ namespace Elnerex.Tests.P023
                 Click(wizard, 193, 80);        // the Tasks list
                 Click(wizard, 478, 478, 6000); // Next: the filter
                 Filter(wizard, "Assigned To", 0, "Me");
+                Click(wizard, 478, 478, 4000); // Next: the Review page
             });
 
             Assert.Contains("      Write the report\n", output);
@@ -93,6 +96,7 @@ namespace Elnerex.Tests.P023
             Assert.Contains("task due: 2024-03-15", output);
             Assert.Contains("task resources: Jane Doe", output);
             Assert.DoesNotContain("Book the venue", output);
+            Assert.Matches(@"<Summary>Lists\s+Team - Tasks - [^<]*Filter\s+AssignedTo Equals Me\s+</Summary>", output);
         }
 
         [Fact]

@@ -128,6 +128,16 @@ namespace TelmeTro.Wizards.StageManagers
             {
                 _stageUIs[i].Visible = (i == stageIndex);
             }
+            if (_stages[stageIndex] is StageReviewAll review && review.SyncDefinition != null)
+            {
+                // The review page lists what the wizard's other stages hold, in stage order.
+                var summary = new SimpleTextBuilder();
+                foreach (var stage in _stages)
+                {
+                    if (stage != review && stage.IncludeInSummary) summary.addTextLine(stage.SummaryText, 1);
+                }
+                review.SyncDefinition.Summary = summary.ToString();
+            }
             _stageUIs[stageIndex].PrepareStageUI();
             fireUpdateStageStates();
         }

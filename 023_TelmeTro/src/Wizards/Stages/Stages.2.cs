@@ -22,7 +22,20 @@ namespace TelmeTro.Wizards.Stages
             get
             {
                 var stb = new SimpleTextBuilder();
-                stb.addTextLine(_syncDef?.Summary ?? "", 1);
+                stb.addTextLine(TelmeTro.Summary_Filter_Header, 1);
+                Query query = _syncDef?.GetQuery();
+                if (query != null && !Utils.IsBlank(query.Keywords))
+                {
+                    stb.addTextLine(TelmeTro.Summary_Filter_Keywords + ": " + query.Keywords.Trim(), 1, Utils.DefaultSummaryIndent);
+                }
+                foreach (Predicate predicate in query?.Predicates ?? new List<Predicate>())
+                {
+                    stb.addTextLine(predicate.Name + " " + predicate.Comparison + " " + predicate.Value, 1, Utils.DefaultSummaryIndent);
+                }
+                if (query == null || (Utils.IsBlank(query.Keywords) && query.Predicates.Count == 0))
+                {
+                    stb.addTextLine(TelmeTro.Summary_Filter_None, 1, Utils.DefaultSummaryIndent);
+                }
                 return stb.ToString();
             }
         }

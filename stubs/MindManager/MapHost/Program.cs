@@ -82,6 +82,7 @@ namespace Elnerex.MindManager.Host
             using (var dialogAnswerer = new Timer { Interval = 300 })
             {
                 IntPtr handle = window.Handle; // the host window exists (not shown): its handle is Application.hWnd
+                System.Windows.Forms.Application.AddMessageFilter(new DialogKeys());
                 dialogAnswerer.Tick += (s, e) => AnswerMessageBoxes(output);
                 dialogAnswerer.Start();
 
@@ -327,6 +328,21 @@ namespace Elnerex.MindManager.Host
                 if (found != null) return found;
             }
             return null;
+        }
+
+        /// <summary>
+        /// The host's message loop lets the control under a key-down pre-process it (Return to the form's AcceptButton,
+        /// Tab to the next field); MapHost's loops run Application.DoEvents, which does not, so this filter does it there.
+        /// Inside a running message loop (a modal dialog's) the loop does it itself.
+        /// </summary>
+        private sealed class DialogKeys : IMessageFilter
+        {
+            public bool PreFilterMessage(ref Message m)
+            {
+                if ((m.Msg != 0x100 && m.Msg != 0x104) || System.Windows.Forms.Application.MessageLoop) return false; // WM_KEYDOWN, WM_SYSKEYDOWN
+                Control control = Control.FromHandle(m.HWnd);
+                return control != null && control.PreProcessControlMessage(ref m) == PreProcessControlState.MessageProcessed;
+            }
         }
 
         /// <summary>

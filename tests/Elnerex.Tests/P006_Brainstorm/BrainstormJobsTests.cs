@@ -348,5 +348,24 @@ namespace Elnerex.Tests.P006
             Assert.Contains("command 'Idea' is disabled by the add-in's check; clicking behind it", output);
             Assert.Contains("    Goals\n      Ask early users\n        | icon: mmStockIconLightbulb\n", output.Replace("\r", ""));
         }
+
+        [Fact]
+        public void ReturnInTheModelessIdeaWindowAddsTheIdeaAndTabMovesToItsNotes()
+        {
+            string dir = MapHostRunner.TempDir(), map = Path.Combine(dir, "map.txt"), saved = Path.Combine(dir, "out.txt");
+            File.WriteAllText(map, "Launch plan\n  Goals\n  Risks\n");
+            var user = System.Threading.Tasks.Task.Run(() =>
+            {
+                Xdotool("search --sync --onlyvisible --name \"^Idea$\"");
+                System.Threading.Thread.Sleep(2000);
+                Xdotool("mousemove 200 42 click 1 sleep 0.5 type --delay 50 \"Ask early users\"");
+                Xdotool("key Tab type --delay 50 \"Five interviews\"");
+                Xdotool("key Return sleep 1 key Escape");                                                   // the AcceptButton, then Close
+            });
+            MapHostRunner.Run("Elnerex.MmBrainstormAddIn.dll", null, "--open", map, "--select", "Goals", "--click", "Idea", "--wait", "40", "--save", saved);
+            user.Wait(10000);
+
+            Assert.Contains("  Goals\n    Ask early users\n      | notes: Five interviews\n      | icon: mmStockIconLightbulb\n", File.ReadAllText(saved).Replace("\r", ""));
+        }
     }
 }

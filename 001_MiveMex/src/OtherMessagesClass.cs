@@ -625,8 +625,8 @@ internal const int WELVIRIO_ANY_TAG =0;
         internal WelvirioFindTagsMessage(int type) : base(type) {}
         
         /// <summary>
-        /// Tag search flags and tag_level are reset; xf_tag_level is not assigned here, so it keeps
-        /// the value from the previous use.
+        /// Tag search flags, tag_level and xf_tag_level are reset so nothing carries over from the
+        /// previous use.
         /// </summary>
         [DebuggerHidden]
 	internal override WelvirioMessage init()
@@ -638,6 +638,7 @@ internal const int WELVIRIO_ANY_TAG =0;
 	    first_only = false;
 	    done = false;
 	    tag_level = 0;
+	    xf_tag_level = 0;
 	    return base.init();
 	}
     }

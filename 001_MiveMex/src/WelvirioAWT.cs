@@ -220,9 +220,9 @@ namespace MiveMex
         [System.Diagnostics.DebuggerHidden]
         internal static bool MotifIsListItemSelected(Object list, int index)
         {
-            // Compares against the first selected index only, so in a multi-select list other
-            // selected items report false.
-            return ((System.Windows.Forms.ListBox)list).SelectedIndex == index;
+            // Checks every selected index, so in a multi-select list each selected item reports
+            // true.
+            return ((System.Windows.Forms.ListBox)list).SelectedIndices.Contains(index);
         }
 
         [System.Diagnostics.DebuggerHidden]

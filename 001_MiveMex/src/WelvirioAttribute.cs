@@ -14,8 +14,8 @@ namespace MiveMex
     internal partial class WelvirioAttribute
     {
         /// <summary>
-        /// Types 399 and 400 exist on every object without a table lookup. Below 22 the generic
-        /// table decides; from 22 upward the object type's own table decides.
+        /// Types 399 and 400 exist on every object without a table lookup. Below 22, and for 257,
+        /// the generic table decides; otherwise the object type's own table decides.
         /// </summary>
         internal static bool obHasAttribute(WelvirioObject object_cs, int attr_type, int attr_data_type)
         {
@@ -25,9 +25,9 @@ namespace MiveMex
               case 400:
                 return true;
               default:
-                // The split at 22 sends every type of 22 or more, 257 included, to the
-                // special-attribute path, even though 257 also appears in GenericAttrTable.
-                if (attr_type < 22)
+                // The split at 22 sends every type of 22 or more to the special-attribute path,
+                // except 257, which is listed in GenericAttrTable.
+                if (attr_type < 22 || attr_type == 257)
                   return obHasGenAttribute(object_cs, attr_type, attr_data_type);
                 return obHasSpecAttribute(object_cs, attr_type, attr_data_type);
             }
@@ -80,7 +80,7 @@ namespace MiveMex
               case 400:
                 return object_cs;
               default:
-                if (attr_type < 22)
+                if (attr_type < 22 || attr_type == 257)
                   return obGetGenAttribute(object_cs, attr_type, attr_data_type, mand);
                 return obGetSpecAttribute(object_cs, attr_type, attr_data_type, mand);
             }
@@ -120,7 +120,7 @@ namespace MiveMex
                 }
             }
 
-            if (attr_type < 22)
+            if (attr_type < 22 || attr_type == 257)
               return obSetGenAttribute(object_cs, attr_type, attr_data_type, new_attr);
             return obSetSpecAttribute(object_cs, attr_type, attr_data_type, new_attr);
         }
@@ -205,8 +205,7 @@ namespace MiveMex
                 return WelvirioUtil.NewDoubleValue(object_cs.move_mode);
               case 21:
                 return WelvirioUtil.NewDoubleValue(object_cs.coord_flag);
-              // 257 is reachable here only if this method is called directly. obGetAttributeGen
-              // sends 257 to the special path because it is not below 22.
+              // 257 is not below 22, but obGetAttributeGen still sends it to the generic path.
               case 257:
                 return WelvirioUtil.NewDoubleValue(object_cs.hmi_flag ? 1.0 : 0.0);
               case 13:

@@ -222,7 +222,7 @@ public class WelvirioAxis: WelvirioDrawable, WelvirioInterface {
 
     label_offset = new WelvirioDDataPoint( WelvirioRole.UNDEFINED_XR, null );
     ((WelvirioDDataValue)((WelvirioDataPoint)label_offset).data_obj).value = 2.0;
-    axis_label_offset = new WelvirioDDataPoint( WelvirioRole.UNDEFINED_XR, null );
+    axis_label_offset = new WelvirioGDataPoint( WelvirioRole.UNDEFINED_XR, null );
     ((WelvirioGDataValue)((WelvirioDataPoint)axis_label_offset).data_obj).value.x = 5.0;
     ((WelvirioGDataValue)((WelvirioDataPoint)axis_label_offset).data_obj).value.y = 5.0;
     axis_label_position = new WelvirioDDataPoint( WelvirioRole.UNDEFINED_XR, null );
@@ -1350,7 +1350,7 @@ public class WelvirioAxis: WelvirioDrawable, WelvirioInterface {
       else {
         axis_label_width = 1000.0;
 	if( vertical )
-          axis_label_height = a.x - b.x >= 0 ? a.x - b.x : -(a.x - b.x);
+          axis_label_height = a.y - b.y >= 0 ? a.y - b.y : -(a.y - b.y);
 	else
 	  axis_label_height = exclusive_box.p2.y - exclusive_box.p1.y;
       }

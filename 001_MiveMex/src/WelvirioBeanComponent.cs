@@ -345,6 +345,9 @@ namespace MiveMex
         viewport.ResetHierarchy();
         ((WelvirioScreen)((WelvirioViewport)viewport).screen).parent_widget = null;
         viewport = null;
+        NumPaintEvents = 0;
+        GotReadyName = false;
+        IsReadyFlag = false;
       }
     }
 

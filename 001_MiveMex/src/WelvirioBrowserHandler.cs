@@ -188,6 +188,7 @@ public void EntryPoint( WelvirioCallEvent call_event )
 
 	// List callbacks are installed only for a list menu. Other menu types report through
 	// MESSAGE_FROM_CHILD with origin "Menu".
+	DetachListCallbacks();
 	if( ((WelvirioScreen)((WelvirioViewport)menu).screen).widget_type == MW_LIST )
 	{
 	    /* Set list callbacks */
@@ -238,6 +239,7 @@ public void EntryPoint( WelvirioCallEvent call_event )
 
   case HANDLER_REMOVE :
     /* This handler is being removed. */
+    DetachListCallbacks();
     ((WelvirioViewport)viewport).hdata = null;
     viewport = null;
     break;
@@ -1248,7 +1250,7 @@ internal static WelvirioObject AddEntries( WelvirioObject entries, string string
 
     add_return = "~" .Equals( string_cs ) ? false : true;
 
-    // Exactly elem_count blank entries are appended first. They are then named in order as the
+    // Exactly elem_count blank entries are added first. They are then named in order as the
     // iterator walks over them.
     elem_count = ( add_down ? 1 : 0 ) + ( add_same ? 1 : 0 ) + ( add_up ? 1 : 0 ) + ( add_return ? 1 : 0 );
     if( elem_count == 0 )
@@ -1263,9 +1265,8 @@ internal static WelvirioObject AddEntries( WelvirioObject entries, string string
 	((WelvirioContainer)entries).Add( elem_new, LS_RESOURCE_NAME, 0, null, null );
     }
 
-    // Rewinding to the start means the named elements are the first ones in the list, not the
-    // blank entries just appended. This relies on Add placing items at the end only when the list
-    // was empty to begin with.
+    // Add with position 2 (LS_RESOURCE_NAME) inserts at the start of a list or an array, so after
+    // rewinding to the start the named elements are the blank entries just added.
     if( entries.object_type == LIST )
 	((WelvirioList)entries).current_index = ((WelvirioList)entries).start;
     else
@@ -1728,6 +1729,16 @@ internal void MouseDoubleClickCS( object sender, MouseEventArgs e )
   int index = ((ListBox)list).IndexFromPoint( e.Location );
   if( index != -1 )
     BrowserCallback( true, true );
+}
+
+private void DetachListCallbacks()
+{
+  if( list == null )
+    return;
+
+  ((ListBox)list).SelectedIndexChanged -= new EventHandler( SelectionChangedCS );
+  ((ListBox)list).MouseDoubleClick -= new MouseEventHandler( MouseDoubleClickCS );
+  list = null;
 }
 
 }

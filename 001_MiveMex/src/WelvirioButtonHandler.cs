@@ -395,11 +395,11 @@ class WelvirioButtonHandler : WelvirioHandler
   {
     WelvirioObject active_button = ActiveButton;
     // Nothing is reset when no button is active or when the given viewport is the active one.
-    // Nothing is reset either when check_parent is false or the viewport is a child of the active
-    // button. Only a null viewport, or a non-child checked with check_parent, clears the active
+    // Nothing is reset either when check_parent is set and the viewport is a child of the active
+    // button. Any other viewport, or a null viewport, clears the active
     // button.
     if (active_button == null || viewport != null &&
-        (viewport == active_button || !check_parent || WelvirioHUtil.obIsChildOf(viewport, active_button, false)))
+        (viewport == active_button || check_parent && WelvirioHUtil.obIsChildOf(viewport, active_button, false)))
       return false;
 
     // Clear the global state before TreatEvent, which may trigger

@@ -273,7 +273,7 @@ case 2:
   ((WelvirioDDataValue)last_stop_time).value = cur_time;
   ((WelvirioDDataValue)timer_state).value = 0;
   timer_state.obChangeLocalVP ( viewport );
-  changed = false;
+  changed = true;
  }
  else
   changed = false;

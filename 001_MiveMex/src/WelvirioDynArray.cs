@@ -164,7 +164,7 @@ namespace MiveMex
 
             if (increment == 0) increment = 10;
 
-            // Only element types 1 to 3 can be streamed; any other type with a nonzero size is
+            // Only element types 1 to 4 can be streamed; any other type with a nonzero size is
             // reported as an error.
             if (size != 0)
             switch (type)
@@ -172,6 +172,7 @@ namespace MiveMex
                 case 1:
                 case 2:
                 case 3:
+                case 4:
                     if (stream.a032 == 36)
                         stream.WriteArray(array, size, type);
                     else
@@ -561,9 +562,8 @@ namespace MiveMex
                         string svalue;
 
                         tmp_obj = (WelvirioObject)array[cond_index];
-                        // This search unwraps type 2 entries, while the tag search above unwraps
-                        // type 3.
-                        if (tmp_obj.a000 == 2)
+                        // This search unwraps type 3 entries, the same as the tag search above.
+                        if (tmp_obj.a000 == 3)
                             tmp_obj = ((WelvirioDataPoint)tmp_obj).data_obj;
 
                         alarm_obj = ((WelvirioDataValue)tmp_obj).alarm_obj;

@@ -122,7 +122,7 @@ extent_obj = new WelvirioGDataPoint( WelvirioRole.UNDEFINED_XR, null );
 ((WelvirioGDataValue)( ((WelvirioDataPoint)extent_obj ).data_obj) ).value.x = 360;
 ((WelvirioGDataValue)( ((WelvirioDataPoint)extent_obj ).data_obj) ).value.y = 180;
 
-angle_obj = new WelvirioGDataPoint( WelvirioRole.UNDEFINED_XR, null );
+angle_obj = new WelvirioDDataPoint( WelvirioRole.UNDEFINED_XR, null );
 
 stretch_obj = new WelvirioDDataPoint( WelvirioRole.UNDEFINED_XR, null );
 ((WelvirioDDataValue)( ((WelvirioDataPoint)stretch_obj).data_obj ) ).value = 1;
@@ -848,7 +848,7 @@ switch( this_projection )
   extent.CopyFrom( gis_extent );
 
   if( (int)((WelvirioDDataPoint)stretch_obj).xf_value == 0 )
-      giAdjustMapExtent( this.width, this.height, extent );
+      giAdjustMapExtent( max_x - min_x + 1, max_y - min_y + 1, extent );
 
   double x1 = gis_center.x - extent.x / 2.0;
   double x2 = gis_center.x + extent.x / 2.0;
@@ -974,7 +974,8 @@ if( url == null )
   case 2:
    // For projection 2 the auto SRS is centered on the map center, and the BBOX below is symmetric
    // around that origin instead of using absolute coordinates.
-   srs = "SRS=AUTO:42003,9001," + center.x + "," + center.y + '&';
+   srs = "SRS=AUTO:42003,9001," + center.x.ToString( System.Globalization.CultureInfo.InvariantCulture ) + ","
+   + center.y.ToString( System.Globalization.CultureInfo.InvariantCulture ) + '&';
    break;
  }
 
@@ -986,17 +987,21 @@ if( url == null )
  {
   default:
   case 1:
-   bbox = "BBOX=" + (center.x - extent.x/2.0) + ',' + (center.y - extent.y/2.0) + ','
-   + (center.x + extent.x/2.0) + ',' + (center.y + extent.y/2.0) + '&';
+   bbox = "BBOX=" + (center.x - extent.x/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+   + (center.y - extent.y/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+   + (center.x + extent.x/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+   + (center.y + extent.y/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + '&';
    break;
 
   case 2:
-   bbox = "BBOX=" + (-extent.x/2.0) + ',' + (-extent.y/2.0) + ','
-   + (extent.x/2.0) + ',' + (extent.y/2.0) + '&';
+   bbox = "BBOX=" + (-extent.x/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+   + (-extent.y/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+   + (extent.x/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+   + (extent.y/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + '&';
    break;
  }
 
- String angle = "ANGLE=" + ((WelvirioDDataPoint)angle_obj).xf_value + '&';
+ String angle = "ANGLE=" + ((WelvirioDDataPoint)angle_obj).xf_value.ToString( System.Globalization.CultureInfo.InvariantCulture ) + '&';
 
  WelvirioPoint color = ((WelvirioGDataPoint)fill_color_obj).xf_value;
 
@@ -1308,7 +1313,8 @@ return holder;
      break;
 
  case 2:
-     srs = "SRS=AUTO:42003,9001," + center.x + "," + center.y + '&';
+     srs = "SRS=AUTO:42003,9001," + center.x.ToString( System.Globalization.CultureInfo.InvariantCulture ) + ","
+      + center.y.ToString( System.Globalization.CultureInfo.InvariantCulture ) + '&';
      break;
     }
 
@@ -1320,17 +1326,21 @@ return holder;
     {
  default:
  case 1:
-     bbox = "BBOX=" + (center.x - extent.x/2.0) + ',' + (center.y - extent.y/2.0) + ','
-      + (center.x + extent.x/2.0) + ',' + (center.y + extent.y/2.0) + '&';
+     bbox = "BBOX=" + (center.x - extent.x/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+      + (center.y - extent.y/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+      + (center.x + extent.x/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+      + (center.y + extent.y/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + '&';
      break;
 
  case 2:
-     bbox = "BBOX=" + (-extent.x/2.0) + ',' + (-extent.y/2.0) + ','
-      + (extent.x/2.0) + ',' + (extent.y/2.0) + '&';
+     bbox = "BBOX=" + (-extent.x/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+      + (-extent.y/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+      + (extent.x/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + ','
+      + (extent.y/2.0).ToString( System.Globalization.CultureInfo.InvariantCulture ) + '&';
      break;
     }
 
-    String angle = "ANGLE=" + ((WelvirioDDataPoint)angle_obj).xf_value + '&';
+    String angle = "ANGLE=" + ((WelvirioDDataPoint)angle_obj).xf_value.ToString( System.Globalization.CultureInfo.InvariantCulture ) + '&';
 
     String style = "STYLES=default&FORMAT=text/plain&";
 
@@ -1351,7 +1361,7 @@ return holder;
      str_select_labels = "NONE";
      break;
     }
-    String sel_options = "I=" + (x - (int)min_x) + "&J=" + (y - (int)min_y)
+    String sel_options = "I=" + (x - (int)min_x).ToString( System.Globalization.CultureInfo.InvariantCulture ) + "&J=" + (y - (int)min_y).ToString( System.Globalization.CultureInfo.InvariantCulture )
         + "&LAYERS=" + layers
         + "&SELECT_LABELS=" + str_select_labels
         + "&PICK_RESOLUTION="

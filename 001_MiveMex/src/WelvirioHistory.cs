@@ -418,8 +418,8 @@ private int hsHICreate( WelvirioMessage msg )
     // parallel array that is later bound to neighbouring history elements.
     s = i == 0 ? end_str1 : end_str2;
 
-    WelvirioCS.GetChars( s, 0, 2, var_chars, len );
-    s = new String( var_chars, 0, len+2 );
+    WelvirioCS.GetChars( s, 0, 2, var_chars, ch_ind == -1 ? len + 1 : len );
+    s = new String( var_chars, 0, ch_ind == -1 ? len + 3 : len + 2 );
 
     obj = WelvirioResUtil.obGetTypedResource( parent, s, (int)WelvirioDataType.D,
 			  ((WelvirioDataValue)euser_id).type, false, true );
@@ -1312,7 +1312,8 @@ private int hsChange( WelvirioMessage msg )
   {
     case (int)WelvirioScrollType.DISCRETE_DISTRIBUTION:
     case (int)WelvirioScrollType.AVERAGED_DISTRIBUTION:
-	((WelvirioDDataValue)(euser_id)).value = dist_array[current_index+1];
+	if( current_index+1 < dist_array_length )
+	  ((WelvirioDDataValue)(euser_id)).value = dist_array[current_index+1];
 	break;
     default:
 	obj = (WelvirioObject)(((WelvirioDynArray)(array_ob)).array[current_index+1]);

@@ -715,6 +715,10 @@ row = 0;
 if( labels_drawn)
     tmp_cube = (WelvirioCube)WelvirioUtil.GetCacheObject( 2);
 
+int last_visible = num_items - 1;
+while( last_visible >= 0 && ((WelvirioDDataPoint)((WelvirioLineAttr)((WelvirioPlot)((WelvirioDynArray)plot_array).array[last_visible]).line_obj).visibility_obj).xf_value == 0.0)
+    last_visible--;
+
 if( horiz_layout) {		/* items are placed along rows */
     cur_y = start_y;
     total_height = 0;
@@ -858,7 +862,7 @@ if( horiz_layout) {		/* items are placed along rows */
  }
     }
 
-    if( wrap || group == num_items - 1) {
+    if( wrap || group == last_visible) {
  /* Finish the row */
  if( wrap) {
      last_item = group - 1;
@@ -1069,7 +1073,7 @@ else {		/* items are placed along columns */
  }
     }
 
-    if( wrap || group == num_items - 1) {
+    if( wrap || group == last_visible) {
  /* Finish the column */
  if( wrap) {
      last_item = group - 1;

@@ -145,7 +145,9 @@ WelvirioObject light_group = a029;
 
       // The vector runs from the direction point to the light point; e.g. point (0,0,1000) minus
       // direction (0,0,0) gives (0,0,1000).
-      light_vector = ((WelvirioGDataPoint)light_point_obj).xf_value;
+      light_vector.x = ((WelvirioGDataPoint)light_point_obj).xf_value.x;
+      light_vector.y = ((WelvirioGDataPoint)light_point_obj).xf_value.y;
+      light_vector.z = ((WelvirioGDataPoint)light_point_obj).xf_value.z;
       light_vector.x -= ((WelvirioGDataPoint)light_direction_obj).xf_value.x;
       light_vector.y -= ((WelvirioGDataPoint)light_direction_obj).xf_value.y;
       light_vector.z -= ((WelvirioGDataPoint)light_direction_obj).xf_value.z;

@@ -648,6 +648,7 @@ namespace MiveMex {
 
 	// A SelectedIndex of -1 or beyond the button count leaves every button OFF.
 	selected_index = (int)((WelvirioDDataValue)hdata.selected_index).value;
+	hdata.previous_index = (selected_index >= 0 && selected_index < menu_size) ? selected_index : -1;
 
 
 	if(hdata.button_array.a000 == 10)

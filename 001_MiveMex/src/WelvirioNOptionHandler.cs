@@ -481,9 +481,10 @@ namespace MiveMex
               return;
             }
 
-            // Only DATA_POINT values survive this cast; a plain string DATA_VALUE passes the check
-            // above but fails here.
-            item = ((WelvirioSDataValue)((WelvirioDataPoint)value).data_obj).value;
+            // A DATA_POINT holds its string in data_obj; a plain string DATA_VALUE holds it
+            // directly.
+            item = value is WelvirioDataPoint ? ((WelvirioSDataValue)((WelvirioDataPoint)value).data_obj).value :
+                   ((WelvirioSDataValue)value).value;
             break;
 
           default:

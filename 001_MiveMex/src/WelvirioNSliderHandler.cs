@@ -211,7 +211,11 @@ internal class WelvirioNSliderHandler: WelvirioHandler
  }
 
  internal void adjustmentValueChangedCS(object source, ScrollEventArgs event_cs)
-  { ValueChanged(event_cs.Type == ScrollEventType.ThumbTrack, false); }
+ {
+  SetValue(source, event_cs.NewValue);
+  ValueChanged(event_cs.Type == ScrollEventType.ThumbTrack, false);
+  event_cs.NewValue = GetValue(source);
+ }
 
  public void ValueChanged(bool is_track_event, bool check_widget_for_track_event)
  {

@@ -5214,7 +5214,7 @@ public bool WelvirioSetLabelFormatter( string res_name, WelvirioLabelFormatter f
 {
     WelvirioObject axis;
     if( res_name != null )
-        axis = WelvirioResUtil.obGetTypedResource( this, res_name, 38, 0, true, false );
+        axis = WelvirioResUtil.obGetTypedResource( this, res_name, 41, 0, true, false );
     else
         axis = this;
 

@@ -1393,7 +1393,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
 	   ( sample.value < ly2 || sample.value > hy2 ) )
 	continue;
 
-      d21 = (x - sample.time)*xps;
+      d21 = ((relative_x ? x + rel_start_x : x) - sample.time)*xps;
       x21 = d21*d21;
 
       if ( sample.valid )

@@ -791,7 +791,8 @@ namespace MiveMex
             // columns goes past the polygon array.
             rows = (int)( (WelvirioDDataValue)((WelvirioDataPoint)row_factor_obj).data_obj).value;
             columns = (int)( (WelvirioDDataValue)((WelvirioDataPoint)col_factor_obj).data_obj).value;
-            dup_num = rows * columns;
+            bool draw_lines = ( (int)( ( (WelvirioDDataValue) ( (WelvirioDataPoint)draw_lines_obj).data_obj).xf_value ) != 0 );
+            dup_num = draw_lines ? rows * columns : 0;
 
             sp1 = ( (WelvirioGDataPoint)pt1_obj).xf_value;
             sp2 = ( (WelvirioGDataPoint)pt2_obj).xf_value;
@@ -885,9 +886,9 @@ namespace MiveMex
             }
 
             // Markers array
-            if( ( box.type == LIST_TYPE ? ((WelvirioList)box).size : ((WelvirioDynArray)box).size ) > 1 )
+            if( !draw_lines || ( box.type == LIST_TYPE ? ((WelvirioList)box).size : ((WelvirioDynArray)box).size ) > 1 )
             {
-                poly = (WelvirioObject)( box.type != LIST_TYPE ?
+                poly = !draw_lines ? poly : (WelvirioObject)( box.type != LIST_TYPE ?
                                     ((WelvirioDynArray)box).array[ ++((WelvirioDynArray)box).current_index ] :
                                     ((WelvirioList)box).lsGetElemSetNext() );
                 int num_pts = poly.type == LIST_TYPE ? ((WelvirioList)poly).size : ((WelvirioDynArray)poly).size;

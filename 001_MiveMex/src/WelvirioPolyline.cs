@@ -490,7 +490,7 @@ namespace MiveMex
       WelvirioObject dynarr;
 
       double value = ((WelvirioDDataValue)((WelvirioDataPoint)state_obj).
-       data_obj).value;
+       data_obj).xf_value;
       int inversed_value = (int)((WelvirioDDataPoint)inversed_obj).xf_value;
       // An inversed state counts the hidden segment from the other end of the path.
       if(inversed_value != 0)

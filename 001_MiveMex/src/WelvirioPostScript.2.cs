@@ -107,18 +107,23 @@ static internal void PSDrawFillArcD( WelvirioObject a056, double x, double y, do
   // which turns the circle into an ellipse.
   radius   = width / 2.0;
 
+  // A zero height with a nonzero width has no area and its scale can't be reversed, so nothing is
+  // drawn.
+  if( width != 0.0 && height == 0.0 )
+     return;
+
   (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
          WelvirioUtil.printf_std( "%.3f ", center_x ) +
          WelvirioUtil.printf_std( "%.3f ", -center_y ) + "translate" );
 
-  // Skipped when width is 0, to avoid dividing by zero, and when the box is square. The negative
-  // factor flips Y together with the stretch. For example width 40 and height 20 give "1 -0.5
+  // Skipped when width is 0, to avoid dividing by zero, and when the box is square. The factor
+  // only stretches Y. For example width 40 and height 20 give "1 0.5
   // scale".
   if( width != 0.0 && height != width )
   {
      (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
              WelvirioUtil.printf_std( "%.3f ", 1.0 ) +
-             WelvirioUtil.printf_std( "%.3f ", -height / width ) + "scale" );
+             WelvirioUtil.printf_std( "%.3f ", height / width ) + "scale" );
   }
   (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
                 "0.0 0.0 " +
@@ -142,14 +147,14 @@ static internal void PSDrawFillArcD( WelvirioObject a056, double x, double y, do
         break;
      }
     
-  // Reverses the earlier scale. -width/height is the inverse of -height/width, so applying both
+  // Reverses the earlier scale. width/height is the inverse of height/width, so applying both
   // gives the identity. This must run before the translate back, because the translate below is in
   // unscaled units.
   if( width != 0.0 && height != width )
   {
      (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
              WelvirioUtil.printf_std( "%.3f ", 1.0 ) +
-             WelvirioUtil.printf_std( "%.3f ", -width / height ) + "scale" );
+             WelvirioUtil.printf_std( "%.3f ", width / height ) + "scale" );
   }
 
   (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
@@ -1187,6 +1192,11 @@ static internal void PSRestore(  WelvirioObject  a056 )
   ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_size = saved_font_size;
   ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_name = saved_font_name;
   saved_font_name = null;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_width  = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_cap    = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_join   = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_offset = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_length = -1;
 }
 
 [DebuggerHidden]

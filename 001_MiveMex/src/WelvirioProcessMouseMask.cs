@@ -1,7 +1,7 @@
 namespace MiveMex
 {
     /// <summary>
-    /// MOUSE_MOVE_AND_CLICK and its named form are 0, the same as NO_MOUSE_EVENTS.
+    /// MOUSE_MOVE_AND_CLICK combines the move and click flags; its named form adds NAMED_TOOLTIP.
     /// </summary>
     public enum WelvirioProcessMouseMask
     {
@@ -10,7 +10,7 @@ namespace MiveMex
         MOUSE_OVER_TOOLTIP = 2,
         MOUSE_CLICK = 4,
         NAMED_TOOLTIP = 8,
-        MOUSE_MOVE_AND_CLICK = 0,
-        MOUSE_MOVE_AND_CLICK_NAMED = 0
+        MOUSE_MOVE_AND_CLICK = MOUSE_OVER_SELECTION | MOUSE_OVER_TOOLTIP | MOUSE_CLICK,
+        MOUSE_MOVE_AND_CLICK_NAMED = MOUSE_MOVE_AND_CLICK | NAMED_TOOLTIP
     }
 }

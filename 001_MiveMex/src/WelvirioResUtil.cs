@@ -618,12 +618,12 @@ internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMe
 		    return false;
 		}
 		// WelvirioSwingUsage is read-only. Setting it reports success with no effect, and a get
-		// always yields true.
+		// always yields 1.
 		if(msg.a032 == MSG_SET_RES)
 		    return true;  // cannot set
 		else if(msg.a032 == MSG_GET_RES)
 		{
-		  value.value = true;
+		  value.value = WelvirioUtil.NewDoubleValue(1);
 		  return true;
 		}
 
@@ -1568,9 +1568,8 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 			}
 
 
-			// The change test compares only integer parts. For example, 2.2 and 2.9 both give 2,
-			// so no set happens.
-			if(((int)(val_d)) != ((int)(((WelvirioDouble)typed_value.value).dvalue)))
+			// The change test compares the full double values, so any difference causes a set.
+			if(val_d != ((WelvirioDouble)typed_value.value).dvalue)
 			{
                   		WelvirioAttribute.obSetAttributeGen(object_cs, attr_type,
 		     			ATTR_DOUBLE_REF, typed_value.value, msg.a130);
@@ -1618,9 +1617,8 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 	    	        double_refptr = null;
 		    }
 
-		    // Integer comparison again, so fractional changes within the same integer skip
-		    // execution.
-		    if(((int)(val_d)) == ((int)(((WelvirioDouble)typed_value.value).dvalue)))
+		    // The full double values are compared, so only an equal value skips execution.
+		    if(val_d == ((WelvirioDouble)typed_value.value).dvalue)
 		    {
 			return true;
 		    }

@@ -701,6 +701,10 @@ namespace MiveMex
 			WelvirioObject template_xform_obj = mult_obj.xform;
 
 			WelvirioObject xform_obj = this.xform_obj;
+			if (xform_obj == null)
+			{
+				return;
+			}
 			xform_obj11 = ((WelvirioXform)xform_obj).obj1;
 			xform_obj12 = ((WelvirioXform)xform_obj).obj2;
 
@@ -738,12 +742,16 @@ namespace MiveMex
 
 					int index;
 
-					// In column-first order the element index is col*row_count+row. This index is
-					// not capped by limit, so it assumes the array holds row_count*col_count
+					// In column-first order the element index is col*row_count+row. Cells whose
+					// index falls beyond count are skipped, since the array holds only count
 					// elements.
 					if (col_first)
 					{
 						index = (int)col * (int)row_count + (int)row;
+						if (index >= count)
+						{
+							continue;
+						}
 						element = (WelvirioObject)drawn.array[index];
 					}
 					else

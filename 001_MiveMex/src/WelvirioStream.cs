@@ -150,7 +150,7 @@ switch( open_mode )
                 case WELVIRIO_OPEN_INPUT_FILE:
                    try
                     {
-                      media_stream = new FileStream( media_string, FileMode.Open );
+                      media_stream = new FileStream( media_string, FileMode.Open, FileAccess.Read, FileShare.ReadWrite );
                     }
                    catch( FileNotFoundException )
                     {

@@ -711,7 +711,7 @@ namespace MiveMex {
 								if  ( ((WelvirioFont)font).is_monospaced )
 									dx = box_width - ( 2 * num_columns - 1 ) * ((WelvirioFont)font).width;
 								else
-									dx = box_width - (int)( 1.5 * ((WelvirioFont)font).width ) * num_columns -
+									dx = box_width - (int)( 1.5 * ((WelvirioFont)font).width ) * num_columns +
 										(int)( 0.5 * ((WelvirioFont)font).width );
 								dy = box_height - num_lines * ((WelvirioFont)font).height;
 								break;

@@ -2780,7 +2780,7 @@ namespace MiveMex {
    // In run mode 1 a zoom of the main drawing area triggers a setup of the hierarchy.
    if (WelvirioGlobal.run_mode == 1 &&
     viewport == WelvirioGlobal.drawing_area_vp) {
-    SetupObject (null);
+    SetupObject (viewport);
    }
    return ret;
   }

@@ -193,8 +193,10 @@ public static int MgrsToUtm(string mgrs_buf, WelvirioUtmPoint utm_point)
       return -1;
 
     digits = str.Length/2;
+    if (digits > GLM_MAX_ACCURACY-1)
+      return -1;
     // With digits = 5 the divisor is 10^0 = 1. With digits = 2 it is 10^3 = 1000, so "12" becomes
-    // 12,000 m. Six or more digits give a negative exponent, and IPow then never returns.
+    // 12,000 m. Six or more digits would give a negative exponent, so they are rejected above.
     divisor = IPow(10, (GLM_MAX_ACCURACY-digits-1));
     east = long.Parse(str.Substring(0, digits), NumberFormatInfo.InvariantInfo);
     // Second half of the digit string. The length digits*2-digits equals digits.

@@ -779,7 +779,7 @@ namespace MiveMex
 	  
 									// The second part starts at the end point of the excluded
 									// segment. It is drawn only when it has at least two points.
-									int mv=stop-(exclude_segment+1);
+									int mv=stop-(exclude_segment+1-start);
 									if(mv > 1) 
 									{
 										int mv_offset=exclude_segment+1-start;
@@ -1470,10 +1470,10 @@ namespace MiveMex
 			}
 
 			// Example: size 7 gives 4 iterations, so iteration i maps to i/3. With size 1 or 2 the
-			// divisor is 0.
+			// divisor is 0, so the percentage is taken as 0.
 			int num_iterations=(size+1)/2;
 
-			double iter_percent = ((double)iteration)/((double)(num_iterations-1));
+			double iter_percent = (num_iterations > 1) ? ((double)iteration)/((double)(num_iterations-1)) : 0.0;
 
 			//calculate gradient percentage along the line
 			//scale colors and add
@@ -3296,7 +3296,7 @@ namespace MiveMex
 			} 
 			else 
 			{
-				DrawCircle(scr, x, y, line_width, 1);
+				DrawCircle(scr, x-half_width, y-half_width, line_width, 1);
 			}
 		}
 		

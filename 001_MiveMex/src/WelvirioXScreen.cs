@@ -1298,7 +1298,7 @@ internal class WelvirioXScreen
 	viewport.UpdateWelvirio();
 
 	if (use_static_draw)
-	    ((WelvirioViewport)object_cs).vpWindowsPrint(graphics,
+	    ((WelvirioViewport)viewport).vpWindowsPrint(graphics,
 						    true, pixmap_size,
 						    use_drawing_origin);
 	else
@@ -2875,9 +2875,9 @@ internal class WelvirioXScreen
 	    // Picks the GIS or chart object under the cursor and makes it this viewport's zoom object.
 	    // It beeps and returns false when objects are found but none is a GIS or chart owned by
 	    // this viewport.
-	    rootXY = Cursor.Position;
+	    rootXY = ((WelvirioScreen)((WelvirioViewport)object_cs).screen).widget.PointToClient(Cursor.Position);
 
-	    curObj = WelvirioHUtil.XCreateSelection(rootXY.X, Cursor.Position.Y, 
+	    curObj = WelvirioHUtil.XCreateSelection(rootXY.X, rootXY.Y, 
 				 (int)((WelvirioDDataValue)WelvirioGlobal.pick_resolution).value,
 				       object_cs, object_cs);
 	    if(curObj != null)
@@ -4120,13 +4120,13 @@ internal class WelvirioXScreen
 		    return;
 		}
 
-		min_x = (min_x < ((WelvirioChartArea)chart_area).scr_xd_low) ?
+		min_x = (min_x > ((WelvirioChartArea)chart_area).scr_xd_low) ?
 		    min_x : ((WelvirioChartArea)chart_area).scr_xd_low;
-		max_x = (max_x > ((WelvirioChartArea)chart_area).scr_xd_high) ?
+		max_x = (max_x < ((WelvirioChartArea)chart_area).scr_xd_high) ?
 		    max_x : ((WelvirioChartArea)chart_area).scr_xd_high;
-		min_y = (min_y < ((WelvirioChartArea)chart_area).scr_yd_low) ?
+		min_y = (min_y > ((WelvirioChartArea)chart_area).scr_yd_low) ?
 		    min_y : ((WelvirioChartArea)chart_area).scr_yd_low;
-		max_y = (max_y > ((WelvirioChartArea)chart_area).scr_yd_high) ?
+		max_y = (max_y < ((WelvirioChartArea)chart_area).scr_yd_high) ?
 		    max_y : ((WelvirioChartArea)chart_area).scr_yd_high;
 
 		/* Too small, maybe a mistake - do nothing. */

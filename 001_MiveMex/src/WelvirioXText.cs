@@ -1137,8 +1137,6 @@ namespace MiveMex
 
 	  line_length = GetLineLength (text_cs, ix);
 
-          y += (cursor_line_index * text_char_height);
-
 	  if (cursor_pos_index >= line_length)
 	    char_temp = text_cs [line_length - 1];
 	  else
@@ -1148,13 +1146,13 @@ namespace MiveMex
 
           // When the cursor is past the line end, the visible text is measured and each extra
           // position adds one cursor width.
-          if (cursor_pos_index > line_length-text_start_index)
+          if (cursor_x_index > line_length-text_start_index)
           {
 	    WelvirioCS.GetChars (text_cs, ix + text_start_index, line_length-text_start_index,
 			    ((WelvirioText) object_cs).char_array, 0);
 	    text_length = WelvirioQueryStringExtent (scr, real_font, ((WelvirioText) object_cs).char_array,
 						0, line_length-text_start_index);
-	    text_length += (cursor_pos_index - (line_length-text_start_index)) * (int) width;
+	    text_length += (cursor_x_index - (line_length-text_start_index)) * (int) width;
           }
           else
           {
@@ -1376,7 +1374,7 @@ namespace MiveMex
 
       char newline = text_string [newstart];
 
-      if (newline == '\n')
+      if (newline == '\n' && text_string [newstart - 1] == '\r')
       {
 	newstart ++;
 	// A '\n' as the final character ends iteration rather than producing an empty trailing line.
@@ -1558,7 +1556,7 @@ namespace MiveMex
 
 	  // The column is the first prefix whose width passes the pick x, minus one; a pick past the
 	  // line end gives line_length.
-	  for (chars_draw_count = 1; chars_draw_count <= line_length; chars_draw_count ++)
+	  for (chars_draw_count = 1; chars_draw_count <= line_length - text_start_x; chars_draw_count ++)
           {
 	    WelvirioCS.GetChars (text_cs, line_start + text_start_x, chars_draw_count, ((WelvirioText) object_cs).char_array, 0);
 	    text_length_count = WelvirioQueryStringExtent (scr, real_font, ((WelvirioText) object_cs).char_array, 0, chars_draw_count);

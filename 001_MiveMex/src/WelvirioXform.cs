@@ -1940,15 +1940,15 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    break;
 
 			case TIME_FORMAT_XF:
-	    // The start time is set only once, at draw-init time and when obj4 (absolute flag) is 0,
-	    // so relative times count from setup.
-	    if( !a004a || ( int ) ( (WelvirioDDataPoint) this.obj4).xf_value != 0)
+	    // The start time is set only once, at draw-init time and when obj4 (absolute flag) is
+	    // non-zero, so relative times count from setup.
+	    if( !a004a || ( int ) ( (WelvirioDDataPoint) this.obj4).xf_value == 0)
 		break;
 
 		//Set the start time now.
 	    {
 		double start_time = WelvirioCS.CurrentTimeMillis() / 1000.0;
-		WelvirioObject start_time_cs = ( (WelvirioDataPoint) this.obj3).data_obj;
+		WelvirioObject start_time_cs = ( (WelvirioDataPoint) this.obj5).data_obj;
 		( (WelvirioDDataValue) start_time_cs ).value = start_time;
 
 		start_time_cs.obChangeUntilGen( null, this);
@@ -2123,7 +2123,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 			// When the first and last points coincide, the duplicated end point is left out of the
 			// wrap period, so wrapping never lands twice on the same place. Example: 5 points with
 			// the last equal to the first and index 6 gives 6 - 4 = 2.
-			int limit2 = ( closed_p ) ? limit - 1 : limit;
+			int limit2 = ( closed_p && limit > 1 ) ? limit - 1 : limit;
 
 			while( index > limit - 1)
 			    index -= limit2;

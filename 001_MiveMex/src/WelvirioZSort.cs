@@ -516,10 +516,10 @@ namespace MiveMex
 	  double z2 = segment2.point1.z + 
 		  (segment2.point2.z - 
 		  segment2.point1.z) * segment2.factor;
-	  // The Z difference is scaled by the mean of the two depths. It is only made relative when z1
-	  // + z2 is not near 0, and otherwise stays as the raw sum. A difference of .1% or less counts
-	  // as a true 3D crossing.
-	  double quotient = z1 + z2;
+	  // The Z difference is scaled by the mean of the two absolute depths. It is only made relative
+	  // when |z1| + |z2| is not near 0, and otherwise stays as the raw sum. A difference of .1% or
+	  // less counts as a true 3D crossing.
+	  double quotient = ((z1 < 0) ? -z1 : z1) + ((z2 < 0) ? -z2 : z2);
 	  quotient = (quotient < 0) ? -quotient : quotient;
 	  if(quotient > .000001)
 	  {
@@ -598,7 +598,7 @@ namespace MiveMex
 	  return false;
 	  // Slopes within .1% of each other, by relative difference, count as parallel, so there is no
 	  // crossing.
-	  quotient = b1 + b2;
+	  quotient = ((b1 < 0) ? -b1 : b1) + ((b2 < 0) ? -b2 : b2);
 	  quotient = (quotient < 0) ? -quotient : quotient;
 	  if(quotient > .000001)
 	  {

@@ -65,8 +65,8 @@ public class WelvirioEdge: WelvirioDrawable, WelvirioInterface, WelvirioContaine
         default:
 
           if( pt_array != null )
-            size = pt_array.obj_type == 10 ? ((WelvirioList)pt_array).size :
-                                     ((WelvirioDynArray)pt_array).size;
+            size = 1 + ((pt_array.obj_type == 10 ? ((WelvirioList)pt_array).size :
+                                     ((WelvirioDynArray)pt_array).size) - 1) * 2;
           else
            { if( size_p < 2 )
                 size = 3;

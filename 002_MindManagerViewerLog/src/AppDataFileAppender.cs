@@ -38,9 +38,9 @@ namespace MindManagerViewer.Log
                         }
                         catch (Exception ex)
                         {
-                            // A failed rotation is logged and startup continues; the new log then
-                            // opens at the same path.
-                            Logger.Error("634130A1-5D42-43D9-BB00-6D56BF1FFF4A", ex);
+                            // A failed rotation is reported to log4net's internal log and startup
+                            // continues; the new log then opens at the same path.
+                            log4net.Util.LogLog.Error(typeof(AppDataFileAppender), "634130A1-5D42-43D9-BB00-6D56BF1FFF4A", ex);
                         }
                     }
                     base.File = testLogFileName;

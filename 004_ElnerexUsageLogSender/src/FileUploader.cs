@@ -25,9 +25,9 @@ namespace Elnerex.UsageLog.Sender
              // Create web client
              WebClient client = new WebClient();
 
-             // this is a fix to because we package our own certificate
+             // accept only server certificates that pass standard validation
              ServicePointManager.ServerCertificateValidationCallback +=
-                      (sender1, certificate, chain, sslPolicyErrors) => true;
+                      (sender1, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
 
              try
              {

@@ -182,6 +182,12 @@ namespace Elnerex.UsageLog.Sender
                 {
                     DeleteUploadedFile();
                 }
+                else
+                {
+                    uploadFailed = true;
+                    HandleUploadFailure();
+                    return false;
+                }
 
                 ResetFailedAttemps();
                 return true;

@@ -38,6 +38,8 @@ namespace Elnerex.MmBrainstormAddIn
         /// </summary>
         public bool xmlread;
         public bool infovisible;
+        private bool cardimagesloaded;
+        private bool categorizeimagesloaded;
 
         /// <summary>
         /// Load and Paint are hooked before InitializeComponent. The dialogs are created before the
@@ -1722,10 +1724,16 @@ namespace Elnerex.MmBrainstormAddIn
         }
 
         /// <summary>
-        /// Loads the navigation and detach images from files on every paint of the card panel.
+        /// Loads the navigation and detach images from files on the first paint of the card panel.
         /// </summary>
         private void pnlCard_Paint(object sender, PaintEventArgs e)
         {
+            if (this.cardimagesloaded)
+            {
+                return;
+            }
+
+            this.cardimagesloaded = true;
             string text = mdlMapAPI.MAGetImagePath(Elnerex.MmBrainstormAddIn.My.Resources.MmBrainstormAddIn.imageRight);
             this.btnNext.BackgroundImage = System.Drawing.Image.FromFile(text);
             text = mdlMapAPI.MAGetImagePath(Elnerex.MmBrainstormAddIn.My.Resources.MmBrainstormAddIn.imageRightFav);
@@ -1740,6 +1748,12 @@ namespace Elnerex.MmBrainstormAddIn
 
         private void pnlCategorizeNRefine_Paint(object sender, PaintEventArgs e)
         {
+            if (this.categorizeimagesloaded)
+            {
+                return;
+            }
+
+            this.categorizeimagesloaded = true;
             string text = mdlMapAPI.MAGetImagePath(Elnerex.MmBrainstormAddIn.My.Resources.MmBrainstormAddIn.imageEdit);
             this.btnEditCategorization.BackgroundImage = System.Drawing.Image.FromFile(text);
             this.btnEditRefinement.BackgroundImage = System.Drawing.Image.FromFile(text);

@@ -300,7 +300,10 @@ namespace Elnerex.MmBrainstormAddIn
                 case Keys.Return:
                     {
                         if (mdlMapAPI.MAIsEditable())
+                        {
                             AddTopicToMap();
+                            e.SuppressKeyPress = true;
+                        }
                         else
                             e.SuppressKeyPress = true;
                         break;
@@ -347,6 +350,7 @@ namespace Elnerex.MmBrainstormAddIn
                             if (mdlMapAPI.MAIsEditable())
                             {
                                 AddTopicToMap();
+                                e.SuppressKeyPress = true;
                             }
                             else
                                 e.SuppressKeyPress = true;
@@ -527,10 +531,12 @@ namespace Elnerex.MmBrainstormAddIn
         private void btnSave_Click(object sender, System.EventArgs e)
         {
             // Text built by btnEdit_Click ends in CRLF, so the split yields a trailing empty
-            // string. For example, "a\r\nb\r\n" gives "a\r", "b\r" and "".
+            // string, which is not added. For example, "a\r\nb\r\n" gives "a\r", "b\r" and "".
             var challenges = Strings.Split(txtChallengesEdit.Text, "\n", -1, CompareMethod.Binary);
             lstChallenges.Items.Clear();
             int n, loopTo = challenges.Length - 1;
+            if (Operators.CompareString(Strings.Right(txtChallengesEdit.Text, 1), "\n", false) == 0)
+                loopTo -= 1;
             for (n = 0; n <= loopTo; n += 1)
             {
                 // remove carrage return

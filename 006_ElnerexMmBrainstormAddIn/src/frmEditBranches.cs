@@ -71,11 +71,18 @@ namespace Elnerex.MmBrainstormAddIn
 
         private void frmEditBranches_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing only hides the form so the same instance can be shown again. Clearing the
-            // main form reference lets the next SetMainForm call bind a new one.
+            // Closing follows the same path as Cancel and only hides the form so the same instance
+            // can be shown again. Clearing the main form reference lets the next SetMainForm call
+            // bind a new one.
             e.Cancel = true;
-            Hide();
-            o__MainForm = null;
+            if (o__MainForm != null)
+            {
+                CancelEditing();
+            }
+            else
+            {
+                Hide();
+            }
         }
 
         private void OK_Button_Click(object sender, EventArgs e)

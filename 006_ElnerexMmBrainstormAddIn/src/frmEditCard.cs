@@ -124,6 +124,7 @@ public partial class frmEditCard : global::System.Windows.Forms.Form
 	{
 		lblType.Show();
 		cboCardType.Show();
+		setMode(cboCardType.SelectedIndex);
 		Gui2Card(ref mdlCards.gcard);
 		OK_Button.Enabled = true;
 	}
@@ -251,8 +252,8 @@ public partial class frmEditCard : global::System.Windows.Forms.Form
 	{
 		c.Text = txtPrompt.Text;
 		c.Word = txtFocusWord.Text;
-		// A file picked in this session takes precedence over the image location that was loaded
-		// from the card.
+		// A file picked in this session, or the card's image when its file was not found, takes
+		// precedence over the image location that was loaded from the card.
 		if (Operators.CompareString(imagefile, "", false) != 0)
 		{
 			c.Image = imagefile;
@@ -305,6 +306,7 @@ public partial class frmEditCard : global::System.Windows.Forms.Form
 			{
 				picImageSmall.ImageLocation = "";
 				picImageBig.ImageLocation = "";
+				imagefile = c.Image;
 			}
 		}
 		txtDetails.Text = c.BackText;

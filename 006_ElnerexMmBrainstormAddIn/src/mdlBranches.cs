@@ -310,6 +310,11 @@ namespace Elnerex.MmBrainstormAddIn
                         {
                             text2 = text;
                         }
+                        // A self-closing element has no end-element node, so it is ended here.
+                        if (xmlTextReader.IsEmptyElement)
+                        {
+                            goto case XmlNodeType.EndElement;
+                        }
                         break;
                     case XmlNodeType.Text:
                         if (Operators.CompareString(text, "SetName", false) == 0)

@@ -364,7 +364,7 @@ namespace Elnerex.MmBrainstormAddIn
                 }
 
                 // Indices after the removed card have shifted down by one, so every map is
-                // rebuilt; deckindex ends at 0.
+                // rebuilt; deckindex ends at 0, or -1 when the deck is empty.
                 RebuildAll();
             }
 
@@ -493,9 +493,9 @@ namespace Elnerex.MmBrainstormAddIn
             CardSelect(currentcardtype, currentchallengetype);
             RebuildFavorites();
             RebuildRandomLookup();
-            // Set to 0 even when the deck is empty, so callers that check deckindex >= 0 can then
-            // index an empty list.
-            deckindex = 0;
+            // Set to 0 when the deck has cards and to -1 when it is empty, so callers that check
+            // deckindex >= 0 never index an empty list.
+            deckindex = deck.Count > 0 ? 0 : -1;
         }
 
         public static void DeckLoad(string filename)
@@ -687,6 +687,8 @@ namespace Elnerex.MmBrainstormAddIn
             Card tmpCard = default(Card);
             var filehandle = FileSystem.FreeFile();
             FileSystem.FileOpen(filehandle, filename, OpenMode.Input, OpenAccess.Default, OpenShare.Default, -1);
+            try
+            {
             var linecounter = 0;
             if (!FileSystem.EOF(filehandle))
                 strArray = Strings.Split(FileSystem.LineInput(filehandle), "\t", -1, CompareMethod.Binary);
@@ -722,8 +724,12 @@ namespace Elnerex.MmBrainstormAddIn
                 }
             }
 
-            FileSystem.FileClose(filehandle);
-            RebuildAll();
+            }
+            finally
+            {
+                FileSystem.FileClose(filehandle);
+                RebuildAll();
+            }
         }
 
         public static void DeckClear()

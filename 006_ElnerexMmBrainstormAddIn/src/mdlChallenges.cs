@@ -34,11 +34,14 @@ namespace Elnerex.MmBrainstormAddIn
         public static void ChallengesSet(string chlstr)
         {
             int num;
-            // A trailing line break makes one final empty entry, so get followed by set adds a
-            // blank challenge each time.
+            // A trailing line break makes one final empty entry, which is not added.
             string[] strArray = Strings.Split(chlstr, "\n", -1, CompareMethod.Binary);
             allchallenges.Clear();
             int num3 = checked(unchecked(strArray.Length) - 1);
+            if (Operators.CompareString(Strings.Right(chlstr, 1), "\n", false) == 0)
+            {
+                num3 = checked(num3 - 1);
+            }
             num = 0;
             while (num <= num3)
             {

@@ -15,9 +15,14 @@ namespace Elnerex.CheckUpdate.Client
         [DllImport("LoggerSecurity.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = true, CharSet = CharSet.Unicode)]
         public static extern void ServerProcessClientRequestStateLess([MarshalAs(UnmanagedType.LPArray, SizeConst = 88)] Byte[] clientChallenge, Byte[] obfclientChallResponse,
             [MarshalAs(UnmanagedType.LPArray, SizeConst = 144)]  Byte[] serverChallenge, [MarshalAs(UnmanagedType.LPStr)] StringBuilder orignalMessage);
-        [DllImport("LoggerSecurity.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = true, CharSet = CharSet.Unicode)]
-        public static extern void ServerProcessClientRequest([MarshalAs(UnmanagedType.LPArray, SizeConst = 88)] Byte[] clientChallenge, Byte[] obfclientChallResponse,
-            ref Byte[] serverChallenge, [MarshalAs(UnmanagedType.LPStr)] StringBuilder orignalMessage);
+        [DllImport("LoggerSecurity.dll", EntryPoint = "ServerProcessClientRequest", CallingConvention = CallingConvention.Cdecl, ExactSpelling = true, CharSet = CharSet.Unicode)]
+        private static extern void ServerProcessClientRequestNative([MarshalAs(UnmanagedType.LPArray, SizeConst = 88)] Byte[] clientChallenge, Byte[] obfclientChallResponse,
+            [In, Out] Byte[] serverChallenge, [MarshalAs(UnmanagedType.LPStr)] StringBuilder orignalMessage);
+        public static void ServerProcessClientRequest([MarshalAs(UnmanagedType.LPArray, SizeConst = 88)] Byte[] clientChallenge, Byte[] obfclientChallResponse,
+            ref Byte[] serverChallenge, [MarshalAs(UnmanagedType.LPStr)] StringBuilder orignalMessage)
+        {
+            ServerProcessClientRequestNative(clientChallenge, obfclientChallResponse, serverChallenge, orignalMessage);
+        }
 
         //Client side API's for Logger
         [DllImport("LoggerSecurity.dll", CallingConvention = CallingConvention.Cdecl, ExactSpelling = true, CharSet = CharSet.Unicode)]

@@ -442,6 +442,10 @@ namespace Elnerex.WebDAVFileExplorer
                             reslist = this.resource.List(pHyperlink, list);
                         }
                     }
+                    else
+                    {
+                        throw;
+                    }
                 }
                 for (Int32 i = 0; i < reslist.Length; i++)
                 {
@@ -645,6 +649,10 @@ namespace Elnerex.WebDAVFileExplorer
                         list = GetPropertyDefinition();
                         reslist = this.resource.List(parenthyperlink, list);
                     }
+                }
+                else
+                {
+                    throw;
                 }
             }
             // If nothing matches, the topic is left as it is; it is not deleted.

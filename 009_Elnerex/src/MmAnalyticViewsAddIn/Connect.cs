@@ -1571,8 +1571,8 @@ namespace Elnerex.MmAnalyticViewsAddIn
             this.ViewCommand5.VisibleInDynamicMenu = 5 < this.viewscount;
             this.ViewCommand6.VisibleInDynamicMenu = 6 < this.viewscount;
             this.ViewCommand7.VisibleInDynamicMenu = 7 < this.viewscount;
-            this.ViewCommand8.VisibleInDynamicMenu = 8 < this.views.Count();
-            this.ViewCommand9.VisibleInDynamicMenu = 9 < this.views.Count();
+            this.ViewCommand8.VisibleInDynamicMenu = 8 < this.viewscount;
+            this.ViewCommand9.VisibleInDynamicMenu = 9 < this.viewscount;
             this.ViewCommand10.VisibleInDynamicMenu = 10 < this.viewscount;
             this.ViewCommand11.VisibleInDynamicMenu = 11 < this.viewscount;
             this.ViewCommand12.VisibleInDynamicMenu = 12 < this.viewscount;
@@ -1636,8 +1636,8 @@ namespace Elnerex.MmAnalyticViewsAddIn
             this.AddCommand5.VisibleInDynamicMenu = 5 < this.viewscount;
             this.AddCommand6.VisibleInDynamicMenu = 6 < this.viewscount;
             this.AddCommand7.VisibleInDynamicMenu = 7 < this.viewscount;
-            this.AddCommand8.VisibleInDynamicMenu = 8 < this.views.Count();
-            this.AddCommand9.VisibleInDynamicMenu = 9 < this.views.Count();
+            this.AddCommand8.VisibleInDynamicMenu = 8 < this.viewscount;
+            this.AddCommand9.VisibleInDynamicMenu = 9 < this.viewscount;
             this.AddCommand10.VisibleInDynamicMenu = 10 < this.viewscount;
             this.AddCommand11.VisibleInDynamicMenu = 11 < this.viewscount;
             this.AddCommand12.VisibleInDynamicMenu = 12 < this.viewscount;

@@ -600,7 +600,7 @@ namespace Elnerex.MmAnalyticViewsAddIn
 		/// <summary>
 		/// Reading is not symmetric with writing. Colours come back as unpadded "r g b", for
 		/// example "255 128 0", which MASetAttr rejects because it is 9 characters, not 11.
-		/// Priority 4 reads back as "0".
+		/// Priority reads back as "0" to "4".
 		/// </summary>
 		public static string MAGetAttr(MATopic v_Topic, string attr, string value = "")
 		{
@@ -628,6 +628,10 @@ namespace Elnerex.MmAnalyticViewsAddIn
 					else if (v_Topic.Topic.Task.Priority == MmTaskPriority.mmTaskPriority3)
 					{
 						text = "3";
+					}
+					else if (v_Topic.Topic.Task.Priority == MmTaskPriority.mmTaskPriority4)
+					{
+						text = "4";
 					}
 					else if (v_Topic.Topic.Task.Priority == MmTaskPriority.mmTaskPriorityNone)
 					{

@@ -183,11 +183,11 @@ namespace Elnerex.MmAnalyticViewsAddIn
                         {
                             // Val reads the leading number and ignores culture, so "50.0" becomes
                             // 50 in any locale.
-                            t.x = Conversion.Val(text);
+                            t.x = Conversion.Val(text.Replace(",", "."));
                         }
                         if (Operators.CompareString(text2, "", false) != 0)
                         {
-                            t.y = Conversion.Val(text2);
+                            t.y = Conversion.Val(text2.Replace(",", "."));
                         }
                         // A missing status attribute comes back as an empty string and is treated
                         // as "notused".

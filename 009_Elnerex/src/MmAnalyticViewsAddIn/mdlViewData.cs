@@ -280,11 +280,12 @@ namespace Elnerex.MmAnalyticViewsAddIn
                 t.Topic = null;
                 return;
             }
+            tax.DeleteAll();
             tax.SetAttributeValue("analyticsname", allviews[saveindex].analyticsview);
             tax.SetAttributeValue("analyticsid", saveindex.ToString());
             tax.SetAttributeValue("analyticstype", mdlUtil.space2underline(allviews[saveindex].analyticstype));
-            // Empty optional fields are not written, so a previously saved value under that name
-            // stays on the topic.
+            // Empty optional fields are not written; the slot was cleared above, so no earlier
+            // value under that name stays on the topic.
             if (Operators.CompareString(mdlUtil.space2underline(allviews[saveindex].analyticssettings), "", false) != 0)
             {
                 tax.SetAttributeValue("analyticssettings", mdlUtil.space2underline(allviews[saveindex].analyticssettings));

@@ -97,13 +97,13 @@ namespace Elnerex.CaptureTool
                     // reads it from other threads, so it uses Interlocked.
                     Interlocked.Increment(ref m_sendItemsCounter);
 
-                    string captureType = capturePage.CaptureType.ToString().ToLower();
+                    string captureType = capturePage.CaptureType.ToString().ToLowerInvariant();
 
                     string captureMethod = capturePage.TopicAttachmentPath;
                     Utilities utils = new Utilities();
                     // An image attachment overrides the page's own capture type.
                     if (utils.IsImage(captureMethod))
-                        captureType = CaptureType.Image.ToString().ToLower();
+                        captureType = CaptureType.Image.ToString().ToLowerInvariant();
 
                     // just creates object, no REST call is made
                     CaptureItem captureItem = new CaptureItem(captureType, cSourceName, capturePage.TopicText, capturePage.TopicNotes, capturePage.TopicLink, Path.GetFileName(captureMethod));

@@ -57,7 +57,13 @@ namespace Elnerex.CaptureTool.Utils
       {
          var idx = GetUserIndex(name);
          if (idx >= 0)
+         {
             Users.RemoveAt(idx);
+            if (idx == ConnectedUserIndex)
+               ConnectedUserIndex = -1;
+            else if (idx < ConnectedUserIndex)
+               ConnectedUserIndex--;
+         }
       }
 
       internal void Clear()

@@ -23,11 +23,10 @@ namespace Elnerex.CaptureTool.Utils
             var root = string.Format(@"SOFTWARE\Elnerex\MindManager\{0}\Settings", version);
             using (RegistryKey baseKey = Registry.CurrentUser.OpenSubKey(root))
             {
-               // The machine-wide key is tried only when the per-user key exists but lacks the
+               // The machine-wide key is tried when the per-user key is missing or lacks the
                // value.
-               if (baseKey != null)
                {
-                  res = baseKey.GetValue(keyName);
+                  res = baseKey?.GetValue(keyName);
                   // if not found, try reading from HKEY_LOCAL_MACHINE:
                   if (res == null)
                   {

@@ -25,8 +25,8 @@ namespace Elnerex.MmHtmlViewer
             _openButton.Text = MmHtmlViewer.OpenButton;
             _openFolderButton.Text = MmHtmlViewer.OpenFolderButton;
             _closeButton.Text = MmHtmlViewer.CloseButton;
-            // The folder button is shown only when isOpenEnabled is true.
-            _openFolderButton.Visible = isOpenEnabled;
+            // The open button is shown only when isOpenEnabled is true.
+            _openButton.Visible = isOpenEnabled;
             _statusLabel.Text = MmHtmlViewer.ExportCompleted;
             Text = MmHtmlViewer.MessageBoxTitle;
 

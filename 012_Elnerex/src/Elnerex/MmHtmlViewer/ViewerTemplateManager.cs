@@ -138,9 +138,16 @@ namespace Elnerex.MmHtmlViewer
                     {
                         response.EnsureSuccessStatusCode();
                         using (var stream = await response.Content.ReadAsStreamAsync())
-                        using (var file = File.Open(destination, FileMode.Create))
                         {
-                            await stream.CopyToAsync(file);
+                            var temporary = destination + ".tmp";
+                            using (var file = File.Open(temporary, FileMode.Create))
+                            {
+                                await stream.CopyToAsync(file);
+                            }
+                            if (File.Exists(destination))
+                                File.Replace(temporary, destination, null);
+                            else
+                                File.Move(temporary, destination);
                             TemplatePath = destination;
                             return true;
                         }

@@ -103,7 +103,7 @@ namespace Elnerex
         /// </summary>
         [SuppressMessage("Microsoft.Naming", "CA1707:IdentifiersShouldNotContainUnderscores", Justification = "Native method is named CredUIPromptForCredentialsW.")]
         [SuppressMessage("Microsoft.Security", "CA2118:ReviewSuppressUnmanagedCodeSecurityUsage", Justification = "Suppression approved. Adding additional security demand.")]
-        [DllImport("credui", EntryPoint = "CredUIPromptForCredentials")]
+        [DllImport("credui", EntryPoint = "CredUIPromptForCredentials", CharSet = CharSet.Unicode)]
         public static extern CredUIReturnCodes CredUIPromptForCredentials(
                     ref CREDUI_INFO creditUR,
                     StringBuilder targetName,

@@ -193,7 +193,8 @@ namespace DatabaseLinker
                     if (column.DataType == typeof(TimeSpan))
                     {
                         DateTime value = Convert.ToDateTime(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(column.ColumnName));
-                        currentResults.Rows[0][column.ColumnName] = new TimeSpan(value.Hour, value.Minute, value.Second);
+                        values[count - 1] = new TimeSpan(value.Hour, value.Minute, value.Second);
+                        currentResults.Rows[0][column.ColumnName] = values[count - 1];
                     }
                     else
                     {

@@ -59,7 +59,8 @@ namespace DatabaseLinker
                     if(counter == __columns)
                         break;
                 }
-                visibleColumns = visibleColumns.Remove(visibleColumns.Length - 1);
+                if(visibleColumns.Length > 0)
+                    visibleColumns = visibleColumns.Remove(visibleColumns.Length - 1);
             }
             return visibleColumns;
         }
@@ -278,7 +279,7 @@ namespace DatabaseLinker
                     break;
             }
             if(counter < __columns)
-                columns = new DataColumn[counter];
+                Array.Resize(ref columns, counter);
 
             return columns;
         }
@@ -342,7 +343,7 @@ namespace DatabaseLinker
                 for(var row = 0;row < _results.DefaultView.Count; row++)
                 {
                     Topic topicChild = Check(topic, _results, row);
-                    var count = GetCount(_results, row);
+                    var count = GetCount(_results, _results.Rows.IndexOf(_results.DefaultView[row].Row));
 
                     if(topicChild != null)  
                     {

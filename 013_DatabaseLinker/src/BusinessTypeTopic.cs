@@ -49,7 +49,8 @@ namespace DatabaseLinker
             
             // Unregistering needs the strip type's Uri, so this runs before the strip type is
             // released and set to null below.
-            ControlStrips.UnregisterControlStrip(_controlStripType.Uri);
+            if (_controlStripType != null)
+                ControlStrips.UnregisterControlStrip(_controlStripType.Uri);
 
             Utility.Release(_control);
             Utility.Release(_controlStripType);

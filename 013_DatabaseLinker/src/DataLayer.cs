@@ -23,7 +23,7 @@ namespace DatabaseLinker
 
         /// <summary>
         /// Maps a column's CLR type to a DbType; TimeSpan is sent as DateTime. A type not in the
-        /// table yields null, and the cast then throws.
+        /// table is sent as Object.
         /// </summary>
         private static DbType GetDbType(Type currentType)
         {
@@ -44,7 +44,7 @@ namespace DatabaseLinker
                         {typeof(string), DbType.String },
                         {typeof(Guid), DbType.Guid }
                         };
-            return (DbType)hashtbl[currentType];
+            return hashtbl.ContainsKey(currentType) ? (DbType)hashtbl[currentType] : DbType.Object;
         }
 
         /// <summary>
@@ -489,8 +489,8 @@ namespace DatabaseLinker
                         }
 
                         //remove automatic Excel tables
-                        if (data.SchemaType.uri == "uri:elnerex.mindmanager.databaselinker.schemas.excel.2007" ||
-                            data.SchemaType.uri == "uri:elnerex.mindmanager.databaselinker.schemas.excel.97-2003")
+                        if (i >= 0 && (data.SchemaType.uri == "uri:elnerex.mindmanager.databaselinker.schemas.excel.2007" ||
+                            data.SchemaType.uri == "uri:elnerex.mindmanager.databaselinker.schemas.excel.97-2003"))
                         {            
                             string columnName = schema.DefaultView[i].Row[data.SchemaType[data.SchemaTypeName].columnMapping].ToString();
                             //if the table is a system table? or created from a cell reference or is an unknown Excel table

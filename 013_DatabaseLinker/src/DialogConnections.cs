@@ -221,8 +221,10 @@ namespace DatabaseLinker
             button_Verify.Enabled = !disable;
             button_testConnection.Enabled = !disable;
             textBox_ConnectionName.Enabled = !disable;
-            textBox_Username.Enabled = !disable;
-            textBox_Password.Enabled = !disable;
+            textBox_Username.Enabled = !disable && _schemaType.connectionString.Contains(DatabaseLinker.WildcardUsername);
+            textBox_Password.Enabled = !disable && _schemaType.connectionString.Contains(DatabaseLinker.WildcardPassword);
+            if (!disable)
+                ApplyUserRights();
         }
 
         private void ShowDatabases()
@@ -263,9 +265,9 @@ namespace DatabaseLinker
                 }
 
                 DisableControls(false);
-                // DisableControls(false) re-enables every control, so the database combo is then
-                // narrowed to enabled only when there is something to pick.
-                comboBox_Databases.Enabled = comboBox_Databases.Items.Count > 0;
+                // DisableControls(false) re-enables the controls the user rights allow, so the database
+                // combo is then narrowed to enabled only when there is something to pick.
+                comboBox_Databases.Enabled = comboBox_Databases.Enabled && comboBox_Databases.Items.Count > 0;
             }
         }
 

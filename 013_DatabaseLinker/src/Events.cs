@@ -102,9 +102,8 @@ namespace DatabaseLinker
             {
                 if (configMap.Document.Guid == document.Guid)
                 {
-                    // The connection is read from the active document's attributes, not from the
-                    // document being saved, so the two can differ when several maps are open.
-                    var connection = Connection.GetConnection(_application.ActiveDocument.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri));
+                    // The connection is read from the attributes of the document being saved.
+                    var connection = Connection.GetConnection(document.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri));
                     if (connection != null)
                     {
                         var configurationMapConnectionFile = Elnerex.Utility.UserDir + DatabaseLinker.FolderConnection + @"\" + connection.uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty) + DatabaseLinker.ExtensionConfigurationMap;

@@ -186,7 +186,7 @@ namespace Elnerex.IO.Grid.Excel
     internal static string BuildCustomCurrencyFormat(Elnerex.Data.CurrencyFormat format)
     {
       // US decimal separator is expected
-      string value = $"0.{new string('0', format.DecimalPaces)}";
+      string value = BuildCustomRealFormat(format.DecimalPaces);
       string positive = BuildCurrencyPositiveSectionFormat(format.PositiveRepresentation, format.Symbol, value);
       string negative = BuildCurrencyNegativeSectionFormat(format.NegativeRepresentation, format.Symbol, value);
 

@@ -302,8 +302,10 @@ namespace Elnerex.IO.Grid.Excel
                         case CellValueType.IsNumeric:
                             cellValue = (ExcelUtils.IsInteger(cell.DoubleValue) ? (object)cell.IntValue : (object)cell.DoubleValue);
                             break;
+                        default:
+                            cellValue = cell.Value;
+                            break;
                     }
-                    cellValue = cell.Value;
                 }
                 catch (Exception e)
                 {

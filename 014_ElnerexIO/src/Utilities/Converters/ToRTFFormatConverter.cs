@@ -83,6 +83,7 @@ namespace Elnerex.IO.Utilities.Converters
                         using (var ms = new System.IO.MemoryStream())
                         {
                             doc.Save(ms, SaveFormat.Mhtml);
+                            ms.Position = 0;
                             doc = new Document(ms);
                         }
                     }

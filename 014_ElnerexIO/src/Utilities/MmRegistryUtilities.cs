@@ -63,7 +63,11 @@ namespace Elnerex.IO.Utilities
             {
                 // The cast must match the stored registry kind (a DWORD reads as int). A mismatch
                 // throws and leaves defaultValue.
-                retual = (T) Registry.GetValue(MmRegistrySettingsLocation, keyName, retual);
+                var value = Registry.GetValue(MmRegistrySettingsLocation, keyName, retual);
+                if (value != null)
+                {
+                    retual = (T) value;
+                }
             }
             catch (Exception)
             {

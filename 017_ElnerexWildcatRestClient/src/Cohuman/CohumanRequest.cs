@@ -101,8 +101,8 @@ namespace Elnerex.Wildcat.RestClient.Cohuman
 		private string GetErrorType()
 		{
 			string errorType = null;
-			IEnumerable<string> cohumanTokenErrors = Response.Headers.GetValues("ERRORTYPE");
-			if (cohumanTokenErrors != null)
+			IEnumerable<string> cohumanTokenErrors;
+			if (Response.Headers.TryGetValues("ERRORTYPE", out cohumanTokenErrors) && cohumanTokenErrors != null)
 			{
 				IEnumerator<string> enumerator = cohumanTokenErrors.GetEnumerator();
 				if (enumerator.MoveNext())

@@ -106,11 +106,12 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
                 NotifyPropertyChanged("IssueTypes");
                 NotifyPropertyChanged("SelectedIssueTypeId");
                 
-                // With no project, the issue type list stays empty and IsLoading is never reset to
-                // false.
+                // With no project, the issue type list stays empty and IsLoading is reset to false.
                 if (string.IsNullOrEmpty(SelectedProjectId))
                 {
                     m_issueTypes = null;
+                    IsLoading = false;
+                    NotifyPropertyChanged("IsLoading");
                     return;
                 }
                 
@@ -162,16 +163,19 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
                         fieldMeta.Id == "assignee")
                         continue;
                     
-                    // User fields offer the project's assignable users; AddRange runs again each
-                    // time this type is picked, so the same users can appear more than once.
+                    // User fields offer the project's assignable users; the list is rebuilt each
+                    // time this type is picked.
                     if (fieldMeta.FieldType == "user")
+                    {
+                        fieldMeta.AllowedValues.Clear();
                         fieldMeta.AllowedValues.AddRange(Users);
+                    }
                     
                     if (fieldMeta.IsRequired && !fieldMeta.HasDefault)
                     {
-                        // The asterisk is written into the shared metadata object, so picking the
-                        // type again adds a second "*".
-                        fieldMeta.Name = "*" + fieldMeta.Name;
+                        // The asterisk is written into the shared metadata object only once.
+                        if (!fieldMeta.Name.StartsWith("*"))
+                            fieldMeta.Name = "*" + fieldMeta.Name;
                         IssueFields.Insert(insertIndex++, fieldMeta);
                     }
                     else
@@ -197,6 +201,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
             {
                 // get assignable users for the project (we don't want everyone in jira, some users have permissions for specific projects)
                 var jsonUsers = await m_jiraClient.GetUsersAsync(string.Empty, SelectedProjectId);
+                Users.Clear();
 
                 if (jsonUsers != null)
                 {

@@ -306,25 +306,26 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
             }
             else
             {
-                // The first branch already takes any JObject "value", so in practice the token
-                // tested below is topicField itself.
-                if (topicField.ContainsKey("value") && topicField["value"] is JObject)
+                // The first branch already takes any JObject "value", so here a plain "value" is
+                // the token tested below, or topicField itself when there is none.
+                JToken topicToken = topicField;
+                if (topicField.ContainsKey("value"))
                 {
-                    topicField = topicField["value"] as JObject;
+                    topicToken = topicField["value"];
                 }
 
-                if (topicField.Type == JTokenType.String)
+                if (topicToken.Type == JTokenType.String)
                 {
-                    var str = topicField.ToString();
+                    var str = topicToken.ToString();
                     field.Value = str;
                 }
-                else if (topicField.Type == JTokenType.Date)
+                else if (topicToken.Type == JTokenType.Date)
                 {
-                    field.SetValueAs<DateTime?>(topicField.ToObject<DateTime>());
+                    field.SetValueAs<DateTime?>(topicToken.ToObject<DateTime>());
                 }
-                else if (topicField.Type == JTokenType.Float)
+                else if (topicToken.Type == JTokenType.Float)
                 {
-                    field.SetValueAs<double?>(topicField.ToObject<double>());
+                    field.SetValueAs<double?>(topicToken.ToObject<double>());
                 }
             }
             return field;

@@ -682,7 +682,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
                     text += " AND ";
                 }
 
-                text += "assignee = " + SelectedUserId;
+                text += "assignee = " + (SelectedUserId == "currentUser()" ? SelectedUserId : "\"" + SelectedUserId.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"");
             }
 
             if (!string.IsNullOrEmpty(IssueText))

@@ -56,6 +56,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
         public void Logout()
         {
             IdToken = "";
+            _httpClient = null;
             // Writes an empty value rather than deleting the entry; ExchangeTokenAsync treats an
             // empty token as signed out.
             Registry.SetValue(MmRegistryUtilities.MmRegistrySettingsLocation, RegKeyName, "");
@@ -255,7 +256,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
 
         public Task<JToken> GetFieldOptionsAsync(JObject fieldIdentifier)
         {
-            return null;
+            return Task.FromResult<JToken>(null);
         }
 
         /// <summary>
@@ -315,8 +316,10 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
                 if(_httpClient == null)
                 { 
                     // The login dialog sets the token but does not build the client, so
-                    // _httpClient can still be null after a successful sign-in.
+                    // the client is built here once a sign-in has set a token.
                     ShowLoginUi();
+                    if (!string.IsNullOrEmpty(IdToken))
+                        InitHttpClient();
                 }
             }
             return _httpClient != null;

@@ -750,7 +750,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
                 RemoteBriefItem file = new RemoteBriefItem(fileIdOrUrl);
 
                 using (FileStream fileStream = new FileStream(
-                                                    path, FileMode.OpenOrCreate, FileAccess.Write,
+                                                    path, FileMode.Create, FileAccess.Write,
                                                     FileShare.Read, RemoteConstants.FileBufferSize, true))
                 {
                     // It seems box API will set content disposition only in the http response header.

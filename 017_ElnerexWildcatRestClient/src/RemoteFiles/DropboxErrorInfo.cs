@@ -401,7 +401,8 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
 			// HttpRequestException is also passed to FlattenException. It is only rewritten there
 			// when its inner chain holds a WebException or a DropboxException.
 			if (exceptionCode is DropboxException || exceptionCode is HttpRequestException || 
-				exceptionCode is WebException)
+				exceptionCode is WebException || exceptionCode is TimeoutException ||
+				exceptionCode is AggregateException)
 			{
 				exceptionCode = FlattenException((Exception)exceptionCode);
 			}
@@ -422,7 +423,8 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
 		private static string GetErrorCodeName(object exceptionCode)
 		{
 			if (exceptionCode is DropboxException || exceptionCode is HttpRequestException ||
-				exceptionCode is WebException)
+				exceptionCode is WebException || exceptionCode is TimeoutException ||
+				exceptionCode is AggregateException)
 			{
 				exceptionCode = FlattenException((Exception)exceptionCode);
 			}
@@ -434,7 +436,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
 			}
 			else
 			{
-				isEqual = exceptionCode.ToString();
+				isEqual = exceptionCode?.ToString() ?? string.Empty;
 			}
 
 			return isEqual;

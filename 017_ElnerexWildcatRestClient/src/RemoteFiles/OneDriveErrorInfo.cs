@@ -85,7 +85,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
                 else
                 {
                     // The message becomes the bare code string, so that passing the result to the
-                    // constructor later matches it against the code table by ToString.
+                    // constructor later matches it against the code table by its message.
                     actual = new Exception(serviceException.Error.Code);
                 }
             }
@@ -262,9 +262,8 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
 
             // assign info
             Type = type;
-            // This is computed outside the try block, so null input throws here when ToString is
-            // called.
-            Code = GetErrorCodeName(code);
+            // This is computed outside the try block. Null input gives an empty code.
+            Code = code == null ? string.Empty : GetErrorCodeName(code);
             Description = description;
         }
 
@@ -274,9 +273,8 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
         }
 
         /// <summary>
-        /// For anything that is not a ServiceException, ToString is compared case-insensitively.
-        /// For an Exception, ToString includes the type name and stack trace, so only the flattened
-        /// strings or enum values match in practice.
+        /// An MsalException is compared by its error code and any other Exception by its message.
+        /// Anything else is compared by ToString. All comparisons are case-insensitive.
         /// </summary>
         private static bool IsExceptionMatch(object exception, string code)
         {
@@ -284,6 +282,14 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
             if (exception is ServiceException)
             {
                 ret = ((ServiceException)exception).IsMatch(code);
+            }
+            else if (exception is MsalException)
+            {
+                ret = string.Equals(((MsalException)exception).ErrorCode, code, StringComparison.OrdinalIgnoreCase);
+            }
+            else if (exception is Exception)
+            {
+                ret = string.Equals(((Exception)exception).Message, code, StringComparison.OrdinalIgnoreCase);
             }
             else
             {

@@ -243,7 +243,7 @@ namespace Elnerex.Wildcat.RestClient
             {
                 foreach (RequestQueueManager queueManager in _queueManagers)
                 {
-                    requestsInProcess = queueManager.SendNextBatch(batchSize);
+                    requestsInProcess = queueManager.SendNextBatch(batchSize - requsetsSent);
                     requsetsSent += requestsInProcess;
 
                     if (requsetsSent >= batchSize)

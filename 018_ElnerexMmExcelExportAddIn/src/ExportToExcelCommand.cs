@@ -183,9 +183,9 @@ namespace Elnerex.MmExcelExportAddIn
                 {
                     childTopics.Add(childTopic);
                 }
-                // Floating topics are added only when _selection is null. An empty list excludes
-                // them even though the central topic is then the root.
-                if (parentTopic.IsCentralTopic && (_selection == null) && _exportSettings.IncludeFloatingTopics)
+                // Floating topics are added only when _selection is null or empty, that is when
+                // the central topic is the root.
+                if (parentTopic.IsCentralTopic && ((_selection == null) || (_selection.Count == 0)) && _exportSettings.IncludeFloatingTopics)
                 {
                     foreach (Topic childTopic in parentTopic.Document.get_FloatingTopics(false))
                     {

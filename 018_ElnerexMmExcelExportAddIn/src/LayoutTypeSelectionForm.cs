@@ -53,10 +53,11 @@ namespace Elnerex.MmExcelExportAddIn
             else
             {
                 taskInfoCheckBox.Visible = false;
-                // Setting Checked to false raises the handler, which also clears AddTaskInfo in
-                // the settings.
+                // AddTaskInfo is cleared directly, since setting Checked to false raises no
+                // event when the box is already unchecked.
                 taskInfoCheckBox.Enabled = false;
                 taskInfoCheckBox.Checked = false;
+                settings.AddTaskInfo = false;
             }
 
             this.ExpandDialog();

@@ -61,8 +61,8 @@ namespace MindManagerViewer
 
         /// <summary>
         /// The filter string returned here is what GetSaveFormat later compares against, so both
-        /// must use the same constants. OpenSubKey returns null when the key is missing, so
-        /// GetValue would throw here. Unlisted types give null.
+        /// must use the same constants. A missing version key reads as no version, which picks the
+        /// older filter. Unlisted types give null.
         /// </summary>
         public static string GetSaveDialogFilter(DocType fileType)
         {
@@ -72,7 +72,7 @@ namespace MindManagerViewer
             if (fileType == DocType.MSWordDocument)
             {
                 RegistryKey curVersionKey = Registry.LocalMachine.OpenSubKey(REG_WORD_CUR_VERSION);                
-                curVersionStr = curVersionKey.GetValue(string.Empty) as string;
+                curVersionStr = curVersionKey != null ? curVersionKey.GetValue(string.Empty) as string : null;
                 
                 // Ordinal-by-culture string comparison of ProgIDs: "Word.Application.12" sorts
                 // after ".11" and picks the newer filter, while ".10" and null sort before and
@@ -89,7 +89,7 @@ namespace MindManagerViewer
             else if (fileType == DocType.MSExcelDocument)
             {
                 RegistryKey curVersionKey = Registry.LocalMachine.OpenSubKey(REG_EXCEL_CUR_VERSION);
-                curVersionStr = curVersionKey.GetValue(string.Empty) as string;
+                curVersionStr = curVersionKey != null ? curVersionKey.GetValue(string.Empty) as string : null;
 
                 if (string.Compare(curVersionStr, EXCEL_11_VALUE) > 0)
                 {
@@ -103,7 +103,7 @@ namespace MindManagerViewer
             else if (fileType == DocType.MSPowerpointDocument)
             {
                 RegistryKey curVersionKey = Registry.LocalMachine.OpenSubKey(REG_POWERPOINT_CUR_VERSION);
-                curVersionStr = curVersionKey.GetValue(string.Empty) as string;
+                curVersionStr = curVersionKey != null ? curVersionKey.GetValue(string.Empty) as string : null;
 
                 if (string.Compare(curVersionStr, POWERPOINT_11_VALUE) > 0)
                 {
@@ -117,7 +117,7 @@ namespace MindManagerViewer
             else if (fileType == DocType.MSVisioDocument)
             {
                 RegistryKey curVersionKey = Registry.LocalMachine.OpenSubKey(REG_VISIO_CUR_VERSION);
-                curVersionStr = curVersionKey.GetValue(string.Empty) as string;
+                curVersionStr = curVersionKey != null ? curVersionKey.GetValue(string.Empty) as string : null;
 
                 // Visio has one filter whatever version is read.
                 saveFilter = Visio_Filter;
@@ -177,7 +177,7 @@ namespace MindManagerViewer
             {
                 // Excel and Visio ignore the filter index because each filter offered has only one
                 // entry.
-                save = 51;
+                save = string.Compare(filterString, Excel_2003_Filter) == 0 ? -4143 : 51;
             }
             else if (fileType == DocType.MSVisioDocument)
             {

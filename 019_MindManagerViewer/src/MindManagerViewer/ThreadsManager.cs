@@ -109,11 +109,10 @@ namespace MindManagerViewer
 		/// <param name="threadEnum">Thread to wait for</param>
 		public void JoinThread(ViewerThreads threadEnum)
 		{
-			// Only a thread whose state is exactly Running is waited for; a sleeping thread is not
-			// joined.
+			// Only a thread whose state is exactly Running or WaitSleepJoin is waited for.
 			Thread thread = GetThread(threadEnum);
 			// Wait for thread
-			if (thread != null && thread.ThreadState == System.Threading.ThreadState.Running)
+			if (thread != null && (thread.ThreadState == System.Threading.ThreadState.Running || thread.ThreadState == System.Threading.ThreadState.WaitSleepJoin))
 				thread.Join();
 
 		}
@@ -172,13 +171,13 @@ namespace MindManagerViewer
 
 
 		/// <summary>
-		/// Only a thread whose state is exactly Running is aborted and logged; waiting or unstarted
-		/// threads are left as they are.
+		/// Only a thread whose state is exactly Running or WaitSleepJoin is aborted and logged;
+		/// unstarted threads are left as they are.
 		/// </summary>
 		private void AbortThread(Thread thread, string threadName)
 		{ 
 			// Abort thread
-			if (thread != null && thread.ThreadState == System.Threading.ThreadState.Running)
+			if (thread != null && (thread.ThreadState == System.Threading.ThreadState.Running || thread.ThreadState == System.Threading.ThreadState.WaitSleepJoin))
 			{
 				thread.Abort();
 				Logger.Info($"{threadName} aborted.");

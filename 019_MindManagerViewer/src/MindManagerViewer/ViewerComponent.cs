@@ -1077,7 +1077,7 @@ namespace MindManagerViewer
 
                 if (_selectedTopic != null)
                 {
-                    Utility.Release(_activeDocument);
+                    Utility.Release(_selectedTopic);
                 }
 
                 /// obtain active document and selected topic
@@ -1268,7 +1268,7 @@ namespace MindManagerViewer
             /// clean current data
             if (_selectedTopic != null)
             {
-                Utility.Release(_activeDocument);
+                Utility.Release(_selectedTopic);
             }
 
             /// obtain new data

@@ -191,9 +191,10 @@ namespace Elnerex.MmExcel.AddIn
 				m_optionsManager = new AddInOptionsManager() { Logger = m_logger };
 
 				ApplicationRaw = application as MindManagerInterop.Application;
-				// The UI culture follows the host's language setting, overriding the system
-				// culture assigned to Resources just above.
+				// The UI culture and Resources follow the host's language setting, overriding the
+				// system culture assigned to Resources just above.
 				Thread.CurrentThread.CurrentUICulture = new CultureInfo(ApplicationRaw.MindManagerLanguage);
+				Elnerex.MmExcel.Properties.Resources.Culture = Thread.CurrentThread.CurrentUICulture;
 				this.Application = AddInLib.AddInLib.GetApplication(ApplicationRaw, m_logger, TempCollection, true);
 				FeedbackManager = this.Application.FeedbackManager;
 

@@ -136,7 +136,11 @@ namespace Elnerex.MmExcel.AddIn
 			if (FilesCache.TryGetValue(sourcePath, out localPath))
 			{
 				// Removes the directory of the cached copy along with the cache entry.
-				Directory.Delete(Path.GetDirectoryName(localPath), true);
+				var localDir = Path.GetDirectoryName(localPath);
+				if (Directory.Exists(localDir))
+				{
+					Directory.Delete(localDir, true);
+				}
 				FilesCache.Remove(sourcePath);
 			}
 		}

@@ -90,6 +90,7 @@ namespace Elnerex.MmExcel.Core.Commands
 			}
 			catch (OperationCanceledException)
 			{
+				res = false;
 				throw;
 			}
 			catch (Exception exc)
@@ -792,12 +793,15 @@ namespace Elnerex.MmExcel.Core.Commands
 					hyperLinkValue = fullHyperLinkValue;
 				}
 
-				// The Uri constructor throws on a value it can't parse. The note text is
-				// HTML-encoded before it is wrapped in the anchor.
-				var uri = new Uri(hyperLinkValue);
-				var noteText = WebUtility.HtmlEncode(res.PlainText);
-				var linkedText = $"<a href=\"{uri.AbsoluteUri}\">{noteText}</a>";
-				res.SetText(FormattedTextType.Html, linkedText);
+				// A value that can't be parsed as an absolute URI leaves the note as plain text. The
+				// note text is HTML-encoded before it is wrapped in the anchor.
+				Uri uri;
+				if (Uri.TryCreate(hyperLinkValue, UriKind.Absolute, out uri))
+				{
+					var noteText = WebUtility.HtmlEncode(res.PlainText);
+					var linkedText = $"<a href=\"{uri.AbsoluteUri}\">{noteText}</a>";
+					res.SetText(FormattedTextType.Html, linkedText);
+				}
 			}
 
 			return res;
@@ -983,7 +987,7 @@ namespace Elnerex.MmExcel.Core.Commands
 			// Depth-first: children are written before the node's own text and views. If a
 			// subtopic can't be created, the remaining siblings are skipped. The res result of a
 			// child's fill is the hasSubtopic value here, so a failed child stops its siblings
-			// too.
+			// too, and the node's own result turns false so the failure reaches the import.
 			foreach (var subNode in node.SubNodes)
 			{
 				var hasSubtopic = true;
@@ -999,6 +1003,7 @@ namespace Elnerex.MmExcel.Core.Commands
 
 				if (!hasSubtopic)
 				{
+					res = false;
 					break;
 				}
 			}

@@ -636,6 +636,19 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
         /// <param name="exportTask">Export async task.</param>
         private void EndExport(Task<Boolean> exportTask)
         {
+            // The field is cleared on the UI thread before any final status is shown, which marks
+            // for OnCancelCloseExport that no export is running.
+            CancellationTokenSource cancellationSource = null;
+            System.Action detachAction = () =>
+            {
+                cancellationSource = this.m_cancellationSource;
+                this.m_cancellationSource = null;
+            };
+            if (this.InvokeRequired == true)
+                this.Invoke(detachAction);
+            else
+                detachAction();
+
             // The finally block disposes the cancellation source on every path, including the
             // early return when no feedback manager is set. This runs on whichever thread
             // completed the task, because of ExecuteSynchronously.
@@ -722,9 +735,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ExportPages
             finally
             {
                 /// Destroy cancellation source.
-                this.m_cancellationSource?.Dispose();
-                // Clearing the field marks that no export is running, for OnCancelCloseExport.
-                this.m_cancellationSource = null;
+                cancellationSource?.Dispose();
             }
         }
 

@@ -346,8 +346,8 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
                 T moveControl = m_controls.ElementAtOrDefault(moveIndex);
                 T withControl = m_controls.ElementAtOrDefault(withIndex);
 
-                m_layoutPanel.SetRow(moveControl, withIndex);
-                m_layoutPanel.SetRow(withControl, moveIndex);
+                m_layoutPanel.SetRow(moveControl, StartRow + withIndex);
+                m_layoutPanel.SetRow(withControl, StartRow + moveIndex);
 
                 string text = withControl.Text;
                 withControl.Text = moveControl.Text;

@@ -176,7 +176,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages.Controls
                     ? Status.Canceled
                     : Status.Completed;
 
-            var operation = m_progressStatus == Status.Canceled || m_progressStatus == Status.Completed
+            var operation = m_progressStatus == Status.Canceled || m_progressStatus == Status.Faulted
                 ? FeedbackActions.Cancel
                 : FeedbackActions.Finish;
 

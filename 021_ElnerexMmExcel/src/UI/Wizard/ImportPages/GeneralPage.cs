@@ -513,7 +513,7 @@ namespace Elnerex.MmExcel.UI.Wizard.ImportPages
             var sheet = Settings.Reader?.Sheets?.ElementAtOrDefault(sheetIndex);
             if (sheet != null)
             {
-                var customRange = new GridCellRange(top, left, bottom, right);
+                var customRange = new GridCellRange(left, top, right, bottom);
                 // Rows and columns stay zero-based, so the last valid index is the count minus
                 // one.
                 var sheetRange = new GridCellRange(0, 0, sheet.ColumnsCount - 1, sheet.RowsCount - 1);

@@ -130,7 +130,7 @@ namespace Elnerex
         /// Buffers passed for user name and password must have capacity for the lengths given in
         /// maxUserName and maxPassword.
         /// </summary>
-        [DllImport("credui")]
+        [DllImport("credui", CharSet = CharSet.Unicode)]
         public static extern CredUIReturnCodes CredUIPromptForCredentials(ref CREDUI_INFO creditUR,
             StringBuilder targetName, IntPtr reserved1, int iError, StringBuilder userName,
             int maxUserName, StringBuilder password, int maxPassword,

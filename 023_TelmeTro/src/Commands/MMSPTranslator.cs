@@ -353,7 +353,7 @@ namespace TelmeTro.Commands
             {
               // A '#' marks the raw lookup form, for example "12;#Name". Only values in that form
               // are sent through GetFormattedValue.
-              if (spValue.IndexOf('#') >= 0)
+              if (spValue != null && spValue.IndexOf('#') >= 0)
                 spValue = col.GetFormattedValue(spValue);
             }
             customPropertyUpdated = true;

@@ -87,12 +87,23 @@ namespace TelmeTro.Commands
 		        // top-level topic.
 		        _spaiMapPart = (Topic) doc.Range(MmRange.mmRangeAllTopics).FindByGuid(_parentGuid);
 
-                // When the map part is missing, Execute returns without calling endExecution, so
-                // no finish or ExecutionFinished runs from here.
+                // When the map part is missing, Execute finishes here as Failed without calling
+                // endExecution, because wrapUpTopic needs the map part.
                 if (_spaiMapPart == null)
                 {
                     reportMessage("Unable to find SPAI Map Part!", ReporterMessageType.Warning);
                     updateMessage("getbump", "Finding map Part - Unsuccessful", true);
+                    _isExecuting = false;
+                    _result = CommandResult.Failed;
+                    if (_reportStartAndCompletion)
+                    {
+                        reportCommandCompletion(_result);
+                    }
+                    if (_useWaitCursor == true)
+                    {
+                        System.Windows.Forms.Application.UseWaitCursor = false;
+                    }
+                    fireExecutionFinished();
                     return;
                 }
 

@@ -571,7 +571,12 @@ namespace TelmeTro.Commands
          Topic spaiMapPartTopic = null;
 
          if (spaiMapPartTopic == null)
+         {
             UIMessaging.ShowEx(ex, TelmeTro.ErrMsg_RefreshingMapPartGeneral);
+            // Recorded without ending the command, so finishRefresh skips the deletions and the
+            // finisher still ends it after the map part is summarized.
+            handleError(TelmeTro.ErrMsg_RefreshingMapPartGeneral + details + ex.Message, _spContext, false, false);
+         }
          else
          {
             mapPartHeadingItemName = spaiMapPartTopic.Title.Text;

@@ -32,7 +32,7 @@ namespace TelmeTro.Commands
       protected bool _endOnChildError = false;
       /// <summary>
       /// When this is true in serial mode, finished children are disposed and removed, so the next
-      /// child is always the first entry.
+      /// child is the first entry not yet run.
       /// </summary>
       protected bool _disposeOnSerialEndExecution = true;
       protected bool _endOnChildCancel = true;
@@ -309,6 +309,10 @@ namespace TelmeTro.Commands
           });
           // This is set only after every child has been started.
           _allCommandsExecuted = true;
+          if (m_unfinishedCommand.Count == 0)
+          {
+            checkForEndExecution();
+          }
         }
         else
         {
@@ -321,7 +325,7 @@ namespace TelmeTro.Commands
 
       /// <summary>
       /// This returns an empty string when no command remains. With disposal on, finished commands
-      /// are removed, so the first entry is next. Otherwise the index advances: with 3 commands it
+      /// are removed, and the first entry whose result is still Unknown is next. Otherwise the index advances: with 3 commands it
       /// yields 0, 1, 2 and then 3, which is out of range and gives an empty key.
       /// </summary>
       protected string getNextCommandKey()
@@ -332,7 +336,8 @@ namespace TelmeTro.Commands
             {
                 if (_commands.Count > 0)
                 {
-                    nextCmdKey = _commands.ElementAt(0).Key;
+                    nextCmdKey = _commands.Where(kvp => kvp.Value.Result == CommandResult.Unknown)
+                        .Select(kvp => kvp.Key).FirstOrDefault() ?? string.Empty;
                 }
             }
             else

@@ -109,7 +109,7 @@ namespace TelmeTro.Commands
 
                 // A pending rename takes the display name from the successful test; the name is
                 // not updated on the next connection.
-                if (sc != null && sc.UpdateNameOnNextConnection)
+                if (sc != null && sc.UpdateNameOnNextConnection && _spSite.Cancelled == false && _spSite.Success == true)
                 {
                     AppSiteConnections.UpdateSiteNames(sc, _spSite.DisplayName, false);
                 }

@@ -21,7 +21,14 @@ namespace TelmeTro.Commands
         {
             // Setting SiteUrl replaces _spSite with a new Site built from the URL; an invalid URL
             // throws from the Uri constructor.
+            _logCmdNamd = "MEMRET";
+
             SiteUrl = siteUrl;
+
+            _spContext = new SharePointContext(_spSite);
+            _getMembersCompleteHandler = new BaseConnector.DraraVanSharePointCallback(_spSite_GetMembersCompleted);
+            _commandName = Utils.StringFormat(TelmeTro.Operation_RetrieveMembers, _spSite.DisplayName);
+            _operation = CommandErrors.SPOperation.GetMembers;
         }
 
         /// <summary>

@@ -176,9 +176,13 @@ namespace TelmeTro.Commands
                         }
                     };
                     _amalgam.TestConnectionsCompleted += testConnectionCompletedHandler;
-                    // Sites are connected under the app's main window. If no source has something
-                    // to read, nothing is started and the command does not end from here.
+                    // Sites are connected under the app's main window.
                     _amalgam.TestConnections(Utils.ParentWindow);
+                }
+                else
+                {
+                    // If no source has something to read, the command ends as failed.
+                    endExecution(CommandResult.Failed);
                 }
                 return true;
             }

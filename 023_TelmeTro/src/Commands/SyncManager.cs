@@ -285,7 +285,7 @@ namespace TelmeTro.Commands
         {
             try
             {
-                for (int i = 0; i < _commands.Count; i++)
+                for (int i = _commands.Count; i > 0; i--)
                 {
                     string thisKey = _commands.Keys.ElementAt(0);
                     ISPCommand command = _commands[thisKey];

@@ -185,8 +185,8 @@ namespace TelmeTro.Commands
             _spList = sender as DraraVan.Connectors.List;
             try
             {
-                // A failed read is reported but processing goes on. The item is still looked up in
-                // the cache and the topic processed, unless the command was cancelled.
+                // A failed read is reported and processing stops. The item is looked up in
+                // the cache and the topic processed only after a successful read, unless the command was cancelled.
                 if (_spList.Success == false)
                 {
                     this.handleError(CommandErrors.SPOperation.ReadList, CommandErrors.ErrorCode.Unknown,
@@ -194,7 +194,7 @@ namespace TelmeTro.Commands
                 }
                 // Cancellation is checked only after the read completes, so a cancel never
                 // interrupts a read that is already in progress.
-                if (_cancelled)
+                else if (_cancelled)
                 {
                     endExecution(CommandResult.Cancelled);
                 }

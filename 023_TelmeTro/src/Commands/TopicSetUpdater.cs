@@ -217,9 +217,11 @@ namespace TelmeTro.Commands
 
             finally
             {
-                // The caller releases parentTopic. This is why syncSPListItem and syncQueryItem
-                // never release a target that is the same topic.
-                Release(parentTopic);
+                // The caller releases parentTopic, unless it is the map part, which dispose
+                // releases. This is why syncSPListItem and syncQueryItem never release a target
+                // that is the same topic.
+                if (!ReferenceEquals(parentTopic, _spaiMapPart))
+                    Release(parentTopic);
             }
 
             return result;

@@ -120,7 +120,7 @@ namespace TelmeTro.Commands
                         return;
                     }
 
-                    TopicUpdater.UpdateTopicFromSP(
+                    bool updated = TopicUpdater.UpdateTopicFromSP(
                         itemTopic,
                         _spList,
                         _spItem,
@@ -132,7 +132,7 @@ namespace TelmeTro.Commands
                         handleItemError,
                         ref _errors);
 
-                    endExecution(CommandResult.Successful);
+                    endExecution(updated ? CommandResult.Successful : CommandResult.Failed);
 
                 }
                 catch (Exception exp)

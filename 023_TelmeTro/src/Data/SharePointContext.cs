@@ -289,13 +289,13 @@ namespace TelmeTro.Data
 	  SimpleTextBuilder text = new SimpleTextBuilder();
 
 	  text.addTextLine("SITEURLS:", 1);
-	  foreach (var item in AvailableSiteUrls)
+	  foreach (var item in AvailableSiteUrls ?? new List<string>())
 	  {
 		text.addTextLine(item, 1, 5);
 	  }
 
 	  text.addTextLine("LISTIDS:", 1);
-	  foreach (var item in SiteListViews)
+	  foreach (var item in SiteListViews ?? new List<SPSiteListView>())
 	  {
 		text.addTextLine(item.ListID, 1, 5);
 	  }
@@ -305,8 +305,8 @@ namespace TelmeTro.Data
 	  text.addTextLine("SiteURL: " + this._siteURL, 1);
 	  text.addTextLine("SiteID: " + this._siteID, 1);
 	  text.addTextLine("SiteIDTree: " + this._siteIDTree, 1);
-	  // Throws when no site list view is set, as after Clone or the site and search constructors.
-	  text.addTextLine("SiteListView: " + this._siteListView.SiteUrl + ":" + this._siteListView.ListID, 1);
+	  // Empty when no site list view is set, as after Clone or the site and search constructors.
+	  text.addTextLine("SiteListView: " + (this._siteListView != null ? this._siteListView.SiteUrl + ":" + this._siteListView.ListID : ""), 1);
 	  text.addTextLine("ListURL: " + this._listURL, 1);
 	  text.addTextLine("ListName: " + this._listName, 1);
 	  text.addTextLine("ItemID: " + this._itemID, 1);

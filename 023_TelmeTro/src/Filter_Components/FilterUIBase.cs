@@ -61,6 +61,7 @@ namespace TelmeTro.Filter_Components
         public new void Dispose()
         {
             dispose();
+            base.Dispose();
         }
         protected virtual void dispose()
         {

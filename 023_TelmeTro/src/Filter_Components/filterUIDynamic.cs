@@ -321,9 +321,9 @@ namespace TelmeTro.Filter_Components
                     numericInput.Text = onlyPredicate.Value;
                     break;
                 case SPUtils.GeneralDataType.Boolean:
-                    // Convert.ToBoolean accepts only "True"/"False" in any case; any other stored
-                    // text, such as "Yes", throws FormatException.
-                    if (Convert.ToBoolean(onlyPredicate.Value))
+                    // Stored text is "Yes"/"No"; "True"/"False" is also accepted in any case.
+                    if (string.Equals(onlyPredicate.Value, "Yes", StringComparison.OrdinalIgnoreCase) ||
+                        string.Equals(onlyPredicate.Value, "True", StringComparison.OrdinalIgnoreCase))
                         cboValue.Text = TelmeTro.Filter_YesNo_Yes;
                     else
                         cboValue.Text = TelmeTro.Filter_YesNo_No;

@@ -132,6 +132,7 @@ namespace TelmeTro
             // Each filter topic is released as soon as it has been obtained; the caller gets
             // nothing back.
             Elnerex.ComUtilities.Release(targetTopic);
+            targetTopic = null;
           }
         }
       }

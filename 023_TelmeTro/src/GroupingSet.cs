@@ -25,7 +25,7 @@ namespace TelmeTro
     }
 
     /// <summary>
-    /// Any existing file is deleted first so FileMode.CreateNew can succeed; the folder is created
+    /// When overwrite is set, any existing file is deleted first so FileMode.CreateNew can succeed; the folder is created
     /// when missing. Errors are handled, not rethrown.
     /// </summary>
     public void Save(string path, bool overwrite)
@@ -38,7 +38,7 @@ namespace TelmeTro
         {
           Directory.CreateDirectory(targetFolder.FullName);
         }
-        if (File.Exists(path))
+        if (overwrite && File.Exists(path))
         {
           File.Delete(path);
         }

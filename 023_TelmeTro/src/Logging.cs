@@ -251,10 +251,13 @@ namespace TelmeTro
                 if (sLogActive && sTextWriter != null)
                 {
                     StackTrace parentStackTrace = new StackTrace();
-                    // Frame 2 is the caller of the public EnteringMethod when called through the
-                    // no argument overload; a direct call with a message names the frame one level
-                    // further up.
-                    MethodBase methodBase = parentStackTrace.GetFrame(2).GetMethod();
+                    // Frame 1 is the method being entered on a direct call; when called through the
+                    // no argument overload, frame 1 is that overload and frame 2 is the method.
+                    MethodBase methodBase = parentStackTrace.GetFrame(1).GetMethod();
+                    if (methodBase.DeclaringType == typeof(Logging) && methodBase.Name == nameof(EnteringMethod))
+                    {
+                        methodBase = parentStackTrace.GetFrame(2).GetMethod();
+                    }
                     if (message.Length > 0)
                     {
                         Log(EnteringMethodPrefix + methodBase.DeclaringType.Name + "." + methodBase.Name + " [" + message + "]");

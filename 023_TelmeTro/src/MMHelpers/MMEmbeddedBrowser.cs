@@ -153,6 +153,7 @@ namespace TelmeTro.MMHelpers
                 if (_refreshGesture == RefreshGesture.BrowserClose)
                 {
                     updateQueryMapParts(_modifiedSiteUrls);
+                    _modifiedSiteUrls.Clear();
                 }
             }
             else if (_lastUrl.Contains(_editFormName) || _lastUrl.Contains(_newFormName))
@@ -181,9 +182,11 @@ namespace TelmeTro.MMHelpers
                     updateQueryMapParts(_modifiedSiteUrls);
                 }
 
-                // This also runs in BrowserClose mode, so sites recorded on an earlier form are
-                // dropped when the next form is left.
-                _modifiedSiteUrls.Clear(); //Clear the list since we are done updating.
+                // In BrowserClose mode the recorded sites are kept until the browser closes.
+                if (_refreshGesture == RefreshGesture.URLChanged)
+                {
+                    _modifiedSiteUrls.Clear(); //Clear the list since we are done updating.
+                }
             }
             _lastUrl = url;
         }

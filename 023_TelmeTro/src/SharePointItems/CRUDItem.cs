@@ -210,7 +210,7 @@ namespace TelmeTro.SharePointItems
                         update = true;
                     }
                     string percentComplete;
-                    if (_propertyValues.TryGetValue("Priority", out percentComplete))
+                    if (_propertyValues.TryGetValue("PercentComplete", out percentComplete))
                     {
                         var percent = Number.SPNumberToPercentComplete(percentComplete);
                         taskData.PercentComplete = percent;

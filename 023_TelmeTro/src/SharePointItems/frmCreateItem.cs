@@ -369,6 +369,8 @@ namespace TelmeTro.SharePointItems
                     SPListsRetriever listRetriever = _listRetrievers[SPUtils.GetSiteUriString(_selectedSite)];
                     // clear the current list of items
                     lstListItems.Items.Clear();
+                    _selectedList = null;
+                    btnOK.Enabled = false;
                     // only populate the list if there was success
                     if (listRetriever.Success)
                     {
@@ -648,7 +650,11 @@ namespace TelmeTro.SharePointItems
 
                     // if this list retriever already exists for this site use it, or else create it
                     if (_listRetrievers.ContainsKey(siteUriString))
+                    {
                         listRetriever = _listRetrievers[siteUriString];
+                        listRetriever.ExecutionFinished -= _listRetriever_ExecutionFinished;
+                        listRetriever.ExecutionFinished += new ExecutionFinishedEventHandler(_listRetriever_ExecutionFinished);
+                    }
                     else // create it
                     {
                         // create a new LIST retriever

@@ -262,6 +262,11 @@ namespace TelmeTro.SiteConnections
                 result = false;
             }
 
+            if (!result)
+            {
+                _isAuthenticating = false;
+            }
+
             return result;
         }
 

@@ -182,7 +182,6 @@ namespace TelmeTro.SiteConnections
                         // Cancel.
                         bool siteConnectionQueued = updateSiteConnection(_siteConnection, siteName, siteURL, chkTryWindowsCredentials.Checked, isNewConnection);
                      
-                        DialogResult = DialogResult.OK;
 
                         // When authentication is queued, the form stays open but disabled. The
                         // AuthenticationFinished handler closes it later. Closing here would
@@ -193,6 +192,7 @@ namespace TelmeTro.SiteConnections
                         }
                         else 
                         {
+                            DialogResult = DialogResult.OK;
                             Close();
                         }
 
@@ -285,7 +285,12 @@ namespace TelmeTro.SiteConnections
                 // The handler unsubscribes itself on first call, so repeated saves do not stack
                 // handlers.
                 siteConnection.AuthenticationFinished += siteConnection_AuthenticationFinished;
-                siteConnection.Authenticate(_siteConnections, false);
+                // When no sign-in starts, no callback will close the dialog, so it closes now.
+                if (!siteConnection.Authenticate(_siteConnections, false))
+                {
+                    siteConnection.AuthenticationFinished -= siteConnection_AuthenticationFinished;
+                    queueNextConnection = false;
+                }
             }
 
             //save the site connection
@@ -306,6 +311,7 @@ namespace TelmeTro.SiteConnections
             Action siteConnectionQueued = delegate
             {
                 Enabled = true;
+                DialogResult = DialogResult.OK;
                 Close();
             };
             //We need to ensure we're on the correct thread

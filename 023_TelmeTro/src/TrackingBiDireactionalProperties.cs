@@ -216,9 +216,19 @@ namespace TelmeTro
                             }
                             else
                             {
-                                // The entry keeps its Uri, but its Value is set back to this
-                                // snapshot's original value.
-                                changedPropInfo.Value = origPropInfo.Value;
+                                // This instance's entry with the same Uri takes the latest value,
+                                // or the latest change is added when there is no such entry.
+                                CustomPropertyInfo existingPropInfo =
+                                    ChangedCustomProperties.FirstOrDefault(item => item.Uri == changedPropInfo.Uri);
+
+                                if (existingPropInfo != null)
+                                {
+                                    existingPropInfo.Value = changedPropInfo.Value;
+                                }
+                                else
+                                {
+                                    ChangedCustomProperties.Add(changedPropInfo);
+                                }
                             }
                         }
                     });

@@ -28,6 +28,7 @@ namespace TelmeTro.UI_Components
             }
             set
             {
+                ClearValues();
                 SetKeywordValues(value);
             }
         }

@@ -138,7 +138,7 @@ namespace TelmeTro.UI_Components
             set
             {
                 if (!_listRetrievalIncomplete)
-                    _listRetrievalIncomplete = !_siteConnections.UrlsMatch(value);
+                    _listRetrievalIncomplete = _siteConnections == null || !_siteConnections.UrlsMatch(value);
 
                 _siteConnections = value;
             }
@@ -304,7 +304,11 @@ namespace TelmeTro.UI_Components
                             // A cancelled or failed retriever is dropped so that the next step
                             // starts a fresh one for the same URL.
                             if (_listsRetrievers[siteConnection.SiteUrl].Cancelled || !_listsRetrievers[siteConnection.SiteUrl].Success)
+                            {
+                                _listsRetrievers[siteConnection.SiteUrl].ExecutionFinished -= new ExecutionFinishedEventHandler(_listRetriever_ExecutionFinished);
+                                _listsRetrievers[siteConnection.SiteUrl].Dispose();
                                 _listsRetrievers.Remove(siteConnection.SiteUrl);
+                            }
                         }
 
                         if (!_listsRetrievers.ContainsKey(siteConnection.SiteUrl))

@@ -202,9 +202,9 @@ namespace TelmeTro.UI_Components
         #region private methods
         public void LoadLogFile(string logFilePath)
         {
+            System.IO.TextReader tr = null;
             try
             {
-                System.IO.TextReader tr;
                 tr = new System.IO.StreamReader(logFilePath);
                 string ln = string.Empty;
                 // ReadLine returns null at end of file, which ends the loop; the Decode result is
@@ -223,6 +223,13 @@ namespace TelmeTro.UI_Components
                 // Any failure, including a parse error on one line, stops loading at that point;
                 // lines already read stay in the tree.
                 Logging.LogException(ex);
+            }
+            finally
+            {
+                if (tr != null)
+                {
+                    tr.Dispose();
+                }
             }
         }
 

@@ -104,6 +104,7 @@ namespace TelmeTro.Utilities
                 {
                     // Cancel any pending work
                     CancelWork();
+                    _successful = true;
 
                     // The worker instance itself is passed as the argument, so doWork can read it
                     // from e.Argument.
@@ -118,6 +119,7 @@ namespace TelmeTro.Utilities
             }
             else
             {
+                _successful = true;
                 doWorkNonBackGround();
                 return (true);
             }
@@ -177,15 +179,17 @@ namespace TelmeTro.Utilities
             {
                 BackgroundWorker worker = sender as BackgroundWorker;
                 doWork(worker, e);
-                // The event is set only after doWork returns normally. An exception goes straight
-                // to handleError without setting it.
-                m_completedEvent.Set();
             }
             catch (Exception ex)
             {
                 // In background mode this runs on the worker thread, so logging and the error
                 // message are raised from that thread.
                 handleError(ex);
+            }
+            finally
+            {
+                // The event is set once doWork ends, whether it returns normally or throws.
+                m_completedEvent.Set();
             }
         }
 

@@ -347,7 +347,7 @@ namespace TelmeTro
 			string strippedS = String.Empty;
 
 			// Concatenates the matches together
-			foreach (Match m in Regex.Matches(s, "(.[0-9])"))
+			foreach (Match m in Regex.Matches(s, "([0-9])"))
 			{
 				strippedS += m.ToString();
 			}

@@ -9,8 +9,7 @@ namespace TelmeTro.Wizards
     {
         #region member variables
         /// <summary>
-        /// Holds the stage manager passed to initialize; it stays null until then, so dispose fails
-        /// with a null reference if Initialize was never called.
+        /// Holds the stage manager passed to initialize; it stays null until then.
         /// </summary>
         protected BaseStageManager _wizardStageManager = null;
         #endregion
@@ -94,6 +93,7 @@ namespace TelmeTro.Wizards
         public void Dispose()
         {
             dispose();
+            base.Dispose();
         }
         /// <summary>
         /// Calling Dispose twice runs this twice, and the stage manager's Dispose is called each
@@ -101,7 +101,10 @@ namespace TelmeTro.Wizards
         /// </summary>
         protected virtual void dispose()
         {
-            _wizardStageManager.Dispose();
+            if (_wizardStageManager != null)
+            {
+                _wizardStageManager.Dispose();
+            }
         }
     }
 }

@@ -70,9 +70,10 @@ namespace TelmeTro.Wizards.Stages {
             this.filterDescription.TextValChanged += filterDescription_TextValChanged;
             addFilterControl(this.filterDescription);
 
-            // The date filter has no text-change hook, so changing only the date does not
-            // recompute FilterDefined until another text filter fires.
+            // The date filter has no text-change hook, so FilterDefined is recomputed when the
+            // date control is validated on losing focus.
             this.filterDateTaken.SharePointField = SPUtils.SPColumnName.ImageCreateDate;
+            this.filterDateTaken.Validated += (sender, e) => checkForFilter();
             addFilterControl(this.filterDateTaken);
 
             this.filterKeywords.TextValChanged += filterIncludeKeywords_TextValChanged;

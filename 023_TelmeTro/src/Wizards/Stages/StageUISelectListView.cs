@@ -34,6 +34,12 @@ namespace TelmeTro.Wizards.Stages
                 ret = false;
                 Logging.LogException(e, "Error cleaning up the Select List View stage.");
             }
+            if (components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(true);
+            GC.SuppressFinalize(this);
             return ret;
         }
         protected override void modelToUI()
@@ -64,9 +70,11 @@ namespace TelmeTro.Wizards.Stages
         }
         protected override void Dispose(bool disposing)
         {
-            // The browser is disposed on every call, including finalizer calls where disposing is
-            // false.
-            spListViewBrowser1.Dispose();
+            // The browser is disposed only when disposing is true, never from the finalizer.
+            if (disposing)
+            {
+                spListViewBrowser1.Dispose();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -53,8 +53,11 @@ namespace TelmeTro
 
 		public bool Save()
 		{
-			string path = getFilePath();
-			return Save(path);
+			if (Utils.IsBlank(_currentFilePath))
+			{
+				_currentFilePath = getFilePath();
+			}
+			return Save(_currentFilePath);
 		}
 
 		public bool Save(string path)
@@ -390,6 +393,7 @@ namespace TelmeTro
 		private string _filePath = "";
 		private bool _saveOnEveryUpdate;
 		private int _maxLogFilesToCreate = 5;
+		private string _currentFilePath = "";
 		#endregion
 	}
 }

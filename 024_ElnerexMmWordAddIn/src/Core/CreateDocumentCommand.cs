@@ -277,6 +277,10 @@ namespace Elnerex.MmWordAddIn.Core
                }
             }
          }
+         catch (OperationCanceledException)
+         {
+            throw;
+         }
          catch (Exception ex)
          {
             res = false;

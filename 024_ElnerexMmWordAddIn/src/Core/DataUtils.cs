@@ -481,7 +481,7 @@ namespace Elnerex.MmWordAddIn.Core
                         {
                             using (var iconGroup = map.GetIconsGroup(icon.GroupId))
                             {
-                                var exportDataItem = new ExportDataItem(ExportDataItemType.Icon, iconGroup.Group.Name, iconGroup.Group.Id);
+                                var exportDataItem = new ExportDataItem(ExportDataItemType.Icon, iconGroup?.Group.Name ?? string.Empty, iconGroup?.Group.Id ?? icon.GroupId);
                                 var itemValue = new DataValueProperty(exportDataItem, new List<Elnerex.AddInLibrary.Data.TopicData.Icon> { icon });
                                 res.Add(itemValue);
                             }
@@ -519,9 +519,18 @@ namespace Elnerex.MmWordAddIn.Core
                             // the name and id below fall back on their own.
                             using (var tmpMapGroup = GetTagGroup(map, tag.GroupId, true))
                             {
-                                var exportDataItem = new ExportDataItem(ExportDataItemType.Tag, tmpMapGroup?.Group.Name ?? string.Empty, tmpMapGroup?.Group.Id ?? tag.GroupId);
-                                var tagValues = new List<string> { tag.Name };
-                                returnVal.Add(new DataValueProperty(exportDataItem, tagValues));
+                                var itemGroupId = tmpMapGroup?.Group.Id ?? tag.GroupId;
+                                var existingTags = returnVal.FirstOrDefault(kvp => kvp.DataItem.Id == itemGroupId)?.Value as List<string>;
+                                if (existingTags != null)
+                                {
+                                    existingTags.Add(tag.Name);
+                                }
+                                else
+                                {
+                                    var exportDataItem = new ExportDataItem(ExportDataItemType.Tag, tmpMapGroup?.Group.Name ?? string.Empty, itemGroupId);
+                                    var tagValues = new List<string> { tag.Name };
+                                    returnVal.Add(new DataValueProperty(exportDataItem, tagValues));
+                                }
                             }
                         }
                     }

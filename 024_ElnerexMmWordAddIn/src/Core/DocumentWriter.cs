@@ -128,9 +128,9 @@ namespace Elnerex.MmWordAddIn.Core
                 // nodes are left at zero indent.
                 var isNecessaryAdjustIndent = originIndent > 0.0 && sourcePara != null && destPara != null
                     && destPara.ParentNode == sourcePara.ParentNode;
-                // The walk starts either at the source paragraph or at the node just before it. It
-                // moves forward through siblings and adjusts only paragraphs and tables.
-                for (var node = lastNode == sourcePara.PreviousSibling ? sourcePara : sourcePara.PreviousSibling;
+                // The walk starts either at the source paragraph or at the first node inserted
+                // before it. It moves forward through siblings and adjusts only paragraphs and tables.
+                for (var node = lastNode == sourcePara.PreviousSibling ? sourcePara : (lastNode?.NextSibling ?? sourcePara.ParentNode.FirstChild);
                     node != null && isNecessaryAdjustIndent; node = node.NextSibling)
                 {
                     switch (node.NodeType)
@@ -269,7 +269,6 @@ namespace Elnerex.MmWordAddIn.Core
                             Compliance = AsposeWord.Saving.OoxmlCompliance.Iso29500_2008_Transitional
                         };
                         break;
-                    case AsposeWord.SaveFormat.HtmlFixed:
                     case AsposeWord.SaveFormat.Html:
                         saveOptions = new AsposeWord.Saving.HtmlSaveOptions(format)
                         {
@@ -277,6 +276,7 @@ namespace Elnerex.MmWordAddIn.Core
                              Encoding = Encoding.UTF8
                         };
                         break;
+                    case AsposeWord.SaveFormat.HtmlFixed:
                     case AsposeWord.SaveFormat.FlatOpc:
                     case AsposeWord.SaveFormat.FlatOpcMacroEnabled:
                     case AsposeWord.SaveFormat.FlatOpcTemplate:

@@ -89,7 +89,7 @@ namespace Elnerex.MmWordAddIn.Core.Printers
 			}
 			// Reached only when no exception occurs. On an exception the form's result is not set
 			// here, so ExecutePrint reports failure unless the form sets it elsewhere.
-			m_progressForm.DialogResult = DialogResult.OK;
+			m_progressForm.DialogResult = isPrintSucceeded ? DialogResult.OK : DialogResult.Abort;
 			m_progressForm.Close();
 			return isPrintSucceeded;
 		}

@@ -834,9 +834,11 @@ namespace Elnerex.MmWordAddIn.Core
                     builder.Append($"{kvp.Value}{listSeparator} {(int)kvp.Key}{listSeparator} ");
                 });
                 // Trims the trailing separator and the space after the last level number, on the
-                // assumption that the separator is one character; with an empty list this removes
-                // the opening quote and one more character instead.
-                builder.Remove(builder.Length - 2, 2);
+                // assumption that the separator is one character; an empty list is left as is.
+                if (list.Count > 0)
+                {
+                    builder.Remove(builder.Length - 2, 2);
+                }
                 builder.Append('"');
                 // The \t switch lists custom style names paired with TOC levels, e.g. "MM Topic 1,
                 // 1, MM Topic 2, 2" when the culture list separator is a comma; \z hides tab

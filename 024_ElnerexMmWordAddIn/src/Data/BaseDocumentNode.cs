@@ -108,7 +108,24 @@ namespace Elnerex.MmWordAddIn.Data {
                     } catch {}
                 });                
             }
-            doc.FirstSection.Body.AppendChild(node1);
+            // Row, cell, run and shape nodes cannot sit directly in the body, so they are wrapped
+            // in the block-level containers they need.
+            Node block = node1;
+            if (block is Aspose.Words.Tables.Cell) {
+                Aspose.Words.Tables.Row wrapRow = new Aspose.Words.Tables.Row(doc);
+                wrapRow.AppendChild(block);
+                block = wrapRow;
+            }
+            if (block is Aspose.Words.Tables.Row) {
+                Aspose.Words.Tables.Table wrapTable = new Aspose.Words.Tables.Table(doc);
+                wrapTable.AppendChild(block);
+                block = wrapTable;
+            } else if (block is Run || block is Aspose.Words.Drawing.Shape) {
+                Aspose.Words.Paragraph wrapParagraph = new Aspose.Words.Paragraph(doc);
+                wrapParagraph.AppendChild(block);
+                block = wrapParagraph;
+            }
+            doc.FirstSection.Body.AppendChild(block);
             if (hasSequences) {
                 // The HTML round trip runs only when the copy holds SEQ fields and no image
                 // shapes. root cannot be null here because hasSequences is set only inside the

@@ -130,6 +130,7 @@ namespace Elnerex.MmWordAddIn.UI.Print
           Resources.PrintOutline_DefaultFormat, string.Empty));
       }
 
+      this.m_templatesNames.Sort((a, b) => string.Compare(a.Item1, b.Item1, StringComparison.CurrentCulture));
       this.m_formatCombo.DataSource = this.m_templatesNames;
       this.m_formatCombo.DisplayMember = "Item1";
       this.m_formatCombo.ValueMember = "Item2";
@@ -680,7 +681,7 @@ namespace Elnerex.MmWordAddIn.UI.Print
       this.m_formatCombo.Margin = new System.Windows.Forms.Padding(7, 3, 7, 3);
       this.m_formatCombo.Name = "m_formatCombo";
       this.m_formatCombo.Size = new System.Drawing.Size(307, 24);
-      this.m_formatCombo.Sorted = true;
+      this.m_formatCombo.Sorted = false;
       this.m_formatCombo.TabIndex = 11;
       // 
       // m_contentPanel

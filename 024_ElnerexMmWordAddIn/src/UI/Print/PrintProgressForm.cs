@@ -57,7 +57,8 @@ namespace Elnerex.MmWordAddIn.UI.Print
             Task.Run(() =>
             {
                 return m_printExecutor.RunPrintAsync(Thread.CurrentThread.CurrentCulture, PrintSettings);
-            });
+            }).ContinueWith(t => FinishExportProgress(false, t.Exception.GetBaseException().Message),
+                TaskContinuationOptions.OnlyOnFaulted);
             base.OnLoad(e);
             }
         #endregion

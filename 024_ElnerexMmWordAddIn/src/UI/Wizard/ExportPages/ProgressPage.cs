@@ -474,10 +474,10 @@ namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages {
           bool isSucceeded = exportTask.Result;
           this.Settings.IsCanceled = false;
           this.Settings.IsSucceeded = isSucceeded;
-          // If OnExportProgressEnd already set Completed or Faulted, the command's own end message
-          // is kept. Calling again would replace the label with the default resource text, because
-          // the label is set before the status-change check.
-          if ((this.m_exportStatus != ExportStatus.Completed) && (this.m_exportStatus != ExportStatus.Faulted)) {
+          // If OnExportProgressEnd already set the status matching the result, the command's own end
+          // message is kept. Calling again would replace the label with the default resource text,
+          // because the label is set before the status-change check.
+          if (this.m_exportStatus != (isSucceeded ? ExportStatus.Completed : ExportStatus.Faulted)) {
             this.UpdateExportStatus(isSucceeded ? ExportStatus.Completed : ExportStatus.Faulted);
           } //if
         } //if

@@ -393,6 +393,7 @@ namespace Elnerex.MmWordAddIn.UI.Wizard.ExportPages
             if (!m_isDefaultStylesLoaded || !String.IsNullOrEmpty(m_templateFilePath))
             {
                 m_styleList = m_defaultStyleList;
+                m_templateFilePath = String.Empty;
                 SetNewStyleList();
                 m_isDefaultStylesLoaded = true;
                 (ParentForm as ExportWizard)?.TemplateChanged?.Invoke(m_templateFilePath, null);

@@ -53,9 +53,9 @@ namespace DraraVan.Columns
         #endregion //Public properties
         #region Constructor(s)
 
-        public Choice(string name) : base(name, cDefaultType) { }//end of constructor
+        public Choice(string name) : base(name, cDefaultType) { Choices = new List<string>(); }//end of constructor
         /// <summary>
-        /// Only the XmlNode constructor creates Choices; the name-only constructor leaves it null.
+        /// Both constructors create Choices; this one fills it from the XML node.
         /// FillInChoice matches "true" in any case.
         /// </summary>
         public Choice(XmlNode column) : base(column)

@@ -531,10 +531,9 @@ namespace DraraVan.Connectors
                     // DisplayName and the key belong to the merged schema entry.
                     Choice newChoice = new Choice(pair.Key);
                     newChoice.DisplayName = pair.Value.DisplayName;
-                    // The merged column holds the same Choices collection as the incoming list's
-                    // column, so options added to the merged column later also appear in that
-                    // list's schema.
-                    newChoice.Choices = (pair.Value as Choice).Choices;
+                    // The merged column holds its own copy of the incoming list's options, so
+                    // options added to the merged column later stay out of that list's schema.
+                    newChoice.Choices = new List<string>((pair.Value as Choice).Choices);
                     mSchema[pair.Key] = newChoice;
                 }
                 else // column is unique and not a choice

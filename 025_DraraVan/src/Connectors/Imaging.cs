@@ -277,7 +277,7 @@ namespace DraraVan.Connectors {
             List<string> fileNames = new List<string>();
 
             foreach (Item item in folder.SubItems) {
-                if (!item.CanContainSubItems) {
+                if (!item.CanContainSubItems && passFilters(item.FileName)) {
                     fileNames.Add(item.FileName);
                 }
             }
@@ -359,7 +359,12 @@ namespace DraraVan.Connectors {
                 }
                 else {
                     // An empty folder ends the run only when nothing is queued; otherwise the
-                    // chain stops here without a completion event.
+                    // next queued folder is started directly.
+                    if (_folders.Count > 0) {
+                        Item next = _folders[0];
+                        _folders.RemoveAt(0);
+                        return download(next);
+                    }
                     if ((_folders.Count == 0) && (DownloadCompleted != null)) {
                         DownloadCompleted(this);
                     }

@@ -301,13 +301,13 @@ namespace DraraVan.Connectors
         {
             base.build(node);
 
-            // This reads the form written by toXml: the flags are on this element, and the row
+            // This reads the form written by toXml: the flags are on the child element, and the row
             // attributes are on the grandchild. When there is no child, the flags are left
             // untouched.
             XmlNode n = node.FirstChild;    // z:row or z:data
             if (n != null)
             {
-                XmlAttributeCollection ac = node.Attributes;
+                XmlAttributeCollection ac = n.Attributes;
 
                 XmlNode cssc = ac.GetNamedItem(cCanContainSubItems);
                 // The flag must be exactly "True" as written by bool.ToString. Any other spelling
@@ -1040,8 +1040,7 @@ namespace DraraVan.Connectors
                 sb.AppendFormat("<Batch OnError=\"Continue\" PreCalc=\"TRUE\" ListVersion=\"0\" ViewName=\"{0}\">", viewID);
             }
             sb.AppendFormat("<Method ID=\"{0}\" Cmd=\"{1}\">", counter.ToString(), method);
-            // Values are inserted without XML escaping, so a '<' or '&' in a value changes the
-            // package.
+            // The ID is inserted without XML escaping; column values are escaped in addColumn.
             sb.AppendFormat("<Field Name=\"{0}\">{1}</Field>", cID, id);
         }
 
@@ -1082,7 +1081,7 @@ namespace DraraVan.Connectors
             // formatted differently are still sent.
             if (existingValue != newValue)
             {
-                sb.AppendFormat("<Field Name=\"{0}\">{1}</Field>", bc.Name, newValue);
+                sb.AppendFormat("<Field Name=\"{0}\">{1}</Field>", bc.Name, System.Security.SecurityElement.Escape(newValue));
 
                 return true;
             }
@@ -1132,10 +1131,11 @@ namespace DraraVan.Connectors
 
             List<XmlNode> nodes = getRows(n);
 
+            mSubItems.Clear();
             foreach (XmlNode node in nodes)
             {
-                // Sub-entries share this entry's container, not this entry. Repeated reads append
-                // to SubItems without clearing it.
+                // Sub-entries share this entry's container, not this entry. Each read replaces
+                // the earlier contents of SubItems.
                 Item item = new Item(mActivityReporter, mContainer, node);
                 mSubItems.Add(item);
             }
@@ -1189,7 +1189,10 @@ namespace DraraVan.Connectors
             {
                 parseUpdateListItemsResult(e.Result);
 
-                (mContainer as List).EnsureItem(this);
+                if (mContainer is List)
+                {
+                    (mContainer as List).EnsureItem(this);
+                }
             }
             catch (Exception ex)
             {
@@ -1201,8 +1204,7 @@ namespace DraraVan.Connectors
                 }
             }
 
-            // The event is also raised after failure, including when the container is not a List
-            // and the cast gives null.
+            // The event is also raised after failure.
             if (UpdateItemCompleted != null)
             {
                 UpdateItemCompleted(this);
@@ -1216,9 +1218,8 @@ namespace DraraVan.Connectors
             string path = FileReference;
             if ((path != null) && (path.Length > 0))
             {
-                // Any non-empty file reference produces this fixed folder text, not the entry's
-                // own path.
-                folder = "<Folder>Shared Documents/A Folder</Folder>";
+                // Any non-empty file reference is used as the folder to read.
+                folder = "<Folder>" + path + "</Folder>";
             }
 
             return generateNode("QueryOptions", folder);

@@ -274,6 +274,7 @@ namespace DraraVan.Connectors
 			mType = baseColumn.Type;
 			mComparison = comparison;
 			mValue = getValue(theValue);
+			mBaseColumn = baseColumn;
 		}
 
 		private void build(XmlNode node)
@@ -495,6 +496,7 @@ namespace DraraVan.Connectors
 			{
 				DateTime dateTime = initialDateTime();
 				dateTime = dateTime.AddDays(2);
+				dateTime = applyUtcOffset(dateTime);
 				return new Predicate(mName, mType, Comparisons.LessThan, dateTime.ToString());
 			}
 

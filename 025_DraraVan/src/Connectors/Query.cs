@@ -1242,13 +1242,16 @@ namespace DraraVan.Connectors
                 }
             }// end foreach condition
 
-            // wasn't on any of them, so just put it at the end
+            // wasn't on any of them, or was on the last one
             if (index >= mConditions.Count)
             {
                 // This branch is reached both when no condition names the column and when the
-                // match is the last condition. In both cases the index equals the count and the
-                // new condition is appended.
-                mConditions.Add(new Condition(Conjunctions.NestedOr, nullPredicate));
+                // match is the last condition. In both cases the index equals the count, and the
+                // new condition is appended only when a match was found.
+                if (nullPredicate != null)
+                {
+                    mConditions.Add(new Condition(Conjunctions.NestedOr, nullPredicate));
+                }
                 return;
             } // end if column not in list
 
@@ -1306,9 +1309,14 @@ namespace DraraVan.Connectors
         public XmlNode ToInnerNode()
         {
             XmlDocument document = new XmlDocument();
-            document.LoadXml(ToInnerCaml());
-            // The returned node is the single root of the parsed fragment.
-            return document.DocumentElement;
+            XmlDocumentFragment fragment = document.CreateDocumentFragment();
+            fragment.InnerXml = ToInnerCaml();
+            // A single element is returned as is; sibling elements are returned in the fragment.
+            if (fragment.ChildNodes.Count == 1)
+            {
+                return fragment.FirstChild;
+            }
+            return fragment;
         }// end method ToInnerNode
 
         /// <summary>
@@ -1373,8 +1381,7 @@ namespace DraraVan.Connectors
             }
 
             // The result is a fragment of sibling elements (OrderBy, then Where) with no single
-            // root. ToInnerNode loads this text as a whole document, so it parses only when at
-            // most one of the two elements is present.
+            // root. ToInnerNode loads this text as a document fragment.
             StringWriter sw = new StringWriter();
             // The writer has default settings, so no indentation is added.
             XmlWriter w = new XmlTextWriter(sw);
@@ -1942,9 +1949,9 @@ namespace DraraVan.Connectors
             // handle keywords
             if (Keywords != null && Keywords.Length > 0)
             {
-                // Double quotes are removed and the outer spaces trimmed, but single quotes are
-                // not escaped inside the single-quoted value.
-                string temp = Keywords.Replace("\"", "").Trim();
+                // Double quotes are removed and the outer spaces trimmed, and single quotes and
+                // ampersands are escaped inside the single-quoted value.
+                string temp = escapeRESTValue(Keywords.Replace("\"", "").Trim());
                 // The keyword value is single-quoted as the querytext parameter. For example, say
                 // "x" becomes querytext='say x'.
                 sb.Append("querytext='" + temp + "'");
@@ -1969,24 +1976,24 @@ namespace DraraVan.Connectors
                     {
                         // BeginsWith becomes a trailing wildcard. For example, "Plan" becomes
                         // title:"Plan*".
-                        sb.Append("querytemplate='{searchterms} title:\"" + predicate.Value + "*\"'");
+                        sb.Append("querytemplate='{searchterms} title:\"" + escapeRESTValue(predicate.Value) + "*\"'");
                     }
                     else if (predicate.Comparison == Predicate.Comparisons.Like)
                     {
                         // Like becomes wildcards on both sides. For example, "Plan" becomes
                         // title:"*Plan*".
-                        sb.Append("querytemplate='{searchterms} title:\"*" + predicate.Value + "*\"'");
+                        sb.Append("querytemplate='{searchterms} title:\"*" + escapeRESTValue(predicate.Value) + "*\"'");
                     }
                     else if (predicate.Comparison == Predicate.Comparisons.NotEquals)
                     {
                         // NotEquals uses the <> operator inside the template.
-                        sb.Append("querytemplate='{searchterms} title<>\"" + predicate.Value + "\"'");
+                        sb.Append("querytemplate='{searchterms} title<>\"" + escapeRESTValue(predicate.Value) + "\"'");
                     }
                     else
                     {
                         // Comparisons other than BeginsWith, Like and NotEquals, including Equals,
                         // all produce an exact title match.
-                        sb.Append("querytemplate='{searchterms} title=\"" + predicate.Value + "\"'");
+                        sb.Append("querytemplate='{searchterms} title=\"" + escapeRESTValue(predicate.Value) + "\"'");
                     }
                     // The loop stops after the first Title predicate, so at most one querytemplate
                     // parameter is written.
@@ -1997,6 +2004,20 @@ namespace DraraVan.Connectors
             // This may return "" when there are no keywords and no Title predicate.
             return sb.ToString();
         }// end method ToRESTQueryText
+
+        /// <summary>
+        /// escape a value placed inside a single-quoted REST parameter
+        /// </summary>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        private static string escapeRESTValue(string value)
+        {
+            if (value == null)
+            {
+                return value;
+            }
+            return value.Replace("'", "''").Replace("&", "%26");
+        }// end method escapeRESTValue
 
         #endregion ToSearchString
 

@@ -78,8 +78,8 @@ namespace DraraVan.Connectors
 
 
         /// <summary>
-        /// Replaced on every SOAP query, but the REST path only appends, so results from earlier
-        /// REST queries stay in the list.
+        /// Replaced on every SOAP and REST query, so only the latest query's results are in the
+        /// list.
         /// </summary>
         List<string> mScopes = new List<string>();
         List<QueryResultItem> mQueryResultItems = new List<QueryResultItem>();
@@ -402,6 +402,7 @@ namespace DraraVan.Connectors
 
         protected bool restQuery(Query query)
         {
+            mQueryResultItems = new List<QueryResultItem>();
             // Runs on a new thread so the caller is not blocked; the return value is always true
             // and the real outcome comes with QueryCompleted.
             Thread thread = new Thread(() =>

@@ -120,7 +120,7 @@ namespace DraraVan.Data
         {
             // When the item is missing, Category and RawCategory are both empty, so this reports
             // no change.
-            get { return Category != RawCategory; }
+            get { return (Category ?? "") != RawCategory; }
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace DraraVan.Data
         {
             get
             {
-                if (mSPItem.Schema.ContainsKey(cCategory) && mSPItem.KeyValuePairs.ContainsKey(cCategory))
+                if (mSPItem != null && mSPItem.Schema.ContainsKey(cCategory) && mSPItem.KeyValuePairs.ContainsKey(cCategory))
                 {
                     return (mSPItem.Schema[cCategory] as Choice).GetValue(mSPItem.KeyValuePairs[cCategory]);
                 }

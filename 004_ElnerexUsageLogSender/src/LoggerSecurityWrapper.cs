@@ -21,12 +21,18 @@ namespace Elnerex.UsageLog.Sender
         [DllImport("LoggerSecurity.dll", CallingConvention = CallingConvention.Cdecl,
             CharSet = CharSet.Unicode, ExactSpelling = true,
             EntryPoint = "ServerProcessClientRequest")]
-        public static extern void ServerProcessClientRequest(               // S: client request handler
+        private static extern void ServerProcessClientRequestNative(         // S: client request handler
                                             [MarshalAs(UnmanagedType.LPArray, SizeConst = 88)]
                                              byte[] clientChallenge,      // in: encoded client challenge msg
                                             byte[] obfclientChallResponse,      // out: encoded client response to server challenge
-                                            ref byte[] serverChallenge,     // out: encoded server challenge
+                                            [In, Out] byte[] serverChallenge,     // out: encoded server challenge
                                             [MarshalAs(UnmanagedType.LPStr)] StringBuilder orignalMessage);
+
+        public static void ServerProcessClientRequest(byte[] clientChallenge, byte[] obfclientChallResponse,
+                                            ref byte[] serverChallenge, StringBuilder orignalMessage)
+        {
+            ServerProcessClientRequestNative(clientChallenge, obfclientChallResponse, serverChallenge, orignalMessage);
+        }
 
         [DllImport("LoggerSecurity.dll", CallingConvention = CallingConvention.Cdecl,
             CharSet = CharSet.Unicode, ExactSpelling = true,

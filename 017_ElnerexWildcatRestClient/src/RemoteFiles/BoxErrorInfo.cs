@@ -111,8 +111,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
         }
 
         /// <summary>
-        /// Null or empty input leaves a standard error with an empty description. A null code still
-        /// reaches GetErrorCodeName, which calls ToString on it.
+        /// Null or empty input leaves a standard error with an empty description and an empty code.
         /// </summary>
         protected void Init(object code)
         {
@@ -264,7 +263,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteFiles
             }
             else
             {
-                errorCode = exception.ToString();
+                errorCode = exception?.ToString() ?? string.Empty;
             }
 
             return errorCode;

@@ -75,7 +75,7 @@ namespace TelmeTro.Wizards
         /// </summary>
         protected override void dispose()
         {
-            _wizardStageManager.Dispose();
+            _wizardStageManager?.Dispose();
             base.dispose();
         }
         #endregion

@@ -134,8 +134,9 @@ namespace Elnerex.MmWordAddIn.Core.Printers
                 throw; // Rethrow other exceptions to be handled by caller
             }
 
-            // Reached only on success; closing with OK is what makes ExecutePrint return true.
-            m_progressForm.DialogResult = DialogResult.OK;
+            // Reached only when no exception occurs; closing with OK is what makes ExecutePrint
+            // return true, so a document that failed to build closes with Abort.
+            m_progressForm.DialogResult = result ? DialogResult.OK : DialogResult.Abort;
             m_progressForm.Close();
 
             return result;

@@ -15,7 +15,7 @@ namespace Elnerex
         #region Api and Constants
 
         //Api for UI Prompt for credentials
-        [DllImport("credui")]
+        [DllImport("credui", CharSet = CharSet.Unicode)]
         public static extern CredUIReturnCodes CredUIPromptForCredentials(ref CREDUI_INFO creditUR, 
             StringBuilder targetName, 
             IntPtr reserved1, 

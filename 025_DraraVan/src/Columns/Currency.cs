@@ -33,7 +33,7 @@ namespace DraraVan.Columns
         public override string GetFormattedValue(string theValue)
         {
             double value = 0;
-            if (Double.TryParse(theValue, out value))
+            if (Double.TryParse(theValue, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, _sCultureInfo, out value))
             {
                 return GetFormattedValue(value);
             }

@@ -169,6 +169,27 @@ namespace Elnerex.Tests.P001
         });
 
         [Fact]
+        public void ANewAxisCanBeCreated() => Ui(c => c.DrawingFile = Drawing, (form, c) =>
+            Assert.NotNull(new WelvirioAxis(WelvirioAxisType.VALUE_AXIS)));
+
+        [Fact]
+        public void ALoadedSecondDrawingIsNotReadyBeforeItIsPainted() => Ui(c => c.DrawingFile = Drawing, (form, c) =>
+        {
+            for (int i = 0; i < 20 && !c.IsReady(); i++) Pump();
+            Assert.True(c.IsReady());
+            string second = Path.Combine(Path.GetTempPath(), "mivemex-second.g");
+            File.Copy(Drawing, second, true);
+            c.DrawingFile = second;
+            Assert.False(c.IsReady());
+            for (int i = 0; i < 20 && !c.IsReady(); i++) Pump();
+            Assert.True(c.IsReady());
+        });
+
+        [Fact]
+        public void TheSwingUsageSettingReadsAsOne() => Ui(c => c.DrawingFile = Drawing, (form, c) =>
+            Assert.Equal(1, c.GetViewport().GetDResource("$config/WelvirioSwingUsage").dvalue));
+
+        [Fact]
         public void AFileThatIsNotADrawingIsRefused()
         {
             string file = Path.Combine(Path.GetTempPath(), "mivemex-not-a-drawing.txt");

@@ -180,6 +180,34 @@ namespace Elnerex.Tests.P008
         }
 
         [Fact]
+        public void RefreshingAWebFolderBranchWhoseFolderIsGoneShowsTheListingError()
+        {
+            string dir = MapHostRunner.TempDir();
+            string name = WebFolder(dir);
+            string saved = Path.Combine(dir, "saved.txt");
+            InsertWebFolder(dir, name, saved);
+            WebDavServer.Script("delete", "/dav/public/" + name + "/sub");
+
+            string output = MapHostRunner.Run(AddIn, null, "--open", saved, "--refresh", "sub");
+            Assert.Contains("message box 'Web folder not available': The web folder " + WebDavServer.Base + "public/" + name + "/sub", output);
+            Assert.DoesNotContain("Object reference", output);
+        }
+
+        [Fact]
+        public void RefreshingAFileTopicWhoseFolderIsGoneShowsTheServersError()
+        {
+            string dir = MapHostRunner.TempDir();
+            string name = WebFolder(dir);
+            string saved = Path.Combine(dir, "saved.txt");
+            InsertWebFolder(dir, name, saved);
+            WebDavServer.Script("delete", "/dav/public/" + name + "/sub");
+
+            string output = MapHostRunner.Run(AddIn, null, "--open", saved, "--refresh", "b.txt");
+            Assert.Contains("(404)", output);
+            Assert.DoesNotContain("Object reference", output);
+        }
+
+        [Fact]
         public void AProtectedWebFolderAsksForTheLoginRefusesAWrongPasswordAndListsWithTheRightOne()
         {
             string dir = MapHostRunner.TempDir();

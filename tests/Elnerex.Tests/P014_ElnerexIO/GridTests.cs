@@ -80,6 +80,28 @@ namespace Elnerex.Tests.P014
         }
 
         [Fact]
+        public void AWholeNumberReadsAsAnIntegerAndACurrencyWithoutDecimalsShowsNoPoint()
+        {
+            var path = Path.Combine(m_dir, "whole.xlsx");
+            using (var writer = WriterFactory.BuildWriter(WriteFormat.Excel, path, null))
+            {
+                writer.Initialize("Plan", true);
+                writer.SetHeaderTitle(0, "Hours");
+                writer.SetHeaderTitle(1, "Cost");
+                writer.SetCellIntegerValue(0, 0, 12);
+                writer.SetCellCurrencyValue(0, 1, 448, new CurrencyFormat { Symbol = "€", DecimalPaces = 0, PositiveRepresentation = PositiveCurrencyRepresentation.NumberSpaceSymbol });
+                Assert.True(writer.FinalizeAsync(CancellationToken.None).Result);
+            }
+            IWorkbookReader workbook;
+            var sheet = Open(path, out workbook);
+            using (workbook)
+            {
+                Assert.Equal((object)12, sheet.GetCellValue(1, 0));
+                Assert.Contains(">448 €<", System.Net.WebUtility.HtmlDecode(sheet.GetCellValueAsHTML(1, 1, false)));
+            }
+        }
+
+        [Fact]
         public void WritesCsvAndReadsItBackCellByCell()
         {
             var path = WriteGrid(WriteFormat.Csv, "plan.csv");

@@ -62,6 +62,15 @@ namespace Elnerex.Tests.P017
         }
 
         [Fact]
+        public void AChangedDueDateOfATopicIsWrittenToTheIssue()
+        {
+            var original = new JiraIssue(new JObject { ["id"] = "10003", ["fields"] = new JObject { ["duedate"] = "2024-01-01" } });
+            var topic = new JObject { ["id"] = "10003", ["dueDate"] = new JObject { ["id"] = "duedate", ["type"] = "date", ["value"] = new System.DateTime(2024, 5, 1) } };
+            var issue = JiraMapping.TranslateTopic(topic, original);
+            Assert.Equal(new System.DateTime(2024, 5, 1), issue.Fields["duedate"].GetValueAs<System.DateTime?>());
+        }
+
+        [Fact]
         public async Task ACountsQueryCarriesTheTotalAndAMissingIssueIsNoItem()
         {
             var query = FilterQuery("counts");

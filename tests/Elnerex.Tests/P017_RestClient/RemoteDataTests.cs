@@ -33,5 +33,12 @@ namespace Elnerex.Tests.P017
             Assert.Equal("Approve the plan", (string)client.RefreshItemAsync("PRJ-2", query).Result["text"]);
             Assert.Equal(2, ((JArray)client.GetUsersAsync(new JObject()).Result).Count);
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task FieldOptionsOfARemoteDataSourceAreNone()
+        {
+            var client = new RemoteDataClientImpl("Jira", _f.Server.BaseUrl + "remotedata/");
+            Assert.Null(await client.GetFieldOptionsAsync(new JObject { ["id"] = "priority" }));
+        }
     }
 }

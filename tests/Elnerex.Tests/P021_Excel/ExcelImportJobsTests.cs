@@ -198,6 +198,21 @@ namespace Elnerex.Tests.P021
         });
 
         [Fact]
+        public void ACustomRangeOverTheLastRowOfTheSheetIsAcceptedAndAnEmptyColumnRefused() => UiThread.Run(() =>
+        {
+            string xlsx = Path.Combine(_dir, "plan.xlsx");
+            WriteWorkbook(xlsx);
+            Select("Goals");
+            StartImport(xlsx, false);
+            var page = Assert.IsType<Elnerex.MmExcel.UI.Wizard.ImportPages.GeneralPage>(Steps.ActivePage);
+            Get<RadioButton>(page, "m_rangeCustomButton").Checked = true;
+            Get<Control>(page, "m_rangeCustomBox").Text = "A4:C4";
+            Assert.True(page.ValidateData(Elnerex.UI.Controls.Wizard.Wizard.ValidationReason.Next), _boxes.ToString());
+            Get<Control>(page, "m_rangeCustomBox").Text = "D1:D4";
+            Assert.False(page.ValidateData(Elnerex.UI.Controls.Wizard.Wizard.ValidationReason.Next));
+        });
+
+        [Fact]
         public void ImportingACsvFileIntoANewMapWithALoadedPresetUsesThePresetsMapping() => UiThread.Run(() =>
         {
             string csv = Path.Combine(_dir, "plan.csv"), preset = Path.Combine(_dir, "two-levels.preset");

@@ -175,5 +175,48 @@ namespace Elnerex.Tests.P023
             Assert.Equal("0.5", item.Get("PercentComplete"));
             Assert.StartsWith("2024-05-02", item.Get("DueDate"));
         }
+
+        /// <summary>A queue running its commands side by side ends when every command ended inside its own Execute.</summary>
+        [Fact]
+        public void ParallelQueue_WhoseCommandsEndAtOnce_Ends()
+        {
+            var queue = new ParallelQueue();
+            queue.Run(new EndsAtOnce("a"), new EndsAtOnce("b"));
+            Assert.Equal(global::TelmeTro.Commands.CommandResult.Successful, queue.Result);
+        }
+
+        /// <summary>Keywords given to the keyword box a second time replace the first ones.</summary>
+        [Fact]
+        public void KeywordBox_SetTwice_HoldsTheLastKeywords()
+        {
+            using (var box = new global::TelmeTro.UI_Components.KeywordText())
+            {
+                box.KeywordValues = new List<string> { "venue" };
+                box.KeywordValues = new List<string> { "budget" };
+                Assert.Equal(new[] { "budget" }, box.KeywordValues);
+            }
+        }
+
+        private class EndsAtOnce : global::TelmeTro.Commands.SPCommand
+        {
+            public EndsAtOnce(string key) { _key = key; }
+
+            protected override bool startExecution()
+            {
+                base.startExecution();
+                endExecution(global::TelmeTro.Commands.CommandResult.Successful);
+                return true;
+            }
+        }
+
+        private class ParallelQueue : global::TelmeTro.Commands.SPCommandQueue
+        {
+            public void Run(params global::TelmeTro.Commands.ISPCommand[] commands)
+            {
+                startExecution();
+                foreach (var command in commands) addToCommandQueue(command);
+                executeSubCommands();
+            }
+        }
     }
 }

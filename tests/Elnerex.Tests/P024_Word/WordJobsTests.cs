@@ -162,6 +162,23 @@ namespace Elnerex.Tests.P024
         }
 
         [Fact]
+        public void ExportWithTheMapsStylesAndNoContentsLevelsStillWritesEveryTopic()
+        {
+            string dir = MapHostRunner.TempDir();
+            string docx = Path.Combine(dir, "plan.docx");
+            const string ns = "| map attribute: http://schemas.elnerex.com/MindManager/MmWord/2020/Export ";
+            // The map's styles with a table of contents of no levels: no style is listed in it.
+            string map = Path.Combine(dir, "map.txt");
+            File.WriteAllText(map, Map.Replace("Project Plan\n", "Project Plan\n" + ns + "Format=JSON\n" + ns + "Version=1\n" + ns +
+                "Settings={\"DocumentFormatting\":{\"TocLevel\":0}}\n"));
+            RunWithClicks("Export to Word", new[] { "784 628", "wait", "821 628" }, "--open", map, "--click", "Microsoft Word", "--answer-file", docx);
+
+            string text = DocumentText(docx);
+            Assert.Contains("Screens", text);
+            Assert.Contains("Backend", text);
+        }
+
+        [Fact]
         public void SendToWordWritesOnlyTheSelectedBranch()
         {
             string dir = MapHostRunner.TempDir();

@@ -38,8 +38,29 @@ namespace Elnerex.Tests.P025
             Query query = new Query();
             query.AddPredicate(Query.Conjunctions.Begin, new Predicate("Title", "Text", Predicate.Comparisons.BeginsWith, "Plan"));
             query.AddKeywords("it's \"done\"");
-            Assert.Equal("querytext='it's done'&querytemplate='{searchterms} title:\"Plan*\"'", query.ToRESTQueryText());
+            Assert.Equal("querytext='it''s done'&querytemplate='{searchterms} title:\"Plan*\"'", query.ToRESTQueryText());
             Assert.Contains("FREETEXT(DEFAULTPROPERTIES, 'it''s \"done\"')", query.ToSQLSearchString(new Uri("http://127.0.0.1/")));
+        }
+
+        [Fact]
+        public void ChoiceMadeByName_FormatsAndTakesFillIn()
+        {
+            Choice status = new Choice("Status");
+            Assert.Equal("Waiting", status.GetFormattedValue("Waiting"));
+            Assert.True(status.AllowFillIn);
+        }
+
+        [Fact]
+        public void StoredDotDecimals_FormatUnderCommaCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("0.25", new Number("Cost").GetFormattedValue("0.25"));
+                Assert.Equal("12.5", new Currency("Price").GetFormattedValue("12.5"));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
         }
 
         [Fact]

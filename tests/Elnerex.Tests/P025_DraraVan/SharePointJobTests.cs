@@ -103,6 +103,30 @@ namespace Elnerex.Tests.P025
         }
 
         [Fact]
+        public void SearchTwice_GivesOnlyTheLatestResults()
+        {
+            Search search = new Search(new Reporter(), BaseConnector.LoginTypes.Unknown, new Uri(_server.Url));
+            Run(h => search.GetSearchMetaDataCompleted += h, () => search.GetSearchMetaData());
+            Query first = new Query();
+            first.AddKeywords("venue");
+            Run(h => search.QueryCompleted += h, () => search.Query(first));
+            Query second = new Query();
+            second.AddKeywords("report");
+            Run(h => search.QueryCompleted += h, () => search.Query(second));
+            Assert.Equal("Write the report", Assert.Single(search.QueryResultItems).DisplayName);
+        }
+
+        [Fact]
+        public void ReadSubItemsTwice_GivesTheFolderFilesOnce()
+        {
+            List documents = ReadList("Shared Documents");
+            Item plans = documents.Items.Single(i => i.DisplayName == "Plans");
+            Run(h => plans.ReadSubItemsCompleted += h, () => plans.ReadSubItems());
+            Run(h => plans.ReadSubItemsCompleted += h, () => plans.ReadSubItems());
+            Assert.Equal("budget.txt", Assert.Single(plans.SubItems).FileName);
+        }
+
+        [Fact]
         public void AddAndUpdateItem_ChangesTheServer()
         {
             List tasks = ReadList("Tasks");
@@ -120,6 +144,15 @@ namespace Elnerex.Tests.P025
         }
 
         [Fact]
+        public void UpdateItemWithMarkupCharacters_KeepsTheText()
+        {
+            List tasks = ReadList("Tasks");
+            Item first = tasks.Items[0];
+            Run(h => first.UpdateItemCompleted += h, () => first.Write(null, new SortedList<string, object> { { "Title", "Report <draft> & notes" } }));
+            Assert.Equal("Report <draft> & notes", ReadList("Tasks").Items[0].DisplayName);
+        }
+
+        [Fact]
         public void ReadImagesAndDocument_DownloadsTheFiles()
         {
             List pictures = ReadList("Pictures", true);
@@ -132,6 +165,17 @@ namespace Elnerex.Tests.P025
             List documents = ReadList("Shared Documents", true);
             Item agenda = documents.Items.Single(i => i.FileName == "agenda.txt");
             Assert.StartsWith("1. Welcome", new WebClient().DownloadString(agenda.FileUri));
+        }
+
+        [Fact]
+        public void DownloadImagesWithFilters_SkipsOtherFilesInFolders()
+        {
+            List pictures = ReadList("Pictures", true);
+            string dir = Path.Combine(Path.GetTempPath(), "p025_" + Guid.NewGuid().ToString("N"));
+            Imaging imaging = new Imaging(new Reporter(), pictures);
+            imaging.Filters = new List<string> { ".jpg" };
+            Run(h => imaging.DownloadCompleted += h, () => imaging.DownloadImages(dir));
+            Assert.False(File.Exists(dir + @"\Pictures\Trip\beach.png"));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Elnerex.CaptureTool.Utils
          bool res = false;
          if (!string.IsNullOrWhiteSpace(path))
          {
-            var ext = Path.GetExtension(path).ToLower();
+            var ext = Path.GetExtension(path).ToLowerInvariant();
             if (ext.StartsWith("."))
             {
                ext = ext.Substring(1);

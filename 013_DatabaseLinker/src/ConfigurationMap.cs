@@ -162,7 +162,7 @@ namespace DatabaseLinker
             _connection.Columns.Clear();
             _connection.Tables.Clear();
             _connection.TopicTitles.Clear();
-            foreach (Interop.Relationship item in _application.ActiveDocument.Range(Interop.MmRange.mmRangeAllRelationships, true))
+            foreach (Interop.Relationship item in _document.Range(Interop.MmRange.mmRangeAllRelationships, true))
             {
                 // Every relationship that carries a uri attribute is read as a relation, and both
                 // ends are cast to Topic; the cast throws if an end is not a topic.
@@ -185,7 +185,7 @@ namespace DatabaseLinker
                     _connection.Relations.Add(relation);
                 }
             }
-            foreach ( Interop.Topic topic in _application.ActiveDocument.Range(Interop.MmRange.mmRangeAllTopics, true))
+            foreach ( Interop.Topic topic in _document.Range(Interop.MmRange.mmRangeAllTopics, true))
             {
                 //Topics that represents a table in the database
                 if ((topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeUri) == DatabaseLinker.UriConfigurationTable))

@@ -230,6 +230,54 @@ namespace Elnerex.Tests.P006
         }
 
         [Fact]
+        public void AChallengeListSavedWithATrailingLineBreakGetsNoBlankChallenge()
+        {
+            Click("challenge");
+            var dialog = Get<frmChallenges>(Pane, "dlgChallenges");
+            dialog.SwitchDialog(true);
+            Get<Button>(dialog, "btnEdit").PerformClick();
+            var list = Get<TextBox>(dialog, "txtChallengesEdit");
+            list.Text += "How might we grow?\r\n";
+            Get<Button>(dialog, "btnSave").PerformClick();
+            Get<Button>(dialog, "btnEdit").PerformClick();
+
+            Assert.Equal("How might we save time?\r\nHow might we reach more people?\r\nHow might we cut costs?\r\nHow might we grow?\r\n", list.Text);
+        }
+
+        [Fact]
+        public void AnExportedChallengeListImportsWithoutABlankChallenge()
+        {
+            string exported = Path.Combine(_dir, "mine.mmbc");
+            Click("challenge");
+            var dialog = Get<frmChallenges>(Pane, "dlgChallenges");
+            dialog.SwitchDialog(true);
+            Get<Button>(dialog, "btnEdit").PerformClick();
+            var list = Get<TextBox>(dialog, "txtChallengesEdit");
+            string shown = list.Text;
+
+            WithDialogs(() => Get<Button>(dialog, "btnExport").PerformClick(), FileAnswer(Get<FileDialog>(dialog, "fdlgExport"), exported));
+            WithDialogs(() => Get<Button>(dialog, "btnImport").PerformClick(), FileAnswer(Get<FileDialog>(dialog, "fdlgImport"), exported));
+            Assert.Equal(shown, list.Text);
+        }
+
+        [Fact]
+        public void AnEmptyBranchSetIsStillThereWhenTheSavedSetsAreLoadedAgain()
+        {
+            Click("brainstorm");
+            Get<Button>(Pane, "btnCategorizeNRefine").PerformClick();
+            WithDialogs(() => Get<Button>(Pane, "btnEditCategorization").PerformClick(), editor =>
+            {
+                Get<Button>(editor, "btnCreateSet").PerformClick();                 // left without branches
+                Get<Button>(editor, "OK_Button").PerformClick();
+            });
+            Assert.Equal(3, Get<ComboBox>(Pane, "cboAddCategorization").Items.Count);
+
+            Type branches = typeof(MainForm).Assembly.GetType("Elnerex.MmBrainstormAddIn.mdlBranches");
+            branches.GetMethod("BranchesLoad").Invoke(null, new object[] { Path.Combine(_dir, "BrainstormingAddIn", "Branches.xml") });
+            Assert.Equal(3, (int)branches.GetMethod("BranchSetCount").Invoke(null, new object[] { "categorization" }));
+        }
+
+        [Fact]
         public void ANewBranchSetMadeInTheBranchSetEditorIsSavedAndOfferedInThePane()
         {
             Click("brainstorm");

@@ -100,6 +100,27 @@ namespace Elnerex.Tests.P010
         });
 
         [Fact]
+        public void AnImageIsSentAsImageUnderATurkishCulture() => Ui(async () =>
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "p010-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllBytes(Path.Combine(dir, "photo.GIF"), new byte[] { 1, 2, 3 });
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+                using (var manager = await SignedIn())
+                {
+                    Assert.True(await manager.SendAsync(Page(manager, CaptureType.Attachment, "Photo", file: Path.Combine(dir, "photo.GIF"))));
+                    Assert.Equal(("image", "photo.GIF"), (Last().Type, Last().Attachment));
+                }
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        });
+
+        [Fact]
         public void RefusedSubscriptionLeavesOnlyMyQueueAsRecipient() => Ui(async () =>
         {
             using (var manager = await SignedIn())

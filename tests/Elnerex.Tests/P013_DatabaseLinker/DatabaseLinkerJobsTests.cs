@@ -285,6 +285,18 @@ namespace Elnerex.Tests.P013
         });
 
         [Fact]
+        public void EditRecord_WritesAChangedTimeToItsTimeColumn() => UiThread.Run(() =>
+        {
+            Sql("USE " + Database + "; ALTER TABLE customers ADD opens TIME; UPDATE customers SET opens = '09:00:00';");
+            HostTopic ada = AddCustomers("name", "city").HostCentralTopic.Children[0];
+            HostDataContainerDefinition editor = ada.HostBusiness.Type.HostDefinition;
+            Assert.True(editor.RaiseStartEditor(ada));
+            ada.HostBusiness.SetCustomPropertyValue("opens", new DateTime(2000, 1, 1, 10, 30, 0));
+            editor.RaiseSubmitEditor(ada);
+            Assert.Equal("10:30:00", Scalar("SELECT opens FROM customers WHERE id = 1").ToString());
+        });
+
+        [Fact]
         public void Refresh_ReadsTheRowAgain_AndAGoneRowTakesTheTopicOffline() => UiThread.Run(() =>
         {
             HostDocument map = AddCustomers("name", "city");
@@ -351,6 +363,24 @@ namespace Elnerex.Tests.P013
             Assert.Contains("primaryTable=\"customers\" foreignTable=\"orders\" primaryKey=\"id\" foreignKey=\"customer_id\"", file);
             Assert.Contains("<TopicTitle tableName=\"customers\">[name]</TopicTitle>", file);
             Assert.Contains("columnText=True", saved);
+        });
+
+        [Fact]
+        public void ConfigurationMap_SavedWhileAnotherMapIsActive_StoresItsRelation() => UiThread.Run(() =>
+        {
+            object shop = Shop();
+            string uri = (string)shop.GetType().GetField("uri").GetValue(shop);
+            _app.HostCommands.Items.Last(c => c.InternalName.EndsWith(uri)).RaiseClick();
+            HostDocument map = (HostDocument)_app.ActiveDocument;
+            HostTopic customers = map.HostCentralTopic.Children[0], orders = map.HostCentralTopic.Children[1];
+            object bar = Get<object>(((IList)Static("Component", "configurationMaps")).Cast<object>().Last(), "documentBar");
+            Select(map, customers.Children[0], orders.Children[1]);
+            Call(bar, "SetRelation");
+            _app.Documents.Add(true);                                         // another map is active when this one is saved
+            map.Save();
+
+            string file = File.ReadAllText(map.FullName.Replace('\\', '/').Replace(".mmap", ".dxpq"));
+            Assert.Contains("primaryTable=\"customers\" foreignTable=\"orders\" primaryKey=\"id\" foreignKey=\"customer_id\"", file);
         });
 
         [Fact]

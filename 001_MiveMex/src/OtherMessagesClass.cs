@@ -9,8 +9,6 @@ namespace MiveMex
     /// for proper operation.
     internal class WelvirioRebindMessage: WelvirioMessage
     {
-internal WelvirioObject a128 { get => rebind_app; set => rebind_app = value; }
-internal bool a133 { get => rebind_new_state; set => rebind_new_state = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioObject rebind_app;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -34,7 +32,6 @@ internal bool a133 { get => rebind_new_state; set => rebind_new_state = value; }
     /// Print/Log message
     internal class WelvirioSLMessage: WelvirioRebindMessage
     {
-internal WelvirioStream a035 { get => stream; set => stream = value; }
 internal WelvirioStream data_stream { get => stream; set => stream = value; }
 internal WelvirioStream fil { get => stream; set => stream = value; }
 internal WelvirioStream inout { get => stream; set => stream = value; }
@@ -42,9 +39,7 @@ internal WelvirioStream io_stream { get => stream; set => stream = value; }
 internal WelvirioStream msg_stream { get => stream; set => stream = value; }
 internal WelvirioStream s_stream { get => stream; set => stream = value; }
 internal int save_format;
-internal int a033 { get => save_format; set => save_format = value; }
 internal int version;
-internal int a034 { get => version; set => version = value; }
 internal int disk_version { get => version; set => version = value; }
 internal int file_version { get => version; set => version = value; }
 internal int format_version { get => version; set => version = value; }
@@ -55,11 +50,8 @@ internal int obj_ver { get => version; set => version = value; }
 internal int revision { get => version; set => version = value; }
 internal int stream_version { get => version; set => version = value; }
 internal WelvirioObject object_vector;
-internal WelvirioObject a036 { get => object_vector; set => object_vector = value; }
 internal int object_count;
-internal int a037 { get => object_count; set => object_count = value; }
 internal WelvirioObject reference_list;
-internal WelvirioObject a134 { get => reference_list; set => reference_list = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioStream stream;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -100,12 +92,10 @@ internal WelvirioObject a134 { get => reference_list; set => reference_list = va
     internal class WelvirioCloneMessage: WelvirioRebindMessage
     {
 internal int clone_type;
-internal int a135 { get => clone_type; set => clone_type = value; }
 internal int clone_lv { get => clone_type; set => clone_type = value; }
 internal int copy_mode { get => clone_type; set => clone_type = value; }
 internal int level { get => clone_type; set => clone_type = value; }
 internal int visit_type { get => clone_type; set => clone_type = value; }
-internal WelvirioObject a129 { get => res_object; set => res_object = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioObject res_object;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -128,7 +118,6 @@ internal WelvirioObject a129 { get => res_object; set => res_object = value; }
     /// Setup messsage. Base class for HI/DI Setup messages.
     internal class WelvirioSetupMessage: WelvirioMessage
     {
-internal WelvirioObject a039 { get => parent; set => parent = value; }
 internal WelvirioObject container { get => parent; set => parent = value; }
 internal WelvirioObject parent_cs { get => parent; set => parent = value; }
 internal WelvirioObject s_resource { get => parent; set => parent = value; }
@@ -152,12 +141,8 @@ internal WelvirioObject s_resource { get => parent; set => parent = value; }
     /// HISetup message
     internal class WelvirioHISetupMessage: WelvirioSetupMessage
     {
-internal WelvirioObject a040 { get => hi_visual; set => hi_visual = value; }
 internal WelvirioObject header_instance { get => hi_visual; set => hi_visual = value; }
-internal WelvirioObject a041 { get => pi_visual; set => pi_visual = value; }
 internal WelvirioObject graphics_instance { get => pi_visual; set => pi_visual = value; }
-internal bool a110 { get => force_setup; set => force_setup = value; }
-internal bool a008b { get => force_dynamics; set => force_dynamics = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioObject hi_visual;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -188,20 +173,16 @@ internal bool a008b { get => force_dynamics; set => force_dynamics = value; }
     /// DISetup message
     internal class WelvirioDISetupMessage: WelvirioSetupMessage
     {
-internal int a043 { get => current_state; set => current_state = value; }
 internal int di_setup_flag { get => current_state; set => current_state = value; }
 internal int border_width { get => current_state; set => current_state = value; }
 internal int last_dist_to_screen { get => current_state; set => current_state = value; }
 internal int snap_to_pixel { get => current_state; set => current_state = value; }
 internal int line_width { get => current_state; set => current_state = value; }
-internal bool a044 { get => force_setup; set => force_setup = value; }
 internal bool traverse_all { get => force_setup; set => force_setup = value; }
 internal bool iterate_all { get => force_setup; set => force_setup = value; }
 internal bool redo_geom { get => force_setup; set => force_setup = value; }
 internal bool recompute_dynamics { get => force_dynamics; set => force_dynamics = value; }
 internal bool adjust_labels { get => force_dynamics; set => force_dynamics = value; }
-internal bool a045 { get => display_update; set => display_update = value; }
-internal bool a132 { get => tree_stale; set => tree_stale = value; }
 internal bool local_only { get => inactive_state; set => inactive_state = value; }
 // The pick size that geometry points add to their parent's box (a043, as the other setups read it).
 internal int pickable { get => current_state; set => current_state = value; }
@@ -240,9 +221,6 @@ internal int pickable { get => current_state; set => current_state = value; }
     /// Reset message
     internal class WelvirioResetMessage: WelvirioSetupMessage
     {
-internal bool a047 { get => do_lazy_reset; set => do_lazy_reset = value; }
-internal bool a111 { get => recreate_path_set; set => recreate_path_set = value; }
-internal WelvirioObject a112 { get => origin; set => origin = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal bool recreate_path_set;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -269,7 +247,6 @@ internal WelvirioObject a112 { get => origin; set => origin = value; }
     /// Draw List message.
     internal class WelvirioDrawListMessage: WelvirioMessage
     {
-internal WelvirioObject a048 { get => viewport; set => viewport = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioObject viewport;
 	
@@ -287,19 +264,15 @@ internal WelvirioObject a048 { get => viewport; set => viewport = value; }
     /// This class is the base class for "Draw" and "StaticDraw" messages.
     internal class WelvirioBaseDrawMessage: WelvirioMessage
     {
-internal double a049 { get => ref_line_width; set => ref_line_width = value; }
-internal int a050 { get => repeat_mask1; set => repeat_mask1 = value; }
 // a050 is the output medium (screen, image, paper/EPS); a051 counts the nested viewports being
 // drawn, 0 for the top (primary) window.
 internal int stream_type { get => repeat_mask1; set => repeat_mask1 = value; }
 internal int draw_type { get => repeat_mask1; set => repeat_mask1 = value; }
-internal int a051 { get => repeat_mask2; set => repeat_mask2 = value; }
 internal int print_flag { get => repeat_mask2; set => repeat_mask2 = value; }
 internal int print_depth { get => repeat_mask2; set => repeat_mask2 = value; }
 internal int draw_flags { get => repeat_mask2; set => repeat_mask2 = value; }
 internal int gradient_iteration { get => nsegments_2d; set => nsegments_2d = value; }
-internal bool shadow { get => a052; set => a052 = value; }
-internal bool a052 { get => elision_animation; set => elision_animation = value; }
+internal bool shadow { get => elision_animation; set => elision_animation = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal double ref_line_width;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -332,13 +305,9 @@ internal bool a052 { get => elision_animation; set => elision_animation = value;
     /// Draw message.
     internal class WelvirioDrawMessage: WelvirioBaseDrawMessage
     {
-internal bool a053 { get => post_internal; set => post_internal = value; }
-internal byte a054 { get => dc_mask; set => dc_mask = value; }
 internal byte clip_mode { get => dc_mask; set => dc_mask = value; }
-internal bool a054a { get => forced_lazy_fetch; set => forced_lazy_fetch = value; }
 internal bool parent_select { get => forced_lazy_fetch; set => forced_lazy_fetch = value; }
 internal bool clip_set { get => forced_lazy_fetch; set => forced_lazy_fetch = value; }
-internal bool a055 { get => final_draw; set => final_draw = value; }
 internal bool no_screen_set { get => final_draw; set => final_draw = value; }
 internal byte parent_highlight { get => dc_mask; set => dc_mask = value; }
 internal object draw_context;
@@ -372,26 +341,17 @@ internal object draw_context;
     /// Static Draw Message.
     internal class WelvirioStaticDrawMessage: WelvirioBaseDrawMessage
     {
-internal WelvirioObject a056 { get => viewport; set => viewport = value; }
 internal WelvirioObject ps_stream { get => viewport; set => viewport = value; }
 internal WelvirioObject psw { get => viewport; set => viewport = value; }
 internal WelvirioObject ps_data { get => viewport; set => viewport = value; }
-internal System.Drawing.Graphics a057 { get => device_handle; set => device_handle = value; }
 internal System.Drawing.Graphics drawable { get => device_handle; set => device_handle = value; }
-internal bool a058 { get => update; set => update = value; }
 internal bool static_draw_start { get => update; set => update = value; }
-internal bool a059 { get => use_device_handle; set => use_device_handle = value; }
-internal bool a113 { get => use_cbs; set => use_cbs = value; }
 internal bool widget_clip { get => use_cbs; set => use_cbs = value; }
-internal int a114 { get => x; set => x = value; }
 internal int clip_x { get => x; set => x = value; }
 internal int x_orig { get => x; set => x = value; }
-internal int a115 { get => y; set => y = value; }
 internal int clip_y { get => y; set => y = value; }
 internal int y_orig { get => y; set => y = value; }
-internal int a116 { get => width; set => width = value; }
 internal int clip_width { get => width; set => width = value; }
-internal int a117 { get => height; set => height = value; }
 internal int clip_height { get => height; set => height = value; }
 internal object print_info;
 internal int print_flags;
@@ -445,7 +405,6 @@ internal object print_offset;
     /// Base class for Change and Child Change Message.
     internal class WelvirioBaseChangeMessage: WelvirioMessage
     {
-internal WelvirioObject a060 { get => selected_object; set => selected_object = value; }
 internal WelvirioObject affected_object { get => selected_object; set => selected_object = value; }
 internal WelvirioObject attr { get => selected_object; set => selected_object = value; }
 internal WelvirioObject change_obj { get => selected_object; set => selected_object = value; }
@@ -458,7 +417,6 @@ internal WelvirioObject obj { get => selected_object; set => selected_object = v
 internal WelvirioObject p_resource { get => selected_object; set => selected_object = value; }
 internal WelvirioObject p_resource3 { get => selected_object; set => selected_object = value; }
 internal WelvirioObject sender { get => selected_object; set => selected_object = value; }
-internal WelvirioObject a061 { get => origin; set => origin = value; }
 internal WelvirioObject orig_obj { get => origin; set => origin = value; }
 internal WelvirioObject orig_res { get => origin; set => origin = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -484,10 +442,6 @@ internal WelvirioObject orig_res { get => origin; set => origin = value; }
     // Change and Child Change messages
     internal class WelvirioChangeMessage: WelvirioBaseChangeMessage
     {
-internal bool a009 { get => full_redraw; set => full_redraw = value; }
-internal WelvirioObject a062 { get => callers_object; set => callers_object = value; }
-internal WelvirioObject a062a { get => change_object; set => change_object = value; }
-internal WelvirioObject a118 { get => changed_children; set => changed_children = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioObject change_object;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -516,7 +470,6 @@ internal WelvirioObject a118 { get => changed_children; set => changed_children 
     
     internal class WelvirioChildChangeMessage: WelvirioBaseChangeMessage
     {
-internal WelvirioObject a064 { get => child; set => child = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioObject child;
 
@@ -537,16 +490,9 @@ internal WelvirioObject a064 { get => child; set => child = value; }
     /// This message is used to search for the resources (matrix, color, point, etc.). 
     internal class WelvirioFindResMessage: WelvirioMessage
     {
-internal string a065 { get => name; set => name = value; }
-internal WelvirioObject a066 { get => selected_obj; set => selected_obj = value; }
-internal WelvirioObject a067 { get => result; set => result = value; }
 // The name searched for.
 internal string value { get => name; set => name = value; }
-internal WelvirioObject a068 { get => unselectable_cp; set => unselectable_cp = value; }
 internal WelvirioObject a069;
-internal bool a070 { get => selected; set => selected = value; }
-internal bool a071 { get => update; set => update = value; }
-internal bool a072 { get => exact_name; set => exact_name = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal String name;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -590,16 +536,9 @@ internal bool a072 { get => exact_name; set => exact_name = value; }
 
     internal class WelvirioFindTagsMessage: WelvirioFindResMessage
     {
-internal bool a119 { get => do_selected; set => do_selected = value; }
-internal bool a120 { get => set_tag; set => set_tag = value; }
-internal bool a121 { get => done; set => done = value; }
 internal bool found { get => done; set => done = value; }
-internal bool a122 { get => first_only; set => first_only = value; }
 internal bool single { get => first_only; set => first_only = value; }
-internal bool a123 { get => find_all; set => find_all = value; }
-internal bool a124 { get => reset_first; set => reset_first = value; }
 internal bool match_source { get => reset_first; set => reset_first = value; }
-internal int a125 { get => tag_level; set => tag_level = value; }
 internal int mask { get => tag_level; set => tag_level = value; }
 internal int method { get => xf_tag_level; set => xf_tag_level = value; }
 internal int search_containers { get => xf_tag_level; set => xf_tag_level = value; }
@@ -646,7 +585,6 @@ internal const int WELVIRIO_ANY_TAG =0;
     // Base class for IsSelected and CPSelection messages.
     internal class WelvirioBaseSelectionMessage: WelvirioMessage
     {
-internal WelvirioCube a073 { get => selection_rect; set => selection_rect = value; }
 internal WelvirioCube select_rect { get => selection_rect; set => selection_rect = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioCube selection_rect;
@@ -670,14 +608,6 @@ internal WelvirioCube select_rect { get => selection_rect; set => selection_rect
     /// the selection boundaries.
     internal class WelvirioCreateCPSelectionMessage: WelvirioBaseSelectionMessage
     {
-internal WelvirioObject a074 { get => viewport; set => viewport = value; }
-internal WelvirioObject a075 { get => return_selection_list; set => return_selection_list = value; }
-internal bool a076 { get => all; set => all = value; }
-internal int a077 { get => mode; set => mode = value; }
-internal int a077a { get => max_list_size; set => max_list_size = value; }
-internal bool a077b { get => display_update; set => display_update = value; }
-internal bool a136 { get => exact_2d_pick_mode; set => exact_2d_pick_mode = value; }
-internal bool a137 { get => pick_contained_viewport; set => pick_contained_viewport = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioObject viewport;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -719,8 +649,6 @@ internal bool a137 { get => pick_contained_viewport; set => pick_contained_viewp
     /// This message checks if selection resources are in the current selection.
     internal class WelvirioIsSelectedMessage: WelvirioBaseSelectionMessage
     {
-internal WelvirioObject a078 { get => selection_resources; set => selection_resources = value; }
-internal WelvirioObject a079 { get => result; set => result = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioObject selection_resources;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -744,7 +672,6 @@ internal WelvirioObject a079 { get => result; set => result = value; }
     /// Create Parent HI message.
     internal class WelvirioCreateParentHIMessage: WelvirioMessage
     {
-internal WelvirioObject a080 { get => local_stack; set => local_stack = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioObject local_stack;
 
@@ -766,10 +693,6 @@ internal WelvirioObject a080 { get => local_stack; set => local_stack = value; }
     /// tree and perform an action on each object.
     internal class WelvirioTraverseAllMessage: WelvirioMessage
     {
-internal WelvirioTraverseFunction a081 { get => callback; set => callback = value; }
-internal object a081a { get => client_data; set => client_data = value; }
-internal bool a109 { get => all_contained_objects; set => all_contained_objects = value; }
-internal WelvirioObject a109a { get => top_viewport; set => top_viewport = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal WelvirioTraverseFunction callback;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

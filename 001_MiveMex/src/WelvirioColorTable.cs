@@ -87,7 +87,7 @@ return 0;
 /// </summary>
 private int ctReadWrite ( WelvirioMessage msg )
 {
-WelvirioStream str = ((WelvirioSLMessage)msg).a035;
+WelvirioStream str = ((WelvirioSLMessage)msg).stream;
 if ( str.a032 == 36 )
  str.WriteObject ( type_obj );
 else
@@ -114,7 +114,7 @@ else
  color_correction_obj = str.ReadObject ();
 // When loading data whose a034 is below 91, no pastel level is read; a fresh default point is
 // created so the field is never left null.
-if ( msg.a032 == 37 && ((WelvirioSLMessage)msg).a034 < 91 )
+if ( msg.type == 37 && ((WelvirioSLMessage)msg).version < 91 )
  pastel_level_obj = new WelvirioDDataPoint ( WelvirioRole.UNDEFINED_XR,null );
 else if ( str.a032 == 36 )
  str.WriteObject ( pastel_level_obj );
@@ -201,7 +201,7 @@ default:
 /// </summary>
 public int SendMessage ( WelvirioMessage msg )
 {
-switch ( msg.a032 )
+switch ( msg.type )
 {
 case 36:
  return ctReadWrite ( msg );

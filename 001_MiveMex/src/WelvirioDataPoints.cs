@@ -49,7 +49,7 @@ namespace MiveMex
             byte data_role = 0;
             WelvirioObject dv = null;
             WelvirioObject point;
-            WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+            WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
             if (stream.a032 == 36)
                 stream.WriteByte(data_type);
@@ -66,7 +66,7 @@ namespace MiveMex
             point = dpCreate(data_type, data_role, dv);
 
             // Only streams of format 77 or above hold the tag, so older files load with no tag.
-            if (((WelvirioSLMessage)msg).a034 >= 77)
+            if (((WelvirioSLMessage)msg).version >= 77)
             {
                 if (stream.a032 == 36)
                     stream.WriteObject(((WelvirioDataPoint)point).tag_obj);
@@ -102,7 +102,7 @@ namespace MiveMex
 		/// </summary>
 		private int dpReadWrite(WelvirioMessage msg)
 		{
-			WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+			WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
             if (stream.a032 == 36)
                 stream.WriteByte(type);
@@ -133,10 +133,10 @@ namespace MiveMex
 
 			if (tag_obj_local != null)
 			{
-				if (((WelvirioFindTagsMessage)msg).a125 != WelvirioFindTagsMessage.WELVIRIO_ANY_TAG &&
-					(((WelvirioFindTagsMessage)msg).a125 & ((WelvirioTag)tag_obj_local).tag_type) != 0)
+				if (((WelvirioFindTagsMessage)msg).tag_level != WelvirioFindTagsMessage.WELVIRIO_ANY_TAG &&
+					(((WelvirioFindTagsMessage)msg).tag_level & ((WelvirioTag)tag_obj_local).tag_type) != 0)
 				{
-                    if (((WelvirioFindResMessage)msg).a065 == null || ((((WelvirioFindResMessage)msg).a065 == null || ((WelvirioTag)tag_obj_local).tag_name == null) ? ((WelvirioFindResMessage)msg).a065 == ((WelvirioTag)tag_obj_local).tag_name : ((WelvirioFindResMessage)msg).a065.Equals(((WelvirioTag)tag_obj_local).tag_name, StringComparison.Ordinal)))
+                    if (((WelvirioFindResMessage)msg).name == null || ((((WelvirioFindResMessage)msg).name == null || ((WelvirioTag)tag_obj_local).tag_name == null) ? ((WelvirioFindResMessage)msg).name == ((WelvirioTag)tag_obj_local).tag_name : ((WelvirioFindResMessage)msg).name.Equals(((WelvirioTag)tag_obj_local).tag_name, StringComparison.Ordinal)))
 						obAddTag(msg);
 				}
 
@@ -232,7 +232,7 @@ namespace MiveMex
 
 		public int SendMessage(WelvirioMessage msg)
 		{
-			switch (msg.a032)
+			switch (msg.type)
 			{
                 case WelvirioMessage.SM_READ_WRITE_OBJECT:
                     return dpReadWrite(msg);

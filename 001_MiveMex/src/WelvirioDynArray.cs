@@ -63,7 +63,7 @@ namespace MiveMex
             // A type 1 array cloned with mode 4 shares its elements, so the copy is marked with
             // a025 = 0 rather than taking the source's value.
             if (object_cs.type == 1 &&
-                ((WelvirioCloneMessage)msg).a135 == 4)
+                ((WelvirioCloneMessage)msg).clone_type == 4)
                 a025 = 0;
             else
                 a025 = object_cs.a025;
@@ -87,7 +87,7 @@ namespace MiveMex
 
                 // Mode 4 copies the element references only; every other mode clones each element
                 // according to the group type.
-                if (((WelvirioCloneMessage)msg).a135 != 4)
+                if (((WelvirioCloneMessage)msg).clone_type != 4)
                     obj = CloneGroupElement(obj, (int)object_cs.type, msg);
 
                 array[i] = obj;
@@ -123,7 +123,7 @@ namespace MiveMex
         {
             a000 = 9;
 
-            WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+            WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
             if (stream.a032 == 36)
                 stream.WriteByte(type);
@@ -186,10 +186,10 @@ namespace MiveMex
         private int daReadWrite(WelvirioMessage msg)
         {
             int i = 0;
-            WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+            WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
             // Save it as ordinary DynArrays
-            if (msg.a032 == 36 && type == 1 &&
+            if (msg.type == 36 && type == 1 &&
                 a025 == 0)
             {
                 Byte new_type = 6;
@@ -214,7 +214,7 @@ namespace MiveMex
 
             // A non-saveable array is written as a count of 0 with no elements, and its increment
             // is still written.
-            if (not_saveable && msg.a032 == 36)
+            if (not_saveable && msg.type == 36)
             {
                 if (stream.a032 == 36)
                     stream.WriteInt(i);
@@ -760,14 +760,14 @@ namespace MiveMex
                         first = new WelvirioList(WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT);
 
                         WelvirioMessage msg2 = WelvirioUtil.NewMessage(16);
-                        ((WelvirioDrawListMessage)msg2).a048 = first;
+                        ((WelvirioDrawListMessage)msg2).viewport = first;
                         WelvirioMessage.Traverse(this, msg2);
 
                         WelvirioUtil.FreeCacheObject(msg2, 14);
                         msg2 = null;
                     }
 
-                    if (((WelvirioDrawListMessage)msg).a048 != null)
+                    if (((WelvirioDrawListMessage)msg).viewport != null)
                         obAddToDrawList(msg);
 
                     break;
@@ -780,7 +780,7 @@ namespace MiveMex
                     break;
 
                 case 2:
-                    if (((WelvirioDrawListMessage)msg).a048 != null)
+                    if (((WelvirioDrawListMessage)msg).viewport != null)
                         obAddToDrawList(msg);
                     break;
 
@@ -886,7 +886,7 @@ namespace MiveMex
                     ((WelvirioObject)obj).obSendMessage(msg);
                     // The traversal stops at the first element that sets a result in the find
                     // message.
-                    if (((WelvirioFindResMessage)msg).a067 != null) break;
+                    if (((WelvirioFindResMessage)msg).result != null) break;
                 }
             }
             return 1;
@@ -1045,7 +1045,7 @@ namespace MiveMex
         // WelvirioObject virtual
         public int SendMessage(WelvirioMessage msg)
         {
-            switch (msg.a032)
+            switch (msg.type)
             {
                 case 36:
                     return daReadWrite(msg);

@@ -154,11 +154,11 @@ namespace MiveMex
         
             // The clone flag is overridden only while the frame points are cloned and then
             // restored. The caller's message is left as it was.
-            int flag = ((WelvirioCloneMessage)msg).a135;
-            ((WelvirioCloneMessage)msg).a135 = 2;
+            int flag = ((WelvirioCloneMessage)msg).clone_type;
+            ((WelvirioCloneMessage)msg).clone_type = 2;
             cn_pt_array = ( ((WelvirioFrame)orig_obj).cn_pt_array == null ) ? null :
                 ((WelvirioFrame)orig_obj).cn_pt_array.obClone( msg );
-            ((WelvirioCloneMessage)msg).a135 = flag;
+            ((WelvirioCloneMessage)msg).clone_type = flag;
         }
 
         [DebuggerHidden]
@@ -174,7 +174,7 @@ namespace MiveMex
 
         int fmReadWrite( WelvirioMessage msg )
         {
-            WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+            WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
             // The same method both writes and reads. The field order (type, factor, control
             // points, frame points) must match in both directions, or saved drawings will not
             // load.
@@ -200,8 +200,8 @@ namespace MiveMex
 
             // Frame points loaded from files with an older version number are re-marked
             // unconstrained, as the inline note says.
-            if( msg.a032 == 37 &&
-                ((WelvirioSLMessage)msg).a034 < 26 )
+            if( msg.type == 37 &&
+                ((WelvirioSLMessage)msg).version < 26 )
 		    {
 			    /* Set it as unconstrained, so that it gets updated once
                 after everything is inited.
@@ -262,10 +262,10 @@ namespace MiveMex
 
 			// The traversal flag is swapped only for the frame points and then restored, so the
 			// control points see the caller's flag.
-			int traverse_flag = ((WelvirioDISetupMessage)msg).a043;
-			((WelvirioDISetupMessage)msg).a043 = 6;
+			int traverse_flag = ((WelvirioDISetupMessage)msg).current_state;
+			((WelvirioDISetupMessage)msg).current_state = 6;
 			fmTraverseCNPoints( msg );
-			((WelvirioDISetupMessage)msg).a043 = traverse_flag;
+			((WelvirioDISetupMessage)msg).current_state = traverse_flag;
             return 0;
         }
 
@@ -577,7 +577,7 @@ namespace MiveMex
             WelvirioObject n_array, data_pt;
             WelvirioCube extent = (WelvirioCube)WelvirioUtil.GetCacheObject( 2 );
 
-            WelvirioCube pick_extent = ((WelvirioBaseSelectionMessage)msg).a073;
+            WelvirioCube pick_extent = ((WelvirioBaseSelectionMessage)msg).selection_rect;
 
             n_array = cn_pt_array;
             int data_pt_size = ((WelvirioDynArray)n_array).size;
@@ -666,7 +666,7 @@ namespace MiveMex
 
         public int SendMessage( WelvirioMessage msg )
         {
-            switch( msg.a032 )
+            switch( msg.type )
             {
 			case 5:
 			case 7:

@@ -53,17 +53,17 @@ namespace MiveMex
         {
             // The stream direction decides the step: code 36 writes the name, any other value
             // reads it back into function_name.
-            if (((WelvirioSLMessage)msg).a035.a032 == 36)
-                ((WelvirioSLMessage)msg).a035.WriteString(function_name, null);
+            if (((WelvirioSLMessage)msg).stream.a032 == 36)
+                ((WelvirioSLMessage)msg).stream.WriteString(function_name, null);
             else
             {
-                function_name = ((WelvirioSLMessage)msg).a035.ReadString(null);
+                function_name = ((WelvirioSLMessage)msg).stream.ReadString(null);
             }
 
             // Streams with a024 below 24 may carry names with the old "MH" prefix; these are
             // renamed so they match the current link table names, for example "MHButton" becomes
             // "WelvirioButton".
-            if (msg.a032 == 37 && ((WelvirioSLMessage)msg).a034 < 24 &&
+            if (msg.type == 37 && ((WelvirioSLMessage)msg).version < 24 &&
                 function_name != null && function_name.StartsWith("MH", System.StringComparison.Ordinal))
             {
                 function_name = "Welvirio" + function_name.Substring(2);
@@ -84,11 +84,11 @@ namespace MiveMex
             // pool 11, or the pool slowly loses objects.
             WelvirioCallEvent call_event = (WelvirioCallEvent)WelvirioUtil.GetCacheObject(11);
 
-            if (msg.a032 == 5)
+            if (msg.type == 5)
             {
                 // On setup the handler is first resolved by name; if that fails, no callback is
                 // made and the event goes straight back to the pool.
-                if (fnSetup(((WelvirioHISetupMessage)msg).a041) == 0)
+                if (fnSetup(((WelvirioHISetupMessage)msg).pi_visual) == 0)
                 {
                     if (call_event != null) { WelvirioUtil.FreeCacheObject(call_event, 11); call_event = null; }
                     return 0;
@@ -96,7 +96,7 @@ namespace MiveMex
                 // The setup path reads call_event without a null check, unlike the free calls, so
                 // it relies on the pool returning an object.
                 call_event.type = 1;
-                call_event.welvirio_object = ((WelvirioHISetupMessage)msg).a041;
+                call_event.welvirio_object = ((WelvirioHISetupMessage)msg).pi_visual;
             } else
             {
                 // With no handler there is nothing to call, so the event goes back to the pool.
@@ -106,7 +106,7 @@ namespace MiveMex
                     return 0;
                 }
 
-                switch (msg.a032)
+                switch (msg.type)
                 {
                     case 6:
                         call_event.type = 2;
@@ -213,7 +213,7 @@ namespace MiveMex
         {
             // Codes 5, 6, 7, 19 and 20 all go through one call path, and code 36 is serialisation;
             // every other message is ignored and returns 0.
-            switch (msg.a032)
+            switch (msg.type)
             {
                 case 5:
                 case 6:

@@ -214,16 +214,16 @@ namespace MiveMex
             }
 
             setup_message = WelvirioUtil.NewMessage(5 /* HI_SETUP */);
-            ((WelvirioSetupMessage)setup_message).a039 = parent;
+            ((WelvirioSetupMessage)setup_message).parent = parent;
             // Read as levels of a025: above 0 the parent carries a040, 2 or more means it has a
             // viewport, 3 or more means it is dyn-arrayed.
             if(parent.a025 > 0)  // IS_XFORMED
             {
-                ((WelvirioHISetupMessage)setup_message).a040 = ((WelvirioXformed)parent).a040;
+                ((WelvirioHISetupMessage)setup_message).hi_visual = ((WelvirioXformed)parent).a040;
                 if(parent.a025 >= 2) // IS_VPORTED
-                    ((WelvirioHISetupMessage)setup_message).a041 = parent.a000 == 13 ? parent : ((WelvirioViewported)parent).viewport; // 13 = viewport
+                    ((WelvirioHISetupMessage)setup_message).pi_visual = parent.a000 == 13 ? parent : ((WelvirioViewported)parent).viewport; // 13 = viewport
                 if(parent.a025 >= 3 /* IS_DYNARRAYED */ && parent.a026a == 7 /* VIRTUAL_WORLD */ && parent.a000 != 13)
-                    ((WelvirioHISetupMessage)setup_message).a110 = true;
+                    ((WelvirioHISetupMessage)setup_message).force_setup = true;
             }
             object_cs.obSendMessage(setup_message);
 
@@ -240,7 +240,7 @@ namespace MiveMex
                 if(display_list != null)
                 {
                     setup_message = WelvirioUtil.NewMessage(16 /* HI_DRAWLIST */);
-                    ((WelvirioDrawListMessage)setup_message).a048 = display_list;
+                    ((WelvirioDrawListMessage)setup_message).viewport = display_list;
                     object_cs.obSendMessage(setup_message);
                     WelvirioUtil.FreeCacheObject(setup_message, 14);
                     setup_message = null;
@@ -294,8 +294,8 @@ namespace MiveMex
             }
 
             setup_message = WelvirioUtil.NewMessage(6 /* DI_SETUP */);
-            ((WelvirioSetupMessage)setup_message).a039 = parent;
-            ((WelvirioDISetupMessage)setup_message).a045 = redisplay;
+            ((WelvirioSetupMessage)setup_message).parent = parent;
+            ((WelvirioDISetupMessage)setup_message).display_update = redisplay;
             object_cs.obSendMessage(setup_message);
 
             WelvirioUtil.FreeCacheObject(setup_message, 14);
@@ -327,8 +327,8 @@ namespace MiveMex
                 object_cs.a009 = true;
             WelvirioMessage.msChange(object_cs);
             reset_msg = WelvirioUtil.NewMessage(7 /* HI_RESET */);
-            ((WelvirioResetMessage)reset_msg).a047 = true;
-            ((WelvirioSetupMessage)reset_msg).a039 = parent;
+            ((WelvirioResetMessage)reset_msg).do_lazy_reset = true;
+            ((WelvirioSetupMessage)reset_msg).parent = parent;
             object_cs.obSendMessage(reset_msg);
             WelvirioUtil.FreeCacheObject(reset_msg, 14);
             reset_msg = null;

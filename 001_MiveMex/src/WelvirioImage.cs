@@ -168,7 +168,7 @@ namespace MiveMex
         /// </summary>
         int imReadWrite(WelvirioMessage msg)
         {
-            WelvirioStream s = ((WelvirioSLMessage) msg).a035;
+            WelvirioStream s = ((WelvirioSLMessage) msg).stream;
             if(s.a032 == 36)
                 s.WriteByte(type);
             else
@@ -191,7 +191,7 @@ namespace MiveMex
                 point2_obj = s.ReadObject();
             // Message 37 with a034 below 82 does not touch the stream for the transparent color,
             // and supplies the "none" default instead.
-            if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 82)
+            if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 82)
             {
                 transparent_color_obj = new WelvirioGDataPoint(WelvirioRole.COLOR_XR,null);
                 ((WelvirioGDataValue)((WelvirioDataPoint) transparent_color_obj).data_obj).value.x = -1;
@@ -204,17 +204,17 @@ namespace MiveMex
                 transparent_color_obj = s.ReadObject();
             // Message 37 takes load_path from the stream path, so relative files resolve against
             // it.
-            if (msg.a032 == 37)
+            if (msg.type == 37)
                 load_path=s.path;
             // With a034 below 34 precise_size defaults to true, and below 98 enable_cache defaults
             // to true; neither byte is read then.
-            if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 34)
+            if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 34)
                 precise_size = true;
             else if (s.a032 == 36)
                 s.WriteByte(precise_size ? (byte) 1 : (byte) 0);
             else
                 precise_size =  s.ReadByte() != 0;
-            if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 98)
+            if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 98)
                 enable_cache = true;
             else if (s.a032 == 36)
                 s.WriteByte(enable_cache ? (byte) 1 : (byte) 0);
@@ -321,10 +321,10 @@ namespace MiveMex
             {
                 // Without a supplied offset, point1 and point2 are set up with a043 = 1, and the
                 // caller's hint is restored afterwards.
-                int oldHint = ((WelvirioDISetupMessage) msg).a043;
-                ((WelvirioDISetupMessage) msg).a043 = 1;
+                int oldHint = ((WelvirioDISetupMessage) msg).current_state;
+                ((WelvirioDISetupMessage) msg).current_state = 1;
                 imTraverseUsedCP(msg);
-                ((WelvirioDISetupMessage) msg).a043 = oldHint;
+                ((WelvirioDISetupMessage) msg).current_state = oldHint;
             }
             if (is_reference)
             {
@@ -427,9 +427,9 @@ namespace MiveMex
         {
             // A new file clears a003; a new transparent color marks the transparency for
             // rebuilding. Any change sets a009 so the bounds are recomputed.
-            if (((WelvirioBaseChangeMessage) msg).a060 == file_obj)
+            if (((WelvirioBaseChangeMessage) msg).selected_object == file_obj)
                 a003 = false;
-            else if (((WelvirioBaseChangeMessage) msg).a060 == transparent_color_obj)
+            else if (((WelvirioBaseChangeMessage) msg).selected_object == transparent_color_obj)
                 transparency_change = true;
             a009 = true;
             return 0;
@@ -494,7 +494,7 @@ namespace MiveMex
         }
         public int SendMessage(WelvirioMessage msg)
         {
-            switch (msg.a032)
+            switch (msg.type)
             {
                 case 39:
                 case 38:

@@ -562,7 +562,7 @@ namespace MiveMex
           cube.p2.y = pick.y + value;
 
           WelvirioMessage msg = WelvirioUtil.NewMessage(WelvirioMessage.SELECTION);
-          ((WelvirioBaseSelectionMessage) msg).a073 = cube;
+          ((WelvirioBaseSelectionMessage) msg).selection_rect = cube;
 
           if(active_element.obSendMessage(msg)!= 0)
             increment_on_click = 0;

@@ -80,7 +80,7 @@ namespace MiveMex
         /// </summary>
         int llReadWrite(WelvirioMessage msg)
         {
-            WelvirioStream stream = ((WelvirioSLMessage) msg).a035;
+            WelvirioStream stream = ((WelvirioSLMessage) msg).stream;
             if (stream.a032 == 36)
                 stream.WriteObject(y_low);
             else
@@ -110,7 +110,7 @@ namespace MiveMex
         int llHITraverse(WelvirioMessage msg)
         {
             llTraverse(msg);
-            switch (msg.a032)
+            switch (msg.type)
             {
                 case 7:
                     chart_area = null;
@@ -182,7 +182,7 @@ namespace MiveMex
         /// </summary>
         int llChange(WelvirioMessage msg)
         {
-            WelvirioObject changed_obj = ((WelvirioBaseChangeMessage) msg).a060;
+            WelvirioObject changed_obj = ((WelvirioBaseChangeMessage) msg).selected_object;
             WelvirioObject tempChartArea = chart_area;
             if (((WelvirioChartArea) tempChartArea).shared_range_flag)
             {
@@ -281,7 +281,7 @@ namespace MiveMex
         /// </summary>
         public int SendMessage(WelvirioMessage msg)
         {
-            switch (msg.a032)
+            switch (msg.type)
             {
               case 19:
                 return llChange(msg);

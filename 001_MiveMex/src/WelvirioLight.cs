@@ -83,7 +83,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
   /// </summary>
   int ltReadWrite(WelvirioMessage msg)
   {
-    WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+    WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
     if(stream.a032 == WelvirioMessage.WRITE)
       stream.WriteObject(light_type_obj);
@@ -112,7 +112,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
 
     // Version 3 files below revision 44 carry no world_shading byte, so it defaults to false
     // there.
-    if(msg.a032 == WelvirioMessage.READ_V3 && ((WelvirioSLMessage)msg).a034 < 44)
+    if(msg.type == WelvirioMessage.READ_V3 && ((WelvirioSLMessage)msg).version < 44)
     {
       world_shading = false;
     }
@@ -163,11 +163,11 @@ WelvirioObject light_group = a029;
     if(world_shading)
     {
 // Need to set up the viewport to mask out anything under it
-WelvirioObject saved_viewport = ((WelvirioHISetupMessage)msg).a040;
+WelvirioObject saved_viewport = ((WelvirioHISetupMessage)msg).hi_visual;
 
-      ((WelvirioHISetupMessage)msg).a040 = null;
+      ((WelvirioHISetupMessage)msg).hi_visual = null;
       ltTraverse(msg);
-      ((WelvirioHISetupMessage)msg).a040 = saved_viewport;
+      ((WelvirioHISetupMessage)msg).hi_visual = saved_viewport;
     }
     else
     {
@@ -190,7 +190,7 @@ WelvirioObject saved_viewport = ((WelvirioHISetupMessage)msg).a040;
 /*----------------------------------------------------------------------*/
   int ltChange(WelvirioMessage msg)
   {
-WelvirioObject changed_obj = ((WelvirioBaseChangeMessage)msg).a060;
+WelvirioObject changed_obj = ((WelvirioBaseChangeMessage)msg).selected_object;
 WelvirioObject light_group = a029;
 
     // Any light position, direction, type or strength change marks the light group for
@@ -279,7 +279,7 @@ WelvirioObject light_group = a029;
 /*-------------------------- Handlers ------------------------------*/
   public int SendMessage(WelvirioMessage msg)
   {
-    switch(msg.a032) // message type
+    switch(msg.type) // message type
     {
       case WelvirioMessage.CHANGE:
         return ltChange(msg);

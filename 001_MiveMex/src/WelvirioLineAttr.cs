@@ -121,7 +121,7 @@ namespace MiveMex {
         /// order must stay the same in both directions, or saved data will not load.
         /// </summary>
         int laReadWrite( WelvirioMessage msg ) {
-            WelvirioStream stream = ( (WelvirioSLMessage)msg ).a035;
+            WelvirioStream stream = ( (WelvirioSLMessage)msg ).stream;
 
             if( stream.a032 == 36 ) {
                 stream.WriteByte( type );
@@ -208,7 +208,7 @@ namespace MiveMex {
         }
 
         int laChange( WelvirioMessage msg ) {
-            WelvirioObject obj = ( (WelvirioBaseChangeMessage)msg ).a060;
+            WelvirioObject obj = ( (WelvirioBaseChangeMessage)msg ).selected_object;
 
             // A change to the width, or to the fill type when fill exists, marks the first
             // ancestor whose a025 is at least 3 by setting its a009 flag; ancestors below 3 are
@@ -320,7 +320,7 @@ namespace MiveMex {
         /// passed to sub-objects; any other code is ignored and returns 0.
         /// </summary>
         public int SendMessage( WelvirioMessage msg ) {
-            switch( msg.a032 ) {
+            switch( msg.type ) {
                 case 19:
                     return laChange( msg );
 

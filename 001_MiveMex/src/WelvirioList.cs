@@ -187,7 +187,7 @@ private WelvirioList(WelvirioList object_cs, WelvirioMessage msg)
   // An inactive view clone of an object list always becomes static, whatever the source list was.
   // Every other clone keeps the source's dynamic state.
   if(object_cs.type == OBJECT_ELEM && 
-     ((WelvirioCloneMessage)msg).a135 == INACTIVE_VIEW_CLONE)
+     ((WelvirioCloneMessage)msg).clone_type == INACTIVE_VIEW_CLONE)
     a025 = STATIC_LIST;
   else 
     a025 = object_cs.a025;
@@ -209,7 +209,7 @@ private WelvirioList(WelvirioList object_cs, WelvirioMessage msg)
     object elem = local_index.data;
     // For an inactive view clone, the clone holds the same element references as the source. Every
     // other kind of clone copies each element first.
-    if(((WelvirioCloneMessage)msg).a135 != INACTIVE_VIEW_CLONE)
+    if(((WelvirioCloneMessage)msg).clone_type != INACTIVE_VIEW_CLONE)
     {
       elem = WelvirioDynArray.CloneGroupElement(elem, object_cs.type, msg);
     }
@@ -245,7 +245,7 @@ internal WelvirioList(WelvirioMessage msg)
 { 
   object elem = null;
   int i, size = 0;
-  WelvirioStream s = ((WelvirioSLMessage)msg).a035;
+  WelvirioStream s = ((WelvirioSLMessage)msg).stream;
 
   a000 = LIST_TYPE;
 
@@ -287,11 +287,11 @@ private int lsReadWrite(WelvirioMessage msg)
   object elem;
   int i, size=0;
   byte btype;
-  WelvirioStream s = ((WelvirioSLMessage)msg).a035;
+  WelvirioStream s = ((WelvirioSLMessage)msg).stream;
 
   // A static object list writes CONTAINER_ELEM in place of its real type. On load, the list
   // constructor uses this marker to tell static object lists from dynamic ones.
-  if(msg.a032 == SAVE && type == OBJECT_ELEM && a025 == STATIC_LIST)
+  if(msg.type == SAVE && type == OBJECT_ELEM && a025 == STATIC_LIST)
   { 
     btype = CONTAINER_ELEM; 
 
@@ -306,7 +306,7 @@ private int lsReadWrite(WelvirioMessage msg)
 
   // A not_saveable list writes a count of zero and none of its elements. On load it comes back
   // empty.
-  if(not_saveable && msg.a032 == SAVE)
+  if(not_saveable && msg.type == SAVE)
   {
     if(s.a032 == SAVE) s.WriteInt(size);
     else size = s.ReadInt();
@@ -892,7 +892,7 @@ private int lsTraverseElem(WelvirioMessage msg)
       ((WelvirioObject)local_index.data).obSendMessage(msg);
   }
 
-  if(size == 0 && msg.a032 == DRAW && a025 > STATIC_LIST)
+  if(size == 0 && msg.type == DRAW && a025 > STATIC_LIST)
 // Empty dynamic lists/collections keep their control points undetermined.
 // Initalize them to something at this last stage. This forces the parents
 // to initialize their control points, so they will also contain valid
@@ -943,7 +943,7 @@ private int lsTraverseElemUntilArg4(WelvirioMessage msg)
     {
       ((WelvirioObject)local_index.data).obSendMessage(msg);
       // Stops at the first element that sets the result object on the message.
-      if(((WelvirioFindResMessage)msg).a067 != null) break;
+      if(((WelvirioFindResMessage)msg).result != null) break;
     }
   }
 
@@ -1660,7 +1660,7 @@ public bool SetSpecAttribute(int attr_type, object attr)
   public int SendMessage(WelvirioMessage msg)
   {
     // Messages that are not listed here return 0 and do nothing.
-    switch(msg.a032)
+    switch(msg.type)
     {
     case SAVE:
       return lsReadWrite(msg);

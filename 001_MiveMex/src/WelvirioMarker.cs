@@ -85,7 +85,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  /// </summary>
  private int ptReadWrite(WelvirioMessage msg)
  {
- WelvirioStream stream = ((WelvirioSLMessage) msg).a035;
+ WelvirioStream stream = ((WelvirioSLMessage) msg).stream;
 
   if(stream.a032 == (byte) WelvirioMessage.OB_WRITE)
     stream.WriteObject(draw_type_obj);
@@ -114,10 +114,10 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
 
   // Files older than version 4 stored size one smaller. An unnamed size that has not already been
   // adjusted is bumped once, and xf_value is set to -1 to mark it as adjusted.
-  if(msg.a032 == (byte) WelvirioMessage.OB_READ)
+  if(msg.type == (byte) WelvirioMessage.OB_READ)
   {
    // backward compatibility with older file versions
-   if(((WelvirioSLMessage) msg).a034 < WelvirioFile.WELVIRIO_OBJ_VERSION_4 &&
+   if(((WelvirioSLMessage) msg).version < WelvirioFile.WELVIRIO_OBJ_VERSION_4 &&
       ((WelvirioDataPoint) size_obj).data_obj.a000a == null &&
       ((WelvirioDDataValue) ((WelvirioDataPoint) size_obj).data_obj).xf_value != -1)
    {
@@ -159,12 +159,12 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
 
    a040 = vec;
 
-   WelvirioObject saved_gprogram = ((WelvirioHISetupMessage) msg).a040;
-   ((WelvirioHISetupMessage) msg).a040 = null;
+   WelvirioObject saved_gprogram = ((WelvirioHISetupMessage) msg).hi_visual;
+   ((WelvirioHISetupMessage) msg).hi_visual = null;
    a040.obSendMessage(msg);
-   ((WelvirioHISetupMessage) msg).a040 = vec;
+   ((WelvirioHISetupMessage) msg).hi_visual = vec;
    pdata_obj.obSendMessage(msg);
-   ((WelvirioHISetupMessage) msg).a040 = saved_gprogram;
+   ((WelvirioHISetupMessage) msg).hi_visual = saved_gprogram;
   }
   else
    pdata_obj.obSendMessage(msg);
@@ -206,11 +206,11 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
     edge_color_obj.obSendMessage(msg);
 
  // pass the valid size_obj
-  int saved_ssize = ((WelvirioDISetupMessage) msg).a043;
-  ((WelvirioDISetupMessage) msg).a043 = (int) ((WelvirioDDataPoint) size_obj).xf_value+1;
+  int saved_ssize = ((WelvirioDISetupMessage) msg).current_state;
+  ((WelvirioDISetupMessage) msg).current_state = (int) ((WelvirioDDataPoint) size_obj).xf_value+1;
   pdata_obj.obSendMessage(msg);
 
-  ((WelvirioDISetupMessage) msg).a043 = saved_ssize;
+  ((WelvirioDISetupMessage) msg).current_state = saved_ssize;
 
   return 0;
  }
@@ -245,16 +245,16 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  /// </summary>
  private int ptChange(WelvirioMessage msg)
  {
-  if(((WelvirioBaseChangeMessage) msg).a060 == pdata_obj)
+  if(((WelvirioBaseChangeMessage) msg).selected_object == pdata_obj)
   {
    a009 = true;
    if(abs_xform != null)
     a010 = true;   // notify the parent - cached attr changed
   }
-  else if(((WelvirioBaseChangeMessage) msg).a060 == draw_type_obj ||
-          ((WelvirioBaseChangeMessage) msg).a060 == size_obj)
+  else if(((WelvirioBaseChangeMessage) msg).selected_object == draw_type_obj ||
+          ((WelvirioBaseChangeMessage) msg).selected_object == size_obj)
              a009 = true;
-  else if(abs_xform != null && ((WelvirioBaseChangeMessage) msg).a060 == a040)
+  else if(abs_xform != null && ((WelvirioBaseChangeMessage) msg).selected_object == a040)
    { a009 = true; a010 = true; }
 
   return 0;
@@ -367,7 +367,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
 
  public int SendMessage(WelvirioMessage msg)
  {
-  switch(msg.a032)
+  switch(msg.type)
   {
    case WelvirioMessage.WELVIRIO_HI_SETUP:
     return ptHISetup(msg);

@@ -65,7 +65,6 @@ internal const int CLEANUP =32;
 internal const int QUERY =41;
 internal const int DEBUG =4;
 internal const int ORIGIN_NORMAL =0;
-internal int a032 { get => type; set => type = value; }
 internal int id { get => type; set => type = value; }
 internal int message_type { get => type; set => type = value; }
 internal int msType { get => type; set => type = value; }

@@ -315,7 +315,7 @@ namespace MiveMex
                     // Only a change to the Value link decides whether the box is refreshed on the
                     // next CHANGE. A change made during keystroke checking is ignored so the
                     // user's text is kept.
-                    if (((WelvirioBaseChangeMessage)(call_event.msg)).a061 == value_obj)
+                    if (((WelvirioBaseChangeMessage)(call_event.msg)).origin == value_obj)
                     {
                         if (SuppressStringUpdate)
                             update_string_from_value = false;

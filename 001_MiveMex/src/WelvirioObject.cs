@@ -277,7 +277,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 	// a023 == 4 marks a bound object. When rebinding, it is shared by name through the rebind
 	// array instead of being cloned.
 	case 4 :
-		if( ((WelvirioRebindMessage)msg).a133 )
+		if( ((WelvirioRebindMessage)msg).rebind_new_state )
 		{
 		    // Binding is by name, so an unnamed bound object cannot be matched and falls through
 		    // to the normal copy check.
@@ -305,7 +305,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 		// shared.
 		bool keep_original = false;
 
-		switch ( ((WelvirioCloneMessage)msg).a135 )
+		switch ( ((WelvirioCloneMessage)msg).clone_type )
 		{
 			case 0 : if( a023 >= 2 ) keep_original = true;
 				break;
@@ -349,7 +349,7 @@ internal void obCloneFinish( WelvirioMessage msg, WelvirioObject orig_obj )
 	a022c	= orig_obj.a022c;
 
     // Clone type 4 leaves the attached a030b out of the copy.
-    if( ((WelvirioCloneMessage)msg).a135 != 4 )
+    if( ((WelvirioCloneMessage)msg).clone_type != 4 )
 		a030b = orig_obj.a030b == null ? null : ((WelvirioObject)orig_obj.a030b).obClone( msg );
 
 	// Drawable-only state and sub-objects. Each reference goes through obClone so that shared
@@ -385,25 +385,25 @@ internal WelvirioObject obCloneTop( int clone_type, WelvirioObject rebind_ref )
  	WelvirioMessage cl_msg = WelvirioUtil.NewMessage( 2 );
 
 	//reset the clone message
-        ((WelvirioCloneMessage)cl_msg).a135 = clone_type;
+        ((WelvirioCloneMessage)cl_msg).clone_type = clone_type;
 
         //perform rebinding
         if( rebind_ref != null )
         {
-            ((WelvirioRebindMessage)cl_msg).a133 = true;
-            ((WelvirioRebindMessage)cl_msg).a128 = ((WelvirioReference)rebind_ref).a128;
+            ((WelvirioRebindMessage)cl_msg).rebind_new_state = true;
+            ((WelvirioRebindMessage)cl_msg).rebind_app = ((WelvirioReference)rebind_ref).a128;
 
             // With rebinding, the message carries the rebind array in both directions, so names
             // bound during this clone are kept for later clones through the same reference.
             new_obj = this.obClone( cl_msg );
 
-            ((WelvirioReference)rebind_ref).a128 = ((WelvirioRebindMessage)cl_msg).a128;
+            ((WelvirioReference)rebind_ref).a128 = ((WelvirioRebindMessage)cl_msg).rebind_app;
         }
         else
             new_obj = this.obClone( cl_msg );
 
         //fix the complex path references
-        if( ((WelvirioCloneMessage)cl_msg).a129 != null )
+        if( ((WelvirioCloneMessage)cl_msg).res_object != null )
             WelvirioXform.xfFixComplexPath( cl_msg );
 
         //clean-up
@@ -454,19 +454,19 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
 
     //1. Find the object in the rebinding array (create if doesn't exist yet)
 
-    if( ((WelvirioRebindMessage)msg).a128 == null )
+    if( ((WelvirioRebindMessage)msg).rebind_app == null )
     { // create the rebinding array
         // The rebind array is created lazily on the first bound object and handed back through the
         // message, so the caller keeps it across clones and loads.
         rebind_array = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
         rebind_array.a000b = true;
 
-        ((WelvirioRebindMessage)msg).a128 = rebind_array;
+        ((WelvirioRebindMessage)msg).rebind_app = rebind_array;
         ptr2 = null;
     }
     else
     {
-        rebind_array = ((WelvirioRebindMessage)msg).a128;
+        rebind_array = ((WelvirioRebindMessage)msg).rebind_app;
 	// Lookup by name: mode 2 matches on the a000a name.
 	ptr2 = (WelvirioObject)((WelvirioContainer)rebind_array).Find( this.a000a, 0, 0, null, 2, 0 );
     }
@@ -477,7 +477,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
     bool found = true;
 
     WelvirioMessage cl_msg = WelvirioUtil.NewMessage( 2 );
-    ((WelvirioCloneMessage)cl_msg).a135 = 2;
+    ((WelvirioCloneMessage)cl_msg).clone_type = 2;
 
     if( ptr2 == null )
     { // no object found - create a new one with this name
@@ -539,7 +539,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
             {
                 // Copies the caller's clone type when the incoming message is itself a clone
                 // message (a032 == 2).
-                if( msg.a032 == 2 ) ((WelvirioCloneMessage)cl_msg).a135 = ((WelvirioCloneMessage)msg).a135;
+                if( msg.type == 2 ) ((WelvirioCloneMessage)cl_msg).clone_type = ((WelvirioCloneMessage)msg).clone_type;
 
                 if( this.a030b != null && !this.a030b.a017 )
                     new_obj.a030b = this.a030b.obClone( cl_msg );
@@ -571,7 +571,7 @@ internal static WelvirioObject obLoad( WelvirioMessage msg )
 
     // The leading byte selects the class. It is the same a000 byte that obSave writes before each
     // object.
-    ob_id = ((WelvirioSLMessage)msg).a035.ReadByte();
+    ob_id = ((WelvirioSLMessage)msg).stream.ReadByte();
 
   switch ( ob_id )
   {
@@ -763,7 +763,7 @@ internal static WelvirioObject obLoad( WelvirioMessage msg )
 
 	// A bound object being loaded with rebinding is replaced by the shared object of the same
 	// name, as in cloning.
-	if( new_obj.a023 == 4 && ((WelvirioRebindMessage)msg).a133 ) 
+	if( new_obj.a023 == 4 && ((WelvirioRebindMessage)msg).rebind_new_state ) 
 	{
 	    if( new_obj.a000a == null )
 	    	WelvirioGlobal.ErrorHandler( "Unnamed bound object!", 2, null );
@@ -784,7 +784,7 @@ private int obHISetup( WelvirioMessage msg )
         WelvirioObject ptr2;
         bool group_attr = false;
 
-        parent = ((WelvirioSetupMessage)msg).a039;
+        parent = ((WelvirioSetupMessage)msg).parent;
         // Tags cached at the parent become out of date when a child is attached. The grid polygon
         // is excluded from this.
         if( parent != null && parent.a022a && this != WelvirioGlobal.grid_polygon )
@@ -817,7 +817,7 @@ private int obHISetup( WelvirioMessage msg )
 		return 0;
 	}
 
-	concat    = ((WelvirioHISetupMessage)msg).a040;
+	concat    = ((WelvirioHISetupMessage)msg).hi_visual;
 
 	// Marks the object as set up and clears the drawing-setup flags, so the next drawing setup
 	// computes everything fresh.
@@ -829,32 +829,32 @@ private int obHISetup( WelvirioMessage msg )
 	a007   = false;
 	a006   = false;
 
-	((WelvirioSetupMessage)msg).a039 = this;
+	((WelvirioSetupMessage)msg).parent = this;
 
 	// Objects with a025 >= 2 take the current viewport from the message.
-	if( a025 >= 2 ) ((WelvirioViewported)this).viewport = ((WelvirioHISetupMessage)msg).a041;
+	if( a025 >= 2 ) ((WelvirioViewported)this).viewport = ((WelvirioHISetupMessage)msg).pi_visual;
 
 	if( a025 >= 3 )
 	{
 		((WelvirioDrawable)this).a048 = null;
 
-		group_attr = ((WelvirioHISetupMessage)msg).a110;
+		group_attr = ((WelvirioHISetupMessage)msg).force_setup;
 
 		// a026a is a coordinate flag. A nonzero value starts or stops grouping: 7, or inherit
 		// while already grouped, keeps it on, and other values turn it off below this object.
 		if( a026a != 0 )
 		{
-			if( a026a == 7 || ( ((WelvirioHISetupMessage)msg).a110 && a026a == 0 )  )
-				((WelvirioHISetupMessage)msg).a110 = true;
+			if( a026a == 7 || ( ((WelvirioHISetupMessage)msg).force_setup && a026a == 0 )  )
+				((WelvirioHISetupMessage)msg).force_setup = true;
 			else
-				((WelvirioHISetupMessage)msg).a110 = false; // own attribute
+				((WelvirioHISetupMessage)msg).force_setup = false; // own attribute
 		}
 		// mark whether a common or grouping attribute
-		a008a = ((WelvirioHISetupMessage)msg).a110;
+		a008a = ((WelvirioHISetupMessage)msg).force_setup;
 
 		// A viewport (a000 == 13) starts a new coordinate space, so grouping does not pass into
 		// its children.
-		if( a000 == 13 ) ((WelvirioHISetupMessage)msg).a110 = false;
+		if( a000 == 13 ) ((WelvirioHISetupMessage)msg).force_setup = false;
 	}
 
    //------------------Start of Xform Propagation-------------------
@@ -903,19 +903,19 @@ private int obHISetup( WelvirioMessage msg )
 		    else 
 		    	((WelvirioXformed)this).a040 = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, a026a, parent );
 
-		    ((WelvirioHISetupMessage)msg).a040 = null;
+		    ((WelvirioHISetupMessage)msg).hi_visual = null;
 
 	            ((WelvirioXformed)this).a040.obSendMessage( msg );
 
-		    ((WelvirioHISetupMessage)msg).a040 = ((WelvirioXformed)this).a040; //next xform
+		    ((WelvirioHISetupMessage)msg).hi_visual = ((WelvirioXformed)this).a040; //next xform
 		}
 		else if( xform.a000 == 6 )
 		{
-			((WelvirioHISetupMessage)msg).a040 = null;
+			((WelvirioHISetupMessage)msg).hi_visual = null;
 
                     xform.obSendMessage( msg );
 
-			((WelvirioHISetupMessage)msg).a040 = concat; //next xform
+			((WelvirioHISetupMessage)msg).hi_visual = concat; //next xform
 		}
 		else
 			WelvirioGlobal.ErrorHandler( "Can't accept vector as an xform for a dv.", 0, null );
@@ -971,12 +971,12 @@ private int obHISetup( WelvirioMessage msg )
 		    // theirs.
 		    if( need_concat )
 		    {
-				((WelvirioHISetupMessage)msg).a040 = null;
+				((WelvirioHISetupMessage)msg).hi_visual = null;
 
 				((WelvirioXformed)this).a040.obSendMessage( msg );
 		    }
 
-		    ((WelvirioHISetupMessage)msg).a040 = ((WelvirioXformed)this).a040; // next xform
+		    ((WelvirioHISetupMessage)msg).hi_visual = ((WelvirioXformed)this).a040; // next xform
 		}
 	}
 //-------------------------End of Xform Propagation--------------------------
@@ -1004,11 +1004,11 @@ private int obHISetup( WelvirioMessage msg )
 		}
 		if( ((WelvirioDrawable)this).a030d != null ) obTraverseArray( msg, ((WelvirioDrawable)this).a030d );	
 
-		((WelvirioHISetupMessage)msg).a110 = group_attr;
+		((WelvirioHISetupMessage)msg).force_setup = group_attr;
 
 		// When the message requests it, these container-like types (1, 9, 10, 20, 21, 35) are
 		// marked with a008b. obChange then sets a008c on a change to a030c.
-		if( ((WelvirioHISetupMessage)msg).a008b ) 
+		if( ((WelvirioHISetupMessage)msg).force_dynamics ) 
 		{ 
 		    switch ( a000 )
 		    {
@@ -1022,9 +1022,9 @@ private int obHISetup( WelvirioMessage msg )
 		}
 	}
 
-	((WelvirioSetupMessage)msg).a039 = parent;
+	((WelvirioSetupMessage)msg).parent = parent;
 
-	((WelvirioHISetupMessage)msg).a040 = concat;
+	((WelvirioHISetupMessage)msg).hi_visual = concat;
 
 	return 0;
 }
@@ -1099,14 +1099,14 @@ internal static WelvirioObject CreateScreenConcat( WelvirioObject xform, Welviri
 //-----------------------------------------------------------------------
 private int obDISetup( WelvirioMessage msg )
 {
-    WelvirioObject parent = ((WelvirioSetupMessage)msg).a039;
+    WelvirioObject parent = ((WelvirioSetupMessage)msg).parent;
 
     // A missing hierarchy setup is done here first, so drawing setup can assume a002 is set.
     if( !a003 )
         WelvirioHUtil.obReSetup( this, parent, true );
 
     int type = a000;
-    bool saved_full_setup = ((WelvirioDISetupMessage)msg).a044;
+    bool saved_full_setup = ((WelvirioDISetupMessage)msg).force_setup;
     bool saved_a045 = false;
     bool was_visible = false;
     bool first_setup;
@@ -1156,7 +1156,7 @@ private int obDISetup( WelvirioMessage msg )
 
     if( !a005 || !a004 )
     {
-        ((WelvirioSetupMessage)msg).a039 = this;
+        ((WelvirioSetupMessage)msg).parent = this;
 
         // a004 false means this is the first drawing setup since hierarchy setup or reset.
         if( !a004 )
@@ -1196,7 +1196,7 @@ private int obDISetup( WelvirioMessage msg )
         {
             a010 = false;
             if( !first_setup )
-                ((WelvirioDISetupMessage)msg).a044 = true;
+                ((WelvirioDISetupMessage)msg).force_setup = true;
         }
 
         WelvirioObject xform = a030b;
@@ -1263,7 +1263,7 @@ private int obDISetup( WelvirioMessage msg )
                 // fully. For example, old 1.0 → new 0.5, or 0.5 → 0.25.
                 if( old_scaled != new_scaled || ( new_scaled && old_factor != ((WelvirioDrawable)this).a030k ) )
                 {
-                    ((WelvirioDISetupMessage)msg).a044 = true;
+                    ((WelvirioDISetupMessage)msg).force_setup = true;
                     if( type == 13 )
                         ((WelvirioViewport)this).vpMarkWholeVP( false );
                 }
@@ -1271,9 +1271,9 @@ private int obDISetup( WelvirioMessage msg )
 
             // When a024 == 1, a045 is set for this object's subtree and restored to its earlier
             // value afterwards.
-            saved_a045 = ((WelvirioDISetupMessage)msg).a045;
+            saved_a045 = ((WelvirioDISetupMessage)msg).display_update;
             if( !saved_a045 && a024 == 1 )
-                ((WelvirioDISetupMessage)msg).a045 = true;
+                ((WelvirioDISetupMessage)msg).display_update = true;
         }
 
         ((WelvirioInterface)this).SendMessage( msg );
@@ -1282,7 +1282,7 @@ private int obDISetup( WelvirioMessage msg )
         {
             WelvirioDrawable drawable = (WelvirioDrawable)this;
 
-            ((WelvirioDISetupMessage)msg).a045 = saved_a045;
+            ((WelvirioDISetupMessage)msg).display_update = saved_a045;
 
             if( drawable.a030i != null )
                 obTraverseArray( msg, drawable.a030i );
@@ -1345,8 +1345,8 @@ private int obDISetup( WelvirioMessage msg )
             }
         }
 
-        ((WelvirioSetupMessage)msg).a039 = parent;
-        ((WelvirioDISetupMessage)msg).a044 = saved_full_setup;
+        ((WelvirioSetupMessage)msg).parent = parent;
+        ((WelvirioDISetupMessage)msg).force_setup = saved_full_setup;
 
         // a004a is set during the first setup and cleared at its end.
         if( first_setup )
@@ -1359,7 +1359,7 @@ private int obDISetup( WelvirioMessage msg )
         if( a025 >= 3 && ( type != 13 || !((WelvirioScreen)((WelvirioViewport)this).screen).no_geometry_hint ) )
         {
             // When the message sets a132, the box is not merged and any pending redraw is dropped.
-            if( !((WelvirioDISetupMessage)msg).a132 )
+            if( !((WelvirioDISetupMessage)msg).tree_stale )
             {
                 // A viewport parent keeps its own box. Children draw inside it and do not grow it.
                 if( parent.a000 != 13 )
@@ -1387,15 +1387,15 @@ private int obDISetup( WelvirioMessage msg )
             else
                 a013 = false;
         }
-        else if( ((WelvirioDISetupMessage)msg).a043 != 0 && type == 3 &&
+        else if( ((WelvirioDISetupMessage)msg).current_state != 0 && type == 3 &&
                  ((WelvirioDataPoint)this).type == 3 && ((WelvirioDataPoint)this).role == 1 )
         {
             WelvirioCube parent_box = ((WelvirioDrawable)parent).a030e;
             WelvirioPoint point = ((WelvirioGDataPoint)this).xf_value;
 
-            if( ((WelvirioDISetupMessage)msg).a043 > 1 )
+            if( ((WelvirioDISetupMessage)msg).current_state > 1 )
             {
-                int half_size = ((WelvirioDISetupMessage)msg).a043 / 2;
+                int half_size = ((WelvirioDISetupMessage)msg).current_state / 2;
                 WelvirioCube point_box = (WelvirioCube)WelvirioUtil.GetCacheObject( 2 );
                 point_box.p1.x = point.x - half_size;
                 point_box.p1.y = point.y - half_size;
@@ -1486,11 +1486,11 @@ internal WelvirioObject obCreateResourceList( bool list_named_res, bool list_def
     if( list_named_res || list_all )
     {
         WelvirioMessage find_msg = WelvirioUtil.NewMessage( 33 );
-        ((WelvirioFindResMessage)find_msg).a070 = true;
-        ((WelvirioFindResMessage)find_msg).a071 = list_named_res;
-        ((WelvirioFindResMessage)find_msg).a072 = list_all;
+        ((WelvirioFindResMessage)find_msg).selected = true;
+        ((WelvirioFindResMessage)find_msg).update = list_named_res;
+        ((WelvirioFindResMessage)find_msg).exact_name = list_all;
         obSendMessage( find_msg );
-        res_list = ((WelvirioFindResMessage)find_msg).a068;
+        res_list = ((WelvirioFindResMessage)find_msg).unselectable_cp;
         WelvirioUtil.FreeCacheObject( find_msg, 14 );
     }
     else
@@ -1522,48 +1522,48 @@ private int obFindResource( WelvirioMessage msg )
     WelvirioFindResMessage find_msg = (WelvirioFindResMessage)msg;
 
     // A match has already been found, so no further objects are visited.
-    if( find_msg.a067 != null )
+    if( find_msg.result != null )
         return 1;
 
-    WelvirioObject saved_holder = find_msg.a066;
+    WelvirioObject saved_holder = find_msg.selected_obj;
     bool done = false;
 
     // The search starts at a named holder (a000b). Searching from an object that is not a holder
     // returns 0 at once.
-    if( find_msg.a066 == null )
+    if( find_msg.selected_obj == null )
     {
         if( !a000b )
             return 0;
-        find_msg.a066 = this;
+        find_msg.selected_obj = this;
     }
     else
     {
-        if( find_msg.a065 != null )
+        if( find_msg.name != null )
         {
             // Names are compared ordinally (case-sensitive). Objects with a001 set are never
             // matched or listed.
-            if( a000a != null && !a001 && string.Equals( a000a, find_msg.a065, StringComparison.Ordinal ) )
+            if( a000a != null && !a001 && string.Equals( a000a, find_msg.name, StringComparison.Ordinal ) )
             {
                 // A found resource is cached on its holder so that later searches find it without
                 // walking the tree.
-                if( find_msg.a070 && find_msg.a066 != null )
-                    GOobAddResource( find_msg.a066, this );
-                find_msg.a067 = this;
+                if( find_msg.selected && find_msg.selected_obj != null )
+                    GOobAddResource( find_msg.selected_obj, this );
+                find_msg.result = this;
                 done = true;
             }
         }
-        else if( find_msg.a071 && a000a != null && !a001 )
+        else if( find_msg.update && a000a != null && !a001 )
         {
-            if( find_msg.a070 && find_msg.a066 != null )
+            if( find_msg.selected && find_msg.selected_obj != null )
             {
                 // When listing, a resource is added to the holder cache only if it is not already
                 // there, so repeated listing does not duplicate it.
-                if( find_msg.a066.a030 == null || ((WelvirioContainer)find_msg.a066.a030).Find( this, 0, 0, null, 0, 0 ) == null )
-                    GOobAddResource( find_msg.a066, this );
+                if( find_msg.selected_obj.a030 == null || ((WelvirioContainer)find_msg.selected_obj.a030).Find( this, 0, 0, null, 0, 0 ) == null )
+                    GOobAddResource( find_msg.selected_obj, this );
             }
-            if( find_msg.a068 == null )
-                find_msg.a068 = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
-            ((WelvirioContainer)find_msg.a068).Add( this, 0, 0, null, null );
+            if( find_msg.unselectable_cp == null )
+                find_msg.unselectable_cp = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
+            ((WelvirioContainer)find_msg.unselectable_cp).Add( this, 0, 0, null, null );
         }
 
         // Another named holder ends the search: its resources are reached only through its own
@@ -1572,14 +1572,14 @@ private int obFindResource( WelvirioMessage msg )
             done = true;
     }
 
-    if( !done && find_msg.a065 != null && a030 != null )
+    if( !done && find_msg.name != null && a030 != null )
     {
         // Cache hit. The entry is moved to the front so that often-used names are found sooner.
-        WelvirioObject found = (WelvirioObject)((WelvirioContainer)a030).Find( find_msg.a065, 0, 0, null, 2, 0 );
+        WelvirioObject found = (WelvirioObject)((WelvirioContainer)a030).Find( find_msg.name, 0, 0, null, 2, 0 );
         if( found != null )
         {
             ((WelvirioList)a030).lsMakeCurrFirst();
-            find_msg.a067 = found;
+            find_msg.result = found;
             done = true;
         }
     }
@@ -1592,7 +1592,7 @@ private int obFindResource( WelvirioMessage msg )
 
             if( drawable.a030h != null )
             {
-                if( find_msg.a065 != null )
+                if( find_msg.name != null )
                 {
                     // While searching a030h, a069 is set to this object and then restored
                     // afterwards.
@@ -1618,7 +1618,7 @@ private int obFindResource( WelvirioMessage msg )
     }
 
     // The holder is restored because the same message continues into sibling subtrees.
-    find_msg.a066 = saved_holder;
+    find_msg.selected_obj = saved_holder;
     return 1;
 }
 
@@ -1662,30 +1662,30 @@ internal WelvirioObject obCreateTagList( string search_string, bool by_source, b
     if( mark_parents )
     {
         find_msg = WelvirioUtil.NewMessage( 34 );
-        ((WelvirioFindTagsMessage)find_msg).a119 = true;
+        ((WelvirioFindTagsMessage)find_msg).do_selected = true;
         obSendMessage( find_msg );
         WelvirioUtil.FreeCacheObject( find_msg, 14 );
     }
 
     find_msg = WelvirioUtil.NewMessage( 34 );
-    ((WelvirioFindResMessage)find_msg).a065 = search_string;
-    ((WelvirioFindTagsMessage)find_msg).a124 = by_source;
-    ((WelvirioFindTagsMessage)find_msg).a123 = unique_flag;
-    ((WelvirioFindTagsMessage)find_msg).a122 = single_tag;
-    ((WelvirioFindTagsMessage)find_msg).a125 = tag_type_mask;
-    ((WelvirioFindTagsMessage)find_msg).a120 = mark_parents;
+    ((WelvirioFindResMessage)find_msg).name = search_string;
+    ((WelvirioFindTagsMessage)find_msg).reset_first = by_source;
+    ((WelvirioFindTagsMessage)find_msg).find_all = unique_flag;
+    ((WelvirioFindTagsMessage)find_msg).first_only = single_tag;
+    ((WelvirioFindTagsMessage)find_msg).tag_level = tag_type_mask;
+    ((WelvirioFindTagsMessage)find_msg).set_tag = mark_parents;
     obSendMessage( find_msg );
 
     // An empty list comes back as null. In single mode the result is one object, not a list, so it
     // is not checked for size.
-    if( !single_tag && ((WelvirioFindResMessage)find_msg).a068 != null &&
-        GetContainerSize( ((WelvirioFindResMessage)find_msg).a068 ) == 0 )
+    if( !single_tag && ((WelvirioFindResMessage)find_msg).unselectable_cp != null &&
+        GetContainerSize( ((WelvirioFindResMessage)find_msg).unselectable_cp ) == 0 )
     {
         WelvirioUtil.FreeCacheObject( find_msg, 14 );
         return null;
     }
 
-    tag_list = ((WelvirioFindResMessage)find_msg).a068;
+    tag_list = ((WelvirioFindResMessage)find_msg).unselectable_cp;
     WelvirioUtil.FreeCacheObject( find_msg, 14 );
     return tag_list;
 }
@@ -1694,18 +1694,18 @@ internal WelvirioObject obCreateTagList( string search_string, bool by_source, b
 internal WelvirioObject obCreateAlarmList( string search_string, bool single_mode )
 {
     WelvirioMessage find_msg = WelvirioUtil.NewMessage( 35 );
-    ((WelvirioFindResMessage)find_msg).a065 = search_string;
-    ((WelvirioFindTagsMessage)find_msg).a122 = single_mode;
+    ((WelvirioFindResMessage)find_msg).name = search_string;
+    ((WelvirioFindTagsMessage)find_msg).first_only = single_mode;
     obSendMessage( find_msg );
 
-    if( !single_mode && ((WelvirioFindResMessage)find_msg).a068 != null &&
-        GetContainerSize( ((WelvirioFindResMessage)find_msg).a068 ) == 0 )
+    if( !single_mode && ((WelvirioFindResMessage)find_msg).unselectable_cp != null &&
+        GetContainerSize( ((WelvirioFindResMessage)find_msg).unselectable_cp ) == 0 )
     {
         WelvirioUtil.FreeCacheObject( find_msg, 14 );
         return null;
     }
 
-    WelvirioObject alarm_list = ((WelvirioFindResMessage)find_msg).a068;
+    WelvirioObject alarm_list = ((WelvirioFindResMessage)find_msg).unselectable_cp;
     WelvirioUtil.FreeCacheObject( find_msg, 14 );
     return alarm_list;
 }
@@ -1715,7 +1715,7 @@ private int obFindTag( WelvirioMessage msg )
     WelvirioFindTagsMessage tags_msg = (WelvirioFindTagsMessage)msg;
     bool has_tags = false;
 
-    if( tags_msg.a119 )
+    if( tags_msg.do_selected )
     {
         a022b = false;
         a022a = false;
@@ -1723,10 +1723,10 @@ private int obFindTag( WelvirioMessage msg )
     else
     {
         // In single-tag mode the first match ends the search.
-        if( tags_msg.a122 && ((WelvirioFindResMessage)msg).a068 != null )
+        if( tags_msg.first_only && ((WelvirioFindResMessage)msg).unselectable_cp != null )
             return 1;
 
-        if( tags_msg.a120 )
+        if( tags_msg.set_tag )
         {
             // Subtrees already visited in this pass are not walked again. This matters for objects
             // shared by several parents.
@@ -1735,8 +1735,8 @@ private int obFindTag( WelvirioMessage msg )
             a022a = true;
             // The sibling's result is saved so this subtree's result can be measured alone and
             // combined again on the way out.
-            has_tags = tags_msg.a121;
-            tags_msg.a121 = false;
+            has_tags = tags_msg.done;
+            tags_msg.done = false;
         }
     }
 
@@ -1755,23 +1755,23 @@ private int obFindTag( WelvirioMessage msg )
         a030b.obSendMessage( msg );
     ((WelvirioInterface)this).SendMessage( msg );
 
-    if( tags_msg.a120 )
+    if( tags_msg.set_tag )
     {
-        if( tags_msg.a121 )
+        if( tags_msg.done )
         {
             // Only set-up objects keep the a022b "has tags below" mark.
             has_tags = true;
             if( a002 )
                 a022b = true;
         }
-        tags_msg.a121 = has_tags;
+        tags_msg.done = has_tags;
     }
     return 0;
 }
 
 private int obFindAlarm( WelvirioMessage msg )
 {
-    if( ((WelvirioFindTagsMessage)msg).a122 && ((WelvirioFindResMessage)msg).a068 != null )
+    if( ((WelvirioFindTagsMessage)msg).first_only && ((WelvirioFindResMessage)msg).unselectable_cp != null )
         return 1;
 
     if( a025 >= 3 )
@@ -1807,23 +1807,23 @@ internal static int obTraverseArray( WelvirioMessage msg, WelvirioObject array )
 internal WelvirioObject obSoftResetLong( bool keep_flag )
 {
     WelvirioMessage reset_msg = WelvirioUtil.NewMessage( 7 );
-    ((WelvirioResetMessage)reset_msg).a047 = true;
-    ((WelvirioResetMessage)reset_msg).a111 = keep_flag;
+    ((WelvirioResetMessage)reset_msg).do_lazy_reset = true;
+    ((WelvirioResetMessage)reset_msg).recreate_path_set = keep_flag;
     obSendMessage( reset_msg );
-    WelvirioObject result = ((WelvirioResetMessage)reset_msg).a112;
+    WelvirioObject result = ((WelvirioResetMessage)reset_msg).origin;
     WelvirioUtil.FreeCacheObject( reset_msg, 14 );
     return result;
 }
 
 private int obReset( WelvirioMessage msg )
 {
-    WelvirioObject parent = ((WelvirioSetupMessage)msg).a039;
+    WelvirioObject parent = ((WelvirioSetupMessage)msg).parent;
     bool do_reset = true;
 
     // Cached resource lookups must be cleared before the hierarchy they point into is torn down.
     obDeleteResources( false );
 
-    if( ((WelvirioResetMessage)msg).a047 )
+    if( ((WelvirioResetMessage)msg).do_lazy_reset )
     {
         if( parent != null )
         {
@@ -1844,12 +1844,12 @@ private int obReset( WelvirioMessage msg )
             }
         }
         else if( !a018 )
-            ((WelvirioSetupMessage)msg).a039 = a029;
+            ((WelvirioSetupMessage)msg).parent = a029;
     }
 
     if( do_reset )
     {
-        ((WelvirioSetupMessage)msg).a039 = this;
+        ((WelvirioSetupMessage)msg).parent = this;
 
         WelvirioObject xform = a030b;
         if( a025 > 0 )
@@ -1895,7 +1895,7 @@ private int obReset( WelvirioMessage msg )
 
         ((WelvirioInterface)this).SendMessage( msg );
 
-        ((WelvirioSetupMessage)msg).a039 = parent;
+        ((WelvirioSetupMessage)msg).parent = parent;
 
         // All setup flags and parent links are cleared, so a later SetupHierarchy starts from
         // scratch.
@@ -1950,19 +1950,19 @@ internal void obAddTag( WelvirioMessage msg )
     WelvirioFindTagsMessage tags_msg = (WelvirioFindTagsMessage)msg;
 
     // Single mode keeps the first match and ignores the rest.
-    if( tags_msg.a122 )
+    if( tags_msg.first_only )
     {
-        if( find_msg.a068 == null )
+        if( find_msg.unselectable_cp == null )
         {
-            find_msg.a068 = this;
-            find_msg.a067 = find_msg.a068;
+            find_msg.unselectable_cp = this;
+            find_msg.result = find_msg.unselectable_cp;
         }
         return;
     }
 
-    if( find_msg.a068 == null )
-        find_msg.a068 = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
-    else if( ((WelvirioContainer)find_msg.a068).Find( this, 0, 0, null, 0, 0 ) != null )
+    if( find_msg.unselectable_cp == null )
+        find_msg.unselectable_cp = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
+    else if( ((WelvirioContainer)find_msg.unselectable_cp).Find( this, 0, 0, null, 0, 0 ) != null )
         return;
 
     WelvirioObject tag_obj;
@@ -1972,18 +1972,18 @@ internal void obAddTag( WelvirioMessage msg )
         tag_obj = ((WelvirioDataPoint)this).tag_obj;
 
     string tag_string;
-    if( tags_msg.a124 )
+    if( tags_msg.reset_first )
         tag_string = ((WelvirioTag)tag_obj).tag_source;
     else
         tag_string = ((WelvirioTag)tag_obj).tag_name;
 
-    if( WelvirioDynArray.cpFindTag( find_msg.a068, tag_string, tags_msg.a124, 0, tags_msg.a125 ) != null )
+    if( WelvirioDynArray.cpFindTag( find_msg.unselectable_cp, tag_string, tags_msg.reset_first, 0, tags_msg.tag_level ) != null )
     {
-        if( !tags_msg.a123 )
-            ((WelvirioContainer)find_msg.a068).Add( this, 3, 1, null, null );
+        if( !tags_msg.find_all )
+            ((WelvirioContainer)find_msg.unselectable_cp).Add( this, 3, 1, null, null );
     }
     else
-        ((WelvirioContainer)find_msg.a068).Add( this, 2, 0, null, null );
+        ((WelvirioContainer)find_msg.unselectable_cp).Add( this, 2, 0, null, null );
 }
 
 [System.Diagnostics.DebuggerHidden]
@@ -1991,29 +1991,29 @@ internal void obAddAlarm( WelvirioMessage msg )
 {
     WelvirioFindResMessage find_msg = (WelvirioFindResMessage)msg;
 
-    if( ((WelvirioFindTagsMessage)msg).a122 )
+    if( ((WelvirioFindTagsMessage)msg).first_only )
     {
-        if( find_msg.a068 == null )
+        if( find_msg.unselectable_cp == null )
         {
-            find_msg.a068 = this;
-            find_msg.a067 = find_msg.a068;
+            find_msg.unselectable_cp = this;
+            find_msg.result = find_msg.unselectable_cp;
         }
         return;
     }
 
-    if( find_msg.a068 == null )
-        find_msg.a068 = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
-    else if( ((WelvirioContainer)find_msg.a068).Find( this, 0, 0, null, 0, 0 ) != null )
+    if( find_msg.unselectable_cp == null )
+        find_msg.unselectable_cp = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
+    else if( ((WelvirioContainer)find_msg.unselectable_cp).Find( this, 0, 0, null, 0, 0 ) != null )
         return;
 
     WelvirioObject alarm_obj = ((WelvirioDataValue)this).alarm_obj;
     // The alarm label is the string value under the alarm transformation's first parameter.
     string alarm_label = ((WelvirioSDataValue)((WelvirioDataPoint)((WelvirioXform)alarm_obj).obj1).data_obj).value;
 
-    if( WelvirioDynArray.cpFindAlarm( find_msg.a068, alarm_label, 0 ) != null )
-        ((WelvirioContainer)find_msg.a068).Add( this, 3, 1, null, null );
+    if( WelvirioDynArray.cpFindAlarm( find_msg.unselectable_cp, alarm_label, 0 ) != null )
+        ((WelvirioContainer)find_msg.unselectable_cp).Add( this, 3, 1, null, null );
     else
-        ((WelvirioContainer)find_msg.a068).Add( this, 2, 0, null, null );
+        ((WelvirioContainer)find_msg.unselectable_cp).Add( this, 2, 0, null, null );
 }
 
 [System.Diagnostics.DebuggerHidden]
@@ -2110,8 +2110,8 @@ internal void obFlushParentTags( bool dv_mode )
 [System.Diagnostics.DebuggerHidden]
 internal int obAddToDrawList( WelvirioMessage msg )
 {
-    ((WelvirioContainer)((WelvirioDrawListMessage)msg).a048).Add( this, 0, 0, null, null );
-    ((WelvirioDrawable)this).a048 = ((WelvirioDrawListMessage)msg).a048;
+    ((WelvirioContainer)((WelvirioDrawListMessage)msg).viewport).Add( this, 0, 0, null, null );
+    ((WelvirioDrawable)this).a048 = ((WelvirioDrawListMessage)msg).viewport;
     return 0;
 }
 
@@ -2135,8 +2135,8 @@ private int obDraw( WelvirioMessage msg )
 
     if( a000 == 11 || a000 == 13 )
     {
-        saved_a054 = draw_msg.a054;
-        saved_a054a = draw_msg.a054a;
+        saved_a054 = draw_msg.dc_mask;
+        saved_a054a = draw_msg.forced_lazy_fetch;
     }
     else
     {
@@ -2159,24 +2159,24 @@ private int obDraw( WelvirioMessage msg )
             return 0;
         }
 
-        saved_a054 = draw_msg.a054;
+        saved_a054 = draw_msg.dc_mask;
         WelvirioObject vp = ((WelvirioViewported)this).viewport;
 
         // Top-level region mode (a054 == 0): a012 objects that need a full redraw always draw,
         // objects outside the region are skipped, and objects fully inside it turn off region
         // checks (a054 = 2) for their children.
-        if( draw_msg.a053 && saved_a054 == 0 )
+        if( draw_msg.post_internal && saved_a054 == 0 )
         {
             if( a014 || a013 )
-                draw_msg.a054 = 1;
+                draw_msg.dc_mask = 1;
             else if( !((WelvirioViewport)vp).region_created )
-                draw_msg.a054 = 2;
+                draw_msg.dc_mask = 2;
             else
             {
                 switch( WelvirioXDraw.obIntersectWithRegion( this, vp ) )
                 {
                 case 2:
-                    draw_msg.a054 = 2;
+                    draw_msg.dc_mask = 2;
                     break;
                 case 0:
                     return 0;
@@ -2188,29 +2188,29 @@ private int obDraw( WelvirioMessage msg )
         // When a008a is set, objects whose box has p2.z below -1500 are skipped.
         if( a008a && box.p2.z < -1500d )
         {
-            draw_msg.a054 = saved_a054;
+            draw_msg.dc_mask = saved_a054;
             return 0;
         }
 
-        saved_a054a = draw_msg.a054a;
+        saved_a054a = draw_msg.forced_lazy_fetch;
         if( !saved_a054a )
         {
             WelvirioScreen screen = (WelvirioScreen)((WelvirioViewport)vp).screen;
             // Once a box lies fully on screen (with 1 pixel of slack), children skip the bounds
             // test. A box fully off screen is skipped.
             if( box.p1.x >= -1d && box.p2.x <= screen.width + 1 && box.p1.y >= -1d && box.p2.y <= screen.height + 1 )
-                draw_msg.a054a = true;
+                draw_msg.forced_lazy_fetch = true;
             else if( !( box.p2.x >= -1d && box.p1.x <= screen.width + 1 && box.p2.y >= -1d && box.p1.y <= screen.height + 1 ) )
             {
-                draw_msg.a054 = saved_a054;
+                draw_msg.dc_mask = saved_a054;
                 return 0;
             }
         }
     }
 
     int drawn = GXobDraw( msg );
-    draw_msg.a054 = saved_a054;
-    draw_msg.a054a = saved_a054a;
+    draw_msg.dc_mask = saved_a054;
+    draw_msg.forced_lazy_fetch = saved_a054a;
 
     // Flags are cleared only when something was drawn, so culled objects stay queued.
     if( drawn == 0 )
@@ -2236,14 +2236,14 @@ private int GXobDraw( WelvirioMessage msg )
     case 13:
         // The inherited transparency is cleared for the viewport's contents and restored
         // afterwards.
-        if( draw_msg.a049 == 0d )
+        if( draw_msg.ref_line_width == 0d )
             ((WelvirioInterface)this).SendMessage( msg );
         else
         {
-            double saved_transparency = draw_msg.a049;
-            draw_msg.a049 = 0d;
+            double saved_transparency = draw_msg.ref_line_width;
+            draw_msg.ref_line_width = 0d;
             ((WelvirioInterface)this).SendMessage( msg );
-            draw_msg.a049 = saved_transparency;
+            draw_msg.ref_line_width = saved_transparency;
         }
         return 1;
 
@@ -2276,7 +2276,7 @@ private int GXobDraw( WelvirioMessage msg )
             // Offsets under one pixel draw no shadow, because they are truncated to zero.
             if( (int)shadow_offset.x != 0 || (int)shadow_offset.y != 0 )
             {
-                draw_msg.a052 = true;
+                draw_msg.elision_animation = true;
 
                 // The shadow offset's z holds the shadow's own alpha. 0 and 1 leave the current
                 // alpha unchanged.
@@ -2295,7 +2295,7 @@ private int GXobDraw( WelvirioMessage msg )
                 else
                     ((WelvirioInterface)this).SendMessage( msg );
 
-                draw_msg.a052 = false;
+                draw_msg.elision_animation = false;
             }
         }
 
@@ -2312,7 +2312,7 @@ private int GXobDraw( WelvirioMessage msg )
 [System.Diagnostics.DebuggerHidden]
 internal static object PushAlpha( WelvirioObject scr, WelvirioMessage msg, double alpha, WelvirioDouble old_alpha_return )
 {
-    double old_alpha = 1d - ((WelvirioBaseDrawMessage)msg).a049;
+    double old_alpha = 1d - ((WelvirioBaseDrawMessage)msg).ref_line_width;
     old_alpha_return.dvalue = old_alpha;
 
     double new_alpha = old_alpha * alpha;
@@ -2324,14 +2324,14 @@ internal static object PushAlpha( WelvirioObject scr, WelvirioMessage msg, doubl
     if( new_alpha == old_alpha )
         return null;
 
-    ((WelvirioBaseDrawMessage)msg).a049 = 1d - new_alpha;
+    ((WelvirioBaseDrawMessage)msg).ref_line_width = 1d - new_alpha;
     return WelvirioJava2D.SetTransparency( scr, new_alpha, null );
 }
 
 [System.Diagnostics.DebuggerHidden]
 internal static void PopAlpha( WelvirioObject scr, WelvirioMessage msg, double old_alpha, object old_alpha_obj )
 {
-    ((WelvirioBaseDrawMessage)msg).a049 = 1d - old_alpha;
+    ((WelvirioBaseDrawMessage)msg).ref_line_width = 1d - old_alpha;
     WelvirioJava2D.SetTransparency( scr, old_alpha, null );
 }
 
@@ -2343,7 +2343,7 @@ private int obStaticDraw( WelvirioMessage msg )
     if( !a021 )
         return 0;
 
-    if( !static_msg.a059 )
+    if( !static_msg.use_device_handle )
     {
         if( a000 == 13 )
             return 0;
@@ -2353,10 +2353,10 @@ private int obStaticDraw( WelvirioMessage msg )
             WelvirioCube box = ((WelvirioDrawable)this).a030e;
             // When a050 == 1, the culling uses the rectangle in a114..a117. Otherwise it uses the
             // screen, each with 1 pixel of slack.
-            if( draw_msg.a050 == 1 )
+            if( draw_msg.repeat_mask1 == 1 )
             {
-                if( !( box.p2.x >= static_msg.a114 - 1 && box.p1.x <= static_msg.a114 + static_msg.a116 + 1 &&
-                       box.p2.y >= static_msg.a115 - 1 && box.p1.y <= static_msg.a115 + static_msg.a117 + 1 ) )
+                if( !( box.p2.x >= static_msg.x - 1 && box.p1.x <= static_msg.x + static_msg.width + 1 &&
+                       box.p2.y >= static_msg.y - 1 && box.p1.y <= static_msg.y + static_msg.height + 1 ) )
                     return 0;
             }
             else
@@ -2370,7 +2370,7 @@ private int obStaticDraw( WelvirioMessage msg )
                 return 0;
         }
 
-        if( draw_msg.a050 == 1 )
+        if( draw_msg.repeat_mask1 == 1 )
         {
             if( WelvirioGlobal.display_setup && a000 == 15 )
                 ((WelvirioDataPoint)((WelvirioText)this).font_size_cn_obj).data_obj.a008 = false;
@@ -2383,9 +2383,9 @@ private int obStaticDraw( WelvirioMessage msg )
                 WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)((WelvirioDrawable)this).a030i).shadow_offset_obj).xf_value;
                 if( (int)shadow_offset.x != 0 || (int)shadow_offset.y != 0 )
                 {
-                    draw_msg.a052 = true;
+                    draw_msg.elision_animation = true;
                     ((WelvirioInterface)this).SendMessage( msg );
-                    draw_msg.a052 = false;
+                    draw_msg.elision_animation = false;
                 }
             }
             ((WelvirioInterface)this).SendMessage( msg );
@@ -2409,7 +2409,7 @@ private int obStaticDraw( WelvirioMessage msg )
 
     // After drawing a viewport for output, its resize mark is cleared so the next update does not
     // repaint it again.
-    if( draw_msg.a050 == 1 && WelvirioGlobal.display_setup && a000 == 13 )
+    if( draw_msg.repeat_mask1 == 1 && WelvirioGlobal.display_setup && a000 == 13 )
         ((WelvirioScreen)((WelvirioViewport)this).screen).was_resized = false;
     return 0;
 }
@@ -2426,8 +2426,8 @@ private int obExecute( WelvirioMessage msg )
 internal void obChangeUntilGen( WelvirioObject stop_path_obj, WelvirioObject stop_at_obj )
 {
     WelvirioMessage change_msg = WelvirioUtil.NewMessage( 19 );
-    ((WelvirioChangeMessage)change_msg).a062 = stop_path_obj;
-    ((WelvirioChangeMessage)change_msg).a062a = stop_at_obj;
+    ((WelvirioChangeMessage)change_msg).callers_object = stop_path_obj;
+    ((WelvirioChangeMessage)change_msg).change_object = stop_at_obj;
     obSendMessage( change_msg );
     WelvirioUtil.FreeCacheObject( change_msg, 14 );
 }
@@ -2454,15 +2454,15 @@ private int obChange( WelvirioMessage msg )
 
     // The climb stops at stop_at_obj when it arrives from the stop path, or when no stop path was
     // given.
-    if( this == change_msg.a062a )
+    if( this == change_msg.change_object )
     {
-        if( change_msg.a062 == null || base_msg.a060 == change_msg.a062 )
+        if( change_msg.callers_object == null || base_msg.selected_object == change_msg.callers_object )
             return 0;
     }
 
     // Getting back to the object where the change started means a cycle of constraints. It is
     // reported and cut here.
-    if( this == base_msg.a061 )
+    if( this == base_msg.origin )
     {
         WelvirioGlobal.ErrorHandler( "Constraints loop is detected", 2, null );
         return 0;
@@ -2482,8 +2482,8 @@ private int obChange( WelvirioMessage msg )
             return 0;
     }
 
-    bool saved_a009 = change_msg.a009;
-    WelvirioObject changed = base_msg.a060;
+    bool saved_a009 = change_msg.full_redraw;
+    WelvirioObject changed = base_msg.selected_object;
     int changed_type = changed != null ? changed.a000 : 0;
 
     if( a025 > 0 )
@@ -2536,14 +2536,14 @@ private int obChange( WelvirioMessage msg )
             return 0;
 
         if( a025 < 3 )
-            change_msg.a009 = false;
+            change_msg.full_redraw = false;
         else
         {
             // a009 (rebuild the box) passes down through the message to everything above the
             // change, and is restored on exit.
-            if( !change_msg.a009 && ( a009 || a010 ) )
-                change_msg.a009 = true;
-            a009 = change_msg.a009;
+            if( !change_msg.full_redraw && ( a009 || a010 ) )
+                change_msg.full_redraw = true;
+            a009 = change_msg.full_redraw;
         }
 
         // For a chart area (type 44), a change from a child only leads to a redraw when
@@ -2655,21 +2655,21 @@ private int obChange( WelvirioMessage msg )
 
     // A changed viewport's input callback viewport is collected once, so that its callbacks can
     // run after the change.
-    if( change_msg.a118 != null && a000 == 13 )
+    if( change_msg.changed_children != null && a000 == 13 )
     {
         WelvirioObject callback_vp = ((WelvirioViewport)this).input_callback_vp;
-        if( callback_vp != null && ((WelvirioContainer)change_msg.a118).Find( callback_vp, 0, 0, null, 0, 0 ) == null )
-            ((WelvirioContainer)change_msg.a118).Add( callback_vp, 0, 0, null, null );
+        if( callback_vp != null && ((WelvirioContainer)change_msg.changed_children).Find( callback_vp, 0, 0, null, 0, 0 ) == null )
+            ((WelvirioContainer)change_msg.changed_children).Add( callback_vp, 0, 0, null, null );
     }
 
     // The change goes on to every parent with this object as the changed one. The origin is set
     // only at the first level and is restored for siblings.
     if( a029 != null )
     {
-        base_msg.a060 = this;
-        WelvirioObject saved_origin = base_msg.a061;
+        base_msg.selected_object = this;
+        WelvirioObject saved_origin = base_msg.origin;
         if( changed == null )
-            base_msg.a061 = this;
+            base_msg.origin = this;
 
         if( a018 )
             WelvirioMessage.Traverse( a029, msg );
@@ -2684,18 +2684,18 @@ private int obChange( WelvirioMessage msg )
                 a029.obSendMessage( msg );
 
             WelvirioMessage child_msg = WelvirioUtil.NewMessage( 20 );
-            ((WelvirioBaseChangeMessage)child_msg).a060 = this;
-            ((WelvirioChildChangeMessage)child_msg).a064 = this;
-            ((WelvirioBaseChangeMessage)child_msg).a061 = base_msg.a061;
+            ((WelvirioBaseChangeMessage)child_msg).selected_object = this;
+            ((WelvirioChildChangeMessage)child_msg).child = this;
+            ((WelvirioBaseChangeMessage)child_msg).origin = base_msg.origin;
             a029.obSendMessage( child_msg );
             WelvirioUtil.FreeCacheObject( child_msg, 14 );
         }
 
-        base_msg.a060 = changed;
-        base_msg.a061 = saved_origin;
+        base_msg.selected_object = changed;
+        base_msg.origin = saved_origin;
     }
 
-    change_msg.a009 = saved_a009;
+    change_msg.full_redraw = saved_a009;
     return 0;
 }
 
@@ -2704,14 +2704,14 @@ private int obChildChange( WelvirioMessage msg )
     if( !a002 || !a004 )
         return 0;
 
-    WelvirioObject child_vp = ((WelvirioChildChangeMessage)msg).a064;
+    WelvirioObject child_vp = ((WelvirioChildChangeMessage)msg).child;
 
     if( a000 == 13 )
     {
         WelvirioViewport vp = (WelvirioViewport)this;
 
         // Only changes that carry an origin are passed to the viewport's handler.
-        if( ((WelvirioBaseChangeMessage)msg).a061 != null && vp.handler != null )
+        if( ((WelvirioBaseChangeMessage)msg).origin != null && vp.handler != null )
             ((WelvirioFunction)vp.handler).fnChangeCall( msg );
 
         if( vp.child_update_array == null )
@@ -2721,21 +2721,21 @@ private int obChildChange( WelvirioMessage msg )
 
         vp.some_child_vp_update = true;
         ((WelvirioContainer)vp.child_update_array).Add( child_vp, 0, 0, null, null );
-        ((WelvirioChildChangeMessage)msg).a064 = this;
+        ((WelvirioChildChangeMessage)msg).child = this;
     }
 
     if( a029 != null )
     {
-        WelvirioObject saved_changed = ((WelvirioBaseChangeMessage)msg).a060;
-        ((WelvirioBaseChangeMessage)msg).a060 = this;
+        WelvirioObject saved_changed = ((WelvirioBaseChangeMessage)msg).selected_object;
+        ((WelvirioBaseChangeMessage)msg).selected_object = this;
         if( a018 )
             WelvirioMessage.Traverse( a029, msg );
         else
             a029.obSendMessage( msg );
-        ((WelvirioBaseChangeMessage)msg).a060 = saved_changed;
+        ((WelvirioBaseChangeMessage)msg).selected_object = saved_changed;
     }
 
-    ((WelvirioChildChangeMessage)msg).a064 = child_vp;
+    ((WelvirioChildChangeMessage)msg).child = child_vp;
     return 0;
 }
 
@@ -2746,10 +2746,10 @@ private int obChildChange( WelvirioMessage msg )
 internal WelvirioObject obCPCreate( int attr_depth, bool flag )
 {
     WelvirioMessage cp_msg = WelvirioUtil.NewMessage( 24 );
-    ((WelvirioCreateCPSelectionMessage)cp_msg).a077a = attr_depth;
-    ((WelvirioCreateCPSelectionMessage)cp_msg).a136 = flag;
+    ((WelvirioCreateCPSelectionMessage)cp_msg).max_list_size = attr_depth;
+    ((WelvirioCreateCPSelectionMessage)cp_msg).exact_2d_pick_mode = flag;
     obSendMessage( cp_msg );
-    WelvirioObject selection = ((WelvirioCreateCPSelectionMessage)cp_msg).a075;
+    WelvirioObject selection = ((WelvirioCreateCPSelectionMessage)cp_msg).return_selection_list;
     WelvirioUtil.FreeCacheObject( cp_msg, 14 );
     return selection;
 }
@@ -2775,15 +2775,15 @@ private int obCreateCPSelection( WelvirioMessage msg )
         data_obj = ((WelvirioDataPoint)this).data_obj;
         if( ((WelvirioDataValue)data_obj).type == 3 )
         {
-            WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).a073;
+            WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).selection_rect;
             WelvirioPoint point = ((WelvirioGDataPoint)this).xf_value;
 
             // When the point has no concatenation of its own, its value is in the parent's space.
             // It is mapped with the parent concatenation before the test against the rectangle.
             if( rect != null && ((WelvirioXformed)this).a040 == null )
             {
-                if( cp_msg.a074 != null )
-                    xf_parent = cp_msg.a074;
+                if( cp_msg.viewport != null )
+                    xf_parent = cp_msg.viewport;
                 else
                     xf_parent = obGetConcatXfParent();
 
@@ -2799,11 +2799,11 @@ private int obCreateCPSelection( WelvirioMessage msg )
 
             if( rect == null || ( point.x >= rect.p1.x && point.x <= rect.p2.x && point.y >= rect.p1.y && point.y <= rect.p2.y ) )
             {
-                if( cp_msg.a075 == null )
-                    cp_msg.a075 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_OBJECT, 0, 0 );
+                if( cp_msg.return_selection_list == null )
+                    cp_msg.return_selection_list = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_OBJECT, 0, 0 );
 
-                if( !cp_msg.a076 )
-                    ((WelvirioContainer)cp_msg.a075).Add( this, cp_msg.a077 < 2 ? 1 : 2, 0, null, null );
+                if( !cp_msg.all )
+                    ((WelvirioContainer)cp_msg.return_selection_list).Add( this, cp_msg.mode < 2 ? 1 : 2, 0, null, null );
                 else
                 {
                     WelvirioObject marker = new WelvirioMarker( ((WelvirioDataPoint)this).data_obj );
@@ -2814,8 +2814,8 @@ private int obCreateCPSelection( WelvirioMessage msg )
                     {
                         if( ((WelvirioXformed)this).a040 == null )
                         {
-                            if( cp_msg.a074 != null )
-                                xf_parent = cp_msg.a074;
+                            if( cp_msg.viewport != null )
+                                xf_parent = cp_msg.viewport;
                             else
                                 xf_parent = obGetConcatXfParent();
                         }
@@ -2831,7 +2831,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
                     WelvirioUtil.SetBlackColor( ((WelvirioMarker)marker).edge_color_obj, null );
                     WelvirioUtil.SetWhiteColor( ((WelvirioMarker)marker).fill_color_obj, null );
 
-                    switch( cp_msg.a077 )
+                    switch( cp_msg.mode )
                     {
                     case 0:
                         draw_type = 7;
@@ -2855,10 +2855,10 @@ private int obCreateCPSelection( WelvirioMessage msg )
                     draw_type_dv.value = draw_type;
 
                     // The first marker in modes 0/1 gets the extra draw-type bit 32.
-                    if( cp_msg.a077 < 2 && GetContainerSize( cp_msg.a075 ) == 0 )
+                    if( cp_msg.mode < 2 && GetContainerSize( cp_msg.return_selection_list ) == 0 )
                         draw_type_dv.value = (int)draw_type_dv.value | 32;
 
-                    ((WelvirioContainer)cp_msg.a075).Add( marker, cp_msg.a077 < 2 ? 1 : 2, 0, null, null );
+                    ((WelvirioContainer)cp_msg.return_selection_list).Add( marker, cp_msg.mode < 2 ? 1 : 2, 0, null, null );
                 }
             }
 
@@ -2876,10 +2876,10 @@ private int obCreateCPSelection( WelvirioMessage msg )
         // restored afterwards.
         if( a025 >= 3 )
         {
-            saved_mode = cp_msg.a077;
-            cp_msg.a077 = 1;
+            saved_mode = cp_msg.mode;
+            cp_msg.mode = 1;
             ((WelvirioInterface)this).SendMessage( msg );
-            cp_msg.a077 = saved_mode;
+            cp_msg.mode = saved_mode;
         }
         else
             ((WelvirioInterface)this).SendMessage( msg );
@@ -2890,7 +2890,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
         break;
     }
 
-    if( cp_msg.a077a > 0 )
+    if( cp_msg.max_list_size > 0 )
     {
         if( a000 == 3 )
         {
@@ -2898,28 +2898,28 @@ private int obCreateCPSelection( WelvirioMessage msg )
             // For data points, the data object's attribute is followed at depth 3 and up, or at
             // depth 2 when a077b is clear. Its points are collected in mode 3 under the point's
             // parent concatenation.
-            if( attr_obj != null && ( cp_msg.a077a >= 3 || ( cp_msg.a077a == 2 && !cp_msg.a077b ) ) )
+            if( attr_obj != null && ( cp_msg.max_list_size >= 3 || ( cp_msg.max_list_size == 2 && !cp_msg.display_update ) ) )
             {
-                saved_mode = cp_msg.a077;
-                WelvirioObject saved_parent = cp_msg.a074;
-                cp_msg.a077 = 3;
-                if( cp_msg.a074 == null )
-                    cp_msg.a074 = obGetConcatXfParent();
+                saved_mode = cp_msg.mode;
+                WelvirioObject saved_parent = cp_msg.viewport;
+                cp_msg.mode = 3;
+                if( cp_msg.viewport == null )
+                    cp_msg.viewport = obGetConcatXfParent();
                 attr_obj.obSendMessage( msg );
-                cp_msg.a077 = saved_mode;
-                cp_msg.a074 = saved_parent;
+                cp_msg.mode = saved_mode;
+                cp_msg.viewport = saved_parent;
             }
         }
         else
         {
             attr_obj = a030b;
-            if( attr_obj != null && cp_msg.a077a >= 1 )
+            if( attr_obj != null && cp_msg.max_list_size >= 1 )
             {
-                saved_mode = cp_msg.a077;
+                saved_mode = cp_msg.mode;
                 if( saved_mode < 2 )
-                    cp_msg.a077 = 2;
+                    cp_msg.mode = 2;
                 attr_obj.obSendMessage( msg );
-                cp_msg.a077 = saved_mode;
+                cp_msg.mode = saved_mode;
             }
         }
     }
@@ -2942,10 +2942,10 @@ private int obIsSelected( WelvirioMessage msg )
     if( a025 < 3 || a026 != 0 )
         return 0;
 
-    WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).a073;
+    WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).selection_rect;
     WelvirioCube box = ((WelvirioDrawable)this).a030e;
 
-    if( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).a078 ) ||
+    if( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).selection_resources ) ||
         ( rect.p1.x <= box.p2.x && rect.p2.x >= box.p1.x && rect.p1.y <= box.p2.y && rect.p2.y >= box.p1.y ) )
         return ((WelvirioInterface)this).SendMessage( msg );
 
@@ -2957,10 +2957,10 @@ private int obCreateAllSelection( WelvirioMessage msg )
     if( a025 < 3 || a026 != 0 )
         return 0;
 
-    WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).a073;
+    WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).selection_rect;
     WelvirioCube box = ((WelvirioDrawable)this).a030e;
 
-    if( !( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).a078 ) ||
+    if( !( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).selection_resources ) ||
            ( rect.p1.x <= box.p2.x && rect.p2.x >= box.p1.x && rect.p1.y <= box.p2.y && rect.p2.y >= box.p1.y ) ) )
         return 0;
 
@@ -3011,9 +3011,9 @@ private int obCreateAllSelection( WelvirioMessage msg )
 
     if( add_to_list )
     {
-        if( ((WelvirioIsSelectedMessage)msg).a079 == null )
-            ((WelvirioIsSelectedMessage)msg).a079 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
-        ((WelvirioContainer)((WelvirioIsSelectedMessage)msg).a079).Add( this, 0, 0, null, null );
+        if( ((WelvirioIsSelectedMessage)msg).result == null )
+            ((WelvirioIsSelectedMessage)msg).result = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+        ((WelvirioContainer)((WelvirioIsSelectedMessage)msg).result).Add( this, 0, 0, null, null );
     }
     return 1;
 }
@@ -3026,7 +3026,7 @@ internal WelvirioObject obCreateParentSelection( WelvirioObject top_parent )
 
     WelvirioMessage parent_msg = WelvirioUtil.NewMessage( 27 );
     obSendMessage( parent_msg );
-    WelvirioObject parent_array = ((WelvirioCreateParentHIMessage)parent_msg).a080;
+    WelvirioObject parent_array = ((WelvirioCreateParentHIMessage)parent_msg).local_stack;
     WelvirioUtil.FreeCacheObject( parent_msg, 14 );
 
     if( parent_array == null )
@@ -3058,17 +3058,17 @@ internal int obCreateParentHI( WelvirioMessage msg )
     WelvirioObject parent = a029;
 
     if( parent == null )
-        return parent_msg.a080 == null ? 0 : 1;
+        return parent_msg.local_stack == null ? 0 : 1;
 
-    if( parent_msg.a080 == null )
+    if( parent_msg.local_stack == null )
     {
-        parent_msg.a080 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
-        ((WelvirioContainer)parent_msg.a080).Add( this, 0, 0, null, null );
+        parent_msg.local_stack = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+        ((WelvirioContainer)parent_msg.local_stack).Add( this, 0, 0, null, null );
     }
-    ((WelvirioContainer)parent_msg.a080).Add( parent, 0, 0, null, null );
+    ((WelvirioContainer)parent_msg.local_stack).Add( parent, 0, 0, null, null );
     parent.obSendMessage( msg );
 
-    return parent_msg.a080 == null ? 0 : 1;
+    return parent_msg.local_stack == null ? 0 : 1;
 }
 
 //-----------------------------------------------------------------------
@@ -3127,9 +3127,9 @@ internal bool obSave( object media, int media_type, System.Text.Encoding charset
     stream.charset = charset;
 
     WelvirioMessage save_msg = WelvirioUtil.NewMessage( 36 );
-    ((WelvirioSLMessage)save_msg).a033 = save_format;
-    ((WelvirioSLMessage)save_msg).a035 = stream;
-    ((WelvirioSLMessage)save_msg).a037 = count;
+    ((WelvirioSLMessage)save_msg).save_format = save_format;
+    ((WelvirioSLMessage)save_msg).stream = stream;
+    ((WelvirioSLMessage)save_msg).object_count = count;
 
     WelvirioMessage traverse_msg = WelvirioUtil.NewMessage( 21 );
     ((WelvirioTraverseMessage)traverse_msg).a098 = save_msg;
@@ -3228,15 +3228,15 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
                             stream.a036 = object_vector;
 
                             load_msg = WelvirioUtil.NewMessage( 37 );
-                            ((WelvirioSLMessage)load_msg).a033 = save_format;
-                            ((WelvirioSLMessage)load_msg).a035 = stream;
-                            ((WelvirioSLMessage)load_msg).a036 = object_vector;
-                            ((WelvirioSLMessage)load_msg).a034 = version;
+                            ((WelvirioSLMessage)load_msg).save_format = save_format;
+                            ((WelvirioSLMessage)load_msg).stream = stream;
+                            ((WelvirioSLMessage)load_msg).object_vector = object_vector;
+                            ((WelvirioSLMessage)load_msg).version = version;
 
                             if( rebind_ref != null )
                             {
-                                ((WelvirioRebindMessage)load_msg).a133 = true;
-                                ((WelvirioRebindMessage)load_msg).a128 = ((WelvirioReference)rebind_ref).a128;
+                                ((WelvirioRebindMessage)load_msg).rebind_new_state = true;
+                                ((WelvirioRebindMessage)load_msg).rebind_app = ((WelvirioReference)rebind_ref).a128;
                             }
 
                             stream.save_format = save_format;
@@ -3284,10 +3284,10 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
     // References collected while loading are resolved against the loaded drawing. An empty path
     // means "$Palette". Under a "$Widget" root, the "$Widget/" prefix (8 characters) is removed,
     // since the root is that widget.
-    if( load_msg != null && ((WelvirioSLMessage)load_msg).a134 != null && new_obj != null )
+    if( load_msg != null && ((WelvirioSLMessage)load_msg).reference_list != null && new_obj != null )
     {
         bool is_widget = new_obj.a000a != null && new_obj.a000a.Equals( "$Widget", StringComparison.Ordinal );
-        WelvirioObject ref_list = ((WelvirioSLMessage)load_msg).a134;
+        WelvirioObject ref_list = ((WelvirioSLMessage)load_msg).reference_list;
         int size = GetContainerSize( ref_list );
         SetContainerStart( ref_list );
         for( int i = 0; i < size; ++i )
@@ -3309,7 +3309,7 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
     // The rebind array, which may have been created during the load, is stored back on the
     // reference for later loads.
     if( rebind_ref != null && load_msg != null )
-        ((WelvirioReference)rebind_ref).a128 = ((WelvirioRebindMessage)load_msg).a128;
+        ((WelvirioReference)rebind_ref).a128 = ((WelvirioRebindMessage)load_msg).rebind_app;
 
     WelvirioUtil.FreeCacheObject( load_msg, 14 );
 
@@ -3326,17 +3326,17 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
 internal void obTraverseObjects( int type, WelvirioTraverseFunction func, object data, bool create_hi_stack, bool no_mark )
 {
     WelvirioMessage traverse_msg = WelvirioUtil.NewMessage( type );
-    ((WelvirioTraverseAllMessage)traverse_msg).a081 = func;
-    ((WelvirioTraverseAllMessage)traverse_msg).a081a = data;
-    ((WelvirioTraverseAllMessage)traverse_msg).a109 = no_mark;
+    ((WelvirioTraverseAllMessage)traverse_msg).callback = func;
+    ((WelvirioTraverseAllMessage)traverse_msg).client_data = data;
+    ((WelvirioTraverseAllMessage)traverse_msg).all_contained_objects = no_mark;
 
     if( create_hi_stack )
-        ((WelvirioTraverseAllMessage)traverse_msg).a109a = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+        ((WelvirioTraverseAllMessage)traverse_msg).top_viewport = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
 
     obSendMessage( traverse_msg );
 
     if( create_hi_stack )
-        ((WelvirioTraverseAllMessage)traverse_msg).a109a = null;
+        ((WelvirioTraverseAllMessage)traverse_msg).top_viewport = null;
 
     if( !no_mark )
     {
@@ -3350,9 +3350,9 @@ internal void obTraverseObjects( int type, WelvirioTraverseFunction func, object
         }
         else
         {
-            ((WelvirioTraverseAllMessage)traverse_msg).a081 = new WelvirioClearFunc();
-            ((WelvirioTraverseAllMessage)traverse_msg).a081a = null;
-            ((WelvirioTraverseAllMessage)traverse_msg).a109 = true;
+            ((WelvirioTraverseAllMessage)traverse_msg).callback = new WelvirioClearFunc();
+            ((WelvirioTraverseAllMessage)traverse_msg).client_data = null;
+            ((WelvirioTraverseAllMessage)traverse_msg).all_contained_objects = true;
             obSendMessage( traverse_msg );
         }
     }
@@ -3384,26 +3384,26 @@ private int obTraverseObject( WelvirioMessage msg )
 {
     WelvirioTraverseAllMessage traverse_msg = (WelvirioTraverseAllMessage)msg;
 
-    if( !traverse_msg.a109 )
+    if( !traverse_msg.all_contained_objects )
     {
         if( a017 )
             return 0;
         a017 = true;
     }
 
-    if( traverse_msg.a109a != null )
-        ((WelvirioContainer)traverse_msg.a109a).Add( this, 0, 0, null, null );
+    if( traverse_msg.top_viewport != null )
+        ((WelvirioContainer)traverse_msg.top_viewport).Add( this, 0, 0, null, null );
 
     // Children are visited only when the function returns true.
-    if( traverse_msg.a081.Action( this, traverse_msg.a081a, msg ) )
+    if( traverse_msg.callback.Action( this, traverse_msg.client_data, msg ) )
     {
         SendToChildren( msg );
         ((WelvirioInterface)this).SendMessage( msg );
     }
 
     // The object is removed from the path stack once its subtree is done.
-    if( traverse_msg.a109a != null )
-        ((WelvirioContainer)traverse_msg.a109a).Delete( 0, 0, null, false, null, null );
+    if( traverse_msg.top_viewport != null )
+        ((WelvirioContainer)traverse_msg.top_viewport).Delete( 0, 0, null, false, null, null );
     return 0;
 }
 
@@ -3451,7 +3451,7 @@ private int obCreateObjectArray( WelvirioMessage msg )
 
 private int obSave( WelvirioMessage msg )
 {
-    WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+    WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
     a017 = false;
 
@@ -3465,17 +3465,17 @@ private int obSave( WelvirioMessage msg )
 
 private int obReadWrite( WelvirioMessage msg )
 {
-    WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
-    int version = ((WelvirioSLMessage)msg).a034;
+    WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
+    int version = ((WelvirioSLMessage)msg).version;
     bool has_name;
     int shift = 0;
     int flags = 0;
 
     // With load_colors, every saved drawable gets a022.
-    if( WelvirioGlobal.load_colors && msg.a032 == 36 && a025 >= 3 )
+    if( WelvirioGlobal.load_colors && msg.type == 36 && a025 >= 3 )
         a022 = true;
 
-    switch( msg.a032 )
+    switch( msg.type )
     {
     case 36:
         // The name and the attached transformation are written as a pair. Either one being present
@@ -3644,14 +3644,14 @@ private int obReadWrite( WelvirioMessage msg )
         if( stream.a032 == 36 ) stream.WriteObject( drawable.a030d ); else drawable.a030d = stream.ReadObject();
 
         // Sub-objects that did not exist in older versions are set to null instead of read.
-        if( msg.a032 == 37 && version < 25 )
+        if( msg.type == 37 && version < 25 )
             drawable.a030g = null;
         else if( stream.a032 == 36 )
             stream.WriteObject( drawable.a030g );
         else
             drawable.a030g = stream.ReadObject();
 
-        if( msg.a032 == 37 && version < 32 )
+        if( msg.type == 37 && version < 32 )
             drawable.a030l = false;
         else if( stream.a032 == 36 )
             stream.WriteByte( drawable.a030l ? (byte)1 : (byte)0 );
@@ -3661,7 +3661,7 @@ private int obReadWrite( WelvirioMessage msg )
         // Before version 41, custom arrays held bare data values. Each is wrapped in a data point,
         // as newer code expects.
         if( drawable.a030g != null && ( drawable.a030g.a000 == 9 || drawable.a030g.a000 == 10 ) &&
-            msg.a032 == 37 && version < 41 )
+            msg.type == 37 && version < 41 )
         {
             WelvirioObject custom_array = drawable.a030g;
             int size = ((WelvirioDynArray)custom_array).size;
@@ -3673,14 +3673,14 @@ private int obReadWrite( WelvirioMessage msg )
             }
         }
 
-        if( msg.a032 == 37 && version < 31 )
+        if( msg.type == 37 && version < 31 )
             drawable.a030h = null;
         else if( stream.a032 == 36 )
             stream.WriteObject( drawable.a030h );
         else
             drawable.a030h = stream.ReadObject();
 
-        if( msg.a032 == 37 && version < 37 )
+        if( msg.type == 37 && version < 37 )
             drawable.a030i = null;
         else if( stream.a032 == 36 )
             stream.WriteObject( drawable.a030i );
@@ -3693,7 +3693,7 @@ private int obReadWrite( WelvirioMessage msg )
         {
             if( a000a == null || a000a == "Points" )
             {
-                if( msg.a032 == 37 )
+                if( msg.type == 37 )
                     a026 = 1;
             }
         }
@@ -3825,7 +3825,7 @@ internal static void Display( string string1, string string2, bool dialog )
 [System.Diagnostics.DebuggerHidden]
 internal int obSendMessage( WelvirioMessage msg )
 {
-    switch( msg.a032 )
+    switch( msg.type )
     {
     case 36: return obSave( msg );
     case 5:  return obHISetup( msg );

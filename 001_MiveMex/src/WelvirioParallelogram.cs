@@ -122,23 +122,23 @@ namespace MiveMex
 
 	// Files older than version 92 carry no type byte, so they load as normal parallelograms. The
 	// byte must stay ahead of the polygon in the stream.
-	if( msg.a032 == (int)WelvirioConstants.WELVIRIO_READ && ((WelvirioSLMessage)(msg)).a034 < 92 )
+	if( msg.type == (int)WelvirioConstants.WELVIRIO_READ && ((WelvirioSLMessage)(msg)).version < 92 )
 	    type = (byte)WelvirioParallType.WELVIRIO_NORMAL_PARALLELOGRAM;
 	else
-	if( ((WelvirioSLMessage)(msg)).a035.a032 == (int)WelvirioConstants.WELVIRIO_WRITE ) 
-	    ((WelvirioSLMessage)(msg)).a035.WriteByte( type );
+	if( ((WelvirioSLMessage)(msg)).stream.a032 == (int)WelvirioConstants.WELVIRIO_WRITE ) 
+	    ((WelvirioSLMessage)(msg)).stream.WriteByte( type );
 	else
-	    type = (byte)((WelvirioSLMessage)(msg)).a035.ReadByte();
+	    type = (byte)((WelvirioSLMessage)(msg)).stream.ReadByte();
 
-	if( ((WelvirioSLMessage)(msg)).a035.a032 == (int)WelvirioConstants.WELVIRIO_WRITE ) 
-	    ((WelvirioSLMessage)(msg)).a035.WriteObject( polygon_obj ); 
+	if( ((WelvirioSLMessage)(msg)).stream.a032 == (int)WelvirioConstants.WELVIRIO_WRITE ) 
+	    ((WelvirioSLMessage)(msg)).stream.WriteObject( polygon_obj ); 
 	else 
-	    polygon_obj = ((WelvirioSLMessage)(msg)).a035.ReadObject(); 
+	    polygon_obj = ((WelvirioSLMessage)(msg)).stream.ReadObject(); 
 
 
 	// Files older than version 26 did not store corner 3 as relative, so it is marked after
 	// loading.
-	if( msg.a032 == (int)WelvirioConstants.WELVIRIO_READ && ((WelvirioSLMessage)(msg)).a034 < 26  )
+	if( msg.type == (int)WelvirioConstants.WELVIRIO_READ && ((WelvirioSLMessage)(msg)).version < 26  )
 	{
 		int index;
 	    index = 3;
@@ -317,10 +317,10 @@ namespace MiveMex
 
 
 	// Only changes coming from this shape's own polygon are handled.
-	if( ((WelvirioBaseChangeMessage)msg).a060 != polygon_obj )
+	if( ((WelvirioBaseChangeMessage)msg).selected_object != polygon_obj )
 	    return 0;
 
-	if( (changed_obj = ((WelvirioBaseChangeMessage)(msg)).a061) == null )
+	if( (changed_obj = ((WelvirioBaseChangeMessage)(msg)).origin) == null )
 	    return 0;
 
 	pt_array = ((WelvirioPolygon)(polygon_obj)).pt_array;
@@ -423,7 +423,7 @@ namespace MiveMex
     public int SendMessage( WelvirioMessage msg)
     {
 
-	switch( msg.a032 )
+	switch( msg.type )
 	{
 	// These message codes go straight to the polygon.
 	case 5:

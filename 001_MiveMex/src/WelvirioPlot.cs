@@ -99,7 +99,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
   /// </summary>
   private int dgReadWrite( WelvirioMessage msg )
   {
-    WelvirioStream s = ((WelvirioSLMessage)msg).a035;
+    WelvirioStream s = ((WelvirioSLMessage)msg).stream;
     if ( s.a032 == 36 )
       s.WriteObject( plot_type );
     else
@@ -325,8 +325,8 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
 
   private int dgChange( WelvirioMessage msg )
   {
-    WelvirioObject obj = ((WelvirioBaseChangeMessage)msg).a060;
-    WelvirioObject resource = ((WelvirioBaseChangeMessage)msg).a061;
+    WelvirioObject obj = ((WelvirioBaseChangeMessage)msg).selected_object;
+    WelvirioObject resource = ((WelvirioBaseChangeMessage)msg).origin;
     WelvirioObject chart_area_obj = chart_area;
 
     // Changes to internal resources are ignored.
@@ -1591,7 +1591,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
 
   public int SendMessage( WelvirioMessage msg )
   {
-    switch ( msg.a032 )
+    switch ( msg.type )
     {
     case 7:
       return dgReset( msg );

@@ -267,7 +267,7 @@ namespace MiveMex
     {
       // The same routine both writes and reads. The field order here is the stream format, so
       // reading and writing must stay in step.
-      WelvirioStream s = ((WelvirioSLMessage)msg).a035;
+      WelvirioStream s = ((WelvirioSLMessage)msg).stream;
 
       if(s.a032 == WRITE_MODE)
         s.WriteByte((dont_use_origin)?(byte)1:(byte)0);
@@ -340,8 +340,8 @@ namespace MiveMex
         polygon_obj = s.ReadObject();
 
       // Older versions do not store the clone type.
-      if(msg.a032 == READ_MSG &&
-       ((WelvirioSLMessage)msg).a034 < 23)
+      if(msg.type == READ_MSG &&
+       ((WelvirioSLMessage)msg).version < 23)
       {
         clone_type = 1;
       }
@@ -628,7 +628,7 @@ namespace MiveMex
     */
     private int plChange(WelvirioMessage msg)
     {
-      WelvirioObject changed_obj = ((WelvirioBaseChangeMessage)msg).a060;
+      WelvirioObject changed_obj = ((WelvirioBaseChangeMessage)msg).selected_object;
 
       // Changes to the polygon, the drawn objects or the state need no rebuild. The state is
       // applied through plSetSegmentsVis on the next interactive setup.
@@ -1006,7 +1006,7 @@ namespace MiveMex
       inversed = (int)((WelvirioDDataPoint)inversed_obj).xf_value != 0;
 
       path_msg = WelvirioUtil.NewMessage(SETUP_MSG);
-      ((WelvirioSetupMessage)path_msg).a039 = this;
+      ((WelvirioSetupMessage)path_msg).parent = this;
 
       // When the polygon holds tail points, the loop runs past n_factor to position them too.
       to_pt = ((WelvirioDynArray)((WelvirioPolygon)polygon_obj).pt_array).size;
@@ -1265,7 +1265,7 @@ namespace MiveMex
 
     public int SendMessage(WelvirioMessage msg)
     {
-      switch(msg.a032)
+      switch(msg.type)
       {
         /* High Intensity mode */
 

@@ -133,11 +133,11 @@ namespace MiveMex
 			// Both read and write run through this one method; each field below is either written,
 			// read, or given a default when the stored format predates it, so field order must
 			// stay fixed.
-			WelvirioStream rw = ((WelvirioSLMessage) msg).a035;
+			WelvirioStream rw = ((WelvirioSLMessage) msg).stream;
 			
 			// For old stored data (a034 below 24) no type byte exists and the reference is treated
 			// as type 1.
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 24)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 24)
 				type = 1;
 			else if (rw.a032 == 36)
 				rw.WriteByte(type);
@@ -146,7 +146,7 @@ namespace MiveMex
 			// When saving with a nonzero storage type, a null placeholder is written in place of
 			// ref_obj, since the content is reloaded from file or palette on setup rather than
 			// stored inline.
-			if (msg.a032 == 36 &&
+			if (msg.type == 36 &&
 				(int) ((WelvirioDDataValue) ((WelvirioDataPoint) storage_type_obj).data_obj).value != 0)
 			{
 				WelvirioObject tmp_ref_obj = null;
@@ -158,7 +158,7 @@ namespace MiveMex
 				rw.WriteObject(ref_obj);
 			else ref_obj = rw.ReadObject();
 			
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 24)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 24)
 				point_obj = new WelvirioGDataPoint(WelvirioRole.GEOM_XR, null);
 			else if (rw.a032 == 36)
 				rw.WriteObject(point_obj);
@@ -166,7 +166,7 @@ namespace MiveMex
 
 			// point2_obj, enable_cache and fixed_size were added in later formats; older data gets
 			// fixed defaults instead of a read.
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 90)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 90)
 				point2_obj = null;
 			else if (rw.a032 == 36)
 				rw.WriteObject(point2_obj);
@@ -174,32 +174,32 @@ namespace MiveMex
 
 			// Only data in the range 24 to 27 lacks the matrix xform; data older than 24 still
 			// reads it.
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 >= 24 &&
-				((WelvirioSLMessage) msg).a034 < 28)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version >= 24 &&
+				((WelvirioSLMessage) msg).version < 28)
 				matrix_xf_obj = null;
 			else if (rw.a032 == 36)
 				rw.WriteObject(matrix_xf_obj);
 			else matrix_xf_obj = rw.ReadObject();
 			
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 23)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 23)
 				clone_type = 1;
 			else if (rw.a032 == 36)
 				rw.WriteByte(clone_type);
 			else clone_type = rw.ReadByte();
 			
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 69)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 69)
 				fixed_size = false;
 			else if (rw.a032 == 36)
 				rw.WriteByte(fixed_size ? (byte) 1 : (byte) 0);
 			else fixed_size = rw.ReadByte() != 0;
 
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 90)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 90)
 				enable_cache = true;
 			else if (rw.a032 == 36)
 				rw.WriteByte(enable_cache ? (byte) 1 : (byte) 0);
 			else enable_cache = rw.ReadByte() != 0;
 
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 95)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 95)
 				keep_edit_ratio = true;
 			else if (rw.a032 == 36)
 				rw.WriteByte(keep_edit_ratio ? (byte) 1 : (byte) 0);
@@ -207,7 +207,7 @@ namespace MiveMex
 
 			// storage_type_obj, file_obj and src_origin_obj are read as one group, so they share a
 			// single version check.
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 27)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 27)
 			{
 				storage_type_obj = new WelvirioDDataPoint(WelvirioRole.UNDEFINED_XR, null);
 				file_obj = new WelvirioSDataPoint(WelvirioRole.UNDEFINED_XR, null);
@@ -226,19 +226,19 @@ namespace MiveMex
 				else src_origin_obj = rw.ReadObject();
 			}
 			
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 59)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 59)
 				coord_origin_obj = new WelvirioGDataPoint(WelvirioRole.GEOM_XR, null);
 			else if (rw.a032 == 36)
 				rw.WriteObject(coord_origin_obj);
 			else coord_origin_obj = rw.ReadObject();
 			
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 58)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 58)
 				name_obj = new WelvirioSDataPoint(WelvirioRole.UNDEFINED_XR, null);
 			else if (rw.a032 == 36)
 				rw.WriteObject(name_obj);
 			else name_obj = rw.ReadObject();
 			
-			if (msg.a032 == 37 && ((WelvirioSLMessage) msg).a034 < 53)
+			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 53)
 				aux_obj = null;
 			else if (rw.a032 == 36)
 				rw.WriteObject(aux_obj);
@@ -246,7 +246,7 @@ namespace MiveMex
 			
 			// On load, the path and charset come from the stream, so later file loads resolve
 			// relative to where this data was read from.
-			if (msg.a032 == 37)
+			if (msg.type == 37)
 			{
 				// restore path
 				load_path = rw.path;
@@ -259,10 +259,10 @@ namespace MiveMex
 			// handled after the whole load; the list is created on first use.
 			if ((int) ((WelvirioDDataValue) ((WelvirioDataPoint) storage_type_obj).data_obj).value == 2)
 			{
-				if (((WelvirioSLMessage) msg).a134 == null)
-					((WelvirioSLMessage) msg).a134 =
+				if (((WelvirioSLMessage) msg).reference_list == null)
+					((WelvirioSLMessage) msg).reference_list =
 						new WelvirioDynArray(WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0);
-				((WelvirioContainer) ((WelvirioSLMessage) msg).a134).Add(this, 0, 0, null, null);
+				((WelvirioContainer) ((WelvirioSLMessage) msg).reference_list).Add(this, 0, 0, null, null);
 			}
 			
 			return 0;
@@ -600,7 +600,7 @@ namespace MiveMex
 			
 			if (aux_obj != null)
 			{
-				switch (msg.a032)
+				switch (msg.type)
 				{
 					default:
 						break;
@@ -611,7 +611,7 @@ namespace MiveMex
 						break;
 				
 					case 34:
-						if (((WelvirioFindTagsMessage) msg).a125 != 1)
+						if (((WelvirioFindTagsMessage) msg).tag_level != 1)
 							aux_obj.obSendMessage(msg);
 						break;
 				}
@@ -624,8 +624,8 @@ namespace MiveMex
 				if (ref_obj != null)
 					ref_obj.obSendMessage(msg);
 				
-				if (msg.a032 == 34
-					&& ((WelvirioFindTagsMessage) msg).a125 == 1
+				if (msg.type == 34
+					&& ((WelvirioFindTagsMessage) msg).tag_level == 1
 					&& aux_obj != null)
 					aux_obj.obSendMessage(msg);
 			}
@@ -642,10 +642,10 @@ namespace MiveMex
 				int orig_use_def_src;
 				
 				// Turn on LOAD_DEFAULT mode temporarily
-				orig_use_def_src = ((WelvirioDISetupMessage) msg).a043;
-				((WelvirioDISetupMessage) msg).a043 = 1;
+				orig_use_def_src = ((WelvirioDISetupMessage) msg).current_state;
+				((WelvirioDISetupMessage) msg).current_state = 1;
 				rfTraversePart(msg);
-				((WelvirioDISetupMessage) msg).a043 = orig_use_def_src;
+				((WelvirioDISetupMessage) msg).current_state = orig_use_def_src;
 			}
 			else rfTraversePart(msg);
 			
@@ -701,7 +701,7 @@ namespace MiveMex
 			instance_obj = null;
 			
 			// Don't update keep_template for a LOAD_COPY
-			if (!((WelvirioResetMessage) msg).a111)
+			if (!((WelvirioResetMessage) msg).recreate_path_set)
 				keep_template = false;
 
 			// File content is released unless the template is kept; palette content is released
@@ -717,7 +717,7 @@ namespace MiveMex
 		
 		int rfChange(WelvirioMessage msg)
 		{
-			WelvirioObject s = ((WelvirioBaseChangeMessage) msg).a060;
+			WelvirioObject s = ((WelvirioBaseChangeMessage) msg).selected_object;
 			
 			if (s == null) return 0;
 			
@@ -759,7 +759,7 @@ namespace MiveMex
 		{
 			int msg_type;
 			
-			msg_type = msg.a032;
+			msg_type = msg.type;
 			
 			if (msg_type == 26)
 				if (holder_obj != null) holder_obj.obSendMessage(msg);
@@ -776,7 +776,7 @@ namespace MiveMex
 			// A subwindow passes on only message 40; with no holder nothing is passed on and 1 is
 			// returned.
 			if (type == 3 &&
-				msg.a032 != 40 ||
+				msg.type != 40 ||
 			    holder_obj == null)
 				return 1;
 
@@ -1035,12 +1035,12 @@ namespace MiveMex
 					// For a copying reset, the entry is passed on in a112 without changing its
 					// count, so the receiver owns that hold and must release it later, e.g. with
 					// rfUnloadList.
-					if (((WelvirioResetMessage) msg).a111)
+					if (((WelvirioResetMessage) msg).recreate_path_set)
 					{
-						if (((WelvirioResetMessage) msg).a112 == null)
-							((WelvirioResetMessage) msg).a112 = new
+						if (((WelvirioResetMessage) msg).origin == null)
+							((WelvirioResetMessage) msg).origin = new
 								WelvirioDynArray(WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0);
-						((WelvirioContainer) ((WelvirioResetMessage) msg).a112).Add(cached_ref, 0, 0, null, null);
+						((WelvirioContainer) ((WelvirioResetMessage) msg).origin).Add(cached_ref, 0, 0, null, null);
 					}
 					else
 					{
@@ -1173,7 +1173,7 @@ namespace MiveMex
 
 		public int SendMessage(WelvirioMessage msg)
 		{
-			switch (msg.a032)
+			switch (msg.type)
 			{
 				case 5:
 					return rfHISetup(msg);

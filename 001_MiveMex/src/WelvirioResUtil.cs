@@ -577,7 +577,7 @@ internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMe
 	   // An empty name addresses object_cs itself. For value operations on a data point, the
 	   // target is redirected to its data object, but MSG_GET_OBJECT returns the data point
 	   // itself.
-	   if(msg.a032 != MSG_GET_OBJECT && object_cs != null && object_cs.a000 == OBJ_DATA_POINT)
+	   if(msg.type != MSG_GET_OBJECT && object_cs != null && object_cs.a000 == OBJ_DATA_POINT)
 	      return obPerformResourceOP(((WelvirioDataPoint)object_cs).data_obj, msg);
 	   else
 	      return obPerformResourceOP(object_cs, msg);
@@ -619,9 +619,9 @@ internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMe
 		}
 		// WelvirioSwingUsage is read-only. Setting it reports success with no effect, and a get
 		// always yields 1.
-		if(msg.a032 == MSG_SET_RES)
+		if(msg.type == MSG_SET_RES)
 		    return true;  // cannot set
-		else if(msg.a032 == MSG_GET_RES)
+		else if(msg.type == MSG_GET_RES)
 		{
 		  value.value = WelvirioUtil.NewDoubleValue(1);
 		  return true;
@@ -641,12 +641,12 @@ internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMe
 				ERR_USER, null);
 		    return false;
 		}
-		if(msg.a032 == MSG_SET_RES)
+		if(msg.type == MSG_SET_RES)
 		{
 		  WelvirioGlobal.native_tooltip = (byte)((WelvirioDouble)value.value).dvalue;
 		  return true;
 		}
-		else if(msg.a032 == MSG_GET_RES)
+		else if(msg.type == MSG_GET_RES)
 		{
 		  value.value = WelvirioUtil.NewDoubleValue(WelvirioGlobal.native_tooltip);
 		  return true;
@@ -662,14 +662,14 @@ internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMe
 				ERR_USER, null);
 		    return false;
 		}
-		if(msg.a032 == MSG_SET_RES)
+		if(msg.type == MSG_SET_RES)
 		{
 		  // A value counts as true when its integer part is nonzero. For example, 0.7 truncates to
 		  // 0, which is false.
 		  WelvirioGlobal.use_lock = ((int)(((WelvirioDouble)value.value).dvalue) == 0) ? false : true;
 		  return true;
 		}
-		else if(msg.a032 == MSG_GET_RES)
+		else if(msg.type == MSG_GET_RES)
 		{
 		  value.value = WelvirioUtil.NewDoubleValue(WelvirioGlobal.use_lock ? 1 : 0);
 		  return true;
@@ -685,12 +685,12 @@ internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMe
 				ERR_USER, null);
 		    return false;
 		}
-		if(msg.a032 == MSG_SET_RES)
+		if(msg.type == MSG_SET_RES)
 		{
 		  WelvirioGlobal.native_gradient = ((int)(((WelvirioDouble)value.value).dvalue) == 0) ? false : true;
 		  return true;
 		}
-		else if(msg.a032 == MSG_GET_RES)
+		else if(msg.type == MSG_GET_RES)
 		{
 		  value.value = WelvirioUtil.NewDoubleValue(WelvirioGlobal.native_gradient ? 1 : 0);
 		  return true;
@@ -749,12 +749,12 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 	  }
 	  else /* The last name in the path */
 	  {
-		if(msg.a032 == MSG_GET_RES &&
+		if(msg.type == MSG_GET_RES &&
                     rname[0] == 'X' && rname.StartsWith("XfValue", StringComparison.Ordinal))
 		{
-		  msg.a032 = MSG_GET_XF_VALUE;
+		  msg.type = MSG_GET_XF_VALUE;
 		  ret = obPerformResourceOP(object_cs, msg);
-		  msg.a032 = MSG_GET_RES;
+		  msg.type = MSG_GET_RES;
 		  return ret;
 		}
 		
@@ -775,8 +775,8 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
            {
 		WelvirioMessage find_msg = WelvirioUtil.NewMessage(MSG_FIND_RESOURCE);
 
-		((WelvirioFindResMessage)find_msg).a065 = first_name;
-		((WelvirioFindResMessage)find_msg).a070 = msg.a105;
+		((WelvirioFindResMessage)find_msg).name = first_name;
+		((WelvirioFindResMessage)find_msg).selected = msg.a105;
 
 		WelvirioObject object_obj2;
 		// Non-short-circuit '|' is used, so all three operands are evaluated. The data point
@@ -789,7 +789,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 
 		object_obj2.obSendMessage(find_msg);
 
-		object_obj = ((WelvirioFindResMessage)find_msg).a067;
+		object_obj = ((WelvirioFindResMessage)find_msg).result;
 		done = true;
 
 		WelvirioUtil.FreeCacheObject(find_msg, CACHE_MESSAGE);
@@ -996,7 +996,7 @@ internal static bool obPerformResourceOP(WelvirioObject resource, WelvirioResOPM
 	  // The requested type comes from the caller's typed value. Every branch compares it against
 	  // the data object's own type before any value is read or written.
 	  int socket_resource_type = typed_value.type;
-	  switch(msg.a032)
+	  switch(msg.type)
 	  {
 	    case MSG_GET_OBJECT:
 	      if(socket_resource_type != RES_OBJECT)
@@ -1331,19 +1331,19 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 
 	  // An object-valued attribute is followed to its object, and the operation is repeated on
 	  // that object as a resource. The exception is setting the attribute to a new object.
-	  if(attr_subtype == 1 && (msg.a032 != MSG_SET_RES ||
+	  if(attr_subtype == 1 && (msg.type != MSG_SET_RES ||
 		typed_value.type != RES_OBJECT))
 	  {
 	    /* get or set an attribute */
 	    object1 = (WelvirioObject)WelvirioAttribute.obGetAttributeGen(
 	 			    object_cs, attr_type, 1, msg.a104, msg.a130);
-	    if(object1 != null && object1.a000 == OBJ_DATA_POINT && msg.a032 != MSG_GET_OBJECT)
+	    if(object1 != null && object1.a000 == OBJ_DATA_POINT && msg.type != MSG_GET_OBJECT)
 		object1 = ((WelvirioDataPoint)object1).data_obj;
 	    
 	    return obPerformResourceOP(object1, msg);
 	  }
 
-	  switch(msg.a032)
+	  switch(msg.type)
 	  {
 
 	    case MSG_GET_OBJECT: // get the object that the attribute points to 

@@ -66,33 +66,33 @@ namespace MiveMex
 
 		private int rrReadWrite(WelvirioMessage msg)
 		{
-            if (((WelvirioSLMessage)msg).a035.a032 == 36)
-                ((WelvirioSLMessage)msg).a035.WriteString(from_name, null);
-            else from_name = ((WelvirioSLMessage)msg).a035.ReadString(null);
+            if (((WelvirioSLMessage)msg).stream.a032 == 36)
+                ((WelvirioSLMessage)msg).stream.WriteString(from_name, null);
+            else from_name = ((WelvirioSLMessage)msg).stream.ReadString(null);
             
-            if (((WelvirioSLMessage)msg).a035.a032 == 36)
-                ((WelvirioSLMessage)msg).a035.WriteString(to_name, null);
-            else to_name = ((WelvirioSLMessage)msg).a035.ReadString(null);
+            if (((WelvirioSLMessage)msg).stream.a032 == 36)
+                ((WelvirioSLMessage)msg).stream.WriteString(to_name, null);
+            else to_name = ((WelvirioSLMessage)msg).stream.ReadString(null);
 
-            if (((WelvirioSLMessage)msg).a035.a032 == 36)
-                ((WelvirioSLMessage)msg).a035.WriteByte(link_type);
-            else link_type = ((WelvirioSLMessage)msg).a035.ReadByte();
+            if (((WelvirioSLMessage)msg).stream.a032 == 36)
+                ((WelvirioSLMessage)msg).stream.WriteByte(link_type);
+            else link_type = ((WelvirioSLMessage)msg).stream.ReadByte();
 
             // For object saves with WELVIRIO_ALWAYS links a null placeholder is written, or read and
             // dropped, so the stream layout matches that of a WELVIRIO_ONCE link.
-            if (msg.a032 == WelvirioMessage.SM_READ_WRITE_OBJECT && link_type == WELVIRIO_ALWAYS)
+            if (msg.type == WelvirioMessage.SM_READ_WRITE_OBJECT && link_type == WELVIRIO_ALWAYS)
             {
                 WelvirioObject tmp = null;
 
-                if (((WelvirioSLMessage)msg).a035.a032 == 36)
-                    ((WelvirioSLMessage)msg).a035.WriteObject(tmp);
-                else tmp = ((WelvirioSLMessage)msg).a035.ReadObject();
+                if (((WelvirioSLMessage)msg).stream.a032 == 36)
+                    ((WelvirioSLMessage)msg).stream.WriteObject(tmp);
+                else tmp = ((WelvirioSLMessage)msg).stream.ReadObject();
             }
             else
             {
-                if (((WelvirioSLMessage)msg).a035.a032 == 36)
-                    ((WelvirioSLMessage)msg).a035.WriteObject(object_cs);
-                else object_cs = ((WelvirioSLMessage)msg).a035.ReadObject();
+                if (((WelvirioSLMessage)msg).stream.a032 == 36)
+                    ((WelvirioSLMessage)msg).stream.WriteObject(object_cs);
+                else object_cs = ((WelvirioSLMessage)msg).stream.ReadObject();
             }
 
 			return 0;
@@ -137,13 +137,13 @@ namespace MiveMex
 		{
 			if (from_name != null)
 			{
-				if (((WelvirioFindResMessage)msg).a065 != null)
+				if (((WelvirioFindResMessage)msg).name != null)
 				{
-					if (from_name.Equals(((WelvirioFindResMessage)msg).a065, StringComparison.Ordinal))
+					if (from_name.Equals(((WelvirioFindResMessage)msg).name, StringComparison.Ordinal))
 					{
 						if (object_cs != null)
 						{
-							((WelvirioFindResMessage)msg).a067 = object_cs;
+							((WelvirioFindResMessage)msg).result = object_cs;
 						}
 						else
 						{
@@ -161,18 +161,18 @@ namespace MiveMex
 								}
 							}
 
-							((WelvirioFindResMessage)msg).a067 = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(((WelvirioFindResMessage)msg).a069, to_name, (int)WelvirioObjectType.WELVIRIO_RESOURCE_OBJECT, false, false, false);
+							((WelvirioFindResMessage)msg).result = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(((WelvirioFindResMessage)msg).a069, to_name, (int)WelvirioObjectType.WELVIRIO_RESOURCE_OBJECT, false, false, false);
 						}
 					}
 				}
-				else if (((WelvirioFindResMessage)msg).a072)
+				else if (((WelvirioFindResMessage)msg).exact_name)
 				{
 					// Listing mode records the alias name and marks the entry when its target is
 					// not a constant attribute or has the a000b flag.
-					if (((WelvirioFindResMessage)msg).a068 == null)
-						((WelvirioFindResMessage)msg).a068 = new WelvirioList(WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT);
+					if (((WelvirioFindResMessage)msg).unselectable_cp == null)
+						((WelvirioFindResMessage)msg).unselectable_cp = new WelvirioList(WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT);
 
-					WelvirioObject children_array = WelvirioAttribute.AddDefAttribute(((WelvirioFindResMessage)msg).a068, from_name, false);
+					WelvirioObject children_array = WelvirioAttribute.AddDefAttribute(((WelvirioFindResMessage)msg).unselectable_cp, from_name, false);
 
 					WelvirioObject to_obj;
 
@@ -261,7 +261,7 @@ namespace MiveMex
 
         public int SendMessage(WelvirioMessage msg)
         {
-            int m = msg.a032;
+            int m = msg.type;
             switch (m)
             {
                 case WelvirioMessage.SM_HIERARCHY_SETUP:

@@ -88,7 +88,7 @@ private int rpReadWrite (WelvirioMessage msg)
 {
 // The same routine both saves and loads, with 36 meaning write. The field order here is the stream
 // format, so saving and loading must keep it the same.
-WelvirioStream stream = ((WelvirioSLMessage)msg).a035;
+WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
 if (stream.a032 == 36)
 {
@@ -247,7 +247,7 @@ private int rpChange (WelvirioMessage msg)
 {
 // A resolution change only clears a003 and returns. Any other change, except one to the polygon,
 // forces the outline to be recomputed on the next DI setup.
-WelvirioObject subpart = ((WelvirioBaseChangeMessage)msg).a060;
+WelvirioObject subpart = ((WelvirioBaseChangeMessage)msg).selected_object;
 
 if (subpart == resolution_obj)
 {
@@ -627,7 +627,7 @@ return true;
 
 public int SendMessage (WelvirioMessage msg)
 {
-switch (msg.a032)
+switch (msg.type)
 {
   case 5:
     return rpHISetup (msg);

@@ -278,11 +278,11 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
     {
       WelvirioStream stream_cs;
 
-      stream_cs = ((WelvirioSLMessage)msg).a035;  /* stream_cs handle */
+      stream_cs = ((WelvirioSLMessage)msg).stream;  /* stream_cs handle */
 
       // Streams older than format 49 have no type field; such splines are loaded as type 1 to keep
       // their former shape.
-      if(msg.a032 == 37 && ((WelvirioSLMessage)msg).a034 < 49)
+      if(msg.type == 37 && ((WelvirioSLMessage)msg).version < 49)
       {
 	type_obj = new WelvirioDDataPoint(WelvirioRole.UNDEFINED_XR, null);
 	((WelvirioDDataValue)((WelvirioDataPoint)type_obj).data_obj).value = 1;
@@ -326,7 +326,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
       }
 
       // Streams older than format 48 have no stored first point, so a fresh one is made.
-      if(msg.a032 == 37 && ((WelvirioSLMessage)msg).a034 < 48)
+      if(msg.type == 37 && ((WelvirioSLMessage)msg).version < 48)
       {
 	first_point_obj = new WelvirioGDataPoint(WelvirioRole.GEOM_XR, null);
       }
@@ -436,7 +436,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 
       WelvirioObject o;
 
-      o = ((WelvirioBaseChangeMessage)msg).a060;
+      o = ((WelvirioBaseChangeMessage)msg).selected_object;
       // A resolution change only clears a003 and does not clear the generation flag.
       if(o == resolution_obj)
       {
@@ -447,7 +447,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
       {
 	    // Only a change of the polygon's open type affects the spline; other polygon changes are
 	    // ignored here.
-	    if(((WelvirioBaseChangeMessage)msg).a061 == ((WelvirioDataPoint)((WelvirioPolygon)polygon_obj).open_type).data_obj)
+	    if(((WelvirioBaseChangeMessage)msg).origin == ((WelvirioDataPoint)((WelvirioPolygon)polygon_obj).open_type).data_obj)
 	    {
 		a009 = true;
 		a003 = false;
@@ -839,7 +839,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 
   public int SendMessage(WelvirioMessage msg)
   {
-	switch(msg.a032)
+	switch(msg.type)
 	{
 	  case 5:
 	    return bzHISetup(msg);

@@ -309,7 +309,7 @@ namespace MiveMex {
      array = WelvirioGlobal.clip_info_array;
      break;
     case CACHE_MESSAGE:
-     int message_id = ((WelvirioMessage)object_cs).a032;
+     int message_id = ((WelvirioMessage)object_cs).type;
      ((WelvirioMessage)object_cs).init ();
      array = WelvirioGlobal.message_array [message_id];
      break;
@@ -467,7 +467,7 @@ namespace MiveMex {
    if (((WelvirioDynArray)array).size != 0) {
     ret = (WelvirioMessage)((WelvirioDynArray)array).array [((WelvirioDynArray)array).size - 1];
     ((WelvirioDynArray)array).size--;
-    ret.a032 = message_id;
+    ret.type = message_id;
     return ret;
    }
    ret = WelvirioMessage.NewTypedMessage (message_id);
@@ -809,14 +809,14 @@ namespace MiveMex {
    } else
     cube = select_box;
    WelvirioMessage msg = NewMessage (23);
-   ((WelvirioBaseSelectionMessage)msg).a073 = cube;
-   ((WelvirioIsSelectedMessage)msg).a078 = box_viewport;
+   ((WelvirioBaseSelectionMessage)msg).selection_rect = cube;
+   ((WelvirioIsSelectedMessage)msg).selection_resources = box_viewport;
    object_cs.obSendMessage (msg);
    if (cube != select_box && cube != null) {
     FreeCacheObject (cube, CACHE_CUBE);
     cube = null;
    }
-   WelvirioObject selected = ((WelvirioIsSelectedMessage)msg).a079;
+   WelvirioObject selected = ((WelvirioIsSelectedMessage)msg).result;
    FreeCacheObject (msg, CACHE_MESSAGE);
    msg = null;
    return selected;

@@ -59,7 +59,7 @@ namespace MiveMex
 			{
 	    		obj = object_cs.array[ i ];
 
-				if ( ( (WelvirioCloneMessage) msg ).a135 != 4 )
+				if ( ( (WelvirioCloneMessage) msg ).clone_type != 4 )
 					obj = WelvirioDynArray.CloneGroupElement( obj, object_cs.type,
 			       				msg );
 
@@ -82,7 +82,7 @@ namespace MiveMex
 
 		private int vcReadWrite( WelvirioMessage msg )
 		{
-			WelvirioStream stream = ( (WelvirioSLMessage) msg ).a035;
+			WelvirioStream stream = ( (WelvirioSLMessage) msg ).stream;
 
 			if ( stream.a032 == 36 )
 				stream.WriteByte( type );
@@ -441,7 +441,7 @@ namespace MiveMex
 
 		public int SendMessage( WelvirioMessage msg )
 		{ 
-			switch ( msg.a032 )
+			switch ( msg.type )
 			{
 				case 36:
 					return vcReadWrite( msg );

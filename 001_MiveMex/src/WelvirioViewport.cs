@@ -329,7 +329,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   {
     bool old_keep_handler_disabled = false;
 
-    WelvirioStream st = ( (WelvirioSLMessage) msg ).a035;
+    WelvirioStream st = ( (WelvirioSLMessage) msg ).stream;
 
     if( st.a032 == 36 ) st.WriteObject( handler );
     else handler = st.ReadObject();
@@ -350,7 +350,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     else boundary_point2 = st.ReadObject();
 
     // Light model.
-    if( msg.a032 == 37 && ( (WelvirioSLMessage) msg ).a034 < 43 )
+    if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 43 )
     {
       WelvirioObject v1 = null, v2 = null, v3 = null, v4 = null, ambient_v = null;
       if( st.a032 == 36 ) st.WriteObject( v1 );
@@ -373,7 +373,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       && WelvirioUtil.dtIsSpecial( ambient_v ) == false
       && (int) ( (WelvirioDDataValue) ( (WelvirioDataPoint) v1 ).data_obj ).value == 0
       && ( ( ( (WelvirioDDataValue) ( (WelvirioDataPoint) v4 ).data_obj ).value + ( (WelvirioDDataValue) ( (WelvirioDataPoint) ambient_v ).data_obj ).value == 1.0 )
-      || ( ( (WelvirioSLMessage) msg ).a034 < 18
+      || ( ( (WelvirioSLMessage) msg ).version < 18
       && ( (WelvirioDDataValue) ( (WelvirioDataPoint) v4 ).data_obj ).value == 1.0
       && ( (WelvirioDDataValue) ( (WelvirioDataPoint) ambient_v ).data_obj ).value == 0.6666666666666666 ) ) )
       {
@@ -398,8 +398,8 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     // For a034 in the range 43 to 46, a light object that was read whole goes through the same
     // sum-equals-1.0 test as the loose values above. A matching light object is discarded.
-    if( msg.a032 == 37 && ( (WelvirioSLMessage) msg ).a034 < 47
-    && ( (WelvirioSLMessage) msg ).a034 >= 43 )
+    if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 47
+    && ( (WelvirioSLMessage) msg ).version >= 43 )
     {
       WelvirioObject lo = light_obj;
       if( lo != null
@@ -422,7 +422,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     // Streams with a034 below 44 carry a world-shading byte here. It must always be consumed, but
     // it is applied only when a light object survived the tests above.
-    if( msg.a032 == 37 && ( (WelvirioSLMessage) msg ).a034 < 44 )
+    if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 44 )
     {
       bool world_shading = false;
       if( st.a032 == 36 ) st.WriteByte( (byte) ( world_shading == true ? 1 : 0 ) );
@@ -435,7 +435,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     // Streams with a034 below 94 store the disabled state as one byte rather than an object. The
     // byte is ignored when there is no handler, and keep_edit_ratio is forced to false because
     // those streams have no byte for it.
-    if( msg.a032 == 37 && ( (WelvirioSLMessage) msg ).a034 < 94 )
+    if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 94 )
     {
       if( st.a032 == 36 ) st.WriteByte( (byte) ( old_keep_handler_disabled == true ? 1 : 0 ) );
       else old_keep_handler_disabled = st.ReadByte() == 0 ? false : true;
@@ -461,11 +461,11 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     // The scrollbar, zoom and tooltip block exists only when the message is not 37 or a034 is at
     // least 43. Older streams leave pan_hint, zoom_enabled, tooltip and the pan objects at their
     // defaults.
-    if( msg.a032 != 37 || ( (WelvirioSLMessage) msg ).a034 >= 43 )
+    if( msg.type != 37 || ( (WelvirioSLMessage) msg ).version >= 43 )
     {
       // Streams with a034 below 72 store a plain flag in place of pan_hint. A set flag maps to
       // both scrollbars and a clear flag leaves pan_hint unchanged.
-      if( msg.a032 == 37 && ( (WelvirioSLMessage) msg ).a034 < 72 )
+      if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 72 )
       {
         if( st.a032 == 36 ) st.WriteByte( (byte) ( old_keep_handler_disabled == true ? 1 : 0 ) );
         else old_keep_handler_disabled = st.ReadByte() == 0 ? false : true;
@@ -491,7 +491,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     // Streams without a stored zoom_factor (a034 below 45) or xy_ratio (a034 below 62) get fresh
     // points set to 1.0, matching the public constructor, so later code can dereference them
     // without a null check.
-    if( msg.a032 == 37 && ( (WelvirioSLMessage) msg ).a034 < 45 )
+    if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 45 )
     {
       zoom_factor = new WelvirioDDataPoint( WelvirioRole.UNDEFINED_XR, null );
       ( (WelvirioDDataValue) ( (WelvirioDataPoint) zoom_factor ).data_obj ).value = 1.0;
@@ -502,7 +502,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       else zoom_factor = st.ReadObject();
     }
 
-    if( msg.a032 == 37 && ( (WelvirioSLMessage) msg ).a034 < 62 )
+    if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 62 )
     {
       xy_ratio = new WelvirioDDataPoint( WelvirioRole.UNDEFINED_XR, null );
       ( (WelvirioDDataValue) ( (WelvirioDataPoint) xy_ratio ).data_obj ).value = 1.0;
@@ -514,7 +514,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     }
 
     // Streams with a034 below 67 have no zoom object, so any previous one is cleared.
-    if( msg.a032 == 37 && ( (WelvirioSLMessage) msg ).a034 < 67 )
+    if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 67 )
     {
       zoom_obj = null;
     }
@@ -592,7 +592,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     update_box = new WelvirioCube();
 
-    ( (WelvirioHISetupMessage) msg ).a008b = false;
+    ( (WelvirioHISetupMessage) msg ).force_dynamics = false;
 
     bg_change = attr_change = zoom_change = disabled_change = true;
     resetting = false;
@@ -628,11 +628,11 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     // set up attributes
     vpTraverseUpperSet( msg );
 
-    WelvirioObject old_pxf = ( (WelvirioHISetupMessage) msg ).a040;
-    WelvirioObject old_viewport = ( (WelvirioHISetupMessage) msg ).a041;
+    WelvirioObject old_pxf = ( (WelvirioHISetupMessage) msg ).hi_visual;
+    WelvirioObject old_viewport = ( (WelvirioHISetupMessage) msg ).pi_visual;
 
-    ( (WelvirioHISetupMessage) msg ).a040 = null;
-    ( (WelvirioHISetupMessage) msg ).a041 = this;
+    ( (WelvirioHISetupMessage) msg ).hi_visual = null;
+    ( (WelvirioHISetupMessage) msg ).pi_visual = this;
 
     // A nested viewport takes its parent's screen and widget. It inherits each callback owner
     // unless it owns that callback itself.
@@ -673,7 +673,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     }
 
     // update info
-    ( (WelvirioHISetupMessage) msg ).a040 = concat_xf0;
+    ( (WelvirioHISetupMessage) msg ).hi_visual = concat_xf0;
 
     if( light_obj != null )
       light_obj.obSendMessage( msg );
@@ -692,9 +692,9 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       handler.obSendMessage( msg );
 
     // fix info
-    ( (WelvirioHISetupMessage) msg ).a040 = old_pxf;
-    ( (WelvirioHISetupMessage) msg ).a041 = old_viewport;
-    ( (WelvirioHISetupMessage) msg ).a008b = true;
+    ( (WelvirioHISetupMessage) msg ).hi_visual = old_pxf;
+    ( (WelvirioHISetupMessage) msg ).pi_visual = old_viewport;
+    ( (WelvirioHISetupMessage) msg ).force_dynamics = true;
 
     return 0;
   } // vpHISetup
@@ -971,17 +971,17 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     WelvirioObject screen = this.screen;
 
     // All attribute work is done only when attr_change is set or the message forces it.
-    if( ( (WelvirioDISetupMessage) msg ).a044 )
+    if( ( (WelvirioDISetupMessage) msg ).force_setup )
       attr_change = true;
 
     if( attr_change )
     {
       // The upper set is always traversed with a043 = 1, and the caller's value is restored
       // afterwards.
-      int where1_hint = ( (WelvirioDISetupMessage) msg ).a043;
-      ( (WelvirioDISetupMessage) msg ).a043 = 1;
+      int where1_hint = ( (WelvirioDISetupMessage) msg ).current_state;
+      ( (WelvirioDISetupMessage) msg ).current_state = 1;
       vpTraverseUpperSet( msg );
-      ( (WelvirioDISetupMessage) msg ).a043 = where1_hint;
+      ( (WelvirioDISetupMessage) msg ).current_state = where1_hint;
 
       // A border thickness applies only inside a parent widget or a parent-type screen. It is
       // subtracted twice from the size, once for each side.
@@ -1101,10 +1101,10 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       vpCreateScrollbars( false );
 
     // Children are always set up as non-static, and the caller's flag is restored afterwards.
-    bool static_draw = ( (WelvirioDISetupMessage) msg ).a045;
-    ( (WelvirioDISetupMessage) msg ).a045 = false;
+    bool static_draw = ( (WelvirioDISetupMessage) msg ).display_update;
+    ( (WelvirioDISetupMessage) msg ).display_update = false;
     drawn_obj.obSendMessage( msg );
-    ( (WelvirioDISetupMessage) msg ).a045 = static_draw;
+    ( (WelvirioDISetupMessage) msg ).display_update = static_draw;
 
     if( a030g != null && ! a030l ) WelvirioObject.obTraverseArray( msg, a030g );
 
@@ -1164,8 +1164,8 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     // A static draw happens when this is not a trace draw, or when it is nested below the top
     // level.
-    if( ! ( (WelvirioDrawMessage) msg ).a055
-    || ( ( (WelvirioDrawMessage) msg ).a053 && ( (WelvirioBaseDrawMessage) msg ).a051 != 0 ) )
+    if( ! ( (WelvirioDrawMessage) msg ).final_draw
+    || ( ( (WelvirioDrawMessage) msg ).post_internal && ( (WelvirioBaseDrawMessage) msg ).repeat_mask2 != 0 ) )
     {
       // "static" draw
       bool was_visible;
@@ -1192,7 +1192,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       // updated only when the viewport is hidden.
       if( ( new_vis == false ) || ( was_visible == false ) || ( ( (WelvirioScreen) screen ).wait_for_exposure ) )
       {
-        if( !( (WelvirioDrawMessage) msg ).a055 && ! a005 )
+        if( !( (WelvirioDrawMessage) msg ).final_draw && ! a005 )
           WelvirioMessage.msDISetup( this );
 
         if( ! new_vis )
@@ -1209,7 +1209,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       // regular draw
       screen.obSendMessage( msg );
 
-      if( ( (WelvirioDrawMessage) msg ).a053 || ( (WelvirioBaseDrawMessage) msg ).a051 == 0 )
+      if( ( (WelvirioDrawMessage) msg ).post_internal || ( (WelvirioBaseDrawMessage) msg ).repeat_mask2 == 0 )
       {
         WelvirioXDraw.vpDraw( this, msg );
 
@@ -1218,11 +1218,11 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         WelvirioXScreen.scInitDrawable( this.screen, null );
 
         // Trace the hierarchy.
-        ( (WelvirioBaseDrawMessage) msg ).a051++;
+        ( (WelvirioBaseDrawMessage) msg ).repeat_mask2++;
 
         drawn_obj.obSendMessage( msg );
 
-        ( (WelvirioBaseDrawMessage) msg ).a051--;
+        ( (WelvirioBaseDrawMessage) msg ).repeat_mask2--;
 
         if( WelvirioGlobal.custom_draw_cb != null && custom_draw_callback != null )
           WelvirioGlobal.custom_draw_cb.Callback( this, msg, 0 );
@@ -1260,7 +1260,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       return 0; // widget closed itself during HI/DI.
 
     // A nested static draw of a top-level window is not supported and is skipped with 1.
-    if( ( (WelvirioBaseDrawMessage) msg ).a051 != 0
+    if( ( (WelvirioBaseDrawMessage) msg ).repeat_mask2 != 0
     && ( (WelvirioScreen) screen ).parent_widget == null
     && ( ( (WelvirioScreen) screen ).parent_screen == null ||
     ( (WelvirioScreen) screen ).top_shell_type != WelvirioGlobal.PARENT )
@@ -1269,8 +1269,8 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     bool old_static_draw;
 
-    old_static_draw = ( (WelvirioStaticDrawMessage) msg ).a059;
-    ( (WelvirioStaticDrawMessage) msg ).a059 = false;
+    old_static_draw = ( (WelvirioStaticDrawMessage) msg ).use_device_handle;
+    ( (WelvirioStaticDrawMessage) msg ).use_device_handle = false;
 
     screen.obSendMessage( msg );
 
@@ -1284,7 +1284,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       WelvirioXDraw.vpDrawGrid( this, msg );
     }
 
-    ( (WelvirioBaseDrawMessage) msg ).a051++;
+    ( (WelvirioBaseDrawMessage) msg ).repeat_mask2++;
 
     drawn_obj.obSendMessage( msg );
 
@@ -1318,7 +1318,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         }
         else
         {
-          WelvirioPostScript.PSDrawPixmap( ( (WelvirioStaticDrawMessage) msg ).a056, null, widget_bitmap,
+          WelvirioPostScript.PSDrawPixmap( ( (WelvirioStaticDrawMessage) msg ).viewport, null, widget_bitmap,
           ( (WelvirioScreen) screen ).width, ( (WelvirioScreen) screen ).height, 0, 0 );
         }
 
@@ -1326,11 +1326,11 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       }
     }
 
-    ( (WelvirioStaticDrawMessage) msg ).a059 = true;
+    ( (WelvirioStaticDrawMessage) msg ).use_device_handle = true;
 
     // When a113 is set, the scrollbars and patch are hidden for this pass and their visibility is
     // restored afterwards.
-    if( ( (WelvirioStaticDrawMessage) msg ).a113 && pan != WelvirioGlobal.NEITHER_SCROLLBAR )
+    if( ( (WelvirioStaticDrawMessage) msg ).use_cbs && pan != WelvirioGlobal.NEITHER_SCROLLBAR )
     {
       bool sdx, sdy, sdp;
 
@@ -1346,24 +1346,24 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     else
       drawn_obj.obSendMessage( msg );
 
-    ( (WelvirioStaticDrawMessage) msg ).a059 = false;
+    ( (WelvirioStaticDrawMessage) msg ).use_device_handle = false;
 
-    ( (WelvirioBaseDrawMessage) msg ).a051--;
+    ( (WelvirioBaseDrawMessage) msg ).repeat_mask2--;
 
     // draw border
-    if( ( (WelvirioBaseDrawMessage) msg ).a050 == WelvirioGlobal.WELVIRIO_PAPER
-    && ( ! ( (WelvirioStaticDrawMessage) msg ).a113 || ( (WelvirioBaseDrawMessage) msg ).a051 != 0 ) )
+    if( ( (WelvirioBaseDrawMessage) msg ).repeat_mask1 == WelvirioGlobal.WELVIRIO_PAPER
+    && ( ! ( (WelvirioStaticDrawMessage) msg ).use_cbs || ( (WelvirioBaseDrawMessage) msg ).repeat_mask2 != 0 ) )
     {
       // draw border unless widget drew itself
       if( ! native_widget_bg )
         WelvirioXDraw.vpDrawBorder( this, msg );
     }
 
-    ( (WelvirioStaticDrawMessage) msg ).a058 = true;
+    ( (WelvirioStaticDrawMessage) msg ).update = true;
     screen.obSendMessage( msg );
-    ( (WelvirioStaticDrawMessage) msg ).a058 = false;
+    ( (WelvirioStaticDrawMessage) msg ).update = false;
 
-    ( (WelvirioStaticDrawMessage) msg ).a059 = old_static_draw;
+    ( (WelvirioStaticDrawMessage) msg ).use_device_handle = old_static_draw;
 
     return 1;
   }
@@ -1454,7 +1454,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
   private int vpChange( WelvirioMessage msg )
   {
-    WelvirioObject attr = ( (WelvirioBaseChangeMessage) msg ).a060;
+    WelvirioObject attr = ( (WelvirioBaseChangeMessage) msg ).selected_object;
     WelvirioObject screen = this.screen;
 
     // Changes that arrive while the viewport is resetting are ignored.
@@ -1515,8 +1515,8 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   {
     WelvirioObject viewport;
 
-    WelvirioCube p = ( (WelvirioBaseSelectionMessage) msg ).a073;
-    viewport = ( (WelvirioIsSelectedMessage) msg ).a078;
+    WelvirioCube p = ( (WelvirioBaseSelectionMessage) msg ).selection_rect;
+    viewport = ( (WelvirioIsSelectedMessage) msg ).selection_resources;
 
     WelvirioCube old_p = (WelvirioCube) WelvirioUtil.GetCacheObject( 2 );
 
@@ -1542,13 +1542,13 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       old_p.p2.y += ( (WelvirioScreen) scrn_scrn ).y_orig - ( (WelvirioScreen) this_scrn ).y_orig;
     }
 
-    ( (WelvirioBaseSelectionMessage) msg ).a073 = old_p;
-    ( (WelvirioIsSelectedMessage) msg ).a078 = this; // this viewport
+    ( (WelvirioBaseSelectionMessage) msg ).selection_rect = old_p;
+    ( (WelvirioIsSelectedMessage) msg ).selection_resources = this; // this viewport
 
     drawn_obj.obSendMessage( msg );
 
-    ( (WelvirioBaseSelectionMessage) msg ).a073 = p;
-    ( (WelvirioIsSelectedMessage) msg ).a078 = viewport;
+    ( (WelvirioBaseSelectionMessage) msg ).selection_rect = p;
+    ( (WelvirioIsSelectedMessage) msg ).selection_resources = viewport;
 
     if( old_p != null )
     {
@@ -1690,7 +1690,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         WelvirioMessage.msDISetup( this );
 
       msg = WelvirioUtil.NewMessage( WelvirioGlobal.WELVIRIO_DRAW_MSG );
-      ( (WelvirioDrawMessage) msg ).a053 = true;
+      ( (WelvirioDrawMessage) msg ).post_internal = true;
       obSendMessage( msg );
       WelvirioUtil.FreeCacheObject( msg, 14 );
       msg = null;
@@ -1778,24 +1778,24 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     WelvirioMessage msg;
 
     msg = WelvirioUtil.NewMessage( WelvirioGlobal.WELVIRIO_STATIC_DRAW_MSG );
-    ( (WelvirioStaticDrawMessage) msg ).a057 = graphics;
-    ( (WelvirioStaticDrawMessage) msg ).a059 = true;
-    ( (WelvirioBaseDrawMessage) msg ).a050 = WelvirioGlobal.WELVIRIO_PAPER;
-    ( (WelvirioStaticDrawMessage) msg ).a113 = pad_edges;
+    ( (WelvirioStaticDrawMessage) msg ).device_handle = graphics;
+    ( (WelvirioStaticDrawMessage) msg ).use_device_handle = true;
+    ( (WelvirioBaseDrawMessage) msg ).repeat_mask1 = WelvirioGlobal.WELVIRIO_PAPER;
+    ( (WelvirioStaticDrawMessage) msg ).use_cbs = pad_edges;
 
     // Without an explicit size, the whole screen is printed.
     if( pixmap_size != null )
     {
-      ( (WelvirioStaticDrawMessage) msg ).a114 = pixmap_size.x;
-      ( (WelvirioStaticDrawMessage) msg ).a115 = pixmap_size.y;
-      ( (WelvirioStaticDrawMessage) msg ).a116 = pixmap_size.width;
-      ( (WelvirioStaticDrawMessage) msg ).a117 = pixmap_size.height;
+      ( (WelvirioStaticDrawMessage) msg ).x = pixmap_size.x;
+      ( (WelvirioStaticDrawMessage) msg ).y = pixmap_size.y;
+      ( (WelvirioStaticDrawMessage) msg ).width = pixmap_size.width;
+      ( (WelvirioStaticDrawMessage) msg ).height = pixmap_size.height;
     }
     else
     {
-      ( (WelvirioStaticDrawMessage) msg ).a114 = ( (WelvirioStaticDrawMessage) msg ).a115 = 0;
-      ( (WelvirioStaticDrawMessage) msg ).a116 = ( (WelvirioScreen) screen ).width;
-      ( (WelvirioStaticDrawMessage) msg ).a117 = ( (WelvirioScreen) screen ).height;
+      ( (WelvirioStaticDrawMessage) msg ).x = ( (WelvirioStaticDrawMessage) msg ).y = 0;
+      ( (WelvirioStaticDrawMessage) msg ).width = ( (WelvirioScreen) screen ).width;
+      ( (WelvirioStaticDrawMessage) msg ).height = ( (WelvirioScreen) screen ).height;
     }
 
     int retval = obSendMessage( msg );
@@ -1823,9 +1823,9 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       return 0;
 
     WelvirioMessage msg = WelvirioUtil.NewMessage( WelvirioGlobal.WELVIRIO_STATIC_DRAW_MSG );
-    ( (WelvirioStaticDrawMessage) msg ).a056 = ps;
-    ( (WelvirioStaticDrawMessage) msg ).a059 = true;
-    ( (WelvirioBaseDrawMessage) msg ).a050 = WelvirioGlobal.WELVIRIO_EPS;
+    ( (WelvirioStaticDrawMessage) msg ).viewport = ps;
+    ( (WelvirioStaticDrawMessage) msg ).use_device_handle = true;
+    ( (WelvirioBaseDrawMessage) msg ).repeat_mask1 = WelvirioGlobal.WELVIRIO_EPS;
     obSendMessage( msg );
     WelvirioUtil.FreeCacheObject( msg, 14 );
     msg = null;
@@ -2214,7 +2214,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
   public int SendMessage( WelvirioMessage msg )
   {
-    switch( msg.a032 )
+    switch( msg.type )
     {
       case WelvirioGlobal.WELVIRIO_REWRITE_OBJ_MSG:
         return vpReadWrite( msg );

@@ -1113,7 +1113,7 @@ internal class WelvirioXScreen
 	if (((WelvirioScreen)scr).wait_for_exposure)
 	{
 	    msg = WelvirioUtil.NewMessage(WelvirioObject.DRAW_MESSAGE);
-	    ((WelvirioDrawMessage)msg).a053 = true;
+	    ((WelvirioDrawMessage)msg).post_internal = true;
 	    viewport.obSendMessage(msg);
 	    WelvirioUtil.FreeCacheObject(msg, WelvirioObject.SH_DRAW_MSG);
 	    msg = null;
@@ -1134,8 +1134,8 @@ internal class WelvirioXScreen
 		WelvirioXDraw.scSetClipping(scr, viewport);
 
 		msg = WelvirioUtil.NewMessage(WelvirioObject.DRAW_MESSAGE);
-		((WelvirioDrawMessage)msg).a053 = true;
-		((WelvirioDrawMessage)msg).a055 = true;
+		((WelvirioDrawMessage)msg).post_internal = true;
+		((WelvirioDrawMessage)msg).final_draw = true;
 		viewport.obSendMessage(msg);
 		WelvirioUtil.FreeCacheObject(msg, WelvirioObject.SH_DRAW_MSG);
 		msg = null;
@@ -1211,7 +1211,7 @@ internal class WelvirioXScreen
 		    WelvirioXDraw.scSetClipping(scr, scr);
 
 		    msg = WelvirioUtil.NewMessage(WelvirioObject.DRAW_MESSAGE);
-		    ((WelvirioDrawMessage)msg).a055 = true;
+		    ((WelvirioDrawMessage)msg).final_draw = true;
 		    viewport.obSendMessage(msg);
 		    WelvirioUtil.FreeCacheObject(msg, WelvirioObject.SH_DRAW_MSG);
 		    msg = null;
@@ -1253,7 +1253,7 @@ internal class WelvirioXScreen
 	    {
 		WelvirioMessage draw_msg;
 		draw_msg = WelvirioUtil.NewMessage(WelvirioObject.DRAW_MESSAGE);
-		((WelvirioDrawMessage)draw_msg).a053 = true;
+		((WelvirioDrawMessage)draw_msg).post_internal = true;
 		WelvirioMessage.Traverse(vp_array, draw_msg);
 		WelvirioUtil.FreeCacheObject(draw_msg, WelvirioObject.SH_DRAW_MSG);
 		draw_msg = null;
@@ -1311,8 +1311,8 @@ internal class WelvirioXScreen
 
 	    msg = WelvirioUtil.NewMessage(WelvirioObject.DRAW_MESSAGE);
 	    if (object_cs != viewport)
-		((WelvirioBaseDrawMessage)msg).a051 = 1;
-	    ((WelvirioDrawMessage)msg).a055 = true;
+		((WelvirioBaseDrawMessage)msg).repeat_mask2 = 1;
+	    ((WelvirioDrawMessage)msg).final_draw = true;
 	    object_cs.obSendMessage(msg);
 	    WelvirioUtil.FreeCacheObject(msg, WelvirioObject.SH_DRAW_MSG);
 	    msg = null;
@@ -4462,7 +4462,7 @@ internal class WelvirioXScreen
 	    {
 		WelvirioMessage update_msg; 
 		update_msg = WelvirioUtil.NewMessage(WelvirioObject.CHANGE_MESSAGE);
-		((WelvirioChangeMessage)update_msg).a118 = WelvirioGlobal.timer_vp_array;
+		((WelvirioChangeMessage)update_msg).changed_children = WelvirioGlobal.timer_vp_array;
 		
 		time_data.obSendMessage(update_msg);
 

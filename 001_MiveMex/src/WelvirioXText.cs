@@ -368,7 +368,7 @@ namespace MiveMex
 
       // In the shadow pass, the color and offset come from the rendering attribute; the y offset
       // is negated because the offset is stored y-up while the screen is y-down.
-      draw_shadow = ((WelvirioBaseDrawMessage) msg).a052;
+      draw_shadow = ((WelvirioBaseDrawMessage) msg).elision_animation;
       if (!draw_shadow)
       {
 	color_obj = ((WelvirioText) object_cs).color_obj;
@@ -396,7 +396,7 @@ namespace MiveMex
       // Check box
       if (((WelvirioText) object_cs).box_attr != null)
       {
-	txDrawBox (object_cs, ((WelvirioBaseDrawMessage) msg).a052);
+	txDrawBox (object_cs, ((WelvirioBaseDrawMessage) msg).elision_animation);
 
 	// When the box is filled (bit 1), the box shadow already covers the text shadow, so the text
 	// shadow is not drawn.
@@ -444,11 +444,11 @@ namespace MiveMex
 
 	if (!use_native_gradient)
         {
-	  draw_after = (msg.a032 == WelvirioMessageType.MSG_FF_RENDER && ((WelvirioDrawMessage) msg).a053);
+	  draw_after = (msg.type == WelvirioMessageType.MSG_FF_RENDER && ((WelvirioDrawMessage) msg).post_internal);
 	  WelvirioXGradient.InitClip (scr, object_cs, draw_after);
 
 	  if (((WelvirioScreen) scr).stream_type == (int) WelvirioStreamType.PS_STREAM)
-	    WelvirioPostScript.PSNewClipPath (((WelvirioStaticDrawMessage) msg).a056);
+	    WelvirioPostScript.PSNewClipPath (((WelvirioStaticDrawMessage) msg).viewport);
         }
 	else
         {
@@ -664,7 +664,7 @@ namespace MiveMex
 		  break;
 
 		case (int) WelvirioStreamType.PS_STREAM:
-		  WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).a056, x + shadow_x_offset, y + shadow_y_offset,
+		  WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).viewport, x + shadow_x_offset, y + shadow_y_offset,
 					      ((WelvirioText) object_cs).char_array, ix,
 					      l_length, (int) direction, fill_gradient);
 		  break;
@@ -785,7 +785,7 @@ namespace MiveMex
 		    -- l_length;
 
 		  if (l_length > 0)
-		    WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).a056, x0 + shadow_x_offset,
+		    WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).viewport, x0 + shadow_x_offset,
 						y + shadow_y_offset, ((WelvirioText) object_cs).char_array,
 						ix, l_length, (int) direction, fill_gradient);
 		}
@@ -847,7 +847,7 @@ namespace MiveMex
 		  break;
 
 		case (int) WelvirioStreamType.PS_STREAM:
-		  WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).a056, x0 + shadow_x_offset,
+		  WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).viewport, x0 + shadow_x_offset,
 					      y + shadow_y_offset,
 					      ((WelvirioText) object_cs).char_array,
 					      ix + j, l_length, (int) direction, fill_gradient);
@@ -993,7 +993,7 @@ namespace MiveMex
 		break;
 
 	      case (int) WelvirioStreamType.PS_STREAM:
-		WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).a056, x + shadow_x_offset, y + shadow_y_offset,
+		WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).viewport, x + shadow_x_offset, y + shadow_y_offset,
 					    ((WelvirioText) object_cs).char_array,
 					    ix + j, l_length, (int) direction, fill_gradient);
 		break;
@@ -1094,7 +1094,7 @@ namespace MiveMex
 		  break;
 
 		case (int) WelvirioStreamType.PS_STREAM:
-		  WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).a056,
+		  WelvirioPostScript.PSDrawString (((WelvirioStaticDrawMessage) msg).viewport,
 					      x + shadow_x_offset, y + shadow_y_offset,
 					      ((WelvirioText) object_cs).char_array,
 					      ix + text_start_index,

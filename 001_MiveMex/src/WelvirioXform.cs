@@ -943,19 +943,19 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 	// The clone mode is changed only for this xform's children and restored at the end. External
 	// mode becomes a new clone when the original is flagged.
-	int clone_type = ( (WelvirioCloneMessage) msg).a135;
+	int clone_type = ( (WelvirioCloneMessage) msg).clone_type;
 	if( clone_type == CLONE_MODE_EXTERNAL && orig_obj.a022c )
-	    ( (WelvirioCloneMessage) msg).a135 = CLONE_MODE_NEW;
+	    ( (WelvirioCloneMessage) msg).clone_type = CLONE_MODE_NEW;
 
 	// A path xform whose path is a separate geometry object is collected in msg.a129, so
 	// xfFixComplexPath can fix its path and anchor once all objects are cloned.
 	if( orig_xf.type == PATH_XF &&
 	    orig_xf.obj1.a000 != OBJ_ARRAY && orig_xf.obj1.a000 != OBJ_LIST ) {
 	    if( ! orig_xf.obj1.a017 ) {
-		if( ( (WelvirioCloneMessage) msg).a129 == null )
-		    ( (WelvirioCloneMessage) msg).a129 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 
+		if( ( (WelvirioCloneMessage) msg).res_object == null )
+		    ( (WelvirioCloneMessage) msg).res_object = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 
 							     0, 0 );
-		( (WelvirioContainer) ( (WelvirioCloneMessage) msg).a129 ).Add( this, 0, 0, null, null );
+		( (WelvirioContainer) ( (WelvirioCloneMessage) msg).res_object ).Add( this, 0, 0, null, null );
 
 		// These are kept pointing at the original objects on purpose; xfFixComplexPath replaces
 		// them later.
@@ -988,7 +988,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	custom_label = orig_xf.custom_label;
 	has_properties = orig_xf.has_properties;
 
-	( (WelvirioCloneMessage) msg).a135 = clone_type;
+	( (WelvirioCloneMessage) msg).clone_type = clone_type;
     }
 
 		/// <summary>
@@ -998,7 +998,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		[System.Diagnostics.DebuggerHidden]
     internal static void xfFixComplexPath( WelvirioMessage msg)
     {
-	WelvirioObject complex_obj = ( ( WelvirioCloneMessage) msg).a129;
+	WelvirioObject complex_obj = ( ( WelvirioCloneMessage) msg).res_object;
 	WelvirioObject geom_p, pt_array, cloned_pt_array;
 	WelvirioXform xform_p;
 	int limit = (complex_obj.a000 == OBJ_LIST) ? ( (WelvirioList) complex_obj).size :
@@ -1022,11 +1022,11 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		// When the anchor shares its data with the path's first point, it is cloned as-is so it
 		// keeps that link to the copied path.
 		if( ((WelvirioDataPoint)first_pt).data_obj == ((WelvirioDataPoint)xform_p.obj4).data_obj ) {
-		    mode = ( (WelvirioCloneMessage) msg).a135;
+		    mode = ( (WelvirioCloneMessage) msg).clone_type;
 
-		    ( ( WelvirioCloneMessage) msg).a135 = CLONE_MODE_AS_IS;
+		    ( ( WelvirioCloneMessage) msg).clone_type = CLONE_MODE_AS_IS;
 		    pt_array = ( ( xform_p.obj4 == null) ? null : xform_p.obj4.obClone( msg ) );
-		    ( ( WelvirioCloneMessage) msg).a135 = mode;
+		    ( ( WelvirioCloneMessage) msg).clone_type = mode;
 		}
 		else
 		    pt_array = ( ( xform_p.obj4 == null) ? null : xform_p.obj4.obClone( msg ) );
@@ -1066,7 +1066,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		/// </summary>
     private int xfReadWrite( WelvirioMessage msg )
     {
-	WelvirioStream stream = ( (WelvirioSLMessage) msg).a035;
+	WelvirioStream stream = ( (WelvirioSLMessage) msg).stream;
 
 	if( stream.a032 == STREAM_OUTPUT )
 	    stream.WriteByte(type);
@@ -1110,7 +1110,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 	// The format level (a034) decides which fields exist. Fields added in later levels are
 	// skipped, and get defaults, when older files are loaded.
-	if( msg.a032 == MSG_LOAD && ( (WelvirioSLMessage) msg).a034 < 81 )
+	if( msg.type == MSG_LOAD && ( (WelvirioSLMessage) msg).version < 81 )
 	    obj7 = null;
 	else if( stream.a032 == STREAM_OUTPUT )
 	    stream.WriteObject( obj7 );
@@ -1122,14 +1122,14 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	else
             special = stream.ReadByte() != 0;
 
-	if( msg.a032 == MSG_LOAD && ( (WelvirioSLMessage) msg).a034 < 78 )
+	if( msg.type == MSG_LOAD && ( (WelvirioSLMessage) msg).version < 78 )
 	    has_properties = false;
 	else if( stream.a032 == STREAM_OUTPUT )
 	    stream.WriteByte(has_properties ? (byte)1 : (byte)0);
 	else
             has_properties = stream.ReadByte() != 0;
 
-	if( msg.a032 == MSG_LOAD && ( (WelvirioSLMessage) msg).a034 < 77 )
+	if( msg.type == MSG_LOAD && ( (WelvirioSLMessage) msg).version < 77 )
 	    custom_label = null;
 	else if( stream.a032 == STREAM_OUTPUT )
 	    stream.WriteString( custom_label, null );
@@ -1138,9 +1138,9 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 	// The upgrade steps apply from the newest to the oldest. The first level that is not older
 	// returns, so a file gets every step newer than its level.
-	if( msg.a032 == MSG_LOAD ) {
+	if( msg.type == MSG_LOAD ) {
 	// Upgrading xforms saved by older versions.
-	if( ( (WelvirioSLMessage) msg).a034 < 99 ) {
+	if( ( (WelvirioSLMessage) msg).version < 99 ) {
 		if( type == BOOLEAN_XF ) {
 			obj5 = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
 			((WelvirioDDataValue)((WelvirioDataPoint)obj5).data_obj ).value = 0.0;
@@ -1149,7 +1149,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	else
 	    return 0;
 
-	if( ( (WelvirioSLMessage) msg).a034 < 97 ) {
+	if( ( (WelvirioSLMessage) msg).version < 97 ) {
 		if( type == FORMAT_XF ) {
 			obj3 = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
 			( ( WelvirioDDataValue )((WelvirioDataPoint)obj3).data_obj ).value = 0.0;
@@ -1158,7 +1158,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	else
 	    return 0;
 
-	if( ( (WelvirioSLMessage) msg).a034 < 88 ) {
+	if( ( (WelvirioSLMessage) msg).version < 88 ) {
 		if( type == PATH_XF )
 		    { 
 			obj6 = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
@@ -1168,35 +1168,35 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	else
 	    return 0;
 
-	if( ( (WelvirioSLMessage) msg).a034 < 83 ) {
+	if( ( (WelvirioSLMessage) msg).version < 83 ) {
 		if( this.type == PATH_XF )
 		    obj5 = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
 	    }
 	else
 	    return 0;
 
-	if( ( (WelvirioSLMessage) msg).a034 < 79 ) {
+	if( ( (WelvirioSLMessage) msg).version < 79 ) {
 		if( this.type == RANGE_XF )
 			obj5 = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
 	    }
 	else
 	    return 0;
 
-	if( ( (WelvirioSLMessage) msg).a034 < 61 ) {
+	if( ( (WelvirioSLMessage) msg).version < 61 ) {
 		if( this.type == TRANSFER_XF )
 			((WelvirioDataPoint)obj2).data_obj.a023 = DATA_UNCONSTRAINED;
 		}
 	else
 	    return 0;
 
-	if( ( (WelvirioSLMessage) msg).a034 < 48 ) {
+	if( ( (WelvirioSLMessage) msg).version < 48 ) {
 		if( this.type == TRANSFER_XF )
 			obj3 = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
 	    }
 	else
 	    return 0;
 
-	if( ( (WelvirioSLMessage) msg).a034 < 29 ) {
+	if( ( (WelvirioSLMessage) msg).version < 29 ) {
 		switch( this.type ) {
 		case SCALE_X_XF:
 		case SCALE_Y_XF:
@@ -1214,7 +1214,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	else
 	    return 0;
 
-	if( ( (WelvirioSLMessage) msg).a034 < 25 ) {
+	if( ( (WelvirioSLMessage) msg).version < 25 ) {
 	    WelvirioObject xf_p, next_xf_p; 
 	    
 	    switch( this.type ) {
@@ -1299,7 +1299,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	}
 
 		//The timer counter is kept if requested by the reset.
-		if( !(this.type == TIMER_XF && ((WelvirioResetMessage)msg).a111 ) )
+		if( !(this.type == TIMER_XF && ((WelvirioResetMessage)msg).recreate_path_set ) )
 			this.path_array = null;
 
 	this.matrix = null;
@@ -1376,13 +1376,13 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    xfTraverse( msg );
 
 	    // The parent viewport is looked up once and cached in the message for later xforms.
-	    if( ((WelvirioHISetupMessage)msg).a041 == null )
-		((WelvirioHISetupMessage)msg).a041 = WelvirioHUtil.obGetParentVP( this, null, true );
+	    if( ((WelvirioHISetupMessage)msg).pi_visual == null )
+		((WelvirioHISetupMessage)msg).pi_visual = WelvirioHUtil.obGetParentVP( this, null, true );
 
-	    if( ((WelvirioHISetupMessage)msg).a041 != null ) {
+	    if( ((WelvirioHISetupMessage)msg).pi_visual != null ) {
 		WelvirioObject scale_attr = null;
 		WelvirioObject screen_xform = 
-		    ((WelvirioScreen)((WelvirioViewport)((WelvirioHISetupMessage)msg).a041).screen).a030b;
+		    ((WelvirioScreen)((WelvirioViewport)((WelvirioHISetupMessage)msg).pi_visual).screen).a030b;
 
 		switch( this.type ) {
 		case SCREEN_SCALE_X_XF:
@@ -1477,7 +1477,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     {
 	// When tags are exported, nested xforms that have their own properties are skipped; the level
 	// counter tells nested from top-level.
-	if( ((WelvirioFindTagsMessage)msg).a125 == EXPORT_TAGS_MODE &&
+	if( ((WelvirioFindTagsMessage)msg).tag_level == EXPORT_TAGS_MODE &&
 	    ((WelvirioFindTagsMessage)msg).xf_tag_level != 0 && has_properties )
 	    return 0;
 
@@ -2371,8 +2371,8 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	if( role != ROLE_GEOMETRY )
 	    return 1;
 
-	bool prev_done = ((WelvirioCreateCPSelectionMessage)msg).a077b;
-	((WelvirioCreateCPSelectionMessage)msg).a077b = true;
+	bool prev_done = ((WelvirioCreateCPSelectionMessage)msg).display_update;
+	((WelvirioCreateCPSelectionMessage)msg).display_update = true;
 
 	 switch( type ) {
 	    case PATH_XF:
@@ -2404,8 +2404,8 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 	    case OFFSET_TRANSLATE_XF:
 	    case OFFSET_TRANSLATE_XFPOS_XF:
-		if( ( ( WelvirioCreateCPSelectionMessage) msg).a136 == true) {
-		    ( ( WelvirioCreateCPSelectionMessage) msg).a137 = true;
+		if( ( ( WelvirioCreateCPSelectionMessage) msg).exact_2d_pick_mode == true) {
+		    ( ( WelvirioCreateCPSelectionMessage) msg).pick_contained_viewport = true;
 		    break;
 		}
 
@@ -2422,11 +2422,11 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    case LINK_XF:
 		// For a concatenation the second xform is visited first, and the walk stops once a137 is
 		// set by an offset xform, so points before an offset translate are not edited.
-		if( type == CONCATENATE_XF && ( ( WelvirioCreateCPSelectionMessage) msg).a136 == true) {
-		    if( ( ( WelvirioCreateCPSelectionMessage) msg).a137 == false && obj2 != null)
+		if( type == CONCATENATE_XF && ( ( WelvirioCreateCPSelectionMessage) msg).exact_2d_pick_mode == true) {
+		    if( ( ( WelvirioCreateCPSelectionMessage) msg).pick_contained_viewport == false && obj2 != null)
 			obj2.obSendMessage( msg);
 		    
-		    if( ( ( WelvirioCreateCPSelectionMessage) msg).a137 == false && obj1 != null)
+		    if( ( ( WelvirioCreateCPSelectionMessage) msg).pick_contained_viewport == false && obj1 != null)
 			obj1.obSendMessage( msg);
 		}
 		else {
@@ -2447,7 +2447,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		break;
 	}
 
-	((WelvirioCreateCPSelectionMessage)msg).a077b = prev_done;
+	((WelvirioCreateCPSelectionMessage)msg).display_update = prev_done;
 
 	return 1;
     }
@@ -2458,13 +2458,13 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 	switch( this.type ) {
 	case TIMER_XF:
-	    attr = ( (WelvirioBaseChangeMessage) msg).a060;
+	    attr = ( (WelvirioBaseChangeMessage) msg).selected_object;
 	    if( attr == this.obj3)
 		a003 = false;
 	    break;
 
 	case FORMAT_XF:
-	    attr = ( (WelvirioBaseChangeMessage) msg).a060;
+	    attr = ( (WelvirioBaseChangeMessage) msg).selected_object;
 	    // Set defaults only if the format mode changed.
 	    if( attr == this.obj3)
 		xfSetDefaultFormats( true, true);
@@ -4268,7 +4268,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
     public int SendMessage( WelvirioMessage msg )
     {
-		switch( msg.a032 ) {
+		switch( msg.type ) {
 	    case MSG_SAVE:
 		return xfReadWrite( msg );
 

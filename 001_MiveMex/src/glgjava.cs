@@ -96,7 +96,6 @@ internal WelvirioMessage client_msg { get => a098; set => a098 = value; }
     /// </summary>
     internal class WelvirioResOPMessage : WelvirioMessage
     {
-internal int a032 { get => type; set => type = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal string a102;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioTypedValue a103;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a107;

@@ -88,27 +88,27 @@ return 0;
 private int ctReadWrite ( WelvirioMessage msg )
 {
 WelvirioStream str = ((WelvirioSLMessage)msg).stream;
-if ( str.a032 == 36 )
+if ( str.open_mode == 36 )
  str.WriteObject ( type_obj );
 else
  type_obj = str.ReadObject ();
-if ( str.a032 == 36 )
+if ( str.open_mode == 36 )
  str.WriteObject ( color_factor_obj );
 else
  color_factor_obj = str.ReadObject ();
-if ( str.a032 == 36 )
+if ( str.open_mode == 36 )
  str.WriteObject ( num_grades_obj );
 else
  num_grades_obj = str.ReadObject ();
-if ( str.a032 == 36 )
+if ( str.open_mode == 36 )
  str.WriteObject ( pattern_factor_obj );
 else
  pattern_factor_obj = str.ReadObject ();
-if ( str.a032 == 36 )
+if ( str.open_mode == 36 )
  str.WriteObject ( color_obj );
 else
  color_obj = str.ReadObject ();
-if ( str.a032 == 36 )
+if ( str.open_mode == 36 )
  str.WriteObject ( color_correction_obj );
 else
  color_correction_obj = str.ReadObject ();
@@ -116,7 +116,7 @@ else
 // created so the field is never left null.
 if ( msg.type == 37 && ((WelvirioSLMessage)msg).version < 91 )
  pastel_level_obj = new WelvirioDDataPoint ( WelvirioRole.UNDEFINED_XR,null );
-else if ( str.a032 == 36 )
+else if ( str.open_mode == 36 )
  str.WriteObject ( pastel_level_obj );
 else
  pastel_level_obj = str.ReadObject ();

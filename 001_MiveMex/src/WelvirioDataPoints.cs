@@ -51,15 +51,15 @@ namespace MiveMex
             WelvirioObject point;
             WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteByte(data_type);
             else data_type = stream.ReadByte();
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteByte(data_role);
             else data_role = stream.ReadByte();
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteObject(dv);
             else dv = stream.ReadObject();
 
@@ -68,7 +68,7 @@ namespace MiveMex
             // Only streams of format 77 or above hold the tag, so older files load with no tag.
             if (((WelvirioSLMessage)msg).version >= 77)
             {
-                if (stream.a032 == 36)
+                if (stream.open_mode == 36)
                     stream.WriteObject(((WelvirioDataPoint)point).tag_obj);
                 else ((WelvirioDataPoint)point).tag_obj = stream.ReadObject();
             }
@@ -104,19 +104,19 @@ namespace MiveMex
 		{
 			WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteByte(type);
             else type = stream.ReadByte();
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteByte(role);
             else role = stream.ReadByte();
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteObject(data_obj);
             else data_obj = stream.ReadObject();
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteObject(tag_obj);
             else tag_obj = stream.ReadObject();
 

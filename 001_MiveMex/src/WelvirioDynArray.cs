@@ -125,7 +125,7 @@ namespace MiveMex
 
             WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteByte(type);
             else
             {
@@ -141,14 +141,14 @@ namespace MiveMex
                 default: a025 = 0; break;
             }
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteInt(increment);
             else
             {
                 increment = stream.ReadInt();
             }
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteInt(size);
             else
             {
@@ -173,7 +173,7 @@ namespace MiveMex
                 case 2:
                 case 3:
                 case 4:
-                    if (stream.a032 == 36)
+                    if (stream.open_mode == 36)
                         stream.WriteArray(array, size, type);
                     else
                         array = stream.ReadArray(array, size, type);
@@ -194,20 +194,20 @@ namespace MiveMex
             {
                 Byte new_type = 6;
 
-                if (stream.a032 == 36)
+                if (stream.open_mode == 36)
                     stream.WriteByte(new_type);
                 else
                     new_type = stream.ReadByte();
             }
             else
             {
-                if (stream.a032 == 36)
+                if (stream.open_mode == 36)
                     stream.WriteByte(type);
                 else
                     type = stream.ReadByte();
             }
 
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteInt(increment);
             else
                 increment = stream.ReadInt();
@@ -216,21 +216,21 @@ namespace MiveMex
             // is still written.
             if (not_saveable && msg.type == 36)
             {
-                if (stream.a032 == 36)
+                if (stream.open_mode == 36)
                     stream.WriteInt(i);
                 else
                     i = stream.ReadInt();
             }
             else
             {
-                if (stream.a032 == 36)
+                if (stream.open_mode == 36)
                     stream.WriteInt(size);
                 else
                 {
                     size = stream.ReadInt();
                 }
 
-                if (stream.a032 == 36)
+                if (stream.open_mode == 36)
                     stream.WriteArray(array, size, type);
                 else
                 {

@@ -178,22 +178,22 @@ namespace MiveMex
             // The same method both writes and reads. The field order (type, factor, control
             // points, frame points) must match in both directions, or saved drawings will not
             // load.
-            if( stream.a032 == 36 )
+            if( stream.open_mode == 36 )
                 stream.WriteByte( type );
             else
                 type = stream.ReadByte();
 
-            if( stream.a032 == 36 )
+            if( stream.open_mode == 36 )
                 stream.WriteInt( factor );
             else
                 factor = stream.ReadInt();
 
-			if( stream.a032 == 36 )
+			if( stream.open_mode == 36 )
 				stream.WriteObject( cp_pt_array );
             else
 				cp_pt_array = stream.ReadObject();
 
-			if( stream.a032 == 36 )
+			if( stream.open_mode == 36 )
 				stream.WriteObject( cn_pt_array );
             else
 				cn_pt_array = stream.ReadObject();

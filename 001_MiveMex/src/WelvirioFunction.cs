@@ -53,7 +53,7 @@ namespace MiveMex
         {
             // The stream direction decides the step: code 36 writes the name, any other value
             // reads it back into function_name.
-            if (((WelvirioSLMessage)msg).stream.a032 == 36)
+            if (((WelvirioSLMessage)msg).stream.open_mode == 36)
                 ((WelvirioSLMessage)msg).stream.WriteString(function_name, null);
             else
             {

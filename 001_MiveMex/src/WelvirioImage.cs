@@ -169,23 +169,23 @@ namespace MiveMex
         int imReadWrite(WelvirioMessage msg)
         {
             WelvirioStream s = ((WelvirioSLMessage) msg).stream;
-            if(s.a032 == 36)
+            if(s.open_mode == 36)
                 s.WriteByte(type);
             else
                 type = s.ReadByte();
-            if (s.a032 == 36)
+            if (s.open_mode == 36)
                 s.WriteObject(file_obj);
             else
                 file_obj = s.ReadObject();
-            if (s.a032 == 36)
+            if (s.open_mode == 36)
                 s.WriteObject(anchoring_obj);
             else
                 anchoring_obj = s.ReadObject();
-            if (s.a032 == 36)
+            if (s.open_mode == 36)
                 s.WriteObject(point1_obj);
             else
                 point1_obj = s.ReadObject();
-            if (s.a032 == 36)
+            if (s.open_mode == 36)
                 s.WriteObject(point2_obj);
             else
                 point2_obj = s.ReadObject();
@@ -198,7 +198,7 @@ namespace MiveMex
                 ((WelvirioGDataValue)((WelvirioDataPoint) transparent_color_obj).data_obj).value.y = -1;
                 ((WelvirioGDataValue)((WelvirioDataPoint) transparent_color_obj).data_obj).value.z = -1;
             }
-            else if (s.a032 == 36)
+            else if (s.open_mode == 36)
                 s.WriteObject(transparent_color_obj);
             else
                 transparent_color_obj = s.ReadObject();
@@ -210,13 +210,13 @@ namespace MiveMex
             // to true; neither byte is read then.
             if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 34)
                 precise_size = true;
-            else if (s.a032 == 36)
+            else if (s.open_mode == 36)
                 s.WriteByte(precise_size ? (byte) 1 : (byte) 0);
             else
                 precise_size =  s.ReadByte() != 0;
             if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 98)
                 enable_cache = true;
-            else if (s.a032 == 36)
+            else if (s.open_mode == 36)
                 s.WriteByte(enable_cache ? (byte) 1 : (byte) 0);
             else
                 enable_cache = s.ReadByte() != 0;

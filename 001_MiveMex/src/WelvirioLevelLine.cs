@@ -81,23 +81,23 @@ namespace MiveMex
         int llReadWrite(WelvirioMessage msg)
         {
             WelvirioStream stream = ((WelvirioSLMessage) msg).stream;
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteObject(y_low);
             else
                 y_low = stream.ReadObject();
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteObject(y_high);
             else
                 y_high = stream.ReadObject();
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteObject(range_lock);
             else
                 range_lock = stream.ReadObject();
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteObject(level);
             else
                 level = stream.ReadObject();
-            if (stream.a032 == 36)
+            if (stream.open_mode == 36)
                 stream.WriteObject(line_obj);
             else
                 line_obj = stream.ReadObject();

@@ -85,27 +85,27 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
   {
     WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
-    if(stream.a032 == WelvirioMessage.WRITE)
+    if(stream.open_mode == WelvirioMessage.WRITE)
       stream.WriteObject(light_type_obj);
     else
       light_type_obj = stream.ReadObject();
 
-    if(stream.a032 == WelvirioMessage.WRITE)
+    if(stream.open_mode == WelvirioMessage.WRITE)
       stream.WriteObject(light_point_obj);
     else
       light_point_obj = stream.ReadObject();
 
-    if(stream.a032 == WelvirioMessage.WRITE)
+    if(stream.open_mode == WelvirioMessage.WRITE)
       stream.WriteObject(light_direction_obj);
     else
       light_direction_obj = stream.ReadObject();
 
-    if(stream.a032 == WelvirioMessage.WRITE)
+    if(stream.open_mode == WelvirioMessage.WRITE)
       stream.WriteObject(light_coeff_obj);
     else
       light_coeff_obj = stream.ReadObject();
 
-    if(stream.a032 == WelvirioMessage.WRITE)
+    if(stream.open_mode == WelvirioMessage.WRITE)
       stream.WriteObject(ambient_coeff_obj);
     else
       ambient_coeff_obj = stream.ReadObject();
@@ -118,7 +118,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
     }
     else
     {
-      if(stream.a032 == WelvirioMessage.WRITE)
+      if(stream.open_mode == WelvirioMessage.WRITE)
         stream.WriteByte((byte)(world_shading ? 1 : 0));
       else
         world_shading = stream.ReadByte() == 0 ? false : true;

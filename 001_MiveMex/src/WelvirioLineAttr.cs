@@ -123,42 +123,42 @@ namespace MiveMex {
         int laReadWrite( WelvirioMessage msg ) {
             WelvirioStream stream = ( (WelvirioSLMessage)msg ).stream;
 
-            if( stream.a032 == 36 ) {
+            if( stream.open_mode == 36 ) {
                 stream.WriteByte( type );
             }
             else {
                 type = stream.ReadByte();
             }
 
-            if( stream.a032 == 36 ) {
+            if( stream.open_mode == 36 ) {
                 stream.WriteObject( edge_color_obj );
             }
             else {
                 edge_color_obj = stream.ReadObject();
             }
 
-            if( stream.a032 == 36 ) {
+            if( stream.open_mode == 36 ) {
                 stream.WriteObject( line_width_obj );
             }
             else {
                 line_width_obj = stream.ReadObject();
             }
 
-            if( stream.a032 == 36 ) {
+            if( stream.open_mode == 36 ) {
                 stream.WriteObject( line_type_obj );
             }
             else {
                 line_type_obj = stream.ReadObject();
             }
 
-            if( stream.a032 == 36 ) {
+            if( stream.open_mode == 36 ) {
                 stream.WriteObject( fill_rule_obj );
             }
             else {
                 fill_rule_obj = stream.ReadObject();
             }
 
-            if( stream.a032 == 36 ) {
+            if( stream.open_mode == 36 ) {
                 stream.WriteByte( anti_aliasing );
             }
             else {
@@ -168,14 +168,14 @@ namespace MiveMex {
             // Fill data is written and read only for a nonzero type, so type must be handled
             // first.
             if( type != 0 ) {
-                if( stream.a032 == 36 ) {
+                if( stream.open_mode == 36 ) {
                     stream.WriteObject( fill_color_obj );
                 }
                 else {
                     fill_color_obj = stream.ReadObject();
                 }
 
-                if( stream.a032 == 36 ) {
+                if( stream.open_mode == 36 ) {
                     stream.WriteObject( fill_type_obj );
                 }
                 else {

@@ -251,7 +251,7 @@ internal WelvirioList(WelvirioMessage msg)
 
   // The same constructor serves saving and loading, depending on the stream's direction. Every
   // read and write below must stay in this same order for the two to agree.
-  if(s.a032 == SAVE) s.WriteByte(type);
+  if(s.open_mode == SAVE) s.WriteByte(type);
   else type = s.ReadByte();
 
   switch(type)
@@ -268,12 +268,12 @@ internal WelvirioList(WelvirioMessage msg)
   default: a025 = STATIC_LIST; break;
   }
 
-  if(s.a032 == SAVE)  s.WriteInt(size);
+  if(s.open_mode == SAVE)  s.WriteInt(size);
   else size = s.ReadInt();
 
   for(i=0; i < size; i++)
   {
-    if(s.a032 == SAVE)  s.WriteTyped(elem, type);
+    if(s.open_mode == SAVE)  s.WriteTyped(elem, type);
     else 
     {
       elem = s.ReadTyped((byte)type);
@@ -295,12 +295,12 @@ private int lsReadWrite(WelvirioMessage msg)
   { 
     btype = CONTAINER_ELEM; 
 
-    if(s.a032 == SAVE) s.WriteByte(btype);
+    if(s.open_mode == SAVE) s.WriteByte(btype);
     else btype = s.ReadByte();
   }
   else 
   {
-    if(s.a032 == SAVE) s.WriteByte(type);
+    if(s.open_mode == SAVE) s.WriteByte(type);
     else type = s.ReadByte();
   }
 
@@ -308,12 +308,12 @@ private int lsReadWrite(WelvirioMessage msg)
   // empty.
   if(not_saveable && msg.type == SAVE)
   {
-    if(s.a032 == SAVE) s.WriteInt(size);
+    if(s.open_mode == SAVE) s.WriteInt(size);
     else size = s.ReadInt();
   }
   else
   {
-    if(s.a032 == SAVE) s.WriteInt(this.size);
+    if(s.open_mode == SAVE) s.WriteInt(this.size);
     else this.size = s.ReadInt();
 
     // Elements are visited through the cursor, so the cursor ends on the last element written.
@@ -321,7 +321,7 @@ private int lsReadWrite(WelvirioMessage msg)
     for(i=0; i < this.size; i++)
     {
       elem = lsGetElemSetNext();
-      if(s.a032 == SAVE) s.WriteTyped(elem, type);
+      if(s.open_mode == SAVE) s.WriteTyped(elem, type);
       else 
       {
         elem = s.ReadTyped((byte)type);

@@ -87,27 +87,27 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  {
  WelvirioStream stream = ((WelvirioSLMessage) msg).stream;
 
-  if(stream.a032 == (byte) WelvirioMessage.OB_WRITE)
+  if(stream.open_mode == (byte) WelvirioMessage.OB_WRITE)
     stream.WriteObject(draw_type_obj);
   else
     draw_type_obj = stream.ReadObject();
 
-  if(stream.a032 == (byte) WelvirioMessage.OB_WRITE)
+  if(stream.open_mode == (byte) WelvirioMessage.OB_WRITE)
     stream.WriteObject(size_obj);
   else
     size_obj = stream.ReadObject();
 
-  if(stream.a032 == (byte) WelvirioMessage.OB_WRITE)
+  if(stream.open_mode == (byte) WelvirioMessage.OB_WRITE)
     stream.WriteObject(edge_color_obj);
   else
     edge_color_obj = stream.ReadObject();
 
-  if(stream.a032 == (byte) WelvirioMessage.OB_WRITE)
+  if(stream.open_mode == (byte) WelvirioMessage.OB_WRITE)
     stream.WriteObject(fill_color_obj);
   else
     fill_color_obj = stream.ReadObject();
 
-  if(stream.a032 == (byte) WelvirioMessage.OB_WRITE)
+  if(stream.open_mode == (byte) WelvirioMessage.OB_WRITE)
     stream.WriteObject(pdata_obj);
   else
     pdata_obj = stream.ReadObject();

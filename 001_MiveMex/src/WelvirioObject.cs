@@ -3096,7 +3096,7 @@ internal bool obSave( object media, int media_type, System.Text.Encoding charset
     // numbering pass counts down.
     obSendMessage( msg );
     count = ((WelvirioCreateObjectArrayMessage)msg).a082;
-    stream.a037 = count;
+    stream.save_count = count;
     WelvirioUtil.FreeCacheObject( msg, 14 );
 
     object_array = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, count, 0 );
@@ -3105,18 +3105,18 @@ internal bool obSave( object media, int media_type, System.Text.Encoding charset
     obSendMessage( msg );
     WelvirioUtil.FreeCacheObject( msg, 14 );
 
-    if( stream.a032 == 36 ) stream.WriteInt( magic ); else magic = stream.ReadInt();
-    if( stream.a032 == 36 ) stream.WriteInt( version ); else version = stream.ReadInt();
+    if( stream.open_mode == 36 ) stream.WriteInt( magic ); else magic = stream.ReadInt();
+    if( stream.open_mode == 36 ) stream.WriteInt( version ); else version = stream.ReadInt();
 
     save_format = WelvirioUtil.GetSaveFormat();
     string format_string = WelvirioUtil.SaveFormatToString( save_format );
-    if( stream.a032 == 36 ) stream.WriteString( format_string, null ); else format_string = stream.ReadString( null );
+    if( stream.open_mode == 36 ) stream.WriteString( format_string, null ); else format_string = stream.ReadString( null );
 
-    if( stream.a032 == 36 ) stream.WriteInt( count ); else count = stream.ReadInt();
+    if( stream.open_mode == 36 ) stream.WriteInt( count ); else count = stream.ReadInt();
 
     int reserved = 0;
     // Zero is written as a reserved field. Readers skip it for versions above 85.
-    if( stream.a032 == 36 ) stream.WriteInt( reserved ); else reserved = stream.ReadInt();
+    if( stream.open_mode == 36 ) stream.WriteInt( reserved ); else reserved = stream.ReadInt();
 
     stream.save_format = save_format;
     if( save_format == 1 )
@@ -3184,7 +3184,7 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
 
     stream.charset = System.Text.Encoding.UTF8;
 
-    if( stream.a032 == 36 ) stream.WriteInt( magic ); else magic = stream.ReadInt();
+    if( stream.open_mode == 36 ) stream.WriteInt( magic ); else magic = stream.ReadInt();
 
     // A wrong magic number leaves magic 0, so the error message says "not a WELVIRIO file" instead of
     // "read error".
@@ -3192,11 +3192,11 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
         magic = 0;
     else
     {
-        if( stream.a032 == 36 ) stream.WriteInt( version ); else version = stream.ReadInt();
+        if( stream.open_mode == 36 ) stream.WriteInt( version ); else version = stream.ReadInt();
 
         if( !stream.error )
         {
-            if( stream.a032 == 36 ) stream.WriteString( format_string, null ); else format_string = stream.ReadString( null );
+            if( stream.open_mode == 36 ) stream.WriteString( format_string, null ); else format_string = stream.ReadString( null );
 
             if( !stream.error )
             {
@@ -3205,7 +3205,7 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
                     WelvirioGlobal.ErrorHandler( "Loaded medium is corrupted: invalid save format.", 2, null );
                 else if( WelvirioUtil.CheckSavedVersion( save_format, version ) )
                 {
-                    if( stream.a032 == 36 ) stream.WriteInt( count ); else count = stream.ReadInt();
+                    if( stream.open_mode == 36 ) stream.WriteInt( count ); else count = stream.ReadInt();
 
                     if( !stream.error )
                     {
@@ -3217,7 +3217,7 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
                             // The reserved int exists only in versions above 85.
                             if( version > 85 )
                             {
-                                if( stream.a032 == 36 ) stream.WriteInt( reserved ); else reserved = stream.ReadInt();
+                                if( stream.open_mode == 36 ) stream.WriteInt( reserved ); else reserved = stream.ReadInt();
                             }
 
                             if( charset == null )
@@ -3225,7 +3225,7 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
                             stream.charset = charset;
 
                             object_vector = new WelvirioVector( WelvirioContainerType.WELVIRIO_OBJECT, count + 1 );
-                            stream.a036 = object_vector;
+                            stream.object_list = object_vector;
 
                             load_msg = WelvirioUtil.NewMessage( 37 );
                             ((WelvirioSLMessage)load_msg).save_format = save_format;
@@ -3455,7 +3455,7 @@ private int obSave( WelvirioMessage msg )
 
     a017 = false;
 
-    if( stream.a032 == 36 ) stream.WriteByte( a000 ); else a000 = stream.ReadByte();
+    if( stream.open_mode == 36 ) stream.WriteByte( a000 ); else a000 = stream.ReadByte();
 
     ((WelvirioInterface)this).SendMessage( msg );
     obReadWrite( msg );
@@ -3511,19 +3511,19 @@ private int obReadWrite( WelvirioMessage msg )
             shift++;
         }
 
-        if( stream.a032 == 36 ) stream.WriteInt( flags ); else flags = stream.ReadInt();
+        if( stream.open_mode == 36 ) stream.WriteInt( flags ); else flags = stream.ReadInt();
 
         if( has_name )
         {
-            if( stream.a032 == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
-            if( stream.a032 == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
+            if( stream.open_mode == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
+            if( stream.open_mode == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
         }
         break;
 
     case 37:
         if( version >= 22 )
         {
-            if( stream.a032 == 36 ) stream.WriteInt( flags ); else flags = stream.ReadInt();
+            if( stream.open_mode == 36 ) stream.WriteInt( flags ); else flags = stream.ReadInt();
 
             shift = 0;
             has_name = ( flags >> shift & 1 ) == 1;
@@ -3592,8 +3592,8 @@ private int obReadWrite( WelvirioMessage msg )
 
             if( has_name )
             {
-                if( stream.a032 == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
-                if( stream.a032 == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
+                if( stream.open_mode == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
+                if( stream.open_mode == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
             }
             else
             {
@@ -3603,27 +3603,27 @@ private int obReadWrite( WelvirioMessage msg )
         }
         else
         {
-            if( stream.a032 == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
-            if( stream.a032 == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
-            if( stream.a032 == 36 ) stream.WriteByte( a000b ? (byte)1 : (byte)0 ); else a000b = stream.ReadByte() != 0;
-            if( stream.a032 == 36 ) stream.WriteByte( a001 ? (byte)1 : (byte)0 ); else a001 = stream.ReadByte() != 0;
-            if( stream.a032 == 36 ) stream.WriteByte( a023 ); else a023 = stream.ReadByte();
+            if( stream.open_mode == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
+            if( stream.open_mode == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
+            if( stream.open_mode == 36 ) stream.WriteByte( a000b ? (byte)1 : (byte)0 ); else a000b = stream.ReadByte() != 0;
+            if( stream.open_mode == 36 ) stream.WriteByte( a001 ? (byte)1 : (byte)0 ); else a001 = stream.ReadByte() != 0;
+            if( stream.open_mode == 36 ) stream.WriteByte( a023 ); else a023 = stream.ReadByte();
 
             if( a023 != 0 )
                 a023 = 2;
 
             if( a025 >= 3 )
             {
-                if( stream.a032 == 36 ) stream.WriteByte( a024 ); else a024 = stream.ReadByte();
-                if( stream.a032 == 36 ) stream.WriteByte( a026 ); else a026 = stream.ReadByte();
-                if( stream.a032 == 36 ) stream.WriteByte( a015 ? (byte)1 : (byte)0 ); else a015 = stream.ReadByte() != 0;
+                if( stream.open_mode == 36 ) stream.WriteByte( a024 ); else a024 = stream.ReadByte();
+                if( stream.open_mode == 36 ) stream.WriteByte( a026 ); else a026 = stream.ReadByte();
+                if( stream.open_mode == 36 ) stream.WriteByte( a015 ? (byte)1 : (byte)0 ); else a015 = stream.ReadByte() != 0;
 
                 // This format has one boolean where a016 now is. It becomes 0 or 1.
                 bool old_flag = false;
-                if( stream.a032 == 36 ) stream.WriteByte( old_flag ? (byte)1 : (byte)0 ); else old_flag = stream.ReadByte() != 0;
+                if( stream.open_mode == 36 ) stream.WriteByte( old_flag ? (byte)1 : (byte)0 ); else old_flag = stream.ReadByte() != 0;
                 a016 = (byte)( old_flag ? 1 : 0 );
 
-                if( stream.a032 == 36 ) stream.WriteByte( a022 ? (byte)1 : (byte)0 ); else a022 = stream.ReadByte() != 0;
+                if( stream.open_mode == 36 ) stream.WriteByte( a022 ? (byte)1 : (byte)0 ); else a022 = stream.ReadByte() != 0;
 
                 if( a022 )
                     WelvirioGlobal.load_font = true;
@@ -3640,20 +3640,20 @@ private int obReadWrite( WelvirioMessage msg )
     {
         WelvirioDrawable drawable = (WelvirioDrawable)this;
 
-        if( stream.a032 == 36 ) stream.WriteObject( drawable.a030c ); else drawable.a030c = stream.ReadObject();
-        if( stream.a032 == 36 ) stream.WriteObject( drawable.a030d ); else drawable.a030d = stream.ReadObject();
+        if( stream.open_mode == 36 ) stream.WriteObject( drawable.a030c ); else drawable.a030c = stream.ReadObject();
+        if( stream.open_mode == 36 ) stream.WriteObject( drawable.a030d ); else drawable.a030d = stream.ReadObject();
 
         // Sub-objects that did not exist in older versions are set to null instead of read.
         if( msg.type == 37 && version < 25 )
             drawable.a030g = null;
-        else if( stream.a032 == 36 )
+        else if( stream.open_mode == 36 )
             stream.WriteObject( drawable.a030g );
         else
             drawable.a030g = stream.ReadObject();
 
         if( msg.type == 37 && version < 32 )
             drawable.a030l = false;
-        else if( stream.a032 == 36 )
+        else if( stream.open_mode == 36 )
             stream.WriteByte( drawable.a030l ? (byte)1 : (byte)0 );
         else
             drawable.a030l = stream.ReadByte() != 0;
@@ -3675,14 +3675,14 @@ private int obReadWrite( WelvirioMessage msg )
 
         if( msg.type == 37 && version < 31 )
             drawable.a030h = null;
-        else if( stream.a032 == 36 )
+        else if( stream.open_mode == 36 )
             stream.WriteObject( drawable.a030h );
         else
             drawable.a030h = stream.ReadObject();
 
         if( msg.type == 37 && version < 37 )
             drawable.a030i = null;
-        else if( stream.a032 == 36 )
+        else if( stream.open_mode == 36 )
             stream.WriteObject( drawable.a030i );
         else
             drawable.a030i = stream.ReadObject();

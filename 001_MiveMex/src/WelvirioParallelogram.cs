@@ -125,12 +125,12 @@ namespace MiveMex
 	if( msg.type == (int)WelvirioConstants.WELVIRIO_READ && ((WelvirioSLMessage)(msg)).version < 92 )
 	    type = (byte)WelvirioParallType.WELVIRIO_NORMAL_PARALLELOGRAM;
 	else
-	if( ((WelvirioSLMessage)(msg)).stream.a032 == (int)WelvirioConstants.WELVIRIO_WRITE ) 
+	if( ((WelvirioSLMessage)(msg)).stream.open_mode == (int)WelvirioConstants.WELVIRIO_WRITE ) 
 	    ((WelvirioSLMessage)(msg)).stream.WriteByte( type );
 	else
 	    type = (byte)((WelvirioSLMessage)(msg)).stream.ReadByte();
 
-	if( ((WelvirioSLMessage)(msg)).stream.a032 == (int)WelvirioConstants.WELVIRIO_WRITE ) 
+	if( ((WelvirioSLMessage)(msg)).stream.open_mode == (int)WelvirioConstants.WELVIRIO_WRITE ) 
 	    ((WelvirioSLMessage)(msg)).stream.WriteObject( polygon_obj ); 
 	else 
 	    polygon_obj = ((WelvirioSLMessage)(msg)).stream.ReadObject(); 

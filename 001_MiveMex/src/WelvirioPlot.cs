@@ -100,43 +100,43 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
   private int dgReadWrite( WelvirioMessage msg )
   {
     WelvirioStream s = ((WelvirioSLMessage)msg).stream;
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( plot_type );
     else
       plot_type = s.ReadObject();
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( label );
     else
       label = s.ReadObject();
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( y_low );
     else
       y_low = s.ReadObject();
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( y_high );
     else
       y_high = s.ReadObject();
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( include_zero );
     else
       include_zero = s.ReadObject();
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( range_lock );
     else
       range_lock = s.ReadObject();
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( line_obj );
     else
       line_obj = s.ReadObject();
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( value_entry_point );
     else
       value_entry_point = s.ReadObject();
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( time_entry_point );
     else
       time_entry_point = s.ReadObject();
-    if ( s.a032 == 36 )
+    if ( s.open_mode == 36 )
       s.WriteObject( valid_entry_point );
     else
       valid_entry_point = s.ReadObject();

@@ -269,72 +269,72 @@ namespace MiveMex
       // reading and writing must stay in step.
       WelvirioStream s = ((WelvirioSLMessage)msg).stream;
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteByte((dont_use_origin)?(byte)1:(byte)0);
       else
         dont_use_origin = (s.ReadByte() == 0) ? false : true;
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteByte((dont_use_path)?(byte)1:(byte)0);
       else
         dont_use_path = (s.ReadByte() == 0) ? false : true;
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteByte((integer_range) ? (byte)1 : (byte)0);
       else
         integer_range = (s.ReadByte() == 0) ? false : true;
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(draw_markers_obj);
       else
         draw_markers_obj = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(draw_lines_obj);
       else
         draw_lines_obj = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(segments_obj);
       else
         segments_obj = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(state_obj);
       else
         state_obj = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(pos_type_obj);
       else
         pos_type_obj = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(path_factor_obj);
       else
         path_factor_obj = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(path_xform);
       else
         path_xform = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(origin_obj);
       else
         origin_obj = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(inversed_obj);
       else
         inversed_obj = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(point_obj);
       else
         point_obj = s.ReadObject();
 
-      if(s.a032 == WRITE_MODE)
+      if(s.open_mode == WRITE_MODE)
         s.WriteObject(polygon_obj);
       else
         polygon_obj = s.ReadObject();
@@ -347,7 +347,7 @@ namespace MiveMex
       }
       else
       {
-        if(s.a032 == WRITE_MODE)
+        if(s.open_mode == WRITE_MODE)
           s.WriteByte(clone_type);
         else
           clone_type = s.ReadByte();

@@ -139,7 +139,7 @@ namespace MiveMex
 			// as type 1.
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 24)
 				type = 1;
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteByte(type);
 			else type = rw.ReadByte();
 			
@@ -150,17 +150,17 @@ namespace MiveMex
 				(int) ((WelvirioDDataValue) ((WelvirioDataPoint) storage_type_obj).data_obj).value != 0)
 			{
 				WelvirioObject tmp_ref_obj = null;
-				if (rw.a032 == 36)
+				if (rw.open_mode == 36)
 					rw.WriteObject(tmp_ref_obj);
 				else tmp_ref_obj = rw.ReadObject();
 			}
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteObject(ref_obj);
 			else ref_obj = rw.ReadObject();
 			
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 24)
 				point_obj = new WelvirioGDataPoint(WelvirioRole.GEOM_XR, null);
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteObject(point_obj);
 			else point_obj = rw.ReadObject();
 
@@ -168,7 +168,7 @@ namespace MiveMex
 			// fixed defaults instead of a read.
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 90)
 				point2_obj = null;
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteObject(point2_obj);
 			else point2_obj = rw.ReadObject();
 
@@ -177,31 +177,31 @@ namespace MiveMex
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version >= 24 &&
 				((WelvirioSLMessage) msg).version < 28)
 				matrix_xf_obj = null;
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteObject(matrix_xf_obj);
 			else matrix_xf_obj = rw.ReadObject();
 			
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 23)
 				clone_type = 1;
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteByte(clone_type);
 			else clone_type = rw.ReadByte();
 			
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 69)
 				fixed_size = false;
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteByte(fixed_size ? (byte) 1 : (byte) 0);
 			else fixed_size = rw.ReadByte() != 0;
 
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 90)
 				enable_cache = true;
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteByte(enable_cache ? (byte) 1 : (byte) 0);
 			else enable_cache = rw.ReadByte() != 0;
 
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 95)
 				keep_edit_ratio = true;
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteByte(keep_edit_ratio ? (byte) 1 : (byte) 0);
 			else keep_edit_ratio = rw.ReadByte() != 0;
 
@@ -215,32 +215,32 @@ namespace MiveMex
 			}
 			else
 			{
-				if (rw.a032 == 36)
+				if (rw.open_mode == 36)
 					rw.WriteObject(storage_type_obj);
 				else storage_type_obj = rw.ReadObject();
-				if (rw.a032 == 36)
+				if (rw.open_mode == 36)
 					rw.WriteObject(file_obj);
 				else file_obj = rw.ReadObject();
-				if (rw.a032 == 36)
+				if (rw.open_mode == 36)
 					rw.WriteObject(src_origin_obj);
 				else src_origin_obj = rw.ReadObject();
 			}
 			
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 59)
 				coord_origin_obj = new WelvirioGDataPoint(WelvirioRole.GEOM_XR, null);
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteObject(coord_origin_obj);
 			else coord_origin_obj = rw.ReadObject();
 			
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 58)
 				name_obj = new WelvirioSDataPoint(WelvirioRole.UNDEFINED_XR, null);
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteObject(name_obj);
 			else name_obj = rw.ReadObject();
 			
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 53)
 				aux_obj = null;
-			else if (rw.a032 == 36)
+			else if (rw.open_mode == 36)
 				rw.WriteObject(aux_obj);
 			else aux_obj = rw.ReadObject();
 			

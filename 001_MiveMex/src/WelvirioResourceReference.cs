@@ -66,15 +66,15 @@ namespace MiveMex
 
 		private int rrReadWrite(WelvirioMessage msg)
 		{
-            if (((WelvirioSLMessage)msg).stream.a032 == 36)
+            if (((WelvirioSLMessage)msg).stream.open_mode == 36)
                 ((WelvirioSLMessage)msg).stream.WriteString(from_name, null);
             else from_name = ((WelvirioSLMessage)msg).stream.ReadString(null);
             
-            if (((WelvirioSLMessage)msg).stream.a032 == 36)
+            if (((WelvirioSLMessage)msg).stream.open_mode == 36)
                 ((WelvirioSLMessage)msg).stream.WriteString(to_name, null);
             else to_name = ((WelvirioSLMessage)msg).stream.ReadString(null);
 
-            if (((WelvirioSLMessage)msg).stream.a032 == 36)
+            if (((WelvirioSLMessage)msg).stream.open_mode == 36)
                 ((WelvirioSLMessage)msg).stream.WriteByte(link_type);
             else link_type = ((WelvirioSLMessage)msg).stream.ReadByte();
 
@@ -84,13 +84,13 @@ namespace MiveMex
             {
                 WelvirioObject tmp = null;
 
-                if (((WelvirioSLMessage)msg).stream.a032 == 36)
+                if (((WelvirioSLMessage)msg).stream.open_mode == 36)
                     ((WelvirioSLMessage)msg).stream.WriteObject(tmp);
                 else tmp = ((WelvirioSLMessage)msg).stream.ReadObject();
             }
             else
             {
-                if (((WelvirioSLMessage)msg).stream.a032 == 36)
+                if (((WelvirioSLMessage)msg).stream.open_mode == 36)
                     ((WelvirioSLMessage)msg).stream.WriteObject(object_cs);
                 else object_cs = ((WelvirioSLMessage)msg).stream.ReadObject();
             }

@@ -90,7 +90,7 @@ private int rpReadWrite (WelvirioMessage msg)
 // format, so saving and loading must keep it the same.
 WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
-if (stream.a032 == 36)
+if (stream.open_mode == 36)
 {
   stream.WriteObject (point1_obj);
 }
@@ -99,7 +99,7 @@ else
   point1_obj = stream.ReadObject ();
 }
 
-if (stream.a032 == 36)
+if (stream.open_mode == 36)
 {
   stream.WriteObject (point2_obj);
 }
@@ -108,7 +108,7 @@ else
   point2_obj = stream.ReadObject ();
 }
 
-if (stream.a032 == 36)
+if (stream.open_mode == 36)
 {
   stream.WriteObject (point3_obj);
 }
@@ -117,7 +117,7 @@ else
   point3_obj = stream.ReadObject ();
 }
 
-if (stream.a032 == 36)
+if (stream.open_mode == 36)
 {
   stream.WriteObject (radius1_obj);
 }
@@ -126,7 +126,7 @@ else
   radius1_obj = stream.ReadObject ();
 }
 
-if (stream.a032 == 36)
+if (stream.open_mode == 36)
 {
   stream.WriteObject (radius2_obj);
 }
@@ -135,7 +135,7 @@ else
   radius2_obj = stream.ReadObject ();
 }
 
-if (stream.a032 == 36)
+if (stream.open_mode == 36)
 {
   stream.WriteObject (resolution_obj);
 }
@@ -144,7 +144,7 @@ else
   resolution_obj = stream.ReadObject ();
 }
 
-if (stream.a032 == 36)
+if (stream.open_mode == 36)
 {
   stream.WriteObject (first_point_obj);
 }
@@ -153,7 +153,7 @@ else
   first_point_obj = stream.ReadObject ();
 }
 
-if (stream.a032 == 36)
+if (stream.open_mode == 36)
 {
   stream.WriteObject (polygon_obj);
 }
@@ -162,7 +162,7 @@ else
   polygon_obj = stream.ReadObject ();
 }
 
-if (stream.a032 == 36)
+if (stream.open_mode == 36)
 {
   stream.WriteByte (relative);
 }

@@ -11,7 +11,6 @@ namespace MiveMex
 {
 class WelvirioStream
 {
-internal int a032 { get => open_mode; set => open_mode = value; }
 internal int type { get => open_mode; set => open_mode = value; }
 internal int mode { get => open_mode; set => open_mode = value; }
 internal int io_mode { get => open_mode; set => open_mode = value; }
@@ -23,8 +22,6 @@ internal int obj_type { get => open_mode; set => open_mode = value; }
 internal int rw_mode { get => open_mode; set => open_mode = value; }
 internal int xflags { get => open_mode; set => open_mode = value; }
 internal int orig_mode_cnt { get => open_mode; set => open_mode = value; }
-internal WelvirioObject a036 { get => object_list; set => object_list = value; }
-internal int a037 { get => save_count; set => save_count = value; }
 private const int WELVIRIO_PROTO = 2;
 private const int WELVIRIO_BINARY = 1;
 

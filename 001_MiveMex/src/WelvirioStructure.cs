@@ -287,7 +287,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 	type_obj = new WelvirioDDataPoint(WelvirioRole.UNDEFINED_XR, null);
 	((WelvirioDDataValue)((WelvirioDataPoint)type_obj).data_obj).value = 1;
       }
-      else if(stream_cs.a032 ==  36)
+      else if(stream_cs.open_mode ==  36)
       {
 	// Fields are written and read in the same fixed order; changing the order breaks existing
 	// files.
@@ -298,7 +298,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 	type_obj = stream_cs.ReadObject();
       }
 
-      if(stream_cs.a032 == 36)
+      if(stream_cs.open_mode == 36)
       {
 	stream_cs.WriteObject(resolution_obj);
       }
@@ -307,7 +307,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 	resolution_obj = stream_cs.ReadObject();
       }
 
-      if(stream_cs.a032 == 36)
+      if(stream_cs.open_mode == 36)
       {
 	stream_cs.WriteObject(polygon_obj);
       }
@@ -316,7 +316,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 	polygon_obj = stream_cs.ReadObject();
       }
 
-      if(stream_cs.a032 == 36)
+      if(stream_cs.open_mode == 36)
       {
 	stream_cs.WriteObject(pt_array);
       }
@@ -330,7 +330,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
       {
 	first_point_obj = new WelvirioGDataPoint(WelvirioRole.GEOM_XR, null);
       }
-      else if(stream_cs.a032 == 36)
+      else if(stream_cs.open_mode == 36)
       {
 	stream_cs.WriteObject(first_point_obj);
       }

@@ -84,15 +84,15 @@ namespace MiveMex
 		{
 			WelvirioStream stream = ( (WelvirioSLMessage) msg ).stream;
 
-			if ( stream.a032 == 36 )
+			if ( stream.open_mode == 36 )
 				stream.WriteByte( type );
 			else type = stream.ReadByte();
 	
-			if ( stream.a032 == 36 )
+			if ( stream.open_mode == 36 )
 				stream.WriteInt( n_elem );
 			else n_elem = stream.ReadInt();
 	
-			if ( stream.a032 == 36 )
+			if ( stream.open_mode == 36 )
 			  		stream.WriteArray( array, n_elem, type );
 	        else array = stream.ReadArray( array, n_elem, type );
 

@@ -331,37 +331,37 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     WelvirioStream st = ( (WelvirioSLMessage) msg ).stream;
 
-    if( st.a032 == 36 ) st.WriteObject( handler );
+    if( st.open_mode == 36 ) st.WriteObject( handler );
     else handler = st.ReadObject();
 
-    if( st.a032 == 36 ) st.WriteObject( drawn_obj );
+    if( st.open_mode == 36 ) st.WriteObject( drawn_obj );
     else drawn_obj = st.ReadObject();
-    if( st.a032 == 36 ) st.WriteObject( screen );
+    if( st.open_mode == 36 ) st.WriteObject( screen );
     else screen = st.ReadObject();
-    if( st.a032 == 36 ) st.WriteObject( edge_color_obj );
+    if( st.open_mode == 36 ) st.WriteObject( edge_color_obj );
     else edge_color_obj = st.ReadObject();
-    if( st.a032 == 36 ) st.WriteObject( fill_color_obj );
+    if( st.open_mode == 36 ) st.WriteObject( fill_color_obj );
     else fill_color_obj = st.ReadObject();
-    if( st.a032 == 36 ) st.WriteObject( thick_obj );
+    if( st.open_mode == 36 ) st.WriteObject( thick_obj );
     else thick_obj = st.ReadObject();
-    if( st.a032 == 36 ) st.WriteObject( boundary_point1 );
+    if( st.open_mode == 36 ) st.WriteObject( boundary_point1 );
     else boundary_point1 = st.ReadObject();
-    if( st.a032 == 36 ) st.WriteObject( boundary_point2 );
+    if( st.open_mode == 36 ) st.WriteObject( boundary_point2 );
     else boundary_point2 = st.ReadObject();
 
     // Light model.
     if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 43 )
     {
       WelvirioObject v1 = null, v2 = null, v3 = null, v4 = null, ambient_v = null;
-      if( st.a032 == 36 ) st.WriteObject( v1 );
+      if( st.open_mode == 36 ) st.WriteObject( v1 );
       else v1 = st.ReadObject();
-      if( st.a032 == 36 ) st.WriteObject( v2 );
+      if( st.open_mode == 36 ) st.WriteObject( v2 );
       else v2 = st.ReadObject();
-      if( st.a032 == 36 ) st.WriteObject( v3 );
+      if( st.open_mode == 36 ) st.WriteObject( v3 );
       else v3 = st.ReadObject();
-      if( st.a032 == 36 ) st.WriteObject( v4 );
+      if( st.open_mode == 36 ) st.WriteObject( v4 );
       else v4 = st.ReadObject();
-      if( st.a032 == 36 ) st.WriteObject( ambient_v );
+      if( st.open_mode == 36 ) st.WriteObject( ambient_v );
       else ambient_v = st.ReadObject();
 
       // The light object is dropped in two cases. The first is when the type value is 0 and the
@@ -392,7 +392,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     }
     else
     {
-      if( st.a032 == 36 ) st.WriteObject( light_obj );
+      if( st.open_mode == 36 ) st.WriteObject( light_obj );
       else light_obj = st.ReadObject();
     }
 
@@ -415,9 +415,9 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       }
     }
 
-    if( st.a032 == 36 ) st.WriteByte( (byte) ( comm_active == true ? 1 : 0 ) );
+    if( st.open_mode == 36 ) st.WriteByte( (byte) ( comm_active == true ? 1 : 0 ) );
     else comm_active = st.ReadByte() == 0 ? false : true;
-    if( st.a032 == 36 ) st.WriteString( comm_name, null );
+    if( st.open_mode == 36 ) st.WriteString( comm_name, null );
     else comm_name = st.ReadString( null );
 
     // Streams with a034 below 44 carry a world-shading byte here. It must always be consumed, but
@@ -425,7 +425,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 44 )
     {
       bool world_shading = false;
-      if( st.a032 == 36 ) st.WriteByte( (byte) ( world_shading == true ? 1 : 0 ) );
+      if( st.open_mode == 36 ) st.WriteByte( (byte) ( world_shading == true ? 1 : 0 ) );
       else world_shading = st.ReadByte() == 0 ? false : true;
 
       if( light_obj != null )
@@ -437,7 +437,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     // those streams have no byte for it.
     if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 94 )
     {
-      if( st.a032 == 36 ) st.WriteByte( (byte) ( old_keep_handler_disabled == true ? 1 : 0 ) );
+      if( st.open_mode == 36 ) st.WriteByte( (byte) ( old_keep_handler_disabled == true ? 1 : 0 ) );
       else old_keep_handler_disabled = st.ReadByte() == 0 ? false : true;
       if( handler == null )
       {
@@ -451,10 +451,10 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     }
     else
     {
-      if( st.a032 == 36 ) st.WriteObject( handler_disabled );
+      if( st.open_mode == 36 ) st.WriteObject( handler_disabled );
       else handler_disabled = st.ReadObject();
 
-      if( st.a032 == 36 ) st.WriteByte( (byte) ( keep_edit_ratio == true ? 1 : 0 ) );
+      if( st.open_mode == 36 ) st.WriteByte( (byte) ( keep_edit_ratio == true ? 1 : 0 ) );
       else keep_edit_ratio = st.ReadByte() == 0 ? false : true;
     }
 
@@ -467,24 +467,24 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       // both scrollbars and a clear flag leaves pan_hint unchanged.
       if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 72 )
       {
-        if( st.a032 == 36 ) st.WriteByte( (byte) ( old_keep_handler_disabled == true ? 1 : 0 ) );
+        if( st.open_mode == 36 ) st.WriteByte( (byte) ( old_keep_handler_disabled == true ? 1 : 0 ) );
         else old_keep_handler_disabled = st.ReadByte() == 0 ? false : true;
 
         if( old_keep_handler_disabled )
           pan_hint = WelvirioGlobal.WELVIRIO_BOTH_SCROLLBARS;
       }
-      else if( st.a032 == 36 ) st.WriteByte( pan_hint );
+      else if( st.open_mode == 36 ) st.WriteByte( pan_hint );
       else pan_hint = st.ReadByte();
-      if( st.a032 == 36 ) st.WriteByte( (byte) ( zoom_enabled == true ? 1 : 0 ) );
+      if( st.open_mode == 36 ) st.WriteByte( (byte) ( zoom_enabled == true ? 1 : 0 ) );
       else zoom_enabled = st.ReadByte() == 0 ? false : true;
-      if( st.a032 == 36 ) st.WriteInt( tooltip );
+      if( st.open_mode == 36 ) st.WriteInt( tooltip );
       else tooltip = st.ReadInt();
 
-      if( st.a032 == 36 ) st.WriteObject( pan_x_obj );
+      if( st.open_mode == 36 ) st.WriteObject( pan_x_obj );
       else pan_x_obj = st.ReadObject();
-      if( st.a032 == 36 ) st.WriteObject( pan_y_obj );
+      if( st.open_mode == 36 ) st.WriteObject( pan_y_obj );
       else pan_y_obj = st.ReadObject();
-      if( st.a032 == 36 ) st.WriteObject( patch );
+      if( st.open_mode == 36 ) st.WriteObject( patch );
       else patch = st.ReadObject();
     }
 
@@ -498,7 +498,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     }
     else
     {
-      if( st.a032 == 36 ) st.WriteObject( zoom_factor );
+      if( st.open_mode == 36 ) st.WriteObject( zoom_factor );
       else zoom_factor = st.ReadObject();
     }
 
@@ -509,7 +509,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     }
     else
     {
-      if( st.a032 == 36 ) st.WriteObject( xy_ratio );
+      if( st.open_mode == 36 ) st.WriteObject( xy_ratio );
       else xy_ratio = st.ReadObject();
     }
 
@@ -520,7 +520,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     }
     else
     {
-      if( st.a032 == 36 ) st.WriteObject( zoom_obj );
+      if( st.open_mode == 36 ) st.WriteObject( zoom_obj );
       else zoom_obj = st.ReadObject();
     }
 

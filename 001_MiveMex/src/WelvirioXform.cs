@@ -1068,42 +1068,42 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     {
 	WelvirioStream stream = ( (WelvirioSLMessage) msg).stream;
 
-	if( stream.a032 == STREAM_OUTPUT )
+	if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteByte(type);
 	else
 	    type = stream.ReadByte();
 
-	if( stream.a032 == STREAM_OUTPUT )
+	if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteByte(role);
 	else
 	    role = stream.ReadByte();
 	
-	if( stream.a032 == STREAM_OUTPUT )
+	if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteObject( obj1 );
 	else
 	    obj1 = stream.ReadObject( );
 
-	if( stream.a032 == STREAM_OUTPUT )
+	if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteObject( obj2 );
 	else
 	    obj2 = stream.ReadObject( );
 
-	if( stream.a032 == STREAM_OUTPUT )
+	if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteObject( obj3 );
 	else
 	    obj3 = stream.ReadObject( );
 
-	if( stream.a032 == STREAM_OUTPUT )
+	if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteObject( obj4 );
 	else
 	    obj4 = stream.ReadObject( );
 
-	if( stream.a032 == STREAM_OUTPUT )
+	if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteObject( obj5 );
 	else
 	    obj5 = stream.ReadObject( );
 
-	if( stream.a032 == STREAM_OUTPUT )
+	if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteObject( obj6 );
 	else
 	    obj6 = stream.ReadObject( );
@@ -1112,26 +1112,26 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	// skipped, and get defaults, when older files are loaded.
 	if( msg.type == MSG_LOAD && ( (WelvirioSLMessage) msg).version < 81 )
 	    obj7 = null;
-	else if( stream.a032 == STREAM_OUTPUT )
+	else if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteObject( obj7 );
 	else
 	    obj7 = stream.ReadObject( );
 
-	if( stream.a032 == STREAM_OUTPUT )
+	if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteByte(special ? (byte)1 : (byte)0);
 	else
             special = stream.ReadByte() != 0;
 
 	if( msg.type == MSG_LOAD && ( (WelvirioSLMessage) msg).version < 78 )
 	    has_properties = false;
-	else if( stream.a032 == STREAM_OUTPUT )
+	else if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteByte(has_properties ? (byte)1 : (byte)0);
 	else
             has_properties = stream.ReadByte() != 0;
 
 	if( msg.type == MSG_LOAD && ( (WelvirioSLMessage) msg).version < 77 )
 	    custom_label = null;
-	else if( stream.a032 == STREAM_OUTPUT )
+	else if( stream.open_mode == STREAM_OUTPUT )
 	    stream.WriteString( custom_label, null );
 	else
 	    custom_label = stream.ReadString( null );

@@ -734,8 +734,8 @@ namespace MiveMex
             // An empty owning container sets both extent corners to the origin and skips sorting.
             if (size == 0 && a025 > 0)
             {
-                a030e.p1.x = 0.0; a030e.p1.y = 0.0; a030e.p1.z = 0.0;
-                a030e.p2.x = 0.0; a030e.p2.y = 0.0; a030e.p2.z = 0.0;
+                bounds.p1.x = 0.0; bounds.p1.y = 0.0; bounds.p1.z = 0.0;
+                bounds.p2.x = 0.0; bounds.p2.y = 0.0; bounds.p2.z = 0.0;
                 return 1;
             }
 

@@ -235,7 +235,7 @@ namespace MiveMex
             if(parent.a025 >= 3 && object_cs.a025 >= 3) /* IS_DYNARRAYED */
             {
                 if(parent.a000 == 9) display_list = parent == null ? (WelvirioObject)null : ((WelvirioDynArray)parent).daGetDrawList(); // DYNARRAY
-                else display_list = ((WelvirioDrawable)parent).a048;
+                else display_list = ((WelvirioDrawable)parent).display_list;
 
                 if(display_list != null)
                 {
@@ -283,7 +283,7 @@ namespace MiveMex
                 if(object_cs.a025 >= 3)
                 {
                     if(parent.a000 == 9) display_list = parent == null ? (WelvirioObject)null : ((WelvirioDynArray)parent).daGetDrawList(); // DYNARRAY
-                    else display_list = ((WelvirioDrawable)parent).a048;
+                    else display_list = ((WelvirioDrawable)parent).display_list;
                     /* Check if we have a display list */
                     if(display_list != null) redisplay = true;
                 }

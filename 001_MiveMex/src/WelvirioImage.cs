@@ -337,7 +337,7 @@ namespace MiveMex
                 {
                     // The bounds cube is rebuilt only when a009 is set. A supplied offset moves
                     // both corners to the offset plus 0.5, the pixel centre.
-                    WelvirioCube cube = a030e;
+                    WelvirioCube cube = bounds;
                     if (supplied_offset)
                     {
                         cube.p1.x = supplied_offset_x + 0.5;

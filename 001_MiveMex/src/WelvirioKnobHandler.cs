@@ -584,9 +584,9 @@ namespace MiveMex
       // axis.
       if(center != null && center.a025 >= WelvirioObjectFlag.DRAWABLE)
       {
-        center_point.x = (((WelvirioDrawable)center).a030e.p1.x + ((WelvirioDrawable)center).a030e.p2.x)/2;
-        center_point.y = (((WelvirioDrawable)center).a030e.p1.y + ((WelvirioDrawable)center).a030e.p2.y)/2;
-        center_point.z = (((WelvirioDrawable)center).a030e.p1.z + ((WelvirioDrawable)center).a030e.p2.z)/2;
+        center_point.x = (((WelvirioDrawable)center).bounds.p1.x + ((WelvirioDrawable)center).bounds.p2.x)/2;
+        center_point.y = (((WelvirioDrawable)center).bounds.p1.y + ((WelvirioDrawable)center).bounds.p2.y)/2;
+        center_point.z = (((WelvirioDrawable)center).bounds.p1.z + ((WelvirioDrawable)center).bounds.p2.z)/2;
       }
       else /* Else center the parent viewport */
       {

@@ -43,7 +43,6 @@ namespace MiveMex {
         WelvirioObject visibility_dp, opacity_dp;
         internal WelvirioObject visibility_obj { get { return visibility_dp ?? ( visibility_dp = NewUnitPoint() ); } set { visibility_dp = value; } }
         internal WelvirioObject visibility { get => visibility_obj; set => visibility_obj = value; }
-        internal WelvirioObject a030c { get => visibility_obj; set => visibility_obj = value; }
         internal WelvirioObject opacity_obj { get { return opacity_dp ?? ( opacity_dp = NewUnitPoint() ); } set { opacity_dp = value; } }
         internal WelvirioObject line_alpha_obj { get => opacity_obj; set => opacity_obj = value; }
         static WelvirioObject NewUnitPoint() {

@@ -901,12 +901,12 @@ private int lsTraverseElem(WelvirioMessage msg)
   {
     // The -1000 corner is only a placeholder so that parents can compute valid control points. It
     // is set only when drawing an empty dynamic list.
-    a030e.p1.x = -1000;
-    a030e.p1.y = -1000;
-    a030e.p1.z = -1000;
-    a030e.p2.x = -1000;
-    a030e.p2.y = -1000;
-    a030e.p2.z = -1000;
+    bounds.p1.x = -1000;
+    bounds.p1.y = -1000;
+    bounds.p1.z = -1000;
+    bounds.p2.x = -1000;
+    bounds.p2.y = -1000;
+    bounds.p2.z = -1000;
   }
 
   return 0;
@@ -1406,12 +1406,12 @@ internal static void lsZSort(WelvirioList object_cs, int mode)
     for(i = start_i.next; i != end_i; )
     {
       WelvirioCube cube_i, cube_j;
-      cube_i = ((WelvirioDrawable)i.data).a030e;
+      cube_i = ((WelvirioDrawable)i.data).bounds;
       temp_i = i.next;
 
       for(j = sorted_start.next; j != sorted_end; j = j.next)
       {
-        cube_j = ((WelvirioDrawable)j.data).a030e;
+        cube_j = ((WelvirioDrawable)j.data).bounds;
         // The z centre is (p1.z + p2.z) / 2. Example: a box from z 0 to 4 has centre 2 and goes in
         // front of a box with centre 1.
         if((cube_i.p1.z + cube_i.p2.z) / 2.0 > (cube_j.p1.z + cube_j.p2.z) / 2.0)
@@ -1457,7 +1457,7 @@ internal static void lsZSort(WelvirioList object_cs, int mode)
       for(i = start_i.next; i != end_i; )
       {
         WelvirioCube cube_i, cube_j;
-        cube_i = ((WelvirioDrawable)i.data).a030e;
+        cube_i = ((WelvirioDrawable)i.data).bounds;
 
         temp_i = i.next;
 
@@ -1466,7 +1466,7 @@ internal static void lsZSort(WelvirioList object_cs, int mode)
         WelvirioListNode back_elem=null, lowest_elem=null;
         for(j = sorted_start.next; j != sorted_end; j = j.next)
         {
-          cube_j = ((WelvirioDrawable)j.data).a030e;
+          cube_j = ((WelvirioDrawable)j.data).bounds;
           // The pairwise test runs only when the two bounding boxes overlap on all three axes.
           if(cube_i.p1.x <= cube_j.p2.x && cube_i.p2.x >= cube_j.p1.x &&
              cube_i.p1.y <= cube_j.p2.y && cube_i.p2.y >= cube_j.p1.y &&
@@ -1497,7 +1497,7 @@ internal static void lsZSort(WelvirioList object_cs, int mode)
 // Clean up the removal area
           for(j = back_elem.next; j != lowest_elem; j = j.next)
           {
-            cube_j = ((WelvirioDrawable)j.data).a030e;
+            cube_j = ((WelvirioDrawable)j.data).bounds;
             if((cube_i.p1.z + cube_i.p2.z) / 2.0 > (cube_j.p1.z + cube_j.p2.z) / 2.0)
               break;
           }

@@ -290,12 +290,12 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
    case 181:
    case 182:
    case 183:
-    if(a030i == null)
+    if(rendering_attr == null)
       return null;
-    return ((WelvirioInterface) a030i).GetSpecAttribute(att);
+    return ((WelvirioInterface) rendering_attr).GetSpecAttribute(att);
 
    case WelvirioB.GS_SEL_OBJ:
-    return a030i;
+    return rendering_attr;
 
    default:
     WelvirioGlobal.ErrorHandler("Invalid default case.", 0, null);
@@ -350,13 +350,13 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
    case 182:
    case 183:
     // When no selection object is present, the write is accepted and discarded.
-    if(a030i == null)
+    if(rendering_attr == null)
       return true; // unsupported PGO attribuite - ignore
     else
-    return ((WelvirioInterface) a030i).SetSpecAttribute(att, attr);
+    return ((WelvirioInterface) rendering_attr).SetSpecAttribute(att, attr);
 
    case WelvirioB.GS_SEL_OBJ:
-    a030i = (WelvirioObject) attr;
+    rendering_attr = (WelvirioObject) attr;
     return true;
 
    default:

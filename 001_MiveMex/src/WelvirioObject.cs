@@ -264,8 +264,8 @@ internal void obCreate()
     // starting at 1.0.
     if( a025 >= 3 )
 	{
-		((WelvirioDrawable)this).a030c = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
-		((WelvirioDDataValue)((WelvirioDataPoint)((WelvirioDrawable)this).a030c).data_obj ).value = 1.0;	
+		((WelvirioDrawable)this).visibility = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
+		((WelvirioDDataValue)((WelvirioDataPoint)((WelvirioDrawable)this).visibility).data_obj ).value = 1.0;	
 	}
 }
 
@@ -362,12 +362,12 @@ internal void obCloneFinish( WelvirioMessage msg, WelvirioObject orig_obj )
 		a016  = orig_obj.a016;
 		a022  = orig_obj.a022;
 
-		((WelvirioDrawable)this).a030c 	   = ((WelvirioDrawable)orig_obj).a030c	   == null ? null : ((WelvirioDrawable)orig_obj).a030c.obClone( msg );
-		((WelvirioDrawable)this).a030d	   = ((WelvirioDrawable)orig_obj).a030d	   == null ? null : ((WelvirioDrawable)orig_obj).a030d.obClone( msg );
-		((WelvirioDrawable)this).a030g 	   = ((WelvirioDrawable)orig_obj).a030g	   == null ? null : ((WelvirioDrawable)orig_obj).a030g.obClone( msg );
-		((WelvirioDrawable)this).a030l      = ((WelvirioDrawable)orig_obj).a030l;
-		((WelvirioDrawable)this).a030h 	   = ((WelvirioDrawable)orig_obj).a030h  == null ? null : ((WelvirioDrawable)orig_obj).a030h.obClone( msg );
-		((WelvirioDrawable)this).a030i 	   = ((WelvirioDrawable)orig_obj).a030i  == null ? null : ((WelvirioDrawable)orig_obj).a030i.obClone( msg );
+		((WelvirioDrawable)this).visibility 	   = ((WelvirioDrawable)orig_obj).visibility	   == null ? null : ((WelvirioDrawable)orig_obj).visibility.obClone( msg );
+		((WelvirioDrawable)this).history	   = ((WelvirioDrawable)orig_obj).history	   == null ? null : ((WelvirioDrawable)orig_obj).history.obClone( msg );
+		((WelvirioDrawable)this).custom_data 	   = ((WelvirioDrawable)orig_obj).custom_data	   == null ? null : ((WelvirioDrawable)orig_obj).custom_data.obClone( msg );
+		((WelvirioDrawable)this).no_custom_data_setup      = ((WelvirioDrawable)orig_obj).no_custom_data_setup;
+		((WelvirioDrawable)this).aliases 	   = ((WelvirioDrawable)orig_obj).aliases  == null ? null : ((WelvirioDrawable)orig_obj).aliases.obClone( msg );
+		((WelvirioDrawable)this).rendering_attr 	   = ((WelvirioDrawable)orig_obj).rendering_attr  == null ? null : ((WelvirioDrawable)orig_obj).rendering_attr.obClone( msg );
 	}
 
 	// This must come after the copy is built: obCloneCheck returns a027 for any later reference to
@@ -836,7 +836,7 @@ private int obHISetup( WelvirioMessage msg )
 
 	if( a025 >= 3 )
 	{
-		((WelvirioDrawable)this).a048 = null;
+		((WelvirioDrawable)this).display_list = null;
 
 		group_attr = ((WelvirioHISetupMessage)msg).force_setup;
 
@@ -982,10 +982,10 @@ private int obHISetup( WelvirioMessage msg )
 //-------------------------End of Xform Propagation--------------------------
 	if( a025 >= 3 )
 	{
-		((WelvirioDrawable)this).a030c.obSendMessage( msg );
+		((WelvirioDrawable)this).visibility.obSendMessage( msg );
 		// The bounding box is allocated once and kept across resets. Its contents are filled
 		// during drawing setup.
-		if( ((WelvirioDrawable)this).a030e == null ) ((WelvirioDrawable)this).a030e = new WelvirioCube();
+		if( ((WelvirioDrawable)this).bounds == null ) ((WelvirioDrawable)this).bounds = new WelvirioCube();
 	}
 
 	((WelvirioInterface)this).SendMessage(msg);
@@ -993,16 +993,16 @@ private int obHISetup( WelvirioMessage msg )
 	// Sub-objects are set up after the object's own transformation so that they inherit it.
 	if( a025 >= 3 )
 	{
-		if( ((WelvirioDrawable)this).a030i != null )
-			obTraverseArray( msg, ((WelvirioDrawable)this).a030i );
+		if( ((WelvirioDrawable)this).rendering_attr != null )
+			obTraverseArray( msg, ((WelvirioDrawable)this).rendering_attr );
 
 		if( a000 != 13 )
 		{
 			// When a030l is set, a030g is skipped during setup.
-			if( ((WelvirioDrawable)this).a030g != null && !((WelvirioDrawable)this).a030l ) obTraverseArray( msg, ((WelvirioDrawable)this).a030g );
-			if( ((WelvirioDrawable)this).a030h != null ) obTraverseArray( msg, ((WelvirioDrawable)this).a030h );
+			if( ((WelvirioDrawable)this).custom_data != null && !((WelvirioDrawable)this).no_custom_data_setup ) obTraverseArray( msg, ((WelvirioDrawable)this).custom_data );
+			if( ((WelvirioDrawable)this).aliases != null ) obTraverseArray( msg, ((WelvirioDrawable)this).aliases );
 		}
-		if( ((WelvirioDrawable)this).a030d != null ) obTraverseArray( msg, ((WelvirioDrawable)this).a030d );	
+		if( ((WelvirioDrawable)this).history != null ) obTraverseArray( msg, ((WelvirioDrawable)this).history );	
 
 		((WelvirioHISetupMessage)msg).force_setup = group_attr;
 
@@ -1225,30 +1225,30 @@ private int obDISetup( WelvirioMessage msg )
             if( !first_setup )
             {
                 was_visible = a021;
-                old_factor = ((WelvirioDrawable)this).a030k;
+                old_factor = ((WelvirioDrawable)this).visibility_factor;
             }
             else
                 old_factor = 0d;
 
-            ((WelvirioDrawable)this).a030c.obSendMessage( msg );
+            ((WelvirioDrawable)this).visibility.obSendMessage( msg );
 
             // The visibility value does two jobs: 0 hides, and a negative value also scales. For
             // example, -0.5 under a parent factor of 2 gives a030k = 1.0.
-            double visibility = ((WelvirioDDataPoint)((WelvirioDrawable)this).a030c).xf_value;
+            double visibility = ((WelvirioDDataPoint)((WelvirioDrawable)this).visibility).xf_value;
             bool visible = visibility != 0d;
             a021 = visible;
 
             if( visibility < 0d )
             {
                 if( parent != null )
-                    ((WelvirioDrawable)this).a030k = ((WelvirioDrawable)parent).a030k * Math.Abs( visibility );
+                    ((WelvirioDrawable)this).visibility_factor = ((WelvirioDrawable)parent).visibility_factor * Math.Abs( visibility );
                 else
-                    ((WelvirioDrawable)this).a030k = Math.Abs( visibility );
+                    ((WelvirioDrawable)this).visibility_factor = Math.Abs( visibility );
             }
             else if( parent != null )
-                ((WelvirioDrawable)this).a030k = ((WelvirioDrawable)parent).a030k;
+                ((WelvirioDrawable)this).visibility_factor = ((WelvirioDrawable)parent).visibility_factor;
             else
-                ((WelvirioDrawable)this).a030k = 1d;
+                ((WelvirioDrawable)this).visibility_factor = 1d;
 
             // An object that becomes visible (other than a viewport) has its area queued for
             // redraw.
@@ -1258,10 +1258,10 @@ private int obDISetup( WelvirioMessage msg )
                     a013 = true;
 
                 bool old_scaled = old_factor != 1d;
-                bool new_scaled = ((WelvirioDrawable)this).a030k != 1d;
+                bool new_scaled = ((WelvirioDrawable)this).visibility_factor != 1d;
                 // A change in the inherited scale moves every child, so the subtree is set up
                 // fully. For example, old 1.0 → new 0.5, or 0.5 → 0.25.
-                if( old_scaled != new_scaled || ( new_scaled && old_factor != ((WelvirioDrawable)this).a030k ) )
+                if( old_scaled != new_scaled || ( new_scaled && old_factor != ((WelvirioDrawable)this).visibility_factor ) )
                 {
                     ((WelvirioDISetupMessage)msg).force_setup = true;
                     if( type == 13 )
@@ -1284,44 +1284,44 @@ private int obDISetup( WelvirioMessage msg )
 
             ((WelvirioDISetupMessage)msg).display_update = saved_a045;
 
-            if( drawable.a030i != null )
-                obTraverseArray( msg, drawable.a030i );
-            if( drawable.a030g != null && !drawable.a030l && a000 != 13 )
-                obTraverseArray( msg, drawable.a030g );
-            if( drawable.a030h != null )
-                obTraverseArray( msg, drawable.a030h );
-            if( drawable.a030d != null )
-                obTraverseArray( msg, drawable.a030d );
+            if( drawable.rendering_attr != null )
+                obTraverseArray( msg, drawable.rendering_attr );
+            if( drawable.custom_data != null && !drawable.no_custom_data_setup && a000 != 13 )
+                obTraverseArray( msg, drawable.custom_data );
+            if( drawable.aliases != null )
+                obTraverseArray( msg, drawable.aliases );
+            if( drawable.history != null )
+                obTraverseArray( msg, drawable.history );
 
             // Shadows and arrowheads extend past the geometry, so after the children are merged
             // the box is grown by their extent. For example, a shadow offset of (3, -5) grows it
             // by 5 on each side.
             if( a009 && first_draw )
             {
-                if( drawable.a030i != null )
+                if( drawable.rendering_attr != null )
                 {
-                    WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)drawable.a030i).shadow_offset_obj).xf_value;
+                    WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)drawable.rendering_attr).shadow_offset_obj).xf_value;
                     int extent = (int)Math.Max( Math.Abs( shadow_offset.x ), Math.Abs( shadow_offset.y ) );
                     if( extent != 0 )
                     {
-                        drawable.a030e.p1.x -= extent;
-                        drawable.a030e.p2.x += extent;
-                        drawable.a030e.p1.y -= extent;
-                        drawable.a030e.p2.y += extent;
+                        drawable.bounds.p1.x -= extent;
+                        drawable.bounds.p2.x += extent;
+                        drawable.bounds.p1.y -= extent;
+                        drawable.bounds.p2.y += extent;
                     }
 
                     // Arrowheads also grow the box in z. Text, markers and viewports (a000 15, 14,
                     // 13) never get arrow growth.
-                    if( (int)((WelvirioDDataPoint)((WelvirioRenderingAttr)drawable.a030i).arrow_type_obj).xf_value != 0 &&
+                    if( (int)((WelvirioDDataPoint)((WelvirioRenderingAttr)drawable.rendering_attr).arrow_type_obj).xf_value != 0 &&
                         a000 != 15 && a000 != 14 && a000 != 13 )
                     {
-                        extent = WelvirioUtil.obGetArrowMaxDimension( this, drawable.a030i );
-                        drawable.a030e.p1.x -= extent;
-                        drawable.a030e.p2.x += extent;
-                        drawable.a030e.p1.y -= extent;
-                        drawable.a030e.p2.y += extent;
-                        drawable.a030e.p1.z -= extent;
-                        drawable.a030e.p2.z += extent;
+                        extent = WelvirioUtil.obGetArrowMaxDimension( this, drawable.rendering_attr );
+                        drawable.bounds.p1.x -= extent;
+                        drawable.bounds.p2.x += extent;
+                        drawable.bounds.p1.y -= extent;
+                        drawable.bounds.p2.y += extent;
+                        drawable.bounds.p1.z -= extent;
+                        drawable.bounds.p2.z += extent;
                     }
                 }
 
@@ -1332,13 +1332,13 @@ private int obDISetup( WelvirioMessage msg )
                     ((WelvirioText)this).txGetBoxOffset( box_offset );
                     if( box_offset.x != 0 )
                     {
-                        drawable.a030e.p1.x -= box_offset.x;
-                        drawable.a030e.p2.x += box_offset.x;
+                        drawable.bounds.p1.x -= box_offset.x;
+                        drawable.bounds.p2.x += box_offset.x;
                     }
                     if( box_offset.y != 0 )
                     {
-                        drawable.a030e.p1.y -= box_offset.y;
-                        drawable.a030e.p2.y += box_offset.y;
+                        drawable.bounds.p1.y -= box_offset.y;
+                        drawable.bounds.p2.y += box_offset.y;
                     }
                     WelvirioUtil.FreeCacheObject( box_offset, 0 );
                 }
@@ -1364,8 +1364,8 @@ private int obDISetup( WelvirioMessage msg )
                 // A viewport parent keeps its own box. Children draw inside it and do not grow it.
                 if( parent.a000 != 13 )
                 {
-                    WelvirioCube parent_box = ((WelvirioDrawable)parent).a030e;
-                    WelvirioCube box = ((WelvirioDrawable)this).a030e;
+                    WelvirioCube parent_box = ((WelvirioDrawable)parent).bounds;
+                    WelvirioCube box = ((WelvirioDrawable)this).bounds;
 
                     // The first child replaces the stale parent box. Later children only widen it.
                     if( parent.a012 )
@@ -1390,7 +1390,7 @@ private int obDISetup( WelvirioMessage msg )
         else if( ((WelvirioDISetupMessage)msg).current_state != 0 && type == 3 &&
                  ((WelvirioDataPoint)this).type == 3 && ((WelvirioDataPoint)this).role == 1 )
         {
-            WelvirioCube parent_box = ((WelvirioDrawable)parent).a030e;
+            WelvirioCube parent_box = ((WelvirioDrawable)parent).bounds;
             WelvirioPoint point = ((WelvirioGDataPoint)this).xf_value;
 
             if( ((WelvirioDISetupMessage)msg).current_state > 1 )
@@ -1449,7 +1449,7 @@ private int obDISetup( WelvirioMessage msg )
         if( a025 >= 3 )
         {
             if( a021 )
-                WelvirioXDraw.vpAddBoxToRegion( ((WelvirioViewported)this).viewport, ((WelvirioDrawable)this).a030e );
+                WelvirioXDraw.vpAddBoxToRegion( ((WelvirioViewported)this).viewport, ((WelvirioDrawable)this).bounds );
             else
                 a013 = false;
         }
@@ -1590,7 +1590,7 @@ private int obFindResource( WelvirioMessage msg )
         {
             WelvirioDrawable drawable = (WelvirioDrawable)this;
 
-            if( drawable.a030h != null )
+            if( drawable.aliases != null )
             {
                 if( find_msg.name != null )
                 {
@@ -1598,19 +1598,19 @@ private int obFindResource( WelvirioMessage msg )
                     // afterwards.
                     WelvirioObject saved_a069 = find_msg.a069;
                     find_msg.a069 = this;
-                    obTraverseArray( msg, drawable.a030h );
+                    obTraverseArray( msg, drawable.aliases );
                     find_msg.a069 = saved_a069;
                 }
                 else
-                    obTraverseArray( msg, drawable.a030h );
+                    obTraverseArray( msg, drawable.aliases );
             }
-            if( drawable.a030g != null )
-                drawable.a030g.obSendMessage( msg );
-            if( drawable.a030d != null )
-                obTraverseArray( msg, drawable.a030d );
-            if( drawable.a030i != null )
-                obTraverseArray( msg, drawable.a030i );
-            drawable.a030c.obSendMessage( msg );
+            if( drawable.custom_data != null )
+                drawable.custom_data.obSendMessage( msg );
+            if( drawable.history != null )
+                obTraverseArray( msg, drawable.history );
+            if( drawable.rendering_attr != null )
+                obTraverseArray( msg, drawable.rendering_attr );
+            drawable.visibility.obSendMessage( msg );
         }
         if( a030b != null )
             a030b.obSendMessage( msg );
@@ -1628,11 +1628,11 @@ internal WelvirioObject obGetTagArray()
     if( a025 < 3 || !a002 )
         return null;
 
-    if( ((WelvirioDrawable)this).a030j == null )
-        ((WelvirioDrawable)this).a030j = obCreateTagList( null, false, false, false, 1, true );
-    if( ((WelvirioDrawable)this).a030j == null )
-        ((WelvirioDrawable)this).a030j = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
-    return ((WelvirioDrawable)this).a030j;
+    if( ((WelvirioDrawable)this).tag_array == null )
+        ((WelvirioDrawable)this).tag_array = obCreateTagList( null, false, false, false, 1, true );
+    if( ((WelvirioDrawable)this).tag_array == null )
+        ((WelvirioDrawable)this).tag_array = new WelvirioList( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT );
+    return ((WelvirioDrawable)this).tag_array;
 }
 
 [System.Diagnostics.DebuggerHidden]
@@ -1743,13 +1743,13 @@ private int obFindTag( WelvirioMessage msg )
     if( a025 >= 3 )
     {
         WelvirioDrawable drawable = (WelvirioDrawable)this;
-        if( drawable.a030g != null )
-            drawable.a030g.obSendMessage( msg );
-        if( drawable.a030d != null )
-            obTraverseArray( msg, drawable.a030d );
-        if( drawable.a030i != null )
-            obTraverseArray( msg, drawable.a030i );
-        drawable.a030c.obSendMessage( msg );
+        if( drawable.custom_data != null )
+            drawable.custom_data.obSendMessage( msg );
+        if( drawable.history != null )
+            obTraverseArray( msg, drawable.history );
+        if( drawable.rendering_attr != null )
+            obTraverseArray( msg, drawable.rendering_attr );
+        drawable.visibility.obSendMessage( msg );
     }
     if( a030b != null )
         a030b.obSendMessage( msg );
@@ -1777,13 +1777,13 @@ private int obFindAlarm( WelvirioMessage msg )
     if( a025 >= 3 )
     {
         WelvirioDrawable drawable = (WelvirioDrawable)this;
-        if( drawable.a030g != null )
-            drawable.a030g.obSendMessage( msg );
-        if( drawable.a030d != null )
-            obTraverseArray( msg, drawable.a030d );
-        if( drawable.a030i != null )
-            obTraverseArray( msg, drawable.a030i );
-        drawable.a030c.obSendMessage( msg );
+        if( drawable.custom_data != null )
+            drawable.custom_data.obSendMessage( msg );
+        if( drawable.history != null )
+            obTraverseArray( msg, drawable.history );
+        if( drawable.rendering_attr != null )
+            obTraverseArray( msg, drawable.rendering_attr );
+        drawable.visibility.obSendMessage( msg );
     }
     if( a030b != null )
         a030b.obSendMessage( msg );
@@ -1867,29 +1867,29 @@ private int obReset( WelvirioMessage msg )
             if( a000 != 14 || ((WelvirioMarker)this).abs_xform == null )
                 ((WelvirioXformed)this).a040 = null;
 
-            if( a025 >= 3 && ((WelvirioDrawable)this).a048 != null )
+            if( a025 >= 3 && ((WelvirioDrawable)this).display_list != null )
             {
                 // Removes the object from the draw list it was added to.
                 WelvirioMessage draw_list_msg = WelvirioUtil.NewMessage( 17 );
                 obSendMessage( draw_list_msg );
                 WelvirioUtil.FreeCacheObject( draw_list_msg, 14 );
-                ((WelvirioDrawable)this).a048 = null;
+                ((WelvirioDrawable)this).display_list = null;
             }
         }
 
         if( a025 >= 3 )
         {
             WelvirioDrawable drawable = (WelvirioDrawable)this;
-            drawable.a030c.obSendMessage( msg );
-            if( drawable.a030d != null )
-                obTraverseArray( msg, drawable.a030d );
-            if( drawable.a030h != null )
-                obTraverseArray( msg, drawable.a030h );
-            if( drawable.a030i != null )
-                obTraverseArray( msg, drawable.a030i );
-            if( drawable.a030g != null && !drawable.a030l )
-                obTraverseArray( msg, drawable.a030g );
-            drawable.a030j = null;
+            drawable.visibility.obSendMessage( msg );
+            if( drawable.history != null )
+                obTraverseArray( msg, drawable.history );
+            if( drawable.aliases != null )
+                obTraverseArray( msg, drawable.aliases );
+            if( drawable.rendering_attr != null )
+                obTraverseArray( msg, drawable.rendering_attr );
+            if( drawable.custom_data != null && !drawable.no_custom_data_setup )
+                obTraverseArray( msg, drawable.custom_data );
+            drawable.tag_array = null;
             a008b = false;
         }
 
@@ -2080,7 +2080,7 @@ internal void obFlushParentTags( bool dv_mode )
     if( a022a )
     {
         if( a025 >= 3 )
-            ((WelvirioDrawable)this).a030j = null;
+            ((WelvirioDrawable)this).tag_array = null;
         a022a = false;
     }
     a022b = false;
@@ -2111,16 +2111,16 @@ internal void obFlushParentTags( bool dv_mode )
 internal int obAddToDrawList( WelvirioMessage msg )
 {
     ((WelvirioContainer)((WelvirioDrawListMessage)msg).viewport).Add( this, 0, 0, null, null );
-    ((WelvirioDrawable)this).a048 = ((WelvirioDrawListMessage)msg).viewport;
+    ((WelvirioDrawable)this).display_list = ((WelvirioDrawListMessage)msg).viewport;
     return 0;
 }
 
 internal int obDeleteFromDrawList( WelvirioMessage msg )
 {
-    WelvirioObject draw_list = ((WelvirioDrawable)this).a048;
+    WelvirioObject draw_list = ((WelvirioDrawable)this).display_list;
     if( !WelvirioUtil.cpDeleteObject( draw_list, this ) )
         WelvirioGlobal.ErrorHandler( "Can't delete from the draw_list", 0, null );
-    ((WelvirioDrawable)this).a048 = null;
+    ((WelvirioDrawable)this).display_list = null;
     return 0;
 }
 
@@ -2184,7 +2184,7 @@ private int obDraw( WelvirioMessage msg )
             }
         }
 
-        WelvirioCube box = ((WelvirioDrawable)this).a030e;
+        WelvirioCube box = ((WelvirioDrawable)this).bounds;
         // When a008a is set, objects whose box has p2.z below -1500 are skipped.
         if( a008a && box.p2.z < -1500d )
         {
@@ -2253,7 +2253,7 @@ private int GXobDraw( WelvirioMessage msg )
         double old_alpha = 0d;
         WelvirioDouble old_alpha_return;
 
-        double alpha = ((WelvirioDDataPoint)((WelvirioDrawable)this).a030c).xf_value;
+        double alpha = ((WelvirioDDataPoint)((WelvirioDrawable)this).visibility).xf_value;
         if( alpha != 1d )
         {
             // A negative alpha means "fully opaque" here, because the negative value was already
@@ -2270,9 +2270,9 @@ private int GXobDraw( WelvirioMessage msg )
             }
         }
 
-        if( ((WelvirioDrawable)this).a030i != null )
+        if( ((WelvirioDrawable)this).rendering_attr != null )
         {
-            WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)((WelvirioDrawable)this).a030i).shadow_offset_obj).xf_value;
+            WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)((WelvirioDrawable)this).rendering_attr).shadow_offset_obj).xf_value;
             // Offsets under one pixel draw no shadow, because they are truncated to zero.
             if( (int)shadow_offset.x != 0 || (int)shadow_offset.y != 0 )
             {
@@ -2350,7 +2350,7 @@ private int obStaticDraw( WelvirioMessage msg )
 
         if( a000 != 11 )
         {
-            WelvirioCube box = ((WelvirioDrawable)this).a030e;
+            WelvirioCube box = ((WelvirioDrawable)this).bounds;
             // When a050 == 1, the culling uses the rectangle in a114..a117. Otherwise it uses the
             // screen, each with 1 pixel of slack.
             if( draw_msg.repeat_mask1 == 1 )
@@ -2378,9 +2378,9 @@ private int obStaticDraw( WelvirioMessage msg )
         }
         else
         {
-            if( ((WelvirioDrawable)this).a030i != null )
+            if( ((WelvirioDrawable)this).rendering_attr != null )
             {
-                WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)((WelvirioDrawable)this).a030i).shadow_offset_obj).xf_value;
+                WelvirioPoint shadow_offset = ((WelvirioGDataPoint)((WelvirioRenderingAttr)((WelvirioDrawable)this).rendering_attr).shadow_offset_obj).xf_value;
                 if( (int)shadow_offset.x != 0 || (int)shadow_offset.y != 0 )
                 {
                     draw_msg.elision_animation = true;
@@ -2499,7 +2499,7 @@ private int obChange( WelvirioMessage msg )
             pass_to_object = false;
         else if( a025 >= 3 )
         {
-            if( changed == ((WelvirioDrawable)this).a030c )
+            if( changed == ((WelvirioDrawable)this).visibility )
             {
                 pass_to_object = false;
                 if( a008b )
@@ -2579,7 +2579,7 @@ private int obChange( WelvirioMessage msg )
                     else if( changed_type == 13 )
                         redraw = false;
                     else
-                        redraw = changed == null || a010 || changed == ((WelvirioDrawable)this).a030c;
+                        redraw = changed == null || a010 || changed == ((WelvirioDrawable)this).visibility;
                     break;
 
                 case 35:
@@ -2629,7 +2629,7 @@ private int obChange( WelvirioMessage msg )
                     {
                         // The old box is queued now; the new box is queued by drawing setup when
                         // a013 is set.
-                        WelvirioXDraw.vpAddBoxToRegion( viewport, ((WelvirioDrawable)this).a030e );
+                        WelvirioXDraw.vpAddBoxToRegion( viewport, ((WelvirioDrawable)this).bounds );
                         a013 = a009;
                         a014 = true;
                     }
@@ -2943,7 +2943,7 @@ private int obIsSelected( WelvirioMessage msg )
         return 0;
 
     WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).selection_rect;
-    WelvirioCube box = ((WelvirioDrawable)this).a030e;
+    WelvirioCube box = ((WelvirioDrawable)this).bounds;
 
     if( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).selection_resources ) ||
         ( rect.p1.x <= box.p2.x && rect.p2.x >= box.p1.x && rect.p1.y <= box.p2.y && rect.p2.y >= box.p1.y ) )
@@ -2958,7 +2958,7 @@ private int obCreateAllSelection( WelvirioMessage msg )
         return 0;
 
     WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).selection_rect;
-    WelvirioCube box = ((WelvirioDrawable)this).a030e;
+    WelvirioCube box = ((WelvirioDrawable)this).bounds;
 
     if( !( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).selection_resources ) ||
            ( rect.p1.x <= box.p2.x && rect.p2.x >= box.p1.x && rect.p1.y <= box.p2.y && rect.p2.y >= box.p1.y ) ) )
@@ -3368,15 +3368,15 @@ private void SendToChildren( WelvirioMessage msg )
     if( a025 >= 3 )
     {
         WelvirioDrawable drawable = (WelvirioDrawable)this;
-        drawable.a030c.obSendMessage( msg );
-        if( drawable.a030d != null )
-            drawable.a030d.obSendMessage( msg );
-        if( drawable.a030g != null )
-            drawable.a030g.obSendMessage( msg );
-        if( drawable.a030h != null )
-            drawable.a030h.obSendMessage( msg );
-        if( drawable.a030i != null )
-            drawable.a030i.obSendMessage( msg );
+        drawable.visibility.obSendMessage( msg );
+        if( drawable.history != null )
+            drawable.history.obSendMessage( msg );
+        if( drawable.custom_data != null )
+            drawable.custom_data.obSendMessage( msg );
+        if( drawable.aliases != null )
+            drawable.aliases.obSendMessage( msg );
+        if( drawable.rendering_attr != null )
+            drawable.rendering_attr.obSendMessage( msg );
     }
 }
 
@@ -3640,30 +3640,30 @@ private int obReadWrite( WelvirioMessage msg )
     {
         WelvirioDrawable drawable = (WelvirioDrawable)this;
 
-        if( stream.open_mode == 36 ) stream.WriteObject( drawable.a030c ); else drawable.a030c = stream.ReadObject();
-        if( stream.open_mode == 36 ) stream.WriteObject( drawable.a030d ); else drawable.a030d = stream.ReadObject();
+        if( stream.open_mode == 36 ) stream.WriteObject( drawable.visibility ); else drawable.visibility = stream.ReadObject();
+        if( stream.open_mode == 36 ) stream.WriteObject( drawable.history ); else drawable.history = stream.ReadObject();
 
         // Sub-objects that did not exist in older versions are set to null instead of read.
         if( msg.type == 37 && version < 25 )
-            drawable.a030g = null;
+            drawable.custom_data = null;
         else if( stream.open_mode == 36 )
-            stream.WriteObject( drawable.a030g );
+            stream.WriteObject( drawable.custom_data );
         else
-            drawable.a030g = stream.ReadObject();
+            drawable.custom_data = stream.ReadObject();
 
         if( msg.type == 37 && version < 32 )
-            drawable.a030l = false;
+            drawable.no_custom_data_setup = false;
         else if( stream.open_mode == 36 )
-            stream.WriteByte( drawable.a030l ? (byte)1 : (byte)0 );
+            stream.WriteByte( drawable.no_custom_data_setup ? (byte)1 : (byte)0 );
         else
-            drawable.a030l = stream.ReadByte() != 0;
+            drawable.no_custom_data_setup = stream.ReadByte() != 0;
 
         // Before version 41, custom arrays held bare data values. Each is wrapped in a data point,
         // as newer code expects.
-        if( drawable.a030g != null && ( drawable.a030g.a000 == 9 || drawable.a030g.a000 == 10 ) &&
+        if( drawable.custom_data != null && ( drawable.custom_data.a000 == 9 || drawable.custom_data.a000 == 10 ) &&
             msg.type == 37 && version < 41 )
         {
-            WelvirioObject custom_array = drawable.a030g;
+            WelvirioObject custom_array = drawable.custom_data;
             int size = ((WelvirioDynArray)custom_array).size;
             for( int i = 0; i < size; ++i )
             {
@@ -3674,18 +3674,18 @@ private int obReadWrite( WelvirioMessage msg )
         }
 
         if( msg.type == 37 && version < 31 )
-            drawable.a030h = null;
+            drawable.aliases = null;
         else if( stream.open_mode == 36 )
-            stream.WriteObject( drawable.a030h );
+            stream.WriteObject( drawable.aliases );
         else
-            drawable.a030h = stream.ReadObject();
+            drawable.aliases = stream.ReadObject();
 
         if( msg.type == 37 && version < 37 )
-            drawable.a030i = null;
+            drawable.rendering_attr = null;
         else if( stream.open_mode == 36 )
-            stream.WriteObject( drawable.a030i );
+            stream.WriteObject( drawable.rendering_attr );
         else
-            drawable.a030i = stream.ReadObject();
+            drawable.rendering_attr = stream.ReadObject();
 
         // An a026 of 2 on an unnamed object or one named "Points" becomes 1 when loaded. Viewports
         // are excluded.
@@ -4133,7 +4133,7 @@ private Bitmap CreateImageInternal( string res_name, bool custom_size, Rectangle
         border_width = 0;
         if( image_size == null )
         {
-            WelvirioCube box = ((WelvirioDrawable)((WelvirioViewport)vp).drawn_obj).a030e;
+            WelvirioCube box = ((WelvirioDrawable)((WelvirioViewport)vp).drawn_obj).bounds;
             x = (int)box.p1.x;
             y = (int)box.p1.y;
             // The box is inclusive, so width is p2 - p1 + 1. For example, x from 10 to 19 with gap
@@ -5560,7 +5560,7 @@ internal WelvirioDouble PositionToValueInternal( string res_name, double x, doub
         int direction = (int)((WelvirioDDataPoint)((WelvirioAxis)obj).direction).xf_value;
         // Bit 8 of the direction marks a vertical axis, whose value comes from y.
         bool vertical = ( direction & 8 ) != 0;
-        WelvirioCube box = ((WelvirioDrawable)obj).a030e;
+        WelvirioCube box = ((WelvirioDrawable)obj).bounds;
         double position;
 
         if( vertical )

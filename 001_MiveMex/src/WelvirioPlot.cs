@@ -803,7 +803,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
       return 0;
 
     line_attr = line_obj;
-    double opacity = ((WelvirioDDataPoint)((WelvirioLineAttr)line_attr).a030c).xf_value;
+    double opacity = ((WelvirioDDataPoint)((WelvirioLineAttr)line_attr).visibility_obj).xf_value;
     if ( opacity <= 0 )
       return 0;
 

@@ -1090,7 +1090,7 @@ namespace MiveMex {
 
   internal static void cpStripToSimple (WelvirioObject array) {
    if (array.a025 == 3) {
-    ((WelvirioDrawable)array).a030c = null;
+    ((WelvirioDrawable)array).visibility = null;
     array.a025 = 0;
    }
   }
@@ -1190,7 +1190,7 @@ namespace MiveMex {
 
    if (visibility != 0)
     visibility = 1;
-   point = ((WelvirioDrawable)object_cs).a030c;
+   point = ((WelvirioDrawable)object_cs).visibility;
    value = ((WelvirioDataPoint)point).data_obj;
    val = (int)((WelvirioDDataValue)value).value;
    if (val != 0)
@@ -2743,7 +2743,7 @@ namespace MiveMex {
    if (((WelvirioDDataValue)WelvirioGlobal.LimitZoom).value != 0.0 &&
      object_cs.a002) {
     WelvirioMessage.msDISetup (object_cs);
-    if (WelvirioXDraw.obBoxTooBig (((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).a030e)) {
+    if (WelvirioXDraw.obBoxTooBig (((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).bounds)) {
      WelvirioGlobal.ErrorHandler ("Zoom is too big, cancelling to prevent overflow.",
       WARNING, null);
      ((WelvirioMatrix)zoom_mat).CopyMatrix (save_zoom_mat);
@@ -2822,15 +2822,15 @@ namespace MiveMex {
    int data_type,
    Object value
   ) {
-   WelvirioObject array = ((WelvirioDrawable)object_cs).a030g;
+   WelvirioObject array = ((WelvirioDrawable)object_cs).custom_data;
    if (array == null || (array.a000 != TYPE_DYN_ARRAY &&
      array.a000 != TYPE_LIST)) {
     /* Create a new array and add the old one there if it exists */
     WelvirioObject vector = new WelvirioDynArray (WelvirioContainerType.WELVIRIO_OBJECT, 0, 0);
-    ((WelvirioDrawable)object_cs).a030g = vector;
+    ((WelvirioDrawable)object_cs).custom_data = vector;
     if (array != null) {
      ((WelvirioContainer)vector).Add (array, 0, 0, null, null);
-     if (object_cs.a002 && !((WelvirioDrawable)object_cs).a030l)
+     if (object_cs.a002 && !((WelvirioDrawable)object_cs).no_custom_data_setup)
       WelvirioHUtil.obPartialSetup (array, object_cs);
     }
     array = vector;
@@ -2856,7 +2856,7 @@ namespace MiveMex {
     ((WelvirioDataPoint)data_obj).data_obj.a000a = data_name;
    }
    ((WelvirioContainer)array).Add (data_obj, 0, 0, null, null);
-   if (object_cs.a002 && !((WelvirioDrawable)object_cs).a030l)
+   if (object_cs.a002 && !((WelvirioDrawable)object_cs).no_custom_data_setup)
     WelvirioHUtil.obPartialSetup (data_obj, object_cs);
    return data_obj;
   }

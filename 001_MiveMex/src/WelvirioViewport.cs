@@ -684,8 +684,8 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     drawn_obj.obSendMessage( msg );
 
-    if( a030h != null ) WelvirioObject.obTraverseArray( msg, a030h );
-    if( a030g != null && ! a030l ) WelvirioObject.obTraverseArray( msg, a030g );
+    if( aliases != null ) WelvirioObject.obTraverseArray( msg, aliases );
+    if( custom_data != null && ! no_custom_data_setup ) WelvirioObject.obTraverseArray( msg, custom_data );
 
     // viewport action
     if( handler != null )
@@ -747,7 +747,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         WelvirioUtil.cpDeleteObject( root, pan_x_obj );
         ( (WelvirioContainer) root ).Add( pan_x_obj, 0, 0, null, null );
 
-        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) pan_x_obj ).a030c ).dpSetValueIf( 1.0 );
+        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) pan_x_obj ).visibility ).dpSetValueIf( 1.0 );
       }
     }
     else if( pan_x_obj != null )
@@ -761,7 +761,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       }
       else
       {
-        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) pan_x_obj ).a030c ).dpSetValueIf( 0.0 );
+        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) pan_x_obj ).visibility ).dpSetValueIf( 0.0 );
       }
     }
 
@@ -783,7 +783,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         WelvirioUtil.cpDeleteObject( root, pan_y_obj );
         ( (WelvirioContainer) root ).Add( pan_y_obj, 0, 0, null, null );
 
-        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) pan_y_obj ).a030c ).dpSetValueIf( 1.0 );
+        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) pan_y_obj ).visibility ).dpSetValueIf( 1.0 );
       }
     }
     else if( pan_y_obj != null )
@@ -797,7 +797,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       }
       else
       {
-        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) pan_y_obj ).a030c ).dpSetValueIf( 0.0 );
+        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) pan_y_obj ).visibility ).dpSetValueIf( 0.0 );
       }
     }
 
@@ -817,7 +817,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         WelvirioUtil.cpDeleteObject( root, patch );
         ( (WelvirioContainer) root ).Add( patch, 0, 0, null, null );
 
-        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) patch ).a030c ).dpSetValueIf( 1.0 );
+        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) patch ).visibility ).dpSetValueIf( 1.0 );
       }
     }
     else if( patch != null )
@@ -830,7 +830,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       }
       else
       {
-        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) patch ).a030c ).dpSetValueIf( 0.0 );
+        something_changed |= ( (WelvirioDataPoint) ( (WelvirioDrawable) patch ).visibility ).dpSetValueIf( 0.0 );
       }
     }
 
@@ -1106,7 +1106,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     drawn_obj.obSendMessage( msg );
     ( (WelvirioDISetupMessage) msg ).display_update = static_draw;
 
-    if( a030g != null && ! a030l ) WelvirioObject.obTraverseArray( msg, a030g );
+    if( custom_data != null && ! no_custom_data_setup ) WelvirioObject.obTraverseArray( msg, custom_data );
 
     if( handler != null )
       handler.obSendMessage( msg );
@@ -1173,12 +1173,12 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       bool old_vis = a021;
       was_visible = old_vis && ( (WelvirioScreen) screen ).visible;
 
-      if( ! a030c.a005 )
-        WelvirioMessage.msDISetup( a030c );
+      if( ! visibility.a005 )
+        WelvirioMessage.msDISetup( visibility );
 
       bool new_vis;
 
-      double new_vis_attr = ( (WelvirioDDataPoint) ( a030c ) ).xf_value;
+      double new_vis_attr = ( (WelvirioDDataPoint) ( visibility ) ).xf_value;
 
       // The object is visible when its visibility value is negative or above 0.499999, so 0.5
       // counts as visible and 0.3 does not.
@@ -2013,9 +2013,9 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       case 176:
       case 177:
       case 178:
-        return a030i == null ? null : ( (WelvirioInterface) a030i ).GetSpecAttribute( attr_type );
+        return rendering_attr == null ? null : ( (WelvirioInterface) rendering_attr ).GetSpecAttribute( attr_type );
       case 184:
-        return a030i;
+        return rendering_attr;
       default:
         WelvirioGlobal.ErrorHandler( "Invalid default case.", WelvirioGlobal.WELVIRIO_ERROR, null );
         return null;
@@ -2173,9 +2173,9 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         case 176:
         case 177:
         case 178:
-          return a030i == null ? true : ( (WelvirioInterface) a030i ).SetSpecAttribute( attr_type, attr );
+          return rendering_attr == null ? true : ( (WelvirioInterface) rendering_attr ).SetSpecAttribute( attr_type, attr );
         case 184:
-          a030i = (WelvirioObject) attr;
+          rendering_attr = (WelvirioObject) attr;
           return true;
         default:
           WelvirioGlobal.ErrorHandler( "Invalid default case.", WelvirioGlobal.WELVIRIO_ERROR, null );

@@ -52,7 +52,7 @@ int		resolution;
 
 // Only the low byte of the gradient type selects the style: 2-5 linear, 6, 7, 12 and 13 radial,
 // 8-11 square or rectangular radial; 0 and 1 are solid. Higher bits are ignored here.
-grad_type = (int)((WelvirioDDataPoint)((WelvirioRenderingAttr)(attr = ((WelvirioDrawable)object_cs).a030i)).grad_type_obj).xf_value;
+grad_type = (int)((WelvirioDDataPoint)((WelvirioRenderingAttr)(attr = ((WelvirioDrawable)object_cs).rendering_attr)).grad_type_obj).xf_value;
 grad_type &= 255;
 
 // Object kind codes used here: 8 polygon, 14 marker, 15 text, 13 viewport. Only the viewport takes
@@ -61,15 +61,15 @@ switch( object_cs.a000 )
 {
   case 8:
     fill_color = ((WelvirioGDataPoint)((WelvirioPolygon)object_cs).fill_color).xf_value;
-    box = ((WelvirioDrawable)object_cs).a030e; break;
+    box = ((WelvirioDrawable)object_cs).bounds; break;
 
   case 14:
     fill_color = ((WelvirioGDataPoint)((WelvirioMarker)object_cs).fill_color_obj).xf_value;
-    box = ((WelvirioDrawable)object_cs).a030e; break;
+    box = ((WelvirioDrawable)object_cs).bounds; break;
 
   case 15:
     fill_color = ((WelvirioGDataPoint)((WelvirioText)object_cs).color_obj).xf_value;
-    box = ((WelvirioDrawable)object_cs).a030e; break;
+    box = ((WelvirioDrawable)object_cs).bounds; break;
 
   case 13:
     fill_color = ((WelvirioGDataPoint)((WelvirioViewport)object_cs).fill_color_obj).xf_value;
@@ -1266,7 +1266,7 @@ internal static void SetClipToObject( WelvirioObject scr, WelvirioObject object_
 WelvirioObject	attr, m;
 WelvirioCube		box;
 
-attr = ((WelvirioDrawable)object_cs).a030i;
+attr = ((WelvirioDrawable)object_cs).rendering_attr;
 double fill_amount;
 
 fill_amount = ((WelvirioDDataPoint)((WelvirioRenderingAttr)attr).fill_amount_obj).xf_value;
@@ -1276,7 +1276,7 @@ double direction;
 
     fill_amount = fill_amount < 0.0 ? 0.0 : fill_amount;
 
-    box = ((WelvirioDrawable)object_cs).a030e;
+    box = ((WelvirioDrawable)object_cs).bounds;
     direction = ((WelvirioDDataPoint)((WelvirioRenderingAttr)attr).fill_direction_obj).xf_value;
 
     m = ((WelvirioDataPoint)((WelvirioXform)WelvirioGlobal.grad_xform).obj1).data_obj;
@@ -1290,7 +1290,7 @@ double direction;
 
     WelvirioUtil.SetupObject( WelvirioGlobal.grad_xform );
 
-    GOobGetXformedBox( object_cs, ((WelvirioDrawable)object_cs).a030e, ((WelvirioXform)WelvirioGlobal.grad_xform).matrix,  box1 );
+    GOobGetXformedBox( object_cs, ((WelvirioDrawable)object_cs).bounds, ((WelvirioXform)WelvirioGlobal.grad_xform).matrix,  box1 );
     // The clip keeps only the first fill_amount fraction of the rotated width. Example: width 100
     // and amount 0.3 keep 30 units. It is then grown by 1 unit on three sides to cover edge
     // pixels.

@@ -994,7 +994,7 @@ internal class WelvirioXScreen
 	    height = ((WelvirioScreen)scr).height;
 
 	    scGetWidgetGeometry(scr);
-	    box = ((WelvirioDrawable)scr).a030e;
+	    box = ((WelvirioDrawable)scr).bounds;
 	    box.p1.x = 0;
 	    box.p1.y = 0;
 	    box.p1.z = 0;
@@ -1700,7 +1700,7 @@ internal class WelvirioXScreen
 		((WelvirioLight)light_obj).ambient_coeff;
 
 	if (dim_obj != null)
-	    dim = ((WelvirioDrawable)dim_obj).a030k;
+	    dim = ((WelvirioDrawable)dim_obj).visibility_factor;
 	else
 	    dim = 1;
 
@@ -2314,7 +2314,7 @@ internal class WelvirioXScreen
 	}
 	else
 	{
-	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).a030e;
+	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).bounds;
 	    
 	    if (pan_x)
 	    {
@@ -2749,7 +2749,7 @@ internal class WelvirioXScreen
 	    return true;
 	}
 	case 'U':
-	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).a030e;
+	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).bounds;
 	    n_ops = WelvirioXformType.TRANSLATE_Y_XF;
 	    // Scrolls so the box edge lands on the screen edge: a box top at y = -40 gives a
 	    // translation of +40.
@@ -2758,21 +2758,21 @@ internal class WelvirioXScreen
 	    xaction = "Up";
 	    break;
 	case 'D':
-	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).a030e;
+	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).bounds;
 	    n_ops = WelvirioXformType.TRANSLATE_Y_XF;
 	    xf_value = -(box.p2.y - scr_height);
 	    action = "Pan";
 	    xaction = "Down";
 	    break;
 	case 'L':
-	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).a030e;
+	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).bounds;
 	    n_ops = WelvirioXformType.TRANSLATE_X_XF;
 	    xf_value = -(box.p1.x - 0);
 	    xaction = "Left";
 	    action = "Pan";
 	    break;
 	case 'R':
-	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).a030e;
+	    box = ((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).bounds;
 	    n_ops = WelvirioXformType.TRANSLATE_X_XF;
 	    xf_value = -(box.p2.x - scr_width);
 	    xaction = "Right";
@@ -2802,7 +2802,7 @@ internal class WelvirioXScreen
 	    if (fit_area == null)
 		fit_area = ((WelvirioViewport)object_cs).drawn_obj;
 
-	    box = ((WelvirioDrawable)fit_area).a030e;
+	    box = ((WelvirioDrawable)fit_area).bounds;
 	    
 	    // Centers the fit area and scales it uniformly by the smaller factor. A 200x100 box on an
 	    // 800x600 screen gives factors 4 and 6, so the scale is 4 and the whole box stays visible.

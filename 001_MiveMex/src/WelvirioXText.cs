@@ -377,17 +377,17 @@ namespace MiveMex
       }
       else
       {
-	shadow = ((WelvirioDrawable) object_cs).a030i;
+	shadow = ((WelvirioDrawable) object_cs).rendering_attr;
 	color_obj = ((WelvirioRenderingAttr) shadow).shadow_color_obj;
 	shadow_x_offset = (int) ((WelvirioGDataPoint) ((WelvirioRenderingAttr) shadow).shadow_offset_obj).xf_value.x;
 	shadow_y_offset = -(int) ((WelvirioGDataPoint) ((WelvirioRenderingAttr) shadow).shadow_offset_obj).xf_value.y;
       }
 
       // fill control
-      double fill_fc = (((WelvirioDrawable) object_cs).a030i != null)
-	? ((WelvirioDDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).fill_amount_obj).xf_value
+      double fill_fc = (((WelvirioDrawable) object_cs).rendering_attr != null)
+	? ((WelvirioDDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).fill_amount_obj).xf_value
 	: 1;
-      int grad_type_value = (((WelvirioDrawable) object_cs).a030i != null) ? (int) ((WelvirioDDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).grad_type_obj).xf_value : 0;
+      int grad_type_value = (((WelvirioDrawable) object_cs).rendering_attr != null) ? (int) ((WelvirioDDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).grad_type_obj).xf_value : 0;
 
       // A gradient is used on the main pass when a gradient type is set, or on any pass when the
       // fill amount is below 1. The shadow pass of a partly filled text then returns early below.
@@ -431,7 +431,7 @@ namespace MiveMex
 	if (use_native_gradient)
         {
 	  // Check if gradient is fully filled in a bounding rect.
-	  shadow = ((WelvirioDrawable) object_cs).a030i;
+	  shadow = ((WelvirioDrawable) object_cs).rendering_attr;
 
 	  WelvirioPoint gradient_center = ((WelvirioGDataPoint) ((WelvirioRenderingAttr) shadow).grad_center_obj).xf_value;
 	  double grad_rad = ((WelvirioDDataPoint) ((WelvirioRenderingAttr) shadow).grad_length_obj).xf_value / 2;
@@ -521,29 +521,29 @@ namespace MiveMex
       }
 
       extent_cube = (WelvirioCube) WelvirioUtil.GetCacheObject (WelvirioCacheObjectType.CUBE);
-      extent_cube.CopyFrom (((WelvirioDrawable) object_cs).a030e);
+      extent_cube.CopyFrom (((WelvirioDrawable) object_cs).bounds);
 
-      shadow_offset = (((WelvirioDrawable) object_cs).a030i != null)
+      shadow_offset = (((WelvirioDrawable) object_cs).rendering_attr != null)
 	? (int)
-	(((((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.x
+	(((((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.x
 	   >= 0) ?
-	  ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.x
-	  : - ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.x)
+	  ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.x
+	  : - ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.x)
 	 >
-	 (((((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.y
+	 (((((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.y
 	    >= 0) ?
-	   ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.y
-	   : -((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.y))
+	   ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.y
+	   : -((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.y))
 	  ?
-	  (((((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.x
+	  (((((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.x
 	     >= 0) ?
-	    ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.x
-	    : -((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.x))
+	    ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.x
+	    : -((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.x))
 	   :
-	   (((((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.y
+	   (((((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.y
 	     >= 0) ?
-	    ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.y
-	    : -((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).a030i).shadow_offset_obj).xf_value.y)
+	    ((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.y
+	    : -((WelvirioGDataPoint) ((WelvirioRenderingAttr) ((WelvirioDrawable) object_cs).rendering_attr).shadow_offset_obj).xf_value.y)
 	  )
 	 ) : 0;
 
@@ -1246,7 +1246,7 @@ namespace MiveMex
       WelvirioObject shadow;
       WelvirioObject full_color, edge_color;
 
-      WelvirioCube extent_cube = ((WelvirioDrawable) object_cs).a030e;
+      WelvirioCube extent_cube = ((WelvirioDrawable) object_cs).bounds;
 
       int line_width = 1;
       // Bit 0 of fill_type is the edge flag and bit 1 is the fill flag. Half the edge width,
@@ -1267,7 +1267,7 @@ namespace MiveMex
 
       int add = - line_width;
 
-      if ((shadow = ((WelvirioDrawable) object_cs).a030i) != null)
+      if ((shadow = ((WelvirioDrawable) object_cs).rendering_attr) != null)
 	add -= (int) (((((WelvirioGDataPoint) ((WelvirioRenderingAttr) shadow).shadow_offset_obj).xf_value.x
 		       >= 0) ?
 		      ((WelvirioGDataPoint) ((WelvirioRenderingAttr) shadow).shadow_offset_obj).xf_value.x
@@ -1493,7 +1493,7 @@ namespace MiveMex
 
       scr = ((WelvirioViewport) ((WelvirioViewported) object_cs).viewport).screen;
 
-      box = ((WelvirioDrawable) object_cs).a030e;
+      box = ((WelvirioDrawable) object_cs).bounds;
 
       point1 = (WelvirioPoint) WelvirioUtil.GetCacheObject (WelvirioCacheObjectType.POINT3D);
       point1.z = 0;
@@ -1583,7 +1583,7 @@ namespace MiveMex
       WelvirioCube box;
       WelvirioObject real_font, text_obj, text_start_obj, cursor_pos_obj;
 
-      box = ((WelvirioDrawable) object_cs).a030e;
+      box = ((WelvirioDrawable) object_cs).bounds;
       real_font = ((WelvirioText) object_cs).used_font;
 
       if (real_font == null)

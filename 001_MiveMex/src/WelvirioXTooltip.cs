@@ -283,10 +283,10 @@ if ((mask & 2) != 0)
                                 // The special tooltip is only built while the cursor lies inside
                                 // the object's bounding box; outside it the label stays null and
                                 // nothing pops up.
-                                if (pp.x >= ((WelvirioDrawable) sel_obj).a030e.p1.x && 
-                                    pp.x <= ((WelvirioDrawable) sel_obj).a030e.p2.x &&
-                                    pp.y >= ((WelvirioDrawable) sel_obj).a030e.p1.y && 
-                                        pp.y <= ((WelvirioDrawable) sel_obj).a030e.p2.y)
+                                if (pp.x >= ((WelvirioDrawable) sel_obj).bounds.p1.x && 
+                                    pp.x <= ((WelvirioDrawable) sel_obj).bounds.p2.x &&
+                                    pp.y >= ((WelvirioDrawable) sel_obj).bounds.p1.y && 
+                                        pp.y <= ((WelvirioDrawable) sel_obj).bounds.p2.y)
                                     {
                                     if (chart_type == 38)
                                         {

@@ -98,8 +98,8 @@ namespace MiveMex
 	  WelvirioGlobal.ErrorHandler("Invalid default case.", 0, null);
 	  break;
 	  }
-	  box1 = ((WelvirioDrawable)(object1)).a030e;
-	  box2 = ((WelvirioDrawable)(object2)).a030e;
+	  box1 = ((WelvirioDrawable)(object1)).bounds;
+	  box2 = ((WelvirioDrawable)(object2)).bounds;
 	  // No overlap of the XY bounding boxes means neither polygon can hide the other.
 	  if(!(box1.p1.x <= box2.p2.x) || 
 	       !(box1.p2.x >= box2.p1.x) || 
@@ -407,7 +407,7 @@ namespace MiveMex
 	  WelvirioGlobal.ErrorHandler("Invalid default case.", 0, null);
 	  break;
 	  }
-	  box = ((WelvirioDrawable)(polygon)).a030e;
+	  box = ((WelvirioDrawable)(polygon)).bounds;
 	  if(!(point.x >= box.p1.x) || 
 		 !(point.x <= box.p2.x) || 
 		 !(point.y >= box.p1.y) || 
@@ -701,12 +701,12 @@ namespace MiveMex
 		// 2 to 6 gives 4.
 		WelvirioPoint p3 = new WelvirioPoint();
 		int answer;
-		p3.x = (((WelvirioDrawable)(object2)).a030e.p1.x +
-		   ((WelvirioDrawable)(object2)).a030e.p2.x)/2;
-		p3.y = (((WelvirioDrawable)(object2)).a030e.p1.y +
-		   ((WelvirioDrawable)(object2)).a030e.p2.y)/2;
-		p3.z = (((WelvirioDrawable)(object2)).a030e.p1.z +
-		   ((WelvirioDrawable)(object2)).a030e.p2.z)/2;
+		p3.x = (((WelvirioDrawable)(object2)).bounds.p1.x +
+		   ((WelvirioDrawable)(object2)).bounds.p2.x)/2;
+		p3.y = (((WelvirioDrawable)(object2)).bounds.p1.y +
+		   ((WelvirioDrawable)(object2)).bounds.p2.y)/2;
+		p3.z = (((WelvirioDrawable)(object2)).bounds.p1.z +
+		   ((WelvirioDrawable)(object2)).bounds.p2.z)/2;
 		answer = -PointInFrontOfPolygonSymm(p3, object1);
 		if(p3 != null)
 		{WelvirioUtil.FreeCacheObject(p3, 3);p3 = null;}
@@ -800,8 +800,8 @@ namespace MiveMex
 	  WelvirioGlobal.ErrorHandler("Invalid default case.", 0, null);
 	  break;
 	  }
-	  box1 = ((WelvirioDrawable)(object_cs)).a030e;
-	  box2 = ((WelvirioDrawable)(container)).a030e;
+	  box1 = ((WelvirioDrawable)(object_cs)).bounds;
+	  box2 = ((WelvirioDrawable)(container)).bounds;
 	  if(!(box1.p1.x <= box2.p2.x) || 
 	       !(box1.p2.x >= box2.p1.x) || 
 	       !(box1.p1.y <= box2.p2.y) || 
@@ -839,8 +839,8 @@ namespace MiveMex
  object1, 
 	WelvirioObject object2)
 	{
-	  WelvirioCube box1 = ((WelvirioDrawable)(object1)).a030e;
-	  WelvirioCube box2 = ((WelvirioDrawable)(object2)).a030e;
+	  WelvirioCube box1 = ((WelvirioDrawable)(object1)).bounds;
+	  WelvirioCube box2 = ((WelvirioDrawable)(object2)).bounds;
 	  if(!(box1.p1.x <= box2.p2.x) || 
 	       !(box1.p2.x >= box2.p1.x) || 
 	       !(box1.p1.y <= box2.p2.y) || 

@@ -264,7 +264,7 @@ namespace MiveMex
                         if (tag_obj != null)
                             tag_obj.obSendMessage(msg);
 
-                        WelvirioObject xform_obj_local = a040;
+                        WelvirioObject xform_obj_local = xform;
                         // With no transform, the display value is the data object's transformed
                         // value; a geometric point copies x, y and z into its own WelvirioPoint.
                         if (xform_obj_local == null)

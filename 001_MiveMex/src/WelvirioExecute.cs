@@ -989,7 +989,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 		  if ( screen_cs != null )
 		    {
                       ((WelvirioScreen) screen_cs ).scXfSetup();
-                      WelvirioMessage.msChange( ((WelvirioScreen) screen_cs).a030b );
+                      WelvirioMessage.msChange( ((WelvirioScreen) screen_cs).screen_xform );
 		    }
 		}
 	      break;

@@ -26,6 +26,5 @@ internal const int WELVIRIO_UPDATE_VPS_ALL = 0, WELVIRIO_UPDATE_VPS_CHANGE = 1, 
 internal const int WINDOWS = 0, POSTSCRIPT = 2, WELVIRIO_PAPER = 1, WELVIRIO_EPS = 2;
 internal const int RESET_HANDLER = 2, POST_DRAW = 3, RELEASE_HANDLER = 4, PRE_TRAVERSE = 5, RECEIVE_MESSAGE = 6, PROCESS_ACTION = 8,
   TRANSLATE_MESSAGE = 9;
-internal static WelvirioObject a075 { get => point_array; set => point_array = value; }
 }
 }

@@ -42,9 +42,9 @@ namespace MiveMex
                         // An XFORM with two parents is resolved by which one owns it: a screen
                         // whose a030b is this object, or the non-XFORM parent whose a040 vector
                         // holds the other parent at this XFORM's role slot.
-                        if(parent_type == 11 && object_cs == ((WelvirioScreen)parent).a030b) return parent;
-                        else if(parent_type != 6 && sp_type == 6 && scroll_parent == ((WelvirioVector)((WelvirioXformed)parent).a040).array[(int)((WelvirioXform)object_cs).role]) { return parent; }
-                        else if(parent.a000 == 6 && sp_type != 6 && parent == ((WelvirioVector)((WelvirioXformed)scroll_parent).a040).array[(int)((WelvirioXform)object_cs).role]) { return scroll_parent; }
+                        if(parent_type == 11 && object_cs == ((WelvirioScreen)parent).screen_xform) return parent;
+                        else if(parent_type != 6 && sp_type == 6 && scroll_parent == ((WelvirioVector)((WelvirioXformed)parent).xform).array[(int)((WelvirioXform)object_cs).role]) { return parent; }
+                        else if(parent.a000 == 6 && sp_type != 6 && parent == ((WelvirioVector)((WelvirioXformed)scroll_parent).xform).array[(int)((WelvirioXform)object_cs).role]) { return scroll_parent; }
                         else if(parent_type == 6 && sp_type == 6) // Check scrollbar X_FORM: X_FORM 38 has internal X_FORM 39. 
                         {
                             // Between two XFORM parents, the one of type 39 is the inner one, so
@@ -219,7 +219,7 @@ namespace MiveMex
             // viewport, 3 or more means it is dyn-arrayed.
             if(parent.a025 > 0)  // IS_XFORMED
             {
-                ((WelvirioHISetupMessage)setup_message).hi_visual = ((WelvirioXformed)parent).a040;
+                ((WelvirioHISetupMessage)setup_message).hi_visual = ((WelvirioXformed)parent).xform;
                 if(parent.a025 >= 2) // IS_VPORTED
                     ((WelvirioHISetupMessage)setup_message).pi_visual = parent.a000 == 13 ? parent : ((WelvirioViewported)parent).viewport; // 13 = viewport
                 if(parent.a025 >= 3 /* IS_DYNARRAYED */ && parent.a026a == 7 /* VIRTUAL_WORLD */ && parent.a000 != 13)

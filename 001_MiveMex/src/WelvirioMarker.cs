@@ -143,7 +143,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
 
   if(abs_xform != null)
   {
-   WelvirioObject obj = ((WelvirioXformed) abs_xform).a040;
+   WelvirioObject obj = ((WelvirioXformed) abs_xform).xform;
    if(obj.a000 == WelvirioObject.PT)
        obj = (WelvirioObject) (((WelvirioVector) obj).array[1]);
 
@@ -157,11 +157,11 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
      pos = null;
    }
 
-   a040 = vec;
+   xform = vec;
 
    WelvirioObject saved_gprogram = ((WelvirioHISetupMessage) msg).hi_visual;
    ((WelvirioHISetupMessage) msg).hi_visual = null;
-   a040.obSendMessage(msg);
+   xform.obSendMessage(msg);
    ((WelvirioHISetupMessage) msg).hi_visual = vec;
    pdata_obj.obSendMessage(msg);
    ((WelvirioHISetupMessage) msg).hi_visual = saved_gprogram;
@@ -182,8 +182,8 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
 
   if(abs_xform != null)
   {
-   a040.obSendMessage(msg);
-   a040 = null;
+   xform.obSendMessage(msg);
+   xform = null;
   }
 
   return 0;
@@ -254,7 +254,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
   else if(((WelvirioBaseChangeMessage) msg).selected_object == draw_type_obj ||
           ((WelvirioBaseChangeMessage) msg).selected_object == size_obj)
              a009 = true;
-  else if(abs_xform != null && ((WelvirioBaseChangeMessage) msg).selected_object == a040)
+  else if(abs_xform != null && ((WelvirioBaseChangeMessage) msg).selected_object == xform)
    { a009 = true; a010 = true; }
 
   return 0;

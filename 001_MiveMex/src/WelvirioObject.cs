@@ -873,7 +873,7 @@ private int obHISetup( WelvirioMessage msg )
 			switch ( xform.a000 )
 			{
 			// A vector transformation (type 7) is combined per role into a concatenated vector.
-			case 7 :  ((WelvirioXformed)this).a040 = WelvirioVector.vcCreateConcat( xform, concat, a026a, parent ); break;
+			case 7 :  ((WelvirioXformed)this).xform = WelvirioVector.vcCreateConcat( xform, concat, a026a, parent ); break;
 
 			// A single transformation (type 6) replaces only the entry for its own role in a copy
 			// of the inherited vector.
@@ -882,12 +882,12 @@ private int obHISetup( WelvirioMessage msg )
                                                         WelvirioObject ptr6;
                                                         WelvirioInteger val_ob;
 
-                                                        ((WelvirioXformed)this).a040 = WelvirioVector.vcCreateConcat( null, concat, 0, null );
+                                                        ((WelvirioXformed)this).xform = WelvirioVector.vcCreateConcat( null, concat, 0, null );
 
                                                         ptr6 = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, a026a, parent );
 
                                                         val_ob = WelvirioUtil.NewIntegerValue( (int)((WelvirioXform)xform).role );
-                                                        ((WelvirioContainer)((WelvirioXformed)this).a040).Delete( 4, 0, val_ob, true, ptr6, null );
+                                                        ((WelvirioContainer)((WelvirioXformed)this).xform).Delete( 4, 0, val_ob, true, ptr6, null );
                                                         // The cached integer key is handed back after use.
                                                         if( val_ob != null )
                                                         {
@@ -901,13 +901,13 @@ private int obHISetup( WelvirioMessage msg )
 			}
 		    }
 		    else 
-		    	((WelvirioXformed)this).a040 = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, a026a, parent );
+		    	((WelvirioXformed)this).xform = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, a026a, parent );
 
 		    ((WelvirioHISetupMessage)msg).hi_visual = null;
 
-	            ((WelvirioXformed)this).a040.obSendMessage( msg );
+	            ((WelvirioXformed)this).xform.obSendMessage( msg );
 
-		    ((WelvirioHISetupMessage)msg).hi_visual = ((WelvirioXformed)this).a040; //next xform
+		    ((WelvirioHISetupMessage)msg).hi_visual = ((WelvirioXformed)this).xform; //next xform
 		}
 		else if( xform.a000 == 6 )
 		{
@@ -933,10 +933,10 @@ private int obHISetup( WelvirioMessage msg )
 
 				// a026a == 0 shares the parent's concatenation object instead of copying it.
 				if( a026a == 0 )
-					((WelvirioXformed)this).a040 = concat;
+					((WelvirioXformed)this).xform = concat;
 				else
 				{
-					((WelvirioXformed)this).a040 = WelvirioVector.vcCreateConcat( null, concat, a026a, parent );
+					((WelvirioXformed)this).xform = WelvirioVector.vcCreateConcat( null, concat, a026a, parent );
 					need_concat = true;
 				}
 		    }
@@ -948,14 +948,14 @@ private int obHISetup( WelvirioMessage msg )
 			        {
 					case 3 :
 						if( a026a == 0 )
-							((WelvirioXformed)this).a040 = (WelvirioObject)((WelvirioVector)concat).array[(int)((WelvirioDataPoint)this).role];
-						else        { ((WelvirioXformed)this).a040 = CreateScreenConcat( null, concat, ((WelvirioDataPoint)this).role, a026a, parent ); need_concat = true; }
+							((WelvirioXformed)this).xform = (WelvirioObject)((WelvirioVector)concat).array[(int)((WelvirioDataPoint)this).role];
+						else        { ((WelvirioXformed)this).xform = CreateScreenConcat( null, concat, ((WelvirioDataPoint)this).role, a026a, parent ); need_concat = true; }
 						break;
 
 					case 6 :
 						if( a026a == 0 )
-							((WelvirioXformed)this).a040 = concat;
-						else        { ((WelvirioXformed)this).a040 = CreateScreenConcat( null, concat, ((WelvirioXform)concat).role, a026a, parent ); need_concat = true; }
+							((WelvirioXformed)this).xform = concat;
+						else        { ((WelvirioXformed)this).xform = CreateScreenConcat( null, concat, ((WelvirioXform)concat).role, a026a, parent ); need_concat = true; }
 						break;
 
 					default :
@@ -964,7 +964,7 @@ private int obHISetup( WelvirioMessage msg )
 				}
 			}
 			else
-				((WelvirioXformed)this).a040 = null;
+				((WelvirioXformed)this).xform = null;
 		    }
 
 		    // A newly built concatenation has to be set up itself before children use it as
@@ -973,10 +973,10 @@ private int obHISetup( WelvirioMessage msg )
 		    {
 				((WelvirioHISetupMessage)msg).hi_visual = null;
 
-				((WelvirioXformed)this).a040.obSendMessage( msg );
+				((WelvirioXformed)this).xform.obSendMessage( msg );
 		    }
 
-		    ((WelvirioHISetupMessage)msg).hi_visual = ((WelvirioXformed)this).a040; // next xform
+		    ((WelvirioHISetupMessage)msg).hi_visual = ((WelvirioXformed)this).xform; // next xform
 		}
 	}
 //-------------------------End of Xform Propagation--------------------------
@@ -1204,8 +1204,8 @@ private int obDISetup( WelvirioMessage msg )
         {
             // The concatenation is set up before the object because the object's geometry is
             // computed through it.
-            if( ( xform != null || a026a != 0 ) && !((WelvirioXformed)this).a040.a005 )
-                WelvirioMessage.msDISetup( ((WelvirioXformed)this).a040 );
+            if( ( xform != null || a026a != 0 ) && !((WelvirioXformed)this).xform.a005 )
+                WelvirioMessage.msDISetup( ((WelvirioXformed)this).xform );
         }
         else if( xform != null && !xform.a005 )
             WelvirioMessage.msDISetup( xform );
@@ -1855,7 +1855,7 @@ private int obReset( WelvirioMessage msg )
         if( a025 > 0 )
         {
             if( xform != null || a026a != 0 )
-                ((WelvirioXformed)this).a040.obSendMessage( msg );
+                ((WelvirioXformed)this).xform.obSendMessage( msg );
         }
         else if( xform != null )
             xform.obSendMessage( msg );
@@ -1865,7 +1865,7 @@ private int obReset( WelvirioMessage msg )
             // A marker with abs_xform keeps its a040, since that concatenation was not built by
             // hierarchy setup.
             if( a000 != 14 || ((WelvirioMarker)this).abs_xform == null )
-                ((WelvirioXformed)this).a040 = null;
+                ((WelvirioXformed)this).xform = null;
 
             if( a025 >= 3 && ((WelvirioDrawable)this).display_list != null )
             {
@@ -2490,7 +2490,7 @@ private int obChange( WelvirioMessage msg )
     {
         // A change in this object's own concatenation marks its transformation as changed.
         if( !a010 )
-            a010 = changed != null && a030b != null && changed == ((WelvirioXformed)this).a040;
+            a010 = changed != null && a030b != null && changed == ((WelvirioXformed)this).xform;
 
         bool pass_to_object = true;
         // Changes to the object's own transformation, visibility or some attribute types are
@@ -2780,14 +2780,14 @@ private int obCreateCPSelection( WelvirioMessage msg )
 
             // When the point has no concatenation of its own, its value is in the parent's space.
             // It is mapped with the parent concatenation before the test against the rectangle.
-            if( rect != null && ((WelvirioXformed)this).a040 == null )
+            if( rect != null && ((WelvirioXformed)this).xform == null )
             {
                 if( cp_msg.viewport != null )
                     xf_parent = cp_msg.viewport;
                 else
                     xf_parent = obGetConcatXfParent();
 
-                WelvirioObject xform = ((WelvirioXformed)xf_parent).a040;
+                WelvirioObject xform = ((WelvirioXformed)xf_parent).xform;
                 // For a concatenated vector, entry 1 is used.
                 if( xform.a000 == 7 )
                     xform = (WelvirioObject)((WelvirioVector)xform).array[1];
@@ -2812,7 +2812,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
                     // concatenation. A point that is not set up shares its transformation instead.
                     if( a002 )
                     {
-                        if( ((WelvirioXformed)this).a040 == null )
+                        if( ((WelvirioXformed)this).xform == null )
                         {
                             if( cp_msg.viewport != null )
                                 xf_parent = cp_msg.viewport;
@@ -2929,7 +2929,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
 private WelvirioObject obGetConcatXfParent()
 {
     WelvirioObject obj = this;
-    while( obj != null && ( obj.a025 <= 0 || ((WelvirioXformed)obj).a040 == null ) )
+    while( obj != null && ( obj.a025 <= 0 || ((WelvirioXformed)obj).xform == null ) )
         obj = WelvirioHUtil.obGetParent( obj );
 
     if( obj != null )

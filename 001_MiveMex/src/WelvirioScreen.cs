@@ -13,8 +13,6 @@ namespace MiveMex
   public class WelvirioScreen: WelvirioDrawable, WelvirioInterface
   {
     internal WelvirioObject screen_xform;    /* xform */
-    // Callers that hold a screen read its transform as a030b.
-    internal new WelvirioObject a030b { get => screen_xform; set => screen_xform = value; }
     internal WelvirioObject parent_screen;    /* parent screen object  */
     internal WelvirioObject connection;
 
@@ -94,7 +92,6 @@ namespace MiveMex
   /***** State *****/
   internal WelvirioObject ps_draw;   /* PS draw structure pointer */
   internal WelvirioObject ps_output { get => ps_draw; set => ps_draw = value; }
-  internal WelvirioObject a035 { get => ps_draw; set => ps_draw = value; }
   internal int stream_type;
 
 

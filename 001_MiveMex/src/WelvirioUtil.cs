@@ -116,7 +116,7 @@ namespace MiveMex {
      array = WelvirioGlobal.cube_array;
      break;
     case CACHE_POINT:
-     array = WelvirioGlobal.a075;
+     array = WelvirioGlobal.point_array;
      break;
     case CACHE_DOUBLE:
      array = WelvirioGlobal.double_array;
@@ -266,7 +266,7 @@ namespace MiveMex {
      break;
     case CACHE_POINT:
      ((WelvirioPoint)object_cs).init ();
-     array = WelvirioGlobal.a075;
+     array = WelvirioGlobal.point_array;
      break;
     case CACHE_DOUBLE:
      ((WelvirioDouble)object_cs).dvalue = 0.0;
@@ -1024,7 +1024,7 @@ namespace MiveMex {
    object_cs1 = (WelvirioObject)((WelvirioDynArray)array).array [++((WelvirioDynArray)array).current_index];
    object_cs2 = (WelvirioObject)((WelvirioDynArray)array).array [++((WelvirioDynArray)array).current_index];
    object_cs3 = (WelvirioObject)((WelvirioDynArray)array).array [++((WelvirioDynArray)array).current_index];
-   top_xform = ((WelvirioXform) ((WelvirioXformed)object_cs1).a040).obj1;
+   top_xform = ((WelvirioXform) ((WelvirioXformed)object_cs1).xform).obj1;
    top_xform = ((WelvirioXform)top_xform).matrix;
    ((WelvirioMatrix)top_xform).mtTransformGPoint (((WelvirioGDataValue) ((WelvirioDataPoint)object_cs1).data_obj).xf_value, point1);
    ((WelvirioMatrix)top_xform).mtTransformGPoint (((WelvirioGDataValue) ((WelvirioDataPoint)object_cs2).data_obj).xf_value, point2);
@@ -1136,7 +1136,7 @@ namespace MiveMex {
    WelvirioObject drawing_vp
   ) {
    WelvirioObject xform;
-   xform = ((WelvirioXformed)((WelvirioViewport)drawing_vp).drawn_obj).a040;
+   xform = ((WelvirioXformed)((WelvirioViewport)drawing_vp).drawn_obj).xform;
    xform = (WelvirioObject)((WelvirioVector)xform).array [1];
    xform = ((WelvirioXform)xform).matrix;
    return xform;
@@ -1373,7 +1373,7 @@ namespace MiveMex {
    }
 
    if (got_parent_drawn_obj_xform) {
-    xform = ((WelvirioXformed)clip_parent).a040;
+    xform = ((WelvirioXformed)clip_parent).xform;
     xform = (WelvirioObject)((WelvirioVector)xform).array [1];
     if (!use_gis_xform)
      xform = ((WelvirioXform)xform).matrix;
@@ -1421,7 +1421,7 @@ namespace MiveMex {
 
    switch (object_cs.a000) {
     case TYPE_POINT:
-     xform = ((WelvirioXformed)object_cs).a040;
+     xform = ((WelvirioXformed)object_cs).xform;
      if (xform != null)
       return ((WelvirioXform)xform).matrix;
 
@@ -1430,7 +1430,7 @@ namespace MiveMex {
      return CreateObjectDrawingMatrix (viewport, null, null,
       2, false);
     case TYPE_DATA:
-     xform = ((WelvirioXformed)parent).a040;
+     xform = ((WelvirioXformed)parent).xform;
      if (xform != null)
       xform = ((WelvirioXform)xform).matrix;
      else {
@@ -1445,7 +1445,7 @@ namespace MiveMex {
      else
       return xform;
     default:
-     obj1 = ((WelvirioXformed)object_cs).a040;
+     obj1 = ((WelvirioXformed)object_cs).xform;
      obj1 = (WelvirioObject)((WelvirioVector)obj1).array [1];
      if (obj1 == null) {
       WelvirioGlobal.ErrorHandler ("Null concat, using UNIT_XF",
@@ -1589,7 +1589,7 @@ namespace MiveMex {
 
   internal static WelvirioObject GetScreenMatrix (WelvirioObject viewport) {
    WelvirioObject xform = ((WelvirioViewport)viewport).screen;
-   xform = ((WelvirioScreen)xform).a030b;
+   xform = ((WelvirioScreen)xform).screen_xform;
    return ((WelvirioXform)xform).matrix;
   }
 
@@ -2146,7 +2146,7 @@ namespace MiveMex {
    if (no_concat) {
     if (object_cs.a000 == TYPE_XFORM ||
      (parent.a000 == TYPE_POINT &&
-      ((WelvirioXformed)parent).a040 == null)) {
+      ((WelvirioXformed)parent).xform == null)) {
      drawing_matrix_allocated = false;
      drawing_matrix = CreateObjectDrawingMatrix (null, concat_parent,
       null, 4, true);
@@ -2247,7 +2247,7 @@ namespace MiveMex {
    WelvirioObject data_xform, data_obj, xform_tmp;
    WelvirioObject offset_xform = null, n1_point = null, n2_point = null, n3_point = null;
    WelvirioPoint offset_dp_orig = null;
-   if (((WelvirioXformed)point_dp).a040 == null &&
+   if (((WelvirioXformed)point_dp).xform == null &&
      !is_xform_obj) {
     return false;
    }
@@ -2318,7 +2318,7 @@ namespace MiveMex {
    bool concat_setup_ok = SetupObject (xform_tmp);
    switch (xform_tmp.a000) {
     case TYPE_MATRIX:
-     if (((WelvirioXformed)point_dp).a040 != null)
+     if (((WelvirioXformed)point_dp).xform != null)
       ((WelvirioMatrix)xform_tmp).mtTransformGPoint (
        ((WelvirioGDataPoint)point_dp).xf_value, ((WelvirioGDataValue)data_obj).value);
      else {
@@ -2333,7 +2333,7 @@ namespace MiveMex {
       case 39:
       {
        WelvirioPoint point = (WelvirioPoint)GetCacheObject (CACHE_POINT);
-       if (((WelvirioXformed)point_dp).a040 != null) {
+       if (((WelvirioXformed)point_dp).xform != null) {
         ((WelvirioMatrix) ((WelvirioXform)xform).matrix).mtTransformGPoint (
          ((WelvirioGDataPoint)point_dp).xf_value, point);
         ((WelvirioGDataPoint)point_dp).xf_value.CopyFrom (point);

@@ -660,12 +660,12 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     screen.obSendMessage( msg );
 
     // Concatenate xfs
-    concat_xf0 = WelvirioVector.vcCreateConcat( null, a040, 0, null );
+    concat_xf0 = WelvirioVector.vcCreateConcat( null, xform, 0, null );
 
     // Element 1 of the concatenated transform is replaced by the screen's transform. The temporary
     // integer index comes from the cache and is returned to it right away.
     WelvirioInteger xf_int = WelvirioUtil.NewIntegerValue( 1 );
-    ( (WelvirioContainer) concat_xf0 ).Delete( 4, 0, xf_int, true, ( (WelvirioScreen) screen ).a030b, null );
+    ( (WelvirioContainer) concat_xf0 ).Delete( 4, 0, xf_int, true, ( (WelvirioScreen) screen ).screen_xform, null );
     if( xf_int != null )
     {
       WelvirioUtil.FreeCacheObject( xf_int, 5 );
@@ -1869,7 +1869,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     {
       // A point with no a040 belongs to the drawing area viewport. Otherwise parents are searched
       // for the first object with a025 of 2 or more, and the search stops at type 2.
-      if( ( (WelvirioXformed) object_cs ).a040 == null )
+      if( ( (WelvirioXformed) object_cs ).xform == null )
         viewport = WelvirioGlobal.drawing_area_vp;
       else
       {

@@ -534,7 +534,7 @@ WelvirioObject	matrix;
     // top.
     if( grad_type == 12 || grad_type == 13 )
     {
-	if( (matrix = ((WelvirioXformed)object_cs).a040) != null )
+	if( (matrix = ((WelvirioXformed)object_cs).xform) != null )
 	{
 	    // When the object has a vector of transforms, the second element is the one used.
 	    if( matrix.a000 == 7 )
@@ -1071,7 +1071,7 @@ internal static void InitClip( WelvirioObject scr, WelvirioObject object_cs, boo
 switch( ((WelvirioScreen)scr).stream_type )
 {
 case 2: 
-    WelvirioPostScript.PSSave( ((WelvirioScreen)scr).a035 );
+    WelvirioPostScript.PSSave( ((WelvirioScreen)scr).ps_draw );
     break;
 
 case 0:
@@ -1319,9 +1319,9 @@ double direction;
 
     case 2:
 	if( object_cs.a000 == 15 )
-	    WelvirioPostScript.PSSetClipToObject( ((WelvirioScreen)scr).a035, object_cs );
+	    WelvirioPostScript.PSSetClipToObject( ((WelvirioScreen)scr).ps_draw, object_cs );
 
-	WelvirioPostScript.PSDrawFillPolygon( ((WelvirioScreen)scr).a035,
+	WelvirioPostScript.PSDrawFillPolygon( ((WelvirioScreen)scr).ps_draw,
 					 WelvirioGlobal.FillPtArrayX, null, 4, 3 );
 	break;
 
@@ -1334,7 +1334,7 @@ double direction;
 switch( ((WelvirioScreen)scr).stream_type )
 {
 case 2: 
-    WelvirioPostScript.PSSetClipToObject( ((WelvirioScreen)scr).a035, object_cs );
+    WelvirioPostScript.PSSetClipToObject( ((WelvirioScreen)scr).ps_draw, object_cs );
     break;
 
 case 0:
@@ -1356,7 +1356,7 @@ switch( ((WelvirioScreen)scr).stream_type )
 {
 case 2:
     // PostScript restores the state saved by InitClip.
-    WelvirioPostScript.PSRestore( ((WelvirioScreen)scr).a035 );
+    WelvirioPostScript.PSRestore( ((WelvirioScreen)scr).ps_draw );
     break;
 
 case 0:

@@ -651,7 +651,7 @@ internal class WelvirioXScreen
 		{
 		    ((WelvirioScreen)scr).got_first_resize = true;
 		    ((WelvirioScreen)scr).scXfSetup();
-		    ((WelvirioScreen)scr).a030b.obChangeLocalVP(viewport);
+		    ((WelvirioScreen)scr).screen_xform.obChangeLocalVP(viewport);
 		}
 	    }
 	    ((WelvirioScreen)scr).visible = true;
@@ -1066,7 +1066,7 @@ internal class WelvirioXScreen
     internal static void scResizeScreen(WelvirioObject scr, WelvirioObject viewport)
     {
 	((WelvirioScreen)scr).scXfSetup();
-	((WelvirioScreen)scr).a030b.obChangeLocalVP(viewport);
+	((WelvirioScreen)scr).screen_xform.obChangeLocalVP(viewport);
 	scSetDoubleBuffer(scr);
 	WelvirioXDraw.DestroyRegion(scr);
 	WelvirioXDraw.DestroyRegion(viewport);
@@ -1767,7 +1767,7 @@ internal class WelvirioXScreen
 	    break;
 	}
 	case WelvirioObject.PS_STREAM:
-	    WelvirioPostScript.PSSetColor(screen.a035, color_point);
+	    WelvirioPostScript.PSSetColor(screen.ps_draw, color_point);
 		
 	    break;
 	default:

@@ -1694,7 +1694,7 @@ namespace MiveMex
 	if (ps_name == null || ps_name.Length == 0)
 	  ps_name = ((WelvirioFont) real_font).ps_name;
 
-	WelvirioPostScript.PSSetFont (((WelvirioScreen) scr).a035,
+	WelvirioPostScript.PSSetFont (((WelvirioScreen) scr).ps_draw,
 				 ((WelvirioFont) font).full_name,
 				 ps_name,
 				 ((WelvirioFont) real_font).pixel_size);

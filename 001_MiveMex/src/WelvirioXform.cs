@@ -1382,7 +1382,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    if( ((WelvirioHISetupMessage)msg).pi_visual != null ) {
 		WelvirioObject scale_attr = null;
 		WelvirioObject screen_xform = 
-		    ((WelvirioScreen)((WelvirioViewport)((WelvirioHISetupMessage)msg).pi_visual).screen).a030b;
+		    ((WelvirioScreen)((WelvirioViewport)((WelvirioHISetupMessage)msg).pi_visual).screen).screen_xform;
 
 		switch( this.type ) {
 		case SCREEN_SCALE_X_XF:
@@ -2345,7 +2345,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     internal static void obScreenToWorld( WelvirioObject object_cs,
 					  WelvirioPoint point1, WelvirioPoint point2 )
     {
-        WelvirioObject view_matrix = ( (WelvirioXformed) object_cs ).a040;
+        WelvirioObject view_matrix = ( (WelvirioXformed) object_cs ).xform;
 
 	if( view_matrix != null) {
 	    view_matrix = (WelvirioObject) ((WelvirioVector) view_matrix).array[1];

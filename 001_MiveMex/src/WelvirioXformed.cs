@@ -14,7 +14,6 @@ public abstract class WelvirioXformed: WelvirioObject
     /// </summary>
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     internal WelvirioObject xform;
-    internal WelvirioObject a040 { get => xform; set => xform = value; }
     internal WelvirioObject header_instance { get => xform; set => xform = value; }
 }
 

@@ -57,7 +57,7 @@ namespace MiveMex
 
             // Only type-13 objects are accepted here; a null button returns without reporting,
             // unlike vpSetSensitivity.
-            if (button.a000 != 13)
+            if (button.object_type != 13)
             {
                 WelvirioGlobal.ErrorHandler("Invalid button viewport.", 0, null);
                 return;
@@ -313,7 +313,7 @@ namespace MiveMex
             }
 
             // a000 10 marks a linked list; anything else is read as a dynamic array.
-            int num = (array.a000 == 10) ? ((WelvirioList)array).size : ((WelvirioDynArray)array).size;
+            int num = (array.object_type == 10) ? ((WelvirioList)array).size : ((WelvirioDynArray)array).size;
             if (num == 0)
             {
                 return;
@@ -322,7 +322,7 @@ namespace MiveMex
             // Labels are gathered first and added to the widget only after the loop, so an element
             // skipped with continue leaves a null slot that the second loop drops.
             WelvirioObject arr_vector = new WelvirioVector(WelvirioContainerType.STRING, num);
-            if (array.a000 == 10)
+            if (array.object_type == 10)
             {
                 ((WelvirioList)array).current_index = ((WelvirioList)array).start;
             }
@@ -334,7 +334,7 @@ namespace MiveMex
             for (int i = 0; i < num; i++)
             {
                 Object obj;
-                if (array.a000 != 10)
+                if (array.object_type != 10)
                 {
                     // current_index was reset to -1, so the pre-increment reads slot 0 on the
                     // first pass; the index is left at num - 1 afterwards.
@@ -348,7 +348,7 @@ namespace MiveMex
                 }
 
                 Object elem = obj;
-                int array_type = (array.a000 == 10) ? ((WelvirioList)array).type : ((WelvirioDynArray)array).type;
+                int array_type = (array.object_type == 10) ? ((WelvirioList)array).type : ((WelvirioDynArray)array).type;
                 switch (array_type)
                 {
                     case 1:
@@ -395,14 +395,14 @@ namespace MiveMex
                                 }
 
                             case 2:
-                                label_string = ((WelvirioObject)elem).a000a;
+                                label_string = ((WelvirioObject)elem).name;
                                 break;
 
                             default:
                                 // Only elements whose a000 is neither 2 nor 3 have their data type
                                 // checked; those must have type 1 or they are reported and
                                 // skipped.
-                                if (((WelvirioObject)elem).a000 != 2 && ((WelvirioObject)elem).a000 != 3)
+                                if (((WelvirioObject)elem).object_type != 2 && ((WelvirioObject)elem).object_type != 3)
                                 {
                                     int data_type = (elem is WelvirioDataPoint) ? ((WelvirioDataPoint)elem).type : ((WelvirioDataValue)elem).type;
                                     if (data_type != 1)
@@ -415,7 +415,7 @@ namespace MiveMex
                                 // An element with a000 2 is taken as a string data value itself;
                                 // any other is taken as a data point and its data_obj gives the
                                 // string.
-                                label_string = (((WelvirioObject)elem).a000 == 2) ?
+                                label_string = (((WelvirioObject)elem).object_type == 2) ?
                                     ((WelvirioSDataValue)elem).value :
                                     ((WelvirioSDataValue)((WelvirioDataPoint)elem).data_obj).value;
                                 break;

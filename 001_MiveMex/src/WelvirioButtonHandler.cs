@@ -437,7 +437,7 @@ class WelvirioButtonHandler : WelvirioHandler
       {
         // Only objects of viewport type can carry this handler, and hdata is cast from
         // WelvirioViewport everywhere else.
-        if (viewport.a000 != VIEWPORT_TYPE)
+        if (viewport.object_type != VIEWPORT_TYPE)
         {
           WelvirioGlobal.ErrorHandler("Invalid viewport of the handler.", 0, null);
           return;
@@ -500,20 +500,20 @@ class WelvirioButtonHandler : WelvirioHandler
         if (label_rc == null) // This resource is mandatory
         {
           label_rc = new WelvirioSDataValue((string) null);
-          label_rc.a000a = "LabelString";
+          label_rc.name = "LabelString";
         }
  
         if (in_state_rc == null)
         {
           in_state_rc = new WelvirioDDataValue((WelvirioObject) null);
-          in_state_rc.a000a = "InState";
+          in_state_rc.name = "InState";
         }
         ((WelvirioDDataValue) in_state_rc).value = 0;
 
         if (pressed_rc == null)
         {
           pressed_rc = new WelvirioDDataValue((WelvirioObject) null);
-          pressed_rc.a000a = "PressedState";
+          pressed_rc.name = "PressedState";
         }
         ((WelvirioDDataValue) pressed_rc).value = 0;
 
@@ -543,7 +543,7 @@ class WelvirioButtonHandler : WelvirioHandler
         if (act_on_press_rc == null)
         {
           act_on_press_rc = new WelvirioDDataValue((WelvirioObject) null);
-          act_on_press_rc.a000a = "ActOnPress";
+          act_on_press_rc.name = "ActOnPress";
           if (on_state_rc != null)
             // A toggle button acts on press by default.
             ((WelvirioDDataValue) act_on_press_rc).value = 1;
@@ -554,11 +554,11 @@ class WelvirioButtonHandler : WelvirioHandler
         if (tip_rc == null)
         {
           tip_rc = new WelvirioSDataValue((String) null);
-          tip_rc.a000a = "TooltipString";
+          tip_rc.name = "TooltipString";
         }
 
         WelvirioObject button_type_rc = new WelvirioDDataValue((WelvirioObject) null);
-        button_type_rc.a000a = "ButtonType";
+        button_type_rc.name = "ButtonType";
         ((WelvirioDDataValue) button_type_rc).value = button_type;
 
         WelvirioObject message = WelvirioIHUtil.CreateMessage(viewport);
@@ -566,7 +566,7 @@ class WelvirioButtonHandler : WelvirioHandler
 
         WelvirioResUtil.obSetTypedResourceGen(message, "Format", 1, "Button", false, false);
 
-        WelvirioResUtil.obSetTypedResourceGen(message, "Origin", 1, viewport.a000a, false, false);
+        WelvirioResUtil.obSetTypedResourceGen(message, "Origin", 1, viewport.name, false, false);
 
         WelvirioResUtil.obSetTypedResourceGen(message, "Action", 1, "Activate", false, false);
 

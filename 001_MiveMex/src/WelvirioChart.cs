@@ -21,7 +21,7 @@ internal class WelvirioChart : WelvirioViewport
 
   internal WelvirioChart( WelvirioMessage msg ) : base( msg )
   {
-    a000 = 38;
+    object_type = 38;
   }
 
   /// <summary>The first Y axis, or null when the chart has none.</summary>

@@ -38,7 +38,7 @@ switch ( call_event.type )
 case 1:
  viewport = call_event.welvirio_object;
 
- if ( viewport.a000 != 13 )
+ if ( viewport.object_type != 13 )
  {
   WelvirioGlobal.ErrorHandler ( "Invalid viewport of the handler.",0,
                             null );
@@ -75,11 +75,11 @@ case 1:
   WelvirioMessage.msChange ( timer_state );
 
   timer_start = new WelvirioDDataValue ( null );
-  timer_start.a000a = "TimerStart";
+  timer_start.name = "TimerStart";
   stop_time = new WelvirioDDataValue ( null );
-  stop_time.a000a = "StopTime";
+  stop_time.name = "StopTime";
   last_stop_time = new WelvirioDDataValue ( null );
-  last_stop_time.a000a = "LastStopTime";
+  last_stop_time.name = "LastStopTime";
 
   cur_time = WelvirioCS.CurrentTimeMillis ();
   ((WelvirioDDataValue)timer_start).value = cur_time;
@@ -94,7 +94,7 @@ case 1:
  }
 
  timer_out = new WelvirioVector ( WelvirioContainerType.NATIVE_OBJECT,2 );
- timer_out.a000a = "TimeOut";
+ timer_out.name = "TimeOut";
  // Created with a 10 ms delay, but the first tick replaces it with the value from AddTimeOut.
  timer_object = WelvirioUtilTimer.CreateTimer ( 10,true,this );
  this.timer_object = timer_object;
@@ -106,7 +106,7 @@ case 1:
  WelvirioResUtil.obSetTypedResourceGen ( hname,"Format",1,
   "Clock",false,false );
  WelvirioResUtil.obSetTypedResourceGen ( hname,"Origin",1,
-  viewport.a000a,false,false );
+  viewport.name,false,false );
 
  if ( value_hour != null )
   ((WelvirioContainer)hname).Add ( value_hour,0,0,null,null );

@@ -16,7 +16,7 @@ internal WelvirioObject pastel_level_obj;
 
 public WelvirioColorTable()
 {
-a000 = 22;
+object_type = 22;
 a025 = 0;
 obCreate();
 // Defaults: type 2, pattern factor 1, color (1,1,1), color correction 1; the other points keep the
@@ -38,7 +38,7 @@ pastel_level_obj = new WelvirioDDataPoint ( WelvirioRole.UNDEFINED_XR,null );
 
 internal WelvirioColorTable ( WelvirioMessage msg )
 {
-a000 = 22;
+object_type = 22;
 a025 = 0;
 ctReadWrite ( msg );
 }
@@ -49,7 +49,7 @@ ctReadWrite ( msg );
 /// </summary>
 private WelvirioColorTable ( WelvirioObject orig_obj, WelvirioMessage msg )
 {
-a000 = 22;
+object_type = 22;
 a025 = 0;
 type_obj = ((WelvirioColorTable)orig_obj).type_obj == null ? null : ((WelvirioColorTable)orig_obj).type_obj.obClone ( msg );
 color_factor_obj = ((WelvirioColorTable)orig_obj).color_factor_obj == null ? null : ((WelvirioColorTable)orig_obj).color_factor_obj.obClone ( msg );
@@ -162,27 +162,27 @@ public bool SetSpecAttribute ( int sa, object attr )
 switch ( sa )
 {
 case 96:
- if ( type_obj != null && type_obj.a000 == 3 )
+ if ( type_obj != null && type_obj.object_type == 3 )
   return WelvirioAttribute.SetAttr ( type_obj, attr );
  return (type_obj = (WelvirioObject)attr) != null;
 case 97:
- if ( color_factor_obj != null && color_factor_obj.a000 == 3 )
+ if ( color_factor_obj != null && color_factor_obj.object_type == 3 )
   return WelvirioAttribute.SetAttr ( color_factor_obj, attr );
  return (color_factor_obj = (WelvirioObject)attr) != null;
 case 98:
- if ( num_grades_obj != null && num_grades_obj.a000 == 3 )
+ if ( num_grades_obj != null && num_grades_obj.object_type == 3 )
   return WelvirioAttribute.SetAttr ( num_grades_obj, attr );
  return (num_grades_obj = (WelvirioObject)attr) != null;
 case 95:
- if ( pattern_factor_obj != null && pattern_factor_obj.a000 == 3 )
+ if ( pattern_factor_obj != null && pattern_factor_obj.object_type == 3 )
   return WelvirioAttribute.SetAttr ( pattern_factor_obj, attr );
  return (pattern_factor_obj = (WelvirioObject)attr) != null;
 case 33:
- if ( color_obj != null && color_obj.a000 == 3 )
+ if ( color_obj != null && color_obj.object_type == 3 )
   return WelvirioAttribute.SetAttr ( color_obj, attr );
  return (color_obj = (WelvirioObject)attr) != null;
 case 101:
- if ( color_correction_obj != null && color_correction_obj.a000 == 3 )
+ if ( color_correction_obj != null && color_correction_obj.object_type == 3 )
   return WelvirioAttribute.SetAttr ( color_correction_obj, attr );
  return (color_correction_obj = (WelvirioObject)attr) != null;
 case 134:

@@ -6,7 +6,7 @@ namespace MiveMex
 public class WelvirioConnection: WelvirioObject, WelvirioInterface
 {
      // This file's names for the inherited object type and object class.
-     byte ObjectType { get => a000; set => a000 = value; }
+     byte ObjectType { get => object_type; set => object_type = value; }
      byte IsLocal { get => a025; set => a025 = value; }
      [DebuggerBrowsable (DebuggerBrowsableState.Never)]internal
                                                             string

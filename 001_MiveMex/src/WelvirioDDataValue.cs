@@ -8,7 +8,7 @@ namespace MiveMex
   /// Double data value. The val_src for a double attribute is a double data 
   /// value. Its value must be an double value.
   /// </summary> 
-  [ DebuggerDisplay("Name={a000a} WelvirioType={(WelvirioObjectType)a000} Value={value} XfValue={xf_value}") ]
+  [ DebuggerDisplay("Name={name} WelvirioType={(WelvirioObjectType)object_type} Value={value} XfValue={xf_value}") ]
   public class WelvirioDDataValue : WelvirioDataValue
   {
     [DebuggerBrowsableAttribute( DebuggerBrowsableState.Never )]
@@ -21,7 +21,7 @@ namespace MiveMex
     /// </summary>
     public WelvirioDDataValue( WelvirioObject obj )
     {
-      a000 = WelvirioObject.DATA_VALUE;
+      object_type = WelvirioObject.DATA_VALUE;
       a025 = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
 
@@ -32,7 +32,7 @@ namespace MiveMex
 
     public WelvirioDDataValue( double value )
     {
-      a000 = WelvirioObject.DATA_VALUE;
+      object_type = WelvirioObject.DATA_VALUE;
       a025 = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
 

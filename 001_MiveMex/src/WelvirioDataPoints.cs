@@ -204,7 +204,7 @@ namespace MiveMex
 
                     // When the held object is itself a data point, the set is passed to it instead
                     // of replacing it.
-                    if (data_obj != null && data_obj.a000 == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
+                    if (data_obj != null && data_obj.object_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
                         return WelvirioAttribute.SetAttr(data_obj, attr);
                     // Assigning null clears the field and still reports failure.
                     if ((data_obj = (WelvirioObject)attr) == null)
@@ -215,7 +215,7 @@ namespace MiveMex
                 case WelvirioObject.WELVIRIO_TAG_OBJECT_TYPE:
 
 
-                    if (tag_obj != null && tag_obj.a000 == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
+                    if (tag_obj != null && tag_obj.object_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
                         return WelvirioAttribute.SetAttr(tag_obj, attr);
                     if ((tag_obj = (WelvirioObject)attr) == null)
                         return false;
@@ -377,7 +377,7 @@ namespace MiveMex
     /// <summary>
     /// String data point; its display value is a string that reset sets back to null.
     /// </summary>
-    [DebuggerDisplay("WelvirioType={(WelvirioObjectType)a000} Value={((WelvirioSDataValue)data_obj).value} XfValue={((WelvirioSDataValue)data_obj).xf_value} DisplayXfValue={xf_value}")]
+    [DebuggerDisplay("WelvirioType={(WelvirioObjectType)object_type} Value={((WelvirioSDataValue)data_obj).value} XfValue={((WelvirioSDataValue)data_obj).xf_value} DisplayXfValue={xf_value}")]
     public class WelvirioSDataPoint : WelvirioDataPoint
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -385,7 +385,7 @@ namespace MiveMex
 
         public WelvirioSDataPoint(WelvirioRole role, WelvirioObject dv)
         {
-            a000 = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
+            object_type = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
             a025 = 1;
             obCreate();
 
@@ -399,7 +399,7 @@ namespace MiveMex
             {
                 data_obj = new WelvirioSDataValue((string)null);
             }
-            else if (dv.a000 == (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
+            else if (dv.object_type == (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
             {
                 data_obj = dv;
             }
@@ -415,7 +415,7 @@ namespace MiveMex
     /// Geometric data point; xf_value is made once in the constructor and later filled by field
     /// copies.
     /// </summary>
-    [DebuggerDisplay("WelvirioType={(WelvirioObjectType)a000} Value=({((WelvirioGDataValue)data_obj).value.x}; {((WelvirioGDataValue)data_obj).value.y}; {((WelvirioGDataValue)data_obj).value.z}) XfValue=({((WelvirioGDataValue)data_obj).xf_value.x}; {((WelvirioGDataValue)data_obj).xf_value.y}; {((WelvirioGDataValue)data_obj).xf_value.z}) DisplayXfValue=({xf_value.x}; {xf_value.y}; {xf_value.z})")]
+    [DebuggerDisplay("WelvirioType={(WelvirioObjectType)object_type} Value=({((WelvirioGDataValue)data_obj).value.x}; {((WelvirioGDataValue)data_obj).value.y}; {((WelvirioGDataValue)data_obj).value.z}) XfValue=({((WelvirioGDataValue)data_obj).xf_value.x}; {((WelvirioGDataValue)data_obj).xf_value.y}; {((WelvirioGDataValue)data_obj).xf_value.z}) DisplayXfValue=({xf_value.x}; {xf_value.y}; {xf_value.z})")]
     public class WelvirioGDataPoint : WelvirioDataPoint
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -425,7 +425,7 @@ namespace MiveMex
 
         public WelvirioGDataPoint(WelvirioRole role, WelvirioObject dv)
         {
-            a000 = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
+            object_type = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
             a025 = 1;
             obCreate();
 
@@ -437,7 +437,7 @@ namespace MiveMex
             {
                 data_obj = new WelvirioGDataValue((WelvirioObject)null);
             }
-            else if (dv.a000 == (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
+            else if (dv.object_type == (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
             {
                 data_obj = dv;
             }
@@ -451,7 +451,7 @@ namespace MiveMex
     /// <summary>
     /// Double data point holding a transformed numeric display value.
     /// </summary>
-    [DebuggerDisplay("WelvirioType={(WelvirioObjectType)a000} Value={((WelvirioDDataValue)data_obj).value} XfValue={((WelvirioDDataValue)data_obj).xf_value} DisplayXfValue={xf_value}")]
+    [DebuggerDisplay("WelvirioType={(WelvirioObjectType)object_type} Value={((WelvirioDDataValue)data_obj).value} XfValue={((WelvirioDDataValue)data_obj).xf_value} DisplayXfValue={xf_value}")]
     public class WelvirioDDataPoint : WelvirioDataPoint
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -461,7 +461,7 @@ namespace MiveMex
 
         public WelvirioDDataPoint(WelvirioRole role, WelvirioObject dv)
         {
-            a000 = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
+            object_type = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
             a025 = 1;
             obCreate();
 
@@ -472,7 +472,7 @@ namespace MiveMex
             {
                 data_obj = new WelvirioDDataValue((WelvirioObject)null);
             }
-            else if (dv.a000 == (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
+            else if (dv.object_type == (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE)
             {
                 data_obj = dv;
             }

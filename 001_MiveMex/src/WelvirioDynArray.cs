@@ -43,7 +43,7 @@ namespace MiveMex
             if (n_slots_p <= 0) n_slots_p = 10;
             if (increment_p == 0) increment_p = 10;
 
-            a000 = 9;
+            object_type = 9;
             n_slots = n_slots_p;
             increment = increment_p;
             array = new Object[n_slots];
@@ -59,7 +59,7 @@ namespace MiveMex
 
         private WelvirioDynArray(WelvirioDynArray object_cs, WelvirioMessage msg)
         {
-            a000 = 9;
+            object_type = 9;
             // A type 1 array cloned with mode 4 shares its elements, so the copy is marked with
             // a025 = 0 rather than taking the source's value.
             if (object_cs.type == 1 &&
@@ -121,7 +121,7 @@ namespace MiveMex
         [System.Diagnostics.DebuggerHidden]
         internal WelvirioDynArray(WelvirioMessage msg)
         {
-            a000 = 9;
+            object_type = 9;
 
             WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
@@ -485,11 +485,11 @@ namespace MiveMex
 
                         // A type 3 entry matches on its own name first. If a000b is set its data
                         // object is not searched; otherwise the name of its data object is tested.
-                        if (tmp_obj.a000 == 3)
+                        if (tmp_obj.object_type == 3)
                         {
-                            if (tmp_obj.a000a != null)
+                            if (tmp_obj.name != null)
                             {
-                                if (tmp_obj.a000a == null || find_object == null ? tmp_obj.a000a == (string)find_object : tmp_obj.a000a.Equals((string)find_object, System.StringComparison.Ordinal))
+                                if (tmp_obj.name == null || find_object == null ? tmp_obj.name == (string)find_object : tmp_obj.name.Equals((string)find_object, System.StringComparison.Ordinal))
                                 {
                                     found = true;
                                     break;
@@ -502,7 +502,7 @@ namespace MiveMex
                             tmp_obj = ((WelvirioDataPoint)tmp_obj).data_obj;
                         }
 
-                        string str = tmp_obj.a000a;
+                        string str = tmp_obj.name;
                         if (str == null || find_object == null ? str == (string)find_object : str.Equals((string)find_object, System.StringComparison.Ordinal))
                         {
                             found = true;
@@ -521,12 +521,12 @@ namespace MiveMex
 
                         if (search_tag_type == 1)
                         {
-                            if (tmp_obj.a000 == 3)
+                            if (tmp_obj.object_type == 3)
                                 tmp_obj = ((WelvirioDataPoint)tmp_obj).data_obj;
                             tmp_tag = ((WelvirioDataValue)tmp_obj).tag_obj;
                         } else
                         {
-                            if (tmp_obj.a000 == 3)
+                            if (tmp_obj.object_type == 3)
                                 tmp_tag = ((WelvirioDataPoint)tmp_obj).tag_obj;
                         }
 
@@ -563,7 +563,7 @@ namespace MiveMex
 
                         tmp_obj = (WelvirioObject)array[cond_index];
                         // This search unwraps type 3 entries, the same as the tag search above.
-                        if (tmp_obj.a000 == 3)
+                        if (tmp_obj.object_type == 3)
                             tmp_obj = ((WelvirioDataPoint)tmp_obj).data_obj;
 
                         alarm_obj = ((WelvirioDataValue)tmp_obj).alarm_obj;
@@ -718,7 +718,7 @@ namespace MiveMex
             {
                 // The draw list should already be empty at reset; a list that is not is logged and
                 // then flushed anyway.
-                if ((first.a000 == 10 ? (((WelvirioList)first).size) : (((WelvirioDynArray)first).size)) != 0)
+                if ((first.object_type == 10 ? (((WelvirioList)first).size) : (((WelvirioDynArray)first).size)) != 0)
                     System.Console.WriteLine("Non-empty draw list.");
                 ((WelvirioBasicContainer)first).Flush(0);
             }
@@ -813,7 +813,7 @@ namespace MiveMex
         [System.Diagnostics.DebuggerHidden]
         internal WelvirioObject daGetDrawList()
         {
-            if (a000 != 9) return null;
+            if (object_type != 9) return null;
 
             switch (a024)
             {
@@ -988,12 +988,12 @@ namespace MiveMex
 
             // When the source is already of the wanted kind, it is cloned with mode 4 rather than
             // rebuilt.
-            if (array.a000 == type) return array.obCloneTop(4, null);
+            if (array.object_type == type) return array.obCloneTop(4, null);
 
             WelvirioObject new_ra;
             WelvirioObject src_elem;
 
-            int search_by = array.a000 == 10 ? (((WelvirioList)array).size) : (((WelvirioDynArray)array).size);
+            int search_by = array.object_type == 10 ? (((WelvirioList)array).size) : (((WelvirioDynArray)array).size);
             // Type 6 makes the new container hold shared references, and type 10 is used
             // otherwise.
             int search_type = ref_elem ? 6 : 10;
@@ -1003,14 +1003,14 @@ namespace MiveMex
             else
                 new_ra = new WelvirioDynArray((WelvirioContainerType)search_type, search_by, 0);
 
-            if (array.a000 == 10)
+            if (array.object_type == 10)
                 ((WelvirioList)array).current_index = ((WelvirioList)array).start;
             else
                 ((WelvirioDynArray)array).current_index = -1;
 
             for (int i = 0; i < search_by; i++)
             {
-                if (array.a000 == 10)
+                if (array.object_type == 10)
                     src_elem = (WelvirioObject)((WelvirioList)array).lsGetElemSetNext();
                 else
                     src_elem = (WelvirioObject)((WelvirioDynArray)array).array[++(((WelvirioDynArray)array).current_index)];

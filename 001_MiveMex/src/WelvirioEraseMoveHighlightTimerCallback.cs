@@ -29,7 +29,7 @@ namespace MiveMex
 			// gets its drawn crosshair erased.
 			WelvirioObject obj = ((WelvirioViewport) viewport).zoom_obj;
         
-			if (obj != null && obj.a000 == (byte)WelvirioObjectType.WELVIRIO_CHART && ((WelvirioChartArea)((WelvirioChart) obj).chart_area).cross_hair_drawn)
+			if (obj != null && obj.object_type == (byte)WelvirioObjectType.WELVIRIO_CHART && ((WelvirioChartArea)((WelvirioChart) obj).chart_area).cross_hair_drawn)
 			  ((WelvirioChart) obj).chUpdateCrossHair(0, 0, false);
 		  }
 		}

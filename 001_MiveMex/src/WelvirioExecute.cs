@@ -66,7 +66,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
   // Parent lookup matters only for set-up objects that are not plain DATA. In every other case the
   // caller's parent_obj is dropped, so the later partial setups get null.
   is_data_object = object_cs.a002;
-  if ( is_data_object && object_cs.a000 != DATA )
+  if ( is_data_object && object_cs.object_type != DATA )
     { if ( parent_obj == null )
 	parent_obj = WelvirioHUtil.obGetParent( object_cs );
     }
@@ -78,7 +78,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
       // At the top level, lists and dynamic arrays only fan the operation out to their elements
       // and never receive the attribute themselves. The call recurses into each non-null element
       // with depth + 1.
-      if ( object_cs.a000 == DYNARRAY || object_cs.a000 == LIST )
+      if ( object_cs.object_type == DYNARRAY || object_cs.object_type == LIST )
 	{
 	  // For a nested container, depth is nonzero. The container gets the operation itself first,
 	  // in OP_SET_ATTRIBUTE_START mode, which skips the fan-out branch, and then its elements are
@@ -91,18 +91,18 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	  // Both containers share the current_index cursor, so it is rewound before the walk. A
 	  // dynamic array starts at -1 because of the pre-increment below, which makes the first
 	  // element read index 0.
-	  if ( object_cs.a000 == LIST )
+	  if ( object_cs.object_type == LIST )
 	    ( (WelvirioList) object_cs ).current_index = ( (WelvirioList) object_cs ).start;
 	  else
 	    ( (WelvirioDynArray) object_cs ).current_index = -1;
 
-	  index = object_cs.a000 == LIST ? ( (WelvirioList) object_cs ).size : ( (WelvirioDynArray) object_cs ).size;
+	  index = object_cs.object_type == LIST ? ( (WelvirioList) object_cs ).size : ( (WelvirioDynArray) object_cs ).size;
 
 	  // The size is read once before the loop. An empty container visits nothing, and null slots
 	  // are skipped.
 	  for ( i = 0; i < index; i++ )
 	    { 
-              if ( object_cs.a000 != LIST ) {
+              if ( object_cs.object_type != LIST ) {
 		    WelvirioDynArray dynarray_obj = (WelvirioDynArray) object_cs;
 		    set_elem = dynarray_obj.array[ ++  dynarray_obj.current_index ]; 
 	      }
@@ -147,7 +147,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
       // The target is the data point's value for an ATTRIBUTE, or the holder itself for DATA or
       // type 4. Any other type is an internal error, and the recursion then receives a null
       // object.
-      switch ( attr_obj_cs.a000 )
+      switch ( attr_obj_cs.object_type )
 	{ case ATTRIBUTE:
 	    obj_cs =((WelvirioDataPoint)attr_obj_cs).data_obj;
 	    break;
@@ -178,10 +178,10 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
  	      // Resources are deleted when there was no previous name or when the name is being
  	      // cleared, before a003a changes.
- 	      if ( object_cs.a000a == null || s == null )
+ 	      if ( object_cs.name == null || s == null )
 		object_cs.obDeleteResources( false );
 
-	      object_cs.a000a = s;
+	      object_cs.name = s;
 
 	      break;
 
@@ -198,7 +198,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      if ( ! object_cs.a002 )
 		break;
 
-	      switch (object_cs.a000)
+	      switch (object_cs.object_type)
 		{ case 11:
 		    ((WelvirioViewported) object_cs).viewport.a003 = false;
 		    break;
@@ -220,7 +220,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      if ( s != null && s.Length == 0 )
 		s = null;
 
-	      switch ( object_cs.a000 )
+	      switch ( object_cs.object_type )
 	        { case DATA: 
                      tag_cs = ( (WelvirioDataValue) object_cs ).tag_obj;
                      break;
@@ -400,7 +400,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
               switch ( attr_type )
                 { case 99:
 	            if ( attr_value != null &&
-                         ( (WelvirioObject) attr_value ).a000 != 22 )
+                         ( (WelvirioObject) attr_value ).object_type != 22 )
                       { WelvirioGlobal.ErrorHandler( "Invalid colortable object.", INTERNAL_ERROR, null );
 		        return;
 		      }
@@ -408,7 +408,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
                   case 100:
 	            if ( attr_value != null &&
-                         ( (WelvirioObject) attr_value ).a000 != 16 )
+                         ( (WelvirioObject) attr_value ).object_type != 16 )
                       { WelvirioGlobal.ErrorHandler( "Invalid fonttable object.", USER_ERROR, null );
 		        return;
 		      }
@@ -416,7 +416,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
                   case 184:
 	            if ( attr_value != null &&
-                         ( (WelvirioObject) attr_value ).a000 != 32 )
+                         ( (WelvirioObject) attr_value ).object_type != 32 )
                       { WelvirioGlobal.ErrorHandler( "Invalid rendering object.", USER_ERROR, null );
 		        return;
 		      }
@@ -424,7 +424,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
                   case 185:
 	            if ( attr_value != null && 
-                         ( (WelvirioObject) attr_value ).a000 != 33 )
+                         ( (WelvirioObject) attr_value ).object_type != 33 )
                       { WelvirioGlobal.ErrorHandler( "Invalid box_attr object.", USER_ERROR, null );
 		        return;
 		      }
@@ -432,7 +432,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
                   case 198:
 	            if ( attr_value != null &&
-                         ( (WelvirioObject) attr_value ).a000 != 34 )
+                         ( (WelvirioObject) attr_value ).object_type != 34 )
                       { WelvirioGlobal.ErrorHandler( "Invalid light object.", USER_ERROR, null );
 		        return;
 		      }
@@ -440,7 +440,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
                   case 223:
 	            if ( attr_value != null &&
-                         ( (WelvirioObject) attr_value ).a000 != 1 )
+                         ( (WelvirioObject) attr_value ).object_type != 1 )
                       { WelvirioGlobal.ErrorHandler( "Invalid reference object.", USER_ERROR, null );
 		        return;
 		      }
@@ -448,7 +448,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
                   case 262:
 	            if ( attr_value != null &&
-                         ! ( ( (WelvirioObject) attr_value).a000 == XFORM &&
+                         ! ( ( (WelvirioObject) attr_value).object_type == XFORM &&
                              ((WelvirioXform) attr_value).xfIsAlarm() ) )
 	              { WelvirioGlobal.ErrorHandler( "Invalid alarm object.", USER_ERROR, null );
 		        return;
@@ -457,7 +457,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	          case 295:
 	            if ( attr_value != null &&
-                         ( (WelvirioObject) attr_value).a000 != 14 )
+                         ( (WelvirioObject) attr_value).object_type != 14 )
 	              { WelvirioGlobal.ErrorHandler( "Invalid selection marker attr object.", USER_ERROR, null );
 		        return;
 		      }
@@ -465,7 +465,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	          case 293:
 	            if ( attr_value != null &&
-                         ! ( ( (WelvirioObject) attr_value ).a000 == 40 &&
+                         ! ( ( (WelvirioObject) attr_value ).object_type == 40 &&
                              ( (WelvirioLineAttr) attr_value ).type == 1 ) )
 		      { WelvirioGlobal.ErrorHandler( "Invalid background_attr object.", USER_ERROR, null );
 		        return;
@@ -475,7 +475,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
                   case 294:
                   case 296:
 	            if ( attr_value != null &&
-                         ! ( ( (WelvirioObject) attr_value ).a000 == 40 &&
+                         ! ( ( (WelvirioObject) attr_value ).object_type == 40 &&
                              ( (WelvirioLineAttr) attr_value ).type == 0 ) )
 		      { WelvirioGlobal.ErrorHandler( "Invalid grid or cross-hair attr object.", USER_ERROR, null );
 		        return;
@@ -485,7 +485,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
                   case 297:
                   case 298:
 	            if ( attr_value != null &&
-                         ( (WelvirioObject) attr_value ).a000 != AXIS )
+                         ( (WelvirioObject) attr_value ).object_type != AXIS )
                       { WelvirioGlobal.ErrorHandler( "Invalid axis object.", USER_ERROR, null );
 		        return;
 		      }
@@ -493,7 +493,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
                   case 299:
 	            if ( attr_value != null &&
-                         ! ( ( (WelvirioObject) attr_value ).a000 == 40 &&
+                         ! ( ( (WelvirioObject) attr_value ).object_type == 40 &&
                              ( (WelvirioLineAttr) attr_value ).type == 1 ) )
 		      { WelvirioGlobal.ErrorHandler( "Invalid tick attr object.", USER_ERROR, null );
 		        return;
@@ -502,7 +502,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
                   case 327:
 	            if ( attr_value != null &&
-                         ! ( ( (WelvirioObject) attr_value ).a000 == 40 &&
+                         ! ( ( (WelvirioObject) attr_value ).object_type == 40 &&
                              ( (WelvirioLineAttr) attr_value ).type == 0 ) )
 		      { WelvirioGlobal.ErrorHandler( "Invalid line_attr object.", USER_ERROR, null );
 		        return;
@@ -513,7 +513,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
                   case 301:
                   case 302:
 	            if ( attr_value != null &&
-                         ( (WelvirioObject) attr_value ).a000 != TEXT )
+                         ( (WelvirioObject) attr_value ).object_type != TEXT )
 		      { WelvirioGlobal.ErrorHandler( "Invalid axis_label_attr object.", USER_ERROR, null );
 		        return;
 		      }
@@ -545,7 +545,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      switch (attr_type)
 		{ 
                   case 248:
-                    if ( attr_value != null && ( (WelvirioObject) attr_value ).a000 !=       
+                    if ( attr_value != null && ( (WelvirioObject) attr_value ).object_type !=       
                                                          TAG )
 		      { WelvirioGlobal.ErrorHandler(
 				     "Invalid data tag object.", USER_ERROR, null );
@@ -554,7 +554,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 		    break;
 
        		  case 259:
-		    if ( attr_value != null && ( (WelvirioObject) attr_value ).a000 !=      
+		    if ( attr_value != null && ( (WelvirioObject) attr_value ).object_type !=      
                                                        TAG )
 		      { WelvirioGlobal.ErrorHandler( "Invalid export tag.", USER_ERROR, null );
 			return;
@@ -637,7 +637,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      break;
 
 	    case 258:
-	      if ( object_cs.a000 != XFORM )
+	      if ( object_cs.object_type != XFORM )
 		break;
 
 	      ((WelvirioXform) object_cs).custom_label = ((WelvirioSDataValue) attr_value).value;
@@ -645,7 +645,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      break;
 
 	    case 260:
-	      if ( object_cs.a000 != XFORM )
+	      if ( object_cs.object_type != XFORM )
 		break;
 
 	      ((WelvirioXform) object_cs).has_properties =
@@ -657,7 +657,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      s = ( (WelvirioSDataValue) attr_value ).value;
 
 	      // On non-TEXT objects this returns silently, so no setup follows.
-	      if ( object_cs.a000 != TEXT )
+	      if ( object_cs.object_type != TEXT )
 		return;
 
 	      attr_obj_cs = ((WelvirioDataPoint) ((WelvirioText) object_cs).text_data_obj).data_obj;
@@ -695,7 +695,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 		  return;
 		}
 
-	      switch ( object_cs.a000 )
+	      switch ( object_cs.object_type )
 		{ case DATA:
 		    object_cs.a023 = (byte) double_val;
 		    break;
@@ -872,7 +872,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 		    // The value 15 for attribute 242 is refused on type 11 objects and allowed on every
 		    // other type.
 		    if ( double_val == 15 )
-		      valid = object_cs.a000 != 11;
+		      valid = object_cs.object_type != 11;
 		    else
 		      valid = double_val == 0 || double_val == 1 || double_val == 2;
 		    break;
@@ -906,9 +906,9 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 		    if ( ! object_cs.a002 )
 		      break;
 
-		    if ( object_cs.a000 == 11 )
+		    if ( object_cs.object_type == 11 )
 		      ((WelvirioViewport) ((WelvirioViewported) object_cs).viewport ).vpMarkWholeVP( false );
-		    else if ( object_cs.a000 == 13 )
+		    else if ( object_cs.object_type == 13 )
 		      ((WelvirioViewport) object_cs ).vpMarkWholeVP( false );
 		    break;
 
@@ -927,7 +927,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 		  case 76:
 		  case 106:
-                    switch( object_cs.a000 )
+                    switch( object_cs.object_type )
                       { case 21:
                           ((WelvirioSeries)object_cs).recreate = true;
                           break;
@@ -964,7 +964,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 		  case 289:
 		  case 311:
-		    if ( object_cs.a000 == 38 )
+		    if ( object_cs.object_type == 38 )
 		      WelvirioMessage.msChange( ((WelvirioChart) object_cs).chart_area );
 		    else
 		      WelvirioMessage.msChange( object_cs );
@@ -979,9 +979,9 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      // reaches the screen through its field, and its a030b is then flagged.
 	      if ( ( attr_type == 196 || attr_type == 197 ) && object_cs.a002 )
 		{
-		  if ( object_cs.a000 == 11 )
+		  if ( object_cs.object_type == 11 )
 		    screen_cs = object_cs;
-		  else if ( object_cs.a000 == 13 )
+		  else if ( object_cs.object_type == 13 )
 		    screen_cs = ((WelvirioViewport) object_cs ).screen;
 		  else
 		    screen_cs = null;
@@ -1388,7 +1388,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      // Changing the format attributes of an axis rebuilds its default formats, start time and
 	      // tick intervals in that order, because ticks depend on the formats.
 	      if ( ( attr_type == 347 || attr_type == 348 || attr_type == 349 ) &&
-		   object_cs.a000 == AXIS )
+		   object_cs.object_type == AXIS )
 		{
 		  WelvirioAxis.axSetDefaultFormats( object_cs );
 		  ((WelvirioAxis) object_cs).axInitStartTime( true, false );
@@ -1410,7 +1410,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
             case OTHER_ATTR:
 	      attr_obj_cs = WelvirioAttribute.obGetAttributeDP( object_cs, attr_type, RESOURCE );
 
-	      if ( attr_obj_cs.a000 == ATTRIBUTE )
+	      if ( attr_obj_cs.object_type == ATTRIBUTE )
 		attr_obj_cs = ((WelvirioDataPoint) attr_obj_cs).data_obj;
 
 	      switch ( ((WelvirioDataValue) attr_obj_cs).type )
@@ -1431,7 +1431,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      WelvirioMessage.msChange( attr_obj_cs );
 
 	      // Type 20 transforms rebuild their default formats when attribute 64 changes.
-	      if ( attr_type == 64 && object_cs.a000 == XFORM &&
+	      if ( attr_type == 64 && object_cs.object_type == XFORM &&
 		   ((WelvirioXform) object_cs).type == 20 )
 		((WelvirioXform) object_cs).xfSetDefaultFormats( true, is_data_object );
 
@@ -1447,7 +1447,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	// DI variant.
 	if ( changed && is_data_object )
 	  {
-	    if ( object_cs.a000 == DATA )
+	    if ( object_cs.object_type == DATA )
 	      WelvirioHUtil.obPartialDISetup( object_cs, parent_obj );
 	    else
 	      WelvirioHUtil.obPartialSetup( object_cs, parent_obj );
@@ -1457,13 +1457,13 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
       case COPY_VALUE:
 	new_obj_cs = (WelvirioObject) attr_value;
 
-	if ( new_obj_cs.a000 == ATTRIBUTE )
+	if ( new_obj_cs.object_type == ATTRIBUTE )
 	  value_cs = ((WelvirioDataPoint) attr_value).data_obj;
 	else
 	  value_cs = new_obj_cs;
 
 	attr_obj_cs = WelvirioAttribute.obGetAttributeDP( object_cs, attr_type, RESOURCE );
-	if ( attr_obj_cs.a000 == ATTRIBUTE )
+	if ( attr_obj_cs.object_type == ATTRIBUTE )
 	  attr_obj_cs = ((WelvirioDataPoint) attr_obj_cs).data_obj;
 
 	// new_obj_cs may be a data point or a bare value, so the type to compare is read from
@@ -1519,7 +1519,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	    case REPLACE_SPLIT:
 	      // REPLACE_OBJECT needs an attribute holder. A bare DATA object has nothing to swap, so
 	      // it is rejected.
-	      if ( op == REPLACE_OBJECT && object_cs.a000 == DATA )
+	      if ( op == REPLACE_OBJECT && object_cs.object_type == DATA )
 		{
 		  WelvirioGlobal.ErrorHandler( "Can't constrain: need an attribute.", INTERNAL_ERROR, null );
 		  return;
@@ -1527,8 +1527,8 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	      attr_obj_cs = WelvirioAttribute.obGetAttributeDP( object_cs, attr_type, RESOURCE );
 
-	      if ( attr_obj_cs == null || ( attr_obj_cs.a000 != DATA &&
-			  attr_obj_cs.a000 != ATTRIBUTE ) )
+	      if ( attr_obj_cs == null || ( attr_obj_cs.object_type != DATA &&
+			  attr_obj_cs.object_type != ATTRIBUTE ) )
 		{
 		  WelvirioGlobal.ErrorHandler( "Can't constrain: invalid attribute.", INTERNAL_ERROR, null );
 		  return;
@@ -1536,7 +1536,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	      new_obj_cs = (WelvirioObject) attr_value;
 
-	      if ( new_obj_cs.a000 == ATTRIBUTE )
+	      if ( new_obj_cs.object_type == ATTRIBUTE )
 		new_obj_cs = ((WelvirioDataPoint) new_obj_cs).data_obj;
 
 	      break;
@@ -1544,7 +1544,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	    case SET_TO_ATTR: 
 	      attr_obj_cs = WelvirioAttribute.obGetAttributeDP( object_cs, attr_type, RESOURCE );
 
-	      if ( attr_obj_cs == null || attr_obj_cs.a000 != ATTRIBUTE )
+	      if ( attr_obj_cs == null || attr_obj_cs.object_type != ATTRIBUTE )
 		{
 		  WelvirioGlobal.ErrorHandler( "Can't unconstrain: invalid attribute.", INTERNAL_ERROR, null );
 		  return;
@@ -1578,7 +1578,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	is_attr_setup = attr_obj_cs.a002;
 
-	if ( attr_obj_cs.a000 == DATA )
+	if ( attr_obj_cs.object_type == DATA )
 	  obj_cs = attr_obj_cs;
 	else
 	  obj_cs = ((WelvirioDataPoint) attr_obj_cs).data_obj;
@@ -1601,7 +1601,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	// and anything else reports the problem and falls back to replacing this one attribute only.
 	if ( op == REPLACE_SPLIT && ! obj_cs.a002 )
 	  {
-	    if ( object_cs.a000 == DATA )
+	    if ( object_cs.object_type == DATA )
 	      {
 		WelvirioGlobal.ErrorHandler( "Resource is not setup, can't constrain as a resource, try constraining as a property.", USER_ERROR, null );
 		return;
@@ -1637,7 +1637,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	// Type 23 objects with attribute 68 are set up again in full after the data point changes,
 	// rather than partially.
-	if ( object_cs.a000 == 23 && attr_type == 68 )
+	if ( object_cs.object_type == 23 && attr_type == 68 )
 	  WelvirioHUtil.obReSetup( object_cs, null, false );
 
 	break;

@@ -11,7 +11,7 @@ namespace MiveMex
         {
             // Stops the traversal at the first legend found by returning false; the match goes
             // back through the shared object reference.
-            if( object_cs.a000 == LEGEND_OBJ_TYPE )
+            if( object_cs.object_type == LEGEND_OBJ_TYPE )
             {
                 ((WelvirioObjectRef)data).ptr = object_cs;
                 return false;

@@ -53,7 +53,7 @@ namespace MiveMex
             int factor_plus_1 = 0;
 
             // The type and class codes are set first, the same way in all three constructors.
-            a000 = 26;
+            object_type = 26;
             a025 = 3;
             
             type = (byte)subtype_p;
@@ -143,7 +143,7 @@ namespace MiveMex
 
         private WelvirioFrame( WelvirioObject orig_obj, WelvirioMessage msg )
         {
-            a000 = 26;
+            object_type = 26;
             a025 = 3;
 
 		    type = ((WelvirioFrame)orig_obj).type;
@@ -164,7 +164,7 @@ namespace MiveMex
         [DebuggerHidden]
 		internal WelvirioFrame( WelvirioMessage msg )
         {
-            a000 = 26;
+            object_type = 26;
             a025 = 3;
 
             fmReadWrite( msg );

@@ -22,7 +22,7 @@ namespace MiveMex
 
         public WelvirioFunction(String name_p, WelvirioHandler func_p, object args_p)
         {
-            a000 = 5;
+            object_type = 5;
             a025 = 0;
 
             function_name = name_p;
@@ -41,7 +41,7 @@ namespace MiveMex
         [System.Diagnostics.DebuggerHidden]
         internal WelvirioFunction(WelvirioMessage msg)
         {
-            a000 = 5;
+            object_type = 5;
             a025 = 0;
 
             // Loading runs the same read/write routine that saving uses, so the fields read here
@@ -147,7 +147,7 @@ namespace MiveMex
 
                 // On a viewport whose screen has widget type 2, the native button name is mapped
                 // to the plain button handler before the lookup.
-                if (mapped_name == "WelvirioNButton" && setup_obj.a000 == 13 && ((WelvirioScreen)((WelvirioViewport)setup_obj).screen).widget_type == 2)
+                if (mapped_name == "WelvirioNButton" && setup_obj.object_type == 13 && ((WelvirioScreen)((WelvirioViewport)setup_obj).screen).widget_type == 2)
                     mapped_name = "WelvirioButton";
 
                 // The lookup uses search mode 3, which compares each link table entry's

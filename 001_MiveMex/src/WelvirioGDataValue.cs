@@ -3,7 +3,7 @@ using MiveMex;
 
 namespace MiveMex
 {
-  [ DebuggerDisplay("Name={a000a} Value=({value.x}; {value.y}; {value.z}) XfValue=({xf_value.x}; {xf_value.y}; {xf_value.z})") ]
+  [ DebuggerDisplay("Name={name} Value=({value.x}; {value.y}; {value.z}) XfValue=({xf_value.x}; {xf_value.y}; {xf_value.z})") ]
   public class WelvirioGDataValue : WelvirioDataValue
   {
     [DebuggerBrowsableAttribute( DebuggerBrowsableState.Never)]
@@ -17,7 +17,7 @@ namespace MiveMex
     /// </summary>
     public WelvirioGDataValue( WelvirioObject obj )
     {
-      a000 = WelvirioObject.DATA_VALUE;
+      object_type = WelvirioObject.DATA_VALUE;
       a025 = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
 
@@ -35,7 +35,7 @@ namespace MiveMex
 
     public WelvirioGDataValue( double value1, double value2, double value3 )
     {
-      a000 = WelvirioObject.DATA_VALUE;
+      object_type = WelvirioObject.DATA_VALUE;
       a025 = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
 

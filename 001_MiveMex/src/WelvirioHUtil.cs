@@ -20,31 +20,31 @@ namespace MiveMex
                 // A multi-parent object keeps its parents in a list (a000 == 10) or a dynamic
                 // array; every walk below branches on that same test. No parents gives null,
                 // exactly one gives that parent directly.
-                if((point_list.a000 == 10 ? ((WelvirioList)point_list).size : ((WelvirioDynArray)point_list).size) == 0) { return null; }
-                else if((point_list.a000 == 10 ? ((WelvirioList)point_list).size : ((WelvirioDynArray)point_list).size) == 1) { return (WelvirioObject)(point_list.a000 == 10 ? ((WelvirioList)point_list).start.next.data : ((WelvirioDynArray)point_list).array[0]); }
+                if((point_list.object_type == 10 ? ((WelvirioList)point_list).size : ((WelvirioDynArray)point_list).size) == 0) { return null; }
+                else if((point_list.object_type == 10 ? ((WelvirioList)point_list).size : ((WelvirioDynArray)point_list).size) == 1) { return (WelvirioObject)(point_list.object_type == 10 ? ((WelvirioList)point_list).start.next.data : ((WelvirioDynArray)point_list).array[0]); }
 
                 /* Check if this object is XFORM used for scroll origin */
-                else if(object_cs.a000 == 6) // XFORM
+                else if(object_cs.object_type == 6) // XFORM
                 {
                     // Rewind the parent container's iterator before reading; the dynamic array
                     // starts at -1 because each read pre-increments the index.
-                    if(point_list.a000 == 10) ((WelvirioList)point_list).current_index = ((WelvirioList)point_list).start; else ((WelvirioDynArray)point_list).current_index = -1;
-                    WelvirioObject parent = (WelvirioObject)(point_list.a000 == 10 ? ((WelvirioList)point_list).lsGetElemSetNext() : ((WelvirioDynArray)point_list).array[((WelvirioDynArray)point_list).current_index += 1]);
+                    if(point_list.object_type == 10) ((WelvirioList)point_list).current_index = ((WelvirioList)point_list).start; else ((WelvirioDynArray)point_list).current_index = -1;
+                    WelvirioObject parent = (WelvirioObject)(point_list.object_type == 10 ? ((WelvirioList)point_list).lsGetElemSetNext() : ((WelvirioDynArray)point_list).array[((WelvirioDynArray)point_list).current_index += 1]);
                     WelvirioObject scroll_parent;
 
-                    int parent_type = parent.a000;
+                    int parent_type = parent.object_type;
                     if(parent_type == 7) return parent;
-                    else if((point_list.a000 == 10 ? ((WelvirioList)point_list).size : ((WelvirioDynArray)point_list).size) == 2) // Check scroll parent 
+                    else if((point_list.object_type == 10 ? ((WelvirioList)point_list).size : ((WelvirioDynArray)point_list).size) == 2) // Check scroll parent 
                     {
-                        scroll_parent = (WelvirioObject)(point_list.a000 == 10 ? ((WelvirioList)point_list).lsGetElemSetNext() : ((WelvirioDynArray)point_list).array[((WelvirioDynArray)point_list).current_index += 1]);
-                        int sp_type = scroll_parent.a000;
+                        scroll_parent = (WelvirioObject)(point_list.object_type == 10 ? ((WelvirioList)point_list).lsGetElemSetNext() : ((WelvirioDynArray)point_list).array[((WelvirioDynArray)point_list).current_index += 1]);
+                        int sp_type = scroll_parent.object_type;
 
                         // An XFORM with two parents is resolved by which one owns it: a screen
                         // whose a030b is this object, or the non-XFORM parent whose a040 vector
                         // holds the other parent at this XFORM's role slot.
                         if(parent_type == 11 && object_cs == ((WelvirioScreen)parent).screen_xform) return parent;
                         else if(parent_type != 6 && sp_type == 6 && scroll_parent == ((WelvirioVector)((WelvirioXformed)parent).xform).array[(int)((WelvirioXform)object_cs).role]) { return parent; }
-                        else if(parent.a000 == 6 && sp_type != 6 && parent == ((WelvirioVector)((WelvirioXformed)scroll_parent).xform).array[(int)((WelvirioXform)object_cs).role]) { return scroll_parent; }
+                        else if(parent.object_type == 6 && sp_type != 6 && parent == ((WelvirioVector)((WelvirioXformed)scroll_parent).xform).array[(int)((WelvirioXform)object_cs).role]) { return scroll_parent; }
                         else if(parent_type == 6 && sp_type == 6) // Check scrollbar X_FORM: X_FORM 38 has internal X_FORM 39. 
                         {
                             // Between two XFORM parents, the one of type 39 is the inner one, so
@@ -69,7 +69,7 @@ namespace MiveMex
             // top_parent itself is returned when it has the requested type.
             for(; object_cs != null; object_cs = obGetParent(object_cs))
             {
-                if(object_cs.a000 == type) return object_cs;
+                if(object_cs.object_type == type) return object_cs;
                 else
                     if(object_cs == top_parent) return null;
             }
@@ -81,7 +81,7 @@ namespace MiveMex
         {
             if(object_cs == null) return null;
 
-            if(object_cs.a000 == 13)
+            if(object_cs.object_type == 13)
             {
                 // A viewport is the answer only when reached from a child other than its a030b or
                 // its two boundary points; when it is, the viewport itself is returned.
@@ -104,15 +104,15 @@ namespace MiveMex
                 WelvirioObject parent, vp;
                 int i, n;
 
-                n = (point_list.a000 == 10 ? ((WelvirioList)point_list).size : ((WelvirioDynArray)point_list).size);
+                n = (point_list.object_type == 10 ? ((WelvirioList)point_list).size : ((WelvirioDynArray)point_list).size);
                 if(n == 0) return null;
                 // Every parent is tried in order and the first one that yields a viewport wins.
                 // The recursion passes this object as the child, so the viewport test above can
                 // reject it.
-                if(point_list.a000 == 10) ((WelvirioList)point_list).current_index = ((WelvirioList)point_list).start; else ((WelvirioDynArray)point_list).current_index = -1;
+                if(point_list.object_type == 10) ((WelvirioList)point_list).current_index = ((WelvirioList)point_list).start; else ((WelvirioDynArray)point_list).current_index = -1;
                 for(i = 0; i < n; i++)
                 {
-                    parent = (WelvirioObject)(point_list.a000 == 10 ? ((WelvirioList)point_list).lsGetElemSetNext() : ((WelvirioDynArray)point_list).array[((WelvirioDynArray)point_list).current_index += 1]);
+                    parent = (WelvirioObject)(point_list.object_type == 10 ? ((WelvirioList)point_list).lsGetElemSetNext() : ((WelvirioDynArray)point_list).array[((WelvirioDynArray)point_list).current_index += 1]);
                     vp = obGetParentVP(parent, object_cs, check_world);
                     if(vp != null) return vp;
                 }
@@ -133,7 +133,7 @@ namespace MiveMex
             if(parent == null) return false;
             // The pan objects of a viewport sit under its drawn object but are not counted as its
             // children when ignore_pan_sliders is set.
-            if(ignore_pan_sliders && grand.a000 == 13 /* Viewport*/ && parent == ((WelvirioViewport)grand).drawn_obj)
+            if(ignore_pan_sliders && grand.object_type == 13 /* Viewport*/ && parent == ((WelvirioViewport)grand).drawn_obj)
             {
                 if(object_cs == ((WelvirioViewport)grand).pan_x_obj || object_cs == ((WelvirioViewport)grand).pan_y_obj) return false;
             }
@@ -204,7 +204,7 @@ namespace MiveMex
             // is gaining a new parent; in every other case it returns here.
             if(object_cs.a002 /* IS_HIERARCH_SETUP */)
             {
-                byte type = object_cs.a000;
+                byte type = object_cs.object_type;
                 if(type != 2) return; // PIXMAP
                 if(object_cs.a018) // HAS_MULTI_PARENT
                 {
@@ -221,8 +221,8 @@ namespace MiveMex
             {
                 ((WelvirioHISetupMessage)setup_message).hi_visual = ((WelvirioXformed)parent).xform;
                 if(parent.a025 >= 2) // IS_VPORTED
-                    ((WelvirioHISetupMessage)setup_message).pi_visual = parent.a000 == 13 ? parent : ((WelvirioViewported)parent).viewport; // 13 = viewport
-                if(parent.a025 >= 3 /* IS_DYNARRAYED */ && parent.a026a == 7 /* VIRTUAL_WORLD */ && parent.a000 != 13)
+                    ((WelvirioHISetupMessage)setup_message).pi_visual = parent.object_type == 13 ? parent : ((WelvirioViewported)parent).viewport; // 13 = viewport
+                if(parent.a025 >= 3 /* IS_DYNARRAYED */ && parent.a026a == 7 /* VIRTUAL_WORLD */ && parent.object_type != 13)
                     ((WelvirioHISetupMessage)setup_message).force_setup = true;
             }
             object_cs.obSendMessage(setup_message);
@@ -234,7 +234,7 @@ namespace MiveMex
             // The draw list is handed down only when both objects are dyn-arrayed.
             if(parent.a025 >= 3 && object_cs.a025 >= 3) /* IS_DYNARRAYED */
             {
-                if(parent.a000 == 9) display_list = parent == null ? (WelvirioObject)null : ((WelvirioDynArray)parent).daGetDrawList(); // DYNARRAY
+                if(parent.object_type == 9) display_list = parent == null ? (WelvirioObject)null : ((WelvirioDynArray)parent).daGetDrawList(); // DYNARRAY
                 else display_list = ((WelvirioDrawable)parent).display_list;
 
                 if(display_list != null)
@@ -266,7 +266,7 @@ namespace MiveMex
             {
                 WelvirioMessage.msDISetup(object_cs);
                 // Type 2 objects skip the change notice when no parent is given.
-                if(object_cs.a000 != 2) WelvirioMessage.msChange(object_cs);
+                if(object_cs.object_type != 2) WelvirioMessage.msChange(object_cs);
                 return;
             }
 
@@ -282,7 +282,7 @@ namespace MiveMex
             {
                 if(object_cs.a025 >= 3)
                 {
-                    if(parent.a000 == 9) display_list = parent == null ? (WelvirioObject)null : ((WelvirioDynArray)parent).daGetDrawList(); // DYNARRAY
+                    if(parent.object_type == 9) display_list = parent == null ? (WelvirioObject)null : ((WelvirioDynArray)parent).daGetDrawList(); // DYNARRAY
                     else display_list = ((WelvirioDrawable)parent).display_list;
                     /* Check if we have a display list */
                     if(display_list != null) redisplay = true;
@@ -353,11 +353,11 @@ namespace MiveMex
             if(from_dv.a018) // HAS_MULTI_PARENT
             {
                 clone = p_list == null ? (WelvirioObject)null : p_list.obCloneTop(4, null);
-                a_n = (clone.a000 == 10 ? ((WelvirioList)clone).size : ((WelvirioDynArray)clone).size);
-                if(clone.a000 == 10) ((WelvirioList)clone).current_index = ((WelvirioList)clone).start; else ((WelvirioDynArray)clone).current_index = -1;
+                a_n = (clone.object_type == 10 ? ((WelvirioList)clone).size : ((WelvirioDynArray)clone).size);
+                if(clone.object_type == 10) ((WelvirioList)clone).current_index = ((WelvirioList)clone).start; else ((WelvirioDynArray)clone).current_index = -1;
                 for(i = 0; i < a_n; i++)
                 {
-                    attr_dp = (WelvirioObject)(clone.a000 == 10 ? ((WelvirioList)clone).lsGetElemSetNext() : ((WelvirioDynArray)clone).array[((WelvirioDynArray)clone).current_index += 1]);
+                    attr_dp = (WelvirioObject)(clone.object_type == 10 ? ((WelvirioList)clone).lsGetElemSetNext() : ((WelvirioDynArray)clone).array[((WelvirioDynArray)clone).current_index += 1]);
                     ReplaceOneDV(attr_dp, from_dv, to_dv, disable_resource_path);
                 }
             }
@@ -390,23 +390,23 @@ namespace MiveMex
             int n;
             string class_name;
 
-            n = hi_array.a000 == 10 ? ((WelvirioList)hi_array).size : ((WelvirioDynArray)hi_array).size;
+            n = hi_array.object_type == 10 ? ((WelvirioList)hi_array).size : ((WelvirioDynArray)hi_array).size;
             // The first element is the picked object and the last is the top, so at least two are
             // needed. Only hard-named elements between them add a segment, so with items [obj "A",
             // grp "B", top] the result is "B/A".
             if(n < 2) return null;
-            if(hi_array.a000 == 10) ((WelvirioList)hi_array).current_index = ((WelvirioList)hi_array).start; else ((WelvirioDynArray)hi_array).current_index = -1;
-            object_cs = (WelvirioObject)(hi_array.a000 == 10 ? ((WelvirioList)hi_array).lsGetElemSetNext() : ((WelvirioDynArray)hi_array).array[((WelvirioDynArray)hi_array).current_index += 1]);
+            if(hi_array.object_type == 10) ((WelvirioList)hi_array).current_index = ((WelvirioList)hi_array).start; else ((WelvirioDynArray)hi_array).current_index = -1;
+            object_cs = (WelvirioObject)(hi_array.object_type == 10 ? ((WelvirioList)hi_array).lsGetElemSetNext() : ((WelvirioDynArray)hi_array).array[((WelvirioDynArray)hi_array).current_index += 1]);
             // A missing or string-constant name, on the leaf or on any hard-named middle element,
             // yields null for the whole path.
-            if(object_cs.a000a == null || object_cs.a001) return null;
-            class_name = object_cs.a000a;
+            if(object_cs.name == null || object_cs.a001) return null;
+            class_name = object_cs.name;
             for(i = 1; i < n - 1; i++)
             {
-                object_cs = (WelvirioObject)(hi_array.a000 == 10 ? ((WelvirioList)hi_array).lsGetElemSetNext() : ((WelvirioDynArray)hi_array).array[((WelvirioDynArray)hi_array).current_index += 1]);
+                object_cs = (WelvirioObject)(hi_array.object_type == 10 ? ((WelvirioList)hi_array).lsGetElemSetNext() : ((WelvirioDynArray)hi_array).array[((WelvirioDynArray)hi_array).current_index += 1]);
                 if(object_cs.a000b) /* IS_HARD_NAMED */
                 {
-                    if(object_cs.a000a != null && !object_cs.a001/* IS_STRING_CONST */) class_name = WelvirioUtil.ConcatSeparatedNames(object_cs.a000a, class_name, "/");
+                    if(object_cs.name != null && !object_cs.a001/* IS_STRING_CONST */) class_name = WelvirioUtil.ConcatSeparatedNames(object_cs.name, class_name, "/");
                     else return null;
                 }
             }
@@ -451,24 +451,24 @@ namespace MiveMex
             /* - hi_name is string
                - selected is a string array */
 
-            n = (obj_array.a000 == 10 ? ((WelvirioList)obj_array).size : ((WelvirioDynArray)obj_array).size);
+            n = (obj_array.object_type == 10 ? ((WelvirioList)obj_array).size : ((WelvirioDynArray)obj_array).size);
 
-            if(obj_array.a000 == 10) ((WelvirioList)obj_array).current_index = ((WelvirioList)obj_array).start; else ((WelvirioDynArray)obj_array).current_index = -1;
+            if(obj_array.object_type == 10) ((WelvirioList)obj_array).current_index = ((WelvirioList)obj_array).start; else ((WelvirioDynArray)obj_array).current_index = -1;
             for(i = 0; i < n; i++)
             {
-                object_cs = (WelvirioObject)(obj_array.a000 == 10 ? ((WelvirioList)obj_array).lsGetElemSetNext() : ((WelvirioDynArray)obj_array).array[((WelvirioDynArray)obj_array).current_index += 1]);
+                object_cs = (WelvirioObject)(obj_array.object_type == 10 ? ((WelvirioList)obj_array).lsGetElemSetNext() : ((WelvirioDynArray)obj_array).array[((WelvirioDynArray)obj_array).current_index += 1]);
 
                 // Climb from each pick to the nearest ancestor with a usable name, stopping below
                 // top_obj.
-                for(; object_cs != null && (object_cs.a000a == null || object_cs.a001/* IS_STRING_CONST */)
+                for(; object_cs != null && (object_cs.name == null || object_cs.a001/* IS_STRING_CONST */)
                     && (parent = obGetParent(object_cs)) != top_obj; object_cs = parent) { }
 
-                if(object_cs != null && object_cs.a000a != null && !object_cs.a001 /* IS_STRING_CONST */)
+                if(object_cs != null && object_cs.name != null && !object_cs.a001 /* IS_STRING_CONST */)
                 {
                     pick_array = object_cs.obCreateParentSelection(top_obj);
                     // A parent chain with a single element gives no path, so it is dropped.
                     if(pick_array != null)
-                        if((pick_array.a000 == 10 ? ((WelvirioList)pick_array).size : ((WelvirioDynArray)pick_array).size) == 1) { pick_array = null; }
+                        if((pick_array.object_type == 10 ? ((WelvirioList)pick_array).size : ((WelvirioDynArray)pick_array).size) == 1) { pick_array = null; }
                     if(pick_array != null)
                     {
                         hi_name = cpCreateHIPathName(pick_array);
@@ -490,7 +490,7 @@ namespace MiveMex
         {
             WelvirioObject pick_array = object_cs.obCreateParentSelection(top_obj);
             if(pick_array != null)
-                if((pick_array.a000 == 10 ? ((WelvirioList)pick_array).size : ((WelvirioDynArray)pick_array).size) == 1) { pick_array = null; }
+                if((pick_array.object_type == 10 ? ((WelvirioList)pick_array).size : ((WelvirioDynArray)pick_array).size) == 1) { pick_array = null; }
 
             if(pick_array == null) return null;
             return cpCreateHIPathName(pick_array);

@@ -74,7 +74,7 @@ namespace MiveMex
                 return null;
             }
 
-            ttobj_type = recipient.a000;
+            ttobj_type = recipient.object_type;
             // Only interaction handler objects can take action messages. The cast to
             // WelvirioFunction below depends on this check.
             if( ttobj_type != WelvirioUtil.ObType.HANDLER )
@@ -134,7 +134,7 @@ namespace MiveMex
                 }
             }
             /* send message to the handler in the viewport */
-            else if( object_cs.a000 == WelvirioUtil.ObType.VIEWPORT && ((WelvirioViewport)object_cs).handler != null &&
+            else if( object_cs.object_type == WelvirioUtil.ObType.VIEWPORT && ((WelvirioViewport)object_cs).handler != null &&
                      (int) ((WelvirioDDataPoint)((WelvirioViewport)object_cs).handler_disabled).xf_value == 0 )
             {
                 call_event.type = MESSAGE_EVENT;
@@ -203,7 +203,7 @@ namespace MiveMex
         internal static bool ProcessParentEvent( WelvirioObject parent, WelvirioCallEvent call_event )
         {
             if( parent == null ) return false;
-            if( parent.a000 == WelvirioUtil.ObType.VIEWPORT )
+            if( parent.object_type == WelvirioUtil.ObType.VIEWPORT )
             {
                 if( ((WelvirioViewport) parent).handler != null )
                 {
@@ -346,13 +346,13 @@ namespace MiveMex
                     WelvirioGlobal.ErrorHandler("Invalid default case.", 0, null);
                     break;
                 }
-                res_obj.a000a = name_str;
+                res_obj.name = name_str;
                 ((WelvirioContainer)message_obj).Add( res_obj, 0, 0, null, null );
             }
 
             /* token val */
             res_obj = new WelvirioDDataValue( (WelvirioObject) null );
-            res_obj.a000a = "Token";
+            res_obj.name = "Token";
             ((WelvirioContainer)message_obj).Add( res_obj, 0, 0, null, null );
 
             // The viewport's own TokenValue object is added when it exists, so the message shares
@@ -364,7 +364,7 @@ namespace MiveMex
             if( token_res == null )
             {
                 token_res = new WelvirioDDataValue( (WelvirioObject) null );
-                token_res.a000a = "TokenValue";
+                token_res.name = "TokenValue";
             }
             ((WelvirioContainer)message_obj).Add( token_res, 0, 0, null, null );
 
@@ -431,7 +431,7 @@ namespace MiveMex
                     WelvirioGlobal.ErrorHandler("Invalid default case.", 0, null);
                     break;
                 }
-                res_obj.a000a = name_str;
+                res_obj.name = name_str;
                 ((WelvirioContainer)message_obj).Add( res_obj, 0, 0, null, null );
             }
 
@@ -455,8 +455,8 @@ namespace MiveMex
             // ones.
             if( rect != null )
                 ((WelvirioContainer)message_obj).Add( rect, 0, 0, null, null );
-            if( object_cs != null && object_cs.a000a != null )
-                name_str = object_cs.a000a;
+            if( object_cs != null && object_cs.name != null )
+                name_str = object_cs.name;
             else name_str = "";
             WelvirioResUtil.obSetTypedResourceGen( message_obj, "Origin", S_TYPE, name_str, false, false );
             WelvirioResUtil.obSetTypedResourceGen( message_obj, "Format", S_TYPE, "Zoom", false, false );
@@ -480,8 +480,8 @@ namespace MiveMex
             {
                 message_obj = CreateMessage( object_cs );
                 WelvirioResUtil.obSetTypedResourceGen( message_obj, "Format", S_TYPE, "Chart", false, false );
-                if( object_cs != null && object_cs.a000a != null )
-                    name_str = object_cs.a000a;
+                if( object_cs != null && object_cs.name != null )
+                    name_str = object_cs.name;
                 else name_str = "";
                 WelvirioResUtil.obSetTypedResourceGen( message_obj, "Origin", S_TYPE, name_str, false, false );
             }
@@ -532,8 +532,8 @@ namespace MiveMex
         {
             WelvirioObject message_obj = CreateMessage( viewport );
             // Origin is left empty when the viewport has no name.
-            if( viewport.a000a != null )
-                WelvirioResUtil.obSetTypedResourceGen( message_obj, "Origin", S_TYPE, viewport.a000a, false, false );
+            if( viewport.name != null )
+                WelvirioResUtil.obSetTypedResourceGen( message_obj, "Origin", S_TYPE, viewport.name, false, false );
             WelvirioResUtil.obSetTypedResourceGen( message_obj, "Format", S_TYPE, format, false, false );
             UpdateSendMessage( viewport, message_obj, action, subaction, false );
         }
@@ -553,7 +553,7 @@ namespace MiveMex
             if( sub_action == null ) sub_action = "";
             WelvirioResUtil.obSetTypedResourceGen( message_obj, "SubAction", S_TYPE, sub_action , false, false );
 
-            String vp_name = viewport.a000a;
+            String vp_name = viewport.name;
 
             // Value changes from the integrated pan scrollbars also pan the parent viewport before
             // the message goes to the parent.
@@ -988,7 +988,7 @@ namespace MiveMex
 
         internal static bool SetButtonLabel( WelvirioObject button, String value, WelvirioObject change_obj )
         {
-            if( button.a000 == WelvirioUtil.ObType.VIEWPORT )
+            if( button.object_type == WelvirioUtil.ObType.VIEWPORT )
             {
                 int widget_type = ((WelvirioScreen)((WelvirioViewport)button).screen).widget_type;
                 if( widget_type == MOTIF_WIDGET || widget_type == SGIGL_WIDGET )
@@ -1117,7 +1117,7 @@ namespace MiveMex
             if( object_cs == null )
             {
                 object_cs = new WelvirioDDataValue( value );
-                object_cs.a000a = res_name;
+                object_cs.name = res_name;
             }
             return object_cs;
         }
@@ -1132,7 +1132,7 @@ namespace MiveMex
             if( object_cs == null )
             {
                 object_cs = new WelvirioSDataValue( value );
-                object_cs.a000a = res_name;
+                object_cs.name = res_name;
             }
             return object_cs;
         }

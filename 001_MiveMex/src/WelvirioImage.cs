@@ -102,7 +102,7 @@ namespace MiveMex
         }
         public WelvirioImage(WelvirioImageType image_type_p, string filename_p, string load_path_p)
         {
-            a000 = 29;
+            object_type = 29;
             a025 = 3;
             obCreate();
             if (image_type_p == WelvirioImageType.Unspecified)
@@ -135,7 +135,7 @@ namespace MiveMex
         }
         WelvirioImage(WelvirioObject orig_obj, WelvirioMessage msg)
         {
-            a000 = 29;
+            object_type = 29;
             a025 = 3;
             file_obj =  ((WelvirioImage) orig_obj).file_obj == null ? null : ((WelvirioImage) orig_obj).file_obj.obClone(msg);
             anchoring_obj =  ((WelvirioImage) orig_obj).anchoring_obj == null ? null : ((WelvirioImage) orig_obj).anchoring_obj.obClone(msg);
@@ -157,7 +157,7 @@ namespace MiveMex
         [DebuggerHidden]
         internal WelvirioImage(WelvirioMessage msg)
         {
-            a000 = 29;
+            object_type = 29;
             a025 = 3;
             imReadWrite(msg);
             is_reference = true;
@@ -470,19 +470,19 @@ namespace MiveMex
                     type = (byte) ((WelvirioDouble) attr).dvalue;
                     return true;
               case 29:
-                  if (point1_obj != null && point1_obj.a000 == 3) return WelvirioAttribute.SetAttr(point1_obj, attr);
+                  if (point1_obj != null && point1_obj.object_type == 3) return WelvirioAttribute.SetAttr(point1_obj, attr);
                   return (point1_obj = (WelvirioObject) attr) != null;
               case 30:
-                  if (point2_obj != null && point2_obj.a000 == 3) return WelvirioAttribute.SetAttr(point2_obj, attr);
+                  if (point2_obj != null && point2_obj.object_type == 3) return WelvirioAttribute.SetAttr(point2_obj, attr);
                   return (point2_obj = (WelvirioObject) attr) != null;
               case 44:
-                  if (anchoring_obj != null && anchoring_obj.a000 == 3) return WelvirioAttribute.SetAttr(anchoring_obj, attr);
+                  if (anchoring_obj != null && anchoring_obj.object_type == 3) return WelvirioAttribute.SetAttr(anchoring_obj, attr);
                   return (anchoring_obj = (WelvirioObject) attr) != null;
                 case 153:
-                    if (file_obj != null && file_obj.a000 == 3) return WelvirioAttribute.SetAttr(file_obj, attr);
+                    if (file_obj != null && file_obj.object_type == 3) return WelvirioAttribute.SetAttr(file_obj, attr);
                     return (file_obj = (WelvirioObject) attr) != null;
                 case 266:
-                    if (transparent_color_obj != null && transparent_color_obj.a000 == 3) return WelvirioAttribute.SetAttr(transparent_color_obj, attr);
+                    if (transparent_color_obj != null && transparent_color_obj.object_type == 3) return WelvirioAttribute.SetAttr(transparent_color_obj, attr);
                     return (transparent_color_obj = (WelvirioObject) attr) != null;
                 case 274:
                     enable_cache = ((int)((WelvirioDouble)attr).dvalue) != 0;

@@ -49,7 +49,7 @@ namespace MiveMex
         // Looks up the knob resources once and stores them in a new hdata container on the
         // viewport; later events read only from hdata, so renamed resources need a reset.
         case WelvirioEventsE.CALLBACK_INIT: // SetCallback called for this handler
-          if(viewport.a000 != WelvirioObject.VIEWPORT)
+          if(viewport.object_type != WelvirioObject.VIEWPORT)
           {
             WelvirioGlobal.ErrorHandler("Invalid viewport of the handler.");
             break;
@@ -139,17 +139,17 @@ namespace MiveMex
           // State and ValueLast/ValueChange are created here, not read from the drawing; motion
           // events act only while State is 1.
           WelvirioObject state_obj = new WelvirioDDataValue(0.0);
-          state_obj.a000a = "State";
+          state_obj.name = "State";
 
           WelvirioObject stateless    = WelvirioResUtil.obGetTypedResource(viewport, "Stateless",
                          (int)WelvirioRole.DDATA_XR, WelvirioObject.DDATA_POINT, false, true);
           /* default for knob is stateless = true */
 
           WelvirioObject last_value_obj = new WelvirioDDataValue((WelvirioObject)null);
-          last_value_obj.a000a = "ValueLast";
+          last_value_obj.name = "ValueLast";
 
           WelvirioObject change_obj     = new WelvirioDDataValue((WelvirioObject)null);
-          change_obj.a000a = "ValueChange";
+          change_obj.name = "ValueChange";
 
           plane = WelvirioIHUtil.obPolygon(plane, "Plane");
           active_area = WelvirioIHUtil.obPolygon(active_area, "ActiveArea");
@@ -170,7 +170,7 @@ namespace MiveMex
           if(value == null)
           {
             value = new WelvirioDDataValue((WelvirioObject)null);
-            value.a000a = "Value";
+            value.name = "Value";
           }
 
           WelvirioObject value_hlink= WelvirioResourceReference.obCreateHardLink(value, "Value", null);
@@ -182,7 +182,7 @@ namespace MiveMex
           WelvirioResUtil.obSetTypedResourceGen(hdata, "Format", WelvirioObject.STRING, "Knob",
                                              false, false);
           WelvirioResUtil.obSetTypedResourceGen(hdata, "Origin", WelvirioObject.STRING,
-                            viewport.a000a, false, false);
+                            viewport.name, false, false);
           if(value_param != null)
             ((WelvirioContainer)hdata).Add(value_param);
 

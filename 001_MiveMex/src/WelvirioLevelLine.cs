@@ -30,7 +30,7 @@ namespace MiveMex
         {
             // Both the public and the internal constructors set a000 = 42 and a025 = 2 before
             // anything else.
-            a000 = 42;
+            object_type = 42;
             a025 = 2;
             obCreate();
             y_low = new WelvirioDDataPoint(WelvirioRole.UNDEFINED_XR, null);
@@ -50,7 +50,7 @@ namespace MiveMex
         /// </summary>
         WelvirioLevelLine(WelvirioObject orig_obj, WelvirioMessage msg)
         {
-            a000 = 42;
+            object_type = 42;
             a025 = 2;
             y_low = ((WelvirioLevelLine) orig_obj).y_low == null ? null : ((WelvirioLevelLine) orig_obj).y_low.obClone(msg);
             y_high = ((WelvirioLevelLine) orig_obj).y_high == null ? null : ((WelvirioLevelLine) orig_obj).y_high.obClone(msg);
@@ -66,7 +66,7 @@ namespace MiveMex
         [DebuggerHidden]
         internal WelvirioLevelLine(WelvirioMessage msg)
         {
-            a000 = 42;
+            object_type = 42;
             a025 = 2;
             // When loading, all five children come from the stream, so line_obj is only non-null
             // afterwards if the stream held one.
@@ -249,20 +249,20 @@ namespace MiveMex
                   // A current child with a000 == 3 takes the new value in place. Otherwise the
                   // child is replaced, and the return value says whether the new child is
                   // non-null.
-                  if(range_lock != null && range_lock.a000 == 3)
+                  if(range_lock != null && range_lock.object_type == 3)
                       return WelvirioAttribute.SetAttr(range_lock, attr);
                   return (range_lock = (WelvirioObject) attr) != null;
                 case 364:
-                    if (y_low != null && y_low.a000 == 3) return WelvirioAttribute.SetAttr(y_low, attr);
+                    if (y_low != null && y_low.object_type == 3) return WelvirioAttribute.SetAttr(y_low, attr);
                     return (y_low = (WelvirioObject)attr) != null;
                 case 365:
-                    if (y_high != null && y_high.a000 == 3) return WelvirioAttribute.SetAttr(y_high, attr);
+                    if (y_high != null && y_high.object_type == 3) return WelvirioAttribute.SetAttr(y_high, attr);
                     return (y_high = (WelvirioObject)attr) != null;
                 case 366:
-                    if (level != null && level.a000 == 3) return WelvirioAttribute.SetAttr(level, attr);
+                    if (level != null && level.object_type == 3) return WelvirioAttribute.SetAttr(level, attr);
                     return (level = (WelvirioObject)attr) != null;
                 case 327:
-                    if (line_obj != null && line_obj.a000 == 3) return WelvirioAttribute.SetAttr(line_obj, attr);
+                    if (line_obj != null && line_obj.object_type == 3) return WelvirioAttribute.SetAttr(line_obj, attr);
                     return (line_obj = (WelvirioObject)attr) != null;
                 case 34:
                 case 37:

@@ -29,7 +29,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
 
   public WelvirioLight()
   {
-    a000 = WelvirioObject.LIGHT;
+    object_type = WelvirioObject.LIGHT;
     a025 = WelvirioObjectFlag.NONE;
     
     // initialize attributes to defaults
@@ -47,7 +47,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
 
   private WelvirioLight(WelvirioObject orig_obj, WelvirioMessage msg)
   {
-    a000 = WelvirioObject.LIGHT;
+    object_type = WelvirioObject.LIGHT;
     a025 = WelvirioObjectFlag.NONE;
 
     // clone component objects
@@ -71,7 +71,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
   [DebuggerHidden]
   internal WelvirioLight(WelvirioMessage msg)
   {
-    a000 = WelvirioObject.LIGHT;
+    object_type = WelvirioObject.LIGHT;
     a025 = WelvirioObjectFlag.NONE;
 
     ltReadWrite(msg);
@@ -240,31 +240,31 @@ WelvirioObject light_group = a029;
       case WelvirioAttribute.LIGHT_TYPE_REF:
         // When the current component has type 3, the value is set into it; otherwise the component
         // is replaced, and a null replacement returns false.
-        if(light_type_obj != null && light_type_obj.a000 == 3)
+        if(light_type_obj != null && light_type_obj.object_type == 3)
           return WelvirioAttribute.SetAttr(light_type_obj, attr);
         else
           return (light_type_obj = (WelvirioObject)attr) == null? false:true;
 
       case WelvirioAttribute.LIGHT_POINT_REF:
-        if(light_point_obj != null && light_point_obj.a000 == 3)
+        if(light_point_obj != null && light_point_obj.object_type == 3)
           return WelvirioAttribute.SetAttr(light_point_obj, attr);
         else
           return (light_point_obj = (WelvirioObject)attr) == null? false:true;
 
       case WelvirioAttribute.LIGHT_DIRECTION_REF:
-        if(light_direction_obj != null && light_direction_obj.a000 == 3)
+        if(light_direction_obj != null && light_direction_obj.object_type == 3)
           return WelvirioAttribute.SetAttr(light_direction_obj, attr);
         else
           return (light_direction_obj = (WelvirioObject)attr) == null? false:true;
 
       case WelvirioAttribute.LIGHT_COEFF_REF:
-        if(light_coeff_obj != null && light_coeff_obj.a000 == 3)
+        if(light_coeff_obj != null && light_coeff_obj.object_type == 3)
           return WelvirioAttribute.SetAttr(light_coeff_obj, attr);
         else
           return (light_coeff_obj = (WelvirioObject)attr) == null? false:true;
 
       case WelvirioAttribute.AMBIENT_COEFF_REF:
-        if(ambient_coeff_obj != null && ambient_coeff_obj.a000 == 3)
+        if(ambient_coeff_obj != null && ambient_coeff_obj.object_type == 3)
           return WelvirioAttribute.SetAttr(ambient_coeff_obj, attr);
         else
           return (ambient_coeff_obj = (WelvirioObject)attr) == null? false:true;

@@ -53,7 +53,7 @@ namespace MiveMex {
         }
 
         public WelvirioLineAttr( WelvirioLineAttrType type ) {
-            a000 = 40;
+            object_type = 40;
             a025 = 0;
             obCreate();
             this.type = (byte)(int)type;
@@ -80,7 +80,7 @@ namespace MiveMex {
         }
 
         WelvirioLineAttr( WelvirioObject orig_obj, WelvirioMessage msg ) {
-            a000 = 40;
+            object_type = 40;
             a025 = 0;
 
             WelvirioLineAttr orig = (WelvirioLineAttr)orig_obj;
@@ -110,7 +110,7 @@ namespace MiveMex {
 
         [DebuggerHidden]
         internal WelvirioLineAttr( WelvirioMessage msg ) {
-            a000 = 40;
+            object_type = 40;
             a025 = 0;
             laReadWrite( msg );
         }
@@ -261,27 +261,27 @@ namespace MiveMex {
                 case 32:
                     // If the current sub-object has a000 equal to 3, the value is set inside it;
                     // otherwise the argument replaces it and a null argument reports failure.
-                    if( fill_type_obj != null && fill_type_obj.a000 == 3 )
+                    if( fill_type_obj != null && fill_type_obj.object_type == 3 )
                         return WelvirioAttribute.SetAttr( fill_type_obj, attr );
                     return ( fill_type_obj = (WelvirioObject)attr ) != null;
 
                 case 34:
-                    if( edge_color_obj != null && edge_color_obj.a000 == 3 )
+                    if( edge_color_obj != null && edge_color_obj.object_type == 3 )
                         return WelvirioAttribute.SetAttr( edge_color_obj, attr );
                     return ( edge_color_obj = (WelvirioObject)attr ) != null;
 
                 case 37:
-                    if( line_width_obj != null && line_width_obj.a000 == 3 )
+                    if( line_width_obj != null && line_width_obj.object_type == 3 )
                         return WelvirioAttribute.SetAttr( line_width_obj, attr );
                     return ( line_width_obj = (WelvirioObject)attr ) != null;
 
                 case 38:
-                    if( line_type_obj != null && line_type_obj.a000 == 3 )
+                    if( line_type_obj != null && line_type_obj.object_type == 3 )
                         return WelvirioAttribute.SetAttr( line_type_obj, attr );
                     return ( line_type_obj = (WelvirioObject)attr ) != null;
 
                 case 35:
-                    if( fill_color_obj != null && fill_color_obj.a000 == 3 )
+                    if( fill_color_obj != null && fill_color_obj.object_type == 3 )
                         return WelvirioAttribute.SetAttr( fill_color_obj, attr );
                     return ( fill_color_obj = (WelvirioObject)attr ) != null;
 
@@ -292,12 +292,12 @@ namespace MiveMex {
                     return true;
 
                 case 269:
-                    if( fill_type_obj != null && fill_type_obj.a000 == 3 )
+                    if( fill_type_obj != null && fill_type_obj.object_type == 3 )
                         return WelvirioAttribute.SetAttr( fill_type_obj, attr );
                     return ( fill_type_obj = (WelvirioObject)attr ) != null;
 
                 case 371:
-                    if( fill_rule_obj != null && fill_rule_obj.a000 == 3 )
+                    if( fill_rule_obj != null && fill_rule_obj.object_type == 3 )
                         return WelvirioAttribute.SetAttr( fill_rule_obj, attr );
                     return ( fill_rule_obj = (WelvirioObject)attr ) != null;
 

@@ -154,7 +154,7 @@ public WelvirioList(WelvirioContainerType type_p)
     break;
   }
 
-  a000 = LIST_TYPE;
+  object_type = LIST_TYPE;
   // Both dummy nodes come from the shared node cache. They link straight to each other, so the new
   // list starts empty with the cursor on start.
   start = (WelvirioListNode)WelvirioUtil.GetCacheObject(LIST_NODE_CACHE);
@@ -182,7 +182,7 @@ private WelvirioList(WelvirioList object_cs, WelvirioMessage msg)
 { 
   WelvirioListNode local_index;
 
-  a000 = LIST_TYPE;
+  object_type = LIST_TYPE;
 
   // An inactive view clone of an object list always becomes static, whatever the source list was.
   // Every other clone keeps the source's dynamic state.
@@ -247,7 +247,7 @@ internal WelvirioList(WelvirioMessage msg)
   int i, size = 0;
   WelvirioStream s = ((WelvirioSLMessage)msg).stream;
 
-  a000 = LIST_TYPE;
+  object_type = LIST_TYPE;
 
   // The same constructor serves saving and loading, depending on the stream's direction. Every
   // read and write below must stay in this same order for the two to agree.
@@ -590,11 +590,11 @@ public object Find(object find_object, int start_pos, int direction,
       obj = (WelvirioObject)local_index.data;
       // A data point with a source is matched on that source first. If a000b is set on the point,
       // the search moves on and never looks at the point's data object.
-      if(obj.a000 == DATA_POINT) /* It is a data point */
+      if(obj.object_type == DATA_POINT) /* It is a data point */
       {
-        if(obj.a000a != null) /* This point has a source specified */
+        if(obj.name != null) /* This point has a source specified */
         {
-          if(obj.a000a == (string)find_object) 
+          if(obj.name == (string)find_object) 
           {found = true; break;}
         }
         if(obj.a000b)
@@ -604,7 +604,7 @@ public object Find(object find_object, int start_pos, int direction,
         }
         obj = ((WelvirioDataPoint)obj).data_obj;
       }
-      str = obj.a000a;
+      str = obj.name;
 
 // Yes, we compare all of them, not checking for obj type. It 
 // can only have a string value if it's a string.
@@ -622,10 +622,10 @@ public object Find(object find_object, int start_pos, int direction,
       obj = (WelvirioObject)local_index.data;
       if(search_tag_type == TAG_VALUE) /* Search value points tag*/
       {
-        if(obj.a000 == DATA_POINT) obj = ((WelvirioDataPoint)obj).data_obj;
+        if(obj.object_type == DATA_POINT) obj = ((WelvirioDataPoint)obj).data_obj;
         tag_obj = ((WelvirioDataValue)obj).tag_obj; /* may be null */
       }
-      else if(obj.a000 == DATA_POINT) /* Data point tag. */
+      else if(obj.object_type == DATA_POINT) /* Data point tag. */
         tag_obj = ((WelvirioDataPoint)obj).tag_obj; /* may be null */
 
       if(tag_obj != null)
@@ -651,7 +651,7 @@ public object Find(object find_object, int start_pos, int direction,
     {
       obj = (WelvirioObject)local_index.data;
       alarm_obj = null;
-      if(obj.a000 == DATA_POINT) obj = ((WelvirioDataPoint)obj).data_obj;
+      if(obj.object_type == DATA_POINT) obj = ((WelvirioDataPoint)obj).data_obj;
       alarm_obj = ((WelvirioDataValue)obj).alarm_obj;
       if(alarm_obj != null)
       {
@@ -709,11 +709,11 @@ public object Find(object find_object, int start_pos, int direction,
     {
       string str;
       obj = (WelvirioObject)local_index.data;
-      if(obj.a000 == DATA_POINT) /* It is a data point */
+      if(obj.object_type == DATA_POINT) /* It is a data point */
       {
-        if(obj.a000a != null) /* This point has a source specified */
+        if(obj.name != null) /* This point has a source specified */
         {
-          if(obj.a000a == (string)find_object) 
+          if(obj.name == (string)find_object) 
           {found = true; break;}
         }
         if(obj.a000b)
@@ -723,7 +723,7 @@ public object Find(object find_object, int start_pos, int direction,
         }
         obj = ((WelvirioDataPoint)obj).data_obj;
       }
-      str = obj.a000a;
+      str = obj.name;
 
 // Yes, we compare all of them, not checking for obj type. It 
 // can only have a string value if it's a string.
@@ -741,10 +741,10 @@ public object Find(object find_object, int start_pos, int direction,
       obj = (WelvirioObject)local_index.data;
       if(search_tag_type == TAG_VALUE) /* Search value points tag*/
       {
-        if(obj.a000 == DATA_POINT) obj = ((WelvirioDataPoint)obj).data_obj;
+        if(obj.object_type == DATA_POINT) obj = ((WelvirioDataPoint)obj).data_obj;
         tag_obj = ((WelvirioDataValue)obj).tag_obj; /* may be null */
       }
-      else if(obj.a000 == DATA_POINT) /* Data point tag. */
+      else if(obj.object_type == DATA_POINT) /* Data point tag. */
         tag_obj = ((WelvirioDataPoint)obj).tag_obj; /* may be null */
 
       if(tag_obj != null) 
@@ -767,7 +767,7 @@ public object Find(object find_object, int start_pos, int direction,
     {
       obj = (WelvirioObject)local_index.data;
       alarm_obj = null;
-      if(obj.a000 == DATA_POINT) obj = ((WelvirioDataPoint)obj).data_obj;
+      if(obj.object_type == DATA_POINT) obj = ((WelvirioDataPoint)obj).data_obj;
       alarm_obj = ((WelvirioDataValue)obj).alarm_obj;
       if(alarm_obj != null)
       {
@@ -1069,17 +1069,17 @@ internal void lsSort(int sort_type, bool unique, WelvirioSortInterface func)
 
 // We compare all of them, not checking for obj type. It 
 // can only have a string value if it's a string.
-        if(i_obj.a000 == DATA_POINT && 
-           (i_obj.a000a == null || !i_obj.a000b))
+        if(i_obj.object_type == DATA_POINT && 
+           (i_obj.name == null || !i_obj.a000b))
           i_obj = ((WelvirioDataPoint)i_obj).data_obj;
 
-        if(j_obj.a000 == DATA_POINT && 
-           (j_obj.a000a == null || !j_obj.a000b))
+        if(j_obj.object_type == DATA_POINT && 
+           (j_obj.name == null || !j_obj.a000b))
           j_obj = ((WelvirioDataPoint)j_obj).data_obj;
 
-         ret = i_obj.a000a == null ?
-              j_obj.a000a == null ? 0 : -1 :
-              j_obj.a000a == null ? 1 : i_obj.a000a.CompareTo(j_obj.a000a);
+         ret = i_obj.name == null ?
+              j_obj.name == null ? 0 : -1 :
+              j_obj.name == null ? 1 : i_obj.name.CompareTo(j_obj.name);
       }
       break;
 
@@ -1091,7 +1091,7 @@ internal void lsSort(int sort_type, bool unique, WelvirioSortInterface func)
         WelvirioObject it=null, jt=null;
         string i_str, j_str;
 
-        switch(i_obj.a000)
+        switch(i_obj.object_type)
         {
         case DATA_POINT: it = ((WelvirioDataPoint)i_obj).tag_obj; break;
         case DATA_VALUE: it = ((WelvirioDataValue)i_obj).tag_obj; break;
@@ -1101,7 +1101,7 @@ internal void lsSort(int sort_type, bool unique, WelvirioSortInterface func)
           it = null;
           break;
         }
-        switch(j_obj.a000)
+        switch(j_obj.object_type)
         {
         case DATA_POINT: jt = ((WelvirioDataPoint)j_obj).tag_obj; break;
         case DATA_VALUE: jt = ((WelvirioDataValue)j_obj).tag_obj; break;
@@ -1236,10 +1236,10 @@ internal WelvirioObject lsFilter(string pattern, int type,
       string str;
 
       WelvirioObject o = (WelvirioObject)elem;
-      if(o.a000 == DATA_POINT && (o.a000a == null || !o.a000b))
+      if(o.object_type == DATA_POINT && (o.name == null || !o.a000b))
         elem = ((WelvirioDataPoint)elem).data_obj;
 
-      str = ((WelvirioObject)elem).a000a;
+      str = ((WelvirioObject)elem).name;
       match = WelvirioExp.PatternMatch(pattern, str, exclude_tail);
       break;
     }
@@ -1249,7 +1249,7 @@ internal WelvirioObject lsFilter(string pattern, int type,
       WelvirioObject obj;
       string str;
 
-      switch(((WelvirioObject)elem).a000)
+      switch(((WelvirioObject)elem).object_type)
       {
       case DATA_POINT: obj = ((WelvirioDataPoint)elem).tag_obj; break;
       case DATA_VALUE: obj = ((WelvirioDataValue)elem).tag_obj; break;
@@ -1568,7 +1568,7 @@ internal static void TreatNotZSortables(WelvirioListNode start_from, WelvirioLis
   case NOT_ZSORTABLE_ONLY: // insert at the end,
     for(temp = start_from.next; temp != end_from; ) 
 // Non-sortable objects don't have correct z coord. 
-    if(((WelvirioObject)temp.data).a015 || ((WelvirioObject)temp.data).a000 == CURVE_BAR || 
+    if(((WelvirioObject)temp.data).a015 || ((WelvirioObject)temp.data).object_type == CURVE_BAR || 
        !((WelvirioObject)temp.data).a021)
     { 
       WelvirioListNode foo = temp;

@@ -19,7 +19,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  /// </summary>
  internal void MarkerCreate(WelvirioObject point)
  {
-  a000 = WelvirioObject.MARKER;
+  object_type = WelvirioObject.MARKER;
   a025 = 3;
 
   obCreate();
@@ -45,7 +45,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  /// </summary>
  private WelvirioMarker(WelvirioObject orig_obj, WelvirioMessage msg)
  {
-  a000 = WelvirioObject.MARKER;
+  object_type = WelvirioObject.MARKER;
   a025 = 3;
 
   pdata_obj = (((WelvirioMarker) orig_obj).pdata_obj == null) ? null :
@@ -73,7 +73,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
   // Stream constructor
  internal WelvirioMarker(WelvirioMessage msg)
  {
-  a000 = WelvirioObject.MARKER;
+  object_type = WelvirioObject.MARKER;
   a025 = 3;
 
   ptReadWrite(msg);
@@ -118,7 +118,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
   {
    // backward compatibility with older file versions
    if(((WelvirioSLMessage) msg).version < WelvirioFile.WELVIRIO_OBJ_VERSION_4 &&
-      ((WelvirioDataPoint) size_obj).data_obj.a000a == null &&
+      ((WelvirioDataPoint) size_obj).data_obj.name == null &&
       ((WelvirioDDataValue) ((WelvirioDataPoint) size_obj).data_obj).xf_value != -1)
    {
     ((WelvirioDDataValue) ((WelvirioDataPoint) size_obj).data_obj).value++;
@@ -144,7 +144,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
   if(abs_xform != null)
   {
    WelvirioObject obj = ((WelvirioXformed) abs_xform).xform;
-   if(obj.a000 == WelvirioObject.PT)
+   if(obj.object_type == WelvirioObject.PT)
        obj = (WelvirioObject) (((WelvirioVector) obj).array[1]);
 
    WelvirioObject vec = WelvirioVector.vcCreateConcat(null, null, 0, null);
@@ -310,31 +310,31 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
    case WelvirioB.GS_MARKER_DRAW_TYPE:
     // An attribute-typed slot is updated in place. Otherwise the slot is replaced, and the result
     // is false only when null was passed.
-    if(draw_type_obj != null && draw_type_obj.a000 == WelvirioObject.ATTRIBUTE)
+    if(draw_type_obj != null && draw_type_obj.object_type == WelvirioObject.ATTRIBUTE)
       return WelvirioAttribute.SetAttr(draw_type_obj, attr);
 
     return ((draw_type_obj = (WelvirioObject) attr) != null);
 
    case WelvirioB.GS_MARKER_SIZE:
-    if(size_obj != null && size_obj.a000 == WelvirioObject.ATTRIBUTE)
+    if(size_obj != null && size_obj.object_type == WelvirioObject.ATTRIBUTE)
       return WelvirioAttribute.SetAttr(size_obj, attr);
 
     return ((size_obj = (WelvirioObject) attr) != null);
 
    case WelvirioB.GS_MARKER_POINT:
-    if(pdata_obj != null && pdata_obj.a000 == WelvirioObject.ATTRIBUTE)
+    if(pdata_obj != null && pdata_obj.object_type == WelvirioObject.ATTRIBUTE)
       return WelvirioAttribute.SetAttr(pdata_obj, attr);
 
     return ((pdata_obj = (WelvirioObject) attr) != null);
 
    case WelvirioB.GS_MARKER_EDGE_COLOR:
-    if(edge_color_obj != null && edge_color_obj.a000 == WelvirioObject.ATTRIBUTE)
+    if(edge_color_obj != null && edge_color_obj.object_type == WelvirioObject.ATTRIBUTE)
       return WelvirioAttribute.SetAttr(edge_color_obj, attr);
 
     return ((edge_color_obj = (WelvirioObject) attr) != null);
 
    case WelvirioB.GS_MARKER_FILL_COLOR:
-    if(fill_color_obj != null && fill_color_obj.a000 == WelvirioObject.ATTRIBUTE)
+    if(fill_color_obj != null && fill_color_obj.object_type == WelvirioObject.ATTRIBUTE)
       return WelvirioAttribute.SetAttr(fill_color_obj, attr);
 
     return ((fill_color_obj = (WelvirioObject) attr) != null);

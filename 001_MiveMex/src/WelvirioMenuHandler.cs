@@ -30,7 +30,7 @@ namespace MiveMex {
 
 	WelvirioObject init_obj = null;
 
-	if(viewport.a000 != 13) {
+	if(viewport.object_type != 13) {
 	    WelvirioGlobal.ErrorHandler("Invalid viewport of the handler.", 0, null);
 	    return;
 	}
@@ -59,7 +59,7 @@ namespace MiveMex {
 	    init_index = -1;
 
 	hdata.button_array = new WelvirioDynArray(WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0);
-	hdata.button_array.a000a = "ButtonArray";
+	hdata.button_array.name = "ButtonArray";
 
 	label_string = "";
 	radiobox_label_value = -1;
@@ -108,7 +108,7 @@ namespace MiveMex {
 		else if(arr != null) {
 		    // Without radio-box mode, InitStateList gives each toggle its own initial state.
 		    // Entries past the list end leave the button untouched.
-		    if(index_n < (arr.a000 == 10 ? ((WelvirioList) arr).size : ((WelvirioDynArray) arr).size)) {
+		    if(index_n < (arr.object_type == 10 ? ((WelvirioList) arr).size : ((WelvirioDynArray) arr).size)) {
 			WelvirioObject vector = (WelvirioObject) ((WelvirioContainer)arr).FindBy(index_n, 0, null);
 			if(vector == null || ((WelvirioDataPoint) vector).type != 2) {
 			    WelvirioGlobal.ErrorHandler("Invalid data type of InitStateList element:" + index_n, 2, null);
@@ -132,7 +132,7 @@ namespace MiveMex {
 
 	if(hdata.selected_index == null) {
 	    hdata.selected_index = new WelvirioDDataValue((WelvirioObject) null);
-	    hdata.selected_index.a000a = "SelectedIndex";
+	    hdata.selected_index.name = "SelectedIndex";
 	}
 
 	((WelvirioDDataValue)hdata.selected_index).value = init_index;
@@ -140,12 +140,12 @@ namespace MiveMex {
 
 	if(hdata.selected_string == null) {
 	    hdata.selected_string = new WelvirioSDataValue((String) null);
-	    hdata.selected_string.a000a = "SelectedString";
+	    hdata.selected_string.name = "SelectedString";
 	}
 
 	if(hdata.selected_value == null) {
 	    hdata.selected_value = new WelvirioDDataValue((WelvirioObject) null);
-	    hdata.selected_value.a000a = "SelectedValue";
+	    hdata.selected_value.name = "SelectedValue";
 	}
 
 	((WelvirioDDataValue)hdata.selected_value).value = radiobox_label_value;
@@ -158,7 +158,7 @@ namespace MiveMex {
 
 	hdata.message_obj = WelvirioIHUtil.CreateMessage(viewport);
 	WelvirioResUtil.obSetTypedResourceGen(hdata.message_obj, "Format", 1, "Menu", false, false);
-	WelvirioResUtil.obSetTypedResourceGen(hdata.message_obj, "Origin", 1, viewport.a000a, false, false);
+	WelvirioResUtil.obSetTypedResourceGen(hdata.message_obj, "Origin", 1, viewport.name, false, false);
 	WelvirioResUtil.obSetTypedResourceGen(hdata.message_obj, "Action", 1, "Activate", false, false);
 
 
@@ -174,7 +174,7 @@ namespace MiveMex {
 	if(tooltip_list != null) ((WelvirioContainer)hdata.message_obj).Add(tooltip_list, 0, 0, null, null);
 	
 	hdata.child_message_obj = WelvirioIHUtil.CreateMessage(viewport);
-	WelvirioResUtil.obSetTypedResourceGen(hdata.child_message_obj, "Origin", 1, viewport.a000a, false, false);
+	WelvirioResUtil.obSetTypedResourceGen(hdata.child_message_obj, "Origin", 1, viewport.name, false, false);
 
 	// Marked valid before SetStartIndex and SetButtons because those read message_obj's lists, and
 	// other events ignore the menu until this is set.
@@ -458,14 +458,14 @@ namespace MiveMex {
 	WelvirioMenuData hdata = (WelvirioMenuData) ((WelvirioViewport)viewport).hdata;
 	int menu_entries, n_entries, size;
 
-	menu_entries = hdata.button_array.a000 == 10 ? ((WelvirioList) hdata.button_array).size : ((WelvirioDynArray) hdata.button_array).size;
+	menu_entries = hdata.button_array.object_type == 10 ? ((WelvirioList) hdata.button_array).size : ((WelvirioDynArray) hdata.button_array).size;
 
 	// The label list is read from message_obj, not from the viewport, because EntryPoint attached
 	// LabelList and TooltipList to that message.
 	list = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen(hdata.message_obj, "LabelList", 4, false, false, false);
 
 	if(list != null)
-	    size = list.a000 == 10 ? ((WelvirioList) list).size : ((WelvirioDynArray) list).size;
+	    size = list.object_type == 10 ? ((WelvirioList) list).size : ((WelvirioDynArray) list).size;
 	else
 	    size = 0;
 
@@ -501,12 +501,12 @@ namespace MiveMex {
 	if(label_list == null && tooltip_list == null)
 	    return;
 	    
-	button_entries = hdata.button_array.a000 == 10 ? ((WelvirioList) hdata.button_array).size : ((WelvirioDynArray) hdata.button_array).size;
+	button_entries = hdata.button_array.object_type == 10 ? ((WelvirioList) hdata.button_array).size : ((WelvirioDynArray) hdata.button_array).size;
 	
 	if(label_list != null) {
-	    label_size = label_list.a000 == 10 ? ((WelvirioList) label_list).size : ((WelvirioDynArray) label_list).size; 
+	    label_size = label_list.object_type == 10 ? ((WelvirioList) label_list).size : ((WelvirioDynArray) label_list).size; 
 	    /* Reposition the list to the first item */
-	    if(label_list.a000 == 10)
+	    if(label_list.object_type == 10)
 		((WelvirioList) label_list).current_index = ((WelvirioList) label_list).start;
 	    else
 		((WelvirioDynArray) label_list).current_index = -1;
@@ -515,10 +515,10 @@ namespace MiveMex {
 	    label_size = 0;
 
 	if(tooltip_list != null) {
-	    tooltip_size = tooltip_list.a000 == 10 ? ((WelvirioList) tooltip_list).size : ((WelvirioDynArray) tooltip_list).size;
+	    tooltip_size = tooltip_list.object_type == 10 ? ((WelvirioList) tooltip_list).size : ((WelvirioDynArray) tooltip_list).size;
 	    /* Reposition the list to the first item */
 
-	    if(tooltip_list.a000 == 10)
+	    if(tooltip_list.object_type == 10)
 		((WelvirioList) tooltip_list).current_index = ((WelvirioList) tooltip_list).start;
 	    else
 		((WelvirioDynArray) tooltip_list).current_index = -1;
@@ -533,9 +533,9 @@ namespace MiveMex {
 	    // avoid reading past its end.
 	    for(index_n=0; index_n<hdata.start_index; index_n++) {
 		if(hdata.start_index < label_size)
-		    he_cnvar_n = label_list.a000 == 10? (((WelvirioList) label_list).lsGetElemSetNext()) : (((WelvirioDynArray) label_list).array[++((WelvirioDynArray) label_list).current_index]);
+		    he_cnvar_n = label_list.object_type == 10? (((WelvirioList) label_list).lsGetElemSetNext()) : (((WelvirioDynArray) label_list).array[++((WelvirioDynArray) label_list).current_index]);
 		if(hdata.start_index < tooltip_size)
-		    he_cnvar_n = tooltip_list.a000 == 10? (((WelvirioList) tooltip_list).lsGetElemSetNext()) : (((WelvirioDynArray) tooltip_list).array[++((WelvirioDynArray) tooltip_list).current_index]);
+		    he_cnvar_n = tooltip_list.object_type == 10? (((WelvirioList) tooltip_list).lsGetElemSetNext()) : (((WelvirioDynArray) tooltip_list).array[++((WelvirioDynArray) tooltip_list).current_index]);
 	    }
 	}
 
@@ -548,9 +548,9 @@ namespace MiveMex {
 	    // buttons.
 	    if(index_n >= 0) {
 		if(index_n < label_size)
-		    label_obj = label_list.a000 == 10 ? ((WelvirioObject)((WelvirioList) label_list).lsGetElemSetNext()) : ((WelvirioObject)((WelvirioDynArray) label_list).array[++((WelvirioDynArray) label_list).current_index]);
+		    label_obj = label_list.object_type == 10 ? ((WelvirioObject)((WelvirioList) label_list).lsGetElemSetNext()) : ((WelvirioObject)((WelvirioDynArray) label_list).array[++((WelvirioDynArray) label_list).current_index]);
 		if(index_n < tooltip_size)
-		    tooltip_obj = tooltip_list.a000 == 10 ? ((WelvirioObject) ((WelvirioList) tooltip_list).lsGetElemSetNext()) : ((WelvirioObject) ((WelvirioDynArray) tooltip_list).array[++((WelvirioDynArray) tooltip_list).current_index]);
+		    tooltip_obj = tooltip_list.object_type == 10 ? ((WelvirioObject) ((WelvirioList) tooltip_list).lsGetElemSetNext()) : ((WelvirioObject) ((WelvirioDynArray) tooltip_list).array[++((WelvirioDynArray) tooltip_list).current_index]);
 	    }
 
 	    button_obj = (WelvirioObject) ((WelvirioDynArray)hdata.button_array).array[n];
@@ -558,16 +558,16 @@ namespace MiveMex {
 	    if(label_obj != null) {
 		// List elements may be plain string values or data points, or objects whose LabelString
 		// resource holds the text.
-		if(label_obj.a000 == 2 || label_obj.a000 == 3) {
+		if(label_obj.object_type == 2 || label_obj.object_type == 3) {
 		    if((label_obj is WelvirioDataPoint ? ((WelvirioDataPoint)label_obj).type : ((WelvirioDataValue) label_obj).type) != 1) {
 			WelvirioGlobal.ErrorHandler("Invalid data type of the label string.", 2, null);
 			item_string = null;
 		    } else
-			item_string = label_obj.a000 == 2 ? ((WelvirioSDataValue)label_obj).value : ((WelvirioSDataValue)((WelvirioDataPoint)label_obj).data_obj).value;
+			item_string = label_obj.object_type == 2 ? ((WelvirioSDataValue)label_obj).value : ((WelvirioSDataValue)((WelvirioDataPoint)label_obj).data_obj).value;
 		} else {
 		    label_obj = WelvirioResUtil.obGetTypedResource(label_obj, "LabelString", 2, 1, false, false);
 		    if(label_obj != null)
-			item_string = label_obj.a000 == 2 ? ((WelvirioSDataValue)label_obj).value : ((WelvirioSDataValue)((WelvirioDataPoint)label_obj).data_obj).value;
+			item_string = label_obj.object_type == 2 ? ((WelvirioSDataValue)label_obj).value : ((WelvirioSDataValue)((WelvirioDataPoint)label_obj).data_obj).value;
 		}
 	    }
 
@@ -577,7 +577,7 @@ namespace MiveMex {
 		    item_tooltip = null;
 		    
 		} else
-		    item_tooltip = tooltip_obj.a000 == 2 ? ((WelvirioSDataValue)tooltip_obj).value : ((WelvirioSDataValue)((WelvirioDataPoint)tooltip_obj).data_obj).value;
+		    item_tooltip = tooltip_obj.object_type == 2 ? ((WelvirioSDataValue)tooltip_obj).value : ((WelvirioSDataValue)((WelvirioDataPoint)tooltip_obj).data_obj).value;
 	    }
 
 
@@ -641,7 +641,7 @@ namespace MiveMex {
 	if(!hdata.is_radiobox || hdata.selected_index == null || hdata.button_array == null)
 	    return;
 
-	menu_size = hdata.button_array.a000 == 10 ? ((WelvirioList) hdata.button_array).size : ((WelvirioDynArray) hdata.button_array).size;
+	menu_size = hdata.button_array.object_type == 10 ? ((WelvirioList) hdata.button_array).size : ((WelvirioDynArray) hdata.button_array).size;
 
 	if(menu_size == 0)
 	    return;
@@ -651,14 +651,14 @@ namespace MiveMex {
 	hdata.previous_index = (selected_index >= 0 && selected_index < menu_size) ? selected_index : -1;
 
 
-	if(hdata.button_array.a000 == 10)
+	if(hdata.button_array.object_type == 10)
 	    ((WelvirioList) hdata.button_array).current_index = ((WelvirioList) hdata.button_array).start;
 	else
 	    ((WelvirioDynArray) hdata.button_array).current_index = -1;
 
 
 	for(n=0; n< menu_size; n++) {
-	    obj = hdata.button_array.a000 == 10 ? ((WelvirioObject)((WelvirioList) hdata.button_array).lsGetElemSetNext()) : ((WelvirioObject) ((WelvirioDynArray) hdata.button_array).array[++((WelvirioDynArray) hdata.button_array).current_index]);
+	    obj = hdata.button_array.object_type == 10 ? ((WelvirioObject)((WelvirioList) hdata.button_array).lsGetElemSetNext()) : ((WelvirioObject) ((WelvirioDynArray) hdata.button_array).array[++((WelvirioDynArray) hdata.button_array).current_index]);
 	    
 	    // Sets exactly one button ON and all others OFF, matching SelectedIndex.
 	    WelvirioResUtil.obSetTypedResourceGen(obj, "OnState", 2, n == selected_index ? 1.0 :0.0, true, false);

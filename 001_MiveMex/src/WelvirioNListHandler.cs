@@ -31,7 +31,7 @@ namespace MiveMex {
                 // Init requires a viewport whose a000 value is 13 and a screen widget of type 25,
                 // 27 or 28; any other combination is reported and leaves hdata unset, so later
                 // calls return early.
-                if (viewport.a000 != 13) {
+                if (viewport.object_type != 13) {
                     WelvirioGlobal.ErrorHandler("Invalid viewport of the handler.",
                                            0,
                                            null);
@@ -67,7 +67,7 @@ namespace MiveMex {
                      "List", false, false);
                 WelvirioResUtil.obSetTypedResourceGen(message, "Origin",
                                                  1,
-                                                 viewport.a000a, false, false);
+                                                 viewport.name, false, false);
 
                 // Pass init_item_list on setup.
                 if (init_item_list != null)
@@ -84,7 +84,7 @@ namespace MiveMex {
                     // so the message always carries both selection resources.
                     if (selected_index_res == null) {
                         selected_index_res = new WelvirioDDataValue((WelvirioObject)null);
-                        selected_index_res.a000a = "SelectedIndex";
+                        selected_index_res.name = "SelectedIndex";
                     }
 
                     WelvirioObject res_ref = WelvirioResourceReference.obCreateHardLink
@@ -101,7 +101,7 @@ namespace MiveMex {
 
                     if (obj_res == null) {
                         obj_res = new WelvirioSDataValue((string)null);
-                        obj_res.a000a = "SelectedItem";
+                        obj_res.name = "SelectedItem";
                     }
                     else {
                         ((WelvirioSDataValue)obj_res).value = "";
@@ -113,12 +113,12 @@ namespace MiveMex {
                 }
                 else { // Multiple selection in the list.
                     WelvirioObject item_state_list_res = new WelvirioDynArray(WelvirioContainerType.INT_VALUE, 0, 0);
-                    item_state_list_res.a000a = "ItemStateList";
+                    item_state_list_res.name = "ItemStateList";
                     ((WelvirioContainer)message).Add(item_state_list_res, 0, 0, null, null);
                 }
 
                 WelvirioObject item_list_res = new WelvirioDynArray(WelvirioContainerType.STRING, 0, 0);
-                item_list_res.a000a = "ItemList";
+                item_list_res.name = "ItemList";
                 ((WelvirioContainer)message).Add(item_list_res, 0, 0, null, null);
 
                 // The list must be filled after all resources are added to the message, because

@@ -24,7 +24,7 @@ internal class WelvirioNSliderHandler: WelvirioHandler
    case WelvirioCallEvent.WELVIRIO_CALL_INITIALIZE:
     viewport = call_event.welvirio_object;
 
-    if(viewport.a000 != WelvirioObject.VIEWPORT)
+    if(viewport.object_type != WelvirioObject.VIEWPORT)
     {
       WelvirioGlobal.ErrorHandler("Invalid viewport of the handler.", 0, null);
       return;
@@ -55,10 +55,10 @@ internal class WelvirioNSliderHandler: WelvirioHandler
     WelvirioObject granularity = WelvirioResUtil.obGetTypedResource(viewport, "Granularity", (int)WelvirioRole.DDATA_XR, 2, false, true);
 
     WelvirioObject value_last = new WelvirioDDataValue(null);
-    value_last.a000a = "ValueLast";
+    value_last.name = "ValueLast";
 
     WelvirioObject value_change = new WelvirioDDataValue(null);
-    value_change.a000a = "ValueChange";
+    value_change.name = "ValueChange";
     
     // When only ValueParam exists, Value points at it, or at its control-point target when it
     // carries a CP transform. This way both names resolve to the same data.
@@ -69,7 +69,7 @@ internal class WelvirioNSliderHandler: WelvirioHandler
     if(value == null)
     {
       value = new WelvirioDDataValue(null);
-      value.a000a = "Value";
+      value.name = "Value";
     }
 
     // The hard link adds Value to hdata under its own name without moving the original.
@@ -79,7 +79,7 @@ internal class WelvirioNSliderHandler: WelvirioHandler
     ((WelvirioViewport) viewport).hdata = hdata;
 
     WelvirioResUtil.obSetTypedResourceGen(hdata, "Format", (int)WelvirioRole.STRING_XR, "Slider", false, false);
-    WelvirioResUtil.obSetTypedResourceGen(hdata, "Origin", (int)WelvirioRole.STRING_XR, viewport.a000a, false, false);
+    WelvirioResUtil.obSetTypedResourceGen(hdata, "Origin", (int)WelvirioRole.STRING_XR, viewport.name, false, false);
 
     if(value_param != null)
       ((WelvirioContainer) hdata).Add(value_param, 0, 0, null, null);

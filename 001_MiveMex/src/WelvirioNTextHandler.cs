@@ -65,7 +65,7 @@ namespace MiveMex
 
             case WelvirioCB.INIT:
                 
-                if (viewport.a000 != (byte)WelvirioObjectType.VIEWPORT)
+                if (viewport.object_type != (byte)WelvirioObjectType.VIEWPORT)
                 {
                     WelvirioGlobal.ErrorHandler("Invalid viewport of the handler.", 0, null);
                     return;
@@ -100,14 +100,14 @@ namespace MiveMex
                     if (text_obj != null) // Init text_string_obj from it.
                     {
                         text_string_obj = ((WelvirioDataPoint)(((WelvirioText)(text_obj)).text_data_obj)).data_obj;
-                        text_string_obj.a000a = "TextString";
+                        text_string_obj.name = "TextString";
                     }
                     else
                     {
                         if (text_string_obj == null)
                         {
                             text_string_obj = new WelvirioSDataValue((string)null);
-                            text_string_obj.a000a = "TextString";
+                            text_string_obj.name = "TextString";
                         }
                     }
                 }
@@ -155,7 +155,7 @@ namespace MiveMex
                             if (invalid_input_obj == null)
                             {
                                 invalid_input_obj = new WelvirioDDataValue((WelvirioObject)null);
-                                invalid_input_obj.a000a = "InputInvalid";
+                                invalid_input_obj.name = "InputInvalid";
                             }
 
                             value_obj =
@@ -164,13 +164,13 @@ namespace MiveMex
                             if (value_obj == null)
                             {
                                 value_obj = new WelvirioDDataValue((WelvirioObject)null);
-                                value_obj.a000a = "Value";
+                                value_obj.name = "Value";
                             }
 
                             value_ref_obj = WelvirioResourceReference.obCreateHardLink(value_obj, "Value", null);
 
                             new_value_obj = new WelvirioDDataValue((WelvirioObject)null);
-                            new_value_obj.a000a = "NewInput";
+                            new_value_obj.name = "NewInput";
 
                             min_val_obj =
                                 WelvirioResUtil.obGetTypedResource(viewport, "MinValue",
@@ -203,7 +203,7 @@ namespace MiveMex
                 ((WelvirioViewport)viewport).hdata = message_obj;
 
                 WelvirioResUtil.obSetTypedResourceGen(message_obj, "Format", STRING_TYPE, "Text", false, false);
-                WelvirioResUtil.obSetTypedResourceGen(message_obj, "Origin", STRING_TYPE, viewport.a000a, false, false);
+                WelvirioResUtil.obSetTypedResourceGen(message_obj, "Origin", STRING_TYPE, viewport.name, false, false);
 
                 if (ref_obj != null)
                     ((WelvirioContainer)message_obj).Add(ref_obj, 0, 0, null, null); // hard link

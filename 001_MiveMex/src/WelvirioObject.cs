@@ -8,21 +8,19 @@ using System.Runtime.CompilerServices;
 
 namespace MiveMex 
 {
-[DebuggerDisplay("Name={a000a} WelvirioType={(WelvirioObjectType)a000}")]
+[DebuggerDisplay("Name={name} WelvirioType={(WelvirioObjectType)object_type}")]
 public abstract partial class WelvirioObject
 {
-internal byte obj_type { get => a000; set => a000 = value; }
-internal byte object_type { get => a000; set => a000 = value; }
-internal byte type { get => a000; set => a000 = value; }
-internal byte ob_type { get => a000; set => a000 = value; }
-internal byte obType { get => a000; set => a000 = value; }
-internal byte object_code { get => a000; set => a000 = value; }
-internal byte obID { get => a000; set => a000 = value; }
-internal string name { get => a000a; set => a000a = value; }
-internal string object_name { get => a000a; set => a000a = value; }
-internal string obName { get => a000a; set => a000a = value; }
-internal string ob_name { get => a000a; set => a000a = value; }
-internal string obj_name { get => a000a; set => a000a = value; }
+internal byte obj_type { get => object_type; set => object_type = value; }
+internal byte type { get => object_type; set => object_type = value; }
+internal byte ob_type { get => object_type; set => object_type = value; }
+internal byte obType { get => object_type; set => object_type = value; }
+internal byte object_code { get => object_type; set => object_type = value; }
+internal byte obID { get => object_type; set => object_type = value; }
+internal string object_name { get => name; set => name = value; }
+internal string obName { get => name; set => name = value; }
+internal string ob_name { get => name; set => name = value; }
+internal string obj_name { get => name; set => name = value; }
 internal byte level { get => a025; set => a025 = value; }
 internal byte object_category { get => a025; set => a025 = value; }
 internal byte object_class { get => a025; set => a025 = value; }
@@ -75,7 +73,7 @@ internal byte category { get => a025; set => a025 = value; }
 internal bool hsetup_done { get => a002; set => a002 = value; }
 internal bool display_setup_done { get => a004; set => a004 = value; }
 internal bool reset_bounds, is_hi_resource, di_valid, new_data_point, needs_recreate, in_update, in_change, geometry_valid, force_change, extent_flag;
-internal WelvirioContainerType container_type { get { return (WelvirioContainerType)a000; } }
+internal WelvirioContainerType container_type { get { return (WelvirioContainerType)object_type; } }
 public const int MAJOR_VERSION = 3;
 public const int MINOR_VERSION = 4;
 public const double COORD_MAPPING_ADJ = 0.5;
@@ -84,10 +82,10 @@ public const double POLAR_RADIUS = 6.356752e+06;
 public const double GIS_OUTSIDE_VALUE = -2000d;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal byte a000;
+internal byte object_type;
    
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]   
-internal string a000a;
+internal string name;
   
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]  
 internal WelvirioObject a030b;
@@ -226,7 +224,7 @@ private static int GetContainerSize( WelvirioObject container )
 {
     // A container is either a WelvirioList (a000 == 10) or, for any other a000, a WelvirioDynArray; the cast
     // fails for anything else.
-    return container.a000 == 10 ? ((WelvirioList)container).size : ((WelvirioDynArray)container).size;
+    return container.object_type == 10 ? ((WelvirioList)container).size : ((WelvirioDynArray)container).size;
 }
 
 /// <summary>
@@ -236,7 +234,7 @@ private static void SetContainerStart( WelvirioObject container )
 {
     // A list restarts at its start node; an array restarts at -1 because GetContainerNext
     // increments the index before reading.
-    if( container.a000 == 10 )
+    if( container.object_type == 10 )
         ((WelvirioList)container).current_index = ((WelvirioList)container).start;
     else
         ((WelvirioDynArray)container).current_index = -1;
@@ -248,7 +246,7 @@ private static void SetContainerStart( WelvirioObject container )
 /// </summary>
 private static WelvirioObject GetContainerNext( WelvirioObject container )
 {
-    if( container.a000 == 10 )
+    if( container.object_type == 10 )
         return (WelvirioObject)((WelvirioList)container).lsGetElemSetNext();
 
     WelvirioDynArray dyn_array = (WelvirioDynArray)container;
@@ -281,7 +279,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 		{
 		    // Binding is by name, so an unnamed bound object cannot be matched and falls through
 		    // to the normal copy check.
-		    if( a000a == null )
+		    if( name == null )
 				WelvirioGlobal.ErrorHandler( "Unnamed bound object!", 2, null );
 		    else
 		    {
@@ -312,7 +310,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 			case 1 : if( a023 >= 1 ) keep_original = true;
 				break;
 			// For clone type 3, only objects with a000 == 2 are shared.
-			case 3 : if( a000 == 2 ) keep_original = true;
+			case 3 : if( object_type == 2 ) keep_original = true;
 				break;
 			case 2 :
 			case 4 :
@@ -340,7 +338,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 [System.Diagnostics.DebuggerHidden]
 internal void obCloneFinish( WelvirioMessage msg, WelvirioObject orig_obj )
 {
-    a000a   = orig_obj.a000a;
+    name   = orig_obj.name;
     a000b   = orig_obj.a000b;
     a001    = orig_obj.a001;
 
@@ -443,7 +441,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
     WelvirioObject new_obj;
 
     // Only data values can be rebound by name.
-    if( this.a000 != 2 )
+    if( this.object_type != 2 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid bind object type. ", 0, null );
         return null;
@@ -468,7 +466,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
     {
         rebind_array = ((WelvirioRebindMessage)msg).rebind_app;
 	// Lookup by name: mode 2 matches on the a000a name.
-	ptr2 = (WelvirioObject)((WelvirioContainer)rebind_array).Find( this.a000a, 0, 0, null, 2, 0 );
+	ptr2 = (WelvirioObject)((WelvirioContainer)rebind_array).Find( this.name, 0, 0, null, 2, 0 );
     }
 
     //2. Rebind or clone the found object or clone the original object 
@@ -484,7 +482,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
         // This clone uses type 2, so nested parts follow the type-2 sharing rule in obCloneCheck.
         ob_clone = this.obClone( cl_msg );
         ptr2 = WelvirioDataPoint.dpCreate( ((WelvirioDataValue)this).type, 0, ob_clone );
-        ptr2.a000a = this.a000a;
+        ptr2.name = this.name;
         ptr2.a000b = true;
         // 5 marks the wrapper as not attached to any drawing. Only 5 or 6 are expected on later
         // lookups.
@@ -497,7 +495,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
         // bound again.
         new_obj.a023 = 0;
     }
-    else if( ptr2.a000 != 3 )
+    else if( ptr2.object_type != 3 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid rebind object type.", 2, null );
         new_obj = null;
@@ -765,7 +763,7 @@ internal static WelvirioObject obLoad( WelvirioMessage msg )
 	// name, as in cloning.
 	if( new_obj.a023 == 4 && ((WelvirioRebindMessage)msg).rebind_new_state ) 
 	{
-	    if( new_obj.a000a == null )
+	    if( new_obj.name == null )
 	    	WelvirioGlobal.ErrorHandler( "Unnamed bound object!", 2, null );
 	    else 
 	    	if( (ptr2 = new_obj.obFindBindObj( msg )) != null )
@@ -854,7 +852,7 @@ private int obHISetup( WelvirioMessage msg )
 
 		// A viewport (a000 == 13) starts a new coordinate space, so grouping does not pass into
 		// its children.
-		if( a000 == 13 ) ((WelvirioHISetupMessage)msg).force_setup = false;
+		if( object_type == 13 ) ((WelvirioHISetupMessage)msg).force_setup = false;
 	}
 
    //------------------Start of Xform Propagation-------------------
@@ -870,7 +868,7 @@ private int obHISetup( WelvirioMessage msg )
 		    // The second test adds nothing, since a025 >= 3 implies a025 >= 2.
 		    if( a025 >= 2 || a025 >= 3 )
 		    {
-			switch ( xform.a000 )
+			switch ( xform.object_type )
 			{
 			// A vector transformation (type 7) is combined per role into a concatenated vector.
 			case 7 :  ((WelvirioXformed)this).xform = WelvirioVector.vcCreateConcat( xform, concat, a026a, parent ); break;
@@ -909,7 +907,7 @@ private int obHISetup( WelvirioMessage msg )
 
 		    ((WelvirioHISetupMessage)msg).hi_visual = ((WelvirioXformed)this).xform; //next xform
 		}
-		else if( xform.a000 == 6 )
+		else if( xform.object_type == 6 )
 		{
 			((WelvirioHISetupMessage)msg).hi_visual = null;
 
@@ -944,7 +942,7 @@ private int obHISetup( WelvirioMessage msg )
 		    {
 			if( concat != null )
 			{
-				switch ( a000 )
+				switch ( object_type )
 			        {
 					case 3 :
 						if( a026a == 0 )
@@ -996,7 +994,7 @@ private int obHISetup( WelvirioMessage msg )
 		if( ((WelvirioDrawable)this).rendering_attr != null )
 			obTraverseArray( msg, ((WelvirioDrawable)this).rendering_attr );
 
-		if( a000 != 13 )
+		if( object_type != 13 )
 		{
 			// When a030l is set, a030g is skipped during setup.
 			if( ((WelvirioDrawable)this).custom_data != null && !((WelvirioDrawable)this).no_custom_data_setup ) obTraverseArray( msg, ((WelvirioDrawable)this).custom_data );
@@ -1010,7 +1008,7 @@ private int obHISetup( WelvirioMessage msg )
 		// marked with a008b. obChange then sets a008c on a change to a030c.
 		if( ((WelvirioHISetupMessage)msg).force_dynamics ) 
 		{ 
-		    switch ( a000 )
+		    switch ( object_type )
 		    {
 		    case 1  :
 		    case 9  :
@@ -1054,7 +1052,7 @@ internal static WelvirioObject CreateScreenConcat( WelvirioObject xform, Welviri
 
     case 7 :
 	// GIS coordinates need a GIS parent (a000 == 35) to take the projection from.
-	if( parent.a000 == 35 )
+	if( parent.object_type == 35 )
 	    ptr1 = parent;
 	else
 	{
@@ -1078,7 +1076,7 @@ internal static WelvirioObject CreateScreenConcat( WelvirioObject xform, Welviri
 
 	// A concatenated vector supplies the entry for this role. A single transformation is used as
 	// is.
-	if( orig_concat != null && orig_concat.a000 == 7 )
+	if( orig_concat != null && orig_concat.object_type == 7 )
 	    ptr3 = (WelvirioObject)((WelvirioVector)orig_concat).array[role];
 	else ptr3 = orig_concat;
 
@@ -1105,7 +1103,7 @@ private int obDISetup( WelvirioMessage msg )
     if( !a003 )
         WelvirioHUtil.obReSetup( this, parent, true );
 
-    int type = a000;
+    int type = object_type;
     bool saved_full_setup = ((WelvirioDISetupMessage)msg).force_setup;
     bool saved_a045 = false;
     bool was_visible = false;
@@ -1286,7 +1284,7 @@ private int obDISetup( WelvirioMessage msg )
 
             if( drawable.rendering_attr != null )
                 obTraverseArray( msg, drawable.rendering_attr );
-            if( drawable.custom_data != null && !drawable.no_custom_data_setup && a000 != 13 )
+            if( drawable.custom_data != null && !drawable.no_custom_data_setup && object_type != 13 )
                 obTraverseArray( msg, drawable.custom_data );
             if( drawable.aliases != null )
                 obTraverseArray( msg, drawable.aliases );
@@ -1313,7 +1311,7 @@ private int obDISetup( WelvirioMessage msg )
                     // Arrowheads also grow the box in z. Text, markers and viewports (a000 15, 14,
                     // 13) never get arrow growth.
                     if( (int)((WelvirioDDataPoint)((WelvirioRenderingAttr)drawable.rendering_attr).arrow_type_obj).xf_value != 0 &&
-                        a000 != 15 && a000 != 14 && a000 != 13 )
+                        object_type != 15 && object_type != 14 && object_type != 13 )
                     {
                         extent = WelvirioUtil.obGetArrowMaxDimension( this, drawable.rendering_attr );
                         drawable.bounds.p1.x -= extent;
@@ -1362,7 +1360,7 @@ private int obDISetup( WelvirioMessage msg )
             if( !((WelvirioDISetupMessage)msg).tree_stale )
             {
                 // A viewport parent keeps its own box. Children draw inside it and do not grow it.
-                if( parent.a000 != 13 )
+                if( parent.object_type != 13 )
                 {
                     WelvirioCube parent_box = ((WelvirioDrawable)parent).bounds;
                     WelvirioCube box = ((WelvirioDrawable)this).bounds;
@@ -1458,7 +1456,7 @@ private int obDISetup( WelvirioMessage msg )
             // A point with a013 set under a polygon that is not already queued adds only the
             // region around that point.
             a013 = false;
-            if( parent != null && parent.a000 == 8 && !parent.a013 )
+            if( parent != null && parent.object_type == 8 && !parent.a013 )
                 WelvirioXDraw.vpAddPyPointBoxToRegion( ((WelvirioViewported)parent).viewport, parent, this );
         }
     }
@@ -1542,7 +1540,7 @@ private int obFindResource( WelvirioMessage msg )
         {
             // Names are compared ordinally (case-sensitive). Objects with a001 set are never
             // matched or listed.
-            if( a000a != null && !a001 && string.Equals( a000a, find_msg.name, StringComparison.Ordinal ) )
+            if( name != null && !a001 && string.Equals( name, find_msg.name, StringComparison.Ordinal ) )
             {
                 // A found resource is cached on its holder so that later searches find it without
                 // walking the tree.
@@ -1552,7 +1550,7 @@ private int obFindResource( WelvirioMessage msg )
                 done = true;
             }
         }
-        else if( find_msg.update && a000a != null && !a001 )
+        else if( find_msg.update && name != null && !a001 )
         {
             if( find_msg.selected && find_msg.selected_obj != null )
             {
@@ -1794,7 +1792,7 @@ private int obFindAlarm( WelvirioMessage msg )
 [System.Diagnostics.DebuggerHidden]
 internal static int obTraverseArray( WelvirioMessage msg, WelvirioObject array )
 {
-    if( array.a000 == 9 || array.a000 == 10 )
+    if( array.object_type == 9 || array.object_type == 10 )
         return WelvirioMessage.Traverse( array, msg );
 
     return array.obSendMessage( msg );
@@ -1864,7 +1862,7 @@ private int obReset( WelvirioMessage msg )
         {
             // A marker with abs_xform keeps its a040, since that concatenation was not built by
             // hierarchy setup.
-            if( a000 != 14 || ((WelvirioMarker)this).abs_xform == null )
+            if( object_type != 14 || ((WelvirioMarker)this).abs_xform == null )
                 ((WelvirioXformed)this).xform = null;
 
             if( a025 >= 3 && ((WelvirioDrawable)this).display_list != null )
@@ -1966,7 +1964,7 @@ internal void obAddTag( WelvirioMessage msg )
         return;
 
     WelvirioObject tag_obj;
-    if( a000 == 2 )
+    if( object_type == 2 )
         tag_obj = ((WelvirioDataValue)this).tag_obj;
     else
         tag_obj = ((WelvirioDataPoint)this).tag_obj;
@@ -2019,7 +2017,7 @@ internal void obAddAlarm( WelvirioMessage msg )
 [System.Diagnostics.DebuggerHidden]
 internal void obDeleteTags()
 {
-    if( a000 == 2 && ((WelvirioDataValue)this).tag_obj != null && a022b )
+    if( object_type == 2 && ((WelvirioDataValue)this).tag_obj != null && a022b )
         obFlushParentTags( true );
 }
 
@@ -2133,14 +2131,14 @@ private int obDraw( WelvirioMessage msg )
     byte saved_a054;
     bool saved_a054a;
 
-    if( a000 == 11 || a000 == 13 )
+    if( object_type == 11 || object_type == 13 )
     {
         saved_a054 = draw_msg.dc_mask;
         saved_a054a = draw_msg.forced_lazy_fetch;
     }
     else
     {
-        if( a000 == 15 )
+        if( object_type == 15 )
             ((WelvirioDataPoint)((WelvirioText)this).font_size_cn_obj).data_obj.a008 = false;
 
         // A hidden object draws nothing. If a030c changed (a008c), it still tells the viewports
@@ -2218,7 +2216,7 @@ private int obDraw( WelvirioMessage msg )
 
     a014 = false;
     a013 = false;
-    if( a000 != 13 )
+    if( object_type != 13 )
         a009 = false;
     return 0;
 }
@@ -2227,7 +2225,7 @@ private int GXobDraw( WelvirioMessage msg )
 {
     WelvirioBaseDrawMessage draw_msg = (WelvirioBaseDrawMessage)msg;
 
-    switch( a000 )
+    switch( object_type )
     {
     case 11:
         ((WelvirioInterface)this).SendMessage( msg );
@@ -2345,10 +2343,10 @@ private int obStaticDraw( WelvirioMessage msg )
 
     if( !static_msg.use_device_handle )
     {
-        if( a000 == 13 )
+        if( object_type == 13 )
             return 0;
 
-        if( a000 != 11 )
+        if( object_type != 11 )
         {
             WelvirioCube box = ((WelvirioDrawable)this).bounds;
             // When a050 == 1, the culling uses the rectangle in a114..a117. Otherwise it uses the
@@ -2372,7 +2370,7 @@ private int obStaticDraw( WelvirioMessage msg )
 
         if( draw_msg.repeat_mask1 == 1 )
         {
-            if( WelvirioGlobal.display_setup && a000 == 15 )
+            if( WelvirioGlobal.display_setup && object_type == 15 )
                 ((WelvirioDataPoint)((WelvirioText)this).font_size_cn_obj).data_obj.a008 = false;
             GXobDraw( msg );
         }
@@ -2394,7 +2392,7 @@ private int obStaticDraw( WelvirioMessage msg )
     }
 
     // Only container-like types pass the message to their children in this pass.
-    switch( a000 )
+    switch( object_type )
     {
     case 1:
     case 9:
@@ -2409,7 +2407,7 @@ private int obStaticDraw( WelvirioMessage msg )
 
     // After drawing a viewport for output, its resize mark is cleared so the next update does not
     // repaint it again.
-    if( draw_msg.repeat_mask1 == 1 && WelvirioGlobal.display_setup && a000 == 13 )
+    if( draw_msg.repeat_mask1 == 1 && WelvirioGlobal.display_setup && object_type == 13 )
         ((WelvirioScreen)((WelvirioViewport)this).screen).was_resized = false;
     return 0;
 }
@@ -2471,11 +2469,11 @@ private int obChange( WelvirioMessage msg )
     if( !a002 )
         return 0;
 
-    int type = a000;
+    int type = object_type;
 
     if( a025 >= 3 )
     {
-        viewport = a000 == 13 ? this : ((WelvirioViewported)this).viewport;
+        viewport = object_type == 13 ? this : ((WelvirioViewported)this).viewport;
         // Changes during a viewport reset are dropped, because the reset rebuilds everything
         // anyway.
         if( viewport != null && ((WelvirioViewport)viewport).resetting )
@@ -2484,7 +2482,7 @@ private int obChange( WelvirioMessage msg )
 
     bool saved_a009 = change_msg.full_redraw;
     WelvirioObject changed = base_msg.selected_object;
-    int changed_type = changed != null ? changed.a000 : 0;
+    int changed_type = changed != null ? changed.object_type : 0;
 
     if( a025 > 0 )
     {
@@ -2655,7 +2653,7 @@ private int obChange( WelvirioMessage msg )
 
     // A changed viewport's input callback viewport is collected once, so that its callbacks can
     // run after the change.
-    if( change_msg.changed_children != null && a000 == 13 )
+    if( change_msg.changed_children != null && object_type == 13 )
     {
         WelvirioObject callback_vp = ((WelvirioViewport)this).input_callback_vp;
         if( callback_vp != null && ((WelvirioContainer)change_msg.changed_children).Find( callback_vp, 0, 0, null, 0, 0 ) == null )
@@ -2706,7 +2704,7 @@ private int obChildChange( WelvirioMessage msg )
 
     WelvirioObject child_vp = ((WelvirioChildChangeMessage)msg).child;
 
-    if( a000 == 13 )
+    if( object_type == 13 )
     {
         WelvirioViewport vp = (WelvirioViewport)this;
 
@@ -2769,7 +2767,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
             return 0;
     }
 
-    switch( a000 )
+    switch( object_type )
     {
     case 3:
         data_obj = ((WelvirioDataPoint)this).data_obj;
@@ -2789,7 +2787,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
 
                 WelvirioObject xform = ((WelvirioXformed)xf_parent).xform;
                 // For a concatenated vector, entry 1 is used.
-                if( xform.a000 == 7 )
+                if( xform.object_type == 7 )
                     xform = (WelvirioObject)((WelvirioVector)xform).array[1];
 
                 tmp_point = (WelvirioPoint)WelvirioUtil.GetCacheObject( 3 );
@@ -2892,7 +2890,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
 
     if( cp_msg.max_list_size > 0 )
     {
-        if( a000 == 3 )
+        if( object_type == 3 )
         {
             attr_obj = data_obj.a030b;
             // For data points, the data object's attribute is followed at depth 3 and up, or at
@@ -2945,7 +2943,7 @@ private int obIsSelected( WelvirioMessage msg )
     WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).selection_rect;
     WelvirioCube box = ((WelvirioDrawable)this).bounds;
 
-    if( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).selection_resources ) ||
+    if( ( object_type == 13 && this == ((WelvirioIsSelectedMessage)msg).selection_resources ) ||
         ( rect.p1.x <= box.p2.x && rect.p2.x >= box.p1.x && rect.p1.y <= box.p2.y && rect.p2.y >= box.p1.y ) )
         return ((WelvirioInterface)this).SendMessage( msg );
 
@@ -2960,7 +2958,7 @@ private int obCreateAllSelection( WelvirioMessage msg )
     WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).selection_rect;
     WelvirioCube box = ((WelvirioDrawable)this).bounds;
 
-    if( !( ( a000 == 13 && this == ((WelvirioIsSelectedMessage)msg).selection_resources ) ||
+    if( !( ( object_type == 13 && this == ((WelvirioIsSelectedMessage)msg).selection_resources ) ||
            ( rect.p1.x <= box.p2.x && rect.p2.x >= box.p1.x && rect.p1.y <= box.p2.y && rect.p2.y >= box.p1.y ) ) )
         return 0;
 
@@ -2969,7 +2967,7 @@ private int obCreateAllSelection( WelvirioMessage msg )
 
     bool add_to_list = false;
 
-    switch( a000 )
+    switch( object_type )
     {
     // Polygons and arcs that are part of an arc, parallelogram, edge, spline or rounded shape are
     // reported through that shape instead.
@@ -2978,7 +2976,7 @@ private int obCreateAllSelection( WelvirioMessage msg )
         WelvirioObject parent = WelvirioHUtil.obGetParent( this );
         if( parent != null )
         {
-            switch( parent.a000 )
+            switch( parent.object_type )
             {
             case 18:
             case 19:
@@ -3286,7 +3284,7 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
     // since the root is that widget.
     if( load_msg != null && ((WelvirioSLMessage)load_msg).reference_list != null && new_obj != null )
     {
-        bool is_widget = new_obj.a000a != null && new_obj.a000a.Equals( "$Widget", StringComparison.Ordinal );
+        bool is_widget = new_obj.name != null && new_obj.name.Equals( "$Widget", StringComparison.Ordinal );
         WelvirioObject ref_list = ((WelvirioSLMessage)load_msg).reference_list;
         int size = GetContainerSize( ref_list );
         SetContainerStart( ref_list );
@@ -3455,7 +3453,7 @@ private int obSave( WelvirioMessage msg )
 
     a017 = false;
 
-    if( stream.open_mode == 36 ) stream.WriteByte( a000 ); else a000 = stream.ReadByte();
+    if( stream.open_mode == 36 ) stream.WriteByte( object_type ); else object_type = stream.ReadByte();
 
     ((WelvirioInterface)this).SendMessage( msg );
     obReadWrite( msg );
@@ -3480,7 +3478,7 @@ private int obReadWrite( WelvirioMessage msg )
     case 36:
         // The name and the attached transformation are written as a pair. Either one being present
         // writes both.
-        has_name = a000a != null || a030b != null;
+        has_name = name != null || a030b != null;
 
         // Bit layout: name, a000b, a001 (1 bit each), a023 (3), a026a (3), a022c (1); for
         // drawables also a024 (3), a026 (2), a015 (1), a016 (2), a022 (1). That is 20 bits in all.
@@ -3515,7 +3513,7 @@ private int obReadWrite( WelvirioMessage msg )
 
         if( has_name )
         {
-            if( stream.open_mode == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
+            if( stream.open_mode == 36 ) stream.WriteString( name, null ); else name = stream.ReadString( null );
             if( stream.open_mode == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
         }
         break;
@@ -3592,18 +3590,18 @@ private int obReadWrite( WelvirioMessage msg )
 
             if( has_name )
             {
-                if( stream.open_mode == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
+                if( stream.open_mode == 36 ) stream.WriteString( name, null ); else name = stream.ReadString( null );
                 if( stream.open_mode == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
             }
             else
             {
-                a000a = null;
+                name = null;
                 a030b = null;
             }
         }
         else
         {
-            if( stream.open_mode == 36 ) stream.WriteString( a000a, null ); else a000a = stream.ReadString( null );
+            if( stream.open_mode == 36 ) stream.WriteString( name, null ); else name = stream.ReadString( null );
             if( stream.open_mode == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
             if( stream.open_mode == 36 ) stream.WriteByte( a000b ? (byte)1 : (byte)0 ); else a000b = stream.ReadByte() != 0;
             if( stream.open_mode == 36 ) stream.WriteByte( a001 ? (byte)1 : (byte)0 ); else a001 = stream.ReadByte() != 0;
@@ -3660,7 +3658,7 @@ private int obReadWrite( WelvirioMessage msg )
 
         // Before version 41, custom arrays held bare data values. Each is wrapped in a data point,
         // as newer code expects.
-        if( drawable.custom_data != null && ( drawable.custom_data.a000 == 9 || drawable.custom_data.a000 == 10 ) &&
+        if( drawable.custom_data != null && ( drawable.custom_data.object_type == 9 || drawable.custom_data.object_type == 10 ) &&
             msg.type == 37 && version < 41 )
         {
             WelvirioObject custom_array = drawable.custom_data;
@@ -3668,7 +3666,7 @@ private int obReadWrite( WelvirioMessage msg )
             for( int i = 0; i < size; ++i )
             {
                 WelvirioObject element = (WelvirioObject)((WelvirioDynArray)custom_array).array[i];
-                if( element != null && element.a000 == 2 )
+                if( element != null && element.object_type == 2 )
                     ((WelvirioDynArray)custom_array).array[i] = WelvirioDataPoint.dpCreate( ((WelvirioDataValue)element).type, 0, element );
             }
         }
@@ -3689,9 +3687,9 @@ private int obReadWrite( WelvirioMessage msg )
 
         // An a026 of 2 on an unnamed object or one named "Points" becomes 1 when loaded. Viewports
         // are excluded.
-        if( a026 == 2 && a000 != 13 )
+        if( a026 == 2 && object_type != 13 )
         {
-            if( a000a == null || a000a == "Points" )
+            if( name == null || name == "Points" )
             {
                 if( msg.type == 37 )
                     a026 = 1;
@@ -3972,7 +3970,7 @@ internal static WelvirioObject ExtractWidget( WelvirioObject object_cs )
     }
 
     WelvirioObject widget;
-    if( object_cs.a000 == 13 && object_cs.a000a != null && object_cs.a000a.Equals( "$Widget", StringComparison.Ordinal ) )
+    if( object_cs.object_type == 13 && object_cs.name != null && object_cs.name.Equals( "$Widget", StringComparison.Ordinal ) )
         widget = object_cs;
     else
     {
@@ -3989,7 +3987,7 @@ internal static WelvirioObject ExtractWidget( WelvirioObject object_cs )
 
 public bool UpdateWelvirio()
 {
-    if( a000 != 13 )
+    if( object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object in Update.", 2, null );
         return false;
@@ -4004,7 +4002,7 @@ public bool UpdateWelvirio()
 
 public bool UpdateImmediately()
 {
-    if( a000 != 13 )
+    if( object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object in UpdateImmediately.", 2, null );
         return false;
@@ -4023,7 +4021,7 @@ public bool UpdateImmediately()
 
 public bool Reset()
 {
-    if( a000 != 13 )
+    if( object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object in Reset.", 2, null );
         return false;
@@ -4040,7 +4038,7 @@ public bool Reset()
 
 public bool Print( string file, double x, double y, double width, double height, bool portrait, bool stretch )
 {
-    if( a000 == 13 )
+    if( object_type == 13 )
         return ((WelvirioViewport)this).vpPrint( 2, file, x, y, width, height, portrait, stretch );
 
     WelvirioGlobal.ErrorHandler( "Invalid viewport object in Print.", 2, null );
@@ -4049,7 +4047,7 @@ public bool Print( string file, double x, double y, double width, double height,
 
 public bool NativePrint( Graphics graphics )
 {
-    if( a000 != 13 )
+    if( object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object in NativePrint.", 2, null );
         return false;
@@ -4112,7 +4110,7 @@ private Bitmap CreateImageInternal( string res_name, bool custom_size, Rectangle
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return null;
     }
-    if( vp.a000 != 13 )
+    if( vp.object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object.", 2, null );
         return null;
@@ -4575,7 +4573,7 @@ public static bool SetEditMode( WelvirioObject viewport, string res_name, bool e
             WelvirioGlobal.ErrorHandler( "null object", 2, null );
             return false;
         }
-        if( vp.a000 != 13 )
+        if( vp.object_type != 13 )
         {
             WelvirioGlobal.ErrorHandler( "Invalid drawing area viewport in SetEditMode.", 2, null );
             return false;
@@ -4591,7 +4589,7 @@ public static bool SetEditMode( WelvirioObject viewport, string res_name, bool e
 
 public bool ResetSizeConstraint()
 {
-    if( a000 != 15 )
+    if( object_type != 15 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid text object in ResetSizeConstraint.", 2, null );
         return false;
@@ -4633,7 +4631,7 @@ public void InvalidateViewport( string res_name, int type, bool pass )
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return;
     }
-    if( !pass && vp.a000 != 13 )
+    if( !pass && vp.object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object.", 2, null );
         return;
@@ -4684,7 +4682,7 @@ public bool SetZoom( string res_name, char type, double value )
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return false;
     }
-    if( vp.a000 != 13 )
+    if( vp.object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object in SetZoom.", 2, null );
         return false;
@@ -4729,7 +4727,7 @@ public bool SetZoomMode( string res_name, WelvirioObject zoom_object, string zoo
         return false;
     }
 
-    if( vp.a000 != 13 )
+    if( vp.object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object in SetZoomMode.", 2, null );
         return false;
@@ -4746,7 +4744,7 @@ public bool SetZoomMode( string res_name, WelvirioObject zoom_object, string zoo
             zoom_object = WelvirioResUtil.obGetTypedResource( zoom_object, zoom_object_name, zoom_type, 0, true, false );
         }
 
-        if( zoom_object != null && zoom_object.a000 != zoom_type )
+        if( zoom_object != null && zoom_object.object_type != zoom_type )
         {
             WelvirioGlobal.ErrorHandler( "Invalid zoom object in SetZoomMode.", 2, null );
             return false;
@@ -4770,7 +4768,7 @@ public WelvirioDouble GISGetElevation( string res_name, string layer_name, doubl
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return null;
     }
-    if( gis.a000 != 35 )
+    if( gis.object_type != 35 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid gis object in GISGetElevation.", 2, null );
         return null;
@@ -4791,7 +4789,7 @@ public WelvirioObject GISCreateSelection( string res_name, string layers, double
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return null;
     }
-    if( gis.a000 != 35 )
+    if( gis.object_type != 35 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid gis object in GISCreateSelection.", 2, null );
         return null;
@@ -4812,7 +4810,7 @@ public bool GISConvert( string res_name, WelvirioCoordType coord_type, bool coor
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return false;
     }
-    if( gis.a000 != 35 )
+    if( gis.object_type != 35 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid GIS object.", 2, null );
         return false;
@@ -4945,7 +4943,7 @@ public WelvirioObject GetNamedPlot( string res_name, string plot_name )
         return null;
     }
 
-    if( chart.a000 != 38 )
+    if( chart.object_type != 38 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid chart object.", 2, null );
         return null;
@@ -4968,7 +4966,7 @@ public WelvirioObject WelvirioAddPlot( string res_name, WelvirioObject plot )
         return null;
     }
 
-    if( chart.a000 != 38 )
+    if( chart.object_type != 38 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid chart object.", 2, null );
         return plot;
@@ -4990,11 +4988,11 @@ public WelvirioObject WelvirioAddPlot( string res_name, WelvirioObject plot )
         plot = new WelvirioPlot();
         // A new plot is named after the current count. For example, with 2 plots it is named
         // "Plot#2".
-        plot.a000a = "Plot#" + (int)((WelvirioDDataValue)num_plots).value;
+        plot.name = "Plot#" + (int)((WelvirioDDataValue)num_plots).value;
     }
     else
     {
-        if( plot.a000 != 39 )
+        if( plot.object_type != 39 )
         {
             WelvirioGlobal.ErrorHandler( "Can't add: invalid plot object.", 2, null );
             return plot;
@@ -5038,7 +5036,7 @@ public bool WelvirioDeletePlot( string res_name, WelvirioObject plot )
         return false;
     }
 
-    if( chart.a000 != 38 )
+    if( chart.object_type != 38 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid chart object.", 2, null );
         return false;
@@ -5101,7 +5099,7 @@ public bool ClearDataBuffer( string res_name )
     WelvirioObject chart_area;
     bool cleared = false;
 
-    switch( obj.a000 )
+    switch( obj.object_type )
     {
     case 39:
         cleared = ((WelvirioPlot)obj).dgFreeSampleList( false );
@@ -5110,7 +5108,7 @@ public bool ClearDataBuffer( string res_name )
 
     case 38:
     case 44:
-        if( obj.a000 == 38 )
+        if( obj.object_type == 38 )
             chart_area = ((WelvirioChart)obj).chart_area;
         else
             chart_area = obj;
@@ -5161,7 +5159,7 @@ public WelvirioMinMax GetDataExtent( string res_name, bool time )
         return null;
     }
 
-    switch( obj.a000 )
+    switch( obj.object_type )
     {
     case 38:
         WelvirioObject plot_array = ((WelvirioChartArea)((WelvirioChart)obj).chart_area).plot_array;
@@ -5223,7 +5221,7 @@ public bool WelvirioSetLabelFormatter( string res_name, WelvirioLabelFormatter f
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return false;
     }
-    if( axis.a000 != 41 )
+    if( axis.object_type != 41 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid axis object.", 2, null );
         return false;
@@ -5255,7 +5253,7 @@ public void SetFocus( string res_name )
 
     WelvirioObject vp = null;
     if( obj.a025 >= 2 )
-        vp = obj.a000 == 13 ? obj : ((WelvirioViewported)obj).viewport;
+        vp = obj.object_type == 13 ? obj : ((WelvirioViewported)obj).viewport;
 
     if( vp == null )
     {
@@ -5285,7 +5283,7 @@ public Bitmap GetDBPixmap( string res_name )
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return null;
     }
-    if( vp.a000 != 13 )
+    if( vp.object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object in GetDBPixmap.", 2, null );
         return null;
@@ -5323,7 +5321,7 @@ public static bool SynchronizeImageLoading( bool synchronize )
 
 public void SetImageSize( int width, int height )
 {
-    if( a000 != 13 )
+    if( object_type != 13 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid viewport object in SetImageSize.", 2, null );
         return;
@@ -5419,7 +5417,7 @@ public static void SetFillPixelOffset( float value )
 
 private WelvirioObject GetContainer()
 {
-    switch( a000 )
+    switch( object_type )
     {
     case 9:
     case 10:
@@ -5455,7 +5453,7 @@ public object GetElement( int index )
 
     if( container != null )
     {
-        if( container.a000 == 9 || container.a000 == 10 )
+        if( container.object_type == 9 || container.object_type == 10 )
             element = ((WelvirioContainer)container).FindBy( index, 0, null );
         else
             Display( "HfuFmfnfou)*;!Joufsnfejbuf!BQJ!gvodujpobmjuz!jt!opu!bwbjmbcmf!jo!uif!Tuboebse!BQJ/", null, true );
@@ -5470,12 +5468,12 @@ internal int GetIndexInternal( object obj )
     if( container == null )
         return -1;
 
-    if( container.a000 != 10 )
+    if( container.object_type != 10 )
     {
         if( !container.ContainsObjectInternal( obj ) )
             return -1;
 
-        switch( container.a000 )
+        switch( container.object_type )
         {
         case 9:
             return ((WelvirioDynArray)container).current_index;
@@ -5530,7 +5528,7 @@ internal WelvirioDouble PositionToValueInternal( string res_name, double x, doub
         return null;
     }
 
-    switch( obj.a000 )
+    switch( obj.object_type )
     {
     case 38:
         chart_area = ((WelvirioChart)obj).chart_area;
@@ -5596,9 +5594,9 @@ internal WelvirioObject CreateChartSelectionInternal( WelvirioObject plot, doubl
 {
     WelvirioObject selection = null;
 
-    if( a000 != 38 )
+    if( object_type != 38 )
         WelvirioGlobal.ErrorHandler( "Invalid CHART object.", 2, null );
-    else if( plot != null && plot.a000 != 39 )
+    else if( plot != null && plot.object_type != 39 )
         WelvirioGlobal.ErrorHandler( "Invalid PLOT object.", 2, null );
     else
     {
@@ -5660,7 +5658,7 @@ internal WelvirioObject CreateChartSelectionInternal( WelvirioObject plot, doubl
 internal bool WorldToScreenInternal( bool inside_vp, WelvirioPoint in_point, WelvirioPoint out_point )
 {
     WelvirioObject obj;
-    if( inside_vp && a000 == 13 )
+    if( inside_vp && object_type == 13 )
         obj = ((WelvirioViewport)this).drawn_obj;
     else
         obj = this;
@@ -5681,7 +5679,7 @@ internal bool WorldToScreenInternal( bool inside_vp, WelvirioPoint in_point, Wel
         return false;
 
     // A plain matrix is applied directly. A GIS transformation uses its projection instead.
-    if( matrix.a000 == 4 )
+    if( matrix.object_type == 4 )
         matrix.TransformPointInternal( in_point, out_point );
     else
         ((WelvirioXform)matrix).xfTransformGISPoint( in_point, out_point );
@@ -5692,7 +5690,7 @@ internal bool WorldToScreenInternal( bool inside_vp, WelvirioPoint in_point, Wel
 internal bool ScreenToWorldInternal( bool inside_vp, WelvirioPoint in_point, WelvirioPoint out_point )
 {
     WelvirioObject obj;
-    if( inside_vp && a000 == 13 )
+    if( inside_vp && object_type == 13 )
         obj = ((WelvirioViewport)this).drawn_obj;
     else
         obj = this;
@@ -5712,7 +5710,7 @@ internal bool ScreenToWorldInternal( bool inside_vp, WelvirioPoint in_point, Wel
     if( matrix == null )
         return false;
 
-    if( matrix.a000 == 4 )
+    if( matrix.object_type == 4 )
     {
         // The inverse matrix maps screen points back to world coordinates.
         WelvirioObject inversed = matrix.CreateInversedMatrixInternal();
@@ -5726,7 +5724,7 @@ internal bool ScreenToWorldInternal( bool inside_vp, WelvirioPoint in_point, Wel
 [System.Diagnostics.DebuggerHidden]
 internal void TransformPointInternal( WelvirioPoint in_point, WelvirioPoint out_point )
 {
-    if( a000 != 4 )
+    if( object_type != 4 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid matrix object", 2, null );
         return;
@@ -5737,7 +5735,7 @@ internal void TransformPointInternal( WelvirioPoint in_point, WelvirioPoint out_
 [System.Diagnostics.DebuggerHidden]
 internal WelvirioObject CreateInversedMatrixInternal()
 {
-    if( a000 != 4 )
+    if( object_type != 4 )
     {
         WelvirioGlobal.ErrorHandler( "Invalid matrix object", 2, null );
         return null;

@@ -29,7 +29,7 @@ namespace MiveMex
     {
 	// Same setup as the typed constructor with the normal subtype, where only corner 3 is
 	// computed.
-	a000 = WelvirioLowObject.WELVIRIO_PARALLELOGRAM;
+	object_type = WelvirioLowObject.WELVIRIO_PARALLELOGRAM;
 	a025 = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
 	obCreate();
 
@@ -61,7 +61,7 @@ namespace MiveMex
     /// </summary>
     public WelvirioParallelogram( WelvirioParallType subtype_p)
     {
-	a000 = WelvirioLowObject.WELVIRIO_PARALLELOGRAM;
+	object_type = WelvirioLowObject.WELVIRIO_PARALLELOGRAM;
 	a025 = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
 	obCreate();
 	type = (byte)subtype_p;
@@ -98,7 +98,7 @@ namespace MiveMex
     // Duplicates the original WelvirioParallelogram object
     private WelvirioParallelogram( WelvirioObject orig_obj, WelvirioMessage msg)
     {
-	    a000 = WelvirioLowObject.WELVIRIO_PARALLELOGRAM; 
+	    object_type = WelvirioLowObject.WELVIRIO_PARALLELOGRAM; 
 	    a025 = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
 		// The type is copied before the polygon so that the clone derives the same corners.
 		type = ((WelvirioParallelogram)orig_obj).type;
@@ -109,7 +109,7 @@ namespace MiveMex
     	[System.Diagnostics.DebuggerHidden]
 	internal WelvirioParallelogram( WelvirioMessage msg)
     {
-	a000 = WelvirioLowObject.WELVIRIO_PARALLELOGRAM; 
+	object_type = WelvirioLowObject.WELVIRIO_PARALLELOGRAM; 
 	a025 = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
 	paReadWrite( msg);
     }

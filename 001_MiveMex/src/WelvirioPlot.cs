@@ -37,7 +37,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
 
   public WelvirioPlot()
   {
-    a000 = 39;
+    object_type = 39;
     a025 = 2;
 
     obCreate();
@@ -61,7 +61,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
 
   private WelvirioPlot( WelvirioObject orig_obj, WelvirioMessage msg )
   {
-    a000 = 39;
+    object_type = 39;
     a025 = 2;
 
     plot_type = ((WelvirioPlot)orig_obj).plot_type == null ? null : ((WelvirioPlot)orig_obj).plot_type.obClone( msg );
@@ -85,7 +85,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
 
   internal WelvirioPlot( WelvirioMessage msg )
   {
-    a000 = 39;
+    object_type = 39;
     a025 = 2;
 
     dgReadWrite( msg );
@@ -330,7 +330,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
     WelvirioObject chart_area_obj = chart_area;
 
     // Changes to internal resources are ignored.
-    if ( resource == null || resource.a000 != 36 )
+    if ( resource == null || resource.object_type != 36 )
     {
       // Each entry point first commits any pending sample that already holds this input, so one
       // input update is never lost by being overwritten.
@@ -1518,17 +1518,17 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
     // An attribute whose current object has a000 3 is updated in place through SetAttr. Otherwise
     // the field is replaced, and the result is false when the new value is null.
     case 27:
-      if ( sample_list != null && sample_list.a000 == 3 )
+      if ( sample_list != null && sample_list.object_type == 3 )
 	return WelvirioAttribute.SetAttr( sample_list, attr );
       return !( ( sample_list = (WelvirioObject)attr ) == null );
 
     case 364:
-      if ( y_low != null && y_low.a000 == 3 )
+      if ( y_low != null && y_low.object_type == 3 )
 	return WelvirioAttribute.SetAttr( y_low, attr );
       return !( ( y_low = (WelvirioObject)attr ) == null );
 
     case 365:
-      if ( y_high != null && y_high.a000 == 3 )
+      if ( y_high != null && y_high.object_type == 3 )
 	return WelvirioAttribute.SetAttr( y_high, attr );
       return !( ( y_high = (WelvirioObject)attr ) == null );
 
@@ -1540,42 +1540,42 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
       return ((WelvirioInterface)line_obj).SetSpecAttribute( a107, attr );
 
     case 327:
-      if ( line_obj != null && line_obj.a000 == 3 )
+      if ( line_obj != null && line_obj.object_type == 3 )
 	return WelvirioAttribute.SetAttr( line_obj, attr );
       return !( ( line_obj = (WelvirioObject)attr ) == null );
 
     case 385:
-      if ( label != null && label.a000 == 3 )
+      if ( label != null && label.object_type == 3 )
 	return WelvirioAttribute.SetAttr( label, attr );
       return !( ( label = (WelvirioObject)attr ) == null );
 
     case 388:
-      if ( plot_type != null && plot_type.a000 == 3 )
+      if ( plot_type != null && plot_type.object_type == 3 )
 	return WelvirioAttribute.SetAttr( plot_type, attr );
       return !( ( plot_type = (WelvirioObject)attr ) == null );
 
     case 389:
-      if ( include_zero != null && include_zero.a000 == 3 )
+      if ( include_zero != null && include_zero.object_type == 3 )
 	return WelvirioAttribute.SetAttr( include_zero, attr );
       return !( ( include_zero = (WelvirioObject)attr ) == null );
 
     case 321:
-      if ( range_lock != null && range_lock.a000 == 3 )
+      if ( range_lock != null && range_lock.object_type == 3 )
 	return WelvirioAttribute.SetAttr( range_lock, attr );
       return !( ( range_lock = (WelvirioObject)attr ) == null );
 
     case 322:
-      if ( value_entry_point != null && value_entry_point.a000 == 3 )
+      if ( value_entry_point != null && value_entry_point.object_type == 3 )
 	return WelvirioAttribute.SetAttr( value_entry_point, attr );
       return !( ( value_entry_point = (WelvirioObject)attr ) == null );
 
     case 323:
-      if ( time_entry_point != null && time_entry_point.a000 == 3 )
+      if ( time_entry_point != null && time_entry_point.object_type == 3 )
 	return WelvirioAttribute.SetAttr( time_entry_point, attr );
       return !( ( time_entry_point = (WelvirioObject)attr ) == null );
 
     case 324:
-      if ( valid_entry_point != null && valid_entry_point.a000 == 3 )
+      if ( valid_entry_point != null && valid_entry_point.object_type == 3 )
 	return WelvirioAttribute.SetAttr( valid_entry_point, attr );
       return !( ( valid_entry_point = (WelvirioObject)attr ) == null );
 

@@ -98,7 +98,7 @@ namespace MiveMex
     public WelvirioPolyline(WelvirioObject point_obj_p, WelvirioObject polygon_obj_p,
       WelvirioObject pt_array_p)
     {
-      a000 = 24;
+      object_type = 24;
       a025 = 3;
 
       obCreate();
@@ -132,7 +132,7 @@ namespace MiveMex
       {
         point_obj = new WelvirioMarker();
         WelvirioObject pdat_obj = ((WelvirioMarker)point_obj).pdata_obj;
-        ((WelvirioDataPoint)pdat_obj).data_obj.a000a = "Point";
+        ((WelvirioDataPoint)pdat_obj).data_obj.name = "Point";
       }
 
       if(polygon_obj == null)
@@ -156,7 +156,7 @@ namespace MiveMex
       else
       {
         // A path xform is kept as it is. Types 9 and 10 are wrapped in a new path xform.
-        switch(path_xform.a000)
+        switch(path_xform.object_type)
         {
           case 6:
           break;
@@ -203,7 +203,7 @@ namespace MiveMex
 
     private WelvirioPolyline(WelvirioObject orig_obj, WelvirioMessage msg)
     {
-      a000 = 24;
+      object_type = 24;
       a025 = 3;
 
       dont_use_path = ((WelvirioPolyline)orig_obj).dont_use_path;
@@ -248,7 +248,7 @@ namespace MiveMex
     [DebuggerHidden]
     internal WelvirioPolyline(WelvirioMessage msg)
     {
-      a000 = 24;
+      object_type = 24;
       a025 = 3;
 
       plReadWrite(msg);
@@ -474,14 +474,14 @@ namespace MiveMex
       if(draw_obj == null || !segments_vis || !draw_segments)
         return;
 
-      if(draw_obj.a000 == LIST_OBJ_TYPE)
+      if(draw_obj.object_type == LIST_OBJ_TYPE)
         ((WelvirioList)draw_obj).current_index = ((WelvirioList)draw_obj).start;
       else
         ((WelvirioDynArray)draw_obj).current_index = -1;
 
       WelvirioObject polygons;
 
-      if(draw_obj.a000 == LIST_OBJ_TYPE)
+      if(draw_obj.object_type == LIST_OBJ_TYPE)
         polygons = (WelvirioObject)((WelvirioList)draw_obj).lsGetElemSetNext();
       else
         polygons = (WelvirioObject)((WelvirioDynArray)draw_obj).array[
@@ -727,7 +727,7 @@ namespace MiveMex
       // tail_number is 2.
       points = new WelvirioDynArray(WelvirioContainerType.WELVIRIO_OBJECT,
                                n_factor + 2, 0);
-      points.a000a = "Points";
+      points.name = "Points";
       points.a000b = true;
 
       pt_array = points;
@@ -779,8 +779,8 @@ namespace MiveMex
       save = original_data_obj.a023;
       original_data_obj.a023 = 0;
 
-      save_name = original_data_obj.a000a;
-      original_data_obj.a000a = null;
+      save_name = original_data_obj.name;
+      original_data_obj.name = null;
 
       for(i = 0; i < n_factor; i++)
       {
@@ -803,13 +803,13 @@ namespace MiveMex
         }
 
         if(save_name != null)
-          inst_obj.a000a = save_name + i;
+          inst_obj.name = save_name + i;
 
         ((WelvirioContainer)points).Add(inst_obj, 0, 0, null, null);
       }
 
       /* Restore parameters */
-      original_data_obj.a000a = save_name;
+      original_data_obj.name = save_name;
       original_data_obj.a023 = save;
 
       /* Create polygons */
@@ -823,12 +823,12 @@ namespace MiveMex
           child_obj = new WelvirioDynArray(WelvirioContainerType.WELVIRIO_OBJECT,
                         num_polygons, 0);
           child_obj.a024 = 3;
-          child_obj.a000a = "Polygons";
+          child_obj.name = "Polygons";
           child_obj.a000b = true;
           ((WelvirioContainer)drawn).Add(child_obj, 0, 0, null, null);
 
-          save_name = polygon.a000a;
-          polygon.a000a = null;
+          save_name = polygon.name;
+          polygon.name = null;
 
           g0 = new WelvirioObject[2];
           // g0 slides along the points: g0[0] is the previous point and g0[1] the current one.
@@ -841,7 +841,7 @@ namespace MiveMex
             copy_obj = polygon.obCloneTop(clone_type, null);
 
             if(save_name != null)
-              copy_obj.a000a = save_name + (i-1);
+              copy_obj.name = save_name + (i-1);
 
             ((WelvirioContainer)child_obj).Add(copy_obj, 0, 0, null, null);
 
@@ -852,7 +852,7 @@ namespace MiveMex
                Add(g0_dp, 0, 0, null, null);
             }
           }
-          polygon.a000a = save_name;
+          polygon.name = save_name;
         }
         else
         {
@@ -892,13 +892,13 @@ namespace MiveMex
       {
         child_obj = new WelvirioDynArray(WelvirioContainerType.WELVIRIO_OBJECT,
                      n_factor, 0);
-        child_obj.a000a = "Markers";
+        child_obj.name = "Markers";
         child_obj.a000b = true;
         child_obj.a024 = 3;
         ((WelvirioContainer)drawn).Add(child_obj, 0, 0, null, null);
 
-        save_name = point.a000a;
-        point.a000a = null;
+        save_name = point.name;
+        point.name = null;
 
         for(i = 0; i < n_factor; i++)
         {
@@ -914,13 +914,13 @@ namespace MiveMex
           copy_obj = point.obCloneTop(clone_type, null);
 
           if(save_name != null)
-            copy_obj.a000a = save_name + i;
+            copy_obj.name = save_name + i;
 
           inst_obj.a023 = save;
 
           ((WelvirioContainer)child_obj).Add(copy_obj, 0, 0, null, null);
         }
-        point.a000a = save_name;
+        point.name = save_name;
         ((WelvirioDataPoint)point_data_obj).data_obj = original_data_obj;
       }
     }
@@ -1175,13 +1175,13 @@ namespace MiveMex
         case ATTR_POS_TYPE:
         // A part held as a reference has the value set through the reference, which is kept.
         // Otherwise the part is replaced, and null returns false.
-        if(pos_type_obj != null && pos_type_obj.a000 == REFERENCE_OBJ_TYPE)
+        if(pos_type_obj != null && pos_type_obj.object_type == REFERENCE_OBJ_TYPE)
           return WelvirioAttribute.SetAttr(pos_type_obj, attr);
 
         return (this.pos_type_obj = (WelvirioObject)attr) != null;
 
         case ATTR_DRAW_MARKERS:
-        if(draw_markers_obj != null && draw_markers_obj.a000 == REFERENCE_OBJ_TYPE)
+        if(draw_markers_obj != null && draw_markers_obj.object_type == REFERENCE_OBJ_TYPE)
           return WelvirioAttribute.SetAttr(draw_markers_obj, attr);
 
         return (this.draw_markers_obj = (WelvirioObject)attr) != null;
@@ -1191,7 +1191,7 @@ namespace MiveMex
         return true;
 
         case ATTR_PATH_FACTOR:
-        if(path_factor_obj != null && path_factor_obj.a000 == REFERENCE_OBJ_TYPE)
+        if(path_factor_obj != null && path_factor_obj.object_type == REFERENCE_OBJ_TYPE)
           return WelvirioAttribute.SetAttr(path_factor_obj, attr);
 
         return (this.path_factor_obj = (WelvirioObject)attr) != null;
@@ -1217,25 +1217,25 @@ namespace MiveMex
         return true;
 
         case ATTR_DRAW_LINES:
-        if(draw_lines_obj != null && draw_lines_obj.a000 == REFERENCE_OBJ_TYPE)
+        if(draw_lines_obj != null && draw_lines_obj.object_type == REFERENCE_OBJ_TYPE)
           return WelvirioAttribute.SetAttr(draw_lines_obj, attr);
 
         return (this.draw_lines_obj = (WelvirioObject)attr) != null;
 
         case ATTR_SEGMENTS:
-        if(segments_obj != null && segments_obj.a000 == REFERENCE_OBJ_TYPE)
+        if(segments_obj != null && segments_obj.object_type == REFERENCE_OBJ_TYPE)
           return WelvirioAttribute.SetAttr(segments_obj, attr);
 
         return (this.segments_obj = (WelvirioObject)attr) != null;
 
         case ATTR_STATE:
-        if(state_obj != null && state_obj.a000 == REFERENCE_OBJ_TYPE)
+        if(state_obj != null && state_obj.object_type == REFERENCE_OBJ_TYPE)
           return WelvirioAttribute.SetAttr(state_obj, attr);
 
         return (this.state_obj = (WelvirioObject)attr) != null;
 
         case ATTR_INVERSED:
-        if(inversed_obj != null && inversed_obj.a000 == REFERENCE_OBJ_TYPE)
+        if(inversed_obj != null && inversed_obj.object_type == REFERENCE_OBJ_TYPE)
           return WelvirioAttribute.SetAttr(inversed_obj, attr);
 
         return (this.inversed_obj = (WelvirioObject)attr) != null;

@@ -357,7 +357,7 @@ static internal void PSSetClipToObject( WelvirioObject a056, WelvirioObject obje
 {
   // The clip comes from the object type. For rectangles, the path is assumed to have been built by
   // the caller already, so only "clip" is emitted. Arcs add nothing here.
-  switch( object_cs.a000 )
+  switch( object_cs.object_type )
   {
   case ( int ) WelvirioObjectType.GL_POLYGON:            /* draw filled area */
     PSpyDrawEdgeFill( a056, object_cs, 0, 0, XDraw.CLIP );

@@ -47,7 +47,7 @@ namespace MiveMex
 
 		public WelvirioReference(WelvirioReferenceType type_p, WelvirioObject ref_obj_p, string load_path_p, Encoding encoding_p)
 		{
-			a000 = 1;
+			object_type = 1;
 			a025 = 3;
 			obCreate();
 			if (type_p == 0)	type = 1;
@@ -73,7 +73,7 @@ namespace MiveMex
 		
 		WelvirioReference(WelvirioObject orig_obj, WelvirioMessage msg)
 		{
-			a000 = 1;
+			object_type = 1;
 			a025 = 3;
 			
 			type = ((WelvirioReference)orig_obj).type;
@@ -122,7 +122,7 @@ namespace MiveMex
 		[DebuggerHidden()]
 		internal WelvirioReference(WelvirioMessage msg)
 		{
-			a000 = 1;
+			object_type = 1;
 			a025 = 3;
 			
 			rfReadWrite(msg);
@@ -381,7 +381,7 @@ namespace MiveMex
 						// template is dropped and no placeholder text is used.
 						if (old_type == 3)
 						{
-							if (tmpl_obj.a000 != 13)
+							if (tmpl_obj.object_type != 13)
 							{
 								if ((int) ((WelvirioDDataValue) ((WelvirioDataPoint) storage_type_obj).data_obj).value == 1)
 								{
@@ -867,11 +867,11 @@ namespace MiveMex
 				    // A parameter of kind a000 3 takes the new value in place so objects linked to
 				    // it keep their link; otherwise the field is replaced and true is returned
 				    // only for non-null.
-				    return (point_obj != null && point_obj.a000 == 3) ?
+				    return (point_obj != null && point_obj.object_type == 3) ?
 					         WelvirioAttribute.SetAttr(point_obj, attr) : (point_obj = (WelvirioObject) attr) != null;
 				    
 				case 30 :
-				    return (point2_obj != null && point2_obj.a000 == 3) ?
+				    return (point2_obj != null && point2_obj.object_type == 3) ?
 					    WelvirioAttribute.SetAttr(point2_obj, attr)
 				        : (point2_obj = (WelvirioObject) attr) != null;
 				    
@@ -888,27 +888,27 @@ namespace MiveMex
 				    return true;
 				
 				case 159 : case 232:
-				    return ((file_obj != null && file_obj.a000 == 3) ?
+				    return ((file_obj != null && file_obj.object_type == 3) ?
 					    WelvirioAttribute.SetAttr(file_obj, attr)
 				        : (file_obj = (WelvirioObject) attr) != null);
 				    
 				case 230:
-				    return ((name_obj != null && name_obj.a000 == 3) ?
+				    return ((name_obj != null && name_obj.object_type == 3) ?
 					    WelvirioAttribute.SetAttr(name_obj, attr)
 				        : (name_obj = (WelvirioObject) attr) != null);
 				    
 				case 160:
-				    return ((storage_type_obj != null && storage_type_obj.a000 == 3) ?
+				    return ((storage_type_obj != null && storage_type_obj.object_type == 3) ?
 					    WelvirioAttribute.SetAttr(storage_type_obj, attr)
 				        : (storage_type_obj = (WelvirioObject) attr) != null);
 				    
 				case 162:
-				    return ((src_origin_obj != null && src_origin_obj.a000 == 3) ?
+				    return ((src_origin_obj != null && src_origin_obj.object_type == 3) ?
 					    WelvirioAttribute.SetAttr(src_origin_obj, attr)
 				        : (src_origin_obj = (WelvirioObject) attr) != null);
 				    
 				case 233:
-				    return ((coord_origin_obj != null && coord_origin_obj.a000 == 3) ?
+				    return ((coord_origin_obj != null && coord_origin_obj.object_type == 3) ?
 					    WelvirioAttribute.SetAttr(coord_origin_obj, attr)
 				        : (coord_origin_obj = (WelvirioObject) attr) != null);
 
@@ -981,7 +981,7 @@ namespace MiveMex
 				{
 					// A file whose top object is not a drawing or widget is searched for a
 					// $Drawing, then a $Widget; failing both, the file itself is used.
-					if (file.a000a == "$Drawing" || file.a000a == "$Widget")
+					if (file.name == "$Drawing" || file.name == "$Widget")
 						drawing = file;
 					else
 					{
@@ -1065,15 +1065,15 @@ namespace MiveMex
 			
 			// The cache may be a list (a000 10) or a dynamic array; both are walked by setting the
 			// current index and stepping one element at a time.
-			size = array.a000 == 10 ? ((WelvirioList) array).size : ((WelvirioDynArray) array).size;
-			if (array.a000 == 10)
+			size = array.object_type == 10 ? ((WelvirioList) array).size : ((WelvirioDynArray) array).size;
+			if (array.object_type == 10)
 				((WelvirioList) array).current_index = ((WelvirioList) array).start;
 			else ((WelvirioDynArray) array).current_index = -1;
 			
 			for (i = 0; i < size; i++)
 			{
 				cached_ref = (WelvirioObject)
-					(array.a000 != 10 ? ((WelvirioDynArray) array).array[++(((WelvirioDynArray) array).current_index)]
+					(array.object_type != 10 ? ((WelvirioDynArray) array).array[++(((WelvirioDynArray) array).current_index)]
 					                                          : ((WelvirioList) array).lsGetElemSetNext());
 
 				((WelvirioReference) cached_ref).ref_count--;
@@ -1095,15 +1095,15 @@ namespace MiveMex
 			
 			array = WelvirioGlobal.ref_array;
 			
-			size = array.a000 == 10 ? ((WelvirioList) array).size : ((WelvirioDynArray) array).size;
-			if (array.a000 == 10)
+			size = array.object_type == 10 ? ((WelvirioList) array).size : ((WelvirioDynArray) array).size;
+			if (array.object_type == 10)
 				((WelvirioList) array).current_index = ((WelvirioList) array).start;
 			else ((WelvirioDynArray) array).current_index = -1;
 			
 			for (i = 0; i < size; i++)
 			{
 				child = (WelvirioObject)
-					(array.a000 != 10 ? ((WelvirioDynArray) array).array[++(((WelvirioDynArray) array).current_index)]
+					(array.object_type != 10 ? ((WelvirioDynArray) array).array[++(((WelvirioDynArray) array).current_index)]
 					                                          : ((WelvirioList) array).lsGetElemSetNext());
 
 				// An entry matches only when both file path and load path are the same, so one
@@ -1145,16 +1145,16 @@ namespace MiveMex
 
 			array = WelvirioGlobal.ref_array;
 			
-			size = array.a000 == 10 ? ((WelvirioList) array).size : ((WelvirioDynArray) array).size;
+			size = array.object_type == 10 ? ((WelvirioList) array).size : ((WelvirioDynArray) array).size;
 
-			if (array.a000 == 10)
+			if (array.object_type == 10)
 				((WelvirioList) array).current_index = ((WelvirioList) array).start;
 			else ((WelvirioDynArray) array).current_index = -1;
 			
 			for (i = 0; i < size; i++)
 			{
 				child = (WelvirioObject)
-					(array.a000 != 10 ? ((WelvirioDynArray) array).array[++(((WelvirioDynArray) array).current_index)]
+					(array.object_type != 10 ? ((WelvirioDynArray) array).array[++(((WelvirioDynArray) array).current_index)]
 					                                          : ((WelvirioList) array).lsGetElemSetNext());
 
 				// Entries are matched by identity of the held drawing, not by path.

@@ -459,7 +459,7 @@ internal static bool obSetResourceFromObjectGen(WelvirioObject object_cs, string
 
 	  // Only data points, data values and matrices can be copied. Data values are reduced to a
 	  // typed value of their own type, and matrices are copied into the existing target matrix.
-	  switch(((WelvirioObject)value_to_set).a000)
+	  switch(((WelvirioObject)value_to_set).object_type)
 	  {
 	    // automatically handle a data point
 
@@ -475,21 +475,21 @@ internal static bool obSetResourceFromObjectGen(WelvirioObject object_cs, string
 		  {
 		    case RES_DOUBLE:
 			typed_value.type = RES_DOUBLE;
-			typed_value.value = WelvirioUtil.NewDoubleValue(((WelvirioObject)value_to_set).a000 == OBJ_DATA_VALUE ?
+			typed_value.value = WelvirioUtil.NewDoubleValue(((WelvirioObject)value_to_set).object_type == OBJ_DATA_VALUE ?
 				((WelvirioDDataValue)value_to_set).value :
 					((WelvirioDDataValue)(((WelvirioDataPoint)value_to_set).data_obj)).value);
 			break;
 
 		    case RES_POINT:
 			typed_value.type = RES_POINT;
-			typed_value.value = (((WelvirioObject)value_to_set).a000 == OBJ_DATA_VALUE) ?
+			typed_value.value = (((WelvirioObject)value_to_set).object_type == OBJ_DATA_VALUE) ?
 				((WelvirioGDataValue)value_to_set).value :
 					((WelvirioGDataValue)(((WelvirioDataPoint)value_to_set).data_obj)).value;
 			break;
 
 		    case RES_STRING:
 			typed_value.type = RES_STRING;
-			typed_value.value = (((WelvirioObject)value_to_set).a000 == OBJ_DATA_VALUE) ?
+			typed_value.value = (((WelvirioObject)value_to_set).object_type == OBJ_DATA_VALUE) ?
 				((WelvirioSDataValue)value_to_set).value :
 					((WelvirioSDataValue)(((WelvirioDataPoint)value_to_set).data_obj)).value;
 			break;
@@ -577,7 +577,7 @@ internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMe
 	   // An empty name addresses object_cs itself. For value operations on a data point, the
 	   // target is redirected to its data object, but MSG_GET_OBJECT returns the data point
 	   // itself.
-	   if(msg.type != MSG_GET_OBJECT && object_cs != null && object_cs.a000 == OBJ_DATA_POINT)
+	   if(msg.type != MSG_GET_OBJECT && object_cs != null && object_cs.object_type == OBJ_DATA_POINT)
 	      return obPerformResourceOP(((WelvirioDataPoint)object_cs).data_obj, msg);
 	   else
 	      return obPerformResourceOP(object_cs, msg);
@@ -782,7 +782,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 		// Non-short-circuit '|' is used, so all three operands are evaluated. The data point
 		// itself is searched unless the flags say otherwise; in the default case its data object
 		// is searched.
-		if(object_cs.a000 != OBJ_DATA_POINT | msg.a130 | object_cs.a000b)
+		if(object_cs.object_type != OBJ_DATA_POINT | msg.a130 | object_cs.a000b)
 		  object_obj2 = object_cs;
 		else  /* Look up name in data object */
 		  object_obj2 = ((WelvirioDataPoint)object_cs).data_obj;
@@ -1015,7 +1015,7 @@ internal static bool obPerformResourceOP(WelvirioObject resource, WelvirioResOPM
 		 goto error;
 	      }
 
-	      switch(resource.a000)
+	      switch(resource.object_type)
 	      {
 		  // A data point is reduced to its data object, then handled like a data value.
 		  case OBJ_DATA_POINT:
@@ -1072,7 +1072,7 @@ internal static bool obPerformResourceOP(WelvirioObject resource, WelvirioResOPM
 		return false;
 	      }
 
-	      switch(resource.a000)
+	      switch(resource.object_type)
 	      {
   	          case OBJ_DATA_VALUE: 
 		     if(((WelvirioDataValue)resource).type != socket_resource_type)
@@ -1148,7 +1148,7 @@ internal static bool obPerformResourceOP(WelvirioObject resource, WelvirioResOPM
 		 goto error;
 	      }
 
-	      switch(resource.a000)
+	      switch(resource.object_type)
 	      {
 		 case OBJ_DATA_POINT:
  	             	resource = ((WelvirioDataPoint)resource).data_obj;
@@ -1197,7 +1197,7 @@ internal static bool obPerformResourceOP(WelvirioObject resource, WelvirioResOPM
 
 	      // If-changed sets accept only a plain data value. A data point is not redirected here,
 	      // unlike MSG_SET_RES.
-	      if(resource == null || resource.a000 != OBJ_DATA_VALUE)
+	      if(resource == null || resource.object_type != OBJ_DATA_VALUE)
 	      {
 		 type_field = 1;
 		 goto error;
@@ -1314,7 +1314,7 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 
 	  // For a data point without a130, most attributes apply to its data object. Types 12, 145 and
 	  // 259 stay on the point itself.
-	  if(object_cs.a000 == OBJ_DATA_POINT && !msg.a130)
+	  if(object_cs.object_type == OBJ_DATA_POINT && !msg.a130)
 	  {
 	    switch(attr_type)
 	    {
@@ -1337,7 +1337,7 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 	    /* get or set an attribute */
 	    object1 = (WelvirioObject)WelvirioAttribute.obGetAttributeGen(
 	 			    object_cs, attr_type, 1, msg.a104, msg.a130);
-	    if(object1 != null && object1.a000 == OBJ_DATA_POINT && msg.type != MSG_GET_OBJECT)
+	    if(object1 != null && object1.object_type == OBJ_DATA_POINT && msg.type != MSG_GET_OBJECT)
 		object1 = ((WelvirioDataPoint)object1).data_obj;
 	    
 	    return obPerformResourceOP(object1, msg);
@@ -1716,7 +1716,7 @@ internal static WelvirioObject obGetTypedResource(WelvirioObject object_cs, stri
 	  // object when a data value is expected, and a program or tag list is accepted when an object
 	  // list is expected.
 	  if(res_type != 0 &&
-		(ret.a000 != res_type))
+		(ret.object_type != res_type))
 	  {
 
 	     switch(res_type)
@@ -1724,12 +1724,12 @@ internal static WelvirioObject obGetTypedResource(WelvirioObject object_cs, stri
 		// not an exact match necessarily: try match for WelvirioData
 
 	         case OBJ_DATA_VALUE: 
-	            if(ret.a000 == OBJ_DATA_POINT)
+	            if(ret.object_type == OBJ_DATA_POINT)
 		    {
 	  	       ret = ((WelvirioDataPoint)ret).data_obj;
 		       break;
 		    }
-		    else if(ret.a000 == OBJ_TEXT)
+		    else if(ret.object_type == OBJ_TEXT)
 		    {
 	  	       ret = ((WelvirioDataPoint)((WelvirioText)ret).text_data_obj).data_obj;
 		       break;
@@ -1739,7 +1739,7 @@ internal static WelvirioObject obGetTypedResource(WelvirioObject object_cs, stri
 
  	         // allow get/set of WelvirioProgram as WelvirioList for convenience
 		 case OBJ_OBJECT_LIST:
-	            if(ret.a000 != OBJ_PROGRAM && ret.a000 != OBJ_TAG_LIST)
+	            if(ret.object_type != OBJ_PROGRAM && ret.object_type != OBJ_TAG_LIST)
 	 	       goto error;
 
 		    break;
@@ -1776,7 +1776,7 @@ internal static WelvirioObject obGetTypedResource(WelvirioObject object_cs, stri
 
 		case OBJ_OBJECT_LIST:
 
-		     if(((ret.a000 == OBJ_TAG_LIST) ? ((WelvirioList)ret).type : ((WelvirioDynArray)ret).type) != res_subtype)
+		     if(((ret.object_type == OBJ_TAG_LIST) ? ((WelvirioList)ret).type : ((WelvirioDynArray)ret).type) != res_subtype)
 		     	goto subtype_error;
 		     break;
 	      }
@@ -2234,7 +2234,7 @@ internal static WelvirioObject obGetTagObject(WelvirioObject object_cs, string s
 		tag_array = object_cs.obGetTagArray();
 		if(tag_array != null)
 		{
-		    if((tag_array.a000 == OBJ_TAG_LIST ? ((WelvirioList)tag_array).size : 
+		    if((tag_array.object_type == OBJ_TAG_LIST ? ((WelvirioList)tag_array).size : 
 			((WelvirioDynArray)tag_array).size ) == 0)
 			return null;
 
@@ -2310,7 +2310,7 @@ internal static WelvirioObject obGetTagObject(WelvirioObject object_cs, string s
 	  {
 
            // An empty result is reported as null instead of an empty list.
-           size = (tag_array.a000 == OBJ_TAG_LIST ? ((WelvirioList)tag_array).size : 
+           size = (tag_array.object_type == OBJ_TAG_LIST ? ((WelvirioList)tag_array).size : 
 			((WelvirioDynArray)tag_array).size );
 	   if(size == 0)
 		return null;
@@ -2368,7 +2368,7 @@ internal static WelvirioObject obGetAlarmObject(WelvirioObject object_cs, string
 	   return tag_obj;
 	else
 	{
-	   size = (tag_array.a000 == OBJ_TAG_LIST ? ((WelvirioList)tag_array).size : 
+	   size = (tag_array.object_type == OBJ_TAG_LIST ? ((WelvirioList)tag_array).size : 
 			((WelvirioDynArray)tag_array).size);
 	   if(size == 0)
 		return null;

@@ -29,7 +29,7 @@ namespace MiveMex
 
 		public WelvirioResourceReference(string from_name_p, string to_name_p, WelvirioObject object_p)
 		{
-			a000 = (byte)WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
+			object_type = (byte)WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
 			a025 = 0;
 			obCreate();
 
@@ -51,7 +51,7 @@ namespace MiveMex
 		[DebuggerHidden]
 		internal WelvirioResourceReference(WelvirioMessage msg)
 		{
-			a000 = (byte)WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
+			object_type = (byte)WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
 			a025 = 0;
 
 			rrReadWrite(msg);
@@ -185,10 +185,10 @@ namespace MiveMex
 					// to_obj is null if the object is not found in local hierarchy.
 					if (to_obj != null)
 					{
-						if (to_obj.a000 == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
+						if (to_obj.object_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
 							to_obj = ((WelvirioDataPoint)to_obj).data_obj;
 
-						if (to_obj.a000 != (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE || to_obj.a000b)
+						if (to_obj.object_type != (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE || to_obj.a000b)
 							children_array.a000b = true;
 					}
 				}
@@ -205,7 +205,7 @@ namespace MiveMex
             WelvirioObject g = new WelvirioResourceReference(access_name, null, object_cs != null ? object_cs : WelvirioGlobal.config_array);
             if (object_cs == null)
                 ((WelvirioResourceReference)g).object_cs = null;
-            g.a000a = link_name;
+            g.name = link_name;
             return g;
         }
 

@@ -27,7 +27,7 @@ internal byte relative;
 public WelvirioRounded ()
 {
 // Type code and a025 are set before obCreate so that it sees them.
-a000 = 37;
+object_type = 37;
 a025 = 3;
 obCreate ();
 relative = (byte)1;
@@ -59,7 +59,7 @@ return new WelvirioRounded (this, msg);
 
 private WelvirioRounded (WelvirioObject object_cs, WelvirioMessage msg)
 {
-a000 = 37;
+object_type = 37;
 a025 = 3;
 point1_obj = ((WelvirioRounded)object_cs).point1_obj == null ? null: ((WelvirioRounded)object_cs).point1_obj.obClone (msg);
 point2_obj = ((WelvirioRounded)object_cs).point2_obj == null ? null: ((WelvirioRounded)object_cs).point2_obj.obClone (msg);
@@ -78,7 +78,7 @@ polygon_obj = ((WelvirioRounded)object_cs).polygon_obj == null ? null: ((Welviri
 [DebuggerHidden]
 internal WelvirioRounded (WelvirioMessage msg)
 {
-a000 = 37;
+object_type = 37;
 a025 = 3;
 rpReadWrite (msg);
 ((WelvirioDynArray)((WelvirioPolygon)polygon_obj).pt_array).not_saveable = true;
@@ -536,21 +536,21 @@ switch (attr_id)
   case 29:
     // If the current value is a data object with a000 3, the new value is written into it;
     // otherwise the field is replaced, and a null attr leaves it null and returns false.
-    if (point1_obj != null && point1_obj.a000 == 3)
+    if (point1_obj != null && point1_obj.object_type == 3)
     {
       return WelvirioAttribute.SetAttr (point1_obj, attr);
     }
     return (point1_obj = (WelvirioObject) attr) != null;
 
   case 30:
-    if (point2_obj != null && point2_obj.a000 == 3)
+    if (point2_obj != null && point2_obj.object_type == 3)
     {
       return WelvirioAttribute.SetAttr (point2_obj, attr);
     }
     return (point2_obj = (WelvirioObject) attr) != null;
 
   case 31:
-    if (point3_obj != null && point3_obj.a000 == 3)
+    if (point3_obj != null && point3_obj.object_type == 3)
     {
       return WelvirioAttribute.SetAttr (point3_obj, attr);
     }
@@ -561,21 +561,21 @@ switch (attr_id)
     return true;
 
   case 275:
-    if (radius1_obj != null && radius1_obj.a000 == 3)
+    if (radius1_obj != null && radius1_obj.object_type == 3)
     {
       return WelvirioAttribute.SetAttr (radius1_obj, attr);
     }
     return (radius1_obj = (WelvirioObject) attr) != null;
 
   case 276:
-    if (radius2_obj != null && radius2_obj.a000 == 3)
+    if (radius2_obj != null && radius2_obj.object_type == 3)
     {
       return WelvirioAttribute.SetAttr (radius2_obj, attr);
     }
     return (radius2_obj = (WelvirioObject) attr) != null;
 
   case 219:
-    if (first_point_obj != null && first_point_obj.a000 == 3)
+    if (first_point_obj != null && first_point_obj.object_type == 3)
     {
       return WelvirioAttribute.SetAttr (first_point_obj, attr);
     }
@@ -583,7 +583,7 @@ switch (attr_id)
 
   case 278:
   case 279:
-    if (resolution_obj != null && resolution_obj.a000 == 3)
+    if (resolution_obj != null && resolution_obj.object_type == 3)
     {
       return WelvirioAttribute.SetAttr (resolution_obj, attr);
     }

@@ -7,7 +7,7 @@ namespace MiveMex
   /// Str data value. The val_src for a WelvirioObjStr attribute is a str data 
   /// value. Its value must be a string.
   /// </summary> 
-  [ DebuggerDisplay("Name={a000a} Value={value} XfValue={xf_value}") ]
+  [ DebuggerDisplay("Name={name} Value={value} XfValue={xf_value}") ]
   public class WelvirioSDataValue : WelvirioDataValue
   {
     [DebuggerBrowsableAttribute( DebuggerBrowsableState.Never )]
@@ -22,7 +22,7 @@ namespace MiveMex
     /// </summary>
     public WelvirioSDataValue( WelvirioObject obj )
     {
-      a000 = WelvirioObject.DATA_VALUE;
+      object_type = WelvirioObject.DATA_VALUE;
       a025 = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
       type = DV_S_TYPE;
@@ -35,7 +35,7 @@ namespace MiveMex
 
     public WelvirioSDataValue( string value )
     {
-      a000 = WelvirioObject.DATA_VALUE;
+      object_type = WelvirioObject.DATA_VALUE;
       a025 = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
       type = DV_S_TYPE;

@@ -228,7 +228,7 @@ namespace MiveMex {
                     // by the record name so Find can locate it.
                     record_object = new WelvirioDynArray( WelvirioContainerType.STRING, 0, 0 );
 
-                    record_object.a000a = res_name;
+                    record_object.name = res_name;
                     ( (WelvirioContainer)( (WelvirioViewport)object_cs ).record_array ).Add( record_object, 0, 0, null, null );
                 }
                 else if( com_string == "delete_record" ) {
@@ -307,20 +307,20 @@ namespace MiveMex {
 
             // The value 10 in a000 marks a list record; anything else is handled as a dynamic
             // array.
-            if( record_object.a000 == 10 /* list */)
+            if( record_object.object_type == 10 /* list */)
                 count = ( (WelvirioList)record_object ).size;
             else
                 count = ( (WelvirioDynArray)record_object ).size;
 
             // The iteration cursor is reset before the loop; the array cursor starts at -1 because
             // it is pre-incremented on each read.
-            if( record_object.a000 == 10 /* list */)
+            if( record_object.object_type == 10 /* list */)
                 ( (WelvirioList)record_object ).current_index = ( (WelvirioList)record_object ).start;
             else
                 ( (WelvirioDynArray)record_object ).current_index = -1;
 
             for( index = 0; index < count; index++ ) {
-                String the_string = (String)( record_object.a000 != 10 ?
+                String the_string = (String)( record_object.object_type != 10 ?
                     ( (WelvirioDynArray)record_object ).array[ ++( (WelvirioDynArray)record_object ).current_index ] :
                     ( (WelvirioList)record_object ).lsGetElemSetNext() );
 

@@ -68,7 +68,7 @@ namespace MiveMex
 		{
 		    increment_obj = new WelvirioDDataValue( (WelvirioObject)null );
 
-		    increment_obj.a000a = "Increment";
+		    increment_obj.name = "Increment";
 		    ((WelvirioDDataValue)increment_obj).value =  1.0;
 		}
 
@@ -79,7 +79,7 @@ namespace MiveMex
 		{
 		    page_increment_obj = new WelvirioDDataValue( (WelvirioObject)null );
 
-		    page_increment_obj.a000a = "PageIncrement";
+		    page_increment_obj.name = "PageIncrement";
 		    ((WelvirioDDataValue)page_increment_obj).value =  10.0;
 		}
 
@@ -109,7 +109,7 @@ namespace MiveMex
 			      WelvirioObject.STRING, "Spinner", false, false );
 
 		WelvirioResUtil.obSetTypedResourceGen( message_obj, "Origin", 
-			      WelvirioObject.STRING, viewport.a000a, false, false );
+			      WelvirioObject.STRING, viewport.name, false, false );
 
 		WelvirioResUtil.obSetTypedResourceGen( message_obj, "Action", 
 			      WelvirioObject.STRING, "Activate", false, false );

@@ -26,7 +26,7 @@ internal class WelvirioExportStringObject : WelvirioTraverseFunction
 	WelvirioObject tag_ptr;
 
 	// Only data value objects are collected; everything else is passed over and traversal goes on.
-	if(object_cs.a000 != 2) return true;
+	if(object_cs.object_type != 2) return true;
 	data_ptr = (WelvirioExportStruct)data;
 
 	// The collection array is created lazily on the first matching object.
@@ -74,7 +74,7 @@ internal class WelvirioImportStringObject : WelvirioTraverseFunction
 	WelvirioObject tag_ptr, new_tag_ptr;
 	string new_str;
 
-	if(object_cs.a000 != 2) return true;
+	if(object_cs.object_type != 2) return true;
 	data_ptr = (WelvirioExportStruct)data;
 
 	switch(data_ptr.type)
@@ -87,7 +87,7 @@ internal class WelvirioImportStringObject : WelvirioTraverseFunction
 	    {
 		if(data_ptr.verbose) {
 		    WelvirioGlobal.ErrorHandler("Can't find conversion entry for <"
-		     + object_cs.a000a + ">:" + "<" + ((WelvirioSDataValue)object_cs).value + ">", 
+		     + object_cs.name + ">:" + "<" + ((WelvirioSDataValue)object_cs).value + ">", 
 		    2, null);
 		}
 
@@ -193,7 +193,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 
   public WelvirioSpline(int size, WelvirioObject pt_array_p)  /* size - an initial # of points in the point array */
   {
-    a000 = 31;
+    object_type = 31;
     a025 = 3;
 
     type_obj = new WelvirioDDataPoint(WelvirioRole.UNDEFINED_XR, null);
@@ -243,7 +243,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 
   private WelvirioSpline(WelvirioObject object_cs, WelvirioMessage msg) 
   {
-      a000 = 31;
+      object_type = 31;
       a025 = 3;
 	
       type_obj = ((WelvirioSpline)object_cs).type_obj != null ? 
@@ -264,7 +264,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
   [System.Diagnostics.DebuggerHidden]
   internal WelvirioSpline(WelvirioMessage msg) 
   {
-      a000 = 31;
+      object_type = 31;
       a025 = 3;
 
       bzReadWrite(msg);
@@ -565,7 +565,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 
     transform = ((WelvirioPolygon)poly_compxf_ptr).pt_array;
 
-    switch(transform.a000)
+    switch(transform.object_type)
     {
       case 9:
 	// The control list is padded around the user points: open adds one copy of the first point in
@@ -781,19 +781,19 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
           case 220:
 		// A type, resolution or first point of kind 3 has its value set in place; otherwise the
 		// object itself is replaced, and a null argument returns false.
-		return type_obj == null || type_obj.a000 != 3  ?
+		return type_obj == null || type_obj.object_type != 3  ?
 	    		    ((type_obj = (WelvirioObject)attr) != null) : 
 			    WelvirioAttribute.SetAttr(type_obj, attr);
 
           case 171:
           case 279:
 		return resolution_obj == null || 
-		    resolution_obj.a000 != 3  ?
+		    resolution_obj.object_type != 3  ?
 	    		((resolution_obj = (WelvirioObject)attr) != null)
 			 : WelvirioAttribute.SetAttr(resolution_obj, attr);
 
           case 219:
-		return first_point_obj == null || first_point_obj.a000 != 3  ?
+		return first_point_obj == null || first_point_obj.object_type != 3  ?
 	    		    ((first_point_obj = (WelvirioObject)attr) != null) : 
 			    WelvirioAttribute.SetAttr(first_point_obj, attr);
 

@@ -94,7 +94,7 @@ namespace MiveMex
 		// through the message object.
 		WelvirioObject callback_vector = new WelvirioVector( WelvirioContainerType.NATIVE_OBJECT, 1 );
 
-		callback_vector.a000a = "TimeOut";
+		callback_vector.name = "TimeOut";
 
                 // The 10 ms delay is only the initial value; each tick resets the delay from the
                 // value TimerAddTimeOut returns.
@@ -114,7 +114,7 @@ namespace MiveMex
 			      WelvirioObject.STRING, "Timer", false, false );
 
 		WelvirioResUtil.obSetTypedResourceGen( message_obj, "Origin", 
-			      WelvirioObject.STRING, viewport.a000a, false, false );
+			      WelvirioObject.STRING, viewport.name, false, false );
 
 		if( interval_obj != null )
 		    ((WelvirioContainer)message_obj).Add( interval_obj, 0, 0, null, null ); 

@@ -485,14 +485,14 @@ namespace MiveMex {
     return array2;
    if (array2 == null)
     return array1;
-   size = (array2.a000 == TYPE_LIST) ? ((WelvirioList)array2).size :
+   size = (array2.object_type == TYPE_LIST) ? ((WelvirioList)array2).size :
      ((WelvirioDynArray)array2).size;
-   if (array2.a000 == TYPE_LIST)
+   if (array2.object_type == TYPE_LIST)
     ((WelvirioList)array2).current_index = ((WelvirioList)array2).start;
    else
     ((WelvirioDynArray)array2).current_index = -1;
    for (i = 0; i < size; i++) {
-    if (array2.a000 != TYPE_LIST)
+    if (array2.object_type != TYPE_LIST)
      object_cs = (WelvirioObject)((WelvirioDynArray)array2).array [++((WelvirioDynArray)array2).current_index];
     else
      object_cs = (WelvirioObject)((WelvirioList)array2).lsGetElemSetNext ();
@@ -505,26 +505,26 @@ namespace MiveMex {
   internal static void cpReverse (WelvirioObject object_cs) {
    WelvirioObject array;
    int i, size;
-   size = (object_cs.a000 == TYPE_LIST) ? ((WelvirioList)object_cs).size :
+   size = (object_cs.object_type == TYPE_LIST) ? ((WelvirioList)object_cs).size :
      ((WelvirioDynArray)object_cs).size;
    if (size <= 1)
     return;
    array = new WelvirioVector (WelvirioContainerType.INT_VALUE, size);
-   if (object_cs.a000 == TYPE_LIST)
+   if (object_cs.object_type == TYPE_LIST)
     ((WelvirioList)object_cs).current_index = ((WelvirioList)object_cs).start;
    else
     ((WelvirioDynArray)object_cs).current_index = -1;
    for (i = 0; i < size; i++) {
-    ((WelvirioVector)array).array [i] = (object_cs.a000 != TYPE_LIST) ?
+    ((WelvirioVector)array).array [i] = (object_cs.object_type != TYPE_LIST) ?
      ((WelvirioDynArray)object_cs).array [++((WelvirioDynArray)object_cs).current_index] :
      ((WelvirioList)object_cs).lsGetElemSetNext ();
    }
-   if (object_cs.a000 == TYPE_LIST)
+   if (object_cs.object_type == TYPE_LIST)
     ((WelvirioList)object_cs).current_index = ((WelvirioList)object_cs).end;
    else
     ((WelvirioDynArray)object_cs).current_index = ((WelvirioDynArray)object_cs).size; /* Past end */
    for (i = 0; i < size; i++) {
-    if (object_cs.a000 == TYPE_LIST) {
+    if (object_cs.object_type == TYPE_LIST) {
      ((WelvirioList)object_cs).current_index = ((WelvirioList)object_cs).current_index.prev;
      ((WelvirioList)object_cs).current_index.data = ((WelvirioVector)array).array [i];
     } else {
@@ -573,18 +573,18 @@ namespace MiveMex {
     return;
    WelvirioObject node;
    int i, size;
-   size = (object_cs.a000 == TYPE_LIST) ? ((WelvirioList)object_cs).size :
+   size = (object_cs.object_type == TYPE_LIST) ? ((WelvirioList)object_cs).size :
      ((WelvirioDynArray)object_cs).size;
-   if (object_cs.a000 == TYPE_LIST)
+   if (object_cs.object_type == TYPE_LIST)
     ((WelvirioList)object_cs).current_index = ((WelvirioList)object_cs).start;
    else
     ((WelvirioDynArray)object_cs).current_index = -1;
    for (i = 0; i < size; i++) {
-    if (object_cs.a000 != TYPE_LIST)
+    if (object_cs.object_type != TYPE_LIST)
      node = (WelvirioObject)((WelvirioDynArray)object_cs).array [++((WelvirioDynArray)object_cs).current_index];
     else
      node = (WelvirioObject)((WelvirioList)object_cs).lsGetElemSetNext ();
-    if (node.a000 == TYPE_POINT)
+    if (node.object_type == TYPE_POINT)
      node = ((WelvirioDataPoint)node).data_obj;
     node.a023 = (byte)share_type;
    }
@@ -631,13 +631,13 @@ namespace MiveMex {
    WelvirioObject point2
   ) {
    double a, b, c, d, dx, norm_dist, angle;
-   a = (point1.a000 == TYPE_DATA) ?
+   a = (point1.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)point1).xf_value.x : ((WelvirioGDataPoint)point1).xf_value.x;
-   b = (point1.a000 == TYPE_DATA) ?
+   b = (point1.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)point1).xf_value.y : ((WelvirioGDataPoint)point1).xf_value.y;
-   c = (point2.a000 == TYPE_DATA) ?
+   c = (point2.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)point2).xf_value.x : ((WelvirioGDataPoint)point2).xf_value.x;
-   d = (point2.a000 == TYPE_DATA) ?
+   d = (point2.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)point2).xf_value.y : ((WelvirioGDataPoint)point2).xf_value.y;
    norm_dist = (c - a) * (c - a) + (d - b) * (d - b);
    if (norm_dist == 0.0)
@@ -703,17 +703,17 @@ namespace MiveMex {
   ) {
    double asx, asy, asz, adx, ady, adz;
    double dx, angle, norm_sq;
-   asx = (vector1.a000 == TYPE_DATA) ?
+   asx = (vector1.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)vector1).xf_value.x : ((WelvirioGDataPoint)vector1).xf_value.x;
-   asy = (vector1.a000 == TYPE_DATA) ?
+   asy = (vector1.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)vector1).xf_value.y : ((WelvirioGDataPoint)vector1).xf_value.y;
-   asz = (vector1.a000 == TYPE_DATA) ?
+   asz = (vector1.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)vector1).xf_value.z : ((WelvirioGDataPoint)vector1).xf_value.z;
-   adx = (vector2.a000 == TYPE_DATA) ?
+   adx = (vector2.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)vector2).xf_value.x : ((WelvirioGDataPoint)vector2).xf_value.x;
-   ady = (vector2.a000 == TYPE_DATA) ?
+   ady = (vector2.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)vector2).xf_value.y : ((WelvirioGDataPoint)vector2).xf_value.y;
-   adz = (vector2.a000 == TYPE_DATA) ?
+   adz = (vector2.object_type == TYPE_DATA) ?
      ((WelvirioGDataValue)vector2).xf_value.z : ((WelvirioGDataPoint)vector2).xf_value.z;
    norm_sq = (asx * asx + asy * asy + asz * asz) *
     (adx * adx + ady * ady + adz * adz);
@@ -791,7 +791,7 @@ namespace MiveMex {
    if (object_cs.a025 < 3 || object_cs.a026 != 0)
     return null;
    WelvirioCube cube;
-   WelvirioObject coord_system = (object_cs.a000 == TYPE_VIEWPORT) ? object_cs :
+   WelvirioObject coord_system = (object_cs.object_type == TYPE_VIEWPORT) ? object_cs :
      ((WelvirioViewported)object_cs).viewport;
    // The select box is translated into the object's viewport screen when it is given in a
    // different one, using a cached cube that is released after the message.
@@ -868,7 +868,7 @@ namespace MiveMex {
    WelvirioPoint point1, point2, point3;
    int i;
 
-   if (array.a000 == TYPE_POLYGON)
+   if (array.object_type == TYPE_POLYGON)
     array = ((WelvirioPolygon)array).pt_array;
    ((WelvirioDynArray)array).current_index = -1;
    object_cs1 = (WelvirioObject)((WelvirioDynArray)array).array [++((WelvirioDynArray)array).current_index];
@@ -1018,7 +1018,7 @@ namespace MiveMex {
    WelvirioPoint point3 = (WelvirioPoint)GetCacheObject (CACHE_POINT);
 
    int i;
-   if (array.a000 == TYPE_POLYGON)
+   if (array.object_type == TYPE_POLYGON)
     array = ((WelvirioPolygon)array).pt_array;
    ((WelvirioDynArray)array).current_index = -1;
    object_cs1 = (WelvirioObject)((WelvirioDynArray)array).array [++((WelvirioDynArray)array).current_index];
@@ -1103,14 +1103,14 @@ namespace MiveMex {
    WelvirioObject object_cs1;
    int i;
    int maxsize, size;
-   if (object_cs.a000 == TYPE_LIST)
+   if (object_cs.object_type == TYPE_LIST)
     ((WelvirioList)object_cs).current_index = ((WelvirioList)object_cs).start;
    else
     ((WelvirioDynArray)object_cs).current_index = -1;
    maxsize = 0;
-   for (i = 0; i < ((object_cs.a000 == TYPE_LIST) ?
+   for (i = 0; i < ((object_cs.object_type == TYPE_LIST) ?
        ((WelvirioList)object_cs).size : ((WelvirioDynArray)object_cs).size); i++) {
-    object_cs1 = (object_cs.a000 != TYPE_LIST) ?
+    object_cs1 = (object_cs.object_type != TYPE_LIST) ?
      (WelvirioObject)((WelvirioDynArray)object_cs).array [++((WelvirioDynArray)object_cs).current_index] :
      (WelvirioObject)((WelvirioList)object_cs).lsGetElemSetNext ();
     size = ((WelvirioSDataValue)((WelvirioDataPoint)object_cs1).data_obj).xf_value.Length;
@@ -1153,7 +1153,7 @@ namespace MiveMex {
    WelvirioObject object_cs
   ) {
    if (object_cs != null)
-    switch (object_cs.a000) {
+    switch (object_cs.object_type) {
      case TYPE_POLYGON:
       return object_cs;
      case TYPE_PARALLELOGRAM:
@@ -1335,7 +1335,7 @@ namespace MiveMex {
    bool got_parent_drawn_obj_xform = false;
 
    if (object_cs != null) {
-    switch (object_cs.a000) {
+    switch (object_cs.object_type) {
      case TYPE_POINT:
       clip_parent = object_cs.a029;
       break;
@@ -1385,7 +1385,7 @@ namespace MiveMex {
     case 2:
      return GetDrawingMatrix (viewport);
     case 4:
-     if (object_cs != null && object_cs.a000 == 11)
+     if (object_cs != null && object_cs.object_type == 11)
       return GetDrawingMatrix (WelvirioGlobal.drawing_area_vp);
      break;
     case 3:
@@ -1419,7 +1419,7 @@ namespace MiveMex {
     return GetDrawingMatrix (viewport);
    }
 
-   switch (object_cs.a000) {
+   switch (object_cs.object_type) {
     case TYPE_POINT:
      xform = ((WelvirioXformed)object_cs).xform;
      if (xform != null)
@@ -1470,7 +1470,7 @@ namespace MiveMex {
   ) {
    WelvirioObject xform = CreateObjectDrawingMatrix (viewport, object_cs, parent,
     coord_type, use_gis_xform);
-   if (use_gis_xform && xform.a000 != TYPE_MATRIX)
+   if (use_gis_xform && xform.object_type != TYPE_MATRIX)
     return xform;
    return ((WelvirioMatrix)xform).mtCreateInversed ();
   }
@@ -1494,7 +1494,7 @@ namespace MiveMex {
     coord_type, true);
 
    point.CopyFrom (((WelvirioGDataPoint)dp).xf_value);
-   if (xform.a000 == TYPE_MATRIX) {
+   if (xform.object_type == TYPE_MATRIX) {
     ((WelvirioGDataValue)((WelvirioDataPoint)dp).data_obj).xf_value.CopyFrom (
      ((WelvirioGDataPoint)dp).xf_value);
     ((WelvirioMatrix)xform).mtTransformGData (dp);
@@ -1530,7 +1530,7 @@ namespace MiveMex {
     ((WelvirioGDataValue)data_obj).xf_value.CopyFrom (((WelvirioGDataValue)data_obj).value);
    else if (!data_obj.a004)
     WelvirioGlobal.ErrorHandler ("Shared point is not set.", INTERNAL_ERROR, null);
-   if (xform.a000 == TYPE_MATRIX)
+   if (xform.object_type == TYPE_MATRIX)
     ((WelvirioMatrix)xform).mtTransformGData (dp);
    else
     ((WelvirioXform)xform).xfTransformGISPoint (
@@ -1555,7 +1555,7 @@ namespace MiveMex {
    }
    WelvirioObject xform = CreateObjectInversedMatrix (viewport, object_cs,
     parent, coord_type, true);
-   if (xform.a000 == TYPE_MATRIX) {
+   if (xform.object_type == TYPE_MATRIX) {
     ((WelvirioMatrix)xform).mtTransformGPoint (in_point, out_point);
     if (xform != null) {
      FreeCacheObject (xform, CACHE_MATRIX);
@@ -1581,7 +1581,7 @@ namespace MiveMex {
    }
    WelvirioObject xform = CreateObjectDrawingMatrix (viewport, object_cs,
     parent, coord_type, true);
-   if (xform.a000 == TYPE_MATRIX)
+   if (xform.object_type == TYPE_MATRIX)
     ((WelvirioMatrix)xform).mtTransformGPoint (in_point, out_point);
    else
     ((WelvirioXform)xform).xfTransformGISPoint (in_point, out_point);
@@ -1884,7 +1884,7 @@ namespace MiveMex {
    // For a scalable reference the transform moves the reference point and shifts the coordinate
    // origin by the same amount, so the content stays in place, then the rest goes into the
    // reference's own matrix.
-   if (((WelvirioXform)new_xform).type == XF_MATRIX && object_cs.a000 == TYPE_REFERENCE &&
+   if (((WelvirioXform)new_xform).type == XF_MATRIX && object_cs.object_type == TYPE_REFERENCE &&
       !((WelvirioReference)object_cs).fixed_size && ((WelvirioReference)object_cs).type != 3) {
     screen_xform = XformToScreenXform (new_xform, WelvirioGlobal.drawing_area_vp,
      object_cs, parent, coord_type);
@@ -1927,7 +1927,7 @@ namespace MiveMex {
     return false;
    }
    WelvirioMessage.msChange (object_cs);
-   switch (object_cs.a000) {
+   switch (object_cs.object_type) {
     case TYPE_DATA:
      if (object_cs.a030b != null)
       WelvirioHUtil.obResetFromParent (object_cs.a030b, object_cs);
@@ -1935,7 +1935,7 @@ namespace MiveMex {
      WelvirioHUtil.obPartialSetup (object_cs.a030b, object_cs);
      break;
     default:
-     if (parent != null && parent.a000 == TYPE_VIEWPORT &&
+     if (parent != null && parent.object_type == TYPE_VIEWPORT &&
       object_cs == ((WelvirioViewport)parent).drawn_obj) {
       vp_parent = WelvirioHUtil.obGetParent (parent);
       parent.obSoftResetLong (false);
@@ -1973,7 +1973,7 @@ namespace MiveMex {
    if (!full_setup)
     xform.obSoftResetLong (false);
 
-   if (object_cs.a000 == TYPE_DATA)
+   if (object_cs.object_type == TYPE_DATA)
     viewport = WelvirioViewport.obGetViewport (parent);
    else
     viewport = WelvirioViewport.obGetViewport (object_cs);
@@ -1982,9 +1982,9 @@ namespace MiveMex {
     object_cs, parent, coord_type);
    SetupObject (screen_xform);
    WelvirioObject tmp_obj, tmp_parent;
-   if (object_cs.a000 != TYPE_DATA) {
+   if (object_cs.object_type != TYPE_DATA) {
     tmp_obj = object_cs;
-    if (parent == null && object_cs.a000 == TYPE_POINT)
+    if (parent == null && object_cs.object_type == TYPE_POINT)
      parent = WelvirioHUtil.obGetParent (object_cs);
     tmp_parent = parent;
    } else {
@@ -2029,7 +2029,7 @@ namespace MiveMex {
     AddMatrixXform (tmp_xform, object_cs, parent, 0, false);
     return;
    }
-   int obj_type = object_cs.a000;
+   int obj_type = object_cs.object_type;
    if (obj_type != TYPE_POINT && object_cs.a016 == 2) {
     if ((object_ref = object_cs.a030b) != null) {
      reset_parent_matrix = WelvirioXform.xfSetState (object_ref, false, false);
@@ -2075,7 +2075,7 @@ namespace MiveMex {
      break;
     case TYPE_DYN_ARRAY:
     case TYPE_LIST:
-     if (object_cs.a000 == TYPE_LIST)
+     if (object_cs.object_type == TYPE_LIST)
       ((WelvirioList)object_cs).current_index = ((WelvirioList)object_cs).start;
      else
       ((WelvirioDynArray)object_cs).current_index = -1;
@@ -2083,7 +2083,7 @@ namespace MiveMex {
       initial_index = ((WelvirioDynArray)object_cs).current_index;
      else
       initial_list_node = ((WelvirioList)object_cs).current_index;
-     for (size = (object_cs.a000 == TYPE_LIST) ?
+     for (size = (object_cs.object_type == TYPE_LIST) ?
         ((WelvirioList)object_cs).size : ((WelvirioDynArray)object_cs).size, i = 0;
       i < size; i++) {
       // The child's index is restored before each step because the recursion can walk the same
@@ -2092,7 +2092,7 @@ namespace MiveMex {
        ((WelvirioDynArray)object_cs).current_index = initial_index;
       else
        ((WelvirioList)object_cs).current_index = initial_list_node;
-      child = (object_cs.a000 != TYPE_LIST) ?
+      child = (object_cs.object_type != TYPE_LIST) ?
        (WelvirioObject)((WelvirioDynArray)object_cs).array [++((WelvirioDynArray)object_cs).current_index] :
        (WelvirioObject)((WelvirioList)object_cs).lsGetElemSetNext ();
       if (obj_type == TYPE_DYN_ARRAY)
@@ -2111,7 +2111,7 @@ namespace MiveMex {
      break;
    }
    if (xform_concat != null && xform_concat != applied_xform &&
-    xform_concat.a000 == TYPE_MATRIX) {
+    xform_concat.object_type == TYPE_MATRIX) {
     FreeCacheObject (xform_concat, CACHE_MATRIX);
     xform_concat = null;
    }
@@ -2123,7 +2123,7 @@ namespace MiveMex {
      object_cs, true);
     ScreenXformObjectPoints (object_ref, xform, tmp_concat, object_cs,
      false, true, data_struct);
-    if (tmp_concat != null && tmp_concat.a000 == TYPE_MATRIX) {
+    if (tmp_concat != null && tmp_concat.object_type == TYPE_MATRIX) {
      FreeCacheObject (tmp_concat, CACHE_MATRIX);
      tmp_concat = null;
     }
@@ -2144,14 +2144,14 @@ namespace MiveMex {
    WelvirioObject parent_mat, inv_parent_mat, concat;
    bool drawing_matrix_allocated;
    if (no_concat) {
-    if (object_cs.a000 == TYPE_XFORM ||
-     (parent.a000 == TYPE_POINT &&
+    if (object_cs.object_type == TYPE_XFORM ||
+     (parent.object_type == TYPE_POINT &&
       ((WelvirioXformed)parent).xform == null)) {
      drawing_matrix_allocated = false;
      drawing_matrix = CreateObjectDrawingMatrix (null, concat_parent,
       null, 4, true);
-     if (drawing_matrix.a000 != TYPE_MATRIX) {
-      if (object_cs.a000 == TYPE_DATA &&
+     if (drawing_matrix.object_type != TYPE_MATRIX) {
+      if (object_cs.object_type == TYPE_DATA &&
        object_cs.a030b != null) {
        concat = new WelvirioXform (WelvirioRole.GEOM_XR,
         WelvirioXformType.CONCATENATE_XF,
@@ -2160,7 +2160,7 @@ namespace MiveMex {
       }
       return drawing_matrix;
      }
-     if (object_cs.a000 == TYPE_DATA &&
+     if (object_cs.object_type == TYPE_DATA &&
       object_cs.a030b != null) {
       parent_mat = WelvirioMatrix.CreateMatrix (XF_CONCATENATE,
        ((WelvirioXform)object_cs.a030b).matrix, drawing_matrix,
@@ -2195,7 +2195,7 @@ namespace MiveMex {
    }
    inv_matrix = CreateObjectInversedMatrix (null, object_cs, parent,
     4, true);
-   if (inv_matrix.a000 != TYPE_MATRIX)
+   if (inv_matrix.object_type != TYPE_MATRIX)
     return inv_matrix;
    concat = WelvirioMatrix.CreateMatrix (XF_CONCATENATE,
     ((WelvirioXform)xform).matrix, inv_matrix, null);
@@ -2224,7 +2224,7 @@ namespace MiveMex {
     return;
    WelvirioObject node;
    int i, size;
-   bool is_xform_obj = (object_cs.a000 == TYPE_XFORM);
+   bool is_xform_obj = (object_cs.object_type == TYPE_XFORM);
 
    size = ((WelvirioDynArray)array).size;
    for (i = 0; i < size; i++) {
@@ -2316,7 +2316,7 @@ namespace MiveMex {
     xform_tmp = applied_xform;
 
    bool concat_setup_ok = SetupObject (xform_tmp);
-   switch (xform_tmp.a000) {
+   switch (xform_tmp.object_type) {
     case TYPE_MATRIX:
      if (((WelvirioXformed)point_dp).xform != null)
       ((WelvirioMatrix)xform_tmp).mtTransformGPoint (
@@ -2388,7 +2388,7 @@ namespace MiveMex {
     tmp_concat = CreateAppliedXform (xform, data_xform, point_dp, concat_parent, true);
     ScreenXformObjectPoints (data_xform, xform, tmp_concat, concat_parent,
      false, true, data_struct);
-    if (tmp_concat != null && tmp_concat.a000 == TYPE_MATRIX) {
+    if (tmp_concat != null && tmp_concat.object_type == TYPE_MATRIX) {
      FreeCacheObject (tmp_concat, CACHE_MATRIX);
      tmp_concat = null;
     }
@@ -2401,7 +2401,7 @@ namespace MiveMex {
     xform.obSoftResetLong (false);
    if (!concat_setup_ok)
     xform_tmp.obSoftResetLong (false);
-   if (xform_tmp != null && xform_tmp != applied_xform && xform_tmp.a000 == TYPE_MATRIX) {
+   if (xform_tmp != null && xform_tmp != applied_xform && xform_tmp.object_type == TYPE_MATRIX) {
     FreeCacheObject (xform_tmp, CACHE_MATRIX);
     xform_tmp = null;
    }
@@ -2468,17 +2468,17 @@ namespace MiveMex {
    if (object_cs.a030b != null) {
     rc = WelvirioXform.xfSetState (object_cs.a030b, state, false);
    }
-   switch (object_cs.a000) {
+   switch (object_cs.object_type) {
     case TYPE_DYN_ARRAY:
     case TYPE_LIST:
-     size = (object_cs.a000 == TYPE_LIST) ?
+     size = (object_cs.object_type == TYPE_LIST) ?
        ((WelvirioList)object_cs).size : ((WelvirioDynArray)object_cs).size;
-     if (object_cs.a000 == TYPE_LIST)
+     if (object_cs.object_type == TYPE_LIST)
       ((WelvirioList)object_cs).current_index = ((WelvirioList)object_cs).start;
      else
       ((WelvirioDynArray)object_cs).current_index = -1;
      for (i = 0; i < size; i++) {
-      object_cs1 = (object_cs.a000 != TYPE_LIST) ?
+      object_cs1 = (object_cs.object_type != TYPE_LIST) ?
        (WelvirioObject)((WelvirioDynArray)object_cs).array [++((WelvirioDynArray)object_cs).current_index] :
        (WelvirioObject)((WelvirioList)object_cs).lsGetElemSetNext ();
       rc |= obSetXformState (object_cs1, state);
@@ -2790,9 +2790,9 @@ namespace MiveMex {
   ) {
    if (data_obj == null)
     return false;
-   if (data_obj.a000 == TYPE_POINT) /* Use the actual value point */
+   if (data_obj.object_type == TYPE_POINT) /* Use the actual value point */
     data_obj = ((WelvirioDataPoint)data_obj).data_obj;
-   return data_obj.a030b != null || data_obj.a000a != null;
+   return data_obj.a030b != null || data_obj.name != null;
   }
 
   internal static WelvirioObject AddCustomProperty (
@@ -2823,8 +2823,8 @@ namespace MiveMex {
    Object value
   ) {
    WelvirioObject array = ((WelvirioDrawable)object_cs).custom_data;
-   if (array == null || (array.a000 != TYPE_DYN_ARRAY &&
-     array.a000 != TYPE_LIST)) {
+   if (array == null || (array.object_type != TYPE_DYN_ARRAY &&
+     array.object_type != TYPE_LIST)) {
     /* Create a new array and add the old one there if it exists */
     WelvirioObject vector = new WelvirioDynArray (WelvirioContainerType.WELVIRIO_OBJECT, 0, 0);
     ((WelvirioDrawable)object_cs).custom_data = vector;
@@ -2853,7 +2853,7 @@ namespace MiveMex {
        INTERNAL_ERROR, null);
       break;
     }
-    ((WelvirioDataPoint)data_obj).data_obj.a000a = data_name;
+    ((WelvirioDataPoint)data_obj).data_obj.name = data_name;
    }
    ((WelvirioContainer)array).Add (data_obj, 0, 0, null, null);
    if (object_cs.a002 && !((WelvirioDrawable)object_cs).no_custom_data_setup)
@@ -3714,7 +3714,7 @@ namespace MiveMex {
           // A string record repeats the current value as the new value column so the file can be
           // edited into a translation table.
           output_stream.WriteLine (separator1.ToString () + separator2 +
-           ((pd.a000a != null) ? pd.a000a : nullstr) +
+           ((pd.name != null) ? pd.name : nullstr) +
            separator1 + separator2 +
            ((WelvirioSDataValue)pd).value + separator1 + separator2 +
            ((WelvirioSDataValue)pd).value + separator1 + separator2);
@@ -4072,7 +4072,7 @@ namespace MiveMex {
      case STRING_EXPORT: {
        WelvirioObject pd = new WelvirioSDataValue (value);
        if (!name.Equals (null_name, StringComparison.Ordinal))
-        pd.a000a = name;
+        pd.name = name;
        ((WelvirioContainer)export.array).Add (pd, 0, 0, null, null);
        ((WelvirioContainer)export.new_array).Add (sym_value, 0, 0, null, null);
       }
@@ -4168,19 +4168,19 @@ namespace MiveMex {
    String name = null;
    if (array == null)
     return;
-   size = (array.a000 == TYPE_LIST) ?
+   size = (array.object_type == TYPE_LIST) ?
      ((WelvirioList)array).size : ((WelvirioDynArray)array).size;
-   if (array.a000 == TYPE_LIST)
+   if (array.object_type == TYPE_LIST)
     ((WelvirioList)array).current_index = ((WelvirioList)array).start;
    else
     ((WelvirioDynArray)array).current_index = -1;
    for (i = 0; i < size; i++) {
-    if (array.a000 != TYPE_LIST)
+    if (array.object_type != TYPE_LIST)
      object_cs = (WelvirioObject)((WelvirioDynArray)array).array [++((WelvirioDynArray)array).current_index];
     else
      object_cs = (WelvirioObject)((WelvirioList)array).lsGetElemSetNext ();
     if (name == null) {
-     switch (object_cs.a000) {
+     switch (object_cs.object_type) {
       case TYPE_PLOT:
        name = "Plot#";
        break;
@@ -4195,9 +4195,9 @@ namespace MiveMex {
        break;
      }
     }
-    if (object_cs.a000a != null &&
-     object_cs.a000a.StartsWith (name, StringComparison.Ordinal))
-     object_cs.a000a = CreateIndexedName (name, i);
+    if (object_cs.name != null &&
+     object_cs.name.StartsWith (name, StringComparison.Ordinal))
+     object_cs.name = CreateIndexedName (name, i);
    }
   }
 
@@ -4208,15 +4208,15 @@ namespace MiveMex {
   ) {
    WelvirioObject object_cs1;
    int i, size;
-   if (object_cs.a000 == TYPE_LIST)
+   if (object_cs.object_type == TYPE_LIST)
     ((WelvirioList)object_cs).current_index = ((WelvirioList)object_cs).start;
    else
     ((WelvirioDynArray)object_cs).current_index = -1;
 
-   size = (object_cs.a000 == TYPE_LIST) ?
+   size = (object_cs.object_type == TYPE_LIST) ?
      ((WelvirioList)object_cs).size : ((WelvirioDynArray)object_cs).size;
    for (i = 0; i < size; i++) {
-    object_cs1 = (object_cs.a000 != TYPE_LIST) ?
+    object_cs1 = (object_cs.object_type != TYPE_LIST) ?
      (WelvirioObject)((WelvirioDynArray)object_cs).array [++((WelvirioDynArray)object_cs).current_index] :
      (WelvirioObject)((WelvirioList)object_cs).lsGetElemSetNext ();
 
@@ -4244,22 +4244,22 @@ namespace MiveMex {
    WelvirioObject object_cs1;
    int i, size;
 
-   if (object_cs.a000 == TYPE_LIST)
+   if (object_cs.object_type == TYPE_LIST)
     ((WelvirioList)object_cs).current_index = ((WelvirioList)object_cs).start;
    else
     ((WelvirioDynArray)object_cs).current_index = -1;
 
-   size = (object_cs.a000 == TYPE_LIST) ?
+   size = (object_cs.object_type == TYPE_LIST) ?
      ((WelvirioList)object_cs).size : ((WelvirioDynArray)object_cs).size;
    for (i = 0; i < size; i++) {
-    object_cs1 = (object_cs.a000 != TYPE_LIST) ?
+    object_cs1 = (object_cs.object_type != TYPE_LIST) ?
      (WelvirioObject)((WelvirioDynArray)object_cs).array [++((WelvirioDynArray)object_cs).current_index] :
      (WelvirioObject)((WelvirioList)object_cs).lsGetElemSetNext ();
     if (object_cs1 == null)
      continue;
-    if (dv.a000a != null && object_cs1.a000a != null ?
-     !dv.a000a.Equals (object_cs1.a000a, StringComparison.Ordinal) :
-     dv.a000a != object_cs1.a000a)
+    if (dv.name != null && object_cs1.name != null ?
+     !dv.name.Equals (object_cs1.name, StringComparison.Ordinal) :
+     dv.name != object_cs1.name)
      continue;
     if (((WelvirioSDataValue)dv).value != null && ((WelvirioSDataValue)object_cs1).value != null ?
      !((WelvirioSDataValue)dv).value.Equals (((WelvirioSDataValue)object_cs1).value, StringComparison.Ordinal) :

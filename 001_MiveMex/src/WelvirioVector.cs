@@ -18,7 +18,7 @@ namespace MiveMex
 
 		public WelvirioVector( WelvirioContainerType type_p, int size_p )
 		{
-			a000 = 7;
+			object_type = 7;
 			a025 = 1;
 			obCreate();
 
@@ -44,7 +44,7 @@ namespace MiveMex
 
 		private WelvirioVector( WelvirioVector object_cs, WelvirioMessage msg )
 		{
-			a000 = 7;
+			object_type = 7;
 			a025 = object_cs.a025;
 			type = object_cs.type;
 			n_elem = object_cs.n_elem;
@@ -73,7 +73,7 @@ namespace MiveMex
 		*/
 		internal WelvirioVector( WelvirioMessage msg )
 		{
-			a000 = 7;
+			object_type = 7;
 			a025 = 1;
 			vcReadWrite( msg );	
 		}

@@ -152,7 +152,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   public WelvirioViewport( WelvirioObject drawn_obj_p )
   {
     // The type tag and a025 = 3 must be set before obCreate and before any other member.
-    a000 = WelvirioGlobal.c_viewport_type;
+    object_type = WelvirioGlobal.c_viewport_type;
     a025 = 3;
 
     obCreate();
@@ -199,7 +199,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   /// </summary>
   private WelvirioViewport( WelvirioObject orig_obj, WelvirioMessage msg )
   {
-    a000 = WelvirioGlobal.c_viewport_type;
+    object_type = WelvirioGlobal.c_viewport_type;
     a025 = 3;
 
     drawn_obj = ( (WelvirioViewport) orig_obj ).drawn_obj == null ? null
@@ -309,7 +309,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   [DebuggerHidden]
   internal WelvirioViewport( WelvirioMessage msg )
   {
-    a000 = WelvirioGlobal.c_viewport_type;
+    object_type = WelvirioGlobal.c_viewport_type;
     a025 = 3;
 
     vpReadWrite( msg );
@@ -857,7 +857,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     if( ! vp.a002 )
       return;
 
-    switch( object_cs.a000 )
+    switch( object_cs.object_type )
     {
       case 1:
       case WelvirioGlobal.c_viewport_type:
@@ -879,15 +879,15 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     // sent to the last non-viewport ancestor. When pct is set, each object passed is marked a008b.
     if( search_top )
     {
-      bool pct = object_cs.a000 == WelvirioGlobal.c_viewport_type || object_cs.a008b;
+      bool pct = object_cs.object_type == WelvirioGlobal.c_viewport_type || object_cs.a008b;
 
-      if( pct && vp.a000 != WelvirioGlobal.c_viewport_type )
+      if( pct && vp.object_type != WelvirioGlobal.c_viewport_type )
         vp.a008b = true;
 
       while( true )
       {
         parent = WelvirioHUtil.obGetParent( vp );
-        if( parent == null || ( old_vp = parent ).a000 == WelvirioGlobal.c_viewport_type )
+        if( parent == null || ( old_vp = parent ).object_type == WelvirioGlobal.c_viewport_type )
           break;
 
         previous_vp = old_vp;
@@ -933,7 +933,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       ( (WelvirioScreen) ( (WelvirioViewport) scrollbar ).screen ).double_buffering_hint = false;
     }
 
-    scrollbar.a000a = name;
+    scrollbar.name = name;
     scrollbar.a000b = true;
     scrollbar.a026 = 2;
 
@@ -1865,7 +1865,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   {
     WelvirioObject viewport;
 
-    if( object_cs.a000 == 3 )
+    if( object_cs.object_type == 3 )
     {
       // A point with no a040 belongs to the drawing area viewport. Otherwise parents are searched
       // for the first object with a025 of 2 or more, and the search stops at type 2.
@@ -1887,14 +1887,14 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
             break;
           }
 
-          if( object_cs.a000 == 2 )
+          if( object_cs.object_type == 2 )
             break;
         }
       }
     }
     else
     {
-      if( object_cs.a000 == 2 )
+      if( object_cs.object_type == 2 )
         viewport = null;
       else
         viewport = ( (WelvirioViewported) object_cs ).viewport;
@@ -2062,27 +2062,27 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         case 29:
           // When the current member is of type 3, its value is set in place and the object is not
           // replaced.
-          if( boundary_point1 != null && boundary_point1.a000 == 3 )
+          if( boundary_point1 != null && boundary_point1.object_type == 3 )
             return WelvirioAttribute.SetAttr( boundary_point1, attr );
           boundary_point1 = (WelvirioObject) attr;
           return boundary_point1 != null;
         case 30:
-          if( boundary_point2 != null && boundary_point2.a000 == 3 )
+          if( boundary_point2 != null && boundary_point2.object_type == 3 )
             return WelvirioAttribute.SetAttr( boundary_point2, attr );
           boundary_point2 = (WelvirioObject) attr;
           return boundary_point2 != null;
         case 34:
-          if( edge_color_obj != null && edge_color_obj.a000 == 3 )
+          if( edge_color_obj != null && edge_color_obj.object_type == 3 )
             return WelvirioAttribute.SetAttr( edge_color_obj, attr );
           edge_color_obj = (WelvirioObject) attr;
           return edge_color_obj != null;
         case 35:
-          if( fill_color_obj != null && fill_color_obj.a000 == 3 )
+          if( fill_color_obj != null && fill_color_obj.object_type == 3 )
             return WelvirioAttribute.SetAttr( fill_color_obj, attr );
           fill_color_obj = (WelvirioObject) attr;
           return fill_color_obj != null;
         case 37:
-          if( thick_obj != null && thick_obj.a000 == 3 )
+          if( thick_obj != null && thick_obj.object_type == 3 )
             return WelvirioAttribute.SetAttr( thick_obj, attr );
           thick_obj = (WelvirioObject) attr;
           return thick_obj != null;

@@ -57,7 +57,7 @@ grad_type &= 255;
 
 // Object kind codes used here: 8 polygon, 14 marker, 15 text, 13 viewport. Only the viewport takes
 // its box from vp_box; the others use their own stored box.
-switch( object_cs.a000 )
+switch( object_cs.object_type )
 {
   case 8:
     fill_color = ((WelvirioGDataPoint)((WelvirioPolygon)object_cs).fill_color).xf_value;
@@ -537,7 +537,7 @@ WelvirioObject	matrix;
 	if( (matrix = ((WelvirioXformed)object_cs).xform) != null )
 	{
 	    // When the object has a vector of transforms, the second element is the one used.
-	    if( matrix.a000 == 7 )
+	    if( matrix.object_type == 7 )
 		matrix = (WelvirioObject)((WelvirioVector)matrix).array[1];
 	    ((WelvirioXform)matrix).xfTransformGPoint( x, center_point1 );
 	}
@@ -831,7 +831,7 @@ if( use_box )
     return;
 }
 
-switch( object_cs.a000 )
+switch( object_cs.object_type )
 {
 case 8:
     // Polygons are filled with smoothing off, so overlapping band passes meet without blended
@@ -924,7 +924,7 @@ int		i, num_points;
 WelvirioObject	pptr;
 bool		first = true;
 
-if( object_cs.a000 == 8 )
+if( object_cs.object_type == 8 )
 {
     points = ((WelvirioPolygon)object_cs).pt_array;
 
@@ -1104,7 +1104,7 @@ float x, float y, char[] string_cs, int offset, int length, int anti_aliasing )
 switch( ((WelvirioScreen)scr).stream_type )
 {
 case 2: 
-    switch( object_cs.a000 )
+    switch( object_cs.object_type )
     {
     case 8:
     case 15:
@@ -1145,7 +1145,7 @@ case 2:
 
 case 0: case 1:
 
-    switch( object_cs.a000 )
+    switch( object_cs.object_type )
     {
     case 8:
 	// With the pixel offset mode off, polygon outlines are shifted by one unit on a copy, so the
@@ -1270,7 +1270,7 @@ attr = ((WelvirioDrawable)object_cs).rendering_attr;
 double fill_amount;
 
 fill_amount = ((WelvirioDDataPoint)((WelvirioRenderingAttr)attr).fill_amount_obj).xf_value;
-if( fill_amount < 1.0 && object_cs.a000 != 13 )
+if( fill_amount < 1.0 && object_cs.object_type != 13 )
 {
 double direction;
 
@@ -1318,7 +1318,7 @@ double direction;
 	break;
 
     case 2:
-	if( object_cs.a000 == 15 )
+	if( object_cs.object_type == 15 )
 	    WelvirioPostScript.PSSetClipToObject( ((WelvirioScreen)scr).ps_draw, object_cs );
 
 	WelvirioPostScript.PSDrawFillPolygon( ((WelvirioScreen)scr).ps_draw,

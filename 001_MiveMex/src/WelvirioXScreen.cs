@@ -56,7 +56,7 @@ internal class WelvirioXScreen
     {
 	WelvirioScreen scr;
 	
-	switch (object_cs.a000)
+	switch (object_cs.object_type)
 	{
 	case WelvirioObject.SCREEN:
 	    scr = (WelvirioScreen)object_cs;
@@ -223,7 +223,7 @@ internal class WelvirioXScreen
 		Button newButton;
 		newButton = new WelvirioCSButton(scr);
 		// The button caption comes from the viewport's name.
-		newButton.Text = viewport.a000a;
+		newButton.Text = viewport.name;
 		screen.widget = newButton;
 		break;
 	    }
@@ -309,7 +309,7 @@ internal class WelvirioXScreen
 
 		label = new WelvirioCSLabel(scr);
 		label.TextAlign = ContentAlignment.MiddleCenter;
-		label.Text = viewport.a000a;
+		label.Text = viewport.name;
 
 		// The border follows the viewport thickness and shadow: none when the thickness is 0 or
 		// less, single without a shadow, 3D with one.
@@ -745,7 +745,7 @@ internal class WelvirioXScreen
 
 	    /* Erase the chart's cross hair. */
 	    src = ((WelvirioViewport)viewport).zoom_obj;
-	    if (src != null && src.a000 == WelvirioObject.CHART &&
+	    if (src != null && src.object_type == WelvirioObject.CHART &&
 		((WelvirioChartArea)((WelvirioChart)src).chart_area).cross_hair_drawn)
 		((WelvirioChart)src).chUpdateCrossHair(0, 0, false);
 	    break;
@@ -754,10 +754,10 @@ internal class WelvirioXScreen
 	case WelvirioEvent.DRAG:
 	{
 	    // The pan scrollbars' own viewports get no tooltip, zoom or selection handling.
-	    if (viewport.a000a != null &&
-		(viewport.a000a.Equals("WelvirioPanX") ||	// NON-NLS
-		 viewport.a000a.Equals("WelvirioPanY") ||	// NON-NLS
-	         viewport.a000a.Equals("WelvirioPanSpacer")))	// NON-NLS
+	    if (viewport.name != null &&
+		(viewport.name.Equals("WelvirioPanX") ||	// NON-NLS
+		 viewport.name.Equals("WelvirioPanY") ||	// NON-NLS
+	         viewport.name.Equals("WelvirioPanSpacer")))	// NON-NLS
 		break;
 	    
 	    if (WelvirioXTooltip.FirstTooltipMotion &&
@@ -769,7 +769,7 @@ internal class WelvirioXScreen
 	    {
 		WelvirioObject src;
 		src = ((WelvirioViewport)viewport).zoom_obj;
-		if(src != null && src.a000 == WelvirioObject.CHART)
+		if(src != null && src.object_type == WelvirioObject.CHART)
 		    ((WelvirioChart)src).chUpdateCrossHair(
 			                ((MouseEventArgs)event_cs.event_args).X,
 			                ((MouseEventArgs)event_cs.event_args).Y,
@@ -867,10 +867,10 @@ internal class WelvirioXScreen
 
 	    WelvirioXTooltip.AbortTooltip(null, false, false, false);
 
-	    if (viewport.a000a != null &&
-		(viewport.a000a.Equals("WelvirioPanX") ||	// NON-NLS
-		 viewport.a000a.Equals("WelvirioPanY") ||	// NON-NLS
-	         viewport.a000a.Equals("WelvirioPanSpacer")))	// NON-NLS
+	    if (viewport.name != null &&
+		(viewport.name.Equals("WelvirioPanX") ||	// NON-NLS
+		 viewport.name.Equals("WelvirioPanY") ||	// NON-NLS
+	         viewport.name.Equals("WelvirioPanSpacer")))	// NON-NLS
 		break;
 	    
 	    ProcessModifiers(event_cs, false, false);
@@ -879,7 +879,7 @@ internal class WelvirioXScreen
 	    {
 		WelvirioObject src;
 		src = ((WelvirioViewport)viewport).zoom_obj;
-		if(src != null && src.a000 == WelvirioObject.CHART)
+		if(src != null && src.object_type == WelvirioObject.CHART)
 		    ((WelvirioChart)src).chUpdateCrossHair(
 			              ((MouseEventArgs)event_cs.event_args).X,
 			              ((MouseEventArgs)event_cs.event_args).Y,
@@ -1239,7 +1239,7 @@ internal class WelvirioXScreen
 	if (vp_array == null)
 	    return;
 
-	size = vp_array.a000 == WelvirioObject.LIST ?
+	size = vp_array.object_type == WelvirioObject.LIST ?
 		     ((WelvirioList)vp_array).size : ((WelvirioDynArray)vp_array).size;
 
 	if (size != 0)
@@ -1290,7 +1290,7 @@ internal class WelvirioXScreen
 	    return false;
 	}
     
-	if (object_cs.a000 == WelvirioObject.VIEWPORT)
+	if (object_cs.object_type == WelvirioObject.VIEWPORT)
 	    viewport = object_cs;
 	else
 	    viewport = ((WelvirioViewported)object_cs).viewport;
@@ -1805,7 +1805,7 @@ internal class WelvirioXScreen
 	    // transformed value (xf_value) of a data object is used.
 	    if (color_obj is WelvirioPoint)
 		color_out.CopyFrom((WelvirioPoint)color_obj);
-	    else if (((WelvirioObject)color_obj).a000 == WelvirioObject.DATA_POINT)
+	    else if (((WelvirioObject)color_obj).object_type == WelvirioObject.DATA_POINT)
 		color_out.CopyFrom(((WelvirioGDataPoint)color_obj).xf_value);
 	    else
 		color_out.CopyFrom(((WelvirioGDataValue)color_obj).xf_value);
@@ -1925,21 +1925,21 @@ internal class WelvirioXScreen
 	Control parent_widget = null;
 	int first_ind = -1;
 
-	size = vp_array.a000 == WelvirioObject.LIST ?
+	size = vp_array.object_type == WelvirioObject.LIST ?
 		((WelvirioList)vp_array).size : ((WelvirioDynArray)vp_array).size;
 
 	// Fewer than two elements need no restacking.
 	if (size < 2)
 	    return;
 
-	if (vp_array.a000 == WelvirioObject.LIST)
+	if (vp_array.object_type == WelvirioObject.LIST)
 	    ((WelvirioList)vp_array).current_index = ((WelvirioList)vp_array).start;
 	else
 	    ((WelvirioDynArray)vp_array).current_index = -1;
 	
 	for (i = 0; i < size; i++)
 	{
-	    if (vp_array.a000 != WelvirioObject.LIST)
+	    if (vp_array.object_type != WelvirioObject.LIST)
 		elem = ((WelvirioDynArray)vp_array).array[++((WelvirioDynArray)vp_array).current_index];
 	    else
 		elem = ((WelvirioList)vp_array).lsGetElemSetNext();
@@ -2126,7 +2126,7 @@ internal class WelvirioXScreen
 		return false;
 	    }
 
-	    switch (zoom_obj.a000)
+	    switch (zoom_obj.object_type)
 	    {
 	    case WelvirioObject.GIS:
 	    {
@@ -2447,7 +2447,7 @@ internal class WelvirioXScreen
 
 	if (zoom_obj != null)
 	{
-	    switch (zoom_obj.a000)
+	    switch (zoom_obj.object_type)
 	    {
 	    case WelvirioObject.GIS:
 		type = TYPE_GIS;
@@ -2552,7 +2552,7 @@ internal class WelvirioXScreen
 	    case 'G':
 		break;
 	    default:
-		switch (((WelvirioViewport)object_cs).zoom_obj.a000)
+		switch (((WelvirioViewport)object_cs).zoom_obj.object_type)
 		{
 		case WelvirioObject.GIS:
 		    return vpSetGISZoom(object_cs, type, value, event_cs);
@@ -2892,7 +2892,7 @@ internal class WelvirioXScreen
 		    {
 			WelvirioObject obj;
 			obj = (WelvirioObject)((WelvirioDynArray)curObj).array[i];
-			if(obj.a000 == WelvirioObject.GIS || obj.a000 == WelvirioObject.CHART)
+			if(obj.object_type == WelvirioObject.GIS || obj.object_type == WelvirioObject.CHART)
 			    if(((WelvirioViewported)obj).viewport == object_cs)
 			    {
 				((WelvirioViewport)object_cs).zoom_obj = obj;
@@ -2974,7 +2974,7 @@ internal class WelvirioXScreen
 	    return false;
 	}
 
-	if (zoom_obj.a000 != WelvirioObject.GIS)
+	if (zoom_obj.object_type != WelvirioObject.GIS)
 	{
 	    WelvirioGlobal.ErrorHandler("Invalid GIS object for GIS zoom mode.",
 				   WelvirioObject.INTERNAL, null);
@@ -3190,7 +3190,7 @@ internal class WelvirioXScreen
 	    return false;
 	}
 
-	if (zoom_obj.a000 != WelvirioObject.CHART)
+	if (zoom_obj.object_type != WelvirioObject.CHART)
 	{
 	    WelvirioGlobal.ErrorHandler("Invalid Chart object for Chart zoom mode.",
 				   WelvirioObject.INTERNAL, null);
@@ -3443,7 +3443,7 @@ internal class WelvirioXScreen
 	    if (((WelvirioViewport)viewport).zoom_mode == WelvirioViewport.PAN ||
 		((WelvirioViewport)viewport).zoom_mode == WelvirioViewport.ZOOM_RECTANGLE)
 	    {
-		if (zoom_obj != null && zoom_obj.a000 == WelvirioObject.CHART)
+		if (zoom_obj != null && zoom_obj.object_type == WelvirioObject.CHART)
 		{
 		    int drag_region;
 		    drag_region = ((WelvirioChart)zoom_obj).chGetPanDragType(xx, yy);
@@ -3485,7 +3485,7 @@ internal class WelvirioXScreen
 		{
 		    WelvirioGlobal.StartLatLon = new WelvirioGDataValue(null);
 
-		    switch (zoom_obj.a000)
+		    switch (zoom_obj.object_type)
 		    {
 		    case WelvirioObject.GIS:
 		    {
@@ -3542,7 +3542,7 @@ internal class WelvirioXScreen
 		    rect = new WelvirioPolygon(4, null);
 		    ((WelvirioViewport)viewport).zoom_rect = rect;
 		
-		    ((WelvirioPolygon)rect).a000a = "WelvirioZoomRect";
+		    ((WelvirioPolygon)rect).name = "WelvirioZoomRect";
 		    WelvirioResUtil.obSetTypedResourceGen(rect, "OpenType",
 					    WelvirioObject.DEFAULT,
 					    WelvirioObject.OPEN_EDGES, false, true);
@@ -3625,7 +3625,7 @@ internal class WelvirioXScreen
 
 		if (zoom_obj != null)
 		{
-		    switch (zoom_obj.a000)
+		    switch (zoom_obj.object_type)
 		    {
 		    case WelvirioObject.GIS:
 		    {
@@ -3808,7 +3808,7 @@ internal class WelvirioXScreen
 
 	    if (zoom_obj != null)
 	    {
-		switch (zoom_obj.a000)
+		switch (zoom_obj.object_type)
 		{
 		case WelvirioObject.GIS:
 		    if (WelvirioGlobal.StartCenter != null)
@@ -4046,7 +4046,7 @@ internal class WelvirioXScreen
 	zoom_obj = ((WelvirioViewport)viewport).zoom_obj;
 	if (zoom_obj != null)
 	{
-	    switch (zoom_obj.a000)
+	    switch (zoom_obj.object_type)
 	    {
 	    case WelvirioObject.GIS:
 	    {
@@ -4241,7 +4241,7 @@ internal class WelvirioXScreen
 				    false, false);
 	    WelvirioObject interval_obj = new WelvirioDDataPoint(WelvirioRole.DDATA_XR, null);
 
-	    interval_obj.a000a = "Interval";	// NON-NLS
+	    interval_obj.name = "Interval";	// NON-NLS
 	    ((WelvirioContainer)WelvirioGlobal.timer_message).Add(interval_obj, 0, 0, null, null);
 	    // On the first call the array has just been created empty, so no lookup is done.
 	    timer_data = null;
@@ -4324,16 +4324,16 @@ internal class WelvirioXScreen
     /// </summary>
     internal static WelvirioTimerData glFindTimer(int interval)
     {
-	if (WelvirioGlobal.timer_array.a000 == WelvirioObject.LIST)
+	if (WelvirioGlobal.timer_array.object_type == WelvirioObject.LIST)
 	    ((WelvirioList)WelvirioGlobal.timer_array).current_index = ((WelvirioList)WelvirioGlobal.timer_array).start;
 	else
 	    ((WelvirioDynArray)WelvirioGlobal.timer_array).current_index = - 1;
 
-	for (int i = 0, bound = WelvirioGlobal.timer_array.a000 == WelvirioObject.LIST ? ((WelvirioList)WelvirioGlobal.timer_array).size : ((WelvirioDynArray)WelvirioGlobal.timer_array).size; i < bound; i++)
+	for (int i = 0, bound = WelvirioGlobal.timer_array.object_type == WelvirioObject.LIST ? ((WelvirioList)WelvirioGlobal.timer_array).size : ((WelvirioDynArray)WelvirioGlobal.timer_array).size; i < bound; i++)
 	{
 	    object t;
 	    
-	    if (WelvirioGlobal.timer_array.a000 != WelvirioObject.LIST)
+	    if (WelvirioGlobal.timer_array.object_type != WelvirioObject.LIST)
 		t = ((WelvirioDynArray)WelvirioGlobal.timer_array).array[++((WelvirioDynArray)WelvirioGlobal.timer_array).current_index];
 	    else
 		t = ((WelvirioList)WelvirioGlobal.timer_array).lsGetElemSetNext();
@@ -4370,7 +4370,7 @@ internal class WelvirioXScreen
 	if (timer_data.lock_cs)
 	    return false;
 
-	if ((timer_data.xform_array.a000 == WelvirioObject.LIST ?
+	if ((timer_data.xform_array.object_type == WelvirioObject.LIST ?
 	     ((WelvirioList)timer_data.xform_array).size : ((WelvirioDynArray)timer_data.xform_array).size) != 0)
 	    return false;
 
@@ -4394,10 +4394,10 @@ internal class WelvirioXScreen
 	int num;
 	int i;
 
-	num = timer_data.xform_array.a000 == WelvirioObject.LIST ?
+	num = timer_data.xform_array.object_type == WelvirioObject.LIST ?
 	    ((WelvirioList)timer_data.xform_array).size : ((WelvirioDynArray)timer_data.xform_array).size;
 
-	if (timer_data.xform_array.a000 == WelvirioObject.LIST)
+	if (timer_data.xform_array.object_type == WelvirioObject.LIST)
 	    ((WelvirioList)timer_data.xform_array).current_index = ((WelvirioList)timer_data.xform_array).start;
 	else
 	    ((WelvirioDynArray)timer_data.xform_array).current_index = - 1;
@@ -4407,7 +4407,7 @@ internal class WelvirioXScreen
 	    WelvirioObject xf;
 	    object t;
 	    
-	    if (timer_data.xform_array.a000 != WelvirioObject.LIST)
+	    if (timer_data.xform_array.object_type != WelvirioObject.LIST)
 		t = ((WelvirioDynArray)timer_data.xform_array).array[++((WelvirioDynArray)timer_data.xform_array).current_index];
 	    else
 		t = ((WelvirioList)timer_data.xform_array).lsGetElemSetNext();
@@ -4471,7 +4471,7 @@ internal class WelvirioXScreen
 	    }
 	}
 
-	num = WelvirioGlobal.timer_vp_array.a000 == WelvirioObject.LIST ?
+	num = WelvirioGlobal.timer_vp_array.object_type == WelvirioObject.LIST ?
 	    ((WelvirioList)WelvirioGlobal.timer_vp_array).size : ((WelvirioDynArray)WelvirioGlobal.timer_vp_array).size;
 
 	if (num != 0)
@@ -4481,7 +4481,7 @@ internal class WelvirioXScreen
 				    timer_data.interval / 1000.0, false,
 				    false);
 	    
-	    if (WelvirioGlobal.timer_vp_array.a000 == WelvirioObject.LIST)
+	    if (WelvirioGlobal.timer_vp_array.object_type == WelvirioObject.LIST)
 		((WelvirioList)WelvirioGlobal.timer_vp_array).current_index = ((WelvirioList)WelvirioGlobal.timer_vp_array).start;
 	    else
 		((WelvirioDynArray)WelvirioGlobal.timer_vp_array).current_index = - 1;
@@ -4491,7 +4491,7 @@ internal class WelvirioXScreen
 		WelvirioObject vp;
 		object t;
 		
-		if (WelvirioGlobal.timer_vp_array.a000 != WelvirioObject.LIST)
+		if (WelvirioGlobal.timer_vp_array.object_type != WelvirioObject.LIST)
 		    t = ((WelvirioDynArray)WelvirioGlobal.timer_vp_array).array[++((WelvirioDynArray)WelvirioGlobal.timer_vp_array).current_index];
 		else
 		    t = ((WelvirioList)WelvirioGlobal.timer_vp_array).lsGetElemSetNext();

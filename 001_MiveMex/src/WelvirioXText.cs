@@ -78,10 +78,10 @@ namespace MiveMex
     {
       WelvirioObject font_array = WelvirioGlobal.font_array;
 
-      int size = (font_array.a000 == WelvirioSObj.LIST)
+      int size = (font_array.object_type == WelvirioSObj.LIST)
 	? ((WelvirioList) font_array).size : ((WelvirioDynArray) font_array).size;
 
-      if (font_array.a000 == WelvirioSObj.LIST)
+      if (font_array.object_type == WelvirioSObj.LIST)
 	((WelvirioList)font_array).current_index = ((WelvirioList) font_array).start;
       else
 	((WelvirioDynArray)font_array).current_index = -1;
@@ -92,7 +92,7 @@ namespace MiveMex
       for (int i = 0; i < size; i ++)
       {
 	WelvirioObject real_font = (WelvirioObject)
-	  ((font_array.a000 != WelvirioSObj.LIST)
+	  ((font_array.object_type != WelvirioSObj.LIST)
 	   ? ((WelvirioDynArray)font_array).array[++ ((WelvirioDynArray)font_array).current_index]
 	   : ((WelvirioList) font_array).lsGetElemSetNext ());
 

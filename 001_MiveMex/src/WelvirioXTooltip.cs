@@ -71,10 +71,10 @@ if (selection_array != null || was_sent)
     WelvirioResUtil.obSetTypedResourceGen(msg_obj, "FullOrigin", 1,
                                      "", false, false);
 
-    if (viewport.a000a != null)
+    if (viewport.name != null)
         {
         WelvirioResUtil.obSetTypedResourceGen(msg_obj, "Origin", 1, 
-                                         viewport.a000a, false, false);
+                                         viewport.name, false, false);
 
         if (((WelvirioViewport) viewport).input_callback_vp != null)
             WelvirioIHUtil.SetFullOrigin(msg_obj, viewport,
@@ -131,17 +131,17 @@ if (returned_message != null)
 
 // The selection may be either a list (type 10) or a dynamic array; both are walked from their
 // start with their own iterator state.
-int num_objs = obj_array.a000 == 10 ?
+int num_objs = obj_array.object_type == 10 ?
                ((WelvirioList) obj_array).size : ((WelvirioDynArray) obj_array).size;
 
-if (obj_array.a000 == 10)
+if (obj_array.object_type == 10)
     ((WelvirioList) obj_array).current_index = ((WelvirioList) obj_array).start;
 else
     ((WelvirioDynArray) obj_array).current_index = -1;
 
 for (int index = 0; index < num_objs; index++)
         {
-        if (obj_array.a000 != 10)
+        if (obj_array.object_type != 10)
             object_cs = (WelvirioObject)
                         ((WelvirioDynArray) obj_array).array[++
                                     ((WelvirioDynArray) obj_array).current_index];
@@ -162,7 +162,7 @@ for (int index = 0; index < num_objs; index++)
         // still be kept on it. Anything under a hidden parent is skipped.
         if (obj_visible && parent_visible != false)
             {
-            WelvirioObject vp = object_cs.a000 == 13 ?
+            WelvirioObject vp = object_cs.object_type == 13 ?
                            object_cs : ((WelvirioViewported) object_cs).viewport;
 
             // Objects whose viewport's screen is not currently shown take no part, even if they
@@ -220,7 +220,7 @@ if ((mask & 2) != 0)
     // With this viewport tooltip flag set, the object name is shown instead of its TooltipString
     // resource.
     if ((((WelvirioViewport) viewport).tooltip & 8) != 0)
-        label_string = object_cs.a000a; /* name */
+        label_string = object_cs.name; /* name */
     else
         if (object_cs.a000b) /* pickable */
             {
@@ -260,7 +260,7 @@ if ((mask & 2) != 0)
 
                         // The chart or axis may be the object itself or an enclosing parent of the
                         // tooltip resource.
-                        if (object_cs.a000 == chart_type)
+                        if (object_cs.object_type == chart_type)
                             sel_obj = object_cs;
                         else
                             sel_obj = WelvirioHUtil.obGetTypedParent(tooltip, viewport,
@@ -269,7 +269,7 @@ if ((mask & 2) != 0)
                             {
                             // A chart whose chart area tooltip mode is 0 gives no special tooltip
                             // even with the marker present.
-                            if (! (sel_obj.a000 == 38 &&
+                            if (! (sel_obj.object_type == 38 &&
                                 ((WelvirioDDataPoint) ((WelvirioChartArea) ((WelvirioChart) sel_obj).chart_area).tooltip_mode).xf_value == 0))
                                 {
                                 WelvirioPoint pp = (WelvirioPoint) WelvirioUtil.GetCacheObject(3);
@@ -349,7 +349,7 @@ if (object_cs.a000b) /* pickable */
 
             // Highlight and toggle redraw the viewport owning the object: the object itself when
             // it is a viewport (type 13), else its enclosing viewport.
-            PopupMoveHighlight(state_obj, object_cs.a000 == 13 ?
+            PopupMoveHighlight(state_obj, object_cs.object_type == 13 ?
                                object_cs : ((WelvirioViewported) object_cs).viewport);
             }
         }
@@ -379,7 +379,7 @@ if (object_cs.a000b) /* pickable */
             {
             ret_mask |= 32;
 
-            PopupClickHighlight(state_obj, object_cs.a000 == 13 ?
+            PopupClickHighlight(state_obj, object_cs.object_type == 13 ?
                                 object_cs : ((WelvirioViewported) object_cs).viewport);
             }
 
@@ -393,7 +393,7 @@ if (object_cs.a000b) /* pickable */
             {
             ret_mask |= 32;
             
-            ToggleClick(state_obj, object_cs.a000 == 13 ?
+            ToggleClick(state_obj, object_cs.object_type == 13 ?
                         object_cs : ((WelvirioViewported) object_cs).viewport);
             }
         }
@@ -760,15 +760,15 @@ if (((WelvirioViewport) viewport).input_callback_vp != null && returned_message 
         WelvirioIHUtil.SetFullOrigin(msg, viewport,
                                 ((WelvirioViewport) viewport).input_callback_vp);
     else
-        if (object_cs.a000a != null) /* name */
+        if (object_cs.name != null) /* name */
             WelvirioIHUtil.SetFullOrigin(msg, object_cs,
                                     ((WelvirioViewport) viewport).input_callback_vp);
     }
 
 string origin_name;
 
-if (object_cs != null && object_cs.a000a != null)
-    origin_name = object_cs.a000a;
+if (object_cs != null && object_cs.name != null)
+    origin_name = object_cs.name;
 else
     origin_name = "";
 
@@ -822,11 +822,11 @@ WelvirioResourceReference.obCreateHardLink(null, "OrigObject", "OrigObjectRef");
 ((WelvirioContainer) msg_ref).Add(orig_object_link, 0, 0, null, null);
 
 WelvirioObject eventlabel_string = new WelvirioSDataValue((string) null);
-eventlabel_string.a000a = "EventLabel";
+eventlabel_string.name = "EventLabel";
 ((WelvirioContainer) msg_ref).Add(eventlabel_string, 0, 0, null, null);
 
 WelvirioObject buttonindex_double = new WelvirioDDataValue(0.0);
-buttonindex_double.a000a = "ButtonIndex";
+buttonindex_double.name = "ButtonIndex";
 ((WelvirioContainer) msg_ref).Add(buttonindex_double, 0, 0, null, null);
 
 if (! create_new)
@@ -1201,7 +1201,7 @@ while (true)
     if (! object_cs.a002) /* used */
         return false;
     
-    if (object_cs.a000 == 13
+    if (object_cs.object_type == 13
         && ((WelvirioScreen) ((WelvirioViewport) object_cs).screen).top_shell_type !=
            0)
     /* Stop at the top or embedded viewport. */

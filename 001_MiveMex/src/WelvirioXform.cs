@@ -229,7 +229,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	int obj7_role = 0;
 	bool new_data = false;
 
-	a000 = OBJ_XFORM;
+	object_type = OBJ_XFORM;
 	a025 = KIND_CONTROL;
 	obCreate();
 
@@ -285,7 +285,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     case PATH_XF:
 	if( obj1 == null )
 	    obj1 = WelvirioUtil.CreateDefPtArray( OBJ_ARRAY, G_DATA, ROLE_GEOMETRY, 2 );
-	else if( this.type != PATH_XF || obj1.a000 == OBJ_ARRAY || obj1.a000 == OBJ_LIST ) {
+	else if( this.type != PATH_XF || obj1.object_type == OBJ_ARRAY || obj1.object_type == OBJ_LIST ) {
 	    if( obj1.a025 == KIND_COMPOSITE )
 		WelvirioUtil.cpStripToSimple( obj1 );
 	}
@@ -935,7 +935,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	{
 	WelvirioXform orig_xf = (WelvirioXform) orig_obj;
 
-	a000 = OBJ_XFORM; 
+	object_type = OBJ_XFORM; 
 	a025 = KIND_CONTROL;
    
 	type = orig_xf.type;
@@ -950,7 +950,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	// A path xform whose path is a separate geometry object is collected in msg.a129, so
 	// xfFixComplexPath can fix its path and anchor once all objects are cloned.
 	if( orig_xf.type == PATH_XF &&
-	    orig_xf.obj1.a000 != OBJ_ARRAY && orig_xf.obj1.a000 != OBJ_LIST ) {
+	    orig_xf.obj1.object_type != OBJ_ARRAY && orig_xf.obj1.object_type != OBJ_LIST ) {
 	    if( ! orig_xf.obj1.a017 ) {
 		if( ( (WelvirioCloneMessage) msg).res_object == null )
 		    ( (WelvirioCloneMessage) msg).res_object = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 
@@ -1001,18 +1001,18 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	WelvirioObject complex_obj = ( ( WelvirioCloneMessage) msg).res_object;
 	WelvirioObject geom_p, pt_array, cloned_pt_array;
 	WelvirioXform xform_p;
-	int limit = (complex_obj.a000 == OBJ_LIST) ? ( (WelvirioList) complex_obj).size :
+	int limit = (complex_obj.object_type == OBJ_LIST) ? ( (WelvirioList) complex_obj).size :
 	    ( (WelvirioDynArray) complex_obj ).size;
 	int mode;
 	int i;
 
-	if( complex_obj.a000 == OBJ_LIST )
+	if( complex_obj.object_type == OBJ_LIST )
 	    ( (WelvirioList) complex_obj).current_index = ( (WelvirioList) complex_obj).start;
 	else
 	    ( (WelvirioDynArray) complex_obj).current_index = -1;
 
 	for( i=0; i<limit; i++ ) {
-	    geom_p = (WelvirioObject) ( ( complex_obj.a000 != OBJ_LIST) ?
+	    geom_p = (WelvirioObject) ( ( complex_obj.object_type != OBJ_LIST) ?
 				     ( (WelvirioDynArray) complex_obj).array[ ++( (WelvirioDynArray) complex_obj).current_index ] :
 				     ( (WelvirioList) complex_obj).lsGetElemSetNext() );
 	    xform_p = (WelvirioXform) geom_p;
@@ -1056,7 +1056,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     [System.Diagnostics.DebuggerHidden]
 	internal WelvirioXform( WelvirioMessage msg )
     {
-	a000 = OBJ_XFORM; 
+	object_type = OBJ_XFORM; 
 	a025 = KIND_CONTROL;
 	xfReadWrite( msg );
     }
@@ -1256,7 +1256,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     {
 		switch( this.type ) {
 				case PATH_XF:
-	    if( obj1.a000 != OBJ_ARRAY && obj1.a000 != OBJ_LIST )
+	    if( obj1.object_type != OBJ_ARRAY && obj1.object_type != OBJ_LIST )
 		xfTraversePath( msg );
 	    else
 		xfTraverse( msg );
@@ -1329,7 +1329,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    // above it; path_array holds that parent here.
 		    WelvirioObject pa = this.path_array;
 		    WelvirioObject viewport;
-		    if( pa.a000 == OBJ_SCREEN )
+		    if( pa.object_type == OBJ_SCREEN )
 			viewport = pa;
 		    else if( pa.a025 >= KIND_COMPOSITE )
 			viewport = ( ( WelvirioViewported ) pa ).viewport;
@@ -1337,7 +1337,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 			viewport = null;
 
 		    if( viewport != null && ( (WelvirioViewport )viewport).zoom_obj != null &&
-				( (WelvirioViewport )viewport).zoom_obj.a000 == OBJ_GIS ) {
+				( (WelvirioViewport )viewport).zoom_obj.object_type == OBJ_GIS ) {
 				gis_obj = ( (WelvirioViewport )viewport).zoom_obj;
 				this.obj1 = gis_obj;
 		    }
@@ -1361,7 +1361,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    break;
 
 				case PATH_XF:
-	    if( obj1.a000 != OBJ_ARRAY && obj1.a000 != OBJ_LIST ) {
+	    if( obj1.object_type != OBJ_ARRAY && obj1.object_type != OBJ_LIST ) {
 		xfTraversePath( msg );
 		break;
 	    }
@@ -1429,26 +1429,26 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    bool found_loop;
 		    
 		    if( !dv.a018 )
-			found_loop = ( link != this ) && link.a000 == OBJ_XFORM 
+			found_loop = ( link != this ) && link.object_type == OBJ_XFORM 
 			    && ( ( WelvirioXform) link).type == TRANSFER_XF;
 		    else {
 			found_loop = false;
-			int size = (link.a000 == OBJ_LIST) ? ( (WelvirioList)link ).size :
+			int size = (link.object_type == OBJ_LIST) ? ( (WelvirioList)link ).size :
 			    ( (WelvirioDynArray) link).size;
-			if( link.a000 == OBJ_LIST )
+			if( link.object_type == OBJ_LIST )
 			    ( ( WelvirioList) link).current_index = ( ( WelvirioList) link).start;
 			else
 			    ( ( WelvirioDynArray) link ).current_index = -1;
 			
 			for( int j=0; j<size; j++) {
-			    dv = (WelvirioObject) ( (link.a000 != OBJ_LIST) ?
+			    dv = (WelvirioObject) ( (link.object_type != OBJ_LIST) ?
 						 ( (WelvirioDynArray) link ).array[++( (WelvirioDynArray) link).current_index] :
 						 ( ( WelvirioList) link).lsGetElemSetNext() );
 			    
-			    if( dv.a000 == OBJ_DATA_POINT ) {
+			    if( dv.object_type == OBJ_DATA_POINT ) {
 				dv = WelvirioHUtil.obGetParent(dv);
 
-				found_loop = ( dv != this ) && dv.a000 == OBJ_XFORM &&
+				found_loop = ( dv != this ) && dv.object_type == OBJ_XFORM &&
 				    ( (WelvirioXform) dv ).type == TRANSFER_XF;
 
 				if( found_loop )
@@ -1543,7 +1543,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 			switch( xf_type )
 			{			
 				case PATH_XF:
-	    if( this.obj1.a000 == OBJ_ARRAY || this.obj1.a000 == OBJ_LIST )
+	    if( this.obj1.object_type == OBJ_ARRAY || this.obj1.object_type == OBJ_LIST )
 			xfTraverse( msg );
 	    else
 			xfTraversePath( msg );
@@ -1642,7 +1642,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    bool closed = false;
 	    int size_adjust = 0;
 
-	    switch( path_obj.a000 ) {
+	    switch( path_obj.object_type ) {
 			case OBJ_ARRAY:
 			case OBJ_LIST:
 		closed = false;
@@ -1676,7 +1676,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		break;
 
 			case OBJ_EDGE:
-		switch( ( ( WelvirioEdge) path_obj ).drawn_obj.a000 ) {
+		switch( ( ( WelvirioEdge) path_obj ).drawn_obj.object_type ) {
 				case OBJ_POLYGON:
 		    closed = false;
 		    size_adjust = 0;
@@ -1752,7 +1752,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		center.z -= ( ( WelvirioGDataValue) ( (WelvirioDataPoint) anchor_attr).data_obj).xf_value.z;
 	    }
 			
-	    if( pt_array.a000 == OBJ_LIST)
+	    if( pt_array.object_type == OBJ_LIST)
 		( ( WelvirioList) pt_array).current_index = ( ( WelvirioList) pt_array).start;
 	    else
 		( ( WelvirioDynArray) pt_array).current_index = -1;
@@ -1760,7 +1760,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    // The first path point is briefly overwritten with the computed translation, because
 	    // CreateMatrix(MATRIX_TRANSLATE) reads its vector from a data point. It is restored right
 	    // after the matrix is made, and this order must be kept.
-	    WelvirioObject first_pt = (WelvirioObject) ( ( pt_array.a000 != OBJ_LIST) ?
+	    WelvirioObject first_pt = (WelvirioObject) ( ( pt_array.object_type != OBJ_LIST) ?
 		    ( ( WelvirioDynArray) pt_array).array[++( ( WelvirioDynArray)pt_array).current_index] :
 		    ( (WelvirioList) pt_array).lsGetElemSetNext() );
 
@@ -1816,7 +1816,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    {
 	    WelvirioObject list_elem = this.GetCurrListObject();
 	    if( list_elem == null || 
-		( list_elem.a000 != OBJ_DATA_VALUE && list_elem.a000 != OBJ_DATA_POINT) ) {
+		( list_elem.object_type != OBJ_DATA_VALUE && list_elem.object_type != OBJ_DATA_POINT) ) {
 		WelvirioGlobal.ErrorHandler( "Invalid list element.", 0, null);
 		break;
 	    }
@@ -2007,13 +2007,13 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 				return null;
 			}
 
-			if(!object_cs.a002 && object_cs.a000 != OBJ_POLYGON) {
+			if(!object_cs.a002 && object_cs.object_type != OBJ_POLYGON) {
 				WelvirioGlobal.ErrorHandler( "Geometry object of the path xform is not in the drawing.", 2,
 							null );
 				return null;
 			}
 		
-			switch( object_cs.a000 ) {
+			switch( object_cs.object_type ) {
 		case OBJ_POLYGON:
 			return( (WelvirioPolygon) object_cs ).pt_array;	
 		case OBJ_ARC:
@@ -2036,7 +2036,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		internal static WelvirioObject GOobGetFirstPathPoint( WelvirioObject object_cs ) {
 			if( object_cs == null )
 				return null;
-			switch( object_cs.a000 ) {
+			switch( object_cs.object_type ) {
 		case OBJ_POLYGON:
 			return (WelvirioObject) ( (WelvirioDynArray) ( (WelvirioPolygon) object_cs ).pt_array ).array[0];
 		case OBJ_ARRAY:
@@ -2073,7 +2073,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	double segment_length = 0;
 	int i;
 
-	int limit = ( pt_array.a000 == OBJ_LIST ? 
+	int limit = ( pt_array.object_type == OBJ_LIST ? 
 			( (WelvirioList) pt_array).size : ( (WelvirioDynArray) pt_array).size ) + size_adjust;
 
 	// size_adjust can drop the arc's extra point, so it is applied before the two-point minimum is
@@ -2168,18 +2168,18 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 		//Optimization for the most common case: segment of 2
 		if( limit == 2) {
-		    if( pt_array.a000 == OBJ_LIST) {
+		    if( pt_array.object_type == OBJ_LIST) {
 				( (WelvirioList) pt_array).current_index = ( (WelvirioList) pt_array).start;
 		    }
 		    else {
 				( (WelvirioDynArray) pt_array).current_index = -1;
 		    }
 
-		    obj1 = (WelvirioObject) ( ( pt_array.a000 != OBJ_LIST ) ?
+		    obj1 = (WelvirioObject) ( ( pt_array.object_type != OBJ_LIST ) ?
 	    				( (WelvirioDynArray) pt_array).array[ ++( (WelvirioDynArray) pt_array).current_index] :
 						( (WelvirioList) pt_array).lsGetElemSetNext() );
 
-		    obj2 = (WelvirioObject) ( ( pt_array.a000 != OBJ_LIST ) ?
+		    obj2 = (WelvirioObject) ( ( pt_array.object_type != OBJ_LIST ) ?
 					 ( (WelvirioDynArray) pt_array).array[ ++( (WelvirioDynArray) pt_array).current_index] :
 					 ( (WelvirioList) pt_array).lsGetElemSetNext() );
 
@@ -2199,14 +2199,14 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		else {
 		    total_length = 0;
 
-		    if( pt_array.a000 == OBJ_LIST) {
+		    if( pt_array.object_type == OBJ_LIST) {
 				( (WelvirioList) pt_array).current_index = ( (WelvirioList) pt_array).start;
 		    }
 		    else {
 				( (WelvirioDynArray) pt_array).current_index = -1;
 		    }
 
-		    obj1 = (WelvirioObject) ( ( pt_array.a000 != OBJ_LIST ) ?
+		    obj1 = (WelvirioObject) ( ( pt_array.object_type != OBJ_LIST ) ?
 	    				( (WelvirioDynArray) pt_array).array[ ++( (WelvirioDynArray) pt_array).current_index] :
 						( (WelvirioList) pt_array).lsGetElemSetNext() );
 		    first_pt = obj1;
@@ -2244,14 +2244,14 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    else {
 				len = 0;
 				
-				if( pt_array.a000 == OBJ_LIST) {
+				if( pt_array.object_type == OBJ_LIST) {
 			    ( (WelvirioList) pt_array).current_index = ( (WelvirioList) pt_array).start;
 				}
 				else {
 				    ( (WelvirioDynArray) pt_array ).current_index = -1;
 				}
 
-				obj1 = (WelvirioObject) ( ( pt_array.a000 != OBJ_LIST ) ?
+				obj1 = (WelvirioObject) ( ( pt_array.object_type != OBJ_LIST ) ?
 	    				( (WelvirioDynArray) pt_array).array[ ++( (WelvirioDynArray) pt_array).current_index] :
 						( (WelvirioList) pt_array).lsGetElemSetNext() );
 
@@ -2376,7 +2376,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 	 switch( type ) {
 	    case PATH_XF:
-		if( obj1.a000 != OBJ_ARRAY && obj1.a000 != OBJ_LIST ) 
+		if( obj1.object_type != OBJ_ARRAY && obj1.object_type != OBJ_LIST ) 
 			break;
 
 		obj4.obSendMessage( msg );
@@ -2556,7 +2556,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    break;
 	}
 
-	switch( vector.a000 ) {
+	switch( vector.object_type ) {
 	case OBJ_ARRAY:
 	    // The index is clamped into range. An empty list ends up with -1, which is reported.
 	    if( i < 0 ) i = 0;
@@ -2628,7 +2628,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		break;
 	    }
 
-	    if( object_cs.a000 == OBJ_DATA_VALUE)
+	    if( object_cs.object_type == OBJ_DATA_VALUE)
 		text = ( (WelvirioSDataValue) object_cs).value;
 	    else
 		text = ( (WelvirioSDataValue) ( (WelvirioDataPoint) object_cs).data_obj ).value;
@@ -2682,7 +2682,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	if( text == null)
 	    text = "";
 
-	if( object_cs.a000 == OBJ_DATA_POINT)
+	if( object_cs.object_type == OBJ_DATA_POINT)
 	    ( (WelvirioSDataPoint) object_cs).xf_value = text;
 	else
 	    ( (WelvirioSDataValue) object_cs).xf_value = text;
@@ -2699,7 +2699,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    scale = ( (WelvirioDDataValue) ( (WelvirioDataPoint) this.obj1 ).data_obj).xf_value;
 	    offset = ( (WelvirioDDataValue) ( (WelvirioDataPoint) this.obj2 ).data_obj).xf_value;
 
-	    if( object_cs.a000 == OBJ_DATA_POINT)
+	    if( object_cs.object_type == OBJ_DATA_POINT)
 		input = ( (WelvirioDDataValue) ( (WelvirioDataPoint) object_cs ).data_obj ).xf_value;
 	    else
 		input = ( (WelvirioDDataValue) object_cs).value;
@@ -2713,7 +2713,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    factor = ( (WelvirioDDataValue) ( (WelvirioDataPoint) this.obj3 ).data_obj).xf_value;
 	    divisor = ( (WelvirioDDataValue) ( (WelvirioDataPoint) this.obj4 ).data_obj).xf_value;
 
-	    if( object_cs.a000 == OBJ_DATA_POINT)
+	    if( object_cs.object_type == OBJ_DATA_POINT)
 		input = ( (WelvirioDDataValue) ( (WelvirioDataPoint) object_cs ).data_obj ).xf_value;
 	    else
 		input = ( (WelvirioDDataValue)  object_cs).value;
@@ -2746,7 +2746,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	case RANGE_INPUT_XF:
 	    {
 	    if( this.type == RANGE_XF ) {
-		if( object_cs.a000 == OBJ_DATA_POINT)
+		if( object_cs.object_type == OBJ_DATA_POINT)
 		    input = ( (WelvirioDDataValue) ( (WelvirioDataPoint) object_cs ).data_obj ).xf_value;
 		else
 		    input = ( (WelvirioDDataValue) object_cs).value;
@@ -2813,7 +2813,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	case DIVIDE_XF:
 	    divisor = ( (WelvirioDDataValue) ( (WelvirioDataPoint) this.obj1 ).data_obj).xf_value;
 
-	    if( object_cs.a000 == OBJ_DATA_POINT)
+	    if( object_cs.object_type == OBJ_DATA_POINT)
 		input = ( (WelvirioDDataValue) ( (WelvirioDataPoint) object_cs ).data_obj ).xf_value;
 	    else
 		input = ( (WelvirioDDataValue) object_cs).value;
@@ -2842,7 +2842,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    if( val_cs != null)
 		dvalue = ( ( WelvirioDDataPoint) val_cs).xf_value;
 	    else
-		dvalue = object_cs.a000 == OBJ_DATA_VALUE ? 
+		dvalue = object_cs.object_type == OBJ_DATA_VALUE ? 
 		    ((WelvirioDDataValue)object_cs).value :
 		    ( (WelvirioDDataValue) ( (WelvirioDataPoint) object_cs ).data_obj ).value;
 	    break;
@@ -2999,7 +2999,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    }
 		}
 
-	    if( object_cs.a000 == OBJ_DATA_POINT)
+	    if( object_cs.object_type == OBJ_DATA_POINT)
 		dvalue = ( (WelvirioDDataValue) ( (WelvirioDataPoint) object_cs ).data_obj ).xf_value * middle;
 	    else
 		dvalue = ( (WelvirioDDataValue) object_cs ).value * middle;
@@ -3011,7 +3011,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    return;
 	}
 
-	if( object_cs.a000 == OBJ_DATA_POINT)
+	if( object_cs.object_type == OBJ_DATA_POINT)
 	    ( (WelvirioDDataPoint) object_cs).xf_value = dvalue;
 	else
 	    ( (WelvirioDDataValue) object_cs).xf_value = dvalue;
@@ -3192,7 +3192,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    WelvirioObject pa = this.path_array;
 		    WelvirioObject viewport=null;
 		    if( pa != null) {
-				if( pa.a000 == OBJ_SCREEN)
+				if( pa.object_type == OBJ_SCREEN)
 					viewport = pa;
 				else if( pa.a025 >= KIND_DRAWABLE)
 					viewport = ( ( WelvirioViewported )pa ).viewport;
@@ -3300,7 +3300,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    WelvirioObject pa = path_array;
 		    WelvirioObject viewport = null;
 		    if( pa != null) {
-				if( pa.a000 == OBJ_SCREEN)
+				if( pa.object_type == OBJ_SCREEN)
 					viewport = pa;
 				else if( pa.a025 >= KIND_DRAWABLE)
 					viewport = ( ( WelvirioViewported )pa ).viewport;
@@ -3805,7 +3805,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     internal static WelvirioObject obGetOffsetXform( WelvirioObject point_obj ) {
 		WelvirioObject obj;
 
-	    switch( point_obj.a000 ) {
+	    switch( point_obj.object_type ) {
 		case OBJ_DATA_VALUE:
 			obj = point_obj;
 		break;
@@ -4172,7 +4172,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     {
 		switch( a107 ) {
 			case ATTR_OBJ1:
-		if( obj1 != null && obj1.a000 == OBJ_DATA_POINT )
+		if( obj1 != null && obj1.object_type == OBJ_DATA_POINT )
 		    return WelvirioAttribute.SetAttr( obj1, attr );
 
 		if( (obj1 = (WelvirioObject) attr) == null )
@@ -4181,7 +4181,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		return true;
 
 	    case ATTR_OBJ2:
-		if( obj2 != null && obj2.a000 == OBJ_DATA_POINT )
+		if( obj2 != null && obj2.object_type == OBJ_DATA_POINT )
 		    return WelvirioAttribute.SetAttr( obj2, attr );
 
 		if( (obj2 = (WelvirioObject) attr) == null )
@@ -4190,7 +4190,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		return true;
 
 	    case ATTR_OBJ3:
-		if( obj3 != null && obj3.a000 == OBJ_DATA_POINT )
+		if( obj3 != null && obj3.object_type == OBJ_DATA_POINT )
 		    return WelvirioAttribute.SetAttr( obj3, attr );
 
 		if( (obj3 = (WelvirioObject) attr) == null )
@@ -4199,7 +4199,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		return true;
 
 	    case ATTR_OBJ4:
-		if( obj4 != null && obj4.a000 == OBJ_DATA_POINT )
+		if( obj4 != null && obj4.object_type == OBJ_DATA_POINT )
 		    return WelvirioAttribute.SetAttr( obj4, attr );
 
 		if( (obj4 = (WelvirioObject) attr) == null )
@@ -4208,7 +4208,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		return true;
 
 	    case ATTR_OBJ5:
-		if( obj5 != null && obj5.a000 == OBJ_DATA_POINT )
+		if( obj5 != null && obj5.object_type == OBJ_DATA_POINT )
 		    return WelvirioAttribute.SetAttr( obj5, attr );
 
 		if( (obj5 = (WelvirioObject) attr) == null )
@@ -4217,7 +4217,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		return true;
 
 	    case ATTR_OBJ6:
-		if( obj6 != null && obj6.a000 == OBJ_DATA_POINT )
+		if( obj6 != null && obj6.object_type == OBJ_DATA_POINT )
 		    return WelvirioAttribute.SetAttr( obj6, attr );
 
 		if( (obj6 = (WelvirioObject) attr) == null )
@@ -4226,7 +4226,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		return true;
 
 			case ATTR_OBJ7:
-				if( obj7 != null && obj7.a000 == OBJ_DATA_POINT )
+				if( obj7 != null && obj7.object_type == OBJ_DATA_POINT )
 					return WelvirioAttribute.SetAttr( obj7, attr );
 
 				if( (obj7 = (WelvirioObject) attr) == null )

@@ -42,7 +42,7 @@ namespace MiveMex
 	  // Shapes that are drawn through an inner polygon are swapped for that polygon, so the later
 	  // code can always cast to WelvirioPolygon. An edge whose drawn object is an arc needs a
 	  // second step to reach the arc's polygon.
-	  switch(object1.a000)
+	  switch(object1.object_type)
 	  {
 		case 37:
 		object1 = ((WelvirioRounded)(object1)).polygon_obj;
@@ -61,7 +61,7 @@ namespace MiveMex
 		break;
 		case 30:
 		object1 = ((WelvirioEdge)(object1)).drawn_obj;
-		if(object1.a000 == 18)
+		if(object1.object_type == 18)
 		object1 = ((WelvirioArc)(object1)).polygon_obj;
 		break;
 		case 8:
@@ -70,7 +70,7 @@ namespace MiveMex
 	  WelvirioGlobal.ErrorHandler("Invalid default case.", 0, null);
 	  break;
 	  }
-	  switch(object2.a000)
+	  switch(object2.object_type)
 	  {
 		case 37:
 		object2 = ((WelvirioRounded)(object2)).polygon_obj;
@@ -89,7 +89,7 @@ namespace MiveMex
 		break;
 		case 30:
 		object2 = ((WelvirioEdge)(object2)).drawn_obj;
-		if(object2.a000 == 18)
+		if(object2.object_type == 18)
 		object2 = ((WelvirioArc)(object2)).polygon_obj;
 		break;
 		case 8:
@@ -379,7 +379,7 @@ namespace MiveMex
 		WelvirioObject polygon, bool exact_intersect)
 	{
 	  WelvirioCube box;
-	  switch(polygon.a000)
+	  switch(polygon.object_type)
 	  {
 		case 37:
 		polygon = ((WelvirioRounded)(polygon)).polygon_obj;
@@ -398,7 +398,7 @@ namespace MiveMex
 		break;
 		case 30:
 		polygon = ((WelvirioEdge)(polygon)).drawn_obj;
-		if(polygon.a000 == 18)
+		if(polygon.object_type == 18)
 		polygon = ((WelvirioArc)(polygon)).polygon_obj;
 		break;
 		case 8:
@@ -665,7 +665,7 @@ namespace MiveMex
 	{
 	  // The result is symmetric: swapping the arguments negates it. The code relies on this when
 	  // it swaps roles and negates, as in the branch below.
-	  switch(object1.a000)
+	  switch(object1.object_type)
 	  {
 	    case 8:/* Polygon */
 	    case 18:/* Arc */
@@ -674,7 +674,7 @@ namespace MiveMex
 	    case 30:/* Edge */
 	    case 31:/* Spline */
 	    case 37:/* Rounded */
-	    switch(object2.a000)
+	    switch(object2.object_type)
 	    {
 		case 8:
 		case 18:
@@ -720,7 +720,7 @@ namespace MiveMex
 	    case 20:/* Square Series */
 	    case 21:/* Series */
 	    case 25:/* Poly Surface */
-	    switch(object2.a000)
+	    switch(object2.object_type)
 	    {
 		case 1:
 		case 9:
@@ -737,7 +737,7 @@ namespace MiveMex
 	    default:
 	    break;
 	  }
-	  switch(object2.a000)
+	  switch(object2.object_type)
 	  {
 	    case 8:
 	    case 18:
@@ -778,7 +778,7 @@ namespace MiveMex
 	  int n;
 	  int i;
 	  int result;
-	  switch(container.a000)
+	  switch(container.object_type)
 	  {
            // A reference is handled through the object it holds.
            case 1:
@@ -809,14 +809,14 @@ namespace MiveMex
 	  return 0;
 	  // Type 10 is a linked list that is walked from start; the other types are arrays walked by
 	  // index.
-	  n = (container.a000 == 10) ? 
+	  n = (container.object_type == 10) ? 
 	      ((WelvirioList)(container)).size : ((WelvirioDynArray)(container)).size;
-	  if(container.a000 == 10)
+	  if(container.object_type == 10)
 	  ((WelvirioList)(container)).current_index = ((WelvirioList)(container)).start;
 	  else ((WelvirioDynArray)(container)).current_index = -1;
 	  for(i = 0; i < n; i++)
 	  {
-	    if(container.a000 != 10)
+	    if(container.object_type != 10)
 	    element = (WelvirioObject)((WelvirioDynArray)(container)).
 		array[((WelvirioDynArray)(container)).current_index += 1];
 	    else 

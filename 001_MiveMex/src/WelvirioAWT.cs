@@ -31,7 +31,7 @@ namespace MiveMex
 
             // Only objects whose a002 flag is set have a screen widget to update; others are left
             // unchanged with no error.
-            if (viewport.a002 && ((WelvirioScreen)((WelvirioViewport)viewport).screen).widget != null)
+            if (viewport.is_setup && ((WelvirioScreen)((WelvirioViewport)viewport).screen).widget != null)
             {
                 WelvirioXScreen.SetSensitive(((WelvirioScreen)((WelvirioViewport)viewport).screen).widget, state);
             }
@@ -122,7 +122,7 @@ namespace MiveMex
                 label = "";
             }
 
-            if (viewport.a002)
+            if (viewport.is_setup)
             {
                 Object a = ((WelvirioScreen)((WelvirioViewport)viewport).screen).widget;
                 if (a is System.Windows.Forms.Button)

@@ -12,7 +12,7 @@ namespace MiveMex
 public class WelvirioArc: WelvirioDrawable, WelvirioInterface
 {
   // This file's names for inherited state: the object class, and the regeneration flag (a006).
-  byte props { get => a025; set => a025 = value; }
+  byte props { get => obj_flags; set => obj_flags = value; }
   bool created { get => a006; set => a006 = value; }
   bool not_created { get => !a006; set => a006 = !value; }
   bool visible { get => a006; set => a006 = value; }

@@ -410,7 +410,7 @@ class WelvirioButtonHandler : WelvirioHandler
 
     // The reset table event is sent only when the a004 flag of the old button is set; the global
     // references are cleared either way.
-    if (active_button.a004)
+    if (active_button.display_setup_done)
       TreatEvent(active_button, RESET_BUTTON_STATE, suppress_update);
     return true;
   }
@@ -660,7 +660,7 @@ class WelvirioButtonHandler : WelvirioHandler
         {
         case POINTER_ENTER :///_________________________________
           {
-            if (!viewport.a021)
+            if (!viewport.is_visible)
               return; // viewport is insensitive
             if (WelvirioIHUtil.IsDisabled(hdata))
               return; // disabled
@@ -679,7 +679,7 @@ class WelvirioButtonHandler : WelvirioHandler
  
         case POINTER_PRESS :///_________________________________
           {
-            if (!viewport.a021)
+            if (!viewport.is_visible)
               return; // viewport is insensitive
 
             if (WelvirioIHUtil.IsDisabled(hdata))
@@ -877,7 +877,7 @@ class WelvirioButtonHandler : WelvirioHandler
     string tip;
     // When the a004 flag of the tooltip resource is set, the transformed string is shown instead
     // of the raw value.
-    if (tip_rc.a004)
+    if (tip_rc.display_setup_done)
       tip = ((WelvirioSDataValue) tip_rc).xf_value;
     else
       tip = ((WelvirioSDataValue) tip_rc).value;
@@ -945,7 +945,7 @@ class WelvirioButtonHandler : WelvirioHandler
 
     // The END_REPEAT row is applied only when the a004 flag of the viewport is set, but RepeatEnd
     // is sent either way.
-    if (viewport.a004)
+    if (viewport.display_setup_done)
       TreatEvent(viewport, END_REPEAT, false);
 
     WelvirioIHUtil.UpdateSendMessage(viewport, hdata, "RepeatEnd", null, false);

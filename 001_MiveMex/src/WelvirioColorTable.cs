@@ -17,7 +17,7 @@ internal WelvirioObject pastel_level_obj;
 public WelvirioColorTable()
 {
 object_type = 22;
-a025 = 0;
+obj_flags = 0;
 obCreate();
 // Defaults: type 2, pattern factor 1, color (1,1,1), color correction 1; the other points keep the
 // value a new data point starts with.
@@ -39,7 +39,7 @@ pastel_level_obj = new WelvirioDDataPoint ( WelvirioRole.UNDEFINED_XR,null );
 internal WelvirioColorTable ( WelvirioMessage msg )
 {
 object_type = 22;
-a025 = 0;
+obj_flags = 0;
 ctReadWrite ( msg );
 }
 
@@ -50,7 +50,7 @@ ctReadWrite ( msg );
 private WelvirioColorTable ( WelvirioObject orig_obj, WelvirioMessage msg )
 {
 object_type = 22;
-a025 = 0;
+obj_flags = 0;
 type_obj = ((WelvirioColorTable)orig_obj).type_obj == null ? null : ((WelvirioColorTable)orig_obj).type_obj.obClone ( msg );
 color_factor_obj = ((WelvirioColorTable)orig_obj).color_factor_obj == null ? null : ((WelvirioColorTable)orig_obj).color_factor_obj.obClone ( msg );
 num_grades_obj = ((WelvirioColorTable)orig_obj).num_grades_obj == null ? null : ((WelvirioColorTable)orig_obj).num_grades_obj.obClone ( msg );

@@ -7,7 +7,7 @@ public class WelvirioConnection: WelvirioObject, WelvirioInterface
 {
      // This file's names for the inherited object type and object class.
      byte ObjectType { get => object_type; set => object_type = value; }
-     byte IsLocal { get => a025; set => a025 = value; }
+     byte IsLocal { get => obj_flags; set => obj_flags = value; }
      [DebuggerBrowsable (DebuggerBrowsableState.Never)]internal
                                                             string
      display_name;

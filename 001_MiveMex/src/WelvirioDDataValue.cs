@@ -22,7 +22,7 @@ namespace MiveMex
     public WelvirioDDataValue( WelvirioObject obj )
     {
       object_type = WelvirioObject.DATA_VALUE;
-      a025 = ( int ) WelvirioObjectType.OB_BASE;
+      obj_flags = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
 
       type = DV_D_TYPE;
@@ -33,7 +33,7 @@ namespace MiveMex
     public WelvirioDDataValue( double value )
     {
       object_type = WelvirioObject.DATA_VALUE;
-      a025 = ( int ) WelvirioObjectType.OB_BASE;
+      obj_flags = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
 
       type = DV_D_TYPE;

@@ -386,7 +386,7 @@ namespace MiveMex
         public WelvirioSDataPoint(WelvirioRole role, WelvirioObject dv)
         {
             object_type = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
-            a025 = 1;
+            obj_flags = 1;
             obCreate();
 
             this.role = (byte)role;
@@ -406,7 +406,7 @@ namespace MiveMex
             else
             {
                 data_obj = ((WelvirioDataPoint)dv).data_obj;
-                a000b = dv.a000b;
+                has_resources = dv.has_resources;
             }
         }
     }
@@ -426,7 +426,7 @@ namespace MiveMex
         public WelvirioGDataPoint(WelvirioRole role, WelvirioObject dv)
         {
             object_type = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
-            a025 = 1;
+            obj_flags = 1;
             obCreate();
 
             this.role = (byte)role;
@@ -444,7 +444,7 @@ namespace MiveMex
             else
             {
                 data_obj = ((WelvirioDataPoint)dv).data_obj;
-                a000b = dv.a000b;
+                has_resources = dv.has_resources;
             }
         }
     }
@@ -462,7 +462,7 @@ namespace MiveMex
         public WelvirioDDataPoint(WelvirioRole role, WelvirioObject dv)
         {
             object_type = (byte)WelvirioObjectType.WELVIRIO_DATA_POINT;
-            a025 = 1;
+            obj_flags = 1;
             obCreate();
 
             this.role = (byte)role;
@@ -479,7 +479,7 @@ namespace MiveMex
             else
             {
                 data_obj = ((WelvirioDataPoint)dv).data_obj;
-                a000b = dv.a000b;
+                has_resources = dv.has_resources;
             }
         }
 

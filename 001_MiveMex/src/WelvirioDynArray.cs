@@ -50,9 +50,9 @@ namespace MiveMex
             not_saveable = false;
 
             if (type_p == WelvirioContainerType.WELVIRIO_OBJECT)
-                a025 = 3;
+                obj_flags = 3;
             else
-                a025 = 0;
+                obj_flags = 0;
 
             obCreate();
         }
@@ -64,9 +64,9 @@ namespace MiveMex
             // a025 = 0 rather than taking the source's value.
             if (object_cs.type == 1 &&
                 ((WelvirioCloneMessage)msg).clone_type == 4)
-                a025 = 0;
+                obj_flags = 0;
             else
-                a025 = object_cs.a025;
+                obj_flags = object_cs.obj_flags;
             type = object_cs.type;
             n_slots = object_cs.n_slots;
             increment = object_cs.increment;
@@ -136,9 +136,9 @@ namespace MiveMex
             // 1 again with a025 = 0.
             switch (type)
             {
-                case 1: a025 = 3; break;
-                case 6: type = 1; a025 = 0; break;
-                default: a025 = 0; break;
+                case 1: obj_flags = 3; break;
+                case 6: type = 1; obj_flags = 0; break;
+                default: obj_flags = 0; break;
             }
 
             if (stream.open_mode == 36)
@@ -190,7 +190,7 @@ namespace MiveMex
 
             // Save it as ordinary DynArrays
             if (msg.type == 36 && type == 1 &&
-                a025 == 0)
+                obj_flags == 0)
             {
                 Byte new_type = 6;
 
@@ -496,7 +496,7 @@ namespace MiveMex
                                 }
                             }
 
-                            if (tmp_obj.a000b)
+                            if (tmp_obj.has_resources)
                                 continue;
 
                             tmp_obj = ((WelvirioDataPoint)tmp_obj).data_obj;
@@ -699,7 +699,7 @@ namespace MiveMex
             // In ordering modes 1 and 4, a container that owns its objects builds its draw list
             // right after setup.
             if (a024 == 1 || a024 == 4)
-                if (a025 > 0)
+                if (obj_flags > 0)
                 {
                     WelvirioMessage msg2 = WelvirioUtil.NewMessage(16);
                     obSendMessage(msg2);
@@ -732,7 +732,7 @@ namespace MiveMex
             daTraverseElem(msg);
 
             // An empty owning container sets both extent corners to the origin and skips sorting.
-            if (size == 0 && a025 > 0)
+            if (size == 0 && obj_flags > 0)
             {
                 bounds.p1.x = 0.0; bounds.p1.y = 0.0; bounds.p1.z = 0.0;
                 bounds.p2.x = 0.0; bounds.p2.y = 0.0; bounds.p2.z = 0.0;

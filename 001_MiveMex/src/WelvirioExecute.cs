@@ -65,7 +65,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
   // Parent lookup matters only for set-up objects that are not plain DATA. In every other case the
   // caller's parent_obj is dropped, so the later partial setups get null.
-  is_data_object = object_cs.a002;
+  is_data_object = object_cs.is_setup;
   if ( is_data_object && object_cs.object_type != DATA )
     { if ( parent_obj == null )
 	parent_obj = WelvirioHUtil.obGetParent( object_cs );
@@ -195,15 +195,15 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	      // Only set-up objects need their display state invalidated. Type 11 marks its viewport
 	      // and type 13 marks itself.
-	      if ( ! object_cs.a002 )
+	      if ( ! object_cs.is_setup )
 		break;
 
 	      switch (object_cs.object_type)
 		{ case 11:
-		    ((WelvirioViewported) object_cs).viewport.a003 = false;
+		    ((WelvirioViewported) object_cs).viewport.hi_valid = false;
 		    break;
 		  case 13:
-		    object_cs.a003 = false;
+		    object_cs.hi_valid = false;
 		    break;
 		  default:
                     WelvirioGlobal.ErrorHandler( "Invalid default case.", INTERNAL_ERROR, null );
@@ -299,7 +299,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	    case 133:
 	    case 165:
 	      if ( attr_type == 166 )
-		object_cs.a003 = false;
+		object_cs.hi_valid = false;
 
 	      s = ( (WelvirioSDataValue) attr_value ).value;
 	      if ( s != null && s.Length == 0 )
@@ -680,7 +680,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 		  return;
 		}
 
-	      object_cs.a026 = (byte) double_val;
+	      object_cs.not_selectable = (byte) double_val;
 	      break;
 
 	    case 8:
@@ -697,7 +697,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	      switch ( object_cs.object_type )
 		{ case DATA:
-		    object_cs.a023 = (byte) double_val;
+		    object_cs.dynamic_flag = (byte) double_val;
 		    break;
 		  default:
                     WelvirioGlobal.ErrorHandler( "Can't set this attribute for non-data object.", INTERNAL_ERROR, null );
@@ -903,7 +903,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 		  case 141:
                     WelvirioMessage.msChange( object_cs );
-		    if ( ! object_cs.a002 )
+		    if ( ! object_cs.is_setup )
 		      break;
 
 		    if ( object_cs.object_type == 11 )
@@ -921,7 +921,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 		  case 164:
 		  case 277:
                     WelvirioMessage.msChange( object_cs );
-		    object_cs.a009 = true;
+		    object_cs.geom_changed = true;
 		    object_cs.a006 = false;
 		    break;
 
@@ -977,7 +977,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	      // 196 and 197 take effect only after the screen reruns scXfSetup. A type 13 object
 	      // reaches the screen through its field, and its a030b is then flagged.
-	      if ( ( attr_type == 196 || attr_type == 197 ) && object_cs.a002 )
+	      if ( ( attr_type == 196 || attr_type == 197 ) && object_cs.is_setup )
 		{
 		  if ( object_cs.object_type == 11 )
 		    screen_cs = object_cs;
@@ -1482,21 +1482,21 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      // A source that has a parent and is set up supplies its transformed value (xf_value)
 	      // instead of its raw value. COPY_VALUE returns right after msChange, so the partial
 	      // setup after the switch never runs for copies.
-	      if ( value_cs.a030b != null && value_cs.a002 )
+	      if ( value_cs.a030b != null && value_cs.is_setup )
 		( (WelvirioDDataValue) attr_obj_cs ).value = ((WelvirioDDataValue) value_cs).xf_value;
 	      else 
 		( (WelvirioDDataValue) attr_obj_cs ).value = ((WelvirioDDataValue) value_cs).value;
 	      break;
 
 	    case G_DATA:
-	      if ( value_cs.a030b != null && value_cs.a002 )
+	      if ( value_cs.a030b != null && value_cs.is_setup )
 		( (WelvirioGDataValue) attr_obj_cs ).value.CopyFrom( ((WelvirioGDataValue) value_cs).xf_value );
 	      else 
 		( (WelvirioGDataValue) attr_obj_cs ).value.CopyFrom( ((WelvirioGDataValue) value_cs).value );
 	      break;
 
 	    case S_DATA:
-	      if ( value_cs.a030b != null && value_cs.a002 )
+	      if ( value_cs.a030b != null && value_cs.is_setup )
 		( (WelvirioSDataValue) attr_obj_cs ).value = ((WelvirioSDataValue) value_cs).xf_value;
 	      else 
 		( (WelvirioSDataValue) attr_obj_cs ).value = ((WelvirioSDataValue) value_cs).value;
@@ -1576,7 +1576,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      break;
 	  }
 
-	is_attr_setup = attr_obj_cs.a002;
+	is_attr_setup = attr_obj_cs.is_setup;
 
 	if ( attr_obj_cs.object_type == DATA )
 	  obj_cs = attr_obj_cs;
@@ -1594,12 +1594,12 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	// A value flagged 3 in a023 passes that flag on to its replacement, so the flag survives the
 	// swap.
-	if ( obj_cs.a023 == 3 )
-	  new_obj_cs.a023 = 3;
+	if ( obj_cs.dynamic_flag == 3 )
+	  new_obj_cs.dynamic_flag = 3;
 
 	// REPLACE_SPLIT needs the current value to be set up. Otherwise a data object fails outright,
 	// and anything else reports the problem and falls back to replacing this one attribute only.
-	if ( op == REPLACE_SPLIT && ! obj_cs.a002 )
+	if ( op == REPLACE_SPLIT && ! obj_cs.is_setup )
 	  {
 	    if ( object_cs.object_type == DATA )
 	      {
@@ -1631,8 +1631,8 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 
 	    // A data point in state 5 moves to 6 once a replacement is linked. Unconstraining
 	    // (SET_TO_ATTR) leaves the state as it is.
-	    if ( attr_obj_cs.a023 == 5 && op != SET_TO_ATTR )
-	      attr_obj_cs.a023 = 6;
+	    if ( attr_obj_cs.dynamic_flag == 5 && op != SET_TO_ATTR )
+	      attr_obj_cs.dynamic_flag = 6;
 	  }
 
 	// Type 23 objects with attribute 68 are set up again in full after the data point changes,

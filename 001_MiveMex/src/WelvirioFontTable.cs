@@ -8,7 +8,7 @@ namespace MiveMex
 public class WelvirioFontTable : WelvirioViewported, WelvirioInterface
 {
 // This file's name for the inherited object class.
-byte obj_subtype { get => a025; set => a025 = value; }
+byte obj_subtype { get => obj_flags; set => obj_flags = value; }
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal WelvirioObject         font_array;

@@ -54,7 +54,7 @@ namespace MiveMex
 
             // The type and class codes are set first, the same way in all three constructors.
             object_type = 26;
-            a025 = 3;
+            obj_flags = 3;
             
             type = (byte)subtype_p;
             factor = factor_p;
@@ -95,7 +95,7 @@ namespace MiveMex
                 }
                 cp_pt_array = WelvirioUtil.CreateDefPtArray( 9, 3, 1, pt_array_size );
             }
-            else if( cp_pt_array.a025 == 3 )
+            else if( cp_pt_array.obj_flags == 3 )
 				WelvirioUtil.cpStripToSimple( cp_pt_array );
             	
             // Each axis has factor+1 evenly spaced points, ends included. Example: factor 2 gives
@@ -144,7 +144,7 @@ namespace MiveMex
         private WelvirioFrame( WelvirioObject orig_obj, WelvirioMessage msg )
         {
             object_type = 26;
-            a025 = 3;
+            obj_flags = 3;
 
 		    type = ((WelvirioFrame)orig_obj).type;
 		    factor = ((WelvirioFrame)orig_obj).factor;
@@ -165,7 +165,7 @@ namespace MiveMex
 		internal WelvirioFrame( WelvirioMessage msg )
         {
             object_type = 26;
-            a025 = 3;
+            obj_flags = 3;
 
             fmReadWrite( msg );
         }
@@ -333,7 +333,7 @@ namespace MiveMex
                         ((WelvirioGDataValue)data_pt).value.y = yn;
                         ((WelvirioGDataValue)data_pt).value.z = zn;
 
-                        if( data_pt.a005 )
+                        if( data_pt.setup_valid )
                             data_pt.obChangeUntilGen( null, this );
                     }
                 }
@@ -396,7 +396,7 @@ namespace MiveMex
                         ((WelvirioGDataValue)data_pt).value.y = yn;
                         ((WelvirioGDataValue)data_pt).value.z = zn;
 
-                        if( data_pt.a005 )
+                        if( data_pt.setup_valid )
                             data_pt.obChangeUntilGen( null, this );
 				    }
 
@@ -473,7 +473,7 @@ namespace MiveMex
                         ((WelvirioGDataValue)data_pt).value.y = yn;
                         ((WelvirioGDataValue)data_pt).value.z = zn;
 
-                        if( data_pt.a005 )
+                        if( data_pt.setup_valid )
                             data_pt.obChangeUntilGen( null, this );
 				    }
 
@@ -511,7 +511,7 @@ namespace MiveMex
                     if(  ( ((WelvirioGDataValue)data_pt).value.x !=  ((WelvirioGDataValue)data_pt1).xf_value.x ) || ( ((WelvirioGDataValue)data_pt).value.y !=  ((WelvirioGDataValue)data_pt1).xf_value.y ) || ( ((WelvirioGDataValue)data_pt).value.z !=  ((WelvirioGDataValue)data_pt1).xf_value.z ) )
                     {
                         ((WelvirioGDataValue)data_pt).value.CopyFrom( ((WelvirioGDataValue)data_pt1).xf_value );
-                        if( data_pt.a005 )
+                        if( data_pt.setup_valid )
                             data_pt.obChangeUntilGen( null, this );
                     }
                 }
@@ -529,7 +529,7 @@ namespace MiveMex
         {
             // Marks the frame as changed and clears the created flag, so fmDISetup rebuilds the
             // frame points.
-            a009 = true;
+            geom_changed = true;
             a006 = false;
             return 0;
         }
@@ -549,7 +549,7 @@ namespace MiveMex
 			WelvirioMessage.msHISetup( marker );
 
 			((WelvirioViewported)marker).viewport = viewport;
-			a005 = true;
+			setup_valid = true;
 			WelvirioMessage.msHISetup( marker );
 
 			/* iterate over all n_array

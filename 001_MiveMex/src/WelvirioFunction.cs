@@ -23,7 +23,7 @@ namespace MiveMex
         public WelvirioFunction(String name_p, WelvirioHandler func_p, object args_p)
         {
             object_type = 5;
-            a025 = 0;
+            obj_flags = 0;
 
             function_name = name_p;
             func = func_p;
@@ -42,7 +42,7 @@ namespace MiveMex
         internal WelvirioFunction(WelvirioMessage msg)
         {
             object_type = 5;
-            a025 = 0;
+            obj_flags = 0;
 
             // Loading runs the same read/write routine that saving uses, so the fields read here
             // must stay in step with what fnReadWrite writes.

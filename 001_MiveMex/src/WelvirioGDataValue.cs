@@ -18,7 +18,7 @@ namespace MiveMex
     public WelvirioGDataValue( WelvirioObject obj )
     {
       object_type = WelvirioObject.DATA_VALUE;
-      a025 = ( int ) WelvirioObjectType.OB_BASE;
+      obj_flags = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
 
       type = DV_G_TYPE;
@@ -36,7 +36,7 @@ namespace MiveMex
     public WelvirioGDataValue( double value1, double value2, double value3 )
     {
       object_type = WelvirioObject.DATA_VALUE;
-      a025 = ( int ) WelvirioObjectType.OB_BASE;
+      obj_flags = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
 
       type = DV_G_TYPE;

@@ -6,8 +6,8 @@ using System.Diagnostics;
 public class WelvirioGIS: WelvirioDrawable, WelvirioInterface, WelvirioContainer
 {
 // This file's names for inherited state: object class, setup flag, regeneration flag (a006) and bounds.
-byte obDType { get => a025; set => a025 = value; }
-bool obIsSetup { get => a002; set => a002 = value; }
+byte obDType { get => obj_flags; set => obj_flags = value; }
+bool obIsSetup { get => is_setup; set => is_setup = value; }
 bool obDISetupDone { get => a006; set => a006 = value; }
 bool obCacheValid { get => a006; set => a006 = value; }
 WelvirioCube obBox { get => bounds; set => bounds = value; }

@@ -13,10 +13,10 @@ namespace MiveMex
         [System.Diagnostics.DebuggerHidden]
         internal static WelvirioObject obGetParent(WelvirioObject object_cs)
         {
-            if(!object_cs.a002) { WelvirioGlobal.ErrorHandler("GOobGetParent: setup the object first.");  return null;}
+            if(!object_cs.is_setup) { WelvirioGlobal.ErrorHandler("GOobGetParent: setup the object first.");  return null;}
             if(object_cs.a018) // HAS_MULTI_PARENT  
             {
-                WelvirioObject point_list = object_cs.a029;
+                WelvirioObject point_list = object_cs.parent;
                 // A multi-parent object keeps its parents in a list (a000 == 10) or a dynamic
                 // array; every walk below branches on that same test. No parents gives null,
                 // exactly one gives that parent directly.
@@ -59,7 +59,7 @@ namespace MiveMex
                 WelvirioGlobal.ErrorHandler("GOobGetParent: has more than one parent.");
                 return null;
             }
-            else return object_cs.a029;
+            else return object_cs.parent;
         }
 
         [System.Diagnostics.DebuggerHidden]
@@ -87,20 +87,20 @@ namespace MiveMex
                 // its two boundary points; when it is, the viewport itself is returned.
                 if(child != null && child != object_cs.a030b && child != ((WelvirioViewport)object_cs).boundary_point1 && child != ((WelvirioViewport)object_cs).boundary_point2) return object_cs;
             }
-            else if(object_cs.a025 >= 2 /* IS_VPORTED */)
+            else if(object_cs.obj_flags >= 2 /* IS_VPORTED */)
             {
                 // The Pixel Offset messages are informational only; the viewport is returned
                 // whether or not either is reported.
                 if(check_world)
                 {
                     if(object_cs.a008a) WelvirioGlobal.ErrorHandler("Can't use Pixel Offset inside GIS object.", MiveMex.WelvirioExceptionType.PV_INFO);
-                    else if(object_cs.a026a != 0) WelvirioGlobal.ErrorHandler("Can't use Pixel Offset: parent uses screen coordinates.", MiveMex.WelvirioExceptionType.PV_INFO);
+                    else if(object_cs.coord_flag != 0) WelvirioGlobal.ErrorHandler("Can't use Pixel Offset: parent uses screen coordinates.", MiveMex.WelvirioExceptionType.PV_INFO);
                 }
                 return ((WelvirioViewported)object_cs).viewport;
             }
             if(object_cs.a018) // HAS_MULTI_PARENT: check all parents
             {
-                WelvirioObject point_list = object_cs.a029;
+                WelvirioObject point_list = object_cs.parent;
                 WelvirioObject parent, vp;
                 int i, n;
 
@@ -119,7 +119,7 @@ namespace MiveMex
                 return null;
             }
             else
-                return obGetParentVP(object_cs.a029, object_cs, check_world);
+                return obGetParentVP(object_cs.parent, object_cs, check_world);
         }
 
         [System.Diagnostics.DebuggerHidden]
@@ -147,10 +147,10 @@ namespace MiveMex
             // Setup follows the group's own state: no hierarchy setup leaves the new child unset,
             // and display setup runs only after hierarchy setup and only if the group is display
             // set up.
-            if(group.a002) /* IS_HIERARCH_SETUP */
+            if(group.is_setup) /* IS_HIERARCH_SETUP */
             {
                 obPartialHISetup(object_cs, group);
-                if(group.a004) /* IS_DISPLAY_SETUP  */
+                if(group.display_setup_done) /* IS_DISPLAY_SETUP  */
                     obPartialDISetup(object_cs, group);
             }
         }
@@ -166,7 +166,7 @@ namespace MiveMex
             }
 
             // The reset must run while the object is still in the group; the delete comes last.
-            if(group.a002) /* IS_HIERARCH_SETUP */
+            if(group.is_setup) /* IS_HIERARCH_SETUP */
                 obPartialResetLong(object_cs, false);
 
             ((WelvirioContainer)group).Delete(3, 0, null, false, null, null);
@@ -202,27 +202,27 @@ namespace MiveMex
 
             // An object that is already set up is set up again only if it is type 2 (PIXMAP) and
             // is gaining a new parent; in every other case it returns here.
-            if(object_cs.a002 /* IS_HIERARCH_SETUP */)
+            if(object_cs.is_setup /* IS_HIERARCH_SETUP */)
             {
                 byte type = object_cs.object_type;
                 if(type != 2) return; // PIXMAP
                 if(object_cs.a018) // HAS_MULTI_PARENT
                 {
-                    if(object_cs.a029 != null && ((WelvirioContainer)object_cs.a029).Find(parent, 0, 0, null, 0, 0) != null) return;
+                    if(object_cs.parent != null && ((WelvirioContainer)object_cs.parent).Find(parent, 0, 0, null, 0, 0) != null) return;
                 }
-                else { if(object_cs.a029 == parent) return; }
+                else { if(object_cs.parent == parent) return; }
             }
 
             setup_message = WelvirioUtil.NewMessage(5 /* HI_SETUP */);
             ((WelvirioSetupMessage)setup_message).parent = parent;
             // Read as levels of a025: above 0 the parent carries a040, 2 or more means it has a
             // viewport, 3 or more means it is dyn-arrayed.
-            if(parent.a025 > 0)  // IS_XFORMED
+            if(parent.obj_flags > 0)  // IS_XFORMED
             {
                 ((WelvirioHISetupMessage)setup_message).hi_visual = ((WelvirioXformed)parent).xform;
-                if(parent.a025 >= 2) // IS_VPORTED
+                if(parent.obj_flags >= 2) // IS_VPORTED
                     ((WelvirioHISetupMessage)setup_message).pi_visual = parent.object_type == 13 ? parent : ((WelvirioViewported)parent).viewport; // 13 = viewport
-                if(parent.a025 >= 3 /* IS_DYNARRAYED */ && parent.a026a == 7 /* VIRTUAL_WORLD */ && parent.object_type != 13)
+                if(parent.obj_flags >= 3 /* IS_DYNARRAYED */ && parent.coord_flag == 7 /* VIRTUAL_WORLD */ && parent.object_type != 13)
                     ((WelvirioHISetupMessage)setup_message).force_setup = true;
             }
             object_cs.obSendMessage(setup_message);
@@ -232,7 +232,7 @@ namespace MiveMex
             setup_message = null;
 
             // The draw list is handed down only when both objects are dyn-arrayed.
-            if(parent.a025 >= 3 && object_cs.a025 >= 3) /* IS_DYNARRAYED */
+            if(parent.obj_flags >= 3 && object_cs.obj_flags >= 3) /* IS_DYNARRAYED */
             {
                 if(parent.object_type == 9) display_list = parent == null ? (WelvirioObject)null : ((WelvirioDynArray)parent).daGetDrawList(); // DYNARRAY
                 else display_list = ((WelvirioDrawable)parent).display_list;
@@ -259,7 +259,7 @@ namespace MiveMex
             bool old_redisplay_flag = false;
 
             // Returns early only when both display flags are set.
-            if(object_cs.a004 && object_cs.a005)
+            if(object_cs.display_setup_done && object_cs.setup_valid)
                 return;
 
             if(parent == null) /* Not specified, use any */
@@ -278,9 +278,9 @@ namespace MiveMex
              * display list, in which case observing this geometry will
              * redisplay it anyway. 
              */
-            if(parent.a025 >= 3 /* IS_DYNARRAYED */)
+            if(parent.obj_flags >= 3 /* IS_DYNARRAYED */)
             {
-                if(object_cs.a025 >= 3)
+                if(object_cs.obj_flags >= 3)
                 {
                     if(parent.object_type == 9) display_list = parent == null ? (WelvirioObject)null : ((WelvirioDynArray)parent).daGetDrawList(); // DYNARRAY
                     else display_list = ((WelvirioDrawable)parent).display_list;
@@ -289,8 +289,8 @@ namespace MiveMex
                 }
                 // The parent's a009 is forced to true only while the DI_SETUP message is sent and
                 // is restored afterwards, so the parent's own flag is left as it was.
-                old_redisplay_flag = parent.a009;
-                parent.a009 = true;
+                old_redisplay_flag = parent.geom_changed;
+                parent.geom_changed = true;
             }
 
             setup_message = WelvirioUtil.NewMessage(6 /* DI_SETUP */);
@@ -301,8 +301,8 @@ namespace MiveMex
             WelvirioUtil.FreeCacheObject(setup_message, 14);
             setup_message = null;
 
-            if(parent.a025 >= 3 /* IS_DYNARRAYED */)
-                parent.a009 = old_redisplay_flag;
+            if(parent.obj_flags >= 3 /* IS_DYNARRAYED */)
+                parent.geom_changed = old_redisplay_flag;
             WelvirioMessage.msChange(object_cs);
         }
 
@@ -310,8 +310,8 @@ namespace MiveMex
         internal static WelvirioObject obPartialResetLong(WelvirioObject object_cs, bool unload)
         {
             // Dyn-arrayed objects set a009 before the change notice so the notice sees it set.
-            if(object_cs.a025 >= 3 /* IS_DYNARRAYED */)
-                object_cs.a009 = true;
+            if(object_cs.obj_flags >= 3 /* IS_DYNARRAYED */)
+                object_cs.geom_changed = true;
             WelvirioMessage.msChange(object_cs);
             return object_cs.obSoftResetLong(unload);
         }
@@ -322,9 +322,9 @@ namespace MiveMex
             WelvirioMessage reset_msg;
 
             // Once a002 is clear, the reset has already been done and nothing more is needed.
-            if(!object_cs.a002) return; /* Setup already cleared up */
-            if(object_cs.a025 >= 3 /* IS_DYNARRAYED */)
-                object_cs.a009 = true;
+            if(!object_cs.is_setup) return; /* Setup already cleared up */
+            if(object_cs.obj_flags >= 3 /* IS_DYNARRAYED */)
+                object_cs.geom_changed = true;
             WelvirioMessage.msChange(object_cs);
             reset_msg = WelvirioUtil.NewMessage(7 /* HI_RESET */);
             ((WelvirioResetMessage)reset_msg).do_lazy_reset = true;
@@ -347,7 +347,7 @@ namespace MiveMex
                *_dv, the data source for the data point we are traversing,
                so we need to make a clone of all data links to traverse.
             */
-            p_list = from_dv.a029;
+            p_list = from_dv.parent;
             // The data links are iterated from a clone because each replace resets from_dv and can
             // change its parent list while it is being walked.
             if(from_dv.a018) // HAS_MULTI_PARENT
@@ -374,10 +374,10 @@ namespace MiveMex
                 obResetFromParent(from_dv, attr_dp);
                 ((WelvirioDataPoint)attr_dp).data_obj = to_dv;
                 if(disable_resource_path)
-                    attr_dp.a000b = true;
+                    attr_dp.has_resources = true;
                 obPartialSetup(to_dv, attr_dp);
                 // A state of 5 on the data point is moved to 6 once the source has been replaced.
-                if(attr_dp.a023 == 5) attr_dp.a023 = 6;
+                if(attr_dp.dynamic_flag == 5) attr_dp.dynamic_flag = 6;
             }
         }
 
@@ -399,14 +399,14 @@ namespace MiveMex
             object_cs = (WelvirioObject)(hi_array.object_type == 10 ? ((WelvirioList)hi_array).lsGetElemSetNext() : ((WelvirioDynArray)hi_array).array[((WelvirioDynArray)hi_array).current_index += 1]);
             // A missing or string-constant name, on the leaf or on any hard-named middle element,
             // yields null for the whole path.
-            if(object_cs.name == null || object_cs.a001) return null;
+            if(object_cs.name == null || object_cs.not_resource) return null;
             class_name = object_cs.name;
             for(i = 1; i < n - 1; i++)
             {
                 object_cs = (WelvirioObject)(hi_array.object_type == 10 ? ((WelvirioList)hi_array).lsGetElemSetNext() : ((WelvirioDynArray)hi_array).array[((WelvirioDynArray)hi_array).current_index += 1]);
-                if(object_cs.a000b) /* IS_HARD_NAMED */
+                if(object_cs.has_resources) /* IS_HARD_NAMED */
                 {
-                    if(object_cs.name != null && !object_cs.a001/* IS_STRING_CONST */) class_name = WelvirioUtil.ConcatSeparatedNames(object_cs.name, class_name, "/");
+                    if(object_cs.name != null && !object_cs.not_resource/* IS_STRING_CONST */) class_name = WelvirioUtil.ConcatSeparatedNames(object_cs.name, class_name, "/");
                     else return null;
                 }
             }
@@ -460,10 +460,10 @@ namespace MiveMex
 
                 // Climb from each pick to the nearest ancestor with a usable name, stopping below
                 // top_obj.
-                for(; object_cs != null && (object_cs.name == null || object_cs.a001/* IS_STRING_CONST */)
+                for(; object_cs != null && (object_cs.name == null || object_cs.not_resource/* IS_STRING_CONST */)
                     && (parent = obGetParent(object_cs)) != top_obj; object_cs = parent) { }
 
-                if(object_cs != null && object_cs.name != null && !object_cs.a001 /* IS_STRING_CONST */)
+                if(object_cs != null && object_cs.name != null && !object_cs.not_resource /* IS_STRING_CONST */)
                 {
                     pick_array = object_cs.obCreateParentSelection(top_obj);
                     // A parent chain with a single element gives no path, so it is dropped.

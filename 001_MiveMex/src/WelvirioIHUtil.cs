@@ -165,7 +165,7 @@ namespace MiveMex
             if( parent != null && ( WelvirioGlobal.run_mode == DRAW_MODE || WelvirioGlobal.api_edit_mode ) &&
                     WelvirioHUtil.obIsChildOf( parent, WelvirioGlobal.main_drawing_area_vp, false ) )
             {
-                if( WelvirioGlobal.run_mode == DRAW_MODE && parent.a025 >= 2 && ((WelvirioViewported)parent).viewport != null)
+                if( WelvirioGlobal.run_mode == DRAW_MODE && parent.obj_flags >= 2 && ((WelvirioViewported)parent).viewport != null)
                 {
                     call_event.type = MESSAGE_EVENT;
                     call_event.message = message_obj;
@@ -319,7 +319,7 @@ namespace MiveMex
             // The message resources are, in order: Format, Action, SubAction, Origin, FullOrigin,
             // Token, TokenValue and an Object reference to the viewport.
             message_obj = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
-            message_obj.a000b = true;
+            message_obj.has_resources = true;
 
             /* Format, Action, parent chain origin, full object origin path */
             for( int i = 0; i < 5; i++ )
@@ -390,7 +390,7 @@ namespace MiveMex
                 return ((WelvirioChartArea) chart_area).selection_message;
 
             message_obj = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
-            message_obj.a000b = true;
+            message_obj.has_resources = true;
 
             // Indices 0 to 5 are numeric resources and 6 and 7 are string resources. The switch
             // below must stay in step with this split.
@@ -758,7 +758,7 @@ namespace MiveMex
                 else
                     increment = increment_page ? 0.1 : 0.02;
             }
-            else increment = inc_obj.a002 && inc_obj.a004 ? ((WelvirioDDataValue)inc_obj).xf_value : ((WelvirioDDataValue)inc_obj).value;
+            else increment = inc_obj.is_setup && inc_obj.display_setup_done ? ((WelvirioDDataValue)inc_obj).xf_value : ((WelvirioDDataValue)inc_obj).value;
 
             // The new value is the current transformed value moved by one step in the given
             // direction. For example, a slider at 0.5 with the default page increment of 0.1 and a
@@ -775,17 +775,17 @@ namespace MiveMex
 
             wrap_obj = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen( message_obj, "Wrap", OBJECT_TYPE, false, false, false );
             if( wrap_obj == null ) wrap = false;
-            else wrap = (int)(wrap_obj.a002 && wrap_obj.a004 ? ((WelvirioDDataValue)wrap_obj).xf_value : ((WelvirioDDataValue)wrap_obj).value) != 0;
+            else wrap = (int)(wrap_obj.is_setup && wrap_obj.display_setup_done ? ((WelvirioDDataValue)wrap_obj).xf_value : ((WelvirioDDataValue)wrap_obj).value) != 0;
 
             if( spinner ) /* spinner value type */
             {
                 minval_obj = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen( message_obj, "MinValue", OBJECT_TYPE, false, false, false );
                 if( minval_obj != null )
-                    minval = minval_obj.a002 && minval_obj.a004 ? ((WelvirioDDataValue)minval_obj).xf_value : ((WelvirioDDataValue)minval_obj).value;
+                    minval = minval_obj.is_setup && minval_obj.display_setup_done ? ((WelvirioDDataValue)minval_obj).xf_value : ((WelvirioDDataValue)minval_obj).value;
 
                 maxval_obj = (WelvirioObject) WelvirioResUtil.obGetTypedResourceGen( message_obj, "MaxValue", OBJECT_TYPE, false, false, false );
                 if( maxval_obj != null )
-                    maxval = maxval_obj.a002 && maxval_obj.a004 ? ((WelvirioDDataValue)maxval_obj).xf_value : ((WelvirioDDataValue)maxval_obj).value;
+                    maxval = maxval_obj.is_setup && maxval_obj.display_setup_done ? ((WelvirioDDataValue)maxval_obj).xf_value : ((WelvirioDDataValue)maxval_obj).value;
 
                 if( minval_obj != null && maxval_obj != null )
                 {
@@ -1014,7 +1014,7 @@ namespace MiveMex
         {
             // When a002 is set and handler data exists, the token is stored in that data, not in
             // the button.
-            if( button.a002 && ((WelvirioViewport)button).hdata != null )
+            if( button.is_setup && ((WelvirioViewport)button).hdata != null )
                 SetHandlerDValue( (WelvirioObject) ((WelvirioViewport)button).hdata, "TokenValue", value, button, true );
             else
                 SetHandlerDValue( button, "TokenValue", value, button, true );

@@ -76,7 +76,7 @@ namespace MiveMex
         /// </summary>
         public bool SetImageData(Bitmap pixmap)
         {
-            if(a002) {
+            if(is_setup) {
                 WelvirioGlobal.ErrorHandler("Image has been already setup.", 2, null);
                 return false;
             }
@@ -103,7 +103,7 @@ namespace MiveMex
         public WelvirioImage(WelvirioImageType image_type_p, string filename_p, string load_path_p)
         {
             object_type = 29;
-            a025 = 3;
+            obj_flags = 3;
             obCreate();
             if (image_type_p == WelvirioImageType.Unspecified)
             {
@@ -136,7 +136,7 @@ namespace MiveMex
         WelvirioImage(WelvirioObject orig_obj, WelvirioMessage msg)
         {
             object_type = 29;
-            a025 = 3;
+            obj_flags = 3;
             file_obj =  ((WelvirioImage) orig_obj).file_obj == null ? null : ((WelvirioImage) orig_obj).file_obj.obClone(msg);
             anchoring_obj =  ((WelvirioImage) orig_obj).anchoring_obj == null ? null : ((WelvirioImage) orig_obj).anchoring_obj.obClone(msg);
             point1_obj =  ((WelvirioImage) orig_obj).point1_obj == null ? null : ((WelvirioImage) orig_obj).point1_obj.obClone(msg);
@@ -158,7 +158,7 @@ namespace MiveMex
         internal WelvirioImage(WelvirioMessage msg)
         {
             object_type = 29;
-            a025 = 3;
+            obj_flags = 3;
             imReadWrite(msg);
             is_reference = true;
         }
@@ -247,8 +247,8 @@ namespace MiveMex
             this.width = width;
             this.height = height;
             // a003 is cleared only when a004 is not set.
-            if(!a004)
-                a003 = false;
+            if(!display_setup_done)
+                hi_valid = false;
             ((WelvirioDataPoint) file_obj).data_obj.obChangeUntilGen(null,change_source);
         }
         [DebuggerHidden]
@@ -333,7 +333,7 @@ namespace MiveMex
                 has_transparency = !(value.x == -1 && value.y == -1 && value.z == -1);
                 if (type == 2)
                     WelvirioXImage.imScalePixmap(this);
-                else if (a009)
+                else if (geom_changed)
                 {
                     // The bounds cube is rebuilt only when a009 is set. A supplied offset moves
                     // both corners to the offset plus 0.5, the pixel centre.
@@ -428,10 +428,10 @@ namespace MiveMex
             // A new file clears a003; a new transparent color marks the transparency for
             // rebuilding. Any change sets a009 so the bounds are recomputed.
             if (((WelvirioBaseChangeMessage) msg).selected_object == file_obj)
-                a003 = false;
+                hi_valid = false;
             else if (((WelvirioBaseChangeMessage) msg).selected_object == transparent_color_obj)
                 transparency_change = true;
-            a009 = true;
+            geom_changed = true;
             return 0;
         }
         int imIsSelected(WelvirioMessage msg)

@@ -126,7 +126,7 @@ namespace MiveMex
             active_element =
                WelvirioResUtil.obGetTypedResource(viewport, "ActiveElement",
                               (int)WelvirioRole.GEOM_XR, WelvirioObject.GDATA_POINT, false, true);
-            if(active_element != null && active_element.a025 < WelvirioObjectFlag.DRAWABLE)
+            if(active_element != null && active_element.obj_flags < WelvirioObjectFlag.DRAWABLE)
             {
               WelvirioGlobal.ErrorHandler("Non-drawable ActiveElement object.", WelvirioMessage.DEBUG);
               active_element = null;
@@ -154,7 +154,7 @@ namespace MiveMex
           plane = WelvirioIHUtil.obPolygon(plane, "Plane");
           active_area = WelvirioIHUtil.obPolygon(active_area, "ActiveArea");
 
-          if(center != null && center.a025 < WelvirioObjectFlag.DRAWABLE)
+          if(center != null && center.obj_flags < WelvirioObjectFlag.DRAWABLE)
             center = null;
 
 
@@ -293,7 +293,7 @@ namespace MiveMex
         switch(event_cs.getID())
         {
           case WelvirioObjectCS.MOUSE_DOWN:
-            if(viewport.a021 == false)
+            if(viewport.is_visible == false)
               break;
 
             if(WelvirioIHUtil.IsDisabled(hdata))
@@ -356,7 +356,7 @@ namespace MiveMex
           case WelvirioObjectCS.MOUSE_MOTION:
           case WelvirioObjectCS.MOUSE_SHIFT:
           {
-            if(viewport.a021 == false)
+            if(viewport.is_visible == false)
               break;
 
             WelvirioObject sh_state = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen(hdata, "State",
@@ -582,7 +582,7 @@ namespace MiveMex
       // The knob turns around the middle of the Center object's bounding box when it is drawable,
       // otherwise around the middle of the viewport, less the scrollbar width on each scrolled
       // axis.
-      if(center != null && center.a025 >= WelvirioObjectFlag.DRAWABLE)
+      if(center != null && center.obj_flags >= WelvirioObjectFlag.DRAWABLE)
       {
         center_point.x = (((WelvirioDrawable)center).bounds.p1.x + ((WelvirioDrawable)center).bounds.p2.x)/2;
         center_point.y = (((WelvirioDrawable)center).bounds.p1.y + ((WelvirioDrawable)center).bounds.p2.y)/2;

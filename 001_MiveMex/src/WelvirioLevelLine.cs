@@ -31,7 +31,7 @@ namespace MiveMex
             // Both the public and the internal constructors set a000 = 42 and a025 = 2 before
             // anything else.
             object_type = 42;
-            a025 = 2;
+            obj_flags = 2;
             obCreate();
             y_low = new WelvirioDDataPoint(WelvirioRole.UNDEFINED_XR, null);
             y_high = new WelvirioDDataPoint(WelvirioRole.UNDEFINED_XR, null);
@@ -51,7 +51,7 @@ namespace MiveMex
         WelvirioLevelLine(WelvirioObject orig_obj, WelvirioMessage msg)
         {
             object_type = 42;
-            a025 = 2;
+            obj_flags = 2;
             y_low = ((WelvirioLevelLine) orig_obj).y_low == null ? null : ((WelvirioLevelLine) orig_obj).y_low.obClone(msg);
             y_high = ((WelvirioLevelLine) orig_obj).y_high == null ? null : ((WelvirioLevelLine) orig_obj).y_high.obClone(msg);
             range_lock = ((WelvirioLevelLine) orig_obj).range_lock == null ? null : ((WelvirioLevelLine) orig_obj).range_lock.obClone(msg);
@@ -67,7 +67,7 @@ namespace MiveMex
         internal WelvirioLevelLine(WelvirioMessage msg)
         {
             object_type = 42;
-            a025 = 2;
+            obj_flags = 2;
             // When loading, all five children come from the stream, so line_obj is only non-null
             // afterwards if the stream held one.
             llReadWrite(msg);

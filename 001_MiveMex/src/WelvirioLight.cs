@@ -30,7 +30,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
   public WelvirioLight()
   {
     object_type = WelvirioObject.LIGHT;
-    a025 = WelvirioObjectFlag.NONE;
+    obj_flags = WelvirioObjectFlag.NONE;
     
     // initialize attributes to defaults
     obCreate();
@@ -48,7 +48,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
   private WelvirioLight(WelvirioObject orig_obj, WelvirioMessage msg)
   {
     object_type = WelvirioObject.LIGHT;
-    a025 = WelvirioObjectFlag.NONE;
+    obj_flags = WelvirioObjectFlag.NONE;
 
     // clone component objects
     light_type_obj   = ((WelvirioLight)orig_obj).light_type_obj == null? null : ((WelvirioLight)orig_obj).light_type_obj.obClone(msg);
@@ -72,7 +72,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
   internal WelvirioLight(WelvirioMessage msg)
   {
     object_type = WelvirioObject.LIGHT;
-    a025 = WelvirioObjectFlag.NONE;
+    obj_flags = WelvirioObjectFlag.NONE;
 
     ltReadWrite(msg);
   }
@@ -129,7 +129,7 @@ internal class WelvirioLight : WelvirioObject, WelvirioInterface
 /*----------------------------------------------------------------------*/
   int ltDISetup(WelvirioMessage msg)
   {
-WelvirioObject light_group = a029;
+WelvirioObject light_group = parent;
     ltTraverse(msg);
 
     // Cache evaluated light values; the light vector is recomputed only when the light group flags
@@ -191,7 +191,7 @@ WelvirioObject saved_viewport = ((WelvirioHISetupMessage)msg).hi_visual;
   int ltChange(WelvirioMessage msg)
   {
 WelvirioObject changed_obj = ((WelvirioBaseChangeMessage)msg).selected_object;
-WelvirioObject light_group = a029;
+WelvirioObject light_group = parent;
 
     // Any light position, direction, type or strength change marks the light group for
     // recomputation.

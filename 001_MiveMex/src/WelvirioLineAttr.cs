@@ -54,7 +54,7 @@ namespace MiveMex {
 
         public WelvirioLineAttr( WelvirioLineAttrType type ) {
             object_type = 40;
-            a025 = 0;
+            obj_flags = 0;
             obCreate();
             this.type = (byte)(int)type;
             // Type 0 starts with anti-aliasing 2, any other type with 15.
@@ -81,7 +81,7 @@ namespace MiveMex {
 
         WelvirioLineAttr( WelvirioObject orig_obj, WelvirioMessage msg ) {
             object_type = 40;
-            a025 = 0;
+            obj_flags = 0;
 
             WelvirioLineAttr orig = (WelvirioLineAttr)orig_obj;
             type = orig.type;
@@ -111,7 +111,7 @@ namespace MiveMex {
         [DebuggerHidden]
         internal WelvirioLineAttr( WelvirioMessage msg ) {
             object_type = 40;
-            a025 = 0;
+            obj_flags = 0;
             laReadWrite( msg );
         }
 
@@ -217,9 +217,9 @@ namespace MiveMex {
                 for( WelvirioObject par_grp = this; ; ) {
                     par_grp = WelvirioHUtil.obGetParent( par_grp );
                     if( par_grp == null ) break;
-                    if( par_grp.a025 < 3 ) continue;
+                    if( par_grp.obj_flags < 3 ) continue;
 
-                    par_grp.a009 = true;
+                    par_grp.geom_changed = true;
                     break;
                 }
             }

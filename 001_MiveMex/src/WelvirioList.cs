@@ -165,11 +165,11 @@ public WelvirioList(WelvirioContainerType type_p)
   not_saveable = false;
   if(type_p == WelvirioContainerType.WELVIRIO_OBJECT)
   {
-    a025 = DYNAMIC_LIST;
+    obj_flags = DYNAMIC_LIST;
   }
   else 
   {
-    a025 = STATIC_LIST;
+    obj_flags = STATIC_LIST;
   }
 
   /* Intialize this object's control points. */
@@ -188,9 +188,9 @@ private WelvirioList(WelvirioList object_cs, WelvirioMessage msg)
   // Every other clone keeps the source's dynamic state.
   if(object_cs.type == OBJECT_ELEM && 
      ((WelvirioCloneMessage)msg).clone_type == INACTIVE_VIEW_CLONE)
-    a025 = STATIC_LIST;
+    obj_flags = STATIC_LIST;
   else 
-    a025 = object_cs.a025;
+    obj_flags = object_cs.obj_flags;
   type = object_cs.type;
 
   start = (WelvirioListNode)WelvirioUtil.GetCacheObject(LIST_NODE_CACHE);
@@ -257,15 +257,15 @@ internal WelvirioList(WelvirioMessage msg)
   switch(type)
   {
   case OBJECT_ELEM:
-    a025 = DYNAMIC_LIST; break;
+    obj_flags = DYNAMIC_LIST; break;
 
   // A stored CONTAINER_ELEM marks a static object list (see lsReadWrite). It becomes an object
   // list again here, with its static state restored.
   case CONTAINER_ELEM:
     type = OBJECT_ELEM; 
-    a025 = STATIC_LIST; break;
+    obj_flags = STATIC_LIST; break;
 
-  default: a025 = STATIC_LIST; break;
+  default: obj_flags = STATIC_LIST; break;
   }
 
   if(s.open_mode == SAVE)  s.WriteInt(size);
@@ -291,7 +291,7 @@ private int lsReadWrite(WelvirioMessage msg)
 
   // A static object list writes CONTAINER_ELEM in place of its real type. On load, the list
   // constructor uses this marker to tell static object lists from dynamic ones.
-  if(msg.type == SAVE && type == OBJECT_ELEM && a025 == STATIC_LIST)
+  if(msg.type == SAVE && type == OBJECT_ELEM && obj_flags == STATIC_LIST)
   { 
     btype = CONTAINER_ELEM; 
 
@@ -597,7 +597,7 @@ public object Find(object find_object, int start_pos, int direction,
           if(obj.name == (string)find_object) 
           {found = true; break;}
         }
-        if(obj.a000b)
+        if(obj.has_resources)
         {
           local_index = local_index.next;
           continue;
@@ -716,7 +716,7 @@ public object Find(object find_object, int start_pos, int direction,
           if(obj.name == (string)find_object) 
           {found = true; break;}
         }
-        if(obj.a000b)
+        if(obj.has_resources)
         {
           local_index = local_index.prev;
           continue;
@@ -892,7 +892,7 @@ private int lsTraverseElem(WelvirioMessage msg)
       ((WelvirioObject)local_index.data).obSendMessage(msg);
   }
 
-  if(size == 0 && msg.type == DRAW && a025 > STATIC_LIST)
+  if(size == 0 && msg.type == DRAW && obj_flags > STATIC_LIST)
 // Empty dynamic lists/collections keep their control points undetermined.
 // Initalize them to something at this last stage. This forces the parents
 // to initialize their control points, so they will also contain valid
@@ -1070,11 +1070,11 @@ internal void lsSort(int sort_type, bool unique, WelvirioSortInterface func)
 // We compare all of them, not checking for obj type. It 
 // can only have a string value if it's a string.
         if(i_obj.object_type == DATA_POINT && 
-           (i_obj.name == null || !i_obj.a000b))
+           (i_obj.name == null || !i_obj.has_resources))
           i_obj = ((WelvirioDataPoint)i_obj).data_obj;
 
         if(j_obj.object_type == DATA_POINT && 
-           (j_obj.name == null || !j_obj.a000b))
+           (j_obj.name == null || !j_obj.has_resources))
           j_obj = ((WelvirioDataPoint)j_obj).data_obj;
 
          ret = i_obj.name == null ?
@@ -1236,7 +1236,7 @@ internal WelvirioObject lsFilter(string pattern, int type,
       string str;
 
       WelvirioObject o = (WelvirioObject)elem;
-      if(o.object_type == DATA_POINT && (o.name == null || !o.a000b))
+      if(o.object_type == DATA_POINT && (o.name == null || !o.has_resources))
         elem = ((WelvirioDataPoint)elem).data_obj;
 
       str = ((WelvirioObject)elem).name;
@@ -1569,7 +1569,7 @@ internal static void TreatNotZSortables(WelvirioListNode start_from, WelvirioLis
     for(temp = start_from.next; temp != end_from; ) 
 // Non-sortable objects don't have correct z coord. 
     if(((WelvirioObject)temp.data).a015 || ((WelvirioObject)temp.data).object_type == CURVE_BAR || 
-       !((WelvirioObject)temp.data).a021)
+       !((WelvirioObject)temp.data).is_visible)
     { 
       WelvirioListNode foo = temp;
 

@@ -20,7 +20,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  internal void MarkerCreate(WelvirioObject point)
  {
   object_type = WelvirioObject.MARKER;
-  a025 = 3;
+  obj_flags = 3;
 
   obCreate();
 
@@ -46,7 +46,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  private WelvirioMarker(WelvirioObject orig_obj, WelvirioMessage msg)
  {
   object_type = WelvirioObject.MARKER;
-  a025 = 3;
+  obj_flags = 3;
 
   pdata_obj = (((WelvirioMarker) orig_obj).pdata_obj == null) ? null :
                ((WelvirioMarker) orig_obj).pdata_obj.obClone(msg);
@@ -74,7 +74,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  internal WelvirioMarker(WelvirioMessage msg)
  {
   object_type = WelvirioObject.MARKER;
-  a025 = 3;
+  obj_flags = 3;
 
   ptReadWrite(msg);
  }
@@ -247,15 +247,15 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  {
   if(((WelvirioBaseChangeMessage) msg).selected_object == pdata_obj)
   {
-   a009 = true;
+   geom_changed = true;
    if(abs_xform != null)
     a010 = true;   // notify the parent - cached attr changed
   }
   else if(((WelvirioBaseChangeMessage) msg).selected_object == draw_type_obj ||
           ((WelvirioBaseChangeMessage) msg).selected_object == size_obj)
-             a009 = true;
+             geom_changed = true;
   else if(abs_xform != null && ((WelvirioBaseChangeMessage) msg).selected_object == xform)
-   { a009 = true; a010 = true; }
+   { geom_changed = true; a010 = true; }
 
   return 0;
  }

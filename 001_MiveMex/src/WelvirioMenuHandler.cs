@@ -213,7 +213,7 @@ namespace MiveMex {
 	break;
 
     case 3:
-	((WelvirioViewport)viewport).handler.a005 = false;
+	((WelvirioViewport)viewport).handler.setup_valid = false;
 	break;
 
     case 4:

@@ -153,7 +153,7 @@ namespace MiveMex {
                 break;
             }
             case 3: // Editor term.
-                ((WelvirioViewport)viewport).handler.a005 = false;
+                ((WelvirioViewport)viewport).handler.setup_valid = false;
                 break;
 
             case 6: { // Message.

@@ -129,7 +129,7 @@ internal class WelvirioNSliderHandler: WelvirioHandler
     break;
 
    case WelvirioCallEvent.WELVIRIO_CALL_DESTROY:
-    ((WelvirioViewport) viewport).handler.a005 = false;
+    ((WelvirioViewport) viewport).handler.setup_valid = false;
     break;
 
    case WelvirioCallEvent.WELVIRIO_CALL_RESET:

@@ -304,7 +304,7 @@ namespace MiveMex
                 if (message_obj == null)
                     return;
 
-                ((WelvirioViewport)viewport).handler.a005 = false;
+                ((WelvirioViewport)viewport).handler.setup_valid = false;
                 input_format = GetTextInputFormat(message_obj);
 
                 if (input_format == WelvirioDefs.IFMT_INTEGER || input_format == WelvirioDefs.IFMT_DOUBLE)
@@ -395,7 +395,7 @@ namespace MiveMex
             // When a002 is set, TextString is taken through the handler's message object and may
             // update the widget. Otherwise the viewport's local resource is used and the widget is
             // not touched.
-            if (text_vp.a002)
+            if (text_vp.is_setup)
                 text_string_obj =
                     (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen((WelvirioObject)((WelvirioViewport)text_vp).hdata, "TextString",
                                                                 (int)WelvirioObjectType.RESOURCE_REFERENCE, true, false, false);
@@ -415,7 +415,7 @@ namespace MiveMex
                     ((WelvirioSDataValue)(text_string_obj)).value = string_cs;
                     text_string_obj.obChangeLocalVP(change_vp);
 
-                    if (update_widget && text_vp.a002)
+                    if (update_widget && text_vp.is_setup)
                         SetMotifTextString(text_vp, string_cs);
                 }
             }
@@ -929,7 +929,7 @@ namespace MiveMex
             // When a range resource is flagged by a002 and a004, xf_value is read instead of
             // value. GetEnforceRange uses the same rule.
             if (min_val_obj != null)
-                min_val = min_val_obj.a002 && min_val_obj.a004 ? ((WelvirioDDataValue)(min_val_obj)).xf_value
+                min_val = min_val_obj.is_setup && min_val_obj.display_setup_done ? ((WelvirioDDataValue)(min_val_obj)).xf_value
                                                                : ((WelvirioDDataValue)(min_val_obj)).value;
 
             max_val_obj =
@@ -941,7 +941,7 @@ namespace MiveMex
                                              false /* local */);
 
             if (max_val_obj != null)
-                max_val = max_val_obj.a002 && max_val_obj.a004 ? ((WelvirioDDataValue)(max_val_obj)).xf_value
+                max_val = max_val_obj.is_setup && max_val_obj.display_setup_done ? ((WelvirioDDataValue)(max_val_obj)).xf_value
                                                                : ((WelvirioDDataValue)(max_val_obj)).value;
 
             // With EnforceRange on, text that cannot be parsed does not fail a full check. It
@@ -1030,7 +1030,7 @@ namespace MiveMex
             // With no EnforceRange resource, clamping is on by default. The value is truncated to
             // int, so 0.5 counts as off.
             if (enforce_range_obj != null)
-                enforce_range = (int)(enforce_range_obj.a002 && enforce_range_obj.a004 ?
+                enforce_range = (int)(enforce_range_obj.is_setup && enforce_range_obj.display_setup_done ?
                                                                   ((WelvirioDDataValue)(enforce_range_obj)).xf_value :
                                                                   ((WelvirioDDataValue)(enforce_range_obj)).value);
             else

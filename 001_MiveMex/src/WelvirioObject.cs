@@ -21,42 +21,26 @@ internal string object_name { get => name; set => name = value; }
 internal string obName { get => name; set => name = value; }
 internal string ob_name { get => name; set => name = value; }
 internal string obj_name { get => name; set => name = value; }
-internal byte level { get => a025; set => a025 = value; }
-internal byte object_category { get => a025; set => a025 = value; }
-internal byte object_class { get => a025; set => a025 = value; }
-internal WelvirioObject parent { get => a029; set => a029 = value; }
+internal byte level { get => obj_flags; set => obj_flags = value; }
+internal byte object_category { get => obj_flags; set => obj_flags = value; }
+internal byte object_class { get => obj_flags; set => obj_flags = value; }
 internal WelvirioObject xform { get => a030b; set => a030b = value; }
-internal bool has_resources { get => a000b; set => a000b = value; }
-internal bool obHasResources { get => a000b; set => a000b = value; }
-internal bool not_resource { get => a001; set => a001 = value; }
-internal byte global_flag { get => a023; set => a023 = value; }
-internal byte access_type { get => a023; set => a023 = value; }
-internal byte draw_type { get => a023; set => a023 = value; }
-internal byte dynamic_flag { get => a023; set => a023 = value; }
-internal byte coord_flag { get => a026a; set => a026a = value; }
-internal byte not_selectable { get => a026; set => a026 = value; }
-internal byte move_mode { get => a016; set => a016 = value; }
-internal bool hi_setup { get => a002; set => a002 = value; }
-internal bool setup_done { get => a002; set => a002 = value; }
-internal bool is_setup { get => a002; set => a002 = value; }
-internal bool is_set_up { get => a002; set => a002 = value; }
-internal bool hi_valid { get => a003; set => a003 = value; }
-internal bool di_setup { get => a004; set => a004 = value; }
-internal bool setup_valid { get => a005; set => a005 = value; }
-internal bool hmi_flag { get => a022c; set => a022c = value; }
-internal bool changed { get => a009; set => a009 = value; }
-internal bool obChanged { get => a009; set => a009 = value; }
-internal bool geom_changed { get => a009; set => a009 = value; }
-internal bool marked { get => a017; set => a017 = value; }
-internal byte obj_class { get => a025; set => a025 = value; }
-internal byte ob_class { get => a025; set => a025 = value; }
-internal byte ob_group { get => a025; set => a025 = value; }
-internal byte instance_type { get => a025; set => a025 = value; }
-internal byte obj_flags { get => a025; set => a025 = value; }
-internal bool is_visible { get => a021; set => a021 = value; }
-internal bool displayed { get => a021; set => a021 = value; }
-internal bool geom_change { get => a009; set => a009 = value; }
-internal int ref_count { get => a028; set => a028 = value; }
+internal bool obHasResources { get => has_resources; set => has_resources = value; }
+internal byte global_flag { get => dynamic_flag; set => dynamic_flag = value; }
+internal byte access_type { get => dynamic_flag; set => dynamic_flag = value; }
+internal byte draw_type { get => dynamic_flag; set => dynamic_flag = value; }
+internal bool hi_setup { get => is_setup; set => is_setup = value; }
+internal bool setup_done { get => is_setup; set => is_setup = value; }
+internal bool is_set_up { get => is_setup; set => is_setup = value; }
+internal bool di_setup { get => display_setup_done; set => display_setup_done = value; }
+internal bool changed { get => geom_changed; set => geom_changed = value; }
+internal bool obChanged { get => geom_changed; set => geom_changed = value; }
+internal byte obj_class { get => obj_flags; set => obj_flags = value; }
+internal byte ob_class { get => obj_flags; set => obj_flags = value; }
+internal byte ob_group { get => obj_flags; set => obj_flags = value; }
+internal byte instance_type { get => obj_flags; set => obj_flags = value; }
+internal bool displayed { get => is_visible; set => is_visible = value; }
+internal bool geom_change { get => geom_changed; set => geom_changed = value; }
 internal string StringValue { get => ((WelvirioSDataValue)this).value; set => ((WelvirioSDataValue)this).value = value; }
 // State the subclasses and helpers read by these names only; each is its own flag or value.
 internal bool di_created, bounds_change, needs_set, size_cached, xf_valid, setup_flag, reset_initialize, is_di_resource, change_notify;
@@ -64,14 +48,13 @@ internal bool up_to_date, is_3d, generated, is_valid, is_dynamic_load, is_constr
 internal bool obUpToDate, obChangedOutside, no_draw, inside_mult, force_full_setup, bounds_dirty;
 internal int rotatable, obj_attrs, obMaxLength, selector;
 // The object class (3 for drawables), as the polygon sets and reads it.
-internal int obSubType { get => a025; set => a025 = (byte)value; }
+internal int obSubType { get => obj_flags; set => obj_flags = (byte)value; }
 // The save numbering (obCreateObjectArray) keeps each object's index in a028.
-internal int save_index { get => a028; set => a028 = value; }
+internal int save_index { get => ref_count; set => ref_count = value; }
 internal byte ref_type, sort_type, smoothing;
 internal WelvirioObject partial_list;
-internal byte category { get => a025; set => a025 = value; }
-internal bool hsetup_done { get => a002; set => a002 = value; }
-internal bool display_setup_done { get => a004; set => a004 = value; }
+internal byte category { get => obj_flags; set => obj_flags = value; }
+internal bool hsetup_done { get => is_setup; set => is_setup = value; }
 internal bool reset_bounds, is_hi_resource, di_valid, new_data_point, needs_recreate, in_update, in_change, geometry_valid, force_change, extent_flag;
 internal WelvirioContainerType container_type { get { return (WelvirioContainerType)object_type; } }
 public const int MAJOR_VERSION = 3;
@@ -94,34 +77,34 @@ internal WelvirioObject a030b;
 internal WelvirioObject a027;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal int a028;
+internal int ref_count;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal WelvirioObject a029;
+internal WelvirioObject parent;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal WelvirioObject a030;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a000b;
+internal bool has_resources;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a001;
+internal bool not_resource;
  
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a002;
+internal bool is_setup;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a003;
+internal bool hi_valid;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a004;
+internal bool display_setup_done;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal bool a004a;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a005;
+internal bool setup_valid;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal bool a006;
@@ -142,7 +125,7 @@ internal bool a008b;
 internal bool a008c;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a009;
+internal bool geom_changed;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal bool a010;
@@ -160,7 +143,7 @@ internal bool a014;
 internal bool a015;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a017;
+internal bool marked;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal bool a018;
@@ -172,7 +155,7 @@ internal bool a019;
 internal bool a020;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a021;
+internal bool is_visible;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal bool a022;
@@ -184,25 +167,25 @@ internal bool a022a;
 internal bool a022b;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal bool a022c;
+internal bool hmi_flag;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal byte a016;
+internal byte move_mode;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal byte a023;
+internal byte dynamic_flag;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal byte a024;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal byte a025;
+internal byte obj_flags;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal byte a026;
+internal byte not_selectable;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-internal byte a026a;
+internal byte coord_flag;
 
 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 internal static WelvirioObject def_color = null;
@@ -260,7 +243,7 @@ internal void obCreate()
 {
     // Objects with a025 >= 3 are treated as WelvirioDrawable, and each gets its own a030c data point
     // starting at 1.0.
-    if( a025 >= 3 )
+    if( obj_flags >= 3 )
 	{
 		((WelvirioDrawable)this).visibility = new WelvirioDDataPoint( WelvirioRole.DDATA_XR, null );
 		((WelvirioDDataValue)((WelvirioDataPoint)((WelvirioDrawable)this).visibility).data_obj ).value = 1.0;	
@@ -270,7 +253,7 @@ internal void obCreate()
 [System.Diagnostics.DebuggerHidden]
 internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result of CloneCheck()
 {
-    switch ( a023 )
+    switch ( dynamic_flag )
 	{
 	// a023 == 4 marks a bound object. When rebinding, it is shared by name through the rebind
 	// array instead of being cloned.
@@ -305,9 +288,9 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 
 		switch ( ((WelvirioCloneMessage)msg).clone_type )
 		{
-			case 0 : if( a023 >= 2 ) keep_original = true;
+			case 0 : if( dynamic_flag >= 2 ) keep_original = true;
 				break;
-			case 1 : if( a023 >= 1 ) keep_original = true;
+			case 1 : if( dynamic_flag >= 1 ) keep_original = true;
 				break;
 			// For clone type 3, only objects with a000 == 2 are shared.
 			case 3 : if( object_type == 2 ) keep_original = true;
@@ -329,7 +312,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 	// a017/a027 form the per-pass "already cloned" mark. They let shared sub-objects be copied
 	// once and reused, so the copy keeps the same sharing as the original. obCloneFinish sets them
 	// and obClearFlag resets them.
-	if( a017 ) 
+	if( marked ) 
 		return a027;
 	else       
 		return null;
@@ -339,12 +322,12 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 internal void obCloneFinish( WelvirioMessage msg, WelvirioObject orig_obj )
 {
     name   = orig_obj.name;
-    a000b   = orig_obj.a000b;
-    a001    = orig_obj.a001;
+    has_resources   = orig_obj.has_resources;
+    not_resource    = orig_obj.not_resource;
 
-    a023    = orig_obj.a023;
-    a026a   = orig_obj.a026a;
-	a022c	= orig_obj.a022c;
+    dynamic_flag    = orig_obj.dynamic_flag;
+    coord_flag   = orig_obj.coord_flag;
+	hmi_flag	= orig_obj.hmi_flag;
 
     // Clone type 4 leaves the attached a030b out of the copy.
     if( ((WelvirioCloneMessage)msg).clone_type != 4 )
@@ -352,12 +335,12 @@ internal void obCloneFinish( WelvirioMessage msg, WelvirioObject orig_obj )
 
 	// Drawable-only state and sub-objects. Each reference goes through obClone so that shared
 	// parts stay shared in the copy.
-	if( a025 >= 3 )
+	if( obj_flags >= 3 )
 	{
 		a024  = orig_obj.a024;
-        a026  = orig_obj.a026;
+        not_selectable  = orig_obj.not_selectable;
 		a015  = orig_obj.a015;
-		a016  = orig_obj.a016;
+		move_mode  = orig_obj.move_mode;
 		a022  = orig_obj.a022;
 
 		((WelvirioDrawable)this).visibility 	   = ((WelvirioDrawable)orig_obj).visibility	   == null ? null : ((WelvirioDrawable)orig_obj).visibility.obClone( msg );
@@ -370,7 +353,7 @@ internal void obCloneFinish( WelvirioMessage msg, WelvirioObject orig_obj )
 
 	// This must come after the copy is built: obCloneCheck returns a027 for any later reference to
 	// the original while a017 is set.
-	orig_obj.a017                = true;
+	orig_obj.marked                = true;
 	orig_obj.a027           = this;
 }
  	
@@ -457,7 +440,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
         // The rebind array is created lazily on the first bound object and handed back through the
         // message, so the caller keeps it across clones and loads.
         rebind_array = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
-        rebind_array.a000b = true;
+        rebind_array.has_resources = true;
 
         ((WelvirioRebindMessage)msg).rebind_app = rebind_array;
         ptr2 = null;
@@ -483,17 +466,17 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
         ob_clone = this.obClone( cl_msg );
         ptr2 = WelvirioDataPoint.dpCreate( ((WelvirioDataValue)this).type, 0, ob_clone );
         ptr2.name = this.name;
-        ptr2.a000b = true;
+        ptr2.has_resources = true;
         // 5 marks the wrapper as not attached to any drawing. Only 5 or 6 are expected on later
         // lookups.
-        ptr2.a023 = 5; // not attached object
+        ptr2.dynamic_flag = 5; // not attached object
 
         ((WelvirioContainer)rebind_array).Add( ptr2, 0, 0, null, null );
 
         new_obj = ((WelvirioDataPoint)ptr2).data_obj;
         // The shared copy itself has a023 reset to 0, so cloning it later does not treat it as
         // bound again.
-        new_obj.a023 = 0;
+        new_obj.dynamic_flag = 0;
     }
     else if( ptr2.object_type != 3 )
     {
@@ -503,7 +486,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
     }
     else
     { //found: rebind or clone
-        switch ( ptr2.a023 )
+        switch ( ptr2.dynamic_flag )
         {
             case 5 : break;
             case 6 : break;
@@ -525,11 +508,11 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
     //rebind the attr_obj only
     if( found && ( this.a030b != null || ((WelvirioDataValue)this).alarm_obj != null ) )
     {
-        if( ptr2.a023 != 6 )
+        if( ptr2.dynamic_flag != 6 )
         {
             // An already set-up shared value is not changed here, because its hierarchy would then
             // be out of date.
-            if( new_obj.a002 )
+            if( new_obj.is_setup )
             {
                 WelvirioGlobal.ErrorHandler( "Unxepected rebind_dv state!", 0, null );
             }
@@ -539,12 +522,12 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
                 // message (a032 == 2).
                 if( msg.type == 2 ) ((WelvirioCloneMessage)cl_msg).clone_type = ((WelvirioCloneMessage)msg).clone_type;
 
-                if( this.a030b != null && !this.a030b.a017 )
+                if( this.a030b != null && !this.a030b.marked )
                     new_obj.a030b = this.a030b.obClone( cl_msg );
 
                 // new alarm_obj
                 WelvirioObject alarm_obj = ((WelvirioDataValue)this).alarm_obj;
-                if( alarm_obj != null && !alarm_obj.a017 )
+                if( alarm_obj != null && !alarm_obj.marked )
                     ((WelvirioDataValue)new_obj).alarm_obj = alarm_obj.obClone( cl_msg );
             }
         }
@@ -761,7 +744,7 @@ internal static WelvirioObject obLoad( WelvirioMessage msg )
 
 	// A bound object being loaded with rebinding is replaced by the shared object of the same
 	// name, as in cloning.
-	if( new_obj.a023 == 4 && ((WelvirioRebindMessage)msg).rebind_new_state ) 
+	if( new_obj.dynamic_flag == 4 && ((WelvirioRebindMessage)msg).rebind_new_state ) 
 	{
 	    if( new_obj.name == null )
 	    	WelvirioGlobal.ErrorHandler( "Unnamed bound object!", 2, null );
@@ -790,8 +773,8 @@ private int obHISetup( WelvirioMessage msg )
 
 	// With one parent, a029 holds that parent. With a second parent it becomes a list of parents,
 	// and a018 records that a029 is now a list.
-	if( a029 == null )
-		a029 = parent;
+	if( this.parent == null )
+		this.parent = parent;
 	else
 	{
 	    // First time a second parent arrives: move the single parent into a new array.
@@ -799,18 +782,18 @@ private int obHISetup( WelvirioMessage msg )
 	    {
 		a018 = true;
 
-		ptr2 = a029; // ptr2 = old list
+		ptr2 = this.parent; // ptr2 = old list
 
-		a029 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
-		((WelvirioContainer)a029).Add( ptr2, 0, 0, null, null );
+		this.parent = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 0, 0 );
+		((WelvirioContainer)this.parent).Add( ptr2, 0, 0, null, null );
 	    }
 
-	    ((WelvirioContainer)a029).Add( parent, 0, 0, null, null );
+	    ((WelvirioContainer)this.parent).Add( parent, 0, 0, null, null );
 	}
 
 	// An object shared by several parents is initialised only once; later parents are only
 	// recorded above.
-	if( a002 )  //Already been initialized
+	if( is_setup )  //Already been initialized
 	{
 		return 0;
 	}
@@ -819,20 +802,20 @@ private int obHISetup( WelvirioMessage msg )
 
 	// Marks the object as set up and clears the drawing-setup flags, so the next drawing setup
 	// computes everything fresh.
-	a002   = true;
-	a003   = true;
-	a004   = false;
+	is_setup   = true;
+	hi_valid   = true;
+	display_setup_done   = false;
 	a004a  = false;
-	a005   = false;
+	setup_valid   = false;
 	a007   = false;
 	a006   = false;
 
 	((WelvirioSetupMessage)msg).parent = this;
 
 	// Objects with a025 >= 2 take the current viewport from the message.
-	if( a025 >= 2 ) ((WelvirioViewported)this).viewport = ((WelvirioHISetupMessage)msg).pi_visual;
+	if( obj_flags >= 2 ) ((WelvirioViewported)this).viewport = ((WelvirioHISetupMessage)msg).pi_visual;
 
-	if( a025 >= 3 )
+	if( obj_flags >= 3 )
 	{
 		((WelvirioDrawable)this).display_list = null;
 
@@ -840,9 +823,9 @@ private int obHISetup( WelvirioMessage msg )
 
 		// a026a is a coordinate flag. A nonzero value starts or stops grouping: 7, or inherit
 		// while already grouped, keeps it on, and other values turn it off below this object.
-		if( a026a != 0 )
+		if( coord_flag != 0 )
 		{
-			if( a026a == 7 || ( ((WelvirioHISetupMessage)msg).force_setup && a026a == 0 )  )
+			if( coord_flag == 7 || ( ((WelvirioHISetupMessage)msg).force_setup && coord_flag == 0 )  )
 				((WelvirioHISetupMessage)msg).force_setup = true;
 			else
 				((WelvirioHISetupMessage)msg).force_setup = false; // own attribute
@@ -863,15 +846,15 @@ private int obHISetup( WelvirioMessage msg )
 	// above and hands the result down as the next one.
 	if( xform != null )
 	{
-		if( a025 > 0 )
+		if( obj_flags > 0 )
 		{
 		    // The second test adds nothing, since a025 >= 3 implies a025 >= 2.
-		    if( a025 >= 2 || a025 >= 3 )
+		    if( obj_flags >= 2 || obj_flags >= 3 )
 		    {
 			switch ( xform.object_type )
 			{
 			// A vector transformation (type 7) is combined per role into a concatenated vector.
-			case 7 :  ((WelvirioXformed)this).xform = WelvirioVector.vcCreateConcat( xform, concat, a026a, parent ); break;
+			case 7 :  ((WelvirioXformed)this).xform = WelvirioVector.vcCreateConcat( xform, concat, coord_flag, parent ); break;
 
 			// A single transformation (type 6) replaces only the entry for its own role in a copy
 			// of the inherited vector.
@@ -882,7 +865,7 @@ private int obHISetup( WelvirioMessage msg )
 
                                                         ((WelvirioXformed)this).xform = WelvirioVector.vcCreateConcat( null, concat, 0, null );
 
-                                                        ptr6 = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, a026a, parent );
+                                                        ptr6 = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, coord_flag, parent );
 
                                                         val_ob = WelvirioUtil.NewIntegerValue( (int)((WelvirioXform)xform).role );
                                                         ((WelvirioContainer)((WelvirioXformed)this).xform).Delete( 4, 0, val_ob, true, ptr6, null );
@@ -899,7 +882,7 @@ private int obHISetup( WelvirioMessage msg )
 			}
 		    }
 		    else 
-		    	((WelvirioXformed)this).xform = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, a026a, parent );
+		    	((WelvirioXformed)this).xform = CreateScreenConcat( xform, concat, ((WelvirioXform)xform).role, coord_flag, parent );
 
 		    ((WelvirioHISetupMessage)msg).hi_visual = null;
 
@@ -922,19 +905,19 @@ private int obHISetup( WelvirioMessage msg )
 	{
 		// Without its own transformation, the object reuses the inherited concatenation. It builds
 		// a new one only when a026a asks for a different coordinate system.
-		if( a025 > 0 )
+		if( obj_flags > 0 )
 		{
 		    bool  need_concat = false;
 
-		    if( a025 >= 2 )
+		    if( obj_flags >= 2 )
 		    {
 
 				// a026a == 0 shares the parent's concatenation object instead of copying it.
-				if( a026a == 0 )
+				if( coord_flag == 0 )
 					((WelvirioXformed)this).xform = concat;
 				else
 				{
-					((WelvirioXformed)this).xform = WelvirioVector.vcCreateConcat( null, concat, a026a, parent );
+					((WelvirioXformed)this).xform = WelvirioVector.vcCreateConcat( null, concat, coord_flag, parent );
 					need_concat = true;
 				}
 		    }
@@ -945,15 +928,15 @@ private int obHISetup( WelvirioMessage msg )
 				switch ( object_type )
 			        {
 					case 3 :
-						if( a026a == 0 )
+						if( coord_flag == 0 )
 							((WelvirioXformed)this).xform = (WelvirioObject)((WelvirioVector)concat).array[(int)((WelvirioDataPoint)this).role];
-						else        { ((WelvirioXformed)this).xform = CreateScreenConcat( null, concat, ((WelvirioDataPoint)this).role, a026a, parent ); need_concat = true; }
+						else        { ((WelvirioXformed)this).xform = CreateScreenConcat( null, concat, ((WelvirioDataPoint)this).role, coord_flag, parent ); need_concat = true; }
 						break;
 
 					case 6 :
-						if( a026a == 0 )
+						if( coord_flag == 0 )
 							((WelvirioXformed)this).xform = concat;
-						else        { ((WelvirioXformed)this).xform = CreateScreenConcat( null, concat, ((WelvirioXform)concat).role, a026a, parent ); need_concat = true; }
+						else        { ((WelvirioXformed)this).xform = CreateScreenConcat( null, concat, ((WelvirioXform)concat).role, coord_flag, parent ); need_concat = true; }
 						break;
 
 					default :
@@ -978,7 +961,7 @@ private int obHISetup( WelvirioMessage msg )
 		}
 	}
 //-------------------------End of Xform Propagation--------------------------
-	if( a025 >= 3 )
+	if( obj_flags >= 3 )
 	{
 		((WelvirioDrawable)this).visibility.obSendMessage( msg );
 		// The bounding box is allocated once and kept across resets. Its contents are filled
@@ -989,7 +972,7 @@ private int obHISetup( WelvirioMessage msg )
 	((WelvirioInterface)this).SendMessage(msg);
 
 	// Sub-objects are set up after the object's own transformation so that they inherit it.
-	if( a025 >= 3 )
+	if( obj_flags >= 3 )
 	{
 		if( ((WelvirioDrawable)this).rendering_attr != null )
 			obTraverseArray( msg, ((WelvirioDrawable)this).rendering_attr );
@@ -1100,7 +1083,7 @@ private int obDISetup( WelvirioMessage msg )
     WelvirioObject parent = ((WelvirioSetupMessage)msg).parent;
 
     // A missing hierarchy setup is done here first, so drawing setup can assume a002 is set.
-    if( !a003 )
+    if( !hi_valid )
         WelvirioHUtil.obReSetup( this, parent, true );
 
     int type = object_type;
@@ -1130,49 +1113,49 @@ private int obDISetup( WelvirioMessage msg )
                     size_dv.a008 = true;
                 }
             }
-            a004 = false;
-            a005 = false;
+            display_setup_done = false;
+            setup_valid = false;
             break;
 
         // Only embedded viewports are fully reset. A top-level viewport keeps its state.
         case 13:
             if( ((WelvirioViewport)this).is_embedded )
             {
-                a004 = false;
-                a005 = false;
+                display_setup_done = false;
+                setup_valid = false;
                 a006 = false;
             }
             break;
 
         default:
-            a004 = false;
-            a005 = false;
+            display_setup_done = false;
+            setup_valid = false;
             a006 = false;
             break;
         }
     }
 
-    if( !a005 || !a004 )
+    if( !setup_valid || !display_setup_done )
     {
         ((WelvirioSetupMessage)msg).parent = this;
 
         // a004 false means this is the first drawing setup since hierarchy setup or reset.
-        if( !a004 )
+        if( !display_setup_done )
         {
-            a004 = true;
-            a005 = false;
+            display_setup_done = true;
+            setup_valid = false;
             a008c = false;
             a004a = true;
             first_setup = true;
             a010 = true;
             a013 = false;
 
-            if( a025 >= 3 )
+            if( obj_flags >= 3 )
             {
                 // Each first setup marks the box for a rebuild (a009) and a full redraw (a014). A
                 // screen (type 11) does not rebuild its box.
                 if( type != 11 )
-                    a009 = true;
+                    geom_changed = true;
                 a014 = true;
 
                 if( type == 13 )
@@ -1198,31 +1181,31 @@ private int obDISetup( WelvirioMessage msg )
         }
 
         WelvirioObject xform = a030b;
-        if( a025 > 0 )
+        if( obj_flags > 0 )
         {
             // The concatenation is set up before the object because the object's geometry is
             // computed through it.
-            if( ( xform != null || a026a != 0 ) && !((WelvirioXformed)this).xform.a005 )
+            if( ( xform != null || coord_flag != 0 ) && !((WelvirioXformed)this).xform.setup_valid )
                 WelvirioMessage.msDISetup( ((WelvirioXformed)this).xform );
         }
-        else if( xform != null && !xform.a005 )
+        else if( xform != null && !xform.setup_valid )
             WelvirioMessage.msDISetup( xform );
 
-        bool first_draw = !a005;
-        a005 = true;
+        bool first_draw = !setup_valid;
+        setup_valid = true;
 
-        if( a025 >= 3 )
+        if( obj_flags >= 3 )
         {
             double old_factor;
 
             // a012 tells the first child to copy its box into this box instead of merging, which
             // resets the box before it is rebuilt.
-            if( a009 )
+            if( geom_changed )
                 a012 = true;
 
             if( !first_setup )
             {
-                was_visible = a021;
+                was_visible = is_visible;
                 old_factor = ((WelvirioDrawable)this).visibility_factor;
             }
             else
@@ -1234,7 +1217,7 @@ private int obDISetup( WelvirioMessage msg )
             // example, -0.5 under a parent factor of 2 gives a030k = 1.0.
             double visibility = ((WelvirioDDataPoint)((WelvirioDrawable)this).visibility).xf_value;
             bool visible = visibility != 0d;
-            a021 = visible;
+            is_visible = visible;
 
             if( visibility < 0d )
             {
@@ -1276,7 +1259,7 @@ private int obDISetup( WelvirioMessage msg )
 
         ((WelvirioInterface)this).SendMessage( msg );
 
-        if( a025 >= 3 )
+        if( obj_flags >= 3 )
         {
             WelvirioDrawable drawable = (WelvirioDrawable)this;
 
@@ -1294,7 +1277,7 @@ private int obDISetup( WelvirioMessage msg )
             // Shadows and arrowheads extend past the geometry, so after the children are merged
             // the box is grown by their extent. For example, a shadow offset of (3, -5) grows it
             // by 5 on each side.
-            if( a009 && first_draw )
+            if( geom_changed && first_draw )
             {
                 if( drawable.rendering_attr != null )
                 {
@@ -1352,9 +1335,9 @@ private int obDISetup( WelvirioMessage msg )
     }
 
     // Add the bounding box to the parent's box
-    if( parent != null && parent.a025 >= 3 && parent.a009 )
+    if( parent != null && parent.obj_flags >= 3 && parent.geom_changed )
     {
-        if( a025 >= 3 && ( type != 13 || !((WelvirioScreen)((WelvirioViewport)this).screen).no_geometry_hint ) )
+        if( obj_flags >= 3 && ( type != 13 || !((WelvirioScreen)((WelvirioViewport)this).screen).no_geometry_hint ) )
         {
             // When the message sets a132, the box is not merged and any pending redraw is dropped.
             if( !((WelvirioDISetupMessage)msg).tree_stale )
@@ -1444,9 +1427,9 @@ private int obDISetup( WelvirioMessage msg )
     // and its box is final.
     if( a013 )
     {
-        if( a025 >= 3 )
+        if( obj_flags >= 3 )
         {
-            if( a021 )
+            if( is_visible )
                 WelvirioXDraw.vpAddBoxToRegion( ((WelvirioViewported)this).viewport, ((WelvirioDrawable)this).bounds );
             else
                 a013 = false;
@@ -1463,12 +1446,12 @@ private int obDISetup( WelvirioMessage msg )
 
     // When a024 == 3, a013, a014 and a009 are all cleared after the redraw region is handled. A
     // screen keeps a009.
-    if( a025 >= 3 && a024 == 3 )
+    if( obj_flags >= 3 && a024 == 3 )
     {
         a013 = false;
         a014 = false;
         if( type != 13 )
-            a009 = false;
+            geom_changed = false;
     }
     return 0;
 }
@@ -1530,7 +1513,7 @@ private int obFindResource( WelvirioMessage msg )
     // returns 0 at once.
     if( find_msg.selected_obj == null )
     {
-        if( !a000b )
+        if( !has_resources )
             return 0;
         find_msg.selected_obj = this;
     }
@@ -1540,7 +1523,7 @@ private int obFindResource( WelvirioMessage msg )
         {
             // Names are compared ordinally (case-sensitive). Objects with a001 set are never
             // matched or listed.
-            if( name != null && !a001 && string.Equals( name, find_msg.name, StringComparison.Ordinal ) )
+            if( name != null && !not_resource && string.Equals( name, find_msg.name, StringComparison.Ordinal ) )
             {
                 // A found resource is cached on its holder so that later searches find it without
                 // walking the tree.
@@ -1550,7 +1533,7 @@ private int obFindResource( WelvirioMessage msg )
                 done = true;
             }
         }
-        else if( find_msg.update && name != null && !a001 )
+        else if( find_msg.update && name != null && !not_resource )
         {
             if( find_msg.selected && find_msg.selected_obj != null )
             {
@@ -1566,7 +1549,7 @@ private int obFindResource( WelvirioMessage msg )
 
         // Another named holder ends the search: its resources are reached only through its own
         // name.
-        if( !done && a000b )
+        if( !done && has_resources )
             done = true;
     }
 
@@ -1584,7 +1567,7 @@ private int obFindResource( WelvirioMessage msg )
 
     if( !done )
     {
-        if( a025 >= 3 )
+        if( obj_flags >= 3 )
         {
             WelvirioDrawable drawable = (WelvirioDrawable)this;
 
@@ -1623,7 +1606,7 @@ private int obFindResource( WelvirioMessage msg )
 [System.Diagnostics.DebuggerHidden]
 internal WelvirioObject obGetTagArray()
 {
-    if( a025 < 3 || !a002 )
+    if( obj_flags < 3 || !is_setup )
         return null;
 
     if( ((WelvirioDrawable)this).tag_array == null )
@@ -1738,7 +1721,7 @@ private int obFindTag( WelvirioMessage msg )
         }
     }
 
-    if( a025 >= 3 )
+    if( obj_flags >= 3 )
     {
         WelvirioDrawable drawable = (WelvirioDrawable)this;
         if( drawable.custom_data != null )
@@ -1759,7 +1742,7 @@ private int obFindTag( WelvirioMessage msg )
         {
             // Only set-up objects keep the a022b "has tags below" mark.
             has_tags = true;
-            if( a002 )
+            if( is_setup )
                 a022b = true;
         }
         tags_msg.done = has_tags;
@@ -1772,7 +1755,7 @@ private int obFindAlarm( WelvirioMessage msg )
     if( ((WelvirioFindTagsMessage)msg).first_only && ((WelvirioFindResMessage)msg).unselectable_cp != null )
         return 1;
 
-    if( a025 >= 3 )
+    if( obj_flags >= 3 )
     {
         WelvirioDrawable drawable = (WelvirioDrawable)this;
         if( drawable.custom_data != null )
@@ -1827,7 +1810,7 @@ private int obReset( WelvirioMessage msg )
         {
             if( a018 )
             {
-                WelvirioObject parent_list = a029;
+                WelvirioObject parent_list = this.parent;
                 // This parent is removed from the list of parents.
                 if( ((WelvirioContainer)parent_list).Find( parent, 0, 0, null, 0, 0 ) != null )
                     ((WelvirioContainer)parent_list).Delete( 3, 0, null, false, null, parent_list );
@@ -1842,7 +1825,7 @@ private int obReset( WelvirioMessage msg )
             }
         }
         else if( !a018 )
-            ((WelvirioSetupMessage)msg).parent = a029;
+            ((WelvirioSetupMessage)msg).parent = this.parent;
     }
 
     if( do_reset )
@@ -1850,22 +1833,22 @@ private int obReset( WelvirioMessage msg )
         ((WelvirioSetupMessage)msg).parent = this;
 
         WelvirioObject xform = a030b;
-        if( a025 > 0 )
+        if( obj_flags > 0 )
         {
-            if( xform != null || a026a != 0 )
+            if( xform != null || coord_flag != 0 )
                 ((WelvirioXformed)this).xform.obSendMessage( msg );
         }
         else if( xform != null )
             xform.obSendMessage( msg );
 
-        if( a025 > 0 )
+        if( obj_flags > 0 )
         {
             // A marker with abs_xform keeps its a040, since that concatenation was not built by
             // hierarchy setup.
             if( object_type != 14 || ((WelvirioMarker)this).abs_xform == null )
                 ((WelvirioXformed)this).xform = null;
 
-            if( a025 >= 3 && ((WelvirioDrawable)this).display_list != null )
+            if( obj_flags >= 3 && ((WelvirioDrawable)this).display_list != null )
             {
                 // Removes the object from the draw list it was added to.
                 WelvirioMessage draw_list_msg = WelvirioUtil.NewMessage( 17 );
@@ -1875,7 +1858,7 @@ private int obReset( WelvirioMessage msg )
             }
         }
 
-        if( a025 >= 3 )
+        if( obj_flags >= 3 )
         {
             WelvirioDrawable drawable = (WelvirioDrawable)this;
             drawable.visibility.obSendMessage( msg );
@@ -1897,15 +1880,15 @@ private int obReset( WelvirioMessage msg )
 
         // All setup flags and parent links are cleared, so a later SetupHierarchy starts from
         // scratch.
-        a002 = false;
-        a003 = false;
-        a004 = false;
-        a005 = false;
+        is_setup = false;
+        hi_valid = false;
+        display_setup_done = false;
+        setup_valid = false;
         a006 = false;
         a007 = false;
         a022a = false;
         a022b = false;
-        a029 = null;
+        this.parent = null;
         a018 = false;
     }
     return 0;
@@ -1914,7 +1897,7 @@ private int obReset( WelvirioMessage msg )
 [System.Diagnostics.DebuggerHidden]
 internal static void GOobAddResource( WelvirioObject res_array_object, WelvirioObject object_cs )
 {
-    if( !res_array_object.a002 || !object_cs.a002 )
+    if( !res_array_object.is_setup || !object_cs.is_setup )
         return;
 
     if( res_array_object.a030 == null )
@@ -2024,13 +2007,13 @@ internal void obDeleteTags()
 [System.Diagnostics.DebuggerHidden]
 internal void obFlushParentResources()
 {
-    WelvirioObject parent_list = a029;
+    WelvirioObject parent_list = parent;
     if( parent_list == null )
         return;
 
     if( !a018 )
     {
-        if( parent_list.a000b )
+        if( parent_list.has_resources )
         {
             if( parent_list.a030 != null )
             {
@@ -2051,7 +2034,7 @@ internal void obFlushParentResources()
             if( parent == null )
                 continue;
 
-            if( parent.a000b )
+            if( parent.has_resources )
             {
                 if( parent.a030 != null )
                 {
@@ -2077,7 +2060,7 @@ internal void obFlushParentTags( bool dv_mode )
 
     if( a022a )
     {
-        if( a025 >= 3 )
+        if( obj_flags >= 3 )
             ((WelvirioDrawable)this).tag_array = null;
         a022a = false;
     }
@@ -2086,7 +2069,7 @@ internal void obFlushParentTags( bool dv_mode )
     if( !has_tags )
         return;
 
-    WelvirioObject parent_list = a029;
+    WelvirioObject parent_list = parent;
     if( parent_list == null )
         return;
 
@@ -2143,7 +2126,7 @@ private int obDraw( WelvirioMessage msg )
 
         // A hidden object draws nothing. If a030c changed (a008c), it still tells the viewports
         // below it to update once.
-        if( !a021 )
+        if( !is_visible )
         {
             if( a008c )
             {
@@ -2217,7 +2200,7 @@ private int obDraw( WelvirioMessage msg )
     a014 = false;
     a013 = false;
     if( object_type != 13 )
-        a009 = false;
+        geom_changed = false;
     return 0;
 }
 
@@ -2338,7 +2321,7 @@ private int obStaticDraw( WelvirioMessage msg )
     WelvirioBaseDrawMessage draw_msg = (WelvirioBaseDrawMessage)msg;
     WelvirioStaticDrawMessage static_msg = (WelvirioStaticDrawMessage)msg;
 
-    if( !a021 )
+    if( !is_visible )
         return 0;
 
     if( !static_msg.use_device_handle )
@@ -2433,10 +2416,10 @@ internal void obChangeUntilGen( WelvirioObject stop_path_obj, WelvirioObject sto
 [System.Diagnostics.DebuggerHidden]
 internal void obChangeLocalVP( WelvirioObject parent )
 {
-    if( !a002 )
+    if( !is_setup )
         return;
 
-    if( parent == null || !parent.a002 )
+    if( parent == null || !parent.is_setup )
     {
         WelvirioMessage.msChange( this );
         return;
@@ -2466,12 +2449,12 @@ private int obChange( WelvirioMessage msg )
         return 0;
     }
 
-    if( !a002 )
+    if( !is_setup )
         return 0;
 
     int type = object_type;
 
-    if( a025 >= 3 )
+    if( obj_flags >= 3 )
     {
         viewport = object_type == 13 ? this : ((WelvirioViewported)this).viewport;
         // Changes during a viewport reset are dropped, because the reset rebuilds everything
@@ -2484,7 +2467,7 @@ private int obChange( WelvirioMessage msg )
     WelvirioObject changed = base_msg.selected_object;
     int changed_type = changed != null ? changed.object_type : 0;
 
-    if( a025 > 0 )
+    if( obj_flags > 0 )
     {
         // A change in this object's own concatenation marks its transformation as changed.
         if( !a010 )
@@ -2495,7 +2478,7 @@ private int obChange( WelvirioMessage msg )
         // handled here and not passed to the type-specific handler.
         if( changed == null || changed == a030b )
             pass_to_object = false;
-        else if( a025 >= 3 )
+        else if( obj_flags >= 3 )
         {
             if( changed == ((WelvirioDrawable)this).visibility )
             {
@@ -2530,29 +2513,29 @@ private int obChange( WelvirioMessage msg )
             return 0;
 
         // Drawables that were never drawn have no area to invalidate.
-        if( !a004 && a025 >= 3 )
+        if( !display_setup_done && obj_flags >= 3 )
             return 0;
 
-        if( a025 < 3 )
+        if( obj_flags < 3 )
             change_msg.full_redraw = false;
         else
         {
             // a009 (rebuild the box) passes down through the message to everything above the
             // change, and is restored on exit.
-            if( !change_msg.full_redraw && ( a009 || a010 ) )
+            if( !change_msg.full_redraw && ( geom_changed || a010 ) )
                 change_msg.full_redraw = true;
-            a009 = change_msg.full_redraw;
+            geom_changed = change_msg.full_redraw;
         }
 
         // For a chart area (type 44), a change from a child only leads to a redraw when
         // drawing_change is set.
-        if( a025 >= 3 && ( type != 44 || changed == null || ((WelvirioChartArea)this).drawing_change ) )
+        if( obj_flags >= 3 && ( type != 44 || changed == null || ((WelvirioChartArea)this).drawing_change ) )
         {
             // a014 already queues a full redraw on the next draw, so the box is not added to the
             // region here. Only a013 is updated.
             if( a014 )
-                a013 = a009 && type != 13;
-            else if( a021 )
+                a013 = geom_changed && type != 13;
+            else if( is_visible )
             {
                 bool redraw;
 
@@ -2612,7 +2595,7 @@ private int obChange( WelvirioMessage msg )
                         // Moving a single point of a polygon with 5 or more points, and no
                         // lighting, queues only the area around that point instead of the whole
                         // box. The polygon must not be selected or already queued.
-                        if( a005 && ((WelvirioDynArray)((WelvirioPolygon)this).pt_array).size >= 5 &&
+                        if( setup_valid && ((WelvirioDynArray)((WelvirioPolygon)this).pt_array).size >= 5 &&
                             changed_type == 3 && ((WelvirioDataPoint)changed).role == 1 && !a013 && !a010 &&
                             ( ((WelvirioViewport)viewport).light_obj == null ? 0 : ((WelvirioLight)((WelvirioViewport)viewport).light_obj).light_type ) == 0 &&
                             this != WelvirioGlobal.selected_object )
@@ -2628,14 +2611,14 @@ private int obChange( WelvirioMessage msg )
                         // The old box is queued now; the new box is queued by drawing setup when
                         // a013 is set.
                         WelvirioXDraw.vpAddBoxToRegion( viewport, ((WelvirioDrawable)this).bounds );
-                        a013 = a009;
+                        a013 = geom_changed;
                         a014 = true;
                     }
                 }
             }
         }
         // Cleared so that the next drawing setup recomputes this object.
-        a005 = false;
+        setup_valid = false;
     }
     else
     {
@@ -2644,11 +2627,11 @@ private int obChange( WelvirioMessage msg )
 
         if( type == 2 )
         {
-            a005 = false;
+            setup_valid = false;
             a010 = changed != null && changed == a030b;
         }
         else
-            a005 = false;
+            setup_valid = false;
     }
 
     // A changed viewport's input callback viewport is collected once, so that its callbacks can
@@ -2662,7 +2645,7 @@ private int obChange( WelvirioMessage msg )
 
     // The change goes on to every parent with this object as the changed one. The origin is set
     // only at the first level and is restored for siblings.
-    if( a029 != null )
+    if( parent != null )
     {
         base_msg.selected_object = this;
         WelvirioObject saved_origin = base_msg.origin;
@@ -2670,22 +2653,22 @@ private int obChange( WelvirioMessage msg )
             base_msg.origin = this;
 
         if( a018 )
-            WelvirioMessage.Traverse( a029, msg );
+            WelvirioMessage.Traverse( parent, msg );
         else if( type != 13 )
-            a029.obSendMessage( msg );
+            parent.obSendMessage( msg );
         else
         {
             // For a viewport, the plain change goes to its parent only when the box must be
             // rebuilt. A child-change message is always sent, so parent viewports know to update
             // this one.
-            if( a009 )
-                a029.obSendMessage( msg );
+            if( geom_changed )
+                parent.obSendMessage( msg );
 
             WelvirioMessage child_msg = WelvirioUtil.NewMessage( 20 );
             ((WelvirioBaseChangeMessage)child_msg).selected_object = this;
             ((WelvirioChildChangeMessage)child_msg).child = this;
             ((WelvirioBaseChangeMessage)child_msg).origin = base_msg.origin;
-            a029.obSendMessage( child_msg );
+            parent.obSendMessage( child_msg );
             WelvirioUtil.FreeCacheObject( child_msg, 14 );
         }
 
@@ -2699,7 +2682,7 @@ private int obChange( WelvirioMessage msg )
 
 private int obChildChange( WelvirioMessage msg )
 {
-    if( !a002 || !a004 )
+    if( !is_setup || !display_setup_done )
         return 0;
 
     WelvirioObject child_vp = ((WelvirioChildChangeMessage)msg).child;
@@ -2722,14 +2705,14 @@ private int obChildChange( WelvirioMessage msg )
         ((WelvirioChildChangeMessage)msg).child = this;
     }
 
-    if( a029 != null )
+    if( parent != null )
     {
         WelvirioObject saved_changed = ((WelvirioBaseChangeMessage)msg).selected_object;
         ((WelvirioBaseChangeMessage)msg).selected_object = this;
         if( a018 )
-            WelvirioMessage.Traverse( a029, msg );
+            WelvirioMessage.Traverse( parent, msg );
         else
-            a029.obSendMessage( msg );
+            parent.obSendMessage( msg );
         ((WelvirioBaseChangeMessage)msg).selected_object = saved_changed;
     }
 
@@ -2761,9 +2744,9 @@ private int obCreateCPSelection( WelvirioMessage msg )
     int saved_mode;
     int draw_type = 0;
 
-    if( a026 != 0 )
+    if( not_selectable != 0 )
     {
-        if( WelvirioGlobal.run_mode == 0 || a026 == 2 )
+        if( WelvirioGlobal.run_mode == 0 || not_selectable == 2 )
             return 0;
     }
 
@@ -2808,7 +2791,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
 
                     // A set-up point gets a marker that follows it through its parent
                     // concatenation. A point that is not set up shares its transformation instead.
-                    if( a002 )
+                    if( is_setup )
                     {
                         if( ((WelvirioXformed)this).xform == null )
                         {
@@ -2872,7 +2855,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
     case 10:
         // Inside drawable containers, points are always collected in mode 1 and the mode is
         // restored afterwards.
-        if( a025 >= 3 )
+        if( obj_flags >= 3 )
         {
             saved_mode = cp_msg.mode;
             cp_msg.mode = 1;
@@ -2927,7 +2910,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
 private WelvirioObject obGetConcatXfParent()
 {
     WelvirioObject obj = this;
-    while( obj != null && ( obj.a025 <= 0 || ((WelvirioXformed)obj).xform == null ) )
+    while( obj != null && ( obj.obj_flags <= 0 || ((WelvirioXformed)obj).xform == null ) )
         obj = WelvirioHUtil.obGetParent( obj );
 
     if( obj != null )
@@ -2937,7 +2920,7 @@ private WelvirioObject obGetConcatXfParent()
 
 private int obIsSelected( WelvirioMessage msg )
 {
-    if( a025 < 3 || a026 != 0 )
+    if( obj_flags < 3 || not_selectable != 0 )
         return 0;
 
     WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).selection_rect;
@@ -2952,7 +2935,7 @@ private int obIsSelected( WelvirioMessage msg )
 
 private int obCreateAllSelection( WelvirioMessage msg )
 {
-    if( a025 < 3 || a026 != 0 )
+    if( obj_flags < 3 || not_selectable != 0 )
         return 0;
 
     WelvirioCube rect = ((WelvirioBaseSelectionMessage)msg).selection_rect;
@@ -3019,7 +3002,7 @@ private int obCreateAllSelection( WelvirioMessage msg )
 [System.Diagnostics.DebuggerHidden]
 internal WelvirioObject obCreateParentSelection( WelvirioObject top_parent )
 {
-    if( !a002 || ( top_parent != null && !top_parent.a002 ) || a026 != 0 )
+    if( !is_setup || ( top_parent != null && !top_parent.is_setup ) || not_selectable != 0 )
         return null;
 
     WelvirioMessage parent_msg = WelvirioUtil.NewMessage( 27 );
@@ -3053,7 +3036,7 @@ internal int obCreateParentHI( WelvirioMessage msg )
     }
 
     WelvirioCreateParentHIMessage parent_msg = (WelvirioCreateParentHIMessage)msg;
-    WelvirioObject parent = a029;
+    WelvirioObject parent = this.parent;
 
     if( parent == null )
         return parent_msg.local_stack == null ? 0 : 1;
@@ -3363,7 +3346,7 @@ private void SendToChildren( WelvirioMessage msg )
     if( a030b != null )
         a030b.obSendMessage( msg );
 
-    if( a025 >= 3 )
+    if( obj_flags >= 3 )
     {
         WelvirioDrawable drawable = (WelvirioDrawable)this;
         drawable.visibility.obSendMessage( msg );
@@ -3384,9 +3367,9 @@ private int obTraverseObject( WelvirioMessage msg )
 
     if( !traverse_msg.all_contained_objects )
     {
-        if( a017 )
+        if( marked )
             return 0;
-        a017 = true;
+        marked = true;
     }
 
     if( traverse_msg.top_viewport != null )
@@ -3407,23 +3390,23 @@ private int obTraverseObject( WelvirioMessage msg )
 
 private int obCreateCount( WelvirioMessage msg )
 {
-    if( !a017 )
+    if( !marked )
     {
-        a017 = true;
-        a028 = 0;
+        marked = true;
+        ref_count = 0;
         ((WelvirioCreateObjectArrayMessage)msg).a082++;
 
         SendToChildren( msg );
         ((WelvirioInterface)this).SendMessage( msg );
     }
     else
-        a028++;
+        ref_count++;
     return 0;
 }
 
 private int obClearFlag( WelvirioMessage msg )
 {
-    a017 = false;
+    marked = false;
 
     SendToChildren( msg );
 
@@ -3433,9 +3416,9 @@ private int obClearFlag( WelvirioMessage msg )
 
 private int obCreateObjectArray( WelvirioMessage msg )
 {
-    if( a028 == 0 )
+    if( ref_count == 0 )
     {
-        a028 = ((WelvirioCreateObjectArrayMessage)msg).a082;
+        ref_count = ((WelvirioCreateObjectArrayMessage)msg).a082;
         ((WelvirioCreateObjectArrayMessage)msg).a082++;
         ((WelvirioContainer)((WelvirioCreateObjectArrayMessage)msg).a083).Add( this, 0, 0, null, null );
 
@@ -3443,7 +3426,7 @@ private int obCreateObjectArray( WelvirioMessage msg )
         ((WelvirioInterface)this).SendMessage( msg );
     }
     else
-        a028--;
+        ref_count--;
     return 0;
 }
 
@@ -3451,7 +3434,7 @@ private int obSave( WelvirioMessage msg )
 {
     WelvirioStream stream = ((WelvirioSLMessage)msg).stream;
 
-    a017 = false;
+    marked = false;
 
     if( stream.open_mode == 36 ) stream.WriteByte( object_type ); else object_type = stream.ReadByte();
 
@@ -3470,7 +3453,7 @@ private int obReadWrite( WelvirioMessage msg )
     int flags = 0;
 
     // With load_colors, every saved drawable gets a022.
-    if( WelvirioGlobal.load_colors && msg.type == 36 && a025 >= 3 )
+    if( WelvirioGlobal.load_colors && msg.type == 36 && obj_flags >= 3 )
         a022 = true;
 
     switch( msg.type )
@@ -3484,26 +3467,26 @@ private int obReadWrite( WelvirioMessage msg )
         // drawables also a024 (3), a026 (2), a015 (1), a016 (2), a022 (1). That is 20 bits in all.
         flags |= ( has_name ? 1 : 0 ) << shift;
         shift++;
-        flags |= ( a000b ? 1 : 0 ) << shift;
+        flags |= ( has_resources ? 1 : 0 ) << shift;
         shift++;
-        flags |= ( a001 ? 1 : 0 ) << shift;
+        flags |= ( not_resource ? 1 : 0 ) << shift;
         shift++;
-        flags |= ( a023 & 7 ) << shift;
+        flags |= ( dynamic_flag & 7 ) << shift;
         shift += 3;
-        flags |= ( a026a & 7 ) << shift;
+        flags |= ( coord_flag & 7 ) << shift;
         shift += 3;
-        flags |= ( a022c ? 1 : 0 ) << shift;
+        flags |= ( hmi_flag ? 1 : 0 ) << shift;
         shift++;
 
-        if( a025 >= 3 )
+        if( obj_flags >= 3 )
         {
             flags |= ( a024 & 7 ) << shift;
             shift += 3;
-            flags |= ( a026 & 3 ) << shift;
+            flags |= ( not_selectable & 3 ) << shift;
             shift += 2;
             flags |= ( a015 ? 1 : 0 ) << shift;
             shift++;
-            flags |= ( a016 & 3 ) << shift;
+            flags |= ( move_mode & 3 ) << shift;
             shift += 2;
             flags |= ( a022 ? 1 : 0 ) << shift;
             shift++;
@@ -3526,45 +3509,45 @@ private int obReadWrite( WelvirioMessage msg )
             shift = 0;
             has_name = ( flags >> shift & 1 ) == 1;
             shift++;
-            a000b = ( flags >> shift & 1 ) == 1;
+            has_resources = ( flags >> shift & 1 ) == 1;
             shift++;
-            a001 = ( flags >> shift & 1 ) == 1;
+            not_resource = ( flags >> shift & 1 ) == 1;
             shift++;
 
             // Before version 53, a023 was 2 bits.
             if( version < 53 )
             {
-                a023 = (byte)( flags >> shift & 3 );
+                dynamic_flag = (byte)( flags >> shift & 3 );
                 shift += 2;
             }
             else
             {
-                a023 = (byte)( flags >> shift & 7 );
+                dynamic_flag = (byte)( flags >> shift & 7 );
                 shift += 3;
             }
 
             // Fields that did not exist in older versions are given defaults and take no bits.
             if( version < 66 )
-                a026a = 0;
+                coord_flag = 0;
             else
             {
-                a026a = (byte)( flags >> shift & 7 );
+                coord_flag = (byte)( flags >> shift & 7 );
                 shift += 3;
             }
 
             if( version < 76 )
-                a022c = false;
+                hmi_flag = false;
             else
             {
-                a022c = ( flags >> shift & 1 ) == 1;
+                hmi_flag = ( flags >> shift & 1 ) == 1;
                 shift++;
             }
 
-            if( a025 >= 3 )
+            if( obj_flags >= 3 )
             {
                 a024 = (byte)( flags >> shift & 7 );
                 shift += 3;
-                a026 = (byte)( flags >> shift & 3 );
+                not_selectable = (byte)( flags >> shift & 3 );
                 shift += 2;
                 a015 = ( flags >> shift & 1 ) == 1;
                 shift++;
@@ -3572,12 +3555,12 @@ private int obReadWrite( WelvirioMessage msg )
                 // Before version 75, a016 was 1 bit.
                 if( version < 75 )
                 {
-                    a016 = (byte)( flags >> shift & 1 );
+                    move_mode = (byte)( flags >> shift & 1 );
                     shift++;
                 }
                 else
                 {
-                    a016 = (byte)( flags >> shift & 3 );
+                    move_mode = (byte)( flags >> shift & 3 );
                     shift += 2;
                 }
 
@@ -3603,23 +3586,23 @@ private int obReadWrite( WelvirioMessage msg )
         {
             if( stream.open_mode == 36 ) stream.WriteString( name, null ); else name = stream.ReadString( null );
             if( stream.open_mode == 36 ) stream.WriteObject( a030b ); else a030b = stream.ReadObject();
-            if( stream.open_mode == 36 ) stream.WriteByte( a000b ? (byte)1 : (byte)0 ); else a000b = stream.ReadByte() != 0;
-            if( stream.open_mode == 36 ) stream.WriteByte( a001 ? (byte)1 : (byte)0 ); else a001 = stream.ReadByte() != 0;
-            if( stream.open_mode == 36 ) stream.WriteByte( a023 ); else a023 = stream.ReadByte();
+            if( stream.open_mode == 36 ) stream.WriteByte( has_resources ? (byte)1 : (byte)0 ); else has_resources = stream.ReadByte() != 0;
+            if( stream.open_mode == 36 ) stream.WriteByte( not_resource ? (byte)1 : (byte)0 ); else not_resource = stream.ReadByte() != 0;
+            if( stream.open_mode == 36 ) stream.WriteByte( dynamic_flag ); else dynamic_flag = stream.ReadByte();
 
-            if( a023 != 0 )
-                a023 = 2;
+            if( dynamic_flag != 0 )
+                dynamic_flag = 2;
 
-            if( a025 >= 3 )
+            if( obj_flags >= 3 )
             {
                 if( stream.open_mode == 36 ) stream.WriteByte( a024 ); else a024 = stream.ReadByte();
-                if( stream.open_mode == 36 ) stream.WriteByte( a026 ); else a026 = stream.ReadByte();
+                if( stream.open_mode == 36 ) stream.WriteByte( not_selectable ); else not_selectable = stream.ReadByte();
                 if( stream.open_mode == 36 ) stream.WriteByte( a015 ? (byte)1 : (byte)0 ); else a015 = stream.ReadByte() != 0;
 
                 // This format has one boolean where a016 now is. It becomes 0 or 1.
                 bool old_flag = false;
                 if( stream.open_mode == 36 ) stream.WriteByte( old_flag ? (byte)1 : (byte)0 ); else old_flag = stream.ReadByte() != 0;
-                a016 = (byte)( old_flag ? 1 : 0 );
+                move_mode = (byte)( old_flag ? 1 : 0 );
 
                 if( stream.open_mode == 36 ) stream.WriteByte( a022 ? (byte)1 : (byte)0 ); else a022 = stream.ReadByte() != 0;
 
@@ -3634,7 +3617,7 @@ private int obReadWrite( WelvirioMessage msg )
         break;
     }
 
-    if( a025 >= 3 )
+    if( obj_flags >= 3 )
     {
         WelvirioDrawable drawable = (WelvirioDrawable)this;
 
@@ -3687,12 +3670,12 @@ private int obReadWrite( WelvirioMessage msg )
 
         // An a026 of 2 on an unnamed object or one named "Points" becomes 1 when loaded. Viewports
         // are excluded.
-        if( a026 == 2 && object_type != 13 )
+        if( not_selectable == 2 && object_type != 13 )
         {
             if( name == null || name == "Points" )
             {
                 if( msg.type == 37 )
-                    a026 = 1;
+                    not_selectable = 1;
             }
         }
     }
@@ -3902,7 +3885,7 @@ public static WelvirioCustomGISCallback SetCustomGISCallback( WelvirioCustomGISC
 /// </summary>
 public void SetupHierarchy()
 {
-    if( !a002 )
+    if( !is_setup )
     {
         WelvirioMessage.msHISetup( this );
         WelvirioMessage.msDISetup( this );
@@ -3910,12 +3893,12 @@ public void SetupHierarchy()
     else
         WelvirioMessage.msDISetupFull( this );
     // Cleared so that the next update recomputes the top object.
-    a005 = false;
+    setup_valid = false;
 }
 
 public void ResetHierarchy()
 {
-    if( a002 )
+    if( is_setup )
         obSoftResetLong( false );
 }
 
@@ -3974,12 +3957,12 @@ internal static WelvirioObject ExtractWidget( WelvirioObject object_cs )
         widget = object_cs;
     else
     {
-        object_cs.a000b = true;
+        object_cs.has_resources = true;
         widget = WelvirioResUtil.obGetTypedResource( object_cs, "$Widget", 13, 0, true, true );
     }
 
     if( widget != null )
-        widget.a000b = true;
+        widget.has_resources = true;
     else
         WelvirioGlobal.ErrorHandler( "Can't find <$Widget> viewport.", 2, null );
     return widget;
@@ -3993,7 +3976,7 @@ public bool UpdateWelvirio()
         return false;
     }
 
-    if( !a002 )
+    if( !is_setup )
         return false;
 
     ((WelvirioViewport)this).vpUpdateDraw();
@@ -4011,7 +3994,7 @@ public bool UpdateImmediately()
     WelvirioObject screen = ((WelvirioViewport)this).screen;
     ((WelvirioScreen)screen).force_redraw = true;
 
-    if( !a002 )
+    if( !is_setup )
         return false;
 
     ((WelvirioViewport)this).vpUpdateDraw();
@@ -4073,7 +4056,7 @@ internal bool DrawToGraphics( Graphics graphics, System.Drawing.Rectangle image_
 [System.Diagnostics.DebuggerHidden]
 internal bool DrawToGraphics( Graphics graphics, Rectangle image_size, bool custom_size )
 {
-    if( a025 >= 2 )
+    if( obj_flags >= 2 )
     {
         WelvirioXScreen.vpDrawToGraphics( this, graphics, true, image_size, custom_size );
         return true;
@@ -4115,12 +4098,12 @@ private Bitmap CreateImageInternal( string res_name, bool custom_size, Rectangle
         WelvirioGlobal.ErrorHandler( "Invalid viewport object.", 2, null );
         return null;
     }
-    if( !vp.a004 )
+    if( !vp.display_setup_done )
     {
         WelvirioGlobal.ErrorHandler( "Unset object.", 2, null );
         return null;
     }
-    if( !vp.a005 )
+    if( !vp.setup_valid )
         WelvirioMessage.msDISetup( vp );
 
     int x, y, width, height, border_width;
@@ -4554,7 +4537,7 @@ public static void SetBrowserObject( WelvirioObject browser, WelvirioObject welv
     if( WelvirioGlobal.main_drawing_area_vp == null )
         WelvirioGlobal.main_drawing_area_vp = welvirio_object;
 
-    if( browser != null && browser.a002 )
+    if( browser != null && browser.is_setup )
         WelvirioBrowserHandler.UpdateBrowserMenu( browser, browser );
 }
 
@@ -4657,7 +4640,7 @@ public void InvalidateViewport( string res_name, int type, bool pass )
         ((WelvirioScreen)((WelvirioViewport)vp).screen).was_resized = true;
         break;
     case 2:
-        vp.a003 = false;
+        vp.hi_valid = false;
         break;
     case 3:
         WelvirioXScreen.scResizeScreen( ((WelvirioViewport)vp).screen, vp );
@@ -4999,7 +4982,7 @@ public WelvirioObject WelvirioAddPlot( string res_name, WelvirioObject plot )
         }
         // A plot that is already set up or already in this chart belongs to a graph and is not
         // added again.
-        if( plot.a002 || ((WelvirioContainer)plot_array).Find( plot, 0, 0, null, 0, 0 ) != null )
+        if( plot.is_setup || ((WelvirioContainer)plot_array).Find( plot, 0, 0, null, 0, 0 ) != null )
         {
             WelvirioGlobal.ErrorHandler( "Can't add: plot already used in a graph.", 2, null );
             return plot;
@@ -5010,7 +4993,7 @@ public WelvirioObject WelvirioAddPlot( string res_name, WelvirioObject plot )
 
     // A plot added to a set-up chart is set up in place and the legend is rebuilt. An unset chart
     // sets it up later.
-    if( chart.a002 )
+    if( chart.is_setup )
     {
         WelvirioHUtil.obPartialHISetup( plot, chart_area );
         if( ((WelvirioChart)chart).legend != null )
@@ -5064,9 +5047,9 @@ public bool WelvirioDeletePlot( string res_name, WelvirioObject plot )
     }
 
     // The plot is reset before removal so that it leaves no stale links into the chart.
-    if( plot.a002 )
+    if( plot.is_setup )
         WelvirioHUtil.obPartialResetLong( plot, false );
-    if( chart.a002 && ((WelvirioChart)chart).legend != null )
+    if( chart.is_setup && ((WelvirioChart)chart).legend != null )
         WelvirioLegend.lgRedoLegend( ((WelvirioChart)chart).legend );
 
     WelvirioUtil.cpDeleteObject( plot_array, plot );
@@ -5090,7 +5073,7 @@ public bool ClearDataBuffer( string res_name )
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return false;
     }
-    if( !obj.a002 )
+    if( !obj.is_setup )
     {
         WelvirioGlobal.ErrorHandler( "Unset chart or plot: can't clear buffer.", 2, null );
         return false;
@@ -5245,14 +5228,14 @@ public void SetFocus( string res_name )
         WelvirioGlobal.ErrorHandler( "null object", 2, null );
         return;
     }
-    if( !obj.a002 )
+    if( !obj.is_setup )
     {
         WelvirioGlobal.ErrorHandler( "Can't set focus: object has not been set up.", 2, null );
         return;
     }
 
     WelvirioObject vp = null;
-    if( obj.a025 >= 2 )
+    if( obj.obj_flags >= 2 )
         vp = obj.object_type == 13 ? obj : ((WelvirioViewported)obj).viewport;
 
     if( vp == null )
@@ -5522,7 +5505,7 @@ internal WelvirioDouble PositionToValueInternal( string res_name, double x, doub
     WelvirioDouble value = null;
     WelvirioObject chart_area;
 
-    if( !obj.a004 )
+    if( !obj.display_setup_done )
     {
         WelvirioGlobal.ErrorHandler( "Can't convert position: object have not been drawn yet.", 2, null );
         return null;
@@ -5663,12 +5646,12 @@ internal bool WorldToScreenInternal( bool inside_vp, WelvirioPoint in_point, Wel
     else
         obj = this;
 
-    if( a025 < 3 )
+    if( obj_flags < 3 )
     {
         WelvirioGlobal.ErrorHandler( "Can't perform coordinate conversion for non-drawable objects.", 2, null );
         return false;
     }
-    if( !a004 )
+    if( !display_setup_done )
     {
         WelvirioGlobal.ErrorHandler( "Can't perform coordinate conversion: object has not been drawn yet.", 2, null );
         return false;
@@ -5695,12 +5678,12 @@ internal bool ScreenToWorldInternal( bool inside_vp, WelvirioPoint in_point, Wel
     else
         obj = this;
 
-    if( a025 < 3 )
+    if( obj_flags < 3 )
     {
         WelvirioGlobal.ErrorHandler( "Can't perform coordinate conversion for non-drawable objects.", 2, null );
         return false;
     }
-    if( !a004 )
+    if( !display_setup_done )
     {
         WelvirioGlobal.ErrorHandler( "Can't perform coordinate conversion: object has not been drawn yet.", 2, null );
         return false;

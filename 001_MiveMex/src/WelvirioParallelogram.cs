@@ -30,7 +30,7 @@ namespace MiveMex
 	// Same setup as the typed constructor with the normal subtype, where only corner 3 is
 	// computed.
 	object_type = WelvirioLowObject.WELVIRIO_PARALLELOGRAM;
-	a025 = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
+	obj_flags = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
 	obCreate();
 
 	type = (byte) WelvirioParallType.WELVIRIO_NORMAL_PARALLELOGRAM;
@@ -47,7 +47,7 @@ namespace MiveMex
 	    // Corner 3 is marked relative because its value comes from the other corners.
 	    index = 3;
 	    point_obj = (WelvirioObject)((WelvirioDynArray)(pt_array)).array[index];
-	    ((WelvirioDataPoint)(point_obj)).data_obj.a023 = (int)WelvirioConstants.WELVIRIO_RELATIVE_XF;
+	    ((WelvirioDataPoint)(point_obj)).data_obj.dynamic_flag = (int)WelvirioConstants.WELVIRIO_RELATIVE_XF;
 
 	}
     }
@@ -62,7 +62,7 @@ namespace MiveMex
     public WelvirioParallelogram( WelvirioParallType subtype_p)
     {
 	object_type = WelvirioLowObject.WELVIRIO_PARALLELOGRAM;
-	a025 = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
+	obj_flags = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
 	obCreate();
 	type = (byte)subtype_p;
 
@@ -78,12 +78,12 @@ namespace MiveMex
 	    if (type == (byte)WelvirioParallType.WELVIRIO_RECTANGLE) {
 		index = 1;
 		point_obj = (WelvirioObject)((WelvirioDynArray)(pt_array)).array[index];
-		((WelvirioDataPoint)(point_obj)).data_obj.a023 = (int)WelvirioConstants.WELVIRIO_RELATIVE_XF;
+		((WelvirioDataPoint)(point_obj)).data_obj.dynamic_flag = (int)WelvirioConstants.WELVIRIO_RELATIVE_XF;
 	    }
 
 	    index = 3;
 	    point_obj = (WelvirioObject)((WelvirioDynArray)(pt_array)).array[index];
-	    ((WelvirioDataPoint)(point_obj)).data_obj.a023 = (int)WelvirioConstants.WELVIRIO_RELATIVE_XF;
+	    ((WelvirioDataPoint)(point_obj)).data_obj.dynamic_flag = (int)WelvirioConstants.WELVIRIO_RELATIVE_XF;
 
 	}
 
@@ -99,7 +99,7 @@ namespace MiveMex
     private WelvirioParallelogram( WelvirioObject orig_obj, WelvirioMessage msg)
     {
 	    object_type = WelvirioLowObject.WELVIRIO_PARALLELOGRAM; 
-	    a025 = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
+	    obj_flags = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
 		// The type is copied before the polygon so that the clone derives the same corners.
 		type = ((WelvirioParallelogram)orig_obj).type;
 	    polygon_obj = ((WelvirioParallelogram)orig_obj).polygon_obj==null ? null : ((WelvirioParallelogram)orig_obj).polygon_obj.obClone( msg);
@@ -110,7 +110,7 @@ namespace MiveMex
 	internal WelvirioParallelogram( WelvirioMessage msg)
     {
 	object_type = WelvirioLowObject.WELVIRIO_PARALLELOGRAM; 
-	a025 = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
+	obj_flags = (int)WelvirioConstants.WELVIRIO_GROUP_UPDATE;
 	paReadWrite( msg);
     }
 
@@ -147,7 +147,7 @@ namespace MiveMex
 		WelvirioObject point_obj = (WelvirioObject)((WelvirioDynArray)(pt_array)).array[index];
 		WelvirioObject data_obj = ((WelvirioDataPoint)(point_obj)).data_obj;
 
-		data_obj.a023 = (int)WelvirioConstants.WELVIRIO_RELATIVE_XF;
+		data_obj.dynamic_flag = (int)WelvirioConstants.WELVIRIO_RELATIVE_XF;
 	    }
 
 	}
@@ -234,7 +234,7 @@ namespace MiveMex
 	    default: if( ii == 3 ) continue; break;
 	    }
 
-	    if( data_obj.a005 == false )
+	    if( data_obj.setup_valid == false )
 		data_obj.obSendMessage( gen_msg );
 	}
 
@@ -263,7 +263,7 @@ namespace MiveMex
 	    if( dv3.value.z < epsilon && dv3.value.z > -epsilon ) 
 		dv3.value.z = 0.0;	    
 
-	    if( dv3.a005 ) {
+	    if( dv3.setup_valid ) {
         dv3.obChangeUntilGen(null, this);
 	    }
 	}	    
@@ -294,11 +294,11 @@ namespace MiveMex
 		dv3.value.z = 0.0;
 
 
-	    if( point_dv[1].a005 ) { 			
+	    if( point_dv[1].setup_valid ) { 			
             point_dv[1].obChangeUntilGen(null, this);
         }
 
-	    if( point_dv[3].a005 ) { 
+	    if( point_dv[3].setup_valid ) { 
             point_dv[3].obChangeUntilGen(null, this);
         }
 	}
@@ -332,9 +332,9 @@ namespace MiveMex
         control_obj = (WelvirioObject)((WelvirioDynArray)(pt_array)).array[++((WelvirioDynArray)(pt_array)).current_index];
 	    control_obj = ((WelvirioDataPoint)(control_obj)).data_obj;
 
-	    if( !control_obj.a005 )
+	    if( !control_obj.setup_valid )
 	    {
-		a009 = true;
+		geom_changed = true;
 		a006 = false;
 		break;
 	    }

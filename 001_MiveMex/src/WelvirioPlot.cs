@@ -38,7 +38,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
   public WelvirioPlot()
   {
     object_type = 39;
-    a025 = 2;
+    obj_flags = 2;
 
     obCreate();
 
@@ -62,7 +62,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
   private WelvirioPlot( WelvirioObject orig_obj, WelvirioMessage msg )
   {
     object_type = 39;
-    a025 = 2;
+    obj_flags = 2;
 
     plot_type = ((WelvirioPlot)orig_obj).plot_type == null ? null : ((WelvirioPlot)orig_obj).plot_type.obClone( msg );
     label     = ((WelvirioPlot)orig_obj).label == null ? null : ((WelvirioPlot)orig_obj).label.obClone( msg );
@@ -86,7 +86,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
   internal WelvirioPlot( WelvirioMessage msg )
   {
     object_type = 39;
-    a025 = 2;
+    obj_flags = 2;
 
     dgReadWrite( msg );
 
@@ -433,7 +433,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
 
     // A return of 1 is given when the object is not marked in a005 and the area either has no
     // pending drawing change or has a014 set.
-    if ( ! a005 )
+    if ( ! setup_valid )
       if ( ! ((WelvirioChartArea)chart_area_obj).drawing_change || chart_area_obj.a014 )
 	return 1;
 
@@ -1330,7 +1330,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
 
     chart_area_obj = chart_area;
 
-    if ( ds_list == null || ! a002 || ! a004 )
+    if ( ds_list == null || ! is_setup || ! display_setup_done )
       return selection;
 
     int size = ((WelvirioList)ds_list).size;

@@ -6,7 +6,7 @@ namespace MiveMex
     public class WelvirioPolySurface : WelvirioDrawable, WelvirioInterface
     {
         // This file's names for the inherited object class and regeneration flag (a006), and its own layout flags.
-        byte sub_type { get => a025; set => a025 = value; }
+        byte sub_type { get => obj_flags; set => obj_flags = value; }
         bool is_static { get => a006; set => a006 = value; }
         bool prepared, modified;
         private const int LIST_TYPE = 10;

@@ -6,7 +6,7 @@ namespace MiveMex
     {
         // The path the path attributes go to, and this file's name for the inherited change flag.
         internal WelvirioObject path;
-        bool geometry_changed { get => a009; set => a009 = value; }
+        bool geometry_changed { get => geom_changed; set => geom_changed = value; }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal WelvirioObject edge_color;

@@ -99,7 +99,7 @@ namespace MiveMex
       WelvirioObject pt_array_p)
     {
       object_type = 24;
-      a025 = 3;
+      obj_flags = 3;
 
       obCreate();
 
@@ -204,7 +204,7 @@ namespace MiveMex
     private WelvirioPolyline(WelvirioObject orig_obj, WelvirioMessage msg)
     {
       object_type = 24;
-      a025 = 3;
+      obj_flags = 3;
 
       dont_use_path = ((WelvirioPolyline)orig_obj).dont_use_path;
       dont_use_origin = ((WelvirioPolyline)orig_obj).dont_use_origin;
@@ -249,7 +249,7 @@ namespace MiveMex
     internal WelvirioPolyline(WelvirioMessage msg)
     {
       object_type = 24;
-      a025 = 3;
+      obj_flags = 3;
 
       plReadWrite(msg);
 
@@ -449,7 +449,7 @@ namespace MiveMex
         drawn_obj.obSendMessage(msg);
 
       // Points are moved by plDICreate. The path xform is sent only when a005 is clear on it.
-      if(!path_xform.a005)
+      if(!path_xform.setup_valid)
       {
         if(xform_obj != null)
           xform_obj.obSendMessage(msg);
@@ -639,16 +639,16 @@ namespace MiveMex
        changed_obj == draw_markers_obj ||
        changed_obj == draw_lines_obj ||
        changed_obj == segments_obj)
-        a003 = false;
+        hi_valid = false;
       else if(changed_obj == pos_type_obj)
       {
-        a003 = false;
+        hi_valid = false;
         ((WelvirioDataPoint)path_factor_obj).data_obj.
          obChangeUntilGen(null, this);
       }
       else
       {
-        a009 = true;
+        geom_changed = true;
         a006 = false;
       }
 
@@ -728,7 +728,7 @@ namespace MiveMex
       points = new WelvirioDynArray(WelvirioContainerType.WELVIRIO_OBJECT,
                                n_factor + 2, 0);
       points.name = "Points";
-      points.a000b = true;
+      points.has_resources = true;
 
       pt_array = points;
 
@@ -776,8 +776,8 @@ namespace MiveMex
 
       // The point's data is cloned once per position. Its a023 and name are cleared for the
       // cloning and restored after the loop, so the shared original is left as it was.
-      save = original_data_obj.a023;
-      original_data_obj.a023 = 0;
+      save = original_data_obj.dynamic_flag;
+      original_data_obj.dynamic_flag = 0;
 
       save_name = original_data_obj.name;
       original_data_obj.name = null;
@@ -810,7 +810,7 @@ namespace MiveMex
 
       /* Restore parameters */
       original_data_obj.name = save_name;
-      original_data_obj.a023 = save;
+      original_data_obj.dynamic_flag = save;
 
       /* Create polygons */
       if(segments_vis)
@@ -824,7 +824,7 @@ namespace MiveMex
                         num_polygons, 0);
           child_obj.a024 = 3;
           child_obj.name = "Polygons";
-          child_obj.a000b = true;
+          child_obj.has_resources = true;
           ((WelvirioContainer)drawn).Add(child_obj, 0, 0, null, null);
 
           save_name = polygon.name;
@@ -893,7 +893,7 @@ namespace MiveMex
         child_obj = new WelvirioDynArray(WelvirioContainerType.WELVIRIO_OBJECT,
                      n_factor, 0);
         child_obj.name = "Markers";
-        child_obj.a000b = true;
+        child_obj.has_resources = true;
         child_obj.a024 = 3;
         ((WelvirioContainer)drawn).Add(child_obj, 0, 0, null, null);
 
@@ -906,17 +906,17 @@ namespace MiveMex
 
           ((WelvirioDataPoint)point_data_obj).data_obj = inst_obj;
 
-          save = inst_obj.a023;
+          save = inst_obj.dynamic_flag;
           // a023 is set to 2 while the marker is cloned and restored right after, so the clone of
           // the point is affected only during that step.
-          inst_obj.a023 = 2;
+          inst_obj.dynamic_flag = 2;
 
           copy_obj = point.obCloneTop(clone_type, null);
 
           if(save_name != null)
             copy_obj.name = save_name + i;
 
-          inst_obj.a023 = save;
+          inst_obj.dynamic_flag = save;
 
           ((WelvirioContainer)child_obj).Add(copy_obj, 0, 0, null, null);
         }
@@ -1064,7 +1064,7 @@ namespace MiveMex
 
         ((WelvirioDDataValue)path_factor).value = value;
 
-        if(path_factor.a005)
+        if(path_factor.setup_valid)
           path_factor.obChangeUntilGen(null, this);
 
         path_xf.obSendMessage(path_msg);
@@ -1072,7 +1072,7 @@ namespace MiveMex
         ((WelvirioMatrix)((WelvirioXform)obj).obj1).CopyMatrix(
           ((WelvirioXform)path_xf).matrix);
 
-        if(obj.a005)
+        if(obj.setup_valid)
           obj.obChangeUntilGen(null, this);
       }
 

@@ -48,7 +48,7 @@ namespace MiveMex
 		public WelvirioReference(WelvirioReferenceType type_p, WelvirioObject ref_obj_p, string load_path_p, Encoding encoding_p)
 		{
 			object_type = 1;
-			a025 = 3;
+			obj_flags = 3;
 			obCreate();
 			if (type_p == 0)	type = 1;
 			else				type = (byte) type_p;
@@ -74,7 +74,7 @@ namespace MiveMex
 		WelvirioReference(WelvirioObject orig_obj, WelvirioMessage msg)
 		{
 			object_type = 1;
-			a025 = 3;
+			obj_flags = 3;
 			
 			type = ((WelvirioReference)orig_obj).type;
 			clone_type = ((WelvirioReference)orig_obj).clone_type;
@@ -123,7 +123,7 @@ namespace MiveMex
 		internal WelvirioReference(WelvirioMessage msg)
 		{
 			object_type = 1;
-			a025 = 3;
+			obj_flags = 3;
 			
 			rfReadWrite(msg);
 		}
@@ -396,7 +396,7 @@ namespace MiveMex
 								tmpl_obj = null;
 							}
 						}
-						else if (tmpl_obj.a025 <= 0)
+						else if (tmpl_obj.obj_flags <= 0)
 						{
 							WelvirioGlobal.ErrorHandler("Undrawable template object!",
 								2, null);
@@ -483,7 +483,7 @@ namespace MiveMex
 						((WelvirioGDataValue) gxf).value.x = 0;
 						((WelvirioGDataValue) gxf).value.y = 0;
 						((WelvirioGDataValue) gxf).value.z = 0;
-						if (gxf.a004)
+						if (gxf.display_setup_done)
 							gxf.obChangeUntilGen(null, this);
 					}
 				
@@ -516,7 +516,7 @@ namespace MiveMex
 				// a026a 2 on the holder marks the fixed-size content for drawing at a constant
 				// size.
 				if (fixed_size)
-					holder_obj.a026a = 2;
+					holder_obj.coord_flag = 2;
 				((WelvirioContainer) holder_obj).Add(child_obj, 0, 0, null, null);
 				holder_obj.a030b = eff_point_xf_obj;
 			}
@@ -649,7 +649,7 @@ namespace MiveMex
 			}
 			else rfTraversePart(msg);
 			
-			if (aux_obj != null && aux_obj.a002)
+			if (aux_obj != null && aux_obj.is_setup)
 				aux_obj.obSendMessage(msg);
 			
 			// A fixed-size reference copies the point's transformed position into the shift
@@ -724,15 +724,15 @@ namespace MiveMex
 			// Moving a point, origin or matrix flags the object; a name change affects
 			// keep_template only once, while a003 is set.
 			if (s == point_obj || s == point2_obj || s == src_origin_obj || s == coord_origin_obj || s == matrix_xf_obj)
-				a009 = true;
+				geom_changed = true;
 			else if (s == name_obj)
 			{
 				// For Drawing references, if the name changed, update the
 				// keep_template flag, to keep the template object used until
 				// the next DISetup.
-				if (a003)
+				if (hi_valid)
 				{
-					a003 = false;
+					hi_valid = false;
 					if ((int) ((WelvirioDDataValue) ((WelvirioDataPoint) storage_type_obj).data_obj).value == 1
 						&& !enable_cache)
 						keep_template = true;
@@ -740,7 +740,7 @@ namespace MiveMex
 			}
 			else if (s == storage_type_obj || s == file_obj)
 			{
-				a003 = false;
+				hi_valid = false;
 				keep_template = false;
 				
 				// In run mode, changing the file of a palette reference sets a020 so the next

@@ -782,7 +782,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 		// Non-short-circuit '|' is used, so all three operands are evaluated. The data point
 		// itself is searched unless the flags say otherwise; in the default case its data object
 		// is searched.
-		if(object_cs.object_type != OBJ_DATA_POINT | msg.a130 | object_cs.a000b)
+		if(object_cs.object_type != OBJ_DATA_POINT | msg.a130 | object_cs.has_resources)
 		  object_obj2 = object_cs;
 		else  /* Look up name in data object */
 		  object_obj2 = ((WelvirioDataPoint)object_cs).data_obj;
@@ -1066,7 +1066,7 @@ internal static bool obPerformResourceOP(WelvirioObject resource, WelvirioResOPM
 	      }
 
 	      // a004 marks that the transformed value exists. Reading it before setup is a user error.
-	      if(!resource.a004)   // XfValue is not setup yet
+	      if(!resource.display_setup_done)   // XfValue is not setup yet
 	      {
 		WelvirioGlobal.ErrorHandler("XfValue is not setup yet.", ERR_USER, null);
 		return false;
@@ -1412,7 +1412,7 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 
 	    // When a002 is clear, the attribute is written directly. Otherwise the set goes through
 	    // ExecuteAttrOp with a temporary data value.
-	    if(!object_cs.a002)
+	    if(!object_cs.is_setup)
 	    {
 	      switch(typed_value.type)
 	      {
@@ -1546,7 +1546,7 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 
 	    case MSG_SET_RES_IF_CHANGED:
 
-	    if(!object_cs.a002)
+	    if(!object_cs.is_setup)
 	    {
 	      switch(typed_value.type)
 	      {

@@ -30,7 +30,7 @@ namespace MiveMex
 		public WelvirioResourceReference(string from_name_p, string to_name_p, WelvirioObject object_p)
 		{
 			object_type = (byte)WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
-			a025 = 0;
+			obj_flags = 0;
 			obCreate();
 
 			from_name = from_name_p;
@@ -52,7 +52,7 @@ namespace MiveMex
 		internal WelvirioResourceReference(WelvirioMessage msg)
 		{
 			object_type = (byte)WelvirioObjectType.WELVIRIO_RESOURCE_REFERENCE;
-			a025 = 0;
+			obj_flags = 0;
 
 			rrReadWrite(msg);
 
@@ -188,8 +188,8 @@ namespace MiveMex
 						if (to_obj.object_type == (byte)WelvirioObjectType.WELVIRIO_DATA_POINT)
 							to_obj = ((WelvirioDataPoint)to_obj).data_obj;
 
-						if (to_obj.object_type != (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE || to_obj.a000b)
-							children_array.a000b = true;
+						if (to_obj.object_type != (byte)WelvirioObjectType.WELVIRIO_CONST_ATTRIBUTE || to_obj.has_resources)
+							children_array.has_resources = true;
 					}
 				}
 			}

@@ -28,7 +28,7 @@ public WelvirioRounded ()
 {
 // Type code and a025 are set before obCreate so that it sees them.
 object_type = 37;
-a025 = 3;
+obj_flags = 3;
 obCreate ();
 relative = (byte)1;
 
@@ -42,7 +42,7 @@ radius2_obj = new WelvirioDDataPoint (WelvirioRole.DDATA_XR, null);
 resolution_obj = new WelvirioDDataPoint (WelvirioRole.UNDEFINED_XR, null);
 ((WelvirioDDataValue)((WelvirioDataPoint)resolution_obj).data_obj).value = (double)7;
 first_point_obj = new WelvirioGDataPoint (WelvirioRole.GEOM_XR, null);
-((WelvirioDataPoint)first_point_obj).data_obj.a023 = 3;
+((WelvirioDataPoint)first_point_obj).data_obj.dynamic_flag = 3;
 
 polygon_obj = new WelvirioPolygon (-1, (WelvirioObject)null);
 ((WelvirioDynArray)((WelvirioPolygon)polygon_obj).pt_array).not_saveable = true;
@@ -60,7 +60,7 @@ return new WelvirioRounded (this, msg);
 private WelvirioRounded (WelvirioObject object_cs, WelvirioMessage msg)
 {
 object_type = 37;
-a025 = 3;
+obj_flags = 3;
 point1_obj = ((WelvirioRounded)object_cs).point1_obj == null ? null: ((WelvirioRounded)object_cs).point1_obj.obClone (msg);
 point2_obj = ((WelvirioRounded)object_cs).point2_obj == null ? null: ((WelvirioRounded)object_cs).point2_obj.obClone (msg);
 point3_obj = ((WelvirioRounded)object_cs).point3_obj == null ? null: ((WelvirioRounded)object_cs).point3_obj.obClone (msg);
@@ -79,7 +79,7 @@ polygon_obj = ((WelvirioRounded)object_cs).polygon_obj == null ? null: ((Welviri
 internal WelvirioRounded (WelvirioMessage msg)
 {
 object_type = 37;
-a025 = 3;
+obj_flags = 3;
 rpReadWrite (msg);
 ((WelvirioDynArray)((WelvirioPolygon)polygon_obj).pt_array).not_saveable = true;
 }
@@ -251,13 +251,13 @@ WelvirioObject subpart = ((WelvirioBaseChangeMessage)msg).selected_object;
 
 if (subpart == resolution_obj)
 {
-  a003 = false;
+  hi_valid = false;
   return 0;
 }
 
 if (subpart != polygon_obj)
 {
-  a009 = true;
+  geom_changed = true;
   a006 = false;
 }
 
@@ -444,7 +444,7 @@ for (index=0; index<max_pts; index++)
   ((WelvirioGDataValue)pt_ob).value.y=(yo+my1*l_radius1*cos_angle+my2*l_radius2*sin_angle);
   ((WelvirioGDataValue)pt_ob).value.z=(zo+mz1*l_radius1*cos_angle+mz2*l_radius2*sin_angle);
 
-  if (pt_ob.a005) pt_ob.obChangeUntilGen (null,this);
+  if (pt_ob.setup_valid) pt_ob.obChangeUntilGen (null,this);
 
   corner_type++;
   // After resolution+1 points, move to the next of the four corners; orig_index stays in 0..3

@@ -23,7 +23,7 @@ namespace MiveMex
     public WelvirioSDataValue( WelvirioObject obj )
     {
       object_type = WelvirioObject.DATA_VALUE;
-      a025 = ( int ) WelvirioObjectType.OB_BASE;
+      obj_flags = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
       type = DV_S_TYPE;
 
@@ -36,7 +36,7 @@ namespace MiveMex
     public WelvirioSDataValue( string value )
     {
       object_type = WelvirioObject.DATA_VALUE;
-      a025 = ( int ) WelvirioObjectType.OB_BASE;
+      obj_flags = ( int ) WelvirioObjectType.OB_BASE;
       obCreate();
       type = DV_S_TYPE;
 

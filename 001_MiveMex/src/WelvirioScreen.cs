@@ -65,7 +65,7 @@ namespace MiveMex
 
   internal byte widget_type;
   // This file's name for the inherited object class, and the screen's own first-DI-setup flag.
-  byte obj_prec { get => a025; set => a025 = value; }
+  byte obj_prec { get => obj_flags; set => obj_flags = value; }
   internal bool was_DI_processed;
   // Widget types the native slider handler drives: the vertical ones (_R, _BR) count upwards, so their
   // position is flipped.

@@ -165,7 +165,7 @@ namespace MiveMex {
                 WelvirioMessage.msChange( object_cs );
                 // The reset clears the object's a003 flag after the change notification and before
                 // redrawing.
-                object_cs.a003 = false;
+                object_cs.hi_valid = false;
                 ( (WelvirioViewport)object_cs ).vpUpdateDraw();
             }
             else if( com_string == "sync" )

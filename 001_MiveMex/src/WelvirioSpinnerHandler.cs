@@ -161,7 +161,7 @@ namespace MiveMex
 		// Clear max_priority so that handlers of the parent object 
 		// may process this message. Otherwise, as long as this handler
 		// exists, no other handlers would get this message
-		((WelvirioViewport)viewport).handler.a005 = false;
+		((WelvirioViewport)viewport).handler.setup_valid = false;
 
                 break;
 
@@ -188,7 +188,7 @@ namespace MiveMex
 		case WelvirioCallbackNames.ABORT_ID:
 
 		    // a021 must be set for an abort to be handled here.
-		    if( !viewport.a021 )
+		    if( !viewport.is_visible )
 			break;
 
 		    if( WelvirioIHUtil.IsDisabled( message_obj ) )

@@ -194,7 +194,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
   public WelvirioSpline(int size, WelvirioObject pt_array_p)  /* size - an initial # of points in the point array */
   {
     object_type = 31;
-    a025 = 3;
+    obj_flags = 3;
 
     type_obj = new WelvirioDDataPoint(WelvirioRole.UNDEFINED_XR, null);
     ((WelvirioDDataValue)((WelvirioDataPoint)type_obj).data_obj).value = 2;
@@ -203,7 +203,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
     ((WelvirioDDataValue)((WelvirioDataPoint)resolution_obj).data_obj).value = 10;
 
     first_point_obj = new WelvirioGDataPoint(WelvirioRole.GEOM_XR, null);
-    ((WelvirioDataPoint)first_point_obj).data_obj.a023 = 3;
+    ((WelvirioDataPoint)first_point_obj).data_obj.dynamic_flag = 3;
     
     // The generated polygon is marked not saveable, since its points are rebuilt from the control
     // points after loading.
@@ -217,7 +217,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
       pt_array = pt_array_p;
 
       // Arrays of the older composite kind are reduced to simple points before use.
-      if (pt_array.a025 == 3) /* for previous versions support */
+      if (pt_array.obj_flags == 3) /* for previous versions support */
         WelvirioUtil.cpStripToSimple(pt_array);
     }
     else
@@ -244,7 +244,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
   private WelvirioSpline(WelvirioObject object_cs, WelvirioMessage msg) 
   {
       object_type = 31;
-      a025 = 3;
+      obj_flags = 3;
 	
       type_obj = ((WelvirioSpline)object_cs).type_obj != null ? 
 		  ((WelvirioSpline)object_cs).type_obj.obClone(msg) : null;
@@ -265,7 +265,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
   internal WelvirioSpline(WelvirioMessage msg) 
   {
       object_type = 31;
-      a025 = 3;
+      obj_flags = 3;
 
       bzReadWrite(msg);
 
@@ -440,7 +440,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
       // A resolution change only clears a003 and does not clear the generation flag.
       if(o == resolution_obj)
       {
-	  a003 = false;
+	  hi_valid = false;
 	  return 0;
       }/*if*/
       else if(o == polygon_obj)
@@ -449,14 +449,14 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 	    // ignored here.
 	    if(((WelvirioBaseChangeMessage)msg).origin == ((WelvirioDataPoint)((WelvirioPolygon)polygon_obj).open_type).data_obj)
 	    {
-		a009 = true;
-		a003 = false;
+		geom_changed = true;
+		hi_valid = false;
 	    }
 	    return 0;
       }
 
       // Any other change, such as a moved control point, forces regeneration on the next setup.
-      a009 = true;
+      geom_changed = true;
       a006 = false;
 
       return 0;
@@ -625,13 +625,13 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 	    item_ptr = ((WelvirioDataPoint)((WelvirioDynArray)pt_array_ptr).array[0]).data_obj;
 	    ((WelvirioGDataValue)item_ptr).value = ((WelvirioGDataValue)((WelvirioDynArray)gcont_points).array[0]).xf_value;
 
-	    if(item_ptr.a005)
+	    if(item_ptr.setup_valid)
 		item_ptr.obChangeUntilGen(null, this);
 
 	    item_ptr = ((WelvirioDataPoint)((WelvirioDynArray)pt_array_ptr).array[((WelvirioDynArray)pt_array_ptr).size-1]).data_obj;
 	    ((WelvirioGDataValue)item_ptr).value = ((WelvirioGDataValue)((WelvirioDynArray)gcont_points).array[((WelvirioDynArray)gcont_points).size-1]).xf_value;
 
-	    if(item_ptr.a005)
+	    if(item_ptr.setup_valid)
 		item_ptr.obChangeUntilGen(null, this);
 			
 	    ((WelvirioDynArray)pt_array_ptr).current_index = -1;
@@ -682,7 +682,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 	  ((WelvirioMatrix)((WelvirioXform)bz_concat_xform).matrix).mtTransformGPoint(value, 
 				  			((WelvirioGDataValue)item_ptr).value);
 
-	  if(item_ptr.a005)
+	  if(item_ptr.setup_valid)
   	      item_ptr.obChangeUntilGen(null, this);
 
 	}/*for(j=0; j < resolution; j++)*/

@@ -7,9 +7,9 @@ namespace MiveMex {
 	/// </summary>
 	public class WelvirioText : WelvirioDrawable, WelvirioInterface {
 		// This file's names for inherited fields: subtype, redraw-queued flag, set-up flag, rendering attribute.
-		byte obj_subtype { get => a025; set => a025 = value; }
+		byte obj_subtype { get => obj_flags; set => obj_flags = value; }
 		bool redraw { get => a013; set => a013 = value; }
-		bool is_initialized { get => a002; }
+		bool is_initialized { get => is_setup; }
 		WelvirioObject render_attr { get => rendering_attr; set => rendering_attr = value; }
 
 		private const byte FIXED_TEXT = 1;

@@ -239,26 +239,26 @@ namespace MiveMex
 		    return 1000;
 
 		// a004 chooses the xf_value form over the plain value for each resource.
-		double interval  = interval_obj.a004 ? 
+		double interval  = interval_obj.display_setup_done ? 
 	                            ((WelvirioDDataValue)interval_obj).xf_value :
 	                            ((WelvirioDDataValue)interval_obj).value;
 
-		double low       = low_obj.a004 ? ((WelvirioDDataValue)low_obj).xf_value : 
+		double low       = low_obj.display_setup_done ? ((WelvirioDDataValue)low_obj).xf_value : 
 	                                          ((WelvirioDDataValue)low_obj).value;
 
-		double high      = high_obj.a004 ? ((WelvirioDDataValue)high_obj).xf_value :
+		double high      = high_obj.display_setup_done ? ((WelvirioDDataValue)high_obj).xf_value :
 	                                          ((WelvirioDDataValue)high_obj).value;
 
 		// Period is truncated to a whole tick count, e.g. 2.9 becomes 2.
-		int period       = (int)( period_obj.a004 ? 
+		int period       = (int)( period_obj.display_setup_done ? 
 		                           ((WelvirioDDataValue)period_obj).xf_value :
 	                                   ((WelvirioDDataValue)period_obj).value );
 
-		double active_state=active_state_obj.a004 ? 
+		double active_state=active_state_obj.display_setup_done ? 
 			            ((WelvirioDDataValue)active_state_obj).xf_value :
 	                            ((WelvirioDDataValue)active_state_obj).value;
 
-		String timer_type= timer_type_obj.a004 ? 
+		String timer_type= timer_type_obj.display_setup_done ? 
 			           ((WelvirioSDataValue)timer_type_obj).xf_value :
 	                           ((WelvirioSDataValue)timer_type_obj).value;
 

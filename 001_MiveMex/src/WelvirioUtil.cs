@@ -586,7 +586,7 @@ namespace MiveMex {
      node = (WelvirioObject)((WelvirioList)object_cs).lsGetElemSetNext ();
     if (node.object_type == TYPE_POINT)
      node = ((WelvirioDataPoint)node).data_obj;
-    node.a023 = (byte)share_type;
+    node.dynamic_flag = (byte)share_type;
    }
   }
 
@@ -618,7 +618,7 @@ namespace MiveMex {
    double value,
    bool call_ob_change
   ) {
-   if (!dv.a002)
+   if (!dv.is_setup)
     ((WelvirioDDataValue)dv).xf_value = value;
    WelvirioObject control_value = WelvirioXform.xfInverseDVValue (dv, value);
    if (call_ob_change)
@@ -788,7 +788,7 @@ namespace MiveMex {
   ) {
    // Only objects with a025 of at least 3 and a026 of 0 take part in selection; all others return
    // null at once.
-   if (object_cs.a025 < 3 || object_cs.a026 != 0)
+   if (object_cs.obj_flags < 3 || object_cs.not_selectable != 0)
     return null;
    WelvirioCube cube;
    WelvirioObject coord_system = (object_cs.object_type == TYPE_VIEWPORT) ? object_cs :
@@ -1089,9 +1089,9 @@ namespace MiveMex {
   }
 
   internal static void cpStripToSimple (WelvirioObject array) {
-   if (array.a025 == 3) {
+   if (array.obj_flags == 3) {
     ((WelvirioDrawable)array).visibility = null;
-    array.a025 = 0;
+    array.obj_flags = 0;
    }
   }
 
@@ -1299,7 +1299,7 @@ namespace MiveMex {
      before the call. */
   internal static bool SetupObject (WelvirioObject object_cs) {
    bool full_setup;
-   if (!object_cs.a002) {
+   if (!object_cs.is_setup) {
     full_setup = false;
     WelvirioMessage.msHISetup (object_cs);
    } else
@@ -1337,12 +1337,12 @@ namespace MiveMex {
    if (object_cs != null) {
     switch (object_cs.object_type) {
      case TYPE_POINT:
-      clip_parent = object_cs.a029;
+      clip_parent = object_cs.parent;
       break;
      case TYPE_DATA:
       clip_parent = parent;
       if (clip_parent != null)
-       clip_parent = clip_parent.a029;
+       clip_parent = clip_parent.parent;
       break;
      default:
       clip_parent = object_cs;
@@ -1390,14 +1390,14 @@ namespace MiveMex {
      break;
     case 3:
      if (object_cs != null)
-      switch (object_cs.a026a) {
+      switch (object_cs.coord_flag) {
        case 0:
         break;
        case 1:
        case 2:
         WelvirioObject screen_matrix = WelvirioMatrix.CreateMatrix (1,
          null, null, null);
-        ((WelvirioMatrix)screen_matrix).mtSetScreenXform (object_cs.a026a);
+        ((WelvirioMatrix)screen_matrix).mtSetScreenXform (object_cs.coord_flag);
         return screen_matrix;
        default:
         WelvirioGlobal.ErrorHandler ("Invalid default case.", INTERNAL_ERROR, null);
@@ -1528,7 +1528,7 @@ namespace MiveMex {
 
    if (data_obj.a030b == null)
     ((WelvirioGDataValue)data_obj).xf_value.CopyFrom (((WelvirioGDataValue)data_obj).value);
-   else if (!data_obj.a004)
+   else if (!data_obj.display_setup_done)
     WelvirioGlobal.ErrorHandler ("Shared point is not set.", INTERNAL_ERROR, null);
    if (xform.object_type == TYPE_MATRIX)
     ((WelvirioMatrix)xform).mtTransformGData (dp);
@@ -2024,13 +2024,13 @@ namespace MiveMex {
    WelvirioListNode initial_list_node = null;
    WelvirioObject tmp_xform;
    // a016 of 1 means the xform is attached as a matrix instead of moving points.
-   if (object_cs.a016 == 1) {
+   if (object_cs.move_mode == 1) {
     tmp_xform = (xform == null) ? null : xform.obCloneTop (1, null);
     AddMatrixXform (tmp_xform, object_cs, parent, 0, false);
     return;
    }
    int obj_type = object_cs.object_type;
-   if (obj_type != TYPE_POINT && object_cs.a016 == 2) {
+   if (obj_type != TYPE_POINT && object_cs.move_mode == 2) {
     if ((object_ref = object_cs.a030b) != null) {
      reset_parent_matrix = WelvirioXform.xfSetState (object_ref, false, false);
      if (reset_parent_matrix == 2) {
@@ -2045,7 +2045,7 @@ namespace MiveMex {
    // one each.
    if (obj_type == TYPE_POINT ||
        applied_xform != null && object_cs.a030b == null &&
-       (object_cs.a026a == 0 || object_cs.a026a == 7)) {
+       (object_cs.coord_flag == 0 || object_cs.coord_flag == 7)) {
     xform_concat = applied_xform;
    } else {
     xform_concat = CreateAppliedXform (xform, object_cs, parent, null, false);
@@ -2053,7 +2053,7 @@ namespace MiveMex {
    switch (obj_type) {
     case TYPE_POINT:
      ScreenXformPoint (object_cs, xform, applied_xform, object_cs,
-      false, parent.a016 == 2, data_struct);
+      false, parent.move_mode == 2, data_struct);
      break;
     case TYPE_REFERENCE:
     case TYPE_ARC:
@@ -2062,10 +2062,10 @@ namespace MiveMex {
        ((WelvirioReference) object_cs).type == 3)) {
       /* Fixed size or locked bottom are handled as separate points */
       ScreenXformObjectPoints (object_cs, xform, applied_xform, object_cs,
-       object_cs.a016 == 2, false, data_struct);
+       object_cs.move_mode == 2, false, data_struct);
      } else if (((WelvirioMatrix) ((WelvirioXform)xform).matrix).mtIsTranslate (1e-06)) {
       ScreenXformObjectPoints (object_cs, xform, xform_concat, object_cs,
-       object_cs.a016 == 2, false, data_struct);
+       object_cs.move_mode == 2, false, data_struct);
      } else {
       tmp_xform = (xform == null) ? null : xform.obCloneTop (1, null);
       AddMatrixXform (tmp_xform, object_cs,
@@ -2106,7 +2106,7 @@ namespace MiveMex {
     default:
      /* Pos. attached to single object - transform points only */
      ScreenXformObjectPoints (object_cs, xform, xform_concat, object_cs,
-      object_cs.a016 == 2, false,
+      object_cs.move_mode == 2, false,
       data_struct);
      break;
    }
@@ -2252,7 +2252,7 @@ namespace MiveMex {
     return false;
    }
    data_obj = ((WelvirioDataPoint)point_dp).data_obj;
-   if (data_obj.a017)
+   if (data_obj.marked)
     return false;
    data_xform = data_obj.a030b;
    int offset_xform_type;
@@ -2294,7 +2294,7 @@ namespace MiveMex {
    // The point is marked and stored in the reset array; the flags are cleared in
    // ResetPointsFlagFromArray after the whole pass, or at the end here if no data_struct was
    // given.
-   data_obj.a017 = true;
+   data_obj.marked = true;
    ((WelvirioContainer)reset_array).Add (data_obj, 0, 0, null, null);
    /*-------------------------------------------------------------------*/
    bool point_setup_ok = SetupObject (xform);
@@ -2370,16 +2370,16 @@ namespace MiveMex {
     n1_point = ((WelvirioDataPoint)((WelvirioXform)offset_xform).obj2).data_obj;
     n2_point = ((WelvirioDataPoint)((WelvirioXform)offset_xform).obj3).data_obj;
     n3_point = ((WelvirioDataPoint)((WelvirioXform)offset_xform).obj4).data_obj;
-    if (!n1_point.a017) {
-     n1_point.a017 = true;
+    if (!n1_point.marked) {
+     n1_point.marked = true;
      ((WelvirioContainer)reset_array).Add (n1_point, 0, 0, null, null);
     }
-    if (!n2_point.a017) {
-     n2_point.a017 = true;
+    if (!n2_point.marked) {
+     n2_point.marked = true;
      ((WelvirioContainer)reset_array).Add (n2_point, 0, 0, null, null);
     }
-    if (!n3_point.a017) {
-     n3_point.a017 = true;
+    if (!n3_point.marked) {
+     n3_point.marked = true;
      ((WelvirioContainer)reset_array).Add (n3_point, 0, 0, null, null);
     }
    }
@@ -2422,7 +2422,7 @@ namespace MiveMex {
 
     for (i = 0; i < size; i++) {
      node = (WelvirioObject)((WelvirioDynArray)array).array [i];
-     node.a017 = false;
+     node.marked = false;
     }
    }
   }
@@ -2444,12 +2444,12 @@ namespace MiveMex {
     for (i = 0; i < size; i++) {
      object_cs1 = (WelvirioObject)((WelvirioDynArray)array).array [i];
      object_cs2 = ((WelvirioDataPoint)object_cs1).data_obj;
-     if (!object_cs2.a017) {
+     if (!object_cs2.marked) {
       ((WelvirioGDataValue)object_cs2).value.x += x;
       ((WelvirioGDataValue)object_cs2).value.y += y;
       ((WelvirioGDataValue)object_cs2).value.z += z;
       WelvirioMessage.msChange (object_cs2);
-      object_cs2.a017 = true;
+      object_cs2.marked = true;
       ((WelvirioContainer)reset_array).Add (object_cs2, 0, 0, null, null);
      }
     }
@@ -2741,7 +2741,7 @@ namespace MiveMex {
    }
 
    if (((WelvirioDDataValue)WelvirioGlobal.LimitZoom).value != 0.0 &&
-     object_cs.a002) {
+     object_cs.is_setup) {
     WelvirioMessage.msDISetup (object_cs);
     if (WelvirioXDraw.obBoxTooBig (((WelvirioDrawable)((WelvirioViewport)object_cs).drawn_obj).bounds)) {
      WelvirioGlobal.ErrorHandler ("Zoom is too big, cancelling to prevent overflow.",
@@ -2757,7 +2757,7 @@ namespace MiveMex {
      }
      return false;
     } else
-     object_cs.a005 = false; /* Zoom is set OK - okay to reset flag */
+     object_cs.setup_valid = false; /* Zoom is set OK - okay to reset flag */
    }
    if (save_zoom_mat != null) {
     FreeCacheObject (save_zoom_mat, CACHE_MATRIX);
@@ -2830,7 +2830,7 @@ namespace MiveMex {
     ((WelvirioDrawable)object_cs).custom_data = vector;
     if (array != null) {
      ((WelvirioContainer)vector).Add (array, 0, 0, null, null);
-     if (object_cs.a002 && !((WelvirioDrawable)object_cs).no_custom_data_setup)
+     if (object_cs.is_setup && !((WelvirioDrawable)object_cs).no_custom_data_setup)
       WelvirioHUtil.obPartialSetup (array, object_cs);
     }
     array = vector;
@@ -2856,7 +2856,7 @@ namespace MiveMex {
     ((WelvirioDataPoint)data_obj).data_obj.name = data_name;
    }
    ((WelvirioContainer)array).Add (data_obj, 0, 0, null, null);
-   if (object_cs.a002 && !((WelvirioDrawable)object_cs).no_custom_data_setup)
+   if (object_cs.is_setup && !((WelvirioDrawable)object_cs).no_custom_data_setup)
     WelvirioHUtil.obPartialSetup (data_obj, object_cs);
    return data_obj;
   }
@@ -2877,7 +2877,7 @@ namespace MiveMex {
    else
     color_obj = (WelvirioObject)WelvirioResUtil.obGetTypedResourceGen (in_color_obj, in_res_name,
      OBJECT_RESOURCE, false, false, false);
-   xf_res_name = (color_obj != null && color_obj.a002) ? "XfValue" : null;
+   xf_res_name = (color_obj != null && color_obj.is_setup) ? "XfValue" : null;
    if (color_obj == null ||
     (xf_value = (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen (color_obj, xf_res_name,
      GEOM_RESOURCE, true, false, false)) == null)

@@ -19,7 +19,7 @@ namespace MiveMex
 		public WelvirioVector( WelvirioContainerType type_p, int size_p )
 		{
 			object_type = 7;
-			a025 = 1;
+			obj_flags = 1;
 			obCreate();
 
 			if ( (int) type_p == 0 )
@@ -45,7 +45,7 @@ namespace MiveMex
 		private WelvirioVector( WelvirioVector object_cs, WelvirioMessage msg )
 		{
 			object_type = 7;
-			a025 = object_cs.a025;
+			obj_flags = object_cs.obj_flags;
 			type = object_cs.type;
 			n_elem = object_cs.n_elem;
 			
@@ -74,7 +74,7 @@ namespace MiveMex
 		internal WelvirioVector( WelvirioMessage msg )
 		{
 			object_type = 7;
-			a025 = 1;
+			obj_flags = 1;
 			vcReadWrite( msg );	
 		}
    

@@ -153,7 +153,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   {
     // The type tag and a025 = 3 must be set before obCreate and before any other member.
     object_type = WelvirioGlobal.c_viewport_type;
-    a025 = 3;
+    obj_flags = 3;
 
     obCreate();
 
@@ -200,7 +200,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   private WelvirioViewport( WelvirioObject orig_obj, WelvirioMessage msg )
   {
     object_type = WelvirioGlobal.c_viewport_type;
-    a025 = 3;
+    obj_flags = 3;
 
     drawn_obj = ( (WelvirioViewport) orig_obj ).drawn_obj == null ? null
     : ( (WelvirioViewport) orig_obj ).drawn_obj.obClone( msg );
@@ -310,7 +310,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   internal WelvirioViewport( WelvirioMessage msg )
   {
     object_type = WelvirioGlobal.c_viewport_type;
-    a025 = 3;
+    obj_flags = 3;
 
     vpReadWrite( msg );
 
@@ -607,7 +607,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       {
         WelvirioObject dp = ( (WelvirioDataPoint) fill_color_obj ).data_obj;
         ( (WelvirioGDataValue) dp ).value = ( (WelvirioGDataValue) WelvirioGlobal.DefaultFillColor ).value;
-        if( dp.a002 )
+        if( dp.is_setup )
           WelvirioMessage.msChange( dp );
       }
       else
@@ -620,7 +620,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         ( (WelvirioGDataValue) dp ).value.y = def_color.G / 255.0;
         ( (WelvirioGDataValue) dp ).value.z = def_color.B / 255.0;
 
-        if( dp.a002 )
+        if( dp.is_setup )
           WelvirioMessage.msChange( dp );
       }
     }
@@ -854,7 +854,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     // Nothing is done until the viewport is set up. Only a few object types trigger an update, and
     // types 9 and 10 trigger it only when a025 is 3.
-    if( ! vp.a002 )
+    if( ! vp.is_setup )
       return;
 
     switch( object_cs.object_type )
@@ -866,7 +866,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         break;
       case 9:
       case 10:
-        if( object_cs.a025 != 3 )
+        if( object_cs.obj_flags != 3 )
           return;
         break;
       default:
@@ -934,8 +934,8 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     }
 
     scrollbar.name = name;
-    scrollbar.a000b = true;
-    scrollbar.a026 = 2;
+    scrollbar.has_resources = true;
+    scrollbar.not_selectable = 2;
 
     ( (WelvirioScreen) ( (WelvirioViewport) scrollbar ).screen ).no_geometry_hint = true;
 
@@ -1119,7 +1119,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       // In automatic mode a bar is shown only when its slider size is below 0.999, that is, when
       // content overflows the view. A change rebuilds the bars and sends ScrollbarChange.
       if( ( ( pan_hint & WelvirioGlobal.WELVIRIO_AUTO_SCROLLBARS ) != 0 && pan_change )
-      || ( zoom_obj == null && drawn_obj.a009 ) || ( zoom_obj != null && zoom_change ) )
+      || ( zoom_obj == null && drawn_obj.geom_changed ) || ( zoom_obj != null && zoom_change ) )
       {
         if( ( pan_hint & WelvirioGlobal.WELVIRIO_AUTO_SCROLLBARS ) != 0 )
         {
@@ -1170,10 +1170,10 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       // "static" draw
       bool was_visible;
 
-      bool old_vis = a021;
+      bool old_vis = is_visible;
       was_visible = old_vis && ( (WelvirioScreen) screen ).visible;
 
-      if( ! visibility.a005 )
+      if( ! visibility.setup_valid )
         WelvirioMessage.msDISetup( visibility );
 
       bool new_vis;
@@ -1184,7 +1184,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       // counts as visible and 0.3 does not.
       new_vis = new_vis_attr < 0.0 || new_vis_attr > 0.499999;
 
-      a021 = new_vis;
+      is_visible = new_vis;
 
       screen.obSendMessage( msg );
 
@@ -1192,7 +1192,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       // updated only when the viewport is hidden.
       if( ( new_vis == false ) || ( was_visible == false ) || ( ( (WelvirioScreen) screen ).wait_for_exposure ) )
       {
-        if( !( (WelvirioDrawMessage) msg ).final_draw && ! a005 )
+        if( !( (WelvirioDrawMessage) msg ).final_draw && ! setup_valid )
           WelvirioMessage.msDISetup( this );
 
         if( ! new_vis )
@@ -1201,7 +1201,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       else
       {
         WelvirioXScreen.scDrawGraphics( screen, true, null );
-        a009 = false;
+        geom_changed = false;
       }
     } // "static" draw
     else
@@ -1335,13 +1335,13 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       bool sdx, sdy, sdp;
 
       sdx = sdy = sdp = false;
-      if( pan_x_obj != null ) { sdx = pan_x_obj.a021; pan_x_obj.a021 = false; }
-      if( pan_y_obj != null ) { sdy = pan_y_obj.a021; pan_y_obj.a021 = false; }
-      if( patch != null ) { sdp = patch.a021; patch.a021 = false; }
+      if( pan_x_obj != null ) { sdx = pan_x_obj.is_visible; pan_x_obj.is_visible = false; }
+      if( pan_y_obj != null ) { sdy = pan_y_obj.is_visible; pan_y_obj.is_visible = false; }
+      if( patch != null ) { sdp = patch.is_visible; patch.is_visible = false; }
       drawn_obj.obSendMessage( msg );
-      if( pan_x_obj != null ) pan_x_obj.a021 = sdx;
-      if( pan_y_obj != null ) pan_y_obj.a021 = sdy;
-      if( patch != null ) patch.a021 = sdp;
+      if( pan_x_obj != null ) pan_x_obj.is_visible = sdx;
+      if( pan_y_obj != null ) pan_y_obj.is_visible = sdy;
+      if( patch != null ) patch.is_visible = sdp;
     }
     else
       drawn_obj.obSendMessage( msg );
@@ -1468,7 +1468,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     // attr_change.
     if( attr == drawn_obj )
     {
-      if( ! ( drawn_obj.a030b.a005 ) )
+      if( ! ( drawn_obj.a030b.setup_valid ) )
         ( (WelvirioScreen) screen ).was_resized = true;
       return 0;
     }
@@ -1480,7 +1480,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     if( attr == boundary_point1 || attr == boundary_point2 )
     {
-      a009 = a010 = true;
+      geom_changed = a010 = true;
     }
     else if( attr == thick_obj )
     {
@@ -1590,7 +1590,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
             drawn_obj.obSendMessage( msg );
             break;
           case 2:
-            a003 = false;
+            hi_valid = false;
             WelvirioMessage.msChange( this );
             break;
           case WelvirioGlobal.WELVIRIO_UPDATE_VPS_NESTED_DRAW:
@@ -1652,7 +1652,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     if( di_recalc )
     {
       a010 = true;
-      a005 = false;
+      setup_valid = false;
     }
 
     WelvirioXDraw.DestroyRegion( this );
@@ -1679,14 +1679,14 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   {
     WelvirioMessage msg;
 
-    if( ! a002 )
+    if( ! is_setup )
       return;
 
-    if( ! a005 )
+    if( ! setup_valid )
     {
       // The viewport must be set up before any call here; an unset viewport returns without
       // drawing.
-      if( ! a004 || ! screen.a005 )
+      if( ! display_setup_done || ! screen.setup_valid )
         WelvirioMessage.msDISetup( this );
 
       msg = WelvirioUtil.NewMessage( WelvirioGlobal.WELVIRIO_DRAW_MSG );
@@ -1707,7 +1707,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   [DebuggerHidden]
   internal void vpInitialDraw()
   {
-    if( ! a002 )
+    if( ! is_setup )
       WelvirioMessage.msHISetup( this );
 
     vpUpdateDraw();
@@ -1719,7 +1719,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   [DebuggerHidden]
   internal void vpReset()
   {
-    if( a002 )
+    if( is_setup )
       obSoftResetLong( false );
     else
       WelvirioGlobal.ErrorHandler( "Viewport was not setup.", WelvirioGlobal.WELVIRIO_WARNING, null );
@@ -1758,7 +1758,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   [DebuggerHidden]
   internal bool vpWindowsPrint( System.Drawing.Graphics graphics, bool use_static_draw, Rectangle pixmap_size, bool pad_edges )
   {
-    if( !a002 || !a004 )
+    if( !is_setup || !display_setup_done )
     {
       WelvirioGlobal.ErrorHandler( "Viewport has to be realized before printing.", WelvirioGlobal.WELVIRIO_WARNING, null );
       return false;
@@ -1811,7 +1811,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   [DebuggerHidden]
   internal int vpStaticDraw( string file_name )
   {
-    if( !a002 || !a004 )
+    if( !is_setup || !display_setup_done )
     {
       WelvirioGlobal.ErrorHandler( "Viewport has to be realized before printing.", WelvirioGlobal.WELVIRIO_WARNING, null );
       return 0;
@@ -1881,7 +1881,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
           if( object_cs == null )
             break;
 
-          if( object_cs.a025 >= 2 )
+          if( object_cs.obj_flags >= 2 )
           {
             viewport = ( (WelvirioViewported) object_cs ).viewport;
             break;

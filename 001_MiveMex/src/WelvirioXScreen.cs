@@ -615,7 +615,7 @@ internal class WelvirioXScreen
 	
 	viewport = ((WelvirioViewported)scr).viewport;
 
-	if (!scr.a002 || !viewport.a002 || !scr.a004 || !viewport.a004 ||
+	if (!scr.is_setup || !viewport.is_setup || !scr.display_setup_done || !viewport.display_setup_done ||
 	    ((WelvirioScreen)scr).widget != widget ||
 	    ((WelvirioScreen)scr).expose_box == null)
 	    return;
@@ -624,7 +624,7 @@ internal class WelvirioXScreen
 	    WelvirioGlobal.trace_cb.Callback(viewport, event_cs, 1);
 
 	// Checked again because the trace callback may have reset or replaced the screen.
-	if (!scr.a002 || !viewport.a002 || !scr.a004 || !viewport.a004 ||
+	if (!scr.is_setup || !viewport.is_setup || !scr.display_setup_done || !viewport.display_setup_done ||
 	    ((WelvirioScreen)scr).widget != widget ||
 	    ((WelvirioScreen)scr).expose_box == null)
 	    return;
@@ -1022,15 +1022,15 @@ internal class WelvirioXScreen
 
 	if (!msg_sent &&
 	    (vp_event ||
-	     (scr.a002 && viewport.a002 && scr.a004 && viewport.a004 &&
+	     (scr.is_setup && viewport.is_setup && scr.display_setup_done && viewport.display_setup_done &&
 	      ((WelvirioScreen)scr).widget == widget)))
 	{
 	    // Key presses go to the focused text object while it is set up and enabled; all other
 	    // events go to the viewport.
 	    if (event_id == WelvirioEvent.KEY_PRESS &&
 		WelvirioTextHandler.FocusObject != null &&
-		WelvirioTextHandler.FocusObject.a004 &&
-		WelvirioTextHandler.FocusObject.a021)
+		WelvirioTextHandler.FocusObject.display_setup_done &&
+		WelvirioTextHandler.FocusObject.is_visible)
 		WelvirioIHUtil.SendObjXMessage(WelvirioTextHandler.FocusObject, event_cs);
 	    else
 		WelvirioIHUtil.SendObjXMessage(viewport, event_cs);
@@ -1090,10 +1090,10 @@ internal class WelvirioXScreen
 
 	// A second setup pass resolves most constraint loops; a failure is reported only when
 	// DetectLoops is 2 or more.
-	if (!viewport.a005)
+	if (!viewport.setup_valid)
 	{
 	    WelvirioMessage.msDISetup(viewport);
-	    if (!viewport.a005)
+	    if (!viewport.setup_valid)
 	    {
 		/* Most constraints loops can be resolved by traversing the
 		 * hierarchy twice. If still not set up, issue an error.
@@ -1101,7 +1101,7 @@ internal class WelvirioXScreen
 		WelvirioMessage.msDISetup(viewport);
 	    }
 
-	    if (!viewport.a005 &&
+	    if (!viewport.setup_valid &&
 		((WelvirioDDataValue)WelvirioGlobal.DetectLoops).value >= 2.0)
 		WelvirioGlobal.ErrorHandler("Possible constraints loop is detected.",
 				       WelvirioObject.ERROR, null);
@@ -1246,7 +1246,7 @@ internal class WelvirioXScreen
 	{
 	    WelvirioObject handler;
 	    handler = ((WelvirioViewport)viewport).handler; 
-	    if (handler != null && !handler.a005)
+	    if (handler != null && !handler.setup_valid)
 		WelvirioMessage.msDISetup(handler);
 
 	    if (msg == null)
@@ -1258,7 +1258,7 @@ internal class WelvirioXScreen
 		WelvirioUtil.FreeCacheObject(draw_msg, WelvirioObject.SH_DRAW_MSG);
 		draw_msg = null;
 
-		if (!viewport.a005)
+		if (!viewport.setup_valid)
 		    WelvirioMessage.msDISetup(viewport);
 	    }
 	    else
@@ -1282,7 +1282,7 @@ internal class WelvirioXScreen
 	WelvirioObject viewport, screen;
 	WelvirioMessage msg;
 
-	if (!object_cs.a002)
+	if (!object_cs.is_setup)
 	{
 	    WelvirioGlobal.ErrorHandler("Can't draw to graphics, " +
 				   "object is not set up.",
@@ -2119,7 +2119,7 @@ internal class WelvirioXScreen
 
 	if (zoom_obj != null)
 	{
-	    if (!zoom_obj.a002)
+	    if (!zoom_obj.is_setup)
 	    {
 		WelvirioGlobal.ErrorHandler("Zoom object deleted - unset Zoom Mode.",
 				       WelvirioObject.WARNING, null);
@@ -2985,7 +2985,7 @@ internal class WelvirioXScreen
 	    WelvirioGlobal.ErrorHandler("Viewport mismatch for GISObject.", WelvirioObject.WARNING, null);
 	    return false;
 	}
-	if (!zoom_obj.a002)
+	if (!zoom_obj.is_setup)
 	{
 	    WelvirioGlobal.ErrorHandler("Viewport's GISObject was deleted from" +
 				   " the drawing. Use \"GIS/Unset GISObject\" " +
@@ -3201,7 +3201,7 @@ internal class WelvirioXScreen
 	    WelvirioGlobal.ErrorHandler("Viewport mismatch for Chart Object.", WelvirioObject.WARNING, null);
 	    return false;
 	}
-	if (!zoom_obj.a002)
+	if (!zoom_obj.is_setup)
 	{
 	    WelvirioGlobal.ErrorHandler("Viewport's Chart Object was deleted from" +
 		                   " the drawing. Use \"Arrange/Chart Zoom" +

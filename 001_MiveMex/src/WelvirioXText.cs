@@ -1473,7 +1473,7 @@ namespace MiveMex
 
       String text_cs;
 
-      if (!object_cs.a004)
+      if (!object_cs.display_setup_done)
       {
 	cursor_index.x = 0;
 	cursor_index.y = 0;
@@ -1745,7 +1745,7 @@ namespace MiveMex
       int size_index;
       int type_index;
 
-      if (text_obj.a002 && text_obj.a004)
+      if (text_obj.is_setup && text_obj.display_setup_done)
       {
 	fonttable = ((WelvirioScreen) ((WelvirioViewport) ((WelvirioViewported) text_obj).viewport).screen).fonttable;
 

@@ -149,11 +149,11 @@ for (int index = 0; index < num_objs; index++)
             object_cs = (WelvirioObject) ((WelvirioList) obj_array).lsGetElemSetNext();
         
         // Objects no longer in use are skipped rather than ending the walk.
-        if (! object_cs.a002) /* used */
+        if (! object_cs.is_setup) /* used */
                 continue;
 
         int curr_mask;
-        bool obj_visible = object_cs.a021; /* visible */
+        bool obj_visible = object_cs.is_visible; /* visible */
         object_cs_parent = WelvirioHUtil.obGetParent(object_cs);
         bool parent_visible = obIsVisible(object_cs_parent);
 
@@ -222,7 +222,7 @@ if ((mask & 2) != 0)
     if ((((WelvirioViewport) viewport).tooltip & 8) != 0)
         label_string = object_cs.name; /* name */
     else
-        if (object_cs.a000b) /* pickable */
+        if (object_cs.has_resources) /* pickable */
             {
             tooltip = WelvirioResUtil.obGetTypedResource(object_cs, "TooltipString",
                                                     2, 1,
@@ -238,7 +238,7 @@ if ((mask & 2) != 0)
                                                          WelvirioTooltipLastRootY);
 
                 if (label_string == null)
-                    label_string = tooltip.a004 ?
+                    label_string = tooltip.display_setup_done ?
                             ((WelvirioSDataValue) tooltip).xf_value : 
                             ((WelvirioSDataValue) tooltip).value; /* value */
 
@@ -265,7 +265,7 @@ if ((mask & 2) != 0)
                         else
                             sel_obj = WelvirioHUtil.obGetTypedParent(tooltip, viewport,
                                                                 chart_type);
-                        if (sel_obj != null && sel_obj.a004)
+                        if (sel_obj != null && sel_obj.display_setup_done)
                             {
                             // A chart whose chart area tooltip mode is 0 gives no special tooltip
                             // even with the marker present.
@@ -333,7 +333,7 @@ if ((mask & 2) != 0)
             }
         }
 
-if (object_cs.a000b) /* pickable */
+if (object_cs.has_resources) /* pickable */
     {
     string event_label;
 
@@ -417,7 +417,7 @@ if (object_cs.a000b) /* pickable */
 /* Abort if found all masks, or is the top viewport,
  * or is not visible.
  */
-if (ret_mask != mask && object_cs != viewport && object_cs.a002) /* used */
+if (ret_mask != mask && object_cs != viewport && object_cs.is_setup) /* used */
     {
     WelvirioObject parent = WelvirioHUtil.obGetParent(object_cs);
 
@@ -580,7 +580,7 @@ if (MoveHighlightObj != null)
 
     // The redraw is skipped when the viewport has been removed or is resetting; the state is still
     // reset and the references dropped.
-    if (MoveHighlightVP.a004 && !((WelvirioViewport) MoveHighlightVP).resetting) /* added */
+    if (MoveHighlightVP.display_setup_done && !((WelvirioViewport) MoveHighlightVP).resetting) /* added */
         ((WelvirioViewport) MoveHighlightVP).vpUpdateDraw();
 
     MoveHighlightObj = null;
@@ -614,7 +614,7 @@ if (ClickHighlightObj != null)
     {
     WelvirioResUtil.obSetTypedResourceGen(ClickHighlightObj, null, 2, 0.0, false, false);
 
-    if (ClickHighlightVP.a004 && !((WelvirioViewport) ClickHighlightVP).resetting) /* added */
+    if (ClickHighlightVP.display_setup_done && !((WelvirioViewport) ClickHighlightVP).resetting) /* added */
         ((WelvirioViewport) ClickHighlightVP).vpUpdateDraw();
 
     ClickHighlightObj = null;
@@ -919,13 +919,13 @@ if (TooltipType != 0)
         
         // The chart is only redrawn while still in use, added, and its viewport not resetting;
         // draw_selected is cleared regardless.
-        if (TooltipChart.a002) /* used */
+        if (TooltipChart.is_setup) /* used */
             {
             WelvirioObject viewport = ((WelvirioViewported) TooltipChart).viewport;
 
-            if (viewport.a004 && /* added */
+            if (viewport.display_setup_done && /* added */
                 ! ((WelvirioViewport) viewport).resetting &&
-                TooltipChart.a004) /* added */
+                TooltipChart.display_setup_done) /* added */
                 {
                 WelvirioMessage.msChange(chart_area);
                 ((WelvirioViewport) viewport).vpUpdateDraw();
@@ -1195,10 +1195,10 @@ while (true)
     if (object_cs == null)
         return true;
 
-    if (! object_cs.a021) /* visible */
+    if (! object_cs.is_visible) /* visible */
         return false;
     
-    if (! object_cs.a002) /* used */
+    if (! object_cs.is_setup) /* used */
         return false;
     
     if (object_cs.object_type == 13

@@ -230,7 +230,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	bool new_data = false;
 
 	object_type = OBJ_XFORM;
-	a025 = KIND_CONTROL;
+	obj_flags = KIND_CONTROL;
 	obCreate();
 
 	this.role = (byte)role;
@@ -286,7 +286,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	if( obj1 == null )
 	    obj1 = WelvirioUtil.CreateDefPtArray( OBJ_ARRAY, G_DATA, ROLE_GEOMETRY, 2 );
 	else if( this.type != PATH_XF || obj1.object_type == OBJ_ARRAY || obj1.object_type == OBJ_LIST ) {
-	    if( obj1.a025 == KIND_COMPOSITE )
+	    if( obj1.obj_flags == KIND_COMPOSITE )
 		WelvirioUtil.cpStripToSimple( obj1 );
 	}
 
@@ -905,7 +905,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    break;
 
 	case TRANSFER_XF:			  
-	    ( (WelvirioDataPoint)obj2).data_obj.a023 = DATA_UNCONSTRAINED;
+	    ( (WelvirioDataPoint)obj2).data_obj.dynamic_flag = DATA_UNCONSTRAINED;
 	    break;
 
 	case ALARM_1_XF:
@@ -936,7 +936,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	WelvirioXform orig_xf = (WelvirioXform) orig_obj;
 
 	object_type = OBJ_XFORM; 
-	a025 = KIND_CONTROL;
+	obj_flags = KIND_CONTROL;
    
 	type = orig_xf.type;
 	role = orig_xf.role;
@@ -944,14 +944,14 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	// The clone mode is changed only for this xform's children and restored at the end. External
 	// mode becomes a new clone when the original is flagged.
 	int clone_type = ( (WelvirioCloneMessage) msg).clone_type;
-	if( clone_type == CLONE_MODE_EXTERNAL && orig_obj.a022c )
+	if( clone_type == CLONE_MODE_EXTERNAL && orig_obj.hmi_flag )
 	    ( (WelvirioCloneMessage) msg).clone_type = CLONE_MODE_NEW;
 
 	// A path xform whose path is a separate geometry object is collected in msg.a129, so
 	// xfFixComplexPath can fix its path and anchor once all objects are cloned.
 	if( orig_xf.type == PATH_XF &&
 	    orig_xf.obj1.object_type != OBJ_ARRAY && orig_xf.obj1.object_type != OBJ_LIST ) {
-	    if( ! orig_xf.obj1.a017 ) {
+	    if( ! orig_xf.obj1.marked ) {
 		if( ( (WelvirioCloneMessage) msg).res_object == null )
 		    ( (WelvirioCloneMessage) msg).res_object = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, 
 							     0, 0 );
@@ -1017,7 +1017,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 				     ( (WelvirioList) complex_obj).lsGetElemSetNext() );
 	    xform_p = (WelvirioXform) geom_p;
 
-	    if( ! xform_p.obj1.a017 ) {
+	    if( ! xform_p.obj1.marked ) {
 		WelvirioObject first_pt = GOobGetFirstPathPoint( xform_p.obj1 );
 		// When the anchor shares its data with the path's first point, it is cloned as-is so it
 		// keeps that link to the copied path.
@@ -1057,7 +1057,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	internal WelvirioXform( WelvirioMessage msg )
     {
 	object_type = OBJ_XFORM; 
-	a025 = KIND_CONTROL;
+	obj_flags = KIND_CONTROL;
 	xfReadWrite( msg );
     }
 
@@ -1184,7 +1184,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 	if( ( (WelvirioSLMessage) msg).version < 61 ) {
 		if( this.type == TRANSFER_XF )
-			((WelvirioDataPoint)obj2).data_obj.a023 = DATA_UNCONSTRAINED;
+			((WelvirioDataPoint)obj2).data_obj.dynamic_flag = DATA_UNCONSTRAINED;
 		}
 	else
 	    return 0;
@@ -1331,7 +1331,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    WelvirioObject viewport;
 		    if( pa.object_type == OBJ_SCREEN )
 			viewport = pa;
-		    else if( pa.a025 >= KIND_COMPOSITE )
+		    else if( pa.obj_flags >= KIND_COMPOSITE )
 			viewport = ( ( WelvirioViewported ) pa ).viewport;
 		    else
 			viewport = null;
@@ -1424,7 +1424,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    // linked to another transfer xform is reported as a constrained loop.
 	    if( ((WelvirioDDataValue)WelvirioGlobal.DetectLoops).value >= 1.0 ) {
 		WelvirioObject dv = ( ( WelvirioDataPoint ) this.obj2 ).data_obj;
-		WelvirioObject link = dv.a029;
+		WelvirioObject link = dv.parent;
 		if( link != null) {
 		    bool found_loop;
 		    
@@ -1556,7 +1556,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 				case ALARM_2_XF:
 				case ALARM_3_XF:
 	    {
-		bool notify = !obj2.a005;
+		bool notify = !obj2.setup_valid;
 		xfTraverse( msg );
 		if( notify )
 		    SendAlarmMessage( WelvirioHUtil.obGetParent( this ), this,
@@ -1608,7 +1608,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    ( ( WelvirioDynArray) path_array).not_saveable = false;
 			
 		    WelvirioObject val = (WelvirioObject) ( ( WelvirioDynArray)path_array).array[0];
-		    int mode = ( (WelvirioDataPoint) val).data_obj.a023;
+		    int mode = ( (WelvirioDataPoint) val).data_obj.dynamic_flag;
 			
 		    if( mode == DATA_UNCONSTRAINED)
 				WelvirioUtil.MarkArrayUnconstrained( path_array, 0 );
@@ -2007,7 +2007,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 				return null;
 			}
 
-			if(!object_cs.a002 && object_cs.object_type != OBJ_POLYGON) {
+			if(!object_cs.is_setup && object_cs.object_type != OBJ_POLYGON) {
 				WelvirioGlobal.ErrorHandler( "Geometry object of the path xform is not in the drawing.", 2,
 							null );
 				return null;
@@ -2460,7 +2460,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	case TIMER_XF:
 	    attr = ( (WelvirioBaseChangeMessage) msg).selected_object;
 	    if( attr == this.obj3)
-		a003 = false;
+		hi_valid = false;
 	    break;
 
 	case FORMAT_XF:
@@ -3194,7 +3194,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    if( pa != null) {
 				if( pa.object_type == OBJ_SCREEN)
 					viewport = pa;
-				else if( pa.a025 >= KIND_DRAWABLE)
+				else if( pa.obj_flags >= KIND_DRAWABLE)
 					viewport = ( ( WelvirioViewported )pa ).viewport;
 	    }
 		    if( viewport != null) {
@@ -3302,7 +3302,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		    if( pa != null) {
 				if( pa.object_type == OBJ_SCREEN)
 					viewport = pa;
-				else if( pa.a025 >= KIND_DRAWABLE)
+				else if( pa.obj_flags >= KIND_DRAWABLE)
 					viewport = ( ( WelvirioViewported )pa ).viewport;
 	    }
 		    if( viewport != null) {
@@ -3873,7 +3873,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     	WelvirioObject pos_y_cs = ((WelvirioDataPoint) ( (WelvirioXform) offset_xform ).obj3 ).data_obj;
     	WelvirioObject pos_z_cs = ((WelvirioDataPoint) ( (WelvirioXform) offset_xform ).obj4 ).data_obj;
 
-    	if( pos_x_cs.a017 && pos_y_cs.a017 && pos_z_cs.a017 || pos_xy_cs.a017 ) // Already xformed
+    	if( pos_x_cs.marked && pos_y_cs.marked && pos_z_cs.marked || pos_xy_cs.marked ) // Already xformed
     		return true;
 
     	WelvirioObject xform = pos_xy_cs.a030b;
@@ -3993,7 +3993,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		WelvirioObject pos_y_cs = ( ( WelvirioDataPoint ) ( (WelvirioXform) offset_xform).obj3).data_obj;
 		WelvirioObject pos_z_cs = ( ( WelvirioDataPoint ) ( (WelvirioXform) offset_xform).obj4).data_obj;
 
-		if( check_flags && pos_x_cs.a017 == true && pos_y_cs.a017 == true && pos_z_cs.a017 == true )
+		if( check_flags && pos_x_cs.marked == true && pos_y_cs.marked == true && pos_z_cs.marked == true )
 	    	return;
 
 		new_position = (WelvirioPoint) WelvirioUtil.GetCacheObject( CACHE_POINT );
@@ -4034,13 +4034,13 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 		xfAdjustByScreenScale( new_position, offset_xform, false );
 
-		if( check_flags == false || pos_x_cs.a017 == false)
+		if( check_flags == false || pos_x_cs.marked == false)
 			WelvirioSetOffsetInversedValue( pos_x_cs, new_position.x );
 
-		if( check_flags == false || pos_y_cs.a017 == false)
+		if( check_flags == false || pos_y_cs.marked == false)
 		    	WelvirioSetOffsetInversedValue( pos_y_cs, new_position.y );
 
-		if( check_flags == false || pos_z_cs.a017 == false)
+		if( check_flags == false || pos_z_cs.marked == false)
 		    	WelvirioSetOffsetInversedValue( pos_z_cs, new_position.z );
 
 		if( new_position != null ) {

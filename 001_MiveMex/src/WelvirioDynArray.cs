@@ -958,15 +958,15 @@ namespace MiveMex
             if (!((WelvirioTraverseMessage)msg).a099)
             {
                 if (!((WelvirioTraverseMessage)msg).a100)
-                    return daTraverseElem(((WelvirioTraverseMessage)msg).a098);
+                    return daTraverseElem(((WelvirioTraverseMessage)msg).client_msg);
                 else
-                    return daTraverseElemRev(((WelvirioTraverseMessage)msg).a098);
+                    return daTraverseElemRev(((WelvirioTraverseMessage)msg).client_msg);
             }
 
             if (!((WelvirioTraverseMessage)msg).a100)
-                return daTraverseElemUntil(((WelvirioTraverseMessage)msg).a098);
+                return daTraverseElemUntil(((WelvirioTraverseMessage)msg).client_msg);
             else
-                return daTraverseElemRevUntil(((WelvirioTraverseMessage)msg).a098);
+                return daTraverseElemRevUntil(((WelvirioTraverseMessage)msg).client_msg);
         }
 
         [System.Diagnostics.DebuggerHidden]

@@ -1004,16 +1004,16 @@ private int lsTraverse(WelvirioMessage msg)
   if(!((WelvirioTraverseMessage)msg).a099)
   {
     if(!((WelvirioTraverseMessage)msg).a100)
-      return lsTraverseElem(((WelvirioTraverseMessage)msg).a098);
+      return lsTraverseElem(((WelvirioTraverseMessage)msg).client_msg);
     else 
-      return lsTraverseElemRev(((WelvirioTraverseMessage)msg).a098);
+      return lsTraverseElemRev(((WelvirioTraverseMessage)msg).client_msg);
   }
   else  // until != 0
   {
     if(!((WelvirioTraverseMessage)msg).a100)
-      return lsTraverseElemUntil(((WelvirioTraverseMessage)msg).a098);
+      return lsTraverseElemUntil(((WelvirioTraverseMessage)msg).client_msg);
     else 
-      return lsTraverseElemRevUntil(((WelvirioTraverseMessage)msg).a098);
+      return lsTraverseElemRevUntil(((WelvirioTraverseMessage)msg).client_msg);
   }
 }
 

@@ -2131,8 +2131,8 @@ private int obDraw( WelvirioMessage msg )
             if( a008c )
             {
                 WelvirioMessage update_msg = WelvirioUtil.NewMessage( 40 );
-                ((WelvirioUpdateViewportsMessage)update_msg).a084 = 0;
-                ((WelvirioUpdateViewportsMessage)update_msg).a085 = 4;
+                ((WelvirioUpdateViewportsMessage)update_msg).call_code = 0;
+                ((WelvirioUpdateViewportsMessage)update_msg).load_code = 4;
                 obSendMessage( update_msg );
                 WelvirioUtil.FreeCacheObject( update_msg, 14 );
                 a008c = false;
@@ -3113,7 +3113,7 @@ internal bool obSave( object media, int media_type, System.Text.Encoding charset
     ((WelvirioSLMessage)save_msg).object_count = count;
 
     WelvirioMessage traverse_msg = WelvirioUtil.NewMessage( 21 );
-    ((WelvirioTraverseMessage)traverse_msg).a098 = save_msg;
+    ((WelvirioTraverseMessage)traverse_msg).client_msg = save_msg;
     ((WelvirioTraverseMessage)traverse_msg).a099 = true;
     ((WelvirioTraverseMessage)traverse_msg).a100 = true;
     object_array.obSendMessage( traverse_msg );
@@ -3691,7 +3691,7 @@ private int obUpdateViewports( WelvirioMessage msg )
 {
     WelvirioUpdateViewportsMessage update_msg = (WelvirioUpdateViewportsMessage)msg;
 
-    switch( update_msg.a084 )
+    switch( update_msg.call_code )
     {
     case 0:
     case 3:
@@ -4623,8 +4623,8 @@ public void InvalidateViewport( string res_name, int type, bool pass )
     if( pass )
     {
         WelvirioMessage update_msg = WelvirioUtil.NewMessage( 40 );
-        ((WelvirioUpdateViewportsMessage)update_msg).a084 = 0;
-        ((WelvirioUpdateViewportsMessage)update_msg).a085 = type;
+        ((WelvirioUpdateViewportsMessage)update_msg).call_code = 0;
+        ((WelvirioUpdateViewportsMessage)update_msg).load_code = type;
         vp.obSendMessage( update_msg );
         WelvirioUtil.FreeCacheObject( update_msg, 14 );
         return;

@@ -407,19 +407,19 @@ namespace MiveMex
 			{
 				if ( !( (WelvirioTraverseMessage) msg ).a100 )
 					return vcTraverseElem(
-						( (WelvirioTraverseMessage) msg ).a098 );
+						( (WelvirioTraverseMessage) msg ).client_msg );
 				else
 					return vcTraverseElemRev(
-						( (WelvirioTraverseMessage) msg ).a098 );
+						( (WelvirioTraverseMessage) msg ).client_msg );
 			}
 			else
 			{
 		  		if ( !( (WelvirioTraverseMessage) msg ).a100 )
 					return vcTraverseElemUntil(
-						( (WelvirioTraverseMessage) msg ).a098 );
+						( (WelvirioTraverseMessage) msg ).client_msg );
 				else
 				   	return vcTraverseElemRevUntil(
-						( (WelvirioTraverseMessage) msg ).a098 );
+						( (WelvirioTraverseMessage) msg ).client_msg );
 			}
 		}
 		

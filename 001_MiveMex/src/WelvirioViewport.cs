@@ -897,7 +897,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     }
 
     WelvirioMessage msg = WelvirioUtil.NewMessage( WelvirioGlobal.WELVIRIO_UPDATE_VPS_MSG );
-    ( (WelvirioUpdateViewportsMessage) msg ).a084 = WelvirioGlobal.WELVIRIO_UPDATE_VPS_CHANGE;
+    ( (WelvirioUpdateViewportsMessage) msg ).call_code = WelvirioGlobal.WELVIRIO_UPDATE_VPS_CHANGE;
     previous_vp.obSendMessage( msg );
     WelvirioUtil.FreeCacheObject( msg, 14 );
     msg = null;
@@ -1239,7 +1239,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     {
       child_vp_vis_change = false;
       WelvirioMessage new_msg = WelvirioUtil.NewMessage( WelvirioGlobal.WELVIRIO_UPDATE_VPS_MSG );
-      ( (WelvirioUpdateViewportsMessage) new_msg ).a084 = WelvirioGlobal.WELVIRIO_UPDATE_VPS_CHANGE;
+      ( (WelvirioUpdateViewportsMessage) new_msg ).call_code = WelvirioGlobal.WELVIRIO_UPDATE_VPS_CHANGE;
       drawn_obj.obSendMessage( new_msg );
       WelvirioUtil.FreeCacheObject( new_msg, 14 );
       new_msg = null;
@@ -1578,11 +1578,11 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   private int vpUpdateViewports( WelvirioMessage msg )
   {
     WelvirioUpdateViewportsMessage uvm = (WelvirioUpdateViewportsMessage) msg;
-    int type = uvm.a084;
+    int type = uvm.call_code;
     switch( type )
     {
       case WelvirioGlobal.WELVIRIO_UPDATE_VPS_ALL:
-        switch( uvm.a085 )
+        switch( uvm.load_code )
         {
           case WelvirioGlobal.WELVIRIO_UPDATE_VPS_NESTED_INIT:
             vpMarkWholeVP( true );

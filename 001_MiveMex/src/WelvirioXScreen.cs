@@ -827,7 +827,7 @@ internal class WelvirioXScreen
 
 	    WelvirioMessage msg;
 	    msg = WelvirioUtil.NewMessage(WelvirioObject.UPDATE_VIEWPORTS_MESSAGE);
-	    ((WelvirioUpdateViewportsMessage)msg).a084 =
+	    ((WelvirioUpdateViewportsMessage)msg).call_code =
 				      WelvirioObject.VP_UPDATE_UNMAP;
 	    ((WelvirioViewport)viewport).drawn_obj.obSendMessage(msg);
 	    WelvirioUtil.FreeCacheObject(msg, WelvirioObject.SH_UPDATE_VP_MSG);

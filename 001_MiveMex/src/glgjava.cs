@@ -37,10 +37,8 @@ namespace MiveMex
     /// </summary>
     internal class WelvirioUpdateViewportsMessage : WelvirioMessage
     {
-internal int call_code { get => a084; set => a084 = value; }
-internal int load_code { get => a085; set => a085 = value; }
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a084;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a085;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int call_code;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int load_code;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a086;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioObject a087;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal System.Drawing.Graphics a126;
@@ -55,8 +53,8 @@ internal int load_code { get => a085; set => a085 = value; }
         [DebuggerHidden]
         internal override WelvirioMessage init()
         {
-            a084 = default(int);
-            a085 = default(int);
+            call_code = default(int);
+            load_code = default(int);
             a086 = default(int);
             a087 = default(WelvirioObject);
             a126 = default(Graphics);
@@ -70,8 +68,7 @@ internal int load_code { get => a085; set => a085 = value; }
     /// </summary>
     internal class WelvirioTraverseMessage : WelvirioMessage
     {
-internal WelvirioMessage client_msg { get => a098; set => a098 = value; }
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioMessage a098;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioMessage client_msg;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a099;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a100;
 
@@ -84,7 +81,7 @@ internal WelvirioMessage client_msg { get => a098; set => a098 = value; }
         [DebuggerHidden]
         internal override WelvirioMessage init()
         {
-            a098 = default(WelvirioMessage);
+            client_msg = default(WelvirioMessage);
             a099 = default(bool);
             a100 = default(bool);
             return base.init();

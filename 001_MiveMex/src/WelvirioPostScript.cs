@@ -18,16 +18,16 @@ static private double    saved_blue;
 static private int     saved_font_size;
 
 [DebuggerHidden]
-static internal StreamWriter PSGetFile( WelvirioObject a056 )
+static internal StreamWriter PSGetFile( WelvirioObject ps_stream )
 {
   // The stream state is a stack. The top entry (size-1) is the current graphics state, and
   // PSPush/PSPop keep it in step with gsave/grestore in the output.
-  return ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file;
+  return ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file;
 }
 
 /* Illustrators methods */
 [DebuggerHidden]
-static internal void PSDrawFillRectD( WelvirioObject a056, double x, double y, double width, double height,
+static internal void PSDrawFillRectD( WelvirioObject ps_stream, double x, double y, double width, double height,
                  int mode )
 {
   double  x2, y2;
@@ -36,36 +36,36 @@ static internal void PSDrawFillRectD( WelvirioObject a056, double x, double y, d
 
   // Saved so the caller's cap can be put back after the rectangle. Otherwise PSSetLineCap's cache
   // would keep PROJECTING and later lines would get wrong ends.
-  curr_cap = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_cap;
+  curr_cap = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_cap;
 
 /*
 * PostScript rectangles are drawn with butt end points.
 * Temporarily set the cap to PROJECTING to function like XLib rectangles.
 */
 
-  PSSetLineCap( a056, ( int ) XDraw.PROJECTING_CAP );
+  PSSetLineCap( ps_stream, ( int ) XDraw.PROJECTING_CAP );
 
   // Opposite corner. For example x=10, width=5 gives x2=15. Y is negated on output because window
   // Y grows downward and PostScript Y grows upward.
   x2 = x + width;
   y2 = y + height;
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
          WelvirioUtil.printf_std( "%.3f ", x ) +
          WelvirioUtil.printf_std( "%.3f ", -y ) );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
          WelvirioUtil.printf_std( "%.3f ", x ) +
          WelvirioUtil.printf_std( "%.3f" , -y2 ) );
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
          WelvirioUtil.printf_std( "%.3f ", x2 ) +
          WelvirioUtil.printf_std( "%.3f ", -y2 ) );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
          WelvirioUtil.printf_std( "%.3f ", x2 ) +
          WelvirioUtil.printf_std( "%.3f", -y ) );
 
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
                 WelvirioUtil.printf_std( "4 %.3f ", x ) +
                 WelvirioUtil.printf_std( "%.3f ", -y ) );
 
@@ -74,13 +74,13 @@ static internal void PSDrawFillRectD( WelvirioObject a056, double x, double y, d
   switch( mode )
   {
      case XDraw.DRAW:
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "dp" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "dp" );
         break;
      case XDraw.FILL:
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "fp" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "fp" );
         break;
      case XDraw.CLIP:
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "cp" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "cp" );
         break;
      default: WelvirioGlobal.ErrorHandler( "Invalid default case.",
          ( int ) WelvirioError.INVALID_GL_SET, null );
@@ -91,12 +91,12 @@ static internal void PSDrawFillRectD( WelvirioObject a056, double x, double y, d
 * Reset the cap to the old value.
 */
   
-  PSSetLineCap( a056, curr_cap );
+  PSSetLineCap( ps_stream, curr_cap );
 }
 
 /* Illustrators methods */
 [DebuggerHidden]
-static internal void PSDrawFillArcD( WelvirioObject a056, double x, double y, double width, double height,
+static internal void PSDrawFillArcD( WelvirioObject ps_stream, double x, double y, double width, double height,
                       double angle1, double angle2, int mode )
 {
   double  center_x, center_y, radius;
@@ -112,7 +112,7 @@ static internal void PSDrawFillArcD( WelvirioObject a056, double x, double y, do
   if( width != 0.0 && height == 0.0 )
      return;
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
          WelvirioUtil.printf_std( "%.3f ", center_x ) +
          WelvirioUtil.printf_std( "%.3f ", -center_y ) + "translate" );
 
@@ -121,11 +121,11 @@ static internal void PSDrawFillArcD( WelvirioObject a056, double x, double y, do
   // scale".
   if( width != 0.0 && height != width )
   {
-     (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+     (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
              WelvirioUtil.printf_std( "%.3f ", 1.0 ) +
              WelvirioUtil.printf_std( "%.3f ", height / width ) + "scale" );
   }
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
                 "0.0 0.0 " +
                 WelvirioUtil.printf_std( "%.3f ", radius ) +
                 WelvirioUtil.printf_std( "%.3f ", angle1 / 64.0 ) +
@@ -134,13 +134,13 @@ static internal void PSDrawFillArcD( WelvirioObject a056, double x, double y, do
   switch( mode )
   {
      case XDraw.DRAW:
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "da" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "da" );
         break;
      case XDraw.FILL:
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "fa" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "fa" );
         break;
      case XDraw.CLIP:
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "ca" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "ca" );
         break;
      default: WelvirioGlobal.ErrorHandler( "Invalid default case.",
          ( int ) WelvirioError.INVALID_GL_SET, null );
@@ -152,21 +152,21 @@ static internal void PSDrawFillArcD( WelvirioObject a056, double x, double y, do
   // unscaled units.
   if( width != 0.0 && height != width )
   {
-     (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+     (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
              WelvirioUtil.printf_std( "%.3f ", 1.0 ) +
              WelvirioUtil.printf_std( "%.3f ", width / height ) + "scale" );
   }
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
          WelvirioUtil.printf_std( "%.3f ", -center_x ) +
          WelvirioUtil.printf_std( "%.3f ", -(-center_y) ) + "translate" );
 }
 
 /* Illustrators methods */
 [DebuggerHidden]
-static internal void PSDrawLineD( WelvirioObject a056, double x1,  double y1, double x2,  double y2 )
+static internal void PSDrawLineD( WelvirioObject ps_stream, double x1,  double y1, double x2,  double y2 )
 {
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
                 WelvirioUtil.printf_std( "%.3f ", x1 ) +
                 WelvirioUtil.printf_std( "%.3f ", -y1 ) +
                 WelvirioUtil.printf_std( "%.3f ", x2 ) +
@@ -176,7 +176,7 @@ static internal void PSDrawLineD( WelvirioObject a056, double x1,  double y1, do
 /* fills poly if mode = FILL, draws an edge(open stroke polyline) if DRAW,
  * sets clipping only if CLIP */
 [DebuggerHidden]
-static internal void  PSpyDrawEdgeFill( WelvirioObject a056, WelvirioObject polygon, int x_offset, int y_offset, int mode )
+static internal void  PSpyDrawEdgeFill( WelvirioObject ps_stream, WelvirioObject polygon, int x_offset, int y_offset, int mode )
 {
   WelvirioObject    point, pt_array;
   int          i, j;
@@ -238,8 +238,8 @@ static internal void  PSpyDrawEdgeFill( WelvirioObject a056, WelvirioObject poly
      WelvirioXDraw.PointsCoincide( ( ( WelvirioPolygon )polygon ).pt_array, start %
                         end, ( stop-1 ) % end ) == true )
     {
-       line_cap = (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_cap;
-       PSSetLineCap( a056, ( int ) XDraw.BUTT_CAP );
+       line_cap = (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_cap;
+       PSSetLineCap( ps_stream, ( int ) XDraw.BUTT_CAP );
     }
     break;
   case XDraw.FILL:
@@ -265,14 +265,14 @@ static internal void  PSpyDrawEdgeFill( WelvirioObject a056, WelvirioObject poly
      {
         point = ( WelvirioObject ) ((WelvirioDynArray)pt_array).array[(stop-1 - i) % end];
 
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
                         WelvirioUtil.printf_std("%.3f ",
                                            ((WelvirioGDataPoint)point).xf_value.x + x_offset) +
                         WelvirioUtil.printf_std("%.3f ",
                                            -(((WelvirioGDataPoint)point).xf_value.y  + y_offset)));
         if( j % 4 == 0 )
         {
-           (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine();
+           (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine();
         }
      }
      // When the loop ran zero times (stop-1-start <= 0), i is 0. The fallback covers a negative
@@ -282,20 +282,20 @@ static internal void  PSpyDrawEdgeFill( WelvirioObject a056, WelvirioObject poly
      else
         point = ( WelvirioObject ) ( ( WelvirioDynArray )pt_array ).array[ ( stop-1 - i ) % end ];
 
-     (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+     (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
                    ( stop - start - 1 ).ToString( CultureInfo.InvariantCulture ) +
                    WelvirioUtil.printf_std( " %.3f ", ( ( WelvirioGDataPoint )point ).xf_value.x + x_offset ) +
                    WelvirioUtil.printf_std( "%.3f ", -( ( ( WelvirioGDataPoint )point ).xf_value.y  + y_offset ) ) );
      switch( mode )
      {
         case XDraw.DRAW:
-           (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "dp" );
+           (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "dp" );
            break;
         case XDraw.FILL:
-           (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "fp" );
+           (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "fp" );
            break;
         case XDraw.CLIP:
-           (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "cp" );
+           (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "cp" );
            break;
 	default: WelvirioGlobal.ErrorHandler( "Invalid default case.",
 	   ( int ) WelvirioError.INVALID_GL_SET, null );
@@ -308,62 +308,62 @@ static internal void  PSpyDrawEdgeFill( WelvirioObject a056, WelvirioObject poly
      // single point, so it is skipped.
      if( excl_segment > 0 )
      {
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "newpath" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "newpath" );
         for( i = start;  i <= excl_segment;  i++ )
         {
            point = ( WelvirioObject ) ( ( WelvirioDynArray )pt_array ).array[ i ];
 
-           (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+           (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
                              WelvirioUtil.printf_std( "%.3f ", ( ( WelvirioGDataPoint )point ).xf_value.x + x_offset ) +
                              WelvirioUtil.printf_std(
                              ( i == start ) ? "%.3f moveto\n" : "%.3f lineto\n",
                              -( ( ( WelvirioGDataPoint )point ).xf_value.y  + y_offset ) ) );
         }
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "stroke" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "stroke" );
      }
 
      // Second stroke: from excl_segment+1 to stop-1, written only when it has at least two points.
      // i % end wraps the closing index back to 0.
      if( stop - ( excl_segment + 1 ) >= 2 )
      {
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "newpath" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "newpath" );
         for( i=excl_segment+1;  i < stop;  i++ )
         {
            point = ( WelvirioObject ) ( ( WelvirioDynArray )pt_array ).array[ i % end ];
 
-           (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+           (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
                WelvirioUtil.printf_std( "%.3f ", ( ( WelvirioGDataPoint )point).xf_value.x  + x_offset ) +
                                  WelvirioUtil.printf_std( (i == excl_segment + 1) ? "%.3f moveto\n" : "%.3f lineto\n",
                                   -( ((WelvirioGDataPoint)point).xf_value.y  + y_offset ) ) );
 
         }
-        (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "stroke" );
+        (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "stroke" );
      }
   }
 
   // -1 means the cap was not changed above.
   if( line_cap != -1 )
-     PSSetLineCap( a056, line_cap );
+     PSSetLineCap( ps_stream, line_cap );
 }
 
 [DebuggerHidden]
-static internal void PSNewClipPath( WelvirioObject a056 )
+static internal void PSNewClipPath( WelvirioObject ps_stream )
 {
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "newpath" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "newpath" );
 }
 
 [DebuggerHidden]
-static internal void PSSetClipToObject( WelvirioObject a056, WelvirioObject object_cs )
+static internal void PSSetClipToObject( WelvirioObject ps_stream, WelvirioObject object_cs )
 {
   // The clip comes from the object type. For rectangles, the path is assumed to have been built by
   // the caller already, so only "clip" is emitted. Arcs add nothing here.
   switch( object_cs.object_type )
   {
   case ( int ) WelvirioObjectType.GL_POLYGON:            /* draw filled area */
-    PSpyDrawEdgeFill( a056, object_cs, 0, 0, XDraw.CLIP );
+    PSpyDrawEdgeFill( ps_stream, object_cs, 0, 0, XDraw.CLIP );
     break;
   case ( int ) WelvirioObjectType.GL_RECTANGLE:         /* draw filled rectangle */
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "clip" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "clip" );
     break;
   case ( int ) WelvirioObjectType.GL_ARC:            /* draw filled arc */
     break;
@@ -375,20 +375,20 @@ static internal void PSSetClipToObject( WelvirioObject a056, WelvirioObject obje
 
 /* Draw poly edge */
 [DebuggerHidden]
-static internal void PSpyDrawEdge( WelvirioObject a056, WelvirioObject polygon, int x_offset, int y_offset )
+static internal void PSpyDrawEdge( WelvirioObject ps_stream, WelvirioObject polygon, int x_offset, int y_offset )
 {
-  PSpyDrawEdgeFill( a056, polygon, x_offset, y_offset, XDraw.DRAW );
+  PSpyDrawEdgeFill( ps_stream, polygon, x_offset, y_offset, XDraw.DRAW );
 }
 
 /* Draw poly fill */
 [DebuggerHidden]
-static internal void PSpyDrawFill( WelvirioObject a056, WelvirioObject polygon, int x_offset, int y_offset )
+static internal void PSpyDrawFill( WelvirioObject ps_stream, WelvirioObject polygon, int x_offset, int y_offset )
 {
-  PSpyDrawEdgeFill( a056, polygon, x_offset, y_offset, XDraw.FILL );
+  PSpyDrawEdgeFill( ps_stream, polygon, x_offset, y_offset, XDraw.FILL );
 }
 
 [DebuggerHidden]
-static internal void PSDrawString( WelvirioObject a056, double x, double y, char[] string_cs,
+static internal void PSDrawString( WelvirioObject ps_stream, double x, double y, char[] string_cs,
                            int offset, int length, int direction, bool clip )
 {
   double angle;
@@ -403,7 +403,7 @@ static internal void PSDrawString( WelvirioObject a056, double x, double y, char
     default:
       angle = 0.0;
 
-      (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( WelvirioUtil.printf_std( "%.3f ", x ) +
+      (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( WelvirioUtil.printf_std( "%.3f ", x ) +
                                    WelvirioUtil.printf_std( "%.3f moveto", -y ) );
       break;
 
@@ -419,21 +419,21 @@ static internal void PSDrawString( WelvirioObject a056, double x, double y, char
   // the same directions as rotated.
   if( angle != 0.0 )
   {
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "gsave" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "gsave" );
 
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
                 WelvirioUtil.printf_std( "%.3f ", x ) +
                 WelvirioUtil.printf_std( "%.3f translate", -y ) );
 
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
              WelvirioUtil.printf_std( "%.3f rotate", angle ) );
 
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "0.0 0.0 moveto" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "0.0 0.0 moveto" );
   }
 
 // Escape the special characters in the range specified in string for PostScript.
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write( "(" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write( "(" );
 	
   // Copies the text in chunks. Each '(', ')' or '\' gets a backslash in front so the PostScript
   // string literal ends only at the closing parenthesis written at the end.
@@ -446,15 +446,15 @@ static internal void PSDrawString( WelvirioObject a056, double x, double y, char
        str = (new String( string_cs, start,
                           offset + length - start ) );
        if( clip == false )
-          (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( str + ") show");
+          (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( str + ") show");
        else
-          (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( str + ") true charpath");
+          (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( str + ") true charpath");
        break;
      }
-     (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+     (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
 		   new String( string_cs, start,
                                esc_index - start ) + "\\" );
-     (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write( string_cs[ esc_index ] );
+     (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write( string_cs[ esc_index ] );
      // Continue after the escaped character. When length is 0 the first search finds nothing and
      // an empty string is shown.
      start = esc_index + 1;
@@ -466,52 +466,52 @@ static internal void PSDrawString( WelvirioObject a056, double x, double y, char
 
      case ( int ) WelvirioTextDirection.UP:
      case ( int ) WelvirioTextDirection.DOWN:
-       (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "grestore" );
+       (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "grestore" );
        break;
    }
 }
 
 [DebuggerHidden]
-static internal void PSSetClipping( WelvirioObject a056, int x1, int y1, int x2, int y2 )
+static internal void PSSetClipping( WelvirioObject ps_stream, int x1, int y1, int x2, int y2 )
 {
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "newpath" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( x1.ToString( CultureInfo.InvariantCulture ) + " " +
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "newpath" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( x1.ToString( CultureInfo.InvariantCulture ) + " " +
                     ( -y1 ).ToString( CultureInfo.InvariantCulture ) + " moveto" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( x1.ToString( CultureInfo.InvariantCulture ) + " " +
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( x1.ToString( CultureInfo.InvariantCulture ) + " " +
                     ( -y2 ).ToString( CultureInfo.InvariantCulture ) + " lineto" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( x2.ToString( CultureInfo.InvariantCulture ) + " " +
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( x2.ToString( CultureInfo.InvariantCulture ) + " " +
                     ( -y2 ).ToString( CultureInfo.InvariantCulture ) + " lineto" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( x2.ToString( CultureInfo.InvariantCulture ) + " " +
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( x2.ToString( CultureInfo.InvariantCulture ) + " " +
                     ( -y1 ).ToString( CultureInfo.InvariantCulture ) + " lineto" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( x1.ToString( CultureInfo.InvariantCulture ) + " " +
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( x1.ToString( CultureInfo.InvariantCulture ) + " " +
                     ( -y1 ).ToString( CultureInfo.InvariantCulture ) + " lineto" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "closepath" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "clip" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "closepath" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "clip" );
 }
 
 [DebuggerHidden]
-static internal void PSSetLineWidth( WelvirioObject a056, int line_width )
+static internal void PSSetLineWidth( WelvirioObject ps_stream, int line_width )
 {
   if( line_width == 0 )
      line_width = 1;
 
-  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_width
+  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_width
       == line_width )
      return;
 
   // The cap depends on the width: below 3 or even uses NOT_LAST, and odd widths of 3 or more use
   // BUTT_CAP. For example width 4 gives NOT_LAST and width 5 gives BUTT_CAP.
-  PSSetLineCap( a056, ( line_width < 3 || line_width % 2 == 0 ) ?
+  PSSetLineCap( ps_stream, ( line_width < 3 || line_width % 2 == 0 ) ?
                   ( int )XDraw.NOT_LAST : ( int )XDraw.BUTT_CAP );
 
- (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( line_width.ToString( CultureInfo.InvariantCulture ) + " sw" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_width = line_width;
+ (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( line_width.ToString( CultureInfo.InvariantCulture ) + " sw" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_width = line_width;
 }
 
 [DebuggerHidden]
-static internal void PSSetLineCap( WelvirioObject a056, int type )
+static internal void PSSetLineCap( WelvirioObject ps_stream, int type )
 {
-  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_cap == type )
+  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_cap == type )
     return;
 
   switch( type )
@@ -524,14 +524,14 @@ static internal void PSSetLineCap( WelvirioObject a056, int type )
       WelvirioGlobal.ErrorHandler( "Invalid line cap.", ( int ) WelvirioError.INVALID_GL_SET, null );
       break;
   }
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( type.ToString( CultureInfo.InvariantCulture ) + " setlinecap" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_cap = type;
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( type.ToString( CultureInfo.InvariantCulture ) + " setlinecap" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_cap = type;
 }
 
 [DebuggerHidden]
-static internal void PSSetLineJoin( WelvirioObject a056, int type )
+static internal void PSSetLineJoin( WelvirioObject ps_stream, int type )
 {
-  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_join == type )
+  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_join == type )
      return;
 
   switch( type )
@@ -544,8 +544,8 @@ static internal void PSSetLineJoin( WelvirioObject a056, int type )
       WelvirioGlobal.ErrorHandler(	"Invalid line join.", ( int ) WelvirioError.INVALID_GL_SET, null );
       break;
   }
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( type.ToString( CultureInfo.InvariantCulture ) + " setlinejoin" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_join = type;
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( type.ToString( CultureInfo.InvariantCulture ) + " setlinejoin" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_join = type;
 }
 
 
@@ -553,7 +553,7 @@ static internal void PSSetLineJoin( WelvirioObject a056, int type )
 // Line type = <DashStylesList size> * 32 + <Pattern index>
 // List of line types
 [DebuggerHidden]
-static internal void PSSetLineType( WelvirioObject a056, int line_type )
+static internal void PSSetLineType( WelvirioObject ps_stream, int line_type )
 {
   int index;
   int list_offset;
@@ -566,24 +566,24 @@ static internal void PSSetLineType( WelvirioObject a056, int line_type )
   line_type  %= 32;
   if( line_type == 0 )
   {
-    PSSetDashes( a056, null, 0, 0 );
+    PSSetDashes( ps_stream, null, 0, 0 );
   }
   else
   {
     index = line_type;
-    PSSetDashes( a056, WelvirioGlobal.dash_array[index], WelvirioGlobal.dash_array[index].Length, list_offset );
+    PSSetDashes( ps_stream, WelvirioGlobal.dash_array[index], WelvirioGlobal.dash_array[index].Length, list_offset );
   }
 }
 
 [DebuggerHidden]
-static internal void PSSetDashes( WelvirioObject a056, float[] dash_list, int length, int offset )
+static internal void PSSetDashes( WelvirioObject ps_stream, float[] dash_list, int length, int offset )
 {
   int i;
   String dash_string;
 
-  if( PSDashesDifferent( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_list,
-              ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_length,
-              ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_offset,
+  if( PSDashesDifferent( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_list,
+              ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_length,
+              ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_offset,
               dash_list, length, offset ) == false )
      return;
 
@@ -602,35 +602,35 @@ static internal void PSSetDashes( WelvirioObject a056, float[] dash_list, int le
     }
     dash_string += "]" + offset;
   }
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( dash_string + " sd" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_offset = offset;
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_length = length;
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( dash_string + " sd" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_offset = offset;
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_length = length;
   // The copy goes into the existing cached array, so that array must hold at least length entries.
   for( i=0;  i < length;  i++ )
-     (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_list[i] = dash_list[i];
+     (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_list[i] = dash_list[i];
 }
 
 [DebuggerHidden]
-static internal void PSSetColor( WelvirioObject a056, WelvirioPoint color )
+static internal void PSSetColor( WelvirioObject ps_stream, WelvirioPoint color )
 {
   // Skips output when the RGB components equal the cached color. The components are written as
   // 0..1 values to setrgbcolor.
-  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.x == color.x &&
-      ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.y == color.y &&
-      ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.z == color.z )
+  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.x == color.x &&
+      ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.y == color.y &&
+      ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.z == color.z )
      return;
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write(
               WelvirioUtil.printf_std( "%.3f ", color.x ) +
               WelvirioUtil.printf_std( "%.3f ", color.y ) +
               WelvirioUtil.printf_std( "%.3f ", color.z ) );
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "sr" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.CopyFrom( color );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "sr" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.CopyFrom( color );
 }
 
 [DebuggerHidden]
-static internal void PSSetFont( WelvirioObject a056, String full_name, String font_name, int size )
+static internal void PSSetFont( WelvirioObject ps_stream, String full_name, String font_name, int size )
 {
   if( font_name == null || font_name.Length == 0 )
   {
@@ -643,23 +643,23 @@ static internal void PSSetFont( WelvirioObject a056, String full_name, String fo
     size = 12;
   }
 
-  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_name == font_name &&
-      ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_size == size )
+  if( ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_name == font_name &&
+      ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_size == size )
   return;
 
   // Must match the procedure the prolog defined for the same ps_level: slf for level 2 and above,
   // sf otherwise. The arguments are in a different order for each.
   if( ( ( WelvirioDDataValue ) WelvirioGlobal.ps_level ).value >= 2.0 )
   {
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/" + font_name + " " +
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/" + font_name + " " +
                           size.ToString( CultureInfo.InvariantCulture ) + " slf" );
   }
   else
   {
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( size.ToString( CultureInfo.InvariantCulture ) + " /" + font_name + " sf" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( size.ToString( CultureInfo.InvariantCulture ) + " /" + font_name + " sf" );
   }
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_name = font_name;
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_size = size;
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_name = font_name;
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_size = size;
 }
 
 [DebuggerHidden]
@@ -720,7 +720,7 @@ static internal void PSMapPage( int window_width, int window_height, int page_wi
 // Generate EPS code for initial coordinate transformation:
 // Map on a page
 [DebuggerHidden]
-static internal void PSMapPrimaryWindowToPage( WelvirioObject a056, int window_width, int window_height,
+static internal void PSMapPrimaryWindowToPage( WelvirioObject ps_stream, int window_width, int window_height,
    int border_width, WelvirioPoint fill_color,
    WelvirioPoint border_color, int page_width, int page_height,
    double print_x, double print_y,
@@ -736,8 +736,8 @@ static internal void PSMapPrimaryWindowToPage( WelvirioObject a056, int window_w
   // so the rest of the mapping works in landscape terms.
   if( WelvirioGlobal.ps_portrait == false )          // landscape
   {  // transform into landscape representation
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "90 rotate" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "0 " + ( -page_width ).ToString( CultureInfo.InvariantCulture ) + " translate" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "90 rotate" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "0 " + ( -page_width ).ToString( CultureInfo.InvariantCulture ) + " translate" );
     temp = page_width;
     page_width = page_height;
     page_height = temp;
@@ -757,63 +757,63 @@ static internal void PSMapPrimaryWindowToPage( WelvirioObject a056, int window_w
   delta_x           = PSPageInfo.delta_x;
   delta_y           = PSPageInfo.delta_y;
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( ( ( double )print_x + delta_x ).ToString( CultureInfo.InvariantCulture )
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( ( ( double )print_x + delta_x ).ToString( CultureInfo.InvariantCulture )
                     + " " + ( page_height - 1 - ( print_y + delta_y ) ).ToString( CultureInfo.InvariantCulture ) + " translate" );
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine(
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine(
                      ( ( double )x_scale ).ToString( CultureInfo.InvariantCulture ) + " " +
                      ( ( double )y_scale ).ToString( CultureInfo.InvariantCulture ) + " scale" );
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%EndSetup" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine();
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%EndSetup" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine();
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%Page: main 1" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%Page: main 1" );
 
   // This push is undone by the PSPop in PSUnmapPrimaryWindow.
-  PSPush( a056, 0, 0 );
+  PSPush( ps_stream, 0, 0 );
 
-  PSDrawWindow( a056, window_width, window_height, border_width, fill_color, border_color );
-  PSSetClipping( a056, border_width, border_width,
+  PSDrawWindow( ps_stream, window_width, window_height, border_width, fill_color, border_color );
+  PSSetClipping( ps_stream, border_width, border_width,
                        window_width - border_width, window_height - border_width );
 }
 
 [DebuggerHidden]
-static internal void PSUnmapPrimaryWindow( WelvirioObject a056 )
+static internal void PSUnmapPrimaryWindow( WelvirioObject ps_stream )
 {
-  PSPop( a056 );
+  PSPop( ps_stream );
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "showpage" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%Trailer" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "showpage" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%Trailer" );
 }
 
 [DebuggerHidden]
-static internal void PSMapSecondaryWindow( WelvirioObject a056, int x, int y, int width,
+static internal void PSMapSecondaryWindow( WelvirioObject ps_stream, int x, int y, int width,
    int height, int border_width, WelvirioPoint fill_color, WelvirioPoint border_color
    )
 {
   // The offset is pushed with negated Y because all drawing negates Y. Pair this with
   // PSUnmapSecondaryWindow.
-  PSPush( a056, x, -y ); // secondary windows are opposite the Y direction
+  PSPush( ps_stream, x, -y ); // secondary windows are opposite the Y direction
 
-  PSDrawWindow( a056, width, height, border_width, fill_color, border_color );
-  PSSetClipping( a056, border_width, border_width,
+  PSDrawWindow( ps_stream, width, height, border_width, fill_color, border_color );
+  PSSetClipping( ps_stream, border_width, border_width,
                        width - border_width, height - border_width );
 }
 
 [DebuggerHidden]
-static internal void PSUnmapSecondaryWindow( WelvirioObject a056 )
+static internal void PSUnmapSecondaryWindow( WelvirioObject ps_stream )
 {
-  PSPop( a056 );
+  PSPop( ps_stream );
 }
 
 [DebuggerHidden]
-static internal void PSDrawWindow( WelvirioObject a056, int width, int height,
+static internal void PSDrawWindow( WelvirioObject ps_stream, int width, int height,
    int border_width, WelvirioPoint fill_color, WelvirioPoint border_color )
 {
   int x, y;
   int fx, fy, fwidth, fheight;
 
-  PSPush( a056, 0, 0 );
+  PSPush( ps_stream, 0, 0 );
 
   x = border_width / 2;
   y = border_width / 2;
@@ -822,24 +822,24 @@ static internal void PSDrawWindow( WelvirioObject a056, int width, int height,
   fwidth = width  - border_width;
   fheight = height - border_width;
 
-  PSSetLineJoin( a056, ( int ) XDraw.MITER_JOIN );
-  PSSetColor( a056, fill_color );
-  PSDrawFillRectD( a056, fx, fy, fwidth, fheight, XDraw.FILL );
+  PSSetLineJoin( ps_stream, ( int ) XDraw.MITER_JOIN );
+  PSSetColor( ps_stream, fill_color );
+  PSDrawFillRectD( ps_stream, fx, fy, fwidth, fheight, XDraw.FILL );
 
   if( border_width != 0 )
   {
-    PSSetLineWidth( a056, border_width );
-    PSSetDashes( a056, null, 0, 0 );
-    PSSetColor( a056, border_color );
-    PSDrawFillRectD( a056, fx, fy, fwidth, fheight, XDraw.DRAW );
+    PSSetLineWidth( ps_stream, border_width );
+    PSSetDashes( ps_stream, null, 0, 0 );
+    PSSetColor( ps_stream, border_color );
+    PSDrawFillRectD( ps_stream, fx, fy, fwidth, fheight, XDraw.DRAW );
   }
-  PSPop( a056 );
+  PSPop( ps_stream );
 }
 
 [DebuggerHidden]
 static internal WelvirioObject PSCreate( String file_name )
 {
-  WelvirioObject    a056;
+  WelvirioObject    ps_stream;
   StreamWriter  file;
   FileStream    ps_file_stream;
   Encoding  ascii_encoding;
@@ -869,104 +869,104 @@ static internal WelvirioObject PSCreate( String file_name )
   if( file == null )
      return null;
 
-  a056 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_OBJECT, 0, 0 );
-  ( ( WelvirioContainer )a056 ).Add( new WelvirioPSStreamData(), 0, 0, null, null );
+  ps_stream = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_OBJECT, 0, 0 );
+  ( ( WelvirioContainer )ps_stream ).Add( new WelvirioPSStreamData(), 0, 0, null, null );
 
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file = file;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file = file;
 
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).ps_exception_handler =
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).ps_exception_handler =
      new UnhandledExceptionEventHandler( PSExceptionHandler );
-  AppDomain.CurrentDomain.UnhandledException += ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).ps_exception_handler;
+  AppDomain.CurrentDomain.UnhandledException += ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).ps_exception_handler;
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%!PS-Adobe-2.0 EPSF-2.0" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%Creator: Lumen Charts" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%!PS-Adobe-2.0 EPSF-2.0" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%Creator: Lumen Charts" );
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%BoundingBox: 0 0 612 792" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%Orientation: Portrait" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%Pages: 1" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%EndComments" );
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine();
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%BoundingBox: 0 0 612 792" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%Orientation: Portrait" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%Pages: 1" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%EndComments" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine();
 
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_width  = -1;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_cap    = -1;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_join   = -1;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_offset = -1;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_length = -1;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.x = -1.0;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.y = -1.0;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.z = -1.0;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_name = null;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_size = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_width  = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_cap    = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_join   = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_offset = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_length = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.x = -1.0;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.y = -1.0;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.z = -1.0;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_name = null;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_size = -1;
 
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).translate_x = 0;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).translate_y = 0;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).translate_x = 0;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).translate_y = 0;
 
   // The short procedure names are defined only when ps_debug is false. All drawing calls depend on
   // them.
   if( WelvirioGlobal.ps_debug == false )
   {
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%BeginProlog" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/dp { newpath moveto {lineto} repeat stroke } def" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/fp { newpath moveto {lineto} repeat fill } def" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/cp { newpath moveto {lineto} repeat clip } def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%BeginProlog" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/dp { newpath moveto {lineto} repeat stroke } def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/fp { newpath moveto {lineto} repeat fill } def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/cp { newpath moveto {lineto} repeat clip } def" );
 
 
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/dl { { newpath moveto lineto stroke } repeat } def" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/da { newpath arc stroke } def" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/fa { newpath arc fill } def" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/ca { newpath arc clip } def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/dl { { newpath moveto lineto stroke } repeat } def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/da { newpath arc stroke } def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/fa { newpath arc fill } def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/ca { newpath arc clip } def" );
 
     if( ( ( WelvirioDDataValue ) WelvirioGlobal.ps_level ).value >= 2.0 )
     {
-      (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/slf {selectfont} def" );
+      (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/slf {selectfont} def" );
     }
     else
     {
-      (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/sf  { findfont exch scalefont setfont } def" );
+      (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/sf  { findfont exch scalefont setfont } def" );
     }
 
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/sr {setrgbcolor} def" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/sg {setgray} def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/sr {setrgbcolor} def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/sg {setgray} def" );
 
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/sd {setdash} def" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/sw {setlinewidth} def" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%EndProlog" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine();
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/sd {setdash} def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/sw {setlinewidth} def" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%EndProlog" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine();
   }
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "%%BeginSetup" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "%%BeginSetup" );
 
   // Setup defaults, written after the cache sentinels so each one is actually emitted.
-  PSSetLineWidth( a056, 1 );
-  PSSetLineJoin( a056, ( int ) XDraw.ROUND_JOIN );
+  PSSetLineWidth( ps_stream, 1 );
+  PSSetLineJoin( ps_stream, ( int ) XDraw.ROUND_JOIN );
 
-  PSSetDashes( a056, null, 0, 0 );
+  PSSetDashes( ps_stream, null, 0, 0 );
 
   WelvirioPoint init_color = ( WelvirioPoint ) WelvirioUtil.NewPointValue( 0.0, 0.0, 0.0 );
-  PSSetColor( a056, init_color );
+  PSSetColor( ps_stream, init_color );
   if( init_color != null )
   {
     WelvirioUtil.FreeCacheObject( init_color, 3 );
     init_color = null;
   }
 
-  PSSetFont( a056, null, "Times-Roman", 15 );
+  PSSetFont( ps_stream, null, "Times-Roman", 15 );
 
-  return a056;
+  return ps_stream;
 }
 
 [DebuggerHidden]
-static internal bool PSDestroy( WelvirioObject a056 )
+static internal bool PSDestroy( WelvirioObject ps_stream )
 {
   bool     rval = true;
 
-  if( ( ( WelvirioDynArray )a056 ).size != 1 )
+  if( ( ( WelvirioDynArray )ps_stream ).size != 1 )
      WelvirioGlobal.ErrorHandler( "Invalid stream depth.", ( int ) WelvirioError.INVALID_GL_SET, null );
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Close();
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Close();
 
-  AppDomain.CurrentDomain.UnhandledException -= ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).ps_exception_handler;
+  AppDomain.CurrentDomain.UnhandledException -= ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).ps_exception_handler;
 
-  a056 = null;
+  ps_stream = null;
 
   return rval;
 }
@@ -977,22 +977,22 @@ static private void PSExceptionHandler( object sender, UnhandledExceptionEventAr
 }
 
 [DebuggerHidden]
-static internal void PSSetViewport( WelvirioObject   a056, WelvirioObject viewport )
+static internal void PSSetViewport( WelvirioObject   ps_stream, WelvirioObject viewport )
 {
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).viewport = viewport;
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).viewport = viewport;
 }
 
 [DebuggerHidden]
-static internal void PSPush(  WelvirioObject   a056, int x, int y )
+static internal void PSPush(  WelvirioObject   ps_stream, int x, int y )
 {
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "gsave" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "gsave" );
 
 // Copy the previous stream data:
 
-  ( ( WelvirioContainer )a056 ).Add( new WelvirioPSStreamData(), 0, 0, null, null );
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).CopyFrom(
-                   ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-2 ] );
+  ( ( WelvirioContainer )ps_stream ).Add( new WelvirioPSStreamData(), 0, 0, null, null );
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).CopyFrom(
+                   ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-2 ] );
 
 
 
@@ -1000,37 +1000,37 @@ static internal void PSPush(  WelvirioObject   a056, int x, int y )
 
   if( x != 0 || y != 0 )
   {
-     (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( x.ToString( CultureInfo.InvariantCulture ) + " " + y.ToString( CultureInfo.InvariantCulture ) +
+     (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( x.ToString( CultureInfo.InvariantCulture ) + " " + y.ToString( CultureInfo.InvariantCulture ) +
                        " translate" );
   }
 
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).translate_x = x;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).translate_y = y;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).translate_x = x;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).translate_y = y;
 
 }
 
 [DebuggerHidden]
-static internal void PSPop( WelvirioObject   a056 )
+static internal void PSPop( WelvirioObject   ps_stream )
 {
   int dx, dy;
 
 // Take into account current translation:
 
-  dx = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).translate_x;
-  dy = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).translate_y;
+  dx = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).translate_x;
+  dy = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).translate_y;
 
   if( dx != 0 || dy != 0 )
   {
-     (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( ( -dx ).ToString( CultureInfo.InvariantCulture ) + " " +
+     (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( ( -dx ).ToString( CultureInfo.InvariantCulture ) + " " +
                        ( -dy ).ToString( CultureInfo.InvariantCulture ) +
                        " translate" );
   }
 
 // Delete the previous stream data:
 
-  ( ( WelvirioContainer )a056 ).Delete( 0, 0, null, false, null, null );
+  ( ( WelvirioContainer )ps_stream ).Delete( 0, 0, null, false, null, null );
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "grestore" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "grestore" );
 }
 
 static bool    PSDashesDifferent( float[]  dash_list_1, int  length1, int  offset1,
@@ -1047,7 +1047,7 @@ static bool    PSDashesDifferent( float[]  dash_list_1, int  length1, int  offse
 }
 
 [DebuggerHidden]
-static internal void PSDrawPixmap( WelvirioObject a056, WelvirioObject image_obj, System.Drawing.Bitmap image_pixmap,
+static internal void PSDrawPixmap( WelvirioObject ps_stream, WelvirioObject image_obj, System.Drawing.Bitmap image_pixmap,
                            int width, int height, double x_coord, double y_coord )
 {
   int i, j, k, l, red, green, blue, alpha;
@@ -1099,38 +1099,38 @@ static internal void PSDrawPixmap( WelvirioObject a056, WelvirioObject image_obj
     }
   }
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "gsave" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "gsave" );
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/picstr " + ( width * 3 ) +" string def" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/picstr " + ( width * 3 ) +" string def" );
 
 
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( x_coord.ToString( CultureInfo.InvariantCulture ) +" "+
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( x_coord.ToString( CultureInfo.InvariantCulture ) +" "+
                     ( -(y_coord + height) ).ToString( CultureInfo.InvariantCulture ) +" translate" );
     
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( width +" "+ height +" scale" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( width +" "+ height +" scale" );
 
   if( transparency == false )
   {
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( width +" "+ height +" "+ 8 );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "["+ width +" 0 0 "+ (-height) +" 0 "+ height + "]" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "{currentfile picstr readhexstring pop}" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( width +" "+ height +" "+ 8 );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "["+ width +" 0 0 "+ (-height) +" 0 "+ height + "]" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "{currentfile picstr readhexstring pop}" );
 
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "false 3 colorimage" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "false 3 colorimage" );
   }
   else
   {
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/DeviceRGB setcolorspace\n" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "<<" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/ImageType 4" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/Width "+ width );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/Height "+ height );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/BitsPerComponent 8" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/Decode [0 1 0 1 0 1]" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/ImageMatrix ["+ width +" 0 0 "+ (-height) +" 0 "+ height + "]");
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/DataSource {currentfile picstr readhexstring pop}" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "/MaskColor ["+ t_red +" "+ t_green +" "+ t_blue +" ]" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( ">>" );
-    (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "image" ); 
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/DeviceRGB setcolorspace\n" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "<<" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/ImageType 4" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/Width "+ width );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/Height "+ height );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/BitsPerComponent 8" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/Decode [0 1 0 1 0 1]" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/ImageMatrix ["+ width +" 0 0 "+ (-height) +" 0 "+ height + "]");
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/DataSource {currentfile picstr readhexstring pop}" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "/MaskColor ["+ t_red +" "+ t_green +" "+ t_blue +" ]" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( ">>" );
+    (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "image" ); 
   }
   k = 0;
   for( i = 0; i < height; i++ )
@@ -1147,7 +1147,7 @@ static internal void PSDrawPixmap( WelvirioObject a056, WelvirioObject image_obj
       if( transparency == true && alpha == 0 )
       { red = t_red; green = t_green; blue = t_blue; }
 
-      (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write( "" +
+      (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write( "" +
                       ( red/16 < 10 ? ( char )( '0' + red/16 ) : ( char )( 'a' + red/16 - 10 ) ) + 
                       ( red%16 < 10 ? ( char )( '0' + red%16 ) : ( char )( 'a' + red%16 - 10 ) ) + 
                       ( green/16 < 10 ? ( char )( '0' + green/16 ) : ( char )( 'a' + green/16 - 10 ) ) + 
@@ -1160,47 +1160,47 @@ static internal void PSDrawPixmap( WelvirioObject a056, WelvirioObject image_obj
            if (k >= 70)
            {
                k = 0;
-                   ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine();
+                   ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine();
            }
     }
   }
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine();
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "grestore" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine();
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "grestore" );
 }
 
 [DebuggerHidden]
-static internal void PSSave(  WelvirioObject  a056 )
+static internal void PSSave(  WelvirioObject  ps_stream )
 {
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "gsave" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "gsave" );
 
-  saved_red        = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.x;
-  saved_green      = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.y;
-  saved_blue       = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.z;
-  saved_font_size  = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_size;
-  saved_font_name  = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_name;
+  saved_red        = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.x;
+  saved_green      = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.y;
+  saved_blue       = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.z;
+  saved_font_size  = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_size;
+  saved_font_name  = ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_name;
 }
 
 
 [DebuggerHidden]
-static internal void PSRestore(  WelvirioObject  a056 )
+static internal void PSRestore(  WelvirioObject  ps_stream )
 {
-  (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "grestore" );
+  (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "grestore" );
 
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.x     = saved_red;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.y     = saved_green;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).color.z     = saved_blue;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_size = saved_font_size;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).font_name = saved_font_name;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.x     = saved_red;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.y     = saved_green;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).color.z     = saved_blue;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_size = saved_font_size;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).font_name = saved_font_name;
   saved_font_name = null;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_width  = -1;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_cap    = -1;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).line_join   = -1;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_offset = -1;
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).dash_length = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_width  = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_cap    = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).line_join   = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_offset = -1;
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).dash_length = -1;
 }
 
 [DebuggerHidden]
-static internal void PSDrawFillPolygon( WelvirioObject a056, PointF[] x_point_array,
+static internal void PSDrawFillPolygon( WelvirioObject ps_stream, PointF[] x_point_array,
                                         int[] y_point_array, int npoints, int mode )
 {
   int i, j;
@@ -1210,27 +1210,27 @@ static internal void PSDrawFillPolygon( WelvirioObject a056, PointF[] x_point_ar
 
   for( i = npoints-1,  j=1;  i > 0; i--, j++ )
   {
-     ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write( x_point_array[ i ].X.ToString( CultureInfo.InvariantCulture ) + " " +
+     ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write( x_point_array[ i ].X.ToString( CultureInfo.InvariantCulture ) + " " +
                        ( -x_point_array[ i ].Y ).ToString( CultureInfo.InvariantCulture ) + " " );
      // A line break after every fourth point, but not before the final point.
      if( j % 4 == 0 && i != 1 )
      {
-         (( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine();
+         (( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine();
      }
   }
-  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.Write( ( npoints - 1 ) + " " + x_point_array[ 0 ].X.ToString( CultureInfo.InvariantCulture ) + " " +
+  ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.Write( ( npoints - 1 ) + " " + x_point_array[ 0 ].X.ToString( CultureInfo.InvariantCulture ) + " " +
                        ( -x_point_array[ 0 ].Y ).ToString( CultureInfo.InvariantCulture ) + " " );
 
   switch( mode )
   {
      case  XDraw.DRAW:
-        ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "dp" );
+        ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "dp" );
         break;
      case  XDraw.FILL:
-        ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "fp" );
+        ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "fp" );
         break;
      case  XDraw.CLIP:
-        ( ( WelvirioPSStreamData )( ( WelvirioDynArray )a056 ).array[ ( ( WelvirioDynArray )a056 ).size-1 ] ).file.WriteLine( "cp" );
+        ( ( WelvirioPSStreamData )( ( WelvirioDynArray )ps_stream ).array[ ( ( WelvirioDynArray )ps_stream ).size-1 ] ).file.WriteLine( "cp" );
         break;
      default: WelvirioGlobal.ErrorHandler( "Invalid default case.",
          ( int ) WelvirioError.INVALID_GL_SET, null );

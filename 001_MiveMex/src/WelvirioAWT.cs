@@ -9,11 +9,11 @@ namespace MiveMex
         // The option menu widget type, shown as a combo box.
         internal const byte AWT_TYPE_COMBO_BOX = (byte)WelvirioWidgetType.OPTION_MENU_WIDGET;
         [System.Diagnostics.DebuggerHidden]
-        internal void vpSetNamedSensitivity(WelvirioObject viewport, string a000a, bool state, bool a104)
+        internal void vpSetNamedSensitivity(WelvirioObject viewport, string resource_name, bool state, bool optional)
         {
             // Looks up a child of type 13 by name; optional is passed through so a missing child
             // can be allowed.
-            WelvirioObject a = WelvirioResUtil.obGetTypedResource(viewport, a000a, 13, 0, a104, false);
+            WelvirioObject a = WelvirioResUtil.obGetTypedResource(viewport, resource_name, 13, 0, optional, false);
             if (a != null)
             {
                 vpSetSensitivity(a, state);
@@ -38,9 +38,9 @@ namespace MiveMex
         }
 
         [System.Diagnostics.DebuggerHidden]
-        internal static void SetNamedObjectSensitivity(WelvirioObject panel, string a000a, bool state, bool optional)
+        internal static void SetNamedObjectSensitivity(WelvirioObject panel, string resource_name, bool state, bool optional)
         {
-            WelvirioObject a = WelvirioResUtil.obGetTypedResource(panel, a000a, 13, 0, optional, false);
+            WelvirioObject a = WelvirioResUtil.obGetTypedResource(panel, resource_name, 13, 0, optional, false);
             if (a != null)
             {
                 SetObjectSensitivity(a, state);

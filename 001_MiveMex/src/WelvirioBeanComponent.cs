@@ -807,13 +807,13 @@ namespace MiveMex
     /// Without a loaded drawing, only "$config/" paths are looked up, through the global
     /// configuration. Any other name returns 0.0, which cannot be told apart from a real zero.
     /// </summary>
-    internal double GetDResource(String a065)
+    internal double GetDResource(String resource_name)
     {
       WelvirioDouble val;
       if (viewport != null)
-        val = viewport.GetDResourceObj(a065);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        val = (WelvirioDouble)WelvirioResUtil.obGetTypedResourceGen(null, a065, 2, true, false, false);
+        val = viewport.GetDResourceObj(resource_name);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        val = (WelvirioDouble)WelvirioResUtil.obGetTypedResourceGen(null, resource_name, 2, true, false, false);
       else
         val = null;
 
@@ -829,33 +829,33 @@ namespace MiveMex
         return 0.0;
     }
 
-    internal String GetSResource(String a065)
+    internal String GetSResource(String resource_name)
     {
       if (viewport != null)
-        return viewport.GetSResource(a065);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        return (String)WelvirioResUtil.obGetTypedResourceGen(null, a065, 1, true, false, false);
+        return viewport.GetSResource(resource_name);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        return (String)WelvirioResUtil.obGetTypedResourceGen(null, resource_name, 1, true, false, false);
       else
         return null;
     }
 
-    internal WelvirioPoint GetGResource(String a065)
+    internal WelvirioPoint GetGResource(String resource_name)
     {
       if (viewport != null)
-        return viewport.GetGResource(a065);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        return (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen(null, a065, 3, true, false, false);
+        return viewport.GetGResource(resource_name);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        return (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen(null, resource_name, 3, true, false, false);
       else
         return null;
     }
 
-    internal double GetXResource(String a065)
+    internal double GetXResource(String resource_name)
     {
       WelvirioPoint point;
       if (viewport != null)
-        point = viewport.GetGResource(a065);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        point = (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen(null, a065, 3, true, false, false);
+        point = viewport.GetGResource(resource_name);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        point = (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen(null, resource_name, 3, true, false, false);
       else
         point = null;
 
@@ -865,13 +865,13 @@ namespace MiveMex
         return 0.0;
     }
 
-    internal double GetYResource(String a065)
+    internal double GetYResource(String resource_name)
     {
       WelvirioPoint point;
       if (viewport != null)
-        point = viewport.GetGResource(a065);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        point = (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen(null, a065, 3, true, false, false);
+        point = viewport.GetGResource(resource_name);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        point = (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen(null, resource_name, 3, true, false, false);
       else
         point = null;
 
@@ -881,13 +881,13 @@ namespace MiveMex
         return 0.0;
     }
 
-    internal double GetZResource(String a065)
+    internal double GetZResource(String resource_name)
     {
       WelvirioPoint point;
       if (viewport != null)
-        point = viewport.GetGResource(a065);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        point = (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen(null, a065, 3, true, false, false);
+        point = viewport.GetGResource(resource_name);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        point = (WelvirioPoint)WelvirioResUtil.obGetTypedResourceGen(null, resource_name, 3, true, false, false);
       else
         point = null;
 
@@ -901,55 +901,55 @@ namespace MiveMex
     /// Returns false when there is no drawing and the name is not a "$config/" path. Nothing is
     /// stored in that case.
     /// </summary>
-    internal bool SetDResource(String a065, double dvalue)
+    internal bool SetDResource(String resource_name, double dvalue)
     {
       if (viewport != null)
-        return viewport.SetDResource(a065, dvalue);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        return WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, a065, 2, dvalue, false, false);
+        return viewport.SetDResource(resource_name, dvalue);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        return WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, resource_name, 2, dvalue, false, false);
       else
         return false;
     }
 
-    internal bool SetDResource(String a065, double dvalue, bool if_changed)
+    internal bool SetDResource(String resource_name, double dvalue, bool if_changed)
     {
       if (viewport != null)
-          return viewport.SetDResource(a065, dvalue, if_changed);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        return WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, a065, 2, dvalue, if_changed, false);
+          return viewport.SetDResource(resource_name, dvalue, if_changed);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        return WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, resource_name, 2, dvalue, if_changed, false);
       else
         return false;
     }
 
-    internal bool SetSResource(String a065, String svalue)
+    internal bool SetSResource(String resource_name, String svalue)
     {
       if (viewport != null)
-        return viewport.SetSResource(a065, svalue);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        return WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, a065, 1, (Object)svalue, false, false);
+        return viewport.SetSResource(resource_name, svalue);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        return WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, resource_name, 1, (Object)svalue, false, false);
       else
         return false;
     }
 
-    internal bool SetSResource(String a065, String svalue, bool if_changed)
+    internal bool SetSResource(String resource_name, String svalue, bool if_changed)
     {
       if (viewport != null)
-        return viewport.SetSResource(a065, svalue, if_changed);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
-        return WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, a065, 1, (Object)svalue, if_changed, false);
+        return viewport.SetSResource(resource_name, svalue, if_changed);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
+        return WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, resource_name, 1, (Object)svalue, if_changed, false);
       else
         return false;
     }
 
-    internal bool SetGResource(String a065, double dvalue1, double dvalue2, double dvalue3)
+    internal bool SetGResource(String resource_name, double dvalue1, double dvalue2, double dvalue3)
     {
       if (viewport != null)
-          return viewport.SetGResource(a065, dvalue1, dvalue2, dvalue3);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
+          return viewport.SetGResource(resource_name, dvalue1, dvalue2, dvalue3);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
       {
         // The temporary point is freed to the cache under kind 3 once the set call returns.
         WelvirioPoint point = WelvirioUtil.NewPointValue(dvalue1, dvalue2, dvalue3);
-        bool ret = WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, a065, 3, (Object)point, false, false);
+        bool ret = WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, resource_name, 3, (Object)point, false, false);
         WelvirioUtil.FreeCacheObject(point, 3);
         point = null;
         return ret;
@@ -958,14 +958,14 @@ namespace MiveMex
         return false;
     }
 
-    internal bool SetGResource(String a065, double dvalue1, double dvalue2, double dvalue3, bool if_changed)
+    internal bool SetGResource(String resource_name, double dvalue1, double dvalue2, double dvalue3, bool if_changed)
     {
       if (viewport != null)
-          return viewport.SetGResource(a065, dvalue1, dvalue2, dvalue3, if_changed);
-      else if (a065 != null && a065.StartsWith("$config/", StringComparison.Ordinal))
+          return viewport.SetGResource(resource_name, dvalue1, dvalue2, dvalue3, if_changed);
+      else if (resource_name != null && resource_name.StartsWith("$config/", StringComparison.Ordinal))
       {
         WelvirioPoint point = WelvirioUtil.NewPointValue(dvalue1, dvalue2, dvalue3);
-        bool ret = WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, a065, 3, (Object)point, if_changed, false);
+        bool ret = WelvirioResUtil.obSetTypedResourceGen((WelvirioObject)null, resource_name, 3, (Object)point, if_changed, false);
         WelvirioUtil.FreeCacheObject(point, 3);
         point = null;
         return ret;
@@ -974,26 +974,26 @@ namespace MiveMex
         return false;
     }
 
-    internal bool SetSResourceFromD(String a065, String format, double dvalue)
+    internal bool SetSResourceFromD(String resource_name, String format, double dvalue)
     {
       if (viewport != null)
-        return viewport.SetSResourceFromD(a065, format, dvalue);
+        return viewport.SetSResourceFromD(resource_name, format, dvalue);
       else
         return false;
     }
 
-    internal bool SetSResourceFromD(String a065, String format, double dvalue, bool if_changed)
+    internal bool SetSResourceFromD(String resource_name, String format, double dvalue, bool if_changed)
     {
       if (viewport != null)
-        return viewport.SetSResourceFromD(a065, format, dvalue, if_changed);
+        return viewport.SetSResourceFromD(resource_name, format, dvalue, if_changed);
       else
         return false;
     }
 
-    internal bool HasResourceObject(String a065)
+    internal bool HasResourceObject(String resource_name)
     {
       if (viewport != null)
-        return viewport.HasResourceObject(a065);
+        return viewport.HasResourceObject(resource_name);
       else
         return false;
     }
@@ -1235,11 +1235,11 @@ namespace MiveMex
     /// <summary>
     /// The returned value object goes back to the cache under kind 4.
     /// </summary>
-    internal double GetDResource(WelvirioObject object_cs, String a065)
+    internal double GetDResource(WelvirioObject object_cs, String resource_name)
     {
       if (object_cs == null) object_cs = viewport;
       WelvirioDouble val;
-      if (object_cs == null || (val = object_cs.GetDResourceObj(a065)) == null)
+      if (object_cs == null || (val = object_cs.GetDResourceObj(resource_name)) == null)
         return 0.0;
       double ret_val = val.dvalue;
       WelvirioUtil.FreeCacheObject(val, 4);
@@ -1247,69 +1247,69 @@ namespace MiveMex
       return ret_val;
     }
 
-    internal String GetSResource(WelvirioObject object_cs, String a065)
+    internal String GetSResource(WelvirioObject object_cs, String resource_name)
     {
       if (object_cs == null) object_cs = viewport;
 
       if (object_cs == null) return null;
-      return object_cs.GetSResource(a065);
+      return object_cs.GetSResource(resource_name);
     }
 
-    internal WelvirioPoint GetGResource(WelvirioObject object_cs, String a065)
+    internal WelvirioPoint GetGResource(WelvirioObject object_cs, String resource_name)
     {
       if (object_cs == null) object_cs = viewport;
 
       if (object_cs == null) return null;
-      return object_cs.GetGResource(a065);
+      return object_cs.GetGResource(resource_name);
     }
 
-    internal double GetXResource(WelvirioObject object_cs, String a065)
+    internal double GetXResource(WelvirioObject object_cs, String resource_name)
     {
       if (object_cs == null) object_cs = viewport;
       WelvirioPoint point;
-      if (object_cs == null || (point = object_cs.GetGResource(a065)) == null)
+      if (object_cs == null || (point = object_cs.GetGResource(resource_name)) == null)
         return 0.0;
       return point.x;
     }
 
-    internal double GetYResource(WelvirioObject object_cs, String a065)
+    internal double GetYResource(WelvirioObject object_cs, String resource_name)
     {
       if (object_cs == null) object_cs = viewport;
       WelvirioPoint point;
-      if (object_cs == null || (point = object_cs.GetGResource(a065)) == null)
+      if (object_cs == null || (point = object_cs.GetGResource(resource_name)) == null)
         return 0.0;
       return point.y;
     }
 
-    internal double GetZResource(WelvirioObject object_cs, String a065)
+    internal double GetZResource(WelvirioObject object_cs, String resource_name)
     {
       if (object_cs == null) object_cs = viewport;
       WelvirioPoint point;
-      if (object_cs == null || (point = object_cs.GetGResource(a065)) == null)
+      if (object_cs == null || (point = object_cs.GetGResource(resource_name)) == null)
         return 0.0;
       return point.z;
     }
 
-    internal bool SetDResource(WelvirioObject object_cs, String a065, double dvalue)
+    internal bool SetDResource(WelvirioObject object_cs, String resource_name, double dvalue)
     {
       if (object_cs == null) object_cs = viewport;
       if (object_cs == null) return false;
-      return object_cs.SetDResource(a065, dvalue);
+      return object_cs.SetDResource(resource_name, dvalue);
     }
 
-    internal bool SetSResource(WelvirioObject object_cs, String a065, String svalue)
+    internal bool SetSResource(WelvirioObject object_cs, String resource_name, String svalue)
     {
       if (object_cs == null) object_cs = viewport;
       if (object_cs == null) return false;
-      return object_cs.SetSResource(a065, svalue);
+      return object_cs.SetSResource(resource_name, svalue);
     }
 
-    internal bool SetGResource(WelvirioObject object_cs, String a065, double dvalue1, 
+    internal bool SetGResource(WelvirioObject object_cs, String resource_name, double dvalue1, 
                                double dvalue2, double dvalue3)
     {
       if (object_cs == null) object_cs = viewport;
       if (object_cs == null) return false;
-      return object_cs.SetGResource(a065, dvalue1, dvalue2, dvalue3);
+      return object_cs.SetGResource(resource_name, dvalue1, dvalue2, dvalue3);
     }
 
     internal void UpdateWelvirio(WelvirioObject object_cs)
@@ -1326,32 +1326,32 @@ namespace MiveMex
       return object_cs.Print(filename, x, y, width, height, portrait, stretch);
     }
 
-    internal bool SetResourceFromObject(WelvirioObject object_cs, String a065, WelvirioObject ovalue)
+    internal bool SetResourceFromObject(WelvirioObject object_cs, String resource_name, WelvirioObject ovalue)
     {
       if (object_cs == null) object_cs = viewport;
       if (object_cs == null) return false;
-      return object_cs.SetResourceFromObject(a065, ovalue);
+      return object_cs.SetResourceFromObject(resource_name, ovalue);
     }
 
-    internal bool SetSResourceFromD(WelvirioObject object_cs, String a065, String format, double dvalue)
+    internal bool SetSResourceFromD(WelvirioObject object_cs, String resource_name, String format, double dvalue)
     {
       if (object_cs == null) object_cs = viewport;
       if (object_cs == null) return false;
-      return object_cs.SetSResourceFromD(a065, format, dvalue);
+      return object_cs.SetSResourceFromD(resource_name, format, dvalue);
     }
 
-    internal bool HasResourceObject(WelvirioObject object_cs, String a065)
+    internal bool HasResourceObject(WelvirioObject object_cs, String resource_name)
     {
       if (object_cs == null) object_cs = viewport;
       if (object_cs == null) return false;
-      return object_cs.HasResourceObject(a065);
+      return object_cs.HasResourceObject(resource_name);
     }
 
-    internal bool SetZoom(String a065, char type, double value)
+    internal bool SetZoom(String resource_name, char type, double value)
     {
       WelvirioObject object_cs = viewport;
       if (object_cs == null) return false;
-      return object_cs.SetZoom(a065, type, value);
+      return object_cs.SetZoom(resource_name, type, value);
     }
 
     internal bool IsDemoExt()

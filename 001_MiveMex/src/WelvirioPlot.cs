@@ -1457,9 +1457,9 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
     return selection;
   }
 
-  public object GetSpecAttribute( int a107 )
+  public object GetSpecAttribute( int attr_id )
   {
-    switch( a107 )
+    switch( attr_id )
     {
     case 27:
       return sample_list;
@@ -1505,15 +1505,15 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
     case 38:
     case 242:
     case 371:
-      return ((WelvirioInterface)line_obj).GetSpecAttribute( a107 );
+      return ((WelvirioInterface)line_obj).GetSpecAttribute( attr_id );
     default:WelvirioGlobal.ErrorHandler( "Invalid default case.", 0, null );
       return null;
     }
   }
 
-  public bool SetSpecAttribute( int a107, object attr )
+  public bool SetSpecAttribute( int attr_id, object attr )
   {
-    switch( a107 )
+    switch( attr_id )
     {
     // An attribute whose current object has a000 3 is updated in place through SetAttr. Otherwise
     // the field is replaced, and the result is false when the new value is null.
@@ -1537,7 +1537,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
     case 38:
     case 242:
     case 371:
-      return ((WelvirioInterface)line_obj).SetSpecAttribute( a107, attr );
+      return ((WelvirioInterface)line_obj).SetSpecAttribute( attr_id, attr );
 
     case 327:
       if ( line_obj != null && line_obj.object_type == 3 )

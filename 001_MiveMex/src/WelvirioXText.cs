@@ -1239,7 +1239,7 @@ namespace MiveMex
     }
 
     [DebuggerHidden]
-    internal static void txDrawBox (WelvirioObject object_cs, bool a052)
+    internal static void txDrawBox (WelvirioObject object_cs, bool draw_shadow)
     {
       WelvirioObject scr = ((WelvirioViewport) ((WelvirioViewported) object_cs).viewport).screen;
       WelvirioObject box_attr	= ((WelvirioText) object_cs).box_attr;
@@ -1300,7 +1300,7 @@ namespace MiveMex
       int shadow_x_offset, shadow_y_offset;
       // In the shadow pass, shadow must be non-null, since it is read here; callers pass true only
       // when a rendering attribute exists.
-      if (a052)
+      if (draw_shadow)
       {
 	full_color = ((WelvirioRenderingAttr) shadow).shadow_color_obj;
 	edge_color = full_color;

@@ -3728,11 +3728,11 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     }
 
 		[System.Diagnostics.DebuggerHidden]
-	internal static int xfSetState( WelvirioObject a030b, bool enabled , bool just_check)
+	internal static int xfSetState( WelvirioObject xform, bool enabled , bool just_check)
     {
 	WelvirioObjectRef disable_only = ( WelvirioObjectRef ) WelvirioUtil.GetCacheObject( CACHE_OBJECT_REF );
 
-	int ret = xfSetStateInternal( a030b, enabled, just_check, disable_only );
+	int ret = xfSetStateInternal( xform, enabled, just_check, disable_only );
 
 	if( disable_only != null )
 	    {
@@ -3744,14 +3744,14 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     }	
 
     [System.Diagnostics.DebuggerHidden]
-    internal static int xfSetStateInternal( WelvirioObject a030b, bool enabled,
+    internal static int xfSetStateInternal( WelvirioObject xform, bool enabled,
 						   bool just_check,
-						   WelvirioObjectRef a137 )
+						   WelvirioObjectRef disable_only )
     {
-	if( a030b == null)
+	if( xform == null)
 	    return 0;
 
-	switch( ( (WelvirioXform) a030b ).type ) {
+	switch( ( (WelvirioXform) xform ).type ) {
 	case GENERIC_XF:
 	case MATRIX_XF:
 	case GIS_XF:
@@ -3760,7 +3760,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	case OFFSET_TRANSLATE_XF:
 	case OFFSET_TRANSLATE_XFPOS_XF:
 	    // An offset xform sets a137 so that no xform reached after it has its state changed.
-	    a137.lvalue = 1;
+	    disable_only.lvalue = 1;
 	    return 0;
     
 	case CONCATENATE_XF:
@@ -3768,35 +3768,35 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	    
 	    // The second xform is visited first, matching the control-point order; obj1 is skipped
 	    // once an offset xform is found.
-	    if( a137.lvalue == 0)
-		status = xfSetStateInternal( ((WelvirioXform) a030b).obj2, enabled, just_check, a137 );
+	    if( disable_only.lvalue == 0)
+		status = xfSetStateInternal( ((WelvirioXform) xform).obj2, enabled, just_check, disable_only );
 	    else
 		status = 0;
 
-	    if( a137.lvalue == 0)
-		status |= xfSetStateInternal( ((WelvirioXform) a030b).obj1, enabled, just_check, a137 );
+	    if( disable_only.lvalue == 0)
+		status |= xfSetStateInternal( ((WelvirioXform) xform).obj1, enabled, just_check, disable_only );
 
 	    return status;
 
 	case LINK_XF:
-	    return xfSetStateInternal( ((WelvirioXform) a030b).obj1, enabled, just_check, a137 );
+	    return xfSetStateInternal( ((WelvirioXform) xform).obj1, enabled, just_check, disable_only );
 
 	default:
 	    break;
 	}
 
-	if( ((WelvirioXform) a030b).role != ROLE_GEOMETRY)
+	if( ((WelvirioXform) xform).role != ROLE_GEOMETRY)
 	    return 0;
 
 	// Returns 1 when only checking or when the state is unchanged, and 2 after a real change that
 	// was reported through msChange.
-	if( just_check || ( (WelvirioXform) a030b ).disabled == !enabled) {
+	if( just_check || ( (WelvirioXform) xform ).disabled == !enabled) {
 		return 1;
 	}
 
-	( (WelvirioXform) a030b ).disabled = !enabled;
+	( (WelvirioXform) xform ).disabled = !enabled;
 
-	WelvirioMessage.msChange( a030b );
+	WelvirioMessage.msChange( xform );
 
 	return 2;
     }
@@ -3826,28 +3826,28 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     }
 
     [System.Diagnostics.DebuggerHidden]
-    internal static WelvirioObject xfGetOffsetXform( WelvirioObject a030b )
+    internal static WelvirioObject xfGetOffsetXform( WelvirioObject xform_obj )
     {
-	if( a030b == null)
+	if( xform_obj == null)
 	    return null;
 
-	switch( ( (WelvirioXform) a030b ).type ) {
+	switch( ( (WelvirioXform) xform_obj ).type ) {
 	    case OFFSET_TRANSLATE_XF:
 	    case OFFSET_TRANSLATE_XFPOS_XF:
-			return a030b;
+			return xform_obj;
 	    
 	    case CONCATENATE_XF:
 			WelvirioObject xform;
 
-			xform = xfGetOffsetXform( ( (WelvirioXform) a030b ).obj1);
+			xform = xfGetOffsetXform( ( (WelvirioXform) xform_obj ).obj1);
 
 			if( xform != null)
 				return xform;
 
-			return xfGetOffsetXform( ( (WelvirioXform) a030b ).obj2);
+			return xfGetOffsetXform( ( (WelvirioXform) xform_obj ).obj2);
 
 	    case LINK_XF:
-			return xfGetOffsetXform( ( (WelvirioXform) a030b ).obj1);
+			return xfGetOffsetXform( ( (WelvirioXform) xform_obj ).obj1);
 
 	    default:
 			return null;
@@ -3912,13 +3912,13 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     }
 		
 		[System.Diagnostics.DebuggerHidden]
-    internal static bool xfGetPreMatrix( WelvirioObject a030b ,WelvirioObject find_xform, WelvirioObjectRef pre_matrix, 
+    internal static bool xfGetPreMatrix( WelvirioObject xform_obj ,WelvirioObject find_xform, WelvirioObjectRef pre_matrix, 
     		bool include_offset) {
     	WelvirioObject xform;
 
     	// The pre-matrix concatenates every xform applied before find_xform, and find_xform itself
     	// when include_offset is set.
-    	if( a030b == find_xform ) {
+    	if( xform_obj == find_xform ) {
     		if( include_offset ) {
     			if( pre_matrix.ptr == null )
     				pre_matrix.ptr = ((WelvirioXform)find_xform).matrix == null ? null: 
@@ -3930,15 +3930,15 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
     		return true;
     	}
 
-		switch( ( (WelvirioXform) a030b ).type ) {
+		switch( ( (WelvirioXform) xform_obj ).type ) {
 		case CONCATENATE_XF:
 			WelvirioObject xform_1, xform_2;
 
-			xform_1 = ( ( WelvirioXform ) a030b ).obj1;
+			xform_1 = ( ( WelvirioXform ) xform_obj ).obj1;
 			if( xform_1 != null && xfGetPreMatrix( xform_1, find_xform, pre_matrix, include_offset ) )
 				return true;
 	
-			xform_2 = ( ( WelvirioXform ) a030b ).obj2;
+			xform_2 = ( ( WelvirioXform ) xform_obj ).obj2;
 			if( xform_2 != null && xfGetPreMatrix( xform_2, find_xform, pre_matrix, include_offset ) ) {
 				if( xform_1 != null) {
 					if( (WelvirioObject) pre_matrix.ptr == null )
@@ -3955,7 +3955,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 		break;
 
 	    case LINK_XF:
-			xform = ( ( WelvirioXform ) a030b ).obj1;
+			xform = ( ( WelvirioXform ) xform_obj ).obj1;
 			
 			if( xform != null && xfGetPreMatrix( xform, find_xform, pre_matrix, include_offset )) 
 				return true;
@@ -4129,16 +4129,16 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 }
 
 		[System.Diagnostics.DebuggerHidden]
-		internal static void SendAlarmMessage( WelvirioObject object_cs, WelvirioObject a030b,
+		internal static void SendAlarmMessage( WelvirioObject object_cs, WelvirioObject xform,
 		string alarm_label, string action, string subaction ) {
 
 		if( WelvirioGlobal.alarm_handler != null )
-			WelvirioGlobal.alarm_handler.Alarm( object_cs, a030b, alarm_label, action, subaction, null );
+			WelvirioGlobal.alarm_handler.Alarm( object_cs, xform, alarm_label, action, subaction, null );
 }
 
-    public object GetSpecAttribute( int a107)
+    public object GetSpecAttribute( int attr_id)
     {
-		switch( a107 ) {
+		switch( attr_id ) {
 	    case ATTR_OBJ1: return obj1;
 	    case ATTR_OBJ2: return obj2;
 	    case ATTR_OBJ3: return obj3;
@@ -4168,9 +4168,9 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	return null;
     }
 
-    public bool SetSpecAttribute( int a107, object attr )
+    public bool SetSpecAttribute( int attr_id, object attr )
     {
-		switch( a107 ) {
+		switch( attr_id ) {
 			case ATTR_OBJ1:
 		if( obj1 != null && obj1.object_type == OBJ_DATA_POINT )
 		    return WelvirioAttribute.SetAttr( obj1, attr );

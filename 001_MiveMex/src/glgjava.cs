@@ -17,8 +17,8 @@ namespace MiveMex
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioObject a083;
 
         [DebuggerHidden]
-        internal WelvirioCreateObjectArrayMessage(int a032)
-            : base(a032)
+        internal WelvirioCreateObjectArrayMessage(int type)
+            : base(type)
         {
         }
 
@@ -45,8 +45,8 @@ namespace MiveMex
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal Rectangle a127;
 
         [DebuggerHidden]
-        internal WelvirioUpdateViewportsMessage(int a032)
-            : base(a032)
+        internal WelvirioUpdateViewportsMessage(int type)
+            : base(type)
         {
         }
 
@@ -73,8 +73,8 @@ namespace MiveMex
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a100;
 
         [DebuggerHidden]
-        internal WelvirioTraverseMessage(int a032)
-            : base(a032)
+        internal WelvirioTraverseMessage(int type)
+            : base(type)
         {
         }
 
@@ -103,8 +103,8 @@ namespace MiveMex
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a130;
 
         [DebuggerHidden]
-        internal WelvirioResOPMessage(int a032)
-            : base(a032)
+        internal WelvirioResOPMessage(int type)
+            : base(type)
         {
         }
 

@@ -184,7 +184,7 @@ internal bool redo_geom { get => force_setup; set => force_setup = value; }
 internal bool recompute_dynamics { get => force_dynamics; set => force_dynamics = value; }
 internal bool adjust_labels { get => force_dynamics; set => force_dynamics = value; }
 internal bool local_only { get => inactive_state; set => inactive_state = value; }
-// The pick size that geometry points add to their parent's box (a043, as the other setups read it).
+// The pick size that geometry points add to their parent's box (current_state, as the other setups read it).
 internal int pickable { get => current_state; set => current_state = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal int current_state;
@@ -264,7 +264,7 @@ internal int pickable { get => current_state; set => current_state = value; }
     /// This class is the base class for "Draw" and "StaticDraw" messages.
     internal class WelvirioBaseDrawMessage: WelvirioMessage
     {
-// a050 is the output medium (screen, image, paper/EPS); a051 counts the nested viewports being
+// repeat_mask1 is the output medium (screen, image, paper/EPS); repeat_mask2 counts the nested viewports being
 // drawn, 0 for the top (primary) window.
 internal int stream_type { get => repeat_mask1; set => repeat_mask1 = value; }
 internal int draw_type { get => repeat_mask1; set => repeat_mask1 = value; }

@@ -29,7 +29,7 @@ namespace MiveMex
                 return;
             }
 
-            // Only objects whose a002 flag is set have a screen widget to update; others are left
+            // Only objects whose is_setup flag is set have a screen widget to update; others are left
             // unchanged with no error.
             if (viewport.is_setup && ((WelvirioScreen)((WelvirioViewport)viewport).screen).widget != null)
             {
@@ -312,7 +312,7 @@ namespace MiveMex
                 return;
             }
 
-            // a000 10 marks a linked list; anything else is read as a dynamic array.
+            // object_type 10 marks a linked list; anything else is read as a dynamic array.
             int num = (array.object_type == 10) ? ((WelvirioList)array).size : ((WelvirioDynArray)array).size;
             if (num == 0)
             {
@@ -399,7 +399,7 @@ namespace MiveMex
                                 break;
 
                             default:
-                                // Only elements whose a000 is neither 2 nor 3 have their data type
+                                // Only elements whose object_type is neither 2 nor 3 have their data type
                                 // checked; those must have type 1 or they are reported and
                                 // skipped.
                                 if (((WelvirioObject)elem).object_type != 2 && ((WelvirioObject)elem).object_type != 3)
@@ -412,7 +412,7 @@ namespace MiveMex
                                     }
                                 }
 
-                                // An element with a000 2 is taken as a string data value itself;
+                                // An element with object_type 2 is taken as a string data value itself;
                                 // any other is taken as a data point and its data_obj gives the
                                 // string.
                                 label_string = (((WelvirioObject)elem).object_type == 2) ?

@@ -408,7 +408,7 @@ class WelvirioButtonHandler : WelvirioHandler
     ActiveButton = null;
     PressedButton = null;
 
-    // The reset table event is sent only when the a004 flag of the old button is set; the global
+    // The reset table event is sent only when the display_setup_done flag of the old button is set; the global
     // references are cleared either way.
     if (active_button.display_setup_done)
       TreatEvent(active_button, RESET_BUTTON_STATE, suppress_update);
@@ -875,7 +875,7 @@ class WelvirioButtonHandler : WelvirioHandler
       return null;
 
     string tip;
-    // When the a004 flag of the tooltip resource is set, the transformed string is shown instead
+    // When the display_setup_done flag of the tooltip resource is set, the transformed string is shown instead
     // of the raw value.
     if (tip_rc.display_setup_done)
       tip = ((WelvirioSDataValue) tip_rc).xf_value;
@@ -943,7 +943,7 @@ class WelvirioButtonHandler : WelvirioHandler
     if (hdata == null) // No info (initialize not called)
       return;
 
-    // The END_REPEAT row is applied only when the a004 flag of the viewport is set, but RepeatEnd
+    // The END_REPEAT row is applied only when the display_setup_done flag of the viewport is set, but RepeatEnd
     // is sent either way.
     if (viewport.display_setup_done)
       TreatEvent(viewport, END_REPEAT, false);

@@ -112,7 +112,7 @@ if ( str.open_mode == 36 )
  str.WriteObject ( color_correction_obj );
 else
  color_correction_obj = str.ReadObject ();
-// When loading data whose a034 is below 91, no pastel level is read; a fresh default point is
+// When loading data whose version is below 91, no pastel level is read; a fresh default point is
 // created so the field is never left null.
 if ( msg.type == 37 && ((WelvirioSLMessage)msg).version < 91 )
  pastel_level_obj = new WelvirioDDataPoint ( WelvirioRole.UNDEFINED_XR,null );
@@ -154,7 +154,7 @@ default:
 }
 
 /// <summary>
-/// An existing attribute with a000 of 3 receives the value in place; otherwise the passed object
+/// An existing attribute with object_type of 3 receives the value in place; otherwise the passed object
 /// replaces the field and the result reports whether it was non-null.
 /// </summary>
 public bool SetSpecAttribute ( int sa, object attr )

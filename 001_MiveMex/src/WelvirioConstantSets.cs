@@ -95,7 +95,7 @@ internal class WelvirioRunMode { internal const int WELVIRIO_RUNTIME = 0; }
 internal class MatrixTypes { internal const int UNIT = 1, TRANSLATE = 2, SHEAR_SCA = 3, ROT_SCA = 4, NON_AFFINE = 5; }
 internal class ObTypes
 {
-  // A000 of a matrix; the a000 of a data point (3) and of a data value (2); the axes.
+  // object_type of a matrix; the object_type of a data point (3) and of a data value (2); the axes.
   internal const int TMATRIX = 4, DDATA_POINT = 3, TGDATA_POINT = 2, GX_AXIS = 0, GY_AXIS = 1, GZ_AXIS = 2;
   // CreateMatrix subtypes share the code of the transformation type that asks for them (WelvirioXform passes
   // its xf_type: 1 identity, 2 translate, 18 concatenate, 38 GIS, ...); clone is internal to the matrix.

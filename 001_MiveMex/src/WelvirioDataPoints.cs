@@ -394,7 +394,7 @@ namespace MiveMex
 
             // A null value creates an empty string value; a constant attribute is used as is; any
             // other object is taken as a data point whose value object is shared, along with its
-            // a000b flag.
+            // has_resources flag.
             if (dv == null)
             {
                 data_obj = new WelvirioSDataValue((string)null);

@@ -31,7 +31,7 @@ namespace MiveMex
             switch (type_p)
             {
                 // Clone-ref containers keep element type 1, the same as copy-ref ones; the
-                // copy-ref type is also changed to WELVIRIO_OBJECT so that the a025 step below
+                // copy-ref type is also changed to WELVIRIO_OBJECT so that the obj_flags step below
                 // sets 3.
                 case WelvirioContainerType.WELVIRIO_CLONE_REF: type = 1; break;
                 case WelvirioContainerType.WELVIRIO_COPY_REF: type = 1; type_p = WelvirioContainerType.WELVIRIO_OBJECT; break;
@@ -61,7 +61,7 @@ namespace MiveMex
         {
             object_type = 9;
             // A type 1 array cloned with mode 4 shares its elements, so the copy is marked with
-            // a025 = 0 rather than taking the source's value.
+            // obj_flags = 0 rather than taking the source's value.
             if (object_cs.type == 1 &&
                 ((WelvirioCloneMessage)msg).clone_type == 4)
                 obj_flags = 0;
@@ -132,8 +132,8 @@ namespace MiveMex
                 type = stream.ReadByte();
             }
 
-            // Stored type 6 stands for a type 1 array saved with a025 = 0; on load it becomes type
-            // 1 again with a025 = 0.
+            // Stored type 6 stands for a type 1 array saved with obj_flags = 0; on load it becomes type
+            // 1 again with obj_flags = 0.
             switch (type)
             {
                 case 1: obj_flags = 3; break;
@@ -483,7 +483,7 @@ namespace MiveMex
                     {
                         tmp_obj = (WelvirioObject)array[cond_index];
 
-                        // A type 3 entry matches on its own name first. If a000b is set its data
+                        // A type 3 entry matches on its own name first. If has_resources is set its data
                         // object is not searched; otherwise the name of its data object is tested.
                         if (tmp_obj.object_type == 3)
                         {

@@ -976,7 +976,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	      changed = true;
 
 	      // 196 and 197 take effect only after the screen reruns scXfSetup. A type 13 object
-	      // reaches the screen through its field, and its a030b is then flagged.
+	      // reaches the screen through its field, and its screen_xform is then flagged.
 	      if ( ( attr_type == 196 || attr_type == 197 ) && object_cs.is_setup )
 		{
 		  if ( object_cs.object_type == 11 )
@@ -1592,7 +1592,7 @@ ExecuteAttrOp( WelvirioObject object_cs, WelvirioObject parent_obj, object attr_
 	    return;
 	  }
 
-	// A value flagged 3 in a023 passes that flag on to its replacement, so the flag survives the
+	// A value flagged 3 in dynamic_flag passes that flag on to its replacement, so the flag survives the
 	// swap.
 	if ( obj_cs.dynamic_flag == 3 )
 	  new_obj_cs.dynamic_flag = 3;

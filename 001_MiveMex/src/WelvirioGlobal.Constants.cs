@@ -22,7 +22,7 @@ internal const int WELVIRIO_HI_SETUP_MSG = 5, WELVIRIO_DI_SETUP_MSG = 6, WELVIRI
   WELVIRIO_STATIC_DRAW_MSG = 39, WELVIRIO_UPDATE_VPS_MSG = 40, WELVIRIO_RESET_ABS_MSG = 41;
 internal const int WELVIRIO_UPDATE_VPS_ALL = 0, WELVIRIO_UPDATE_VPS_CHANGE = 1, WELVIRIO_UPDATE_VPS_IMMEDIATE_DRAW = 4,
   WELVIRIO_UPDATE_VPS_NESTED_INIT = 1, WELVIRIO_UPDATE_VPS_NESTED_DRAW = 5;
-// Static-draw media (a050): 1 into a Graphics (image, printer), 2 a PostScript file; 0 is the screen.
+// Static-draw media (repeat_mask1): 1 into a Graphics (image, printer), 2 a PostScript file; 0 is the screen.
 internal const int WINDOWS = 0, POSTSCRIPT = 2, WELVIRIO_PAPER = 1, WELVIRIO_EPS = 2;
 internal const int RESET_HANDLER = 2, POST_DRAW = 3, RELEASE_HANDLER = 4, PRE_TRAVERSE = 5, RECEIVE_MESSAGE = 6, PROCESS_ACTION = 8,
   TRANSLATE_MESSAGE = 9;

@@ -17,7 +17,7 @@ namespace MiveMex
             if(object_cs.a018) // HAS_MULTI_PARENT  
             {
                 WelvirioObject point_list = object_cs.parent;
-                // A multi-parent object keeps its parents in a list (a000 == 10) or a dynamic
+                // A multi-parent object keeps its parents in a list (object_type == 10) or a dynamic
                 // array; every walk below branches on that same test. No parents gives null,
                 // exactly one gives that parent directly.
                 if((point_list.object_type == 10 ? ((WelvirioList)point_list).size : ((WelvirioDynArray)point_list).size) == 0) { return null; }
@@ -40,7 +40,7 @@ namespace MiveMex
                         int sp_type = scroll_parent.object_type;
 
                         // An XFORM with two parents is resolved by which one owns it: a screen
-                        // whose a030b is this object, or the non-XFORM parent whose a040 vector
+                        // whose screen_xform is this object, or the non-XFORM parent whose xform vector
                         // holds the other parent at this XFORM's role slot.
                         if(parent_type == 11 && object_cs == ((WelvirioScreen)parent).screen_xform) return parent;
                         else if(parent_type != 6 && sp_type == 6 && scroll_parent == ((WelvirioVector)((WelvirioXformed)parent).xform).array[(int)((WelvirioXform)object_cs).role]) { return parent; }
@@ -215,7 +215,7 @@ namespace MiveMex
 
             setup_message = WelvirioUtil.NewMessage(5 /* HI_SETUP */);
             ((WelvirioSetupMessage)setup_message).parent = parent;
-            // Read as levels of a025: above 0 the parent carries a040, 2 or more means it has a
+            // Read as levels of obj_flags: above 0 the parent carries xform, 2 or more means it has a
             // viewport, 3 or more means it is dyn-arrayed.
             if(parent.obj_flags > 0)  // IS_XFORMED
             {
@@ -287,7 +287,7 @@ namespace MiveMex
                     /* Check if we have a display list */
                     if(display_list != null) redisplay = true;
                 }
-                // The parent's a009 is forced to true only while the DI_SETUP message is sent and
+                // The parent's geom_changed is forced to true only while the DI_SETUP message is sent and
                 // is restored afterwards, so the parent's own flag is left as it was.
                 old_redisplay_flag = parent.geom_changed;
                 parent.geom_changed = true;
@@ -309,7 +309,7 @@ namespace MiveMex
         [System.Diagnostics.DebuggerHidden]
         internal static WelvirioObject obPartialResetLong(WelvirioObject object_cs, bool unload)
         {
-            // Dyn-arrayed objects set a009 before the change notice so the notice sees it set.
+            // Dyn-arrayed objects set geom_changed before the change notice so the notice sees it set.
             if(object_cs.obj_flags >= 3 /* IS_DYNARRAYED */)
                 object_cs.geom_changed = true;
             WelvirioMessage.msChange(object_cs);
@@ -321,7 +321,7 @@ namespace MiveMex
         {
             WelvirioMessage reset_msg;
 
-            // Once a002 is clear, the reset has already been done and nothing more is needed.
+            // Once is_setup is clear, the reset has already been done and nothing more is needed.
             if(!object_cs.is_setup) return; /* Setup already cleared up */
             if(object_cs.obj_flags >= 3 /* IS_DYNARRAYED */)
                 object_cs.geom_changed = true;

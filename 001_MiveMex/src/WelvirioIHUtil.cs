@@ -160,7 +160,7 @@ namespace MiveMex
 
             parent = WelvirioHUtil.obGetParent(object_cs);
             // Inside the drawing area, the parent's viewport is set only in draw mode, and only
-            // when a025 is at least 2 so that the parent is a viewported object. Nothing is
+            // when obj_flags is at least 2 so that the parent is a viewported object. Nothing is
             // dispatched on this path.
             if( parent != null && ( WelvirioGlobal.run_mode == DRAW_MODE || WelvirioGlobal.api_edit_mode ) &&
                     WelvirioHUtil.obIsChildOf( parent, WelvirioGlobal.main_drawing_area_vp, false ) )
@@ -1012,7 +1012,7 @@ namespace MiveMex
 
         internal static void SetButtonToken( WelvirioObject button, int value )
         {
-            // When a002 is set and handler data exists, the token is stored in that data, not in
+            // When is_setup is set and handler data exists, the token is stored in that data, not in
             // the button.
             if( button.is_setup && ((WelvirioViewport)button).hdata != null )
                 SetHandlerDValue( (WelvirioObject) ((WelvirioViewport)button).hdata, "TokenValue", value, button, true );

@@ -71,7 +71,7 @@ namespace MiveMex
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal bool used_cache;
         /// <summary>
-        /// Supplies a bitmap directly instead of a file. It is refused once a002 is set, because
+        /// Supplies a bitmap directly instead of a file. It is refused once is_setup is set, because
         /// the image has already been set up.
         /// </summary>
         public bool SetImageData(Bitmap pixmap)
@@ -189,7 +189,7 @@ namespace MiveMex
                 s.WriteObject(point2_obj);
             else
                 point2_obj = s.ReadObject();
-            // Message 37 with a034 below 82 does not touch the stream for the transparent color,
+            // Message 37 with version below 82 does not touch the stream for the transparent color,
             // and supplies the "none" default instead.
             if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 82)
             {
@@ -206,7 +206,7 @@ namespace MiveMex
             // it.
             if (msg.type == 37)
                 load_path=s.path;
-            // With a034 below 34 precise_size defaults to true, and below 98 enable_cache defaults
+            // With version below 34 precise_size defaults to true, and below 98 enable_cache defaults
             // to true; neither byte is read then.
             if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 34)
                 precise_size = true;
@@ -246,7 +246,7 @@ namespace MiveMex
             supplied_offset_y = y;
             this.width = width;
             this.height = height;
-            // a003 is cleared only when a004 is not set.
+            // hi_valid is cleared only when display_setup_done is not set.
             if(!display_setup_done)
                 hi_valid = false;
             ((WelvirioDataPoint) file_obj).data_obj.obChangeUntilGen(null,change_source);
@@ -319,7 +319,7 @@ namespace MiveMex
                 imTraverseUsedCP(msg);
             else
             {
-                // Without a supplied offset, point1 and point2 are set up with a043 = 1, and the
+                // Without a supplied offset, point1 and point2 are set up with current_state = 1, and the
                 // caller's hint is restored afterwards.
                 int oldHint = ((WelvirioDISetupMessage) msg).current_state;
                 ((WelvirioDISetupMessage) msg).current_state = 1;
@@ -335,7 +335,7 @@ namespace MiveMex
                     WelvirioXImage.imScalePixmap(this);
                 else if (geom_changed)
                 {
-                    // The bounds cube is rebuilt only when a009 is set. A supplied offset moves
+                    // The bounds cube is rebuilt only when geom_changed is set. A supplied offset moves
                     // both corners to the offset plus 0.5, the pixel centre.
                     WelvirioCube cube = bounds;
                     if (supplied_offset)
@@ -425,8 +425,8 @@ namespace MiveMex
         }
         int imChange(WelvirioMessage msg)
         {
-            // A new file clears a003; a new transparent color marks the transparency for
-            // rebuilding. Any change sets a009 so the bounds are recomputed.
+            // A new file clears hi_valid; a new transparent color marks the transparency for
+            // rebuilding. Any change sets geom_changed so the bounds are recomputed.
             if (((WelvirioBaseChangeMessage) msg).selected_object == file_obj)
                 hi_valid = false;
             else if (((WelvirioBaseChangeMessage) msg).selected_object == transparent_color_obj)

@@ -28,7 +28,7 @@ namespace MiveMex
         internal bool inversed_range;
         public WelvirioLevelLine()
         {
-            // Both the public and the internal constructors set a000 = 42 and a025 = 2 before
+            // Both the public and the internal constructors set object_type = 42 and obj_flags = 2 before
             // anything else.
             object_type = 42;
             obj_flags = 2;
@@ -246,7 +246,7 @@ namespace MiveMex
             switch(attr_type)
             {
               case 321:
-                  // A current child with a000 == 3 takes the new value in place. Otherwise the
+                  // A current child with object_type == 3 takes the new value in place. Otherwise the
                   // child is replaced, and the return value says whether the new child is
                   // non-null.
                   if(range_lock != null && range_lock.object_type == 3)

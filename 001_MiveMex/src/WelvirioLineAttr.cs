@@ -116,7 +116,7 @@ namespace MiveMex {
         }
 
         /// <summary>
-        /// One method both saves and loads: a032 equal to 36 writes, anything else reads. The field
+        /// One method both saves and loads: open_mode equal to 36 writes, anything else reads. The field
         /// order must stay the same in both directions, or saved data will not load.
         /// </summary>
         int laReadWrite( WelvirioMessage msg ) {
@@ -210,7 +210,7 @@ namespace MiveMex {
             WelvirioObject obj = ( (WelvirioBaseChangeMessage)msg ).selected_object;
 
             // A change to the width, or to the fill type when fill exists, marks the first
-            // ancestor whose a025 is at least 3 by setting its a009 flag; ancestors below 3 are
+            // ancestor whose obj_flags is at least 3 by setting its geom_changed flag; ancestors below 3 are
             // passed over.
             if( ( obj == line_width_obj ) || ( obj == fill_type_obj && type != 0 ) ) {
 
@@ -259,7 +259,7 @@ namespace MiveMex {
         {
             switch( attr_id ) {
                 case 32:
-                    // If the current sub-object has a000 equal to 3, the value is set inside it;
+                    // If the current sub-object has object_type equal to 3, the value is set inside it;
                     // otherwise the argument replaces it and a null argument reports failure.
                     if( fill_type_obj != null && fill_type_obj.object_type == 3 )
                         return WelvirioAttribute.SetAttr( fill_type_obj, attr );

@@ -588,7 +588,7 @@ public object Find(object find_object, int start_pos, int direction,
     {
       string str;
       obj = (WelvirioObject)local_index.data;
-      // A data point with a source is matched on that source first. If a000b is set on the point,
+      // A data point with a source is matched on that source first. If has_resources is set on the point,
       // the search moves on and never looks at the point's data object.
       if(obj.object_type == DATA_POINT) /* It is a data point */
       {
@@ -1000,7 +1000,7 @@ private int lsTraverseElemRevRval(WelvirioMessage msg)
 private int lsTraverse(WelvirioMessage msg)
 {
   // a099 picks "stop at the first non-zero result", and a100 picks back-to-front order. The inner
-  // message a098, not msg itself, is what is sent to the elements.
+  // message client_msg, not msg itself, is what is sent to the elements.
   if(!((WelvirioTraverseMessage)msg).a099)
   {
     if(!((WelvirioTraverseMessage)msg).a100)
@@ -1564,7 +1564,7 @@ internal static void TreatNotZSortables(WelvirioListNode start_from, WelvirioLis
   switch(position)
   {
   // An element goes to the non-sortable group when a015 is set, when it is a curve bar, or when
-  // a021 is not set.
+  // is_visible is not set.
   case NOT_ZSORTABLE_ONLY: // insert at the end,
     for(temp = start_from.next; temp != end_from; ) 
 // Non-sortable objects don't have correct z coord. 

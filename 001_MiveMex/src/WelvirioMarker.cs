@@ -131,7 +131,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
 
  /// <summary>
  /// With an absolute transform, the transform's object is wrapped in a new concat vector that
- /// becomes a040. When that object is a PT, its element 1 is used instead. The vector is set up
+ /// becomes xform. When that object is a PT, its element 1 is used instead. The vector is set up
  /// with no gprogram, then the point is set up under the vector. The caller's gprogram is restored
  /// at the end.
  /// </summary>
@@ -240,7 +240,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
  }
 
  /// <summary>
- /// a009 marks this object as changed. a010 is also set when a transform is present, because the
+ /// geom_changed marks this object as changed. a010 is also set when a transform is present, because the
  /// cached absolute data depends on the point or the vector.
  /// </summary>
  private int ptChange(WelvirioMessage msg)
@@ -278,7 +278,7 @@ public class WelvirioMarker: WelvirioDrawable, WelvirioInterface
    case WelvirioB.GS_MARKER_FILL_COLOR:
     return fill_color_obj;
 
-   // These codes are passed through to the selection object held in a030i, and yield null when
+   // These codes are passed through to the selection object held in rendering_attr, and yield null when
    // there is none.
    case 173:
    case 174:

@@ -28,7 +28,7 @@ namespace MiveMex {
 
             switch (call_event.type) {
             case 1: { // Init.
-                // Init requires a viewport whose a000 value is 13 and a screen widget of type 25,
+                // Init requires a viewport whose object_type value is 13 and a screen widget of type 25,
                 // 27 or 28; any other combination is reported and leaves hdata unset, so later
                 // calls return early.
                 if (viewport.object_type != 13) {

@@ -392,7 +392,7 @@ namespace MiveMex
         {
             WelvirioObject text_string_obj;
 
-            // When a002 is set, TextString is taken through the handler's message object and may
+            // When is_setup is set, TextString is taken through the handler's message object and may
             // update the widget. Otherwise the viewport's local resource is used and the widget is
             // not touched.
             if (text_vp.is_setup)
@@ -926,7 +926,7 @@ namespace MiveMex
                                              false, /* server */
                                              false /* local */);
 
-            // When a range resource is flagged by a002 and a004, xf_value is read instead of
+            // When a range resource is flagged by is_setup and display_setup_done, xf_value is read instead of
             // value. GetEnforceRange uses the same rule.
             if (min_val_obj != null)
                 min_val = min_val_obj.is_setup && min_val_obj.display_setup_done ? ((WelvirioDDataValue)(min_val_obj)).xf_value

@@ -49,7 +49,7 @@ internal bool obUpToDate, obChangedOutside, no_draw, inside_mult, force_full_set
 internal int rotatable, obj_attrs, obMaxLength, selector;
 // The object class (3 for drawables), as the polygon sets and reads it.
 internal int obSubType { get => obj_flags; set => obj_flags = (byte)value; }
-// The save numbering (obCreateObjectArray) keeps each object's index in a028.
+// The save numbering (obCreateObjectArray) keeps each object's index in ref_count.
 internal int save_index { get => ref_count; set => ref_count = value; }
 internal byte ref_type, sort_type, smoothing;
 internal WelvirioObject partial_list;
@@ -205,7 +205,7 @@ internal static System.Random global_random = new System.Random();
 
 private static int GetContainerSize( WelvirioObject container )
 {
-    // A container is either a WelvirioList (a000 == 10) or, for any other a000, a WelvirioDynArray; the cast
+    // A container is either a WelvirioList (object_type == 10) or, for any other object_type, a WelvirioDynArray; the cast
     // fails for anything else.
     return container.object_type == 10 ? ((WelvirioList)container).size : ((WelvirioDynArray)container).size;
 }
@@ -241,7 +241,7 @@ private static WelvirioObject GetContainerNext( WelvirioObject container )
 [System.Diagnostics.DebuggerHidden]
 internal void obCreate()
 {
-    // Objects with a025 >= 3 are treated as WelvirioDrawable, and each gets its own a030c data point
+    // Objects with obj_flags >= 3 are treated as WelvirioDrawable, and each gets its own visibility data point
     // starting at 1.0.
     if( obj_flags >= 3 )
 	{
@@ -255,7 +255,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 {
     switch ( dynamic_flag )
 	{
-	// a023 == 4 marks a bound object. When rebinding, it is shared by name through the rebind
+	// dynamic_flag == 4 marks a bound object. When rebinding, it is shared by name through the rebind
 	// array instead of being cloned.
 	case 4 :
 		if( ((WelvirioRebindMessage)msg).rebind_new_state )
@@ -273,7 +273,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 		}
 		break;
 
-	// These a023 values never keep the original, whatever the clone type.
+	// These dynamic_flag values never keep the original, whatever the clone type.
 	case 3 :
 	case 5 :
 	case 6 :
@@ -281,8 +281,8 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 
 	default :
 	{
-		// The clone type in a135 together with this object's a023 level decides whether the
-		// original is shared instead of copied. For example, with a135 == 1 any a023 >= 1 is
+		// The clone type in clone_type together with this object's dynamic_flag level decides whether the
+		// original is shared instead of copied. For example, with clone_type == 1 any dynamic_flag >= 1 is
 		// shared.
 		bool keep_original = false;
 
@@ -292,7 +292,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 				break;
 			case 1 : if( dynamic_flag >= 1 ) keep_original = true;
 				break;
-			// For clone type 3, only objects with a000 == 2 are shared.
+			// For clone type 3, only objects with object_type == 2 are shared.
 			case 3 : if( object_type == 2 ) keep_original = true;
 				break;
 			case 2 :
@@ -309,7 +309,7 @@ internal WelvirioObject obCloneCheck( WelvirioMessage msg ) //Returns the result
 	}
 	}
 
-	// a017/a027 form the per-pass "already cloned" mark. They let shared sub-objects be copied
+	// marked/a027 form the per-pass "already cloned" mark. They let shared sub-objects be copied
 	// once and reused, so the copy keeps the same sharing as the original. obCloneFinish sets them
 	// and obClearFlag resets them.
 	if( marked ) 
@@ -352,7 +352,7 @@ internal void obCloneFinish( WelvirioMessage msg, WelvirioObject orig_obj )
 	}
 
 	// This must come after the copy is built: obCloneCheck returns a027 for any later reference to
-	// the original while a017 is set.
+	// the original while marked is set.
 	orig_obj.marked                = true;
 	orig_obj.a027           = this;
 }
@@ -394,7 +394,7 @@ internal WelvirioObject obCloneTop( int clone_type, WelvirioObject rebind_ref )
         //send the message
         WelvirioMessage staticonly_msg = WelvirioUtil.NewMessage( 32 );
 
-        // Message 32 walks the source tree and resets a017/a027. Without it, the next clone would
+        // Message 32 walks the source tree and resets marked/a027. Without it, the next clone would
         // return stale copies from this pass.
         obSendMessage( staticonly_msg );
 
@@ -448,7 +448,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
     else
     {
         rebind_array = ((WelvirioRebindMessage)msg).rebind_app;
-	// Lookup by name: mode 2 matches on the a000a name.
+	// Lookup by name: mode 2 matches on the name.
 	ptr2 = (WelvirioObject)((WelvirioContainer)rebind_array).Find( this.name, 0, 0, null, 2, 0 );
     }
 
@@ -474,7 +474,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
         ((WelvirioContainer)rebind_array).Add( ptr2, 0, 0, null, null );
 
         new_obj = ((WelvirioDataPoint)ptr2).data_obj;
-        // The shared copy itself has a023 reset to 0, so cloning it later does not treat it as
+        // The shared copy itself has dynamic_flag reset to 0, so cloning it later does not treat it as
         // bound again.
         new_obj.dynamic_flag = 0;
     }
@@ -519,7 +519,7 @@ private WelvirioObject obFindBindObj( WelvirioMessage msg ) //Returns the found 
             else
             {
                 // Copies the caller's clone type when the incoming message is itself a clone
-                // message (a032 == 2).
+                // message (type == 2).
                 if( msg.type == 2 ) ((WelvirioCloneMessage)cl_msg).clone_type = ((WelvirioCloneMessage)msg).clone_type;
 
                 if( this.a030b != null && !this.a030b.marked )
@@ -550,7 +550,7 @@ internal static WelvirioObject obLoad( WelvirioMessage msg )
     int ob_id = 0;
     WelvirioObject new_obj = null;
 
-    // The leading byte selects the class. It is the same a000 byte that obSave writes before each
+    // The leading byte selects the class. It is the same object_type byte that obSave writes before each
     // object.
     ob_id = ((WelvirioSLMessage)msg).stream.ReadByte();
 
@@ -735,7 +735,7 @@ internal static WelvirioObject obLoad( WelvirioMessage msg )
                         return null;
   }
 
-    // The common fields are read after the constructor, so a023 and the name are not yet known
+    // The common fields are read after the constructor, so dynamic_flag and the name are not yet known
     // inside the constructor.
     new_obj.obReadWrite( msg );
 
@@ -771,8 +771,8 @@ private int obHISetup( WelvirioMessage msg )
         if( parent != null && parent.a022a && this != WelvirioGlobal.grid_polygon )
             parent.obFlushParentTags( false );
 
-	// With one parent, a029 holds that parent. With a second parent it becomes a list of parents,
-	// and a018 records that a029 is now a list.
+	// With one parent, parent holds that parent. With a second parent it becomes a list of parents,
+	// and a018 records that parent is now a list.
 	if( this.parent == null )
 		this.parent = parent;
 	else
@@ -812,7 +812,7 @@ private int obHISetup( WelvirioMessage msg )
 
 	((WelvirioSetupMessage)msg).parent = this;
 
-	// Objects with a025 >= 2 take the current viewport from the message.
+	// Objects with obj_flags >= 2 take the current viewport from the message.
 	if( obj_flags >= 2 ) ((WelvirioViewported)this).viewport = ((WelvirioHISetupMessage)msg).pi_visual;
 
 	if( obj_flags >= 3 )
@@ -821,7 +821,7 @@ private int obHISetup( WelvirioMessage msg )
 
 		group_attr = ((WelvirioHISetupMessage)msg).force_setup;
 
-		// a026a is a coordinate flag. A nonzero value starts or stops grouping: 7, or inherit
+		// coord_flag is a coordinate flag. A nonzero value starts or stops grouping: 7, or inherit
 		// while already grouped, keeps it on, and other values turn it off below this object.
 		if( coord_flag != 0 )
 		{
@@ -833,7 +833,7 @@ private int obHISetup( WelvirioMessage msg )
 		// mark whether a common or grouping attribute
 		a008a = ((WelvirioHISetupMessage)msg).force_setup;
 
-		// A viewport (a000 == 13) starts a new coordinate space, so grouping does not pass into
+		// A viewport (object_type == 13) starts a new coordinate space, so grouping does not pass into
 		// its children.
 		if( object_type == 13 ) ((WelvirioHISetupMessage)msg).force_setup = false;
 	}
@@ -848,7 +848,7 @@ private int obHISetup( WelvirioMessage msg )
 	{
 		if( obj_flags > 0 )
 		{
-		    // The second test adds nothing, since a025 >= 3 implies a025 >= 2.
+		    // The second test adds nothing, since obj_flags >= 3 implies obj_flags >= 2.
 		    if( obj_flags >= 2 || obj_flags >= 3 )
 		    {
 			switch ( xform.object_type )
@@ -904,7 +904,7 @@ private int obHISetup( WelvirioMessage msg )
 	else //no attr_obj
 	{
 		// Without its own transformation, the object reuses the inherited concatenation. It builds
-		// a new one only when a026a asks for a different coordinate system.
+		// a new one only when coord_flag asks for a different coordinate system.
 		if( obj_flags > 0 )
 		{
 		    bool  need_concat = false;
@@ -912,7 +912,7 @@ private int obHISetup( WelvirioMessage msg )
 		    if( obj_flags >= 2 )
 		    {
 
-				// a026a == 0 shares the parent's concatenation object instead of copying it.
+				// coord_flag == 0 shares the parent's concatenation object instead of copying it.
 				if( coord_flag == 0 )
 					((WelvirioXformed)this).xform = concat;
 				else
@@ -979,7 +979,7 @@ private int obHISetup( WelvirioMessage msg )
 
 		if( object_type != 13 )
 		{
-			// When a030l is set, a030g is skipped during setup.
+			// When no_custom_data_setup is set, custom_data is skipped during setup.
 			if( ((WelvirioDrawable)this).custom_data != null && !((WelvirioDrawable)this).no_custom_data_setup ) obTraverseArray( msg, ((WelvirioDrawable)this).custom_data );
 			if( ((WelvirioDrawable)this).aliases != null ) obTraverseArray( msg, ((WelvirioDrawable)this).aliases );
 		}
@@ -988,7 +988,7 @@ private int obHISetup( WelvirioMessage msg )
 		((WelvirioHISetupMessage)msg).force_setup = group_attr;
 
 		// When the message requests it, these container-like types (1, 9, 10, 20, 21, 35) are
-		// marked with a008b. obChange then sets a008c on a change to a030c.
+		// marked with a008b. obChange then sets a008c on a change to visibility.
 		if( ((WelvirioHISetupMessage)msg).force_dynamics ) 
 		{ 
 		    switch ( object_type )
@@ -1034,7 +1034,7 @@ internal static WelvirioObject CreateScreenConcat( WelvirioObject xform, Welviri
 	break;
 
     case 7 :
-	// GIS coordinates need a GIS parent (a000 == 35) to take the projection from.
+	// GIS coordinates need a GIS parent (object_type == 35) to take the projection from.
 	if( parent.object_type == 35 )
 	    ptr1 = parent;
 	else
@@ -1082,7 +1082,7 @@ private int obDISetup( WelvirioMessage msg )
 {
     WelvirioObject parent = ((WelvirioSetupMessage)msg).parent;
 
-    // A missing hierarchy setup is done here first, so drawing setup can assume a002 is set.
+    // A missing hierarchy setup is done here first, so drawing setup can assume is_setup is set.
     if( !hi_valid )
         WelvirioHUtil.obReSetup( this, parent, true );
 
@@ -1139,7 +1139,7 @@ private int obDISetup( WelvirioMessage msg )
     {
         ((WelvirioSetupMessage)msg).parent = this;
 
-        // a004 false means this is the first drawing setup since hierarchy setup or reset.
+        // display_setup_done false means this is the first drawing setup since hierarchy setup or reset.
         if( !display_setup_done )
         {
             display_setup_done = true;
@@ -1152,7 +1152,7 @@ private int obDISetup( WelvirioMessage msg )
 
             if( obj_flags >= 3 )
             {
-                // Each first setup marks the box for a rebuild (a009) and a full redraw (a014). A
+                // Each first setup marks the box for a rebuild (geom_changed) and a full redraw (a014). A
                 // screen (type 11) does not rebuild its box.
                 if( type != 11 )
                     geom_changed = true;
@@ -1214,7 +1214,7 @@ private int obDISetup( WelvirioMessage msg )
             ((WelvirioDrawable)this).visibility.obSendMessage( msg );
 
             // The visibility value does two jobs: 0 hides, and a negative value also scales. For
-            // example, -0.5 under a parent factor of 2 gives a030k = 1.0.
+            // example, -0.5 under a parent factor of 2 gives visibility_factor = 1.0.
             double visibility = ((WelvirioDDataPoint)((WelvirioDrawable)this).visibility).xf_value;
             bool visible = visibility != 0d;
             is_visible = visible;
@@ -1250,7 +1250,7 @@ private int obDISetup( WelvirioMessage msg )
                 }
             }
 
-            // When a024 == 1, a045 is set for this object's subtree and restored to its earlier
+            // When a024 == 1, display_update is set for this object's subtree and restored to its earlier
             // value afterwards.
             saved_a045 = ((WelvirioDISetupMessage)msg).display_update;
             if( !saved_a045 && a024 == 1 )
@@ -1291,7 +1291,7 @@ private int obDISetup( WelvirioMessage msg )
                         drawable.bounds.p2.y += extent;
                     }
 
-                    // Arrowheads also grow the box in z. Text, markers and viewports (a000 15, 14,
+                    // Arrowheads also grow the box in z. Text, markers and viewports (object_type 15, 14,
                     // 13) never get arrow growth.
                     if( (int)((WelvirioDDataPoint)((WelvirioRenderingAttr)drawable.rendering_attr).arrow_type_obj).xf_value != 0 &&
                         object_type != 15 && object_type != 14 && object_type != 13 )
@@ -1339,7 +1339,7 @@ private int obDISetup( WelvirioMessage msg )
     {
         if( obj_flags >= 3 && ( type != 13 || !((WelvirioScreen)((WelvirioViewport)this).screen).no_geometry_hint ) )
         {
-            // When the message sets a132, the box is not merged and any pending redraw is dropped.
+            // When the message sets tree_stale, the box is not merged and any pending redraw is dropped.
             if( !((WelvirioDISetupMessage)msg).tree_stale )
             {
                 // A viewport parent keeps its own box. Children draw inside it and do not grow it.
@@ -1444,8 +1444,8 @@ private int obDISetup( WelvirioMessage msg )
         }
     }
 
-    // When a024 == 3, a013, a014 and a009 are all cleared after the redraw region is handled. A
-    // screen keeps a009.
+    // When a024 == 3, a013, a014 and geom_changed are all cleared after the redraw region is handled. A
+    // screen keeps geom_changed.
     if( obj_flags >= 3 && a024 == 3 )
     {
         a013 = false;
@@ -1496,7 +1496,7 @@ internal WelvirioObject obCreateResourceList( bool list_named_res, bool list_def
 
 /// <summary>
 /// Resource search step. Returns 1 to stop a container from going deeper and 0 to skip this object.
-/// a066 holds the nearest named holder the search is inside.
+/// selected_obj holds the nearest named holder the search is inside.
 /// </summary>
 private int obFindResource( WelvirioMessage msg )
 {
@@ -1509,7 +1509,7 @@ private int obFindResource( WelvirioMessage msg )
     WelvirioObject saved_holder = find_msg.selected_obj;
     bool done = false;
 
-    // The search starts at a named holder (a000b). Searching from an object that is not a holder
+    // The search starts at a named holder (has_resources). Searching from an object that is not a holder
     // returns 0 at once.
     if( find_msg.selected_obj == null )
     {
@@ -1521,7 +1521,7 @@ private int obFindResource( WelvirioMessage msg )
     {
         if( find_msg.name != null )
         {
-            // Names are compared ordinally (case-sensitive). Objects with a001 set are never
+            // Names are compared ordinally (case-sensitive). Objects with not_resource set are never
             // matched or listed.
             if( name != null && !not_resource && string.Equals( name, find_msg.name, StringComparison.Ordinal ) )
             {
@@ -1575,7 +1575,7 @@ private int obFindResource( WelvirioMessage msg )
             {
                 if( find_msg.name != null )
                 {
-                    // While searching a030h, a069 is set to this object and then restored
+                    // While searching aliases, a069 is set to this object and then restored
                     // afterwards.
                     WelvirioObject saved_a069 = find_msg.a069;
                     find_msg.a069 = this;
@@ -1843,7 +1843,7 @@ private int obReset( WelvirioMessage msg )
 
         if( obj_flags > 0 )
         {
-            // A marker with abs_xform keeps its a040, since that concatenation was not built by
+            // A marker with abs_xform keeps its xform, since that concatenation was not built by
             // hierarchy setup.
             if( object_type != 14 || ((WelvirioMarker)this).abs_xform == null )
                 ((WelvirioXformed)this).xform = null;
@@ -2124,7 +2124,7 @@ private int obDraw( WelvirioMessage msg )
         if( object_type == 15 )
             ((WelvirioDataPoint)((WelvirioText)this).font_size_cn_obj).data_obj.a008 = false;
 
-        // A hidden object draws nothing. If a030c changed (a008c), it still tells the viewports
+        // A hidden object draws nothing. If visibility changed (a008c), it still tells the viewports
         // below it to update once.
         if( !is_visible )
         {
@@ -2143,9 +2143,9 @@ private int obDraw( WelvirioMessage msg )
         saved_a054 = draw_msg.dc_mask;
         WelvirioObject vp = ((WelvirioViewported)this).viewport;
 
-        // Top-level region mode (a054 == 0): a012 objects that need a full redraw always draw,
+        // Top-level region mode (dc_mask == 0): a012 objects that need a full redraw always draw,
         // objects outside the region are skipped, and objects fully inside it turn off region
-        // checks (a054 = 2) for their children.
+        // checks (dc_mask = 2) for their children.
         if( draw_msg.post_internal && saved_a054 == 0 )
         {
             if( a014 || a013 )
@@ -2332,7 +2332,7 @@ private int obStaticDraw( WelvirioMessage msg )
         if( object_type != 11 )
         {
             WelvirioCube box = ((WelvirioDrawable)this).bounds;
-            // When a050 == 1, the culling uses the rectangle in a114..a117. Otherwise it uses the
+            // When repeat_mask1 == 1, the culling uses the rectangle in x..height. Otherwise it uses the
             // screen, each with 1 pixel of slack.
             if( draw_msg.repeat_mask1 == 1 )
             {
@@ -2520,7 +2520,7 @@ private int obChange( WelvirioMessage msg )
             change_msg.full_redraw = false;
         else
         {
-            // a009 (rebuild the box) passes down through the message to everything above the
+            // geom_changed (rebuild the box) passes down through the message to everything above the
             // change, and is restored on exit.
             if( !change_msg.full_redraw && ( geom_changed || a010 ) )
                 change_msg.full_redraw = true;
@@ -2877,7 +2877,7 @@ private int obCreateCPSelection( WelvirioMessage msg )
         {
             attr_obj = data_obj.a030b;
             // For data points, the data object's attribute is followed at depth 3 and up, or at
-            // depth 2 when a077b is clear. Its points are collected in mode 3 under the point's
+            // depth 2 when display_update is clear. Its points are collected in mode 3 under the point's
             // parent concatenation.
             if( attr_obj != null && ( cp_msg.max_list_size >= 3 || ( cp_msg.max_list_size == 2 && !cp_msg.display_update ) ) )
             {
@@ -3073,7 +3073,7 @@ internal bool obSave( object media, int media_type, System.Text.Encoding charset
     stream.charset = System.Text.Encoding.UTF8;
 
     msg = WelvirioUtil.NewMessage( 30 );
-    // The counting pass sets a028 on each object to the number of extra references, which the
+    // The counting pass sets ref_count on each object to the number of extra references, which the
     // numbering pass counts down.
     obSendMessage( msg );
     count = ((WelvirioCreateObjectArrayMessage)msg).a082;
@@ -3463,8 +3463,8 @@ private int obReadWrite( WelvirioMessage msg )
         // writes both.
         has_name = name != null || a030b != null;
 
-        // Bit layout: name, a000b, a001 (1 bit each), a023 (3), a026a (3), a022c (1); for
-        // drawables also a024 (3), a026 (2), a015 (1), a016 (2), a022 (1). That is 20 bits in all.
+        // Bit layout: name, has_resources, not_resource (1 bit each), dynamic_flag (3), coord_flag (3), hmi_flag (1); for
+        // drawables also a024 (3), not_selectable (2), a015 (1), move_mode (2), a022 (1). That is 20 bits in all.
         flags |= ( has_name ? 1 : 0 ) << shift;
         shift++;
         flags |= ( has_resources ? 1 : 0 ) << shift;
@@ -3514,7 +3514,7 @@ private int obReadWrite( WelvirioMessage msg )
             not_resource = ( flags >> shift & 1 ) == 1;
             shift++;
 
-            // Before version 53, a023 was 2 bits.
+            // Before version 53, dynamic_flag was 2 bits.
             if( version < 53 )
             {
                 dynamic_flag = (byte)( flags >> shift & 3 );
@@ -3552,7 +3552,7 @@ private int obReadWrite( WelvirioMessage msg )
                 a015 = ( flags >> shift & 1 ) == 1;
                 shift++;
 
-                // Before version 75, a016 was 1 bit.
+                // Before version 75, move_mode was 1 bit.
                 if( version < 75 )
                 {
                     move_mode = (byte)( flags >> shift & 1 );
@@ -3599,7 +3599,7 @@ private int obReadWrite( WelvirioMessage msg )
                 if( stream.open_mode == 36 ) stream.WriteByte( not_selectable ); else not_selectable = stream.ReadByte();
                 if( stream.open_mode == 36 ) stream.WriteByte( a015 ? (byte)1 : (byte)0 ); else a015 = stream.ReadByte() != 0;
 
-                // This format has one boolean where a016 now is. It becomes 0 or 1.
+                // This format has one boolean where move_mode now is. It becomes 0 or 1.
                 bool old_flag = false;
                 if( stream.open_mode == 36 ) stream.WriteByte( old_flag ? (byte)1 : (byte)0 ); else old_flag = stream.ReadByte() != 0;
                 move_mode = (byte)( old_flag ? 1 : 0 );
@@ -3668,7 +3668,7 @@ private int obReadWrite( WelvirioMessage msg )
         else
             drawable.rendering_attr = stream.ReadObject();
 
-        // An a026 of 2 on an unnamed object or one named "Points" becomes 1 when loaded. Viewports
+        // A not_selectable of 2 on an unnamed object or one named "Points" becomes 1 when loaded. Viewports
         // are excluded.
         if( not_selectable == 2 && object_type != 13 )
         {

@@ -94,7 +94,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
   }
 
   /// <summary>
-  /// Serializes in place when a032 is 36 and deserializes otherwise. The field order must stay the
+  /// Serializes in place when open_mode is 36 and deserializes otherwise. The field order must stay the
   /// same in both directions.
   /// </summary>
   private int dgReadWrite( WelvirioMessage msg )
@@ -431,7 +431,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
         attr_change = true;
     }
 
-    // A return of 1 is given when the object is not marked in a005 and the area either has no
+    // A return of 1 is given when the object is not marked in setup_valid and the area either has no
     // pending drawing change or has a014 set.
     if ( ! setup_valid )
       if ( ! ((WelvirioChartArea)chart_area_obj).drawing_change || chart_area_obj.a014 )
@@ -1515,7 +1515,7 @@ public class WelvirioPlot: WelvirioViewported, WelvirioInterface {
   {
     switch( attr_id )
     {
-    // An attribute whose current object has a000 3 is updated in place through SetAttr. Otherwise
+    // An attribute whose current object has object_type 3 is updated in place through SetAttr. Otherwise
     // the field is replaced, and the result is false when the new value is null.
     case 27:
       if ( sample_list != null && sample_list.object_type == 3 )

@@ -448,7 +448,7 @@ namespace MiveMex
       if(drawn_obj != null)
         drawn_obj.obSendMessage(msg);
 
-      // Points are moved by plDICreate. The path xform is sent only when a005 is clear on it.
+      // Points are moved by plDICreate. The path xform is sent only when setup_valid is clear on it.
       if(!path_xform.setup_valid)
       {
         if(xform_obj != null)
@@ -774,7 +774,7 @@ namespace MiveMex
       point_data_obj = ((WelvirioMarker)point).pdata_obj;
       original_data_obj = ((WelvirioDataPoint)point_data_obj).data_obj;
 
-      // The point's data is cloned once per position. Its a023 and name are cleared for the
+      // The point's data is cloned once per position. Its dynamic_flag and name are cleared for the
       // cloning and restored after the loop, so the shared original is left as it was.
       save = original_data_obj.dynamic_flag;
       original_data_obj.dynamic_flag = 0;
@@ -907,7 +907,7 @@ namespace MiveMex
           ((WelvirioDataPoint)point_data_obj).data_obj = inst_obj;
 
           save = inst_obj.dynamic_flag;
-          // a023 is set to 2 while the marker is cloned and restored right after, so the clone of
+          // dynamic_flag is set to 2 while the marker is cloned and restored right after, so the clone of
           // the point is affected only during that step.
           inst_obj.dynamic_flag = 2;
 

@@ -135,7 +135,7 @@ namespace MiveMex
 			// stay fixed.
 			WelvirioStream rw = ((WelvirioSLMessage) msg).stream;
 			
-			// For old stored data (a034 below 24) no type byte exists and the reference is treated
+			// For old stored data (version below 24) no type byte exists and the reference is treated
 			// as type 1.
 			if (msg.type == 37 && ((WelvirioSLMessage) msg).version < 24)
 				type = 1;
@@ -255,7 +255,7 @@ namespace MiveMex
 				charset = rw.charset;
 			}
 			
-			// Storage type 2 references are collected in a134 on the message so they can be
+			// Storage type 2 references are collected in reference_list on the message so they can be
 			// handled after the whole load; the list is created on first use.
 			if ((int) ((WelvirioDDataValue) ((WelvirioDataPoint) storage_type_obj).data_obj).value == 2)
 			{
@@ -377,7 +377,7 @@ namespace MiveMex
 					
 					if (tmpl_obj != null)
 					{
-						// A subwindow (type 3) needs a viewport object (a000 13); any other
+						// A subwindow (type 3) needs a viewport object (object_type 13); any other
 						// template is dropped and no placeholder text is used.
 						if (old_type == 3)
 						{
@@ -513,7 +513,7 @@ namespace MiveMex
 				}
 				
 				holder_obj = new WelvirioDynArray(WelvirioContainerType.WELVIRIO_OBJECT, 1, 0);
-				// a026a 2 on the holder marks the fixed-size content for drawing at a constant
+				// coord_flag 2 on the holder marks the fixed-size content for drawing at a constant
 				// size.
 				if (fixed_size)
 					holder_obj.coord_flag = 2;
@@ -618,7 +618,7 @@ namespace MiveMex
 			}
 			
 			// Before setup there is no holder, so the reference content is searched directly; for
-			// a125 1 the aux object is searched only in that case.
+			// tag_level 1 the aux object is searched only in that case.
 			if (holder_obj == null)
 			{
 				if (ref_obj != null)
@@ -722,7 +722,7 @@ namespace MiveMex
 			if (s == null) return 0;
 			
 			// Moving a point, origin or matrix flags the object; a name change affects
-			// keep_template only once, while a003 is set.
+			// keep_template only once, while hi_valid is set.
 			if (s == point_obj || s == point2_obj || s == src_origin_obj || s == coord_origin_obj || s == matrix_xf_obj)
 				geom_changed = true;
 			else if (s == name_obj)
@@ -864,7 +864,7 @@ namespace MiveMex
 			switch(attr_type)
 			{
 				case 28 : case 29 :
-				    // A parameter of kind a000 3 takes the new value in place so objects linked to
+				    // A parameter of kind object_type 3 takes the new value in place so objects linked to
 				    // it keep their link; otherwise the field is replaced and true is returned
 				    // only for non-null.
 				    return (point_obj != null && point_obj.object_type == 3) ?
@@ -1032,7 +1032,7 @@ namespace MiveMex
 				
 				if (cached_ref != null)
 				{
-					// For a copying reset, the entry is passed on in a112 without changing its
+					// For a copying reset, the entry is passed on in origin without changing its
 					// count, so the receiver owns that hold and must release it later, e.g. with
 					// rfUnloadList.
 					if (((WelvirioResetMessage) msg).recreate_path_set)
@@ -1063,7 +1063,7 @@ namespace MiveMex
 
 			if (array == null) return;
 			
-			// The cache may be a list (a000 10) or a dynamic array; both are walked by setting the
+			// The cache may be a list (object_type 10) or a dynamic array; both are walked by setting the
 			// current index and stepping one element at a time.
 			size = array.object_type == 10 ? ((WelvirioList) array).size : ((WelvirioDynArray) array).size;
 			if (array.object_type == 10)

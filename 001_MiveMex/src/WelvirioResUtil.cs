@@ -416,7 +416,7 @@ internal static bool obSetJOAttribute(WelvirioObject object_cs, string resource_
 	  msg.a102 = resource_name;
 	  msg.a104 = true;
 	  msg.a103 = typed_value;   // set to a new value
-	  // a105 is passed to the find message as a070.
+	  // a105 is passed to the find message as selected.
 	  msg.a105 = false;  // do not reset to initial parent, because must indicate that the
 		 // parent was not found (needed to set triggers, for example)
 	  msg.a106 = true;
@@ -1065,7 +1065,7 @@ internal static bool obPerformResourceOP(WelvirioObject resource, WelvirioResOPM
 		 goto error;
 	      }
 
-	      // a004 marks that the transformed value exists. Reading it before setup is a user error.
+	      // display_setup_done marks that the transformed value exists. Reading it before setup is a user error.
 	      if(!resource.display_setup_done)   // XfValue is not setup yet
 	      {
 		WelvirioGlobal.ErrorHandler("XfValue is not setup yet.", ERR_USER, null);
@@ -1410,7 +1410,7 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 	    case MSG_SET_RES: /* set an attribute */
 
 
-	    // When a002 is clear, the attribute is written directly. Otherwise the set goes through
+	    // When is_setup is clear, the attribute is written directly. Otherwise the set goes through
 	    // ExecuteAttrOp with a temporary data value.
 	    if(!object_cs.is_setup)
 	    {
@@ -1751,7 +1751,7 @@ internal static WelvirioObject obGetTypedResource(WelvirioObject object_cs, stri
 	  }
 
 
-	  // The subtype check uses res_type, the kind the caller asked for, not ret.a000.
+	  // The subtype check uses res_type, the kind the caller asked for, not ret.object_type.
 	  if(res_subtype != 0)
 	  {
              switch(res_type)

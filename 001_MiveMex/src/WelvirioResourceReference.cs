@@ -168,7 +168,7 @@ namespace MiveMex
 				else if (((WelvirioFindResMessage)msg).exact_name)
 				{
 					// Listing mode records the alias name and marks the entry when its target is
-					// not a constant attribute or has the a000b flag.
+					// not a constant attribute or has the has_resources flag.
 					if (((WelvirioFindResMessage)msg).unselectable_cp == null)
 						((WelvirioFindResMessage)msg).unselectable_cp = new WelvirioList(WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT);
 

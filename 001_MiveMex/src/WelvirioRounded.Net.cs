@@ -26,7 +26,7 @@ internal byte relative;
 
 public WelvirioRounded ()
 {
-// Type code and a025 are set before obCreate so that it sees them.
+// Type code and obj_flags are set before obCreate so that it sees them.
 object_type = 37;
 obj_flags = 3;
 obCreate ();
@@ -245,7 +245,7 @@ return 0;
 
 private int rpChange (WelvirioMessage msg)
 {
-// A resolution change only clears a003 and returns. Any other change, except one to the polygon,
+// A resolution change only clears hi_valid and returns. Any other change, except one to the polygon,
 // forces the outline to be recomputed on the next DI setup.
 WelvirioObject subpart = ((WelvirioBaseChangeMessage)msg).selected_object;
 
@@ -534,7 +534,7 @@ public bool SetSpecAttribute (int attr_id, Object attr)
 switch (attr_id)
 {
   case 29:
-    // If the current value is a data object with a000 3, the new value is written into it;
+    // If the current value is a data object with object_type 3, the new value is written into it;
     // otherwise the field is replaced, and a null attr leaves it null and returns false.
     if (point1_obj != null && point1_obj.object_type == 3)
     {

@@ -163,7 +163,7 @@ namespace MiveMex {
                 ( (WelvirioViewport)object_cs ).vpUpdateDraw();
             else if( com_string == "reset" ) {
                 WelvirioMessage.msChange( object_cs );
-                // The reset clears the object's a003 flag after the change notification and before
+                // The reset clears the object's hi_valid flag after the change notification and before
                 // redrawing.
                 object_cs.hi_valid = false;
                 ( (WelvirioViewport)object_cs ).vpUpdateDraw();
@@ -305,7 +305,7 @@ namespace MiveMex {
             StringTokenizer record, value_tokenizer = null;
             bool skip_read;
 
-            // The value 10 in a000 marks a list record; anything else is handled as a dynamic
+            // The value 10 in object_type marks a list record; anything else is handled as a dynamic
             // array.
             if( record_object.object_type == 10 /* list */)
                 count = ( (WelvirioList)record_object ).size;

@@ -187,7 +187,7 @@ namespace MiveMex
 		{
 		case WelvirioCallbackNames.ABORT_ID:
 
-		    // a021 must be set for an abort to be handled here.
+		    // is_visible must be set for an abort to be handled here.
 		    if( !viewport.is_visible )
 			break;
 

@@ -437,7 +437,7 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
       WelvirioObject o;
 
       o = ((WelvirioBaseChangeMessage)msg).selected_object;
-      // A resolution change only clears a003 and does not clear the generation flag.
+      // A resolution change only clears hi_valid and does not clear the generation flag.
       if(o == resolution_obj)
       {
 	  hi_valid = false;
@@ -693,14 +693,14 @@ public class WelvirioSpline : WelvirioDrawable, WelvirioInterface, WelvirioConta
 	    WelvirioUtil.FreeCacheObject(value, 3);
 	    value = null;
 	}
-      break;	/* (transform.a000 == WELVIRIO_ARRAY) */
+      break;	/* (transform.object_type == WELVIRIO_ARRAY) */
 
       case 10:
    	  WelvirioGlobal.ErrorHandler("Bezier with list array is not yet implemented.", 0, null);
 
-      break; /* (transform.a000 == WELVIRIO_LIST) */
+      break; /* (transform.object_type == WELVIRIO_LIST) */
  
-    }/*switch(transform.a000)*/
+    }/*switch(transform.object_type)*/
 
     return 0;
 

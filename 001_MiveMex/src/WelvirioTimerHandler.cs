@@ -238,7 +238,7 @@ namespace MiveMex
 
 		    return 1000;
 
-		// a004 chooses the xf_value form over the plain value for each resource.
+		// display_setup_done chooses the xf_value form over the plain value for each resource.
 		double interval  = interval_obj.display_setup_done ? 
 	                            ((WelvirioDDataValue)interval_obj).xf_value :
 	                            ((WelvirioDDataValue)interval_obj).value;

@@ -786,7 +786,7 @@ namespace MiveMex {
    WelvirioCube select_box,
    WelvirioObject box_viewport /* Coordinate system in which select_box is defined */
   ) {
-   // Only objects with a025 of at least 3 and a026 of 0 take part in selection; all others return
+   // Only objects with obj_flags of at least 3 and not_selectable of 0 take part in selection; all others return
    // null at once.
    if (object_cs.obj_flags < 3 || object_cs.not_selectable != 0)
     return null;
@@ -1953,7 +1953,7 @@ namespace MiveMex {
 
   /// <summary>
   /// Transforms the object's points with xform given in coord_type. Passes repeat while offset
-  /// xforms still need processing, counting passes, and the a017 flags of touched points are
+  /// xforms still need processing, counting passes, and the marked flags of touched points are
   /// cleared at the end.
   /// </summary>
   internal static void ScreenXformObject (
@@ -2023,7 +2023,7 @@ namespace MiveMex {
    int reset_parent_matrix = 0;
    WelvirioListNode initial_list_node = null;
    WelvirioObject tmp_xform;
-   // a016 of 1 means the xform is attached as a matrix instead of moving points.
+   // move_mode of 1 means the xform is attached as a matrix instead of moving points.
    if (object_cs.move_mode == 1) {
     tmp_xform = (xform == null) ? null : xform.obCloneTop (1, null);
     AddMatrixXform (tmp_xform, object_cs, parent, 0, false);

@@ -151,7 +151,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   //
   public WelvirioViewport( WelvirioObject drawn_obj_p )
   {
-    // The type tag and a025 = 3 must be set before obCreate and before any other member.
+    // The type tag and obj_flags = 3 must be set before obCreate and before any other member.
     object_type = WelvirioGlobal.c_viewport_type;
     obj_flags = 3;
 
@@ -321,7 +321,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   }
 
   /// <summary>
-  /// One routine serves both directions: each step writes the field when the stream's a032 is 36
+  /// One routine serves both directions: each step writes the field when the stream's open_mode is 36
   /// and reads it otherwise. Writing and reading therefore share one field order, so a field added,
   /// removed or moved here changes both directions at once.
   /// </summary>
@@ -365,7 +365,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       else ambient_v = st.ReadObject();
 
       // The light object is dropped in two cases. The first is when the type value is 0 and the
-      // light and ambient coefficients sum to exactly 1.0. The second, for a034 below 18 only, is
+      // light and ambient coefficients sum to exactly 1.0. The second, for version below 18 only, is
       // when they are exactly 1.0 and 0.6666666666666666. Both tests use exact floating-point
       // equality, so a stored 0.3 + 0.7 that does not add to exactly 1.0 keeps the light.
       if( WelvirioUtil.dtIsSpecial( v1 ) == false
@@ -396,7 +396,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       else light_obj = st.ReadObject();
     }
 
-    // For a034 in the range 43 to 46, a light object that was read whole goes through the same
+    // For version in the range 43 to 46, a light object that was read whole goes through the same
     // sum-equals-1.0 test as the loose values above. A matching light object is discarded.
     if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 47
     && ( (WelvirioSLMessage) msg ).version >= 43 )
@@ -420,7 +420,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     if( st.open_mode == 36 ) st.WriteString( comm_name, null );
     else comm_name = st.ReadString( null );
 
-    // Streams with a034 below 44 carry a world-shading byte here. It must always be consumed, but
+    // Streams with version below 44 carry a world-shading byte here. It must always be consumed, but
     // it is applied only when a light object survived the tests above.
     if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 44 )
     {
@@ -432,7 +432,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         ( (WelvirioLight) light_obj ).world_shading = world_shading;
     }
 
-    // Streams with a034 below 94 store the disabled state as one byte rather than an object. The
+    // Streams with version below 94 store the disabled state as one byte rather than an object. The
     // byte is ignored when there is no handler, and keep_edit_ratio is forced to false because
     // those streams have no byte for it.
     if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 94 )
@@ -458,12 +458,12 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       else keep_edit_ratio = st.ReadByte() == 0 ? false : true;
     }
 
-    // The scrollbar, zoom and tooltip block exists only when the message is not 37 or a034 is at
+    // The scrollbar, zoom and tooltip block exists only when the message is not 37 or version is at
     // least 43. Older streams leave pan_hint, zoom_enabled, tooltip and the pan objects at their
     // defaults.
     if( msg.type != 37 || ( (WelvirioSLMessage) msg ).version >= 43 )
     {
-      // Streams with a034 below 72 store a plain flag in place of pan_hint. A set flag maps to
+      // Streams with version below 72 store a plain flag in place of pan_hint. A set flag maps to
       // both scrollbars and a clear flag leaves pan_hint unchanged.
       if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 72 )
       {
@@ -488,7 +488,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       else patch = st.ReadObject();
     }
 
-    // Streams without a stored zoom_factor (a034 below 45) or xy_ratio (a034 below 62) get fresh
+    // Streams without a stored zoom_factor (version below 45) or xy_ratio (version below 62) get fresh
     // points set to 1.0, matching the public constructor, so later code can dereference them
     // without a null check.
     if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 45 )
@@ -513,7 +513,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
       else xy_ratio = st.ReadObject();
     }
 
-    // Streams with a034 below 67 have no zoom object, so any previous one is cleared.
+    // Streams with version below 67 have no zoom object, so any previous one is cleared.
     if( msg.type == 37 && ( (WelvirioSLMessage) msg ).version < 67 )
     {
       zoom_obj = null;
@@ -585,7 +585,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   //
   private int vpHISetup( WelvirioMessage msg )
   {
-    // The message's a040 and a041 are swapped to this viewport's concatenated transform and to
+    // The message's hi_visual and pi_visual are swapped to this viewport's concatenated transform and to
     // this viewport while its children are set up. They are restored at the end, so every early
     // return added here must restore them too.
     WelvirioObject screen = this.screen;
@@ -853,7 +853,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
     WelvirioObject parent;
 
     // Nothing is done until the viewport is set up. Only a few object types trigger an update, and
-    // types 9 and 10 trigger it only when a025 is 3.
+    // types 9 and 10 trigger it only when obj_flags is 3.
     if( ! vp.is_setup )
       return;
 
@@ -976,7 +976,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     if( attr_change )
     {
-      // The upper set is always traversed with a043 = 1, and the caller's value is restored
+      // The upper set is always traversed with current_state = 1, and the caller's value is restored
       // afterwards.
       int where1_hint = ( (WelvirioDISetupMessage) msg ).current_state;
       ( (WelvirioDISetupMessage) msg ).current_state = 1;
@@ -1328,7 +1328,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     ( (WelvirioStaticDrawMessage) msg ).use_device_handle = true;
 
-    // When a113 is set, the scrollbars and patch are hidden for this pass and their visibility is
+    // When use_cbs is set, the scrollbars and patch are hidden for this pass and their visibility is
     // restored afterwards.
     if( ( (WelvirioStaticDrawMessage) msg ).use_cbs && pan != WelvirioGlobal.NEITHER_SCROLLBAR )
     {
@@ -1610,7 +1610,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
               WelvirioGlobal.WELVIRIO_ERROR,
               null );
             break;
-        } // switch( ((WelvirioUpdateViewportsMessage) msg).a085 )
+        } // switch( ((WelvirioUpdateViewportsMessage) msg).load_code )
 
         break;
       case WelvirioGlobal.WELVIRIO_UPDATE_VPS_CHANGE:
@@ -1672,7 +1672,7 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
   }
 
   //
-  //	Viewport must be a002.
+  //	Viewport must be is_setup.
   //
   [DebuggerHidden]
   internal void vpUpdateDraw()
@@ -1867,8 +1867,8 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
 
     if( object_cs.object_type == 3 )
     {
-      // A point with no a040 belongs to the drawing area viewport. Otherwise parents are searched
-      // for the first object with a025 of 2 or more, and the search stops at type 2.
+      // A point with no xform belongs to the drawing area viewport. Otherwise parents are searched
+      // for the first object with obj_flags of 2 or more, and the search stops at type 2.
       if( ( (WelvirioXformed) object_cs ).xform == null )
         viewport = WelvirioGlobal.drawing_area_vp;
       else
@@ -2256,6 +2256,6 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         return vpTraverseSaved( msg );
       default:
         return 0;
-    } // switch( msg.a032 )
+    } // switch( msg.type )
   } // SendMessage
 } // WelvirioViewport

@@ -1246,7 +1246,7 @@ case 0: case 1:
     default:
 	WelvirioGlobal.ErrorHandler( "Invalid default case.", 0, null );
 	break;
-    } /* End of switch object_cs.a000 */
+    } /* End of switch object_cs.object_type */
 
     break;
 

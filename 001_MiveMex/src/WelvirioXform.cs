@@ -947,7 +947,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	if( clone_type == CLONE_MODE_EXTERNAL && orig_obj.hmi_flag )
 	    ( (WelvirioCloneMessage) msg).clone_type = CLONE_MODE_NEW;
 
-	// A path xform whose path is a separate geometry object is collected in msg.a129, so
+	// A path xform whose path is a separate geometry object is collected in msg.res_object, so
 	// xfFixComplexPath can fix its path and anchor once all objects are cloned.
 	if( orig_xf.type == PATH_XF &&
 	    orig_xf.obj1.object_type != OBJ_ARRAY && orig_xf.obj1.object_type != OBJ_LIST ) {
@@ -1108,7 +1108,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 	else
 	    obj6 = stream.ReadObject( );
 
-	// The format level (a034) decides which fields exist. Fields added in later levels are
+	// The format level (version) decides which fields exist. Fields added in later levels are
 	// skipped, and get defaults, when older files are loaded.
 	if( msg.type == MSG_LOAD && ( (WelvirioSLMessage) msg).version < 81 )
 	    obj7 = null;
@@ -2366,7 +2366,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 //
     private int xfTraverseCP( WelvirioMessage msg )
     {
-	// Only geometry xforms take part in control-point messages. a077b is set for the nested sends
+	// Only geometry xforms take part in control-point messages. display_update is set for the nested sends
 	// and restored afterward.
 	if( role != ROLE_GEOMETRY )
 	    return 1;
@@ -2420,7 +2420,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 	    case CONCATENATE_XF:
 	    case LINK_XF:
-		// For a concatenation the second xform is visited first, and the walk stops once a137 is
+		// For a concatenation the second xform is visited first, and the walk stops once pick_contained_viewport is
 		// set by an offset xform, so points before an offset translate are not edited.
 		if( type == CONCATENATE_XF && ( ( WelvirioCreateCPSelectionMessage) msg).exact_2d_pick_mode == true) {
 		    if( ( ( WelvirioCreateCPSelectionMessage) msg).pick_contained_viewport == false && obj2 != null)
@@ -3759,7 +3759,7 @@ public class WelvirioXform : WelvirioXformed, WelvirioInterface
 
 	case OFFSET_TRANSLATE_XF:
 	case OFFSET_TRANSLATE_XFPOS_XF:
-	    // An offset xform sets a137 so that no xform reached after it has its state changed.
+	    // An offset xform sets disable_only so that no xform reached after it has its state changed.
 	    disable_only.lvalue = 1;
 	    return 0;
     

@@ -372,13 +372,13 @@ internal WelvirioObject obCloneTop( int clone_type, WelvirioObject rebind_ref )
         if( rebind_ref != null )
         {
             ((WelvirioRebindMessage)cl_msg).rebind_new_state = true;
-            ((WelvirioRebindMessage)cl_msg).rebind_app = ((WelvirioReference)rebind_ref).a128;
+            ((WelvirioRebindMessage)cl_msg).rebind_app = ((WelvirioReference)rebind_ref).rebind_app;
 
             // With rebinding, the message carries the rebind array in both directions, so names
             // bound during this clone are kept for later clones through the same reference.
             new_obj = this.obClone( cl_msg );
 
-            ((WelvirioReference)rebind_ref).a128 = ((WelvirioRebindMessage)cl_msg).rebind_app;
+            ((WelvirioReference)rebind_ref).rebind_app = ((WelvirioRebindMessage)cl_msg).rebind_app;
         }
         else
             new_obj = this.obClone( cl_msg );
@@ -3076,13 +3076,13 @@ internal bool obSave( object media, int media_type, System.Text.Encoding charset
     // The counting pass sets ref_count on each object to the number of extra references, which the
     // numbering pass counts down.
     obSendMessage( msg );
-    count = ((WelvirioCreateObjectArrayMessage)msg).a082;
+    count = ((WelvirioCreateObjectArrayMessage)msg).object_count;
     stream.save_count = count;
     WelvirioUtil.FreeCacheObject( msg, 14 );
 
     object_array = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_NON_DRAWABLE_OBJECT, count, 0 );
     msg = WelvirioUtil.NewMessage( 31 );
-    ((WelvirioCreateObjectArrayMessage)msg).a083 = object_array;
+    ((WelvirioCreateObjectArrayMessage)msg).object_array = object_array;
     obSendMessage( msg );
     WelvirioUtil.FreeCacheObject( msg, 14 );
 
@@ -3217,7 +3217,7 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
                             if( rebind_ref != null )
                             {
                                 ((WelvirioRebindMessage)load_msg).rebind_new_state = true;
-                                ((WelvirioRebindMessage)load_msg).rebind_app = ((WelvirioReference)rebind_ref).a128;
+                                ((WelvirioRebindMessage)load_msg).rebind_app = ((WelvirioReference)rebind_ref).rebind_app;
                             }
 
                             stream.save_format = save_format;
@@ -3290,7 +3290,7 @@ internal static WelvirioObject obLoad( object media, int media_type, WelvirioObj
     // The rebind array, which may have been created during the load, is stored back on the
     // reference for later loads.
     if( rebind_ref != null && load_msg != null )
-        ((WelvirioReference)rebind_ref).a128 = ((WelvirioRebindMessage)load_msg).rebind_app;
+        ((WelvirioReference)rebind_ref).rebind_app = ((WelvirioRebindMessage)load_msg).rebind_app;
 
     WelvirioUtil.FreeCacheObject( load_msg, 14 );
 
@@ -3394,7 +3394,7 @@ private int obCreateCount( WelvirioMessage msg )
     {
         marked = true;
         ref_count = 0;
-        ((WelvirioCreateObjectArrayMessage)msg).a082++;
+        ((WelvirioCreateObjectArrayMessage)msg).object_count++;
 
         SendToChildren( msg );
         ((WelvirioInterface)this).SendMessage( msg );
@@ -3418,9 +3418,9 @@ private int obCreateObjectArray( WelvirioMessage msg )
 {
     if( ref_count == 0 )
     {
-        ref_count = ((WelvirioCreateObjectArrayMessage)msg).a082;
-        ((WelvirioCreateObjectArrayMessage)msg).a082++;
-        ((WelvirioContainer)((WelvirioCreateObjectArrayMessage)msg).a083).Add( this, 0, 0, null, null );
+        ref_count = ((WelvirioCreateObjectArrayMessage)msg).object_count;
+        ((WelvirioCreateObjectArrayMessage)msg).object_count++;
+        ((WelvirioContainer)((WelvirioCreateObjectArrayMessage)msg).object_array).Add( this, 0, 0, null, null );
 
         SendToChildren( msg );
         ((WelvirioInterface)this).SendMessage( msg );

@@ -38,7 +38,7 @@ namespace MiveMex
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		internal int ref_count;
 		// The rebind array a clone through this reference fills and the next clone reuses.
-		internal WelvirioObject a128;
+		internal WelvirioObject rebind_app;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		internal bool enable_cache = false, used_cache = false;
 

@@ -253,12 +253,12 @@ internal static object obGetTypedResourceGen(WelvirioObject object_cs, string re
 
 	  // pass a type and a place to store the result.
 
-	  msg.a102 = resource_name;
+	  msg.resource_name = resource_name;
 	  msg.a104 = mand;
 
-	  msg.a103 = typed_value;
+	  msg.typed_value = typed_value;
 	  msg.a105 = !suppress_add;   
-	  msg.a106 = is_attr;
+	  msg.is_attr = is_attr;
 
 
 
@@ -333,11 +333,11 @@ internal static bool obSetTypedResourceGen(WelvirioObject object_cs, string reso
 	  WelvirioResOPMessage  msg = (WelvirioResOPMessage)WelvirioUtil.NewMessage(
 				if_changed ? MSG_SET_RES_IF_CHANGED : MSG_SET_RES);
 
-	  msg.a102 = resource_name;
+	  msg.resource_name = resource_name;
 	  msg.a104 = true;
-	  msg.a103 = typed_value;   // set to a new value
+	  msg.typed_value = typed_value;   // set to a new value
 	  msg.a105 = true;
-	  msg.a106 = is_attr;
+	  msg.is_attr = is_attr;
 
 	  // start resource set operation
 
@@ -374,11 +374,11 @@ internal static bool obSetOAttribute(WelvirioObject object_cs, string resource_n
 
 	  WelvirioResOPMessage msg = (WelvirioResOPMessage)WelvirioUtil.NewMessage(MSG_SET_RES);
 
-	  msg.a102 = resource_name;
+	  msg.resource_name = resource_name;
 	  msg.a104 = true;
-	  msg.a103 = typed_value;   // set to a new value
+	  msg.typed_value = typed_value;   // set to a new value
 	  msg.a105 = true;
-	  msg.a106 = true;
+	  msg.is_attr = true;
 
 	  // start resource set operation
 
@@ -413,13 +413,13 @@ internal static bool obSetJOAttribute(WelvirioObject object_cs, string resource_
 
 	  WelvirioResOPMessage msg = (WelvirioResOPMessage)WelvirioUtil.NewMessage(MSG_SET_RES);
 
-	  msg.a102 = resource_name;
+	  msg.resource_name = resource_name;
 	  msg.a104 = true;
-	  msg.a103 = typed_value;   // set to a new value
+	  msg.typed_value = typed_value;   // set to a new value
 	  // a105 is passed to the find message as selected.
 	  msg.a105 = false;  // do not reset to initial parent, because must indicate that the
 		 // parent was not found (needed to set triggers, for example)
-	  msg.a106 = true;
+	  msg.is_attr = true;
 
 	  // start resource set operation
 
@@ -503,11 +503,11 @@ internal static bool obSetResourceFromObjectGen(WelvirioObject object_cs, string
 
 		  WelvirioResOPMessage set_msg = (WelvirioResOPMessage)WelvirioUtil.NewMessage(if_changed ? 
 				MSG_SET_RES_IF_CHANGED : MSG_SET_RES);
-		  set_msg.a102 = resource_name;
+		  set_msg.resource_name = resource_name;
 		  set_msg.a104 = true;
-		  set_msg.a103 = typed_value;
+		  set_msg.typed_value = typed_value;
 		  set_msg.a105 = true;
-		  set_msg.a106 = is_attr;
+		  set_msg.is_attr = is_attr;
 
 		  bool ret = obStartResourceOP(object_cs, set_msg);
 
@@ -570,7 +570,7 @@ internal static bool obSetResourceFromObjectGen(WelvirioObject object_cs, string
 [DebuggerHidden]
 internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMessage msg)
 {
-	string resource_name = msg.a102;
+	string resource_name = msg.resource_name;
 
 	if(resource_name == null || resource_name.Length == 0)
 	{
@@ -607,7 +607,7 @@ internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMe
 	    // below.
 	    resource_name = resource_name.Substring(8);  // strip $config/
 
-	    WelvirioTypedValue value = msg.a103;
+	    WelvirioTypedValue value = msg.typed_value;
 
 	    if(resource_name.Equals("WelvirioSwingUsage", StringComparison.Ordinal))
 	    {
@@ -704,7 +704,7 @@ internal static bool obStartResourceOP(WelvirioObject object_cs, WelvirioResOPMe
 
 	// The name with '/' and "$config/" stripped is written back so that obResourceOP parses the
 	// shortened path. Unmatched $config names continue on the config array.
-	msg.a102 = resource_name;
+	msg.resource_name = resource_name;
 
 	// in case a misplaced object is passed to the 
 	// following routine. This prevents crashing on
@@ -739,7 +739,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 
 	  bool done = false;
 
-	  string rname = msg.a102;
+	  string rname = msg.resource_name;
           bool mand = msg.a104;
 
 	  first_slash = rname.IndexOf('/');
@@ -771,7 +771,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 
 	  /* First we want to find a named resource, if any, of the current object.
 	     This is faster than searching for multiple resource paths. */
-	   if(!msg.a106 || first_slash != -1)
+	   if(!msg.is_attr || first_slash != -1)
            {
 		WelvirioMessage find_msg = WelvirioUtil.NewMessage(MSG_FIND_RESOURCE);
 
@@ -809,12 +809,12 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 		if(first_slash != -1) /* more than one name in the path */
 		{
 		  /* make into tail_name */
-		  msg.a102 = rname.Substring(first_slash + 1);
+		  msg.resource_name = rname.Substring(first_slash + 1);
 		  msg.a130 = false;
 
 		  /* recursively search for the rest of the names */
 		  ret = WelvirioResUtil.obResourceOP(object1, msg);
-		  msg.a102 = rname;
+		  msg.resource_name = rname;
 		}
 		else /* last name in the path */
 		  ret = obPerformResourceOP(object1, msg);
@@ -848,13 +848,13 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 			while(true)
 			{
 			    index_name = WelvirioUtil.CreateIndexedName(rname, res_index);
-			    msg.a102 = index_name;
+			    msg.resource_name = index_name;
 
 			    // Only the first indexed name (index 0) is mandatory. A missing later index just
 			    // ends the sequence, so no error is logged for it.
 			    msg.a104 = (res_index == 0);
 
-			    // Recursion with the indexed name. rname still holds the '%' pattern, so msg.a102
+			    // Recursion with the indexed name. rname still holds the '%' pattern, so msg.resource_name
 			    // is restored from it later.
 			    if(WelvirioResUtil.obResourceOP(object_cs, msg))
 			    {
@@ -901,11 +901,11 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 		     // obPerformAttributeOP, so the message fields look the same to the caller afterwards.
 		     int msg_attr_type = iattr_type;
 		     int msg_attr_subtype = iattr_subtype;
-		     msg.a107 = iattr_type;
-		     msg.a108 = iattr_subtype;
+		     msg.attr_type = iattr_type;
+		     msg.attr_subtype = iattr_subtype;
 		     ret = obPerformAttributeOP(object_cs, msg);
-		     msg.a107 = msg_attr_type;
-		     msg.a108 = msg_attr_subtype;
+		     msg.attr_type = msg_attr_type;
+		     msg.attr_subtype = msg_attr_subtype;
 		  }
 		}
 		else if(iattr_subtype != 1)
@@ -923,7 +923,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
                  	done = true;
 
 		    	/* make into tail_name */
-		    	msg.a102 = rname.Substring(first_slash + 1);
+		    	msg.resource_name = rname.Substring(first_slash + 1);
 		    	if(iattr_type == ATTR_TYPE_OBJECT)
 		    	{
 			   // msg.a130 is set only while descending through an object-type attribute, and it is
@@ -938,7 +938,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 		           ret = WelvirioResUtil.obResourceOP(object1, msg);
 		    	}
 
-		    	msg.a102 = rname;
+		    	msg.resource_name = rname;
 		    }
 		    else
 		    {
@@ -956,7 +956,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 		    {
 		      if(mand) // Log default mandatory errors only
 		      {
-			if(msg.a106)
+			if(msg.is_attr)
 			   WelvirioGlobal.ErrorHandler("Can't find "+rname+" attribute.", 
 				ERR_USER, null);
 			else
@@ -970,7 +970,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 
 	   if(first_slash != -1)
 	   {
-		    msg.a102 = rname; /* restore */
+		    msg.resource_name = rname; /* restore */
 	   }
 
 	   // An unresolved lookup always returns false, even if ret was set along the way.
@@ -990,7 +990,7 @@ internal static bool obResourceOP(WelvirioObject object_cs, WelvirioResOPMessage
 internal static bool obPerformResourceOP(WelvirioObject resource, WelvirioResOPMessage msg)
 {
 	  string arg;
-	  WelvirioTypedValue typed_value = msg.a103;
+	  WelvirioTypedValue typed_value = msg.typed_value;
 	  int type_field;
 
 	  // The requested type comes from the caller's typed value. Every branch compares it against
@@ -1259,7 +1259,7 @@ internal static bool obPerformResourceOP(WelvirioObject resource, WelvirioResOPM
 	   return true;
 
 error:
-             arg = msg.a102;
+             arg = msg.resource_name;
              if(arg == null) arg = "null";
 	     switch(type_field)
 	     {
@@ -1302,15 +1302,15 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 	  WelvirioObject object1;
 
 	  WelvirioObject exec_data = null;
-	  WelvirioTypedValue typed_value = msg.a103;
+	  WelvirioTypedValue typed_value = msg.typed_value;
 	  string val_s, arg;
 	  WelvirioDouble double_refptr;
 	  double val_d;
 
 	  int type_field = 0;
  
-	  int attr_type = msg.a107;
-	  int attr_subtype = msg.a108;
+	  int attr_type = msg.attr_type;
+	  int attr_subtype = msg.attr_subtype;
 
 	  // For a data point without a130, most attributes apply to its data object. Types 12, 145 and
 	  // 259 stay on the point itself.
@@ -1668,7 +1668,7 @@ internal static bool obPerformAttributeOP(WelvirioObject object_cs, WelvirioResO
 
  error:
 
-         arg = msg.a102;
+         arg = msg.resource_name;
          if(arg == null) arg = "null";
 
 

@@ -13,8 +13,8 @@ namespace MiveMex
     /// </summary>
     internal class WelvirioCreateObjectArrayMessage : WelvirioMessage
     {
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a082;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioObject a083;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int object_count;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioObject object_array;
 
         [DebuggerHidden]
         internal WelvirioCreateObjectArrayMessage(int type)
@@ -25,8 +25,8 @@ namespace MiveMex
         [DebuggerHidden]
         internal override WelvirioMessage init()
         {
-            a082 = default(int);
-            a083 = default(WelvirioObject);
+            object_count = default(int);
+            object_array = default(WelvirioObject);
             return base.init();
         }
     }
@@ -93,13 +93,13 @@ namespace MiveMex
     /// </summary>
     internal class WelvirioResOPMessage : WelvirioMessage
     {
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal string a102;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioTypedValue a103;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a107;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a108;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal string resource_name;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioTypedValue typed_value;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int attr_type;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int attr_subtype;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a104;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a105;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a106;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool is_attr;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal bool a130;
 
         [DebuggerHidden]
@@ -111,13 +111,13 @@ namespace MiveMex
         [DebuggerHidden]
         internal override WelvirioMessage init()
         {
-            a102 = null;
-            a103 = null;
-            a107 = default(int);
-            a108 = default(int);
+            resource_name = null;
+            typed_value = null;
+            attr_type = default(int);
+            attr_subtype = default(int);
             a104 = default(bool);
             a105 = default(bool);
-            a106 = default(bool);
+            is_attr = default(bool);
             a130 = default(bool);
             return base.init();
         }

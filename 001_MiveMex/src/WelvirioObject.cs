@@ -3705,7 +3705,7 @@ private int obUpdateViewports( WelvirioMessage msg )
 
         if( update_msg.a086 == 0 )
         {
-            WelvirioObject vp_list = update_msg.a087;
+            WelvirioObject vp_list = update_msg.vp_list;
             if( vp_list != null && GetContainerSize( vp_list ) > 1 )
                 WelvirioXScreen.RestackVP( vp_list, false );
         }

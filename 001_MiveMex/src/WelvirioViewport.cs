@@ -1615,15 +1615,15 @@ public partial class WelvirioViewport : WelvirioDrawable, WelvirioInterface, Wel
         break;
       case WelvirioGlobal.WELVIRIO_UPDATE_VPS_CHANGE:
         // When a086 is 1 the message is passed down. Otherwise a parent-type screen adds itself to
-        // the list in a087, which is created on first use.
+        // the list in vp_list, which is created on first use.
         if( ( (WelvirioUpdateViewportsMessage) msg ).a086 == 1 )
           drawn_obj.obSendMessage( msg );
         else if( ( (WelvirioScreen) screen ).top_shell_type == WelvirioGlobal.PARENT )
         {
           // update this vp's screen.
-          if( ( (WelvirioUpdateViewportsMessage) msg ).a087 == null )
-            ( (WelvirioUpdateViewportsMessage) msg ).a087 = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_OBJECT, 0, 0 );
-          ( (WelvirioContainer) ( (WelvirioUpdateViewportsMessage) msg ).a087 ).Add( this, 0, 0, null, null );
+          if( ( (WelvirioUpdateViewportsMessage) msg ).vp_list == null )
+            ( (WelvirioUpdateViewportsMessage) msg ).vp_list = new WelvirioDynArray( WelvirioContainerType.WELVIRIO_OBJECT, 0, 0 );
+          ( (WelvirioContainer) ( (WelvirioUpdateViewportsMessage) msg ).vp_list ).Add( this, 0, 0, null, null );
         }
 
         break;

@@ -40,7 +40,7 @@ namespace MiveMex
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int call_code;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int load_code;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal int a086;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioObject a087;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal WelvirioObject vp_list;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal System.Drawing.Graphics a126;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] internal Rectangle a127;
 
@@ -56,7 +56,7 @@ namespace MiveMex
             call_code = default(int);
             load_code = default(int);
             a086 = default(int);
-            a087 = default(WelvirioObject);
+            vp_list = default(WelvirioObject);
             a126 = default(Graphics);
             a127 = default(Rectangle);
             return base.init();

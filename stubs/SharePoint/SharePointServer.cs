@@ -98,7 +98,7 @@ namespace SharePointStub
                     SPWeb web = RootWeb.Find(path.Substring(0, api + 1));
                     string reply;
                     lock (_lock)
-                        reply = search(web, Uri.UnescapeDataString(ctx.Request.Url.Query.TrimStart('?')));
+                        reply = search(web, ctx.Request.Url.Query.TrimStart('?'));
                     write(resp, 200, "application/atom+xml; charset=utf-8", Encoding.UTF8.GetBytes(reply));
                 }
                 else
@@ -232,7 +232,7 @@ namespace SharePointStub
         {
             foreach (string part in query.Split('&'))
                 if (part.StartsWith(name + "=", StringComparison.OrdinalIgnoreCase))
-                    return part.Substring(name.Length + 1).Trim('\'');
+                    return Uri.UnescapeDataString(part.Substring(name.Length + 1)).Trim('\'').Replace("''", "'");
             return "";
         }
 

@@ -144,16 +144,9 @@ namespace Elnerex.Tests.P024
         [Fact]
         public void ExportFollowsTheContentAndStyleChoicesKeptInTheMap()
         {
-            string dir = MapHostRunner.TempDir();
-            string docx = Path.Combine(dir, "plan.docx");
-            const string ns = "| map attribute: http://schemas.elnerex.com/MindManager/MmWord/2020/Export ";
             // List layout, the map's numbering, no task info, no properties.
-            string map = Path.Combine(dir, "map.txt");
-            File.WriteAllText(map, Map.Replace("Project Plan\n", "Project Plan\n" + ns + "Format=JSON\n" + ns + "Version=1\n" + ns +
-                "Settings={\"TopicLayout\":1,\"DocumentFormatting\":{\"NumberingScheme\":1},\"Task\":{\"IncludedInfo\":1},\"Properties\":{\"IncludedInfo\":1}}\n"));
-            RunWithClicks("Export to Word", new[] { "784 628", "wait", "821 628" }, "--open", map, "--click", "Microsoft Word", "--answer-file", docx);
-
-            string text = DocumentText(docx);
+            string text = ExportWithSettingsKeptInTheMap(
+                "{\"TopicLayout\":1,\"DocumentFormatting\":{\"NumberingScheme\":1},\"Task\":{\"IncludedInfo\":1},\"Properties\":{\"IncludedInfo\":1}}");
             Assert.Contains("1.1 Screens", text);
             Assert.Contains("2.1 Backend", text);
             Assert.Contains("Sketch the screens first.", text);
@@ -164,18 +157,23 @@ namespace Elnerex.Tests.P024
         [Fact]
         public void ExportWithTheMapsStylesAndNoContentsLevelsStillWritesEveryTopic()
         {
+            // The map's styles with a table of contents of no levels: no style is listed in it.
+            string text = ExportWithSettingsKeptInTheMap("{\"DocumentFormatting\":{\"TocLevel\":0}}");
+            Assert.Contains("Screens", text);
+            Assert.Contains("Backend", text);
+        }
+
+        /// <summary>Exports the map through the wizard with the export settings kept in the map; the document's text.</summary>
+        private static string ExportWithSettingsKeptInTheMap(string settings)
+        {
             string dir = MapHostRunner.TempDir();
             string docx = Path.Combine(dir, "plan.docx");
             const string ns = "| map attribute: http://schemas.elnerex.com/MindManager/MmWord/2020/Export ";
-            // The map's styles with a table of contents of no levels: no style is listed in it.
             string map = Path.Combine(dir, "map.txt");
             File.WriteAllText(map, Map.Replace("Project Plan\n", "Project Plan\n" + ns + "Format=JSON\n" + ns + "Version=1\n" + ns +
-                "Settings={\"DocumentFormatting\":{\"TocLevel\":0}}\n"));
+                "Settings=" + settings + "\n"));
             RunWithClicks("Export to Word", new[] { "784 628", "wait", "821 628" }, "--open", map, "--click", "Microsoft Word", "--answer-file", docx);
-
-            string text = DocumentText(docx);
-            Assert.Contains("Screens", text);
-            Assert.Contains("Backend", text);
+            return DocumentText(docx);
         }
 
         [Fact]

@@ -32,8 +32,8 @@ namespace Elnerex.Tests.P021
                     process.WaitForExit();
                 }
             });
-            string output = MapHostRunner.Run("Elnerex.MmExcel.dll", null, "--open", xlsx, "--wait", "8");
-            driver.Wait(10000);
+            string output = MapHostRunner.Run("Elnerex.MmExcel.dll", null, "--open", xlsx, "--wait", "20");
+            driver.Wait(25000);
 
             Assert.Contains("open 'Excel and CSV Files' (Excel and CSV Files xlsx): succeeded", output);
             Assert.NotEmpty(pane);

@@ -699,16 +699,14 @@ namespace Elnerex.MmWordAddIn.Core
       {
         s = s.Substring(index1);
         // Digits with ",", ".", space or "'" are kept, so "1 234,5 h" keeps "1 234,5 ". Parsing is
-        // tried in the current culture first, then in the locale of the first run.
+        // tried in the locale of the first run first, then in the current culture.
         int index2 = s.FindIndex((Predicate<char>) (ch => !char.IsDigit(ch) && !c_validNumberSymbols.Contains<char>(ch)));
         if (index2 > 0)
           s = s.Substring(0, index2);
-        flag = double.TryParse(s, out value);
+        NumberFormatInfo numberFormat = CultureInfo.GetCultureInfo(paragraph.TextNodes.First<TextNode>().Font.LocaleId).NumberFormat;
+        flag = double.TryParse(s, NumberStyles.Number, (IFormatProvider) numberFormat, out value);
         if (!flag)
-        {
-          NumberFormatInfo numberFormat = CultureInfo.GetCultureInfo(paragraph.TextNodes.First<TextNode>().Font.LocaleId).NumberFormat;
-          flag = double.TryParse(s, NumberStyles.Number, (IFormatProvider) numberFormat, out value);
-        }
+          flag = double.TryParse(s, out value);
       }
       return flag;
     }

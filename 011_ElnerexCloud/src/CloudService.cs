@@ -157,6 +157,8 @@ namespace Elnerex.Cloud
         internal async Task<HttpResponseMessage> SendAsync(string endPoint, HttpMethod httpMethod, ContentSource contentSource, CancellationToken cancelationToken = new CancellationToken())
         {
             HttpResponseMessage response;
+            // Where the attachment starts, so that a retry sends it again from there.
+            long dataStart = contentSource?.DataStream?.CanSeek == true ? contentSource.DataStream.Position : 0;
             using (HttpRequestMessage request = CreateRequest(endPoint, httpMethod, contentSource))
             {
                 response = await m_httpClient.SendAsync(request, cancelationToken).ConfigureAwait(false);
@@ -169,7 +171,12 @@ namespace Elnerex.Cloud
                     {
                         // A new request is built because an HttpRequestMessage cannot be sent
                         // twice. A caller-supplied stream has already been read at this point, so
-                        // a retried attachment may be sent empty.
+                        // it is moved back to its start first.
+                        if (contentSource?.DataStream?.CanSeek == true)
+                        {
+                            contentSource.DataStream.Position = dataStart;
+                        }
+
                         using (HttpRequestMessage secondRequest = CreateRequest(endPoint, httpMethod, contentSource))
                         {
                             response = await m_httpClient.SendAsync(secondRequest, cancelationToken).ConfigureAwait(false);

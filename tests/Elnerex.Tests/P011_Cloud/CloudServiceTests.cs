@@ -101,6 +101,19 @@ namespace Elnerex.Tests.P011
         }
 
         [Fact]
+        public async Task FileCaptureWithAnExpiredIdTokenKeepsItsAttachment()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "expired plan.txt");
+            File.WriteAllText(path, "the plan");
+            using (var service = new Elnerex.Cloud.CloudService(m_cloud.Server.Address, m_cloud.Server.SignIn(m_cloud.Alice).refreshToken, "expired"))
+            using (var stream = File.OpenRead(path))
+            {
+                var sent = await service.CaptureManager.SendItemAsync(new CaptureItem("attachment", "test", "Plan", null, null, null), stream);
+                Assert.Equal("the plan", System.Text.Encoding.UTF8.GetString(m_cloud.Server.Captures.Single(c => c.Id == sent.Id).Data));
+            }
+        }
+
+        [Fact]
         public async Task LogoutClearsTheTokensAndEndsTheSession()
         {
             var service = m_cloud.SignIn(m_cloud.Alice);
@@ -139,7 +152,7 @@ namespace Elnerex.Tests.P011
         {
             using (var service = m_cloud.SignIn(m_cloud.Alice))
             {
-                await service.Me(); // signed in first, as the capture tool does: a renewal retry would resend an already-read stream
+                await service.Me(); // signed in first, as the capture tool does
                 var big = new MemoryStream(new byte[10 * 1024 * 1024 + 1]);
                 var tooLarge = await Assert.ThrowsAsync<HttpRequestExtendedException>(() => service.CaptureManager.SendItemAsync(new CaptureItem("attachment", "test", "Big", null, null, "big.bin"), big));
                 Assert.Equal(HttpStatusCode.RequestEntityTooLarge, tooLarge.StatusCode);

@@ -699,6 +699,7 @@ namespace DatabaseLinker
             }
             catch
             {
+                return new DataTable("Error", "uri:elnerex.dblinker.error");
             }
 
             if (ds.Tables.Count > 0)
@@ -709,8 +710,8 @@ namespace DatabaseLinker
         }
 
         /// <summary>
-        /// Fills a DataTable from the SQL using parameters from CurrentTable, then ParentTable. A
-        /// database error is reported and returns a table in the error namespace.
+        /// Fills a DataTable from the SQL using parameters from CurrentTable, then ParentTable. An
+        /// error is reported and returns a table in the error namespace.
         /// </summary>
         public static DataTable Query(string sql, DataObject data)
         {
@@ -742,8 +743,10 @@ namespace DatabaseLinker
                 Elnerex.Utility.HandleError("Error while executing database query.", ex);
                 return new DataTable("Error", "uri:elnerex.dblinker.error");
             }
-            catch
+            catch (Exception ex)
             {
+                Elnerex.Utility.HandleError(ex);
+                return new DataTable("Error", "uri:elnerex.dblinker.error");
             }
 
             if (ds.Tables.Count > 0)

@@ -308,6 +308,16 @@ namespace Elnerex.Tests.P013
         });
 
         [Fact]
+        public void Refresh_ThatFailsOutsideTheDatabase_LeavesTheTopicOnline() => UiThread.Run(() =>
+        {
+            HostDocument map = AddCustomers("name", "city");
+            // A zero date is stored, but the provider can't read it as a date: the read fails in the provider, not the server.
+            Sql("USE " + Database + "; SET SESSION sql_mode = ''; ALTER TABLE customers ADD since DATE; UPDATE customers SET since = '0000-00-00' WHERE id = 1;");
+            map.HostCentralTopic.Children[0].BusinessTopic.Refresh();
+            Assert.StartsWith(Res2("UriBusinessTypeIdentifier"), map.HostCentralTopic.Children[0].HostBusiness.BusinessTypeUri);
+        });
+
+        [Fact]
         public void EditCaption_AfterARefresh_TakesTheValuesReadAgain() => UiThread.Run(() =>
         {
             HostDocument map = AddCustomers("name", "city");

@@ -5,7 +5,8 @@ namespace Elnerex.Services.Transformation {
 	public class JavaExecutableConcrete : IJavaExecutable {
 		/// <summary>
 		/// Only the console technique returns output, as the trimmed full stdout; the socket
-		/// technique gets an empty string. Disposing the Process does not end the launched program.
+		/// technique gets an empty string once the program has exited, so its connection, if it made
+		/// one, is pending. Disposing the Process does not end the launched program.
 		/// </summary>
 		public string Start(ProcessStartInfo pInfo, bool isSocketConnection) {
 			string result = string.Empty;
@@ -14,6 +15,8 @@ namespace Elnerex.Services.Transformation {
 					using (StreamReader sr = process.StandardOutput) {
 						result = sr.ReadToEnd().Trim();
 					}
+				} else {
+					process.WaitForExit();
 				}
 			}
 			return result;

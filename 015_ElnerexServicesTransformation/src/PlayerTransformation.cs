@@ -400,9 +400,12 @@ namespace Elnerex.Services.Transformation {
 				
 				
 				ProcessStartInfo pInfo = new ProcessStartInfo {FileName = javaExecutableLocation,Arguments = " -jar \"" + playerTransformationJavaFileLocation + "\" " + param,WindowStyle = ProcessWindowStyle.Hidden};
-				// With true, Start does not read stdout and returns without waiting. AcceptSocket
-				// then blocks until the Java tool connects.
+				// With true, Start does not read stdout and returns once the Java tool has exited. A tool
+				// that failed or exited without connecting leaves no pending connection to accept.
 				_factory.Factory().Start(pInfo, true);
+				if (!tcpListener.Pending()) {
+					throw new ArgumentException(ERROR_EXPORT);
+				}
 
 				using (Socket socket = tcpListener.AcceptSocket()) {
 					try {

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Elnerex.Services.Transformation;
 using Elnerex.Tests.Host;
 using Xunit;
@@ -38,6 +39,21 @@ namespace Elnerex.Tests.P005
             Assert.Equal("Unable to create PDF file.", error(() => transformation.PlayerTransformationConsole(raw, map, Path.Combine(dir, "out.pdf"), true, "en", java, jar)));
             fake.Output = "Exception in thread \"main\"";
             Assert.Equal("Error while exporting. Please try again.", error(() => transformation.PlayerTransformationConsole(raw, map, output, false, "en", java, jar)));
+        }
+
+        [Fact]
+        public void TheSocketTransformationFailsWhenJavaExitsWithoutConnecting()
+        {
+            string dir = MapHostRunner.TempDir();
+            string raw = Path.Combine(dir, "player.swf"), map = Path.Combine(dir, "map.xml"), jar = Path.Combine(dir, "t.jar");
+            foreach (string file in new[] { raw, map, jar }) File.WriteAllText(file, "x");
+            var transformation = new PlayerTransformation(new JavaExecutableFactoryConcrete());
+
+            // This machine's java ends at once on a jar that is no jar, before it could connect.
+            Task<string> run = Task.Run(() => Assert.Throws<ArgumentException>(() => transformation.PlayerTransformationSocket(
+                raw, map, Path.Combine(dir, "out.swf"), false, "en", new Random().Next(20000, 40000), "/usr/bin/java", jar)).Message);
+            Assert.True(run.Wait(60000), "the transformation still waits for a connection");
+            Assert.Equal("Error while exporting. Please try again.", run.Result);
         }
     }
 }

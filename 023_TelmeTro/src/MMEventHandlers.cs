@@ -17,7 +17,7 @@ namespace TelmeTro
 
         class EventsState
         {
-            internal Dictionary<MmEventFlag, bool> States { get; } = new Dictionary<MmEventFlag, bool>();
+            internal Dictionary<MMEvent, bool> States { get; } = new Dictionary<MMEvent, bool>();
 
             internal EventsState(string key)
             {
@@ -130,9 +130,8 @@ namespace TelmeTro
             {
                 foreach (MMEvent e in _events)
                 {
-                    // Dictionary.Add throws on a second handler of the same type; the catch logs
-                    // it and the remaining handlers keep their flags.
-                    settings.States.Add(e.EventType, e.Enabled);
+                    // Kept per handler, so handlers that share an event type each get their own flag back.
+                    settings.States.Add(e, e.Enabled);
                     e.Enabled = state;
                 }
             }
@@ -162,7 +161,7 @@ namespace TelmeTro
                     {
                         // Handlers absent from the snapshot, such as ones registered after it,
                         // keep their current flag.
-                        if (settings.States.TryGetValue(e.EventType, out bool state))
+                        if (settings.States.TryGetValue(e, out bool state))
                         {
                             e.Enabled = state;
                         }

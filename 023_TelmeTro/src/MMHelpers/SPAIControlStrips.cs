@@ -29,6 +29,22 @@ namespace TelmeTro.MMHelpers
 
             Logging.Log("Setting control strip friendly name.");
             _spControlStripType.FriendlyName = TelmeTro.ControlStripIcon_ToolTip;
+
+            // The strip's menu: the item's view and edit links.
+            _cmdGotoViewLink = app.Commands.Add(TelmeTroAddIn.AddInProgId, MMUtils.GetInternalCommandName("View item"));
+            _cmdGotoViewLink.Caption = "View item";
+            _cmdGotoViewLink.Click += _cmdGotoViewLink_Click;
+            _cmdGotoViewLink.UpdateState += _cmdGotoViewLink_UpdateState;
+            _cmdGotoViewLink.UpdateCommand += _cmdGotoViewLink_UpdateCommand;
+            _spControlStripType.ContextMenu.AddButton(_cmdGotoViewLink);
+
+            _cmdGotoEditLink = app.Commands.Add(TelmeTroAddIn.AddInProgId, MMUtils.GetInternalCommandName("Edit item"));
+            _cmdGotoEditLink.Caption = "Edit item";
+            _cmdGotoEditLink.Click += _cmdGotoEditLink_Click;
+            _cmdGotoEditLink.UpdateState += _cmdGotoEditLink_UpdateState;
+            _cmdGotoEditLink.UpdateCommand += _cmdGotoEditLink_UpdateCommand;
+            _spControlStripType.ContextMenu.AddButton(_cmdGotoEditLink);
+            _spControlStripType.ShowContextMenuOnClick = true;
         }
 
         public void UpdateTooltip(Topic aTopic)
@@ -103,6 +119,8 @@ namespace TelmeTro.MMHelpers
             try
             {
                 unregisterExternalControlStrip(app);
+                _cmdGotoViewLink?.Delete();
+                _cmdGotoEditLink?.Delete();
             }
             finally
             {

@@ -6,6 +6,10 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
+using System.Windows.Forms;
+using Elnerex.MindManager.Host;
+using MmEventFlag = Elnerex.MindManager.Interop.MmEventFlag;
+using MmEventTime = Elnerex.MindManager.Interop.MmEventTime;
 using Elnerex.Tests.Host;
 using SharePointStub;
 using Xunit;
@@ -155,6 +159,38 @@ namespace Elnerex.Tests.P023
 
             // the log gets a line for each step of the sync (its text is kept encoded: it is not read here)
             Assert.True(File.ReadAllLines(Path.Combine(_dir, "TelmeTro", "Logging", "TelmeTro.log")).Length >= 3);
+        }
+
+        /// <summary>A refresh turns every event handler off, two of one event type too, and gives each its own flag back.</summary>
+        [Fact]
+        public void EventsOffDuringARefresh_TwoHandlersOfOneType_BothOffThenBothBack()
+        {
+            var app = new HostApplication(new Form(), MapHostRunner.Dir);
+            global::TelmeTro.MMAppContext.Instance.MMApp = app;
+            var handlers = new global::TelmeTro.MMEventHandlers();
+            int fired = 0;
+            handlers.RegisterMMEvent(MmEventFlag.mmEventFlagObjectModified, false, true, null, (int f, MmEventTime t, object s, ref object x) => fired++);
+            handlers.RegisterMMEvent(MmEventFlag.mmEventFlagObjectModified, false, true, null, (int f, MmEventTime t, object s, ref object x) => fired++);
+
+            handlers.ChangeAllEventsEnabledState(false, "refresh");
+            app.HostEvents.Raise(MmEventFlag.mmEventFlagObjectModified, null);
+            Assert.Equal(0, fired);
+
+            handlers.RestoreAllEventsEnabledState("refresh");
+            app.HostEvents.Raise(MmEventFlag.mmEventFlagObjectModified, null);
+            Assert.Equal(2, fired);
+        }
+
+        /// <summary>The strip on an item's topic opens a menu with the item's view and edit links.</summary>
+        [Fact]
+        public void ItemTopicStrip_OffersTheItemsViewAndEditLinks()
+        {
+            var app = new HostApplication(new Form(), MapHostRunner.Dir);
+            new global::TelmeTro.MMHelpers.SPAIControlStrips().Connect(app);
+
+            HostControlStripType strip = app.HostControlStrips.Items.Single();
+            Assert.True(strip.ShowContextMenuOnClick);
+            Assert.Equal(new[] { "View item", "Edit item" }, ((HostMenuControls)strip.ContextMenu).Items.Select(c => c.Caption));
         }
     }
 }

@@ -43,12 +43,9 @@ namespace TelmeTro.UI_Components
             set
             {
                 _selectedComparison = value;
-                // While hidden the value is only stored; a later Initialize or visible set applies
-                // it to the list.
-                if (this.Visible)
-                {
-                    selectComparison(_selectedComparison);
-                }
+                // Applied to the list even while hidden, so a page loaded before it is shown keeps
+                // the value.
+                selectComparison(_selectedComparison);
             }
             get
             {

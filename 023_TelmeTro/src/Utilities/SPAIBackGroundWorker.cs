@@ -330,6 +330,8 @@ namespace TelmeTro.Utilities
         public MMOptionPaneCreator()
         {
             _logOperationDescription = "Creating option panel control";
+            // A control belongs on the caller's (UI) thread, so the pane is created inline.
+            _runInBackground = false;
         }
 
         #region public members
@@ -348,8 +350,8 @@ namespace TelmeTro.Utilities
         {
             // Create instance of the Option Pane.
             Logging.Log("Adding Option Pane.");
-            // The control is created on whichever thread doWork runs on, which is a pool thread
-            // when DoWorkInBackground is true.
+            // The control is created on whichever thread doWork runs on: the caller's, unless
+            // DoWorkInBackground is set to true.
             _optionPaneControl = new frmOptionPane();
 
 

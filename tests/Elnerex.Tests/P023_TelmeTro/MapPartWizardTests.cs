@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
+using DraraVan.Connectors;
 using Elnerex.Tests.Host;
 using SharePointStub;
 using Xunit;
@@ -116,6 +118,34 @@ namespace Elnerex.Tests.P023
             Assert.Contains("hyperlink: " + _server.Url + "Shared Documents/Plans/budget.txt", output); // documents
             Assert.Contains("hyperlink: " + _server.Url + "Pictures/Trip/beach.png", output); // pictures
             Assert.Contains("property: Company=Acme", output);                     // custom list
+        }
+
+        /// <summary>A filter row's comparison loaded while its page is not shown yet (a map part opened for editing) is kept.</summary>
+        [Fact]
+        public void ComparisonLoadedBeforeThePageShows_IsKept()
+        {
+            using (var page = new System.Windows.Forms.Form())
+            {
+                var selector = new global::TelmeTro.UI_Components.ComparisonSelector();
+                page.Controls.Add(selector);
+                selector.Initialize(global::TelmeTro.SPUtils.GeneralDataType.Text);
+                selector.SelectedComparison = Predicate.Comparisons.NotEquals;
+                Assert.Equal(Predicate.Comparisons.NotEquals, selector.SelectedComparison);
+            }
+        }
+
+        /// <summary>The options page is made on the thread that asks for it (the host's) before StartWork returns.</summary>
+        [Fact]
+        public void OptionPaneCreator_MakesThePaneOnTheCallersThread()
+        {
+            using (var creator = new global::TelmeTro.Utilities.MMOptionPaneCreator())
+            {
+                int thread = -1;
+                creator.Finished += (sender, successful) => thread = Thread.CurrentThread.ManagedThreadId;
+                creator.StartWork();
+                Assert.Equal(Thread.CurrentThread.ManagedThreadId, thread);
+                Assert.NotNull(creator.OptionPaneControl);
+            }
         }
     }
 }

@@ -13,8 +13,7 @@ namespace TelmeTro.Wizards.Stages
         {
             InitializeComponent();
             loadResources();
-            // This page sets _listType to Issue, not Calendar.
-            _listType = DraraVan.Connectors.List.ListTypes.Issues;
+            _listType = DraraVan.Connectors.List.ListTypes.Calendar;
         }
 
         private void loadResources()

@@ -75,12 +75,12 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
 
         private async void DoCreate()
         {
-            // IsCreating is cleared before the request, so the OK button is enabled again while
-            // the create call is running.
+            var resultArray = await ViewModel.JiraClient.CreateItemsCallback(ViewModel);
+
+            // IsCreating is cleared once the create call has ended, so the OK button stays
+            // disabled while it runs.
             ViewModel.IsCreating = false;
             ViewModel.NotifyPropertyChanged("IsCreating");
-
-            var resultArray = await ViewModel.JiraClient.CreateItemsCallback(ViewModel);
 
             // A null result keeps the dialog open so the user can fix the input and try again.
             if (resultArray != null)

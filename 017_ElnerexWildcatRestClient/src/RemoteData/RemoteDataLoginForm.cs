@@ -36,7 +36,7 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
       _webBrowser.OnNavigating += OnWebBrowserNavigating;
       _webBrowser.OnNavigated += OnWebBrowserNavigated;
 
-      _webBrowser.Initialize(authUrl, this);
+      _webBrowser.Initialize(authUrl + "?state=" + _state, this);
     }
 
     private void RemoteDataLoginForm_FormClosed(object sender, FormClosedEventArgs e)
@@ -67,6 +67,13 @@ namespace Elnerex.Wildcat.RestClient.RemoteData
         string refreshToken = parameters.Get("refresh_token");
         string sourceId = parameters.Get("source_id");
         string state = parameters.Get("state");
+
+        if (state != _state)
+        {
+          this.DialogResult = DialogResult.Cancel;
+          this.Close();
+          return;
+        }
 
         this.IdToken = idToken;
         this.RefreshToken = refreshToken;

@@ -268,6 +268,12 @@ internal WelvirioList(WelvirioMessage msg)
   default: obj_flags = STATIC_LIST; break;
   }
 
+  start = (WelvirioListNode)WelvirioUtil.GetCacheObject(LIST_NODE_CACHE);
+  end = (WelvirioListNode)WelvirioUtil.GetCacheObject(LIST_NODE_CACHE);
+  start.next = end;
+  end.prev = start;
+  current_index = start;
+
   if(s.open_mode == SAVE)  s.WriteInt(size);
   else size = s.ReadInt();
 

@@ -3645,12 +3645,20 @@ private int obReadWrite( WelvirioMessage msg )
             msg.type == 37 && version < 41 )
         {
             WelvirioObject custom_array = drawable.custom_data;
-            int size = ((WelvirioDynArray)custom_array).size;
+            int size = GetContainerSize( custom_array );
+            SetContainerStart( custom_array );
             for( int i = 0; i < size; ++i )
             {
-                WelvirioObject element = (WelvirioObject)((WelvirioDynArray)custom_array).array[i];
+                WelvirioObject element = GetContainerNext( custom_array );
                 if( element != null && element.object_type == 2 )
-                    ((WelvirioDynArray)custom_array).array[i] = WelvirioDataPoint.dpCreate( ((WelvirioDataValue)element).type, 0, element );
+                {
+                    WelvirioObject point = WelvirioDataPoint.dpCreate( ((WelvirioDataValue)element).type, 0, element );
+                    // A list's cursor is on the element just read.
+                    if( custom_array.object_type == 10 )
+                        ((WelvirioList)custom_array).current_index.data = point;
+                    else
+                        ((WelvirioDynArray)custom_array).array[i] = point;
+                }
             }
         }
 

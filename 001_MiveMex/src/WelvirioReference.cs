@@ -541,7 +541,7 @@ namespace MiveMex
 				if (holder_obj != null)
 					holder_obj.obSendMessage(msg);
 				
-				WelvirioGlobal.hierarchy_cb.Callback(hierarchy_viewer_vp, this, 0);
+				WelvirioGlobal.hierarchy_cb.Callback(hierarchy_viewer_vp, this, 2);
 			}
 			else
 			{

@@ -197,5 +197,31 @@ namespace Elnerex.Tests.P001
             Errors errors = Ui(c => c.DrawingFile = file, (form, c) => Assert.Null(c.GetViewport()));
             Assert.Contains(errors.Messages, m => m.StartsWith("Not a valid"));
         }
+
+        [Fact]
+        public void HierarchyListenersTellAfterSetupFromUnsetData()
+        {
+            var conditions = new List<WelvirioHierarchyCallbackType>();
+            Ui(c =>
+            {
+                c.WelvirioHierarchy += (s, e) => conditions.Add(e.hierarchy_info.condition);
+                WelvirioObject drawing = WelvirioObject.LoadWidget(Drawing, WelvirioMediumType.FILE);
+                ((WelvirioContainer)drawing).Add(new WelvirioReference(WelvirioReferenceType.SUBDRAWING_REF, new WelvirioPolygon(2, null), null, null), 0, 0, null, null);
+                Assert.True(c.SetDrawingObject(drawing));
+            }, (form, c) =>
+            {
+                Assert.Equal(new[] { WelvirioHierarchyCallbackType.BEFORE_SETUP_CB, WelvirioHierarchyCallbackType.AFTER_SETUP_CB }, conditions.ToArray());
+                Assert.NotEqual(WelvirioHierarchyCallbackType.AFTER_SETUP_CB, new WelvirioHierarchyData().condition);
+            });
+        }
+
+        [Fact]
+        public void AnOldDrawingWithACustomDataListIsLoaded()
+        {
+            // Version 40 (0x28): a group whose custom data is a list holding the bare value Speed = 7.5.
+            string file = Path.Combine(Path.GetTempPath(), "mivemex-old-custom-list.g");
+            File.WriteAllText(file, "69b 28 5 ASCII 7 2 2 7.5 1 5 Speed 0 2 2 1 0 3 2 8 2 0 a 1 1 1 0 3 0 0 0 0 0 2 2 1 0 3 2 8 5 0 9 1 a 0 2 6 0 4 0 0 0\n");
+            Ui(c => { }, (form, c) => Assert.Equal(7.5, WelvirioObject.LoadObject(file, WelvirioMediumType.FILE).GetDResource("Speed").dvalue));
+        }
     }
 }

@@ -818,12 +818,11 @@ namespace DraraVan.Connectors
             {
                 foreach (SiteContext sc in _passedConnections)
                 {
-                    // A site is matched to a connection by host alone. Every passed connection
-                    // context on that host adds its site and, when asked, its whole sub-site tree,
-                    // once for each matching site in the collection.
+                    // A site is matched to a connection by host alone. Each matching site in the
+                    // collection is added and, when the connection asks for it, its sub-site tree.
                     if (sc.Site.Uri.Host == site.Uri.Host)
                     {
-                        addSiteToGet(sc);
+                        addSiteToGet(new SiteContext(site, sc.IncludeSubsites));
                     }
                 }
             }
@@ -894,7 +893,7 @@ namespace DraraVan.Connectors
                 {
                     if (sc.Site.Uri.Host == site.Uri.Host)
                     {
-                        addSiteToDefine(sc);
+                        addSiteToDefine(new SiteContext(site, sc.IncludeSubsites));
                     }
                 }
             }

@@ -1726,9 +1726,12 @@ namespace DraraVan.Connectors
 			}
 			else
 			{
+				// views not read yet: read them first and take the default view they give
+				if (mMostRecentView == null)
+					mActions.Enqueue((List l) => l.readViews());
 				Action<List> action1 = (List l) =>
 				{
-					l.ReadView(mMostRecentView);
+					l.ReadView(mMostRecentView = mMostRecentView ?? mDefaultView);
 				};
 				mActions.Enqueue(action1);
 			}

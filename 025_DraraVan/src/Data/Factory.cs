@@ -18,11 +18,11 @@ namespace DraraVan.Data
         /// <returns>The data class, or null when the content type is not supported</returns>
         public static BaseData ToClass(Item item)
         {
-            // Throws when the item has no ContentType key. Only a value equal to the string
-            // "ContentType" maps to a class; every other content type yields null.
+            // Throws when the item has no ContentType key. Only the Task content type maps to a
+            // class; every other content type yields null.
             switch (item.KeyValuePairs["ContentType"])
             {
-                case BaseData.cContentType:
+                case Query.cContentTypeTask:
                     return new TaskData(item);
                 default:
                     return null;

@@ -90,6 +90,36 @@ namespace Elnerex.Tests.P025
         }
 
         [Fact]
+        public void RunQueryBeforeTheViewsAreRead_ReadsTheItems()
+        {
+            Run(h => _site.GetListsCompleted += h, () => _site.GetLists());
+            List tasks = _site.Lists.Single(l => l.DisplayName == "Tasks");
+            Query query = new Query();
+            query.AddPredicate(Query.Conjunctions.Begin, new Predicate("Status", "Choice", Predicate.Comparisons.Equals, "Completed"));
+            Run(h => tasks.ReadCompleted += h, () => tasks.Read(query));
+            Assert.True(tasks.Success, tasks.Message);
+            Assert.Equal("Send invitations", Assert.Single(tasks.Items).DisplayName);
+        }
+
+        [Fact]
+        public void TaskItem_BecomesTaskData()
+        {
+            Assert.IsType<DraraVan.Data.TaskData>(DraraVan.Data.Factory.ToClass(ReadList("Tasks").Items[0]));
+        }
+
+        [Fact]
+        public void AmalgamOfTwoSitesOnOneHost_GetsTheListsOfEach()
+        {
+            Site projects = new Site(new Reporter(), new Uri(_server.Url + "projects/"));
+            Amalgam amalgam = new Amalgam();
+            amalgam.Add(_site);
+            amalgam.Add(projects);
+            Run(h => amalgam.TestConnectionsCompleted += h, () => amalgam.TestConnections());
+            Run(h => amalgam.GetListsCompleted += h, () => amalgam.GetLists());
+            Assert.Equal("Milestones", Assert.Single(projects.Lists).DisplayName);
+        }
+
+        [Fact]
         public void Search_FindsItemsByKeyword()
         {
             Search search = new Search(new Reporter(), BaseConnector.LoginTypes.Unknown, new Uri(_server.Url));

@@ -366,7 +366,7 @@ namespace TelmeTro.MMHelpers
 
         public static void RemoveHyperLink(Topic aTopic, string hyperLink)
         {
-            if (aTopic.Hyperlinks.Count > 0)
+            if (aTopic.Hyperlinks.Count > 0 && !Utils.IsBlank(hyperLink))
             {
                 Uri linkUri = new Uri(hyperLink.Trim());
                 var idx = aTopic.Hyperlinks.Cast<Hyperlink>().ToList().FindIndex(
@@ -378,7 +378,7 @@ namespace TelmeTro.MMHelpers
 
                 // FindIndex gives a zero-based position, while the Hyperlinks collection is
                 // removed by one-based index, hence the +1.
-                if (idx < aTopic.Hyperlinks.Count)
+                if (idx >= 0)
                     aTopic.Hyperlinks.Remove(idx + 1);
             }
         }

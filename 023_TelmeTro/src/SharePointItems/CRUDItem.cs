@@ -173,6 +173,7 @@ namespace TelmeTro.SharePointItems
                             // getItemCompleted disposes it in its finally block once the item
                             // arrives.
                             _list.GetItemCompleted += new BaseConnector.DraraVanSharePointCallback2(getItemCompleted);
+                            _list.GetItem(_folderPath, _itemID);
 
                             break;
                         }

@@ -197,6 +197,42 @@ namespace Elnerex.Tests.P023
             }
         }
 
+        /// <summary>Updating an item's task values writes them to the item on the site.</summary>
+        [Fact]
+        public void UpdateItem_WritesItsTaskValues()
+        {
+            // what the add-in sets up when it connects: the shared reporter and the site connections
+            if (global::TelmeTro.MMAppContext.Instance.AddInReporter == null)
+                global::TelmeTro.MMAppContext.Instance.AddInReporter = new global::TelmeTro.NestedActivityReporter();
+            if (global::TelmeTro.SiteConnections.AppSiteConnections.Connections == null)
+                global::TelmeTro.SiteConnections.AppSiteConnections.Load();
+            SPItem task = _server.RootWeb.GetList("Tasks").Items.First(i => i.Title == "Write the report");
+            Type crud = typeof(global::TelmeTro.Commands.SPListsRetriever).Assembly.GetType("TelmeTro.SharePointItems.CRUDItem");
+            object item = Activator.CreateInstance(crud, _server.Url, task.List.ID, "", false);
+            crud.GetMethod("update").Invoke(item, new object[] { task.ID.ToString(), new SortedList<string, string> { { "Priority", "(3) Low" } } });
+
+            for (int i = 0; i < 100 && task.Get("Priority") != "(3) Low"; i++)
+                Thread.Sleep(200);
+            Assert.Equal("(3) Low", task.Get("Priority"));
+        }
+
+        /// <summary>Taking an item's links off a topic leaves the topic's other links and clears the item's URL.</summary>
+        [Fact]
+        public void RemoveItemLinks_KeepsTheTopicsOtherLinks() => UiThread.Run(() =>
+        {
+            var host = new Elnerex.MindManager.Host.HostApplication(new System.Windows.Forms.Form(), _dir);
+            Elnerex.MindManager.Host.MapFormats.OpenOutline(host, Path.Combine(_dir, "map.txt"));
+            var topic = host.HostActiveDocument.HostCentralTopic.Children[0];
+            topic.CreateHyperlink("http://example.com/plans");
+            global::TelmeTro.MMHelpers.MMTopic.SetTopicAttrVal(topic, global::TelmeTro.MMHelpers.MMTopic.TopicAttrs.ItemViewUrl, _server.Url + "Lists/Tasks/DispForm.aspx?ID=1");
+            global::TelmeTro.MMHelpers.MMTopic.SetTopicAttrVal(topic, global::TelmeTro.MMHelpers.MMTopic.TopicAttrs.ItemURL, _server.Url);
+
+            global::TelmeTro.MMHelpers.MMTopic.RemoveTopicSPHyperLink(topic);
+
+            Assert.Equal("http://example.com/plans", topic.Hyperlinks.Cast<Elnerex.MindManager.Interop.Hyperlink>().Single().Address);
+            Assert.Equal("", global::TelmeTro.MMHelpers.MMTopic.GetSPItemURL(topic));
+        });
+
         private class EndsAtOnce : global::TelmeTro.Commands.SPCommand
         {
             public EndsAtOnce(string key) { _key = key; }
